@@ -1,0 +1,11 @@
+namespace LegendaryLibrary.Models.Documents.User {
+    /// <summary>
+    /// Empty is 0 though declared last. Tier2 and Tier3 continue from Tier1 as 2 and 3.
+    /// </summary>
+    public enum UpgradeGemTypes : byte {
+        Tier1 = 1,
+        Tier2,
+        Tier3,
+        Empty = 0
+    }
+}

@@ -1,0 +1,9 @@
+namespace LegendaryLibrary.Models.General.Activity {
+    /// <summary>
+    /// Defeat is 0, so a default value reads as a defeat.
+    /// </summary>
+    public enum DuelActivityResultTypes : byte {
+        Defeat,
+        Victory
+    }
+}

@@ -1,0 +1,14 @@
+namespace LegendaryLibrary.Models.General.ItemData {
+    //append only
+    public enum ItemTypes : byte {
+        /// <summary>
+        /// Explicit values 0-5. New item types are appended after Neck.
+        /// </summary>
+        Helmet = 0,
+        Chest = 1,
+        Hand = 2,
+        Leg = 3,
+        Weapon = 4,
+        Neck = 5
+    }
+}

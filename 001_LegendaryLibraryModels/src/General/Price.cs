@@ -1,0 +1,43 @@
+using LegendaryLibrary.Networking;
+
+namespace LegendaryLibrary.Models.General
+{
+    /// <summary>
+    /// Only a stream constructor exists, so a Price can be created only from bytes.
+    /// </summary>
+    public class Price : IStreamable
+    {
+        public Price(ByteStream bs)
+        {
+            Deserialize(bs);
+        }
+
+        public int Gold { get; set; }
+        
+        public int Credit { get; set; }
+
+        public byte[] Serialize()
+        {
+            var bs = new ByteStream();
+            bs.AddInt32(Gold);
+            bs.AddInt32(Credit);
+            return bs.ToArray();
+        }
+
+        /// <summary>
+        /// Read errors are swallowed; if the stream ends early, Gold and Credit keep their defaults
+        /// of 0.
+        /// </summary>
+        public void Deserialize(ByteStream bs)
+        {
+            try
+            {
+                Gold = bs.GetInt32();
+                Credit = bs.GetInt32();
+            }
+            catch
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace LegendaryLibrary.Models.General.SkillData {
+    /// <summary>
+    /// Values start at 1, so the default 0 is not a declared tier.
+    /// </summary>
+    public enum SkillTier : byte {
+        One = 1,
+        Two,
+        Three
+    }
+}

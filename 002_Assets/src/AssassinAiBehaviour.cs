@@ -1,0 +1,15 @@
+using UnityEngine;
+using LegendaryLibrary.Models.General;
+
+/// <summary>
+/// Uses the base class's health-band skill choice with no overrides.
+/// </summary>
+public class AssassinAiBehaviour : CharacterAiBehaviour {
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,24 @@
+using LegendaryLibrary.Models.General;
+
+using UnityEngine;
+
+
+namespace Assets.Scripts.GUI.Map
+{
+    public class Button_Map_DirectToContinent : MonoBehaviour
+    {
+        public MapData.MapTypes TargetContinent;
+
+        private void OnClick()
+        {
+            // Navigation is blocked while the tutorial marks a target, so the player cannot leave
+            // the highlighted area.
+            if ( LegendaryTeam.Instance != null && LegendaryTeam.Instance.TutorialController.IsMarking )
+            {
+                return;
+            }
+
+            LegendaryTeam.Instance.MapController.NavigateToContinent( TargetContinent );
+        }
+    }
+}

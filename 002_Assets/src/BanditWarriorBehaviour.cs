@@ -1,0 +1,6 @@
+/// <summary>
+/// Behaviour for Bandit warrior enemy
+/// </summary>
+public class BanditWarriorBehaviour : EnemyBehaviour
+{
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Its click does nothing.
+/// </summary>
+public class Button_ActivityTab_Open : MonoBehaviour
+{
+    public void OnClick()
+    {
+    }
+}

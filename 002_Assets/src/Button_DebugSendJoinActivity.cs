@@ -1,0 +1,14 @@
+using LegendaryLibrary.Models.Documents.Activity;
+using LegendaryLibrary.Models.General.PlayerActivity;
+using UnityEngine;
+
+/// <summary>
+/// Click handler with an empty body; a click has no effect.
+/// </summary>
+public class Button_DebugSendJoinActivity : MonoBehaviour
+{
+    private void OnClick()
+    {
+        
+    }
+}

@@ -1,0 +1,13 @@
+using LegendaryLibrary.Models.General.PlayerActivity;
+using UnityEngine;
+
+/// <summary>
+/// Click handler with an empty body; a click has no effect.
+/// </summary>
+public class Button_DebugSendLeaveActivity : MonoBehaviour
+{
+    private void OnClick()
+    {
+        
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Button_Debug_GameCenter : MonoBehaviour {
+
+	private void OnClick () {
+	}
+}

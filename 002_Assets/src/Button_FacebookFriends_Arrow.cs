@@ -1,0 +1,17 @@
+using LegendaryLibrary.Models.Documents.User;
+using LegendaryLibrary.Models.General;
+using LegendaryLibrary.Models.Request.Data;
+using UnityEngine;
+
+/// <summary>
+/// Forwards the arrow direction set in the inspector to the friends list on the victory screen.
+/// </summary>
+public class Button_FacebookFriends_Arrow : MonoBehaviour 
+{
+    public ArrowDirections Direction;
+
+    private void OnClick()
+    {
+        LegendaryTeam.Instance.GameController.VictoryScreenScript.FacebookFriendsController.ArrowButtonPressed(Direction);
+    }
+}

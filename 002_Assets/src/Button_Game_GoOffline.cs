@@ -1,0 +1,11 @@
+using Assets.Scripts.GUI.Window;
+
+public class Button_Game_GoOffline : UnityEngine.MonoBehaviour 
+{
+    private void OnClick()
+    {
+        // Going offline is passed as the close callback, so it runs after the connection error
+        // window is closed.
+        WindowController.Instance.CloseChildWindow( WindowIdentifiers.ConnectionErrorWindow, VisibleResourceBars.Automatic, () => LegendaryTeam.Instance.GoOffline());
+    }
+}

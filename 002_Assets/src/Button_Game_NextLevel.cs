@@ -1,0 +1,7 @@
+public class Button_Game_NextLevel : UnityEngine.MonoBehaviour 
+{
+    public void OnClick()
+    {
+        LegendaryTeam.Instance.NextLevel();
+    }
+}

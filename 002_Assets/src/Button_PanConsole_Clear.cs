@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Receives NGUI's OnClick message sent to this button object.
+/// </summary>
+public class Button_PanConsole_Clear : MonoBehaviour
+{
+	void OnClick()
+	{
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Receives NGUI's OnClick message sent to this button object.
+/// </summary>
+public class Button_PanConsole_ManualAutoScroll : MonoBehaviour
+{
+	void OnClick()
+	{
+		
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CharacterTooltipHoverController : MonoBehaviour
+{
+    private CharacterBehaviour _characterBehaviour;
+}

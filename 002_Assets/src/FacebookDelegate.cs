@@ -1,0 +1,1 @@
+using System;using UnityEngine;using System.Collections.Generic;using Facebook;namespace Facebook{	public delegate void InitDelegate();	public delegate void HideUnityDelegate (bool isUnityShown);	public delegate void FacebookDelegate (FBResult result);	}

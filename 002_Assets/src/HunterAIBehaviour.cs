@@ -1,0 +1,16 @@
+using UnityEngine;
+using LegendaryLibrary.Models.General;
+
+/// <summary>
+/// Uses the base class's health-band skill choice with no overrides.
+/// </summary>
+public class HunterAiBehaviour : CharacterAiBehaviour {
+	void Start ()
+	{
+	
+	}
+	
+	void Update () {
+	
+	}
+}

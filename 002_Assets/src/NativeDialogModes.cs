@@ -1,0 +1,1 @@
+using System.Collections.Generic;using UnityEngine;using Facebook.MiniJSON;namespace NativeDialogModes{    public enum DialogMode    {        WEBVIEW_DIALOG_MODE, FAST_APP_SWITCH_SHARE_DIALOG    }}namespace Facebook{    public enum IfNotExist    {        AddNew,        ReturnNull    }}

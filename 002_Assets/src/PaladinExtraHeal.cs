@@ -1,0 +1,16 @@
+using LegendaryLibrary.Helpers;
+using LegendaryLibrary.Models.General;
+using UnityEngine;
+using Log = LegendaryLibrary.Helpers.Log;
+
+public class PaladinExtraHeal : LegendarySkill
+{
+    private bool _isListening;
+
+    /// <summary>
+    /// Empty, so this passive has no effect.
+    /// </summary>
+    public override void CalculatePassiveEffect()
+    {
+    }
+}

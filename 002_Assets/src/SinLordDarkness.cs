@@ -1,0 +1,14 @@
+using LegendaryLibrary.Models.General;
+using UnityEngine;
+
+public class SinLordDarkness : LegendarySkill
+{
+    bool _isListening;
+
+    /// <summary>
+    /// Has no effect.
+    /// </summary>
+    public override void CalculatePassiveEffect()
+    {
+    }
+}

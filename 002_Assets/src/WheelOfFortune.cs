@@ -1,0 +1,10 @@
+using LegendaryLibrary.Models.General;
+using UnityEngine;
+using Loc = Assets.Scripts.Models.Loc;
+
+/// <summary>
+/// Component with no members. It exists only so it can be attached.
+/// </summary>
+public class WheelOfFortune : MonoBehaviour
+{
+}

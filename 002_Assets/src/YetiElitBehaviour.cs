@@ -1,0 +1,13 @@
+using UnityEngine;
+using LegendaryLibrary.Models.General.SkillData;
+
+public class YetiElitBehaviour : EnemyBehaviour
+{
+   /// <summary>
+   /// Start here only sets the damage deduction multiplier.
+   /// </summary>
+   protected override void Start()
+    {
+        DamageDeductionTimeMultipler = 2.5f;
+    }
+}
