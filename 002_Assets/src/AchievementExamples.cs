@@ -5,7 +5,7 @@ using LegendaryLibrary;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.AchievementsData;
 using LegendaryLibrary.Models.General.CharacterData;
-using LegendaryLibrary.Models.General.CharacterData.Enemy;
+using static LegendaryLibrary.Models.General.CharacterData.Enemy;
 using UnityEngine;
 
 /// <summary>

@@ -1,10 +1,6 @@
 using System;
-using LegendaryTools;
 using UnityEngine;
-using Assets.Dranolio.PanScrollView.Runtime;
 using System.Linq;
-using LegendaryLibrary.Models.General.Item.Typed;
-using LegendaryLibrary.Templates.Placeholders;
 using LegendaryLibrary.Photon.Operations;
 using LegendaryLibrary;
 using LegendaryLibrary.Models.Documents.Guild;

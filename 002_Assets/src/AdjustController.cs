@@ -3,14 +3,9 @@ using System.IO;
 using System.Collections.Generic;
 
 using UnityEngine;
-using UI4;
 using Newtonsoft.Json;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.ItemData;
-using LegendaryLibrary.Models.General.ItemData.Rune;
-using LegendaryLibrary.Models.General.MapData.Chapter;
-using LegendaryLibrary.Models.General.MapData.Stage;
-using LegendaryLibrary.Models.Packets.UserData;
 using Assets.Dranolio.PanLog;
 using Assets.Dranolio.PanInAppBilling.Models;
 

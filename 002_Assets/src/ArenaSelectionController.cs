@@ -2,7 +2,6 @@ using LegendaryLibrary.Models.Documents.Guild;
 using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General.CharacterData;
 using LegendaryLibrary.Models.General.MapData.MapProgress;
-using LegendaryLibrary.Models.General.MapData.NPC;
 using LegendaryLibrary.Models.General.RewardData;
 using LegendaryLibrary.Models.General.SocialData;
 using LegendaryLibrary.Photon.Operations;
@@ -13,7 +12,6 @@ using Assets.Scripts.GUI.Window;
 using ExitGames.Client.Photon;
 using UnityEngine;
 using LegendaryLibrary.Models.General.ItemData;
-using LegendaryLibrary.Photon.Parameters;
 
 public class ArenaSelectionController : MonoBehaviour
 {

@@ -1,12 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.GUI.Character;
-using Assets.Scripts.GUI.InformationSc;
-using Assets.Scripts.GUI.Resource;
-using Assets.Scripts.GUI.Tab;
 using Assets.Scripts.GUI.Window;
-using Assets.Scripts.Inventory;
 using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.ItemData;

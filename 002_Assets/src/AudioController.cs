@@ -1,6 +1,5 @@
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary.Models.General;
-using LegendaryTeamEnums;
 using System.Collections;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Assets.Scripts.Game;
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary.Photon.Operations;
 using LegendaryLibrary.Models.General;

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Facebook.MiniJSON;
-using Legendary.Extensions;
 using Assets.Dranolio.PanLog;
 using LegendaryLibrary.Models.General.CharacterData;
 using UnityEngine;

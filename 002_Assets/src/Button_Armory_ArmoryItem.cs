@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.Common.Classes;
 using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
 using UnityEngine;

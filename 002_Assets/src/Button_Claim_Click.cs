@@ -1,5 +1,4 @@
 using UnityEngine;
-using Loc = Assets.Scripts.Models.Loc;
 using LegendaryLibrary.Models.General;
 
 public class Button_Claim_Click : MonoBehaviour

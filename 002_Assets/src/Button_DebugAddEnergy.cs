@@ -1,9 +1,7 @@
 using UnityEngine;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.MapData;
-using LegendaryLibrary.Modules;
 using LegendaryLibrary;
-using LegendaryLibrary.Networking;
 
 /// <summary>
 /// Debug button that raises energy by one, on the server and in the local copy.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Photon;
-using LegendaryLibrary.Networking;
 using ExitGames.Client.Photon;
 using LegendaryLibrary.Photon.Operations;
 using LegendaryLibrary.Models.General.Notifications;

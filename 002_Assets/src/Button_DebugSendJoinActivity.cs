@@ -1,5 +1,3 @@
-using LegendaryLibrary.Models.Documents.Activity;
-using LegendaryLibrary.Models.General.PlayerActivity;
 using UnityEngine;
 
 /// <summary>

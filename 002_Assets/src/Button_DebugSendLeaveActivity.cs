@@ -1,4 +1,3 @@
-using LegendaryLibrary.Models.General.PlayerActivity;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,4 @@
 using UnityEngine;
-using LegendaryLibrary.Networking;
-using LegendaryLibrary.Modules;
 
 /// <summary>
 /// Debug button that grants 100000 gold locally and then persists the grant.

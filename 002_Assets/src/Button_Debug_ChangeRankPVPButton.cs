@@ -1,6 +1,5 @@
 using UnityEngine;
 using Photon;
-using LegendaryLibrary.Networking;
 
 /// <summary>
 /// Sends the values chosen in the rank window to the server.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using LegendaryLibrary.Photon.Operations;
 using ExitGames.Client.Photon;
-using LegendaryLibrary.Networking;
 using LegendaryLibrary.Models.General;
 using Assets.Scripts.GUI.Window;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using LegendaryLibrary.Models.General.CharacterData;
 using LegendaryLibrary.Models.Documents.User;
-using LegendaryLibrary.Modules;
 using System.Linq;
 
 /// <summary>

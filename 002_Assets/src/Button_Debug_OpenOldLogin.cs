@@ -1,11 +1,9 @@
 using UnityEngine;
-using LegendaryLibrary.Networking;
 using Photon;
 using LegendaryLibrary.Models.General.CharacterData;
 using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General.SocialData;
 using LegendaryLibrary.Models.General.MailboxData;
-using LegendaryLibrary.Extensions;
 using LegendaryLibrary.Models.General.AchievementsData;
 using LegendaryLibrary.Models.General;
 

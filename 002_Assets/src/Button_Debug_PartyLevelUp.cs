@@ -1,6 +1,5 @@
 using UnityEngine;
 using LegendaryLibrary.Models.Documents.User;
-using LegendaryLibrary.Modules;
 using System.Linq;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using LegendaryLibrary.Models.General.MapData;
-using LegendaryLibrary.Networking;
 using LegendaryLibrary.Models.General;
 
 /// <summary>

@@ -1,7 +1,5 @@
 using UnityEngine;
 using LegendaryLibrary.Models.General.MapData;
-using LegendaryLibrary.Networking;
-using LegendaryLibrary.Modules;
 
 /// <summary>
 /// Zeroes gold and crystals, refreshes the panel, then persists the change.

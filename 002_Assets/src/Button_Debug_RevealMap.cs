@@ -1,7 +1,6 @@
 using UnityEngine;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.MapData;
-using LegendaryLibrary.Networking;
 
 public class Button_Debug_RevealMap : MonoBehaviour {
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.Scripts.GUI.Window;
-using LegendaryLibrary.Networking;
 
 /// <summary>
 /// Closes the top login window, asks the server to reset daily rewards when online, then opens the

@@ -1,6 +1,5 @@
 using UnityEngine;
 using LegendaryLibrary.Models.General;
-using LegendaryLibrary.Networking;
 
 /// <summary>
 /// Marks the tutorial as completed, despite the class name, and syncs that to the server when a

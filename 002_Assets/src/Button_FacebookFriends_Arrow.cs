@@ -1,6 +1,5 @@
 using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
-using LegendaryLibrary.Models.Request.Data;
 using UnityEngine;
 
 /// <summary>

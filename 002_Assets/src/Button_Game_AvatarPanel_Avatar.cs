@@ -1,5 +1,4 @@
 using System;
-using LegendaryLibrary.Models.Documents.Inventory.Item.Equipment.Armour;
 using LegendaryLibrary.Models.General;
 
 /// <summary>

@@ -1,7 +1,5 @@
 using Assets.Scripts.GUI.Window;
 using Photon;
-using LegendaryLibrary.Models.Formatters.XML;
-using LegendaryLibrary.Models.Documents.Battle;
 
 /// <summary>
 /// The click handler does nothing.

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
-using Assets.Dranolio.Managers;
 using Assets.Dranolio.PanAssetBundle.Models;
 using Assets.Scripts.GUI.Window;
 using Facebook.MiniJSON;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Photon.Operations;
-using LegendaryLibrary.Photon.Operations.ServerToClient;
 using UnityEngine;
 
 // Category  : GUI Event

@@ -1,8 +1,6 @@
 using System.Collections;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.CharacterData;
-using LegendaryLibrary.Photon.Operations.ClientToServer;
-using LegendaryLibrary.Photon.Operations.ServerToClient;
 using UnityEngine;
 using ExitGames.Client.Photon;
 

@@ -1,4 +1,3 @@
-using LegendaryLibrary.Models.Documents.User.Gift.Regular;
 using LegendaryLibrary.Photon.Operations;
 using UnityEngine;
 using ExitGames.Client.Photon;

@@ -1,4 +1,3 @@
-using Assets.Scripts.GUI.Tutorial;
 using Assets.Scripts.GUI.Window;
 using UnityEngine;
 

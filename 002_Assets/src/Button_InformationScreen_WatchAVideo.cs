@@ -1,4 +1,3 @@
-using Assets.Scripts.GameScene.GameController;
 using Assets.Scripts.GUI.Window;
 using UnityEngine;
 

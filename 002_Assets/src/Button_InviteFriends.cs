@@ -1,5 +1,4 @@
 using LegendaryLibrary.Models.General;
-using LegendaryLibrary.Photon.Operations.ServerToClient;
 using UnityEngine;
 
 /// <summary>

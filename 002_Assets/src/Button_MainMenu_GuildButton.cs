@@ -2,7 +2,6 @@ using Assets.Scripts.GUI.CommonUI.LegendaryButtonExtensions;
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary;
 using UnityEngine;
-using Loc = LegendaryLibrary.Localization.LocalizationText;
 
 /// <summary>
 /// Guild Window Button class.

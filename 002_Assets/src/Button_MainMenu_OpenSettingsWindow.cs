@@ -1,4 +1,3 @@
-using LegendaryLibrary.Trophies;
 using UnityEngine;
 
 using Assets.Scripts.GUI.Window;

@@ -1,9 +1,6 @@
 using System.Collections;
 using Assets.Scripts.GUI.Map;
-using Assets.Scripts.GUI.Tutorial;
 using Assets.Scripts.GUI.Window;
-using LegendaryLibrary.Managers.MapControllers;
-using LegendaryLibrary.Models.General.AchievementData;
 using LegendaryLibrary.Models.General.MapData;
 using LegendaryLibrary.Models.General.RewardData;
 using UnityEngine;

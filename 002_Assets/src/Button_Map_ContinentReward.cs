@@ -1,4 +1,5 @@
 using LegendaryLibrary.Models.General.MapData;
+using MapProgress = LegendaryLibrary.Models.General.MapData.MapProgress;
 using LegendaryLibrary.Models.General.RewardData;
 using UnityEngine;
 using Assets.Scripts.GUI.Window;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.Scripts.GUI;
-using Assets.Scripts.GUI.CommonUI.CommonRecyclableScrollView;
 using Assets.Scripts.GUI.CommonUI.LegendaryButtonExtensions;
 
 /// <summary>

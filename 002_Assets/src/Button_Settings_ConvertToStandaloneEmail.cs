@@ -1,13 +1,6 @@
 using UnityEngine;
 using System.Text.RegularExpressions;
 using Assets.Scripts.Utility;
-using LegendaryLibrary.Models.Messages;
-using LegendaryLibrary.Models.Messages.Errors;
-using LegendaryLibrary.Models.Messages.Payloads.Requests;
-using LegendaryLibrary.Models.Messages.Payloads.Responses;
-using LegendaryLibrary.Protocols.Packets;
-using LegendaryLibrary.Protocols.Packets.Payloads.Requests;
-using LegendaryLibrary.Protocols.Packets.Payloads.Responses;
 
 /// <summary>
 /// Same as the password-only form, plus an e-mail field checked with its own pattern and error

@@ -1,6 +1,5 @@
 using Assets.Scripts.GUI.Window;
 using Assets.Scripts.GUI;
-using LegendaryLibrary.Models.General.Skills;
 
 // ReSharper disable once CheckNamespace
 public class Button_Skills_ResetSkills : LegendaryTeamButton

@@ -1,8 +1,4 @@
-using Assets.Scripts.Audio;
-using Assets.Scripts.GUI.Window.SubScripts;
-using Assets.Scripts.InputHandling.Base.InputCommands.Base;
 using Assets.Scripts.Utility;
-using LegendaryLibrary.Core.Runtime;
 using UnityEngine;
 
 /// <summary>

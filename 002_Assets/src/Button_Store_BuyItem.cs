@@ -1,7 +1,6 @@
 using UnityEngine;
 using LegendaryLibrary.Models.General.GameData;
 using LegendaryLibrary.Models.General.SocialData;
-using LegendaryLibrary.Game.Enums.Epic;
 
 /// <summary>
 /// Shows one currency pack: title, local price, crystal amount and an optional bonus badge.

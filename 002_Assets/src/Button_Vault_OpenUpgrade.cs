@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Assets.Scripts.GUI.Window;
-using Assets.Scripts.GUI.Window.Shared;
 
 /// <summary>
 /// Opens the upgrade selection as a child window, keeping the current resource bars visible.

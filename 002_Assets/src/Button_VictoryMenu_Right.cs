@@ -1,6 +1,4 @@
 using LegendaryLibrary;
-using LegendaryTeamPhoton;
-using LegendaryTeamPhoton.Messages;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.Generated;
 using Assets.Dranolio.PanLog;
 using ExitGames.Client.Photon.Chat;
 using Newtonsoft.Json;

@@ -7,7 +7,6 @@ using ExitGames.Client.Photon;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.UserComplaintData;
 using LegendaryLibrary.Photon.Operations;
-using Loc = LegendaryTranslations.Translations;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using Assets.Dranolio.PanLog;
 using Assets.Scripts.GUI.Window;
 using ExitGames.Client.Photon;
-using Legendary.Engine.UI;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.MapData;
 using LegendaryLibrary.Photon.Operations;
@@ -16,15 +15,9 @@ public partial class CommonUIController : MonoBehaviour
     public UILabel UILabelEnergyCount;
     public UILabel UILabelCrystalCount;
     public UILabel UILabelArenaCoinCount;
-    public GameObject CurrencyPanel;
     public ButtonCrystalAddMore ButtonCrystalAddMore;
     public ButtonArenaCoinAddMore ButtonArenaCoinAddMore;
-    public EnergyPanelController EnergyPanelController;
     public RankPanelController RankPanel;
-    public ButtonEnergyAddMore ButtonEnergyAddMore;
-    public GameObject CloseButton;
-    public VersusScreenController VersusScreenController;
-    private int _previousEnergy = -1;
     private int _crystal = -1;
     private int _arenaCoin = -1;
     private TimeSpan _remainingTimeSpan = TimeSpan.Zero;
@@ -37,7 +30,6 @@ public partial class CommonUIController : MonoBehaviour
 
     #region Private Fields
 
-    private int _previousCrystal = -1;
     private int _PreviousArenaCoin = -1;
 
     #endregion Private Fields
@@ -47,44 +39,6 @@ public partial class CommonUIController : MonoBehaviour
     public LegendaryTeam LT { set; get; }
 
     public int RankInit { get; set; }
-
-    public int PreviousEnergy
-    {
-        get
-        {
-            // -1 marks "not yet captured"; the first read latches the current energy from
-            // LT.UserData, so later reads return the snapshot, not the live value.
-            if (_previousEnergy == -1)
-            {
-                _previousEnergy = LT.UserData.Energy;
-            }
-            return _previousEnergy;
-        }
-
-        set
-        {
-            _previousEnergy = value;
-        }
-    }
-
-    public int PreviousCrystal
-    {
-        get
-        {
-            // -1 is the sentinel for an unset snapshot; the first read latches LT.UserData.Crystal
-            // and keeps it until the setter or UpdateCurrencyData replaces it.
-            if (_previousCrystal == -1)
-            {
-                _previousCrystal = LT.UserData.Crystal;
-            }
-
-            Log.Write("PreviousCrystal " + _previousCrystal);
-
-            return _previousCrystal;
-        }
-
-        set { _previousCrystal = value; }
-    }
 
     public int PreviousArenaCoin
     {
@@ -160,20 +114,6 @@ public partial class CommonUIController : MonoBehaviour
     }
 
     #endregion Properies
-
-    public void Awake()
-    {
-        // The close button is wired once at Awake: mobile platforms close the current screen,
-        // Windows Phone closes the current message dialog instead.
-        if (PlatformName.Equals(PlatformNames.Android.ToString()) || PlatformName.Equals(PlatformNames.IOSPlayer.ToString()))
-        {
-            EventDelegate.Set(CloseButton.GetComponent<UIButton>().onClick, new EventDelegate(LT, "CloseCurrentScreen"));
-        }
-        else if (PlatformName.Equals(PlatformNames.WP8Player.ToString()))
-        {
-            EventDelegate.Set(CloseButton.GetComponent<UIButton>().onClick, new EventDelegate(LT.MessageDialog, "CloseCurrentMessageDialog"));
-        }
-    }
 
     public void UpdateCurrencyData(UserData userData)
     {
@@ -262,10 +202,6 @@ public partial class CommonUIController : MonoBehaviour
         }
         string tag = "...";
         this.RankPanel.StartRank("#" + LT.UserData.Rank, String.Format("{0}\n{1} " + Loc.Challenger, tag, Loc.Versus), LT.UserData.Country, LT.Game.Opponent.Country);
-    }
-
-    public void OnEnable()
-    {
     }
 
     public void OnClickInviteFriend()

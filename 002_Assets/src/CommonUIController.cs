@@ -5,7 +5,7 @@ using UnityEngine;
 using Debug = UnityEngine.Debug;
 using System.Globalization;
 
-public class CommonUIController : MonoBehaviour
+public partial class CommonUIController : MonoBehaviour
 {
 	public AvatarPanelController AvatarPanelController;
 	public EnergyPanelController EnergyPanelController;

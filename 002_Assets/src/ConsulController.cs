@@ -4,10 +4,8 @@ using Assets.Scripts.GUI.Window;
 using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.CharacterData;
-using LegendaryLibrary.Models.General.Collections;
 using UnityEngine;
 using System.Collections;
-using LegendaryLibrary.Models.General.DungeonData;
 using LegendaryLibrary.Photon.Operations;
 
 /// <summary>

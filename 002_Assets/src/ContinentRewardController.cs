@@ -7,6 +7,7 @@ using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.ItemData;
 using LegendaryLibrary.Models.General.MapData;
+using MapProgress = LegendaryLibrary.Models.General.MapData.MapProgress;
 using LegendaryLibrary.Models.General.RewardData;
 using LegendaryLibrary.Models.General.SocialData;
 using LegendaryLibrary.Photon.Operations;

@@ -2,7 +2,6 @@ using Assets.Dranolio.PanAssetBundle.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using LegendaryLibrary.Models.General.EnemyData;
 using UnityEngine;
 
 

@@ -2,7 +2,6 @@ using SponsorPay;
 using UnityEngine;
 using System.Collections;
 using Assets.Dranolio.PanLog;
-using LegendaryLibrary.Models.Analytic;
 using LegendaryLibrary.Models.General;
 
 /// <summary>

@@ -11,10 +11,8 @@ using LegendaryLibrary.Models.General.MapData.Tasks;
 using LegendaryLibrary.Models.General.ProfileData;
 using LegendaryLibrary.Models.General.SocialData;
 using LegendaryLibrary.Models.General.SpecialRewardBox;
-using LegendaryLibrary.Models.Notification;
 using LegendaryLibrary.Photon.Operations;
 using UnityEngine;
-using CharacterData = LegendaryLibrary.Models.General.CharacterData;
 
 /// <summary>
 /// Base for every connection mode. Derived modes send the abstract server actions, and results come

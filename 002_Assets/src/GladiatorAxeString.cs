@@ -1,4 +1,3 @@
-using LT_Motion.Extensions;
 using UnityEngine;
 using LegendaryLibrary.Models.General;
 

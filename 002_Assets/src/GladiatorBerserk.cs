@@ -3,7 +3,6 @@ using UnityEngine;
 
 using LegendaryLibrary.Models.General;
 
-using LT_Motion.Extensions;
 
 /// <summary>
 /// Rage skill: raises attack by level, and in Genie mode or later the character takes damage on

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using LegendaryLibrary.Models.General;
-using LT_Motion.Extensions;
 using UnityEngine;
 
 /// <summary>

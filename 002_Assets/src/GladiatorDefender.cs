@@ -1,5 +1,4 @@
 using LegendaryLibrary.Models.General;
-using LT_Motion.Extensions;
 using System.Collections;
 using UnityEngine;
 

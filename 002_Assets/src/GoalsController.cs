@@ -1,8 +1,4 @@
-using Assets.Dranolio.Helpers;
 using Assets.Scripts.GUI.Window;
-using Assets.Scripts.Model;
-using Assets.Scripts.DorrevikImageManager;
-using Assets.Scripts.UserProfile;
 using LegendaryLibrary.Models.General.AchievementsData;
 using UnityEngine;
 

@@ -2,23 +2,11 @@ using System;
 using Assets.Dranolio;
 using Assets.Dranolio.PanScrollView;
 using ExitGames.Client.Photon;
-using LegendaryLibrary.Models.Configurations.Enums.DBDriven;
-using LegendaryLibrary.Models.Configurations.Server;
-using LegendaryLibrary.Models.Configurations.Wrappers;
-using LegendaryLibrary.Models.Dynamic.Achievements.AchievementCategories.DailyAchievements;
-using LegendaryLibrary.Models.Dynamic.Achievements.AchievementCategories.HeroRelatedAchievements;
-using LegendaryLibrary.Models.Dynamic.Achievements.AchievementCategories.ProgressAchievements;
-using LegendaryLibrary.Models.Dynamic.Achievements.AchievementCategories.RankUpAchievements;
-using LegendaryLibrary.Models.Dynamic.Achievements.AchievementCategories.UnlockCharacterAchievements;
-using LegendaryLibrary.Models.Dynamic.Achievements.AchievementFolders;
-using LegendaryLibrary.Models.Dynamic.Achievements.Attributes;
-using LegendaryLibrary.Models.Dynamic.Map.EnemyTeam;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.AchievementsData;
 using LegendaryLibrary.Models.General.SkillData;
 using LegendaryLibrary.Models.General.SocialData;
 using LegendaryLibrary.Photon.Operations;
-using LegendaryLibrary.Shared;
 using UnityEngine;
 
 /// <summary>

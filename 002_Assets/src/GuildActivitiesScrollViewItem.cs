@@ -1,10 +1,8 @@
 using System;
 using System.Resources;
 using Assets.Dranolio.PanScrollView;
-using Assets.Scripts.Utils;
 using LegendaryLibrary.Models.Documents.Guild;
 using LegendaryLibrary.Models.General.Activity;
-using LegendaryLibrary.Utilities;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using ExitGames.Client.Photon;
-using LegendaryLibrary.Lokalizasyon;
 using LegendaryLibrary.Photon.Operations;
 using Assets.Scripts.GUI.Window;
 

@@ -4,7 +4,6 @@ using Assets.Dranolio.PanObjectPool;
 using Assets.Dranolio.PanScrollView;
 using UnityEngine;
 using LegendaryLibrary.Models.General.Activity;
-using LegendaryLibrary.Lokalizasyon;
 using Assets.Scripts.GUI.Window;
 
 public class GuildWaitingForApprovalListScrollView : PanScrollView<GuildMemberActivity, GuildWaitingForApprovalListScrollViewItem>

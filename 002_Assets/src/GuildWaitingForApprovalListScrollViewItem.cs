@@ -1,9 +1,7 @@
 using System;
 using Assets.Dranolio.PanScrollView;
 using LegendaryLibrary.Models.General.Activity;
-using LegendaryLibrary.Lokalizasyon;
 using UnityEngine;
-using Assets.Scripts.God;
 using ExitGames.Client.Photon;
 using LegendaryLibrary.Photon.Operations;
 using Assets.Scripts.GUI.Window;

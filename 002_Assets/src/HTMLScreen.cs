@@ -1,10 +1,6 @@
 using System;
-using Assets.FTP.Editor;
 using Assets.Dranolio.PanLog;
 using Assets.Scripts.GUI.Window;
-using LegendaryLibrary.Controllers;
-using LegendaryLibrary.DataModel;
-using Sbs2Controllers;
 using UnityEngine;
 
 /// <summary>

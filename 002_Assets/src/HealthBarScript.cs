@@ -1,5 +1,4 @@
 using UnityEngine;
-using Environment = LegendaryLibrary.Models.General.Environment;
 
 /// <summary>
 /// Represents class for health bar.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Common.Debugging;
 using LegendaryLibrary.Models.General.MailboxData;
 using LegendaryLibrary.Models.General.ProfileData;
 using LegendaryLibrary.Photon.Operations;

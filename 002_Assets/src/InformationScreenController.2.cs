@@ -4,8 +4,6 @@ using System;
 using ExitGames.Client.Photon;
 using LegendaryLibrary.Photon.Operations;
 using LegendaryLibrary.Models.General;
-using Legendary.Engine;
-using LegendaryLibrary.Models.Matchmaking;
 using LegendaryLibrary.Models.General.MapData;
 using Assets.Scripts.GUI.Window;
 
@@ -14,7 +12,7 @@ using Assets.Scripts.GUI.Window;
 /// loading, and the insufficient-energy check. While the online variant is open it listens to the
 /// search controller's match events.
 /// </summary>
-public class InformationScreenController : MonoBehaviour
+public partial class InformationScreenController : MonoBehaviour
 {
     #region Public Fields
 
@@ -50,8 +48,6 @@ public class InformationScreenController : MonoBehaviour
 
     #region Properies
 
-    public LegendaryTeam LT { set; get; }
-
 
     #endregion Properies
 
@@ -63,172 +59,6 @@ public class InformationScreenController : MonoBehaviour
     {
         OnlineBackgroundTexture.mainTexture = null;
         OnlineOpponentIconTexture2.mainTexture = null;
-
-        LT.SearchController.CancelOperationBegan -= this.CancelSeekMatchRequest;
-        LT.SearchController.MatchFound -= this.MatchFound;
-        LT.SearchController.MatchSeekTimedOut -= this.MatchSeekTimedOut;
-    }
-
-    /// <summary>
-    /// Also publishes the screen type to PhotonGameClient.InformationStatus before any branch runs,
-    /// including the early return in InsufficientEnergy.
-    /// </summary>
-    public void InitializeInformationScreen(InformationScreenTypes informationScreenType, string title, int point = 0, int peopleCount = 0, string imagePrefix = "InformationScreen_", bool collectedReward = false, string iconSpriteName = "", string booleanValue = "")
-    {
-        PhotonGameClient.InformationStatus = informationScreenType;
-
-        switch (informationScreenType)
-        {
-            case InformationScreenTypes.Common:
-
-                #region InformationScreenNormal Initializing
-
-                // An empty prefix falls back to the default, so the background sprite name is
-                // never just "BackgroundTexture".
-                if (string.IsNullOrEmpty(imagePrefix))
-                {
-                    imagePrefix = "InformationScreen_";
-                }
-
-                this.BackgroundSprite.spriteName = imagePrefix + "BackgroundTexture";
-                this.Title.text = title;
-
-                // A value of 0 hides the label rather than showing "0"; the same applies to
-                // peopleCount.
-                if (point == 0)
-                {
-                    this.PointVisible = false;
-                }
-                else
-                {
-                    this.PointVisible = true;
-                    this.Point.text = point.ToString();
-                }
-
-                if (peopleCount == 0)
-                {
-                    this.PeopleCountVisible = false;
-                }
-                else
-                {
-                    this.PeopleCountVisible = true;
-                    this.PeopleCount.text = peopleCount.ToString();
-                }
-
-                if (string.IsNullOrEmpty(iconSpriteName))
-                {
-                    this.IconLeftVisible = false;
-                    this.IconRightVisible = false;
-                }
-                else
-                {
-                    this.IconLeftVisible = true;
-                    this.IconRightVisible = true;
-                    this.IconLeft.spriteName = this.IconRight.spriteName = iconSpriteName;
-                }
-
-                // A collected reward swaps the left/right description layout for a centre value
-                // that grows from zero scale at y -50 through the centre tween.
-                if (collectedReward)
-                {
-                    this.DescLeftVisible = this.DescRightVisible = false;
-                    this.TweenerLeftAnimationHolderVisible = this.TweenerRightAnimationHolderVisible = false;
-                    this.ArrowSpriteVisible = false;
-                    this.Value.text = booleanValue;
-                    this.TweenerCenterAnimationHolderVisible = true;
-
-                    this.Value.transform.localScale = Vector3.zero;
-                    this.Value.transform.localPosition = new Vector3(0, -50, 0);
-                    this.TweenerCenterAnimationHolder.Play(true);
-                }
-                else
-                {
-                    this.DescLeftVisible = this.DescRightVisible = true;
-                    this.TweenerLeftAnimationHolderVisible = this.TweenerRightAnimationHolderVisible = true;
-                    this.TweenerCenterAnimationHolderVisible = false;
-
-                    this.ArrowSpriteVisible = true;
-
-                    // Only this branch activates InformationScreenCommon; the collected-reward
-                    // branch leaves its active state as it was.
-                    this.InformationScreenCommon.SetActive(true);
-                }
-
-                #endregion InformationScreenNormal Initializing
-
-                break;
-            case InformationScreenTypes.Online:
-                #region InformationScreenOnline
-
-                this.ButtonStarEnabled = true;
-                this.InformationScreenOnline.SetActive(true);
-                this.InformationScreenLoading.SetActive(false);
-
-                // Remove each handler before adding it so reopening the online screen never
-                // subscribes twice.
-                LT.SearchController.CancelOperationBegan -= this.CancelSeekMatchRequest;
-                LT.SearchController.MatchFound -= this.MatchFound;
-                LT.SearchController.MatchSeekTimedOut -= this.MatchSeekTimedOut;
-
-                LT.SearchController.CancelOperationBegan += this.CancelSeekMatchRequest;
-                LT.SearchController.MatchFound += this.MatchFound;
-                LT.SearchController.MatchSeekTimedOut += this.MatchSeekTimedOut;
-
-                #endregion InformationScreenOnline
-                break;
-            case InformationScreenTypes.Loading:
-                #region InformationScreenLoading
-                this.ButtonStarEnabled = false;
-                this.InformationScreenLoading.SetActive(true);
-                #endregion InformationScreenLoading
-                break;
-            case InformationScreenTypes.InsufficientEnergy:
-                #region InformationScreenInsufficientEnergy
-
-                // The purchase-button counter resets only after the ten-minute window has passed
-                // since the last insufficient-energy screen.
-                if (DateTime.Now >= PhotonGameClient.LastPurchaseEnergyClearTime)
-                {
-                    Log.Write(string.Format("Operation message button count : {0}", PhotonGameClient.OperationMessageButtonCount));
-                    PhotonGameClient.OperationMessageButtonCount = 0;
-                }
-
-                // Every visit pushes the window ten minutes forward, so frequent visits keep the
-                // counter from resetting.
-                PhotonGameClient.LastPurchaseEnergyClearTime = DateTime.Now.AddMinutes(10);
-
-                // Past the configured maximum, a wait dialog is shown instead, and the buttons
-                // stay enabled.
-                if (PhotonGameClient.OperationMessageButtonCount > Configuration.PhotonGameClient.MaxOperationMessageButtonCount)
-                {
-                    LT.MessageDialog.ShowMessageDialog(MessageTypes.TooLongWait);
-
-                    return;
-                }
-                else
-                {
-                    LT.CommonUIController.DisableAllButtons();
-                }
-                #endregion InformationScreenInsufficientEnergy
-                break;
-            default:
-                break;
-        }
-    }
-
-    /// <summary>
-    /// With isLoading true only the loading panel closes; the common and online panels stay as they
-    /// are. Match subscriptions are always dropped.
-    /// </summary>
-    public void CloseInformationScreen(bool isLoading = false)
-    {
-        if (!isLoading)
-        {
-            this.InformationScreenCommon.SetActive(false);
-            this.InformationScreenOnline.SetActive(false);
-        }
-
-        this.InformationScreenLoading.SetActive(false);
 
         LT.SearchController.CancelOperationBegan -= this.CancelSeekMatchRequest;
         LT.SearchController.MatchFound -= this.MatchFound;

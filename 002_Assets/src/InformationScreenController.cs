@@ -8,7 +8,7 @@ using UnityEngine;
 /// Single shared pop-up. Each InformationScreenTypes value turns on its own set of widgets, and
 /// OnDisable turns off the same set, so a new screen type must be added to both switches.
 /// </summary>
-public class InformationScreenController : MonoBehaviour {
+public partial class InformationScreenController : MonoBehaviour {
 
       #region Fields
 

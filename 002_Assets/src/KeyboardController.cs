@@ -1,4 +1,3 @@
-using LegendaryLibrary.Utils;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using LegendaryLibrary.Models.General.CharacterData;
 using LegendaryLibrary.Models.General.SkillData;
-using LegendaryLibrary.Utils;
 using Skill = LegendaryLibrary.Models.General.SkillData.Skill;
 
 /// <summary>

@@ -25,12 +25,10 @@ using Assets.Scripts.GUI.Map;
 using Assets.Scripts.GUI.Map.Cloud;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.CharacterData;
-using LegendaryLibrary.Models.General.DailyReward;
 using LegendaryLibrary.Models.General.GameData;
 using LegendaryLibrary.Models.General.MapData;
 using LegendaryLibrary.Models.General.RewardData;
 using LegendaryLibrary.Models.General.SkillData;
-using LegendaryLibrary.Models.General.UpgradeData;
 using LegendaryLibrary.Models.General.Activity;
 
 /// <summary>

@@ -1,12 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Audio;
-using Assets.Scripts.GameManager;
-using Assets.Scripts.GameManager.Constants;
-using Assets.Scripts.GameManager.Core.Events;
-using Assets.Scripts.GUI.HUD;
-using Assets.Scripts.GUI.TutorialSystem.Base;
-using Assets.Scripts.GUI.TutorialSystem.Static;
-using LegendaryLibrary.Steam.Leaderboards;
 using Assets.Scripts.GUI.Window;
 using Assets.Scripts.GUI;
 

@@ -1,4 +1,3 @@
-using PanLocalization;
 using UnityEngine;
 public partial class Loc
 {

@@ -1,6 +1,5 @@
 using System;
 using Assets.Scripts.GUI.Window;
-using Assets.Scripts.Model;
 using Assets.Scripts.Models;
 using LegendaryLibrary.Models.General.Activity;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Assets.MiniJSON;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,15 +6,8 @@ using Assets.Scripts.GUI.Window;
 using LegendaryLibrary.Models.Documents.Guild;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.SocialData;
-using LegendaryLibrary.Models.General.ErrorTypes;
-using LegendaryLibrary.Models.General.MetaData;
 using LegendaryLibrary.Models.General.MapData;
-using LegendaryLibrary.Models.General.TournamentData;
-using LegendaryLibrary.Models.General.ClassData;
 using LegendaryLibrary.Models.General.CharacterData;
-using Assets.Scripts.GUI.Dialog;
-using ElementTypes = LegendaryLibrary.Models.General.ElementalData.ElementTypes;
-using Parser = LegendaryLibrary.CommonLib.LegendaryParser;
 
 /// <summary>
 /// Stage marker showing the friends or guild mates whose progress is on stage Index at the selected

@@ -1,4 +1,3 @@
-using Assets.Scripts.GUI.Dialog;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using Assets.Dranolio.PanScrollView;
 using DarkTonic.MasterAudio;
-using LegendaryLibrary.Models.Documents.Common;
 using LegendaryLibrary.Models.General.CharacterData;
 using LegendaryLibrary.Models.General.SocialData;
 

@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
-using LegendaryLibrary.Helpers;
 using LegendaryLibrary.Models.General;
 using UnityEngine;
-using Log = LegendaryLibrary.Helpers.Log;
 
 /// <summary>
 /// Channelled heal over time. While it runs the monk's collider is off and damage intake is

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using LegendaryLibrary.Helpers;
 using LegendaryLibrary.Models.General;
 using UnityEngine;
-using Log = LegendaryLibrary.Helpers.Log;
 
 /// <summary>
 /// Passive that sets TakeHealMultipler on an attacking Monk whose current target is this character.

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Linq;
-using LegendaryLibrary.Helpers;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

@@ -1,8 +1,6 @@
 using System.Collections;
-using LegendaryLibrary.Helpers;
 using LegendaryLibrary.Models.General;
 using UnityEngine;
-using Log = LegendaryLibrary.Helpers.Log;
 
 /// <summary>
 /// Temporary attack-speed change. The old attack speed is saved at cast and restored in SkillClear.

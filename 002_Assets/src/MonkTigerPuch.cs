@@ -1,8 +1,6 @@
 using System.Collections;
-using LegendaryLibrary.Helpers;
 using LegendaryLibrary.Models.General;
 using UnityEngine;
-using Log = LegendaryLibrary.Helpers.Log;
 
 /// <summary>
 /// A single strong hit on the target, applied after the wind-up.

@@ -8,7 +8,6 @@ using LegendaryLibrary.Models.Documents.Guild;
 using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General.MapData;
 using LegendaryLibrary.Photon.Operations;
-using LT.CommonUIController;
 using UnityEngine;
 
 /// <summary>

@@ -1,8 +1,6 @@
 using System.Collections;
-using LegendaryLibrary.Helpers;
 using LegendaryLibrary.Models.General;
 using UnityEngine;
-using Log = LegendaryLibrary.Helpers.Log;
 
 /// <summary>
 /// Active full heal plus a passive that shortens its own cooldown once after a successful use.

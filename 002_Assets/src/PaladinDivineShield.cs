@@ -1,8 +1,6 @@
 using System.Collections;
-using LegendaryLibrary.Helpers;
 using LegendaryLibrary.Models.General;
 using UnityEngine;
-using Log = LegendaryLibrary.Helpers.Log;
 
 /// <summary>
 /// Zeroes damage taken for Duration, and SkillClear restores the multiplier to 1.

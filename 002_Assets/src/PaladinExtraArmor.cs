@@ -1,7 +1,5 @@
-using LegendaryLibrary.Helpers;
 using LegendaryLibrary.Models.General;
 using UnityEngine;
-using Log = LegendaryLibrary.Helpers.Log;
 
 public class PaladinExtraArmor : LegendarySkill
 {

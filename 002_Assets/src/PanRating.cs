@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Game.Data.Service;
 using UnityEngine;
 
 /// <summary>

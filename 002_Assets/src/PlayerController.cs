@@ -2,7 +2,6 @@ using Assets.Dranolio.PanLog;
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.Activity;
-using LegendaryLibrary.Models.Information;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,10 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets.Dranolio.PanAssetBundle.Models;
 using LegendaryLibrary.Models.General.CharacterData;
-using Engine.Utility;
 using LegendaryLibrary.Models.General.ItemData;
 using LegendaryLibrary.Models.General.SkillData;
-using LegendaryLibrary.Models.General.Stats;
 using UnityEngine;
 using Spine;
 

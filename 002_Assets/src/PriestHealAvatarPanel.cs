@@ -6,7 +6,6 @@ using LegendaryLibrary;
 using UnityEngine;
 using Random = UnityEngine.Random;
 using LegendaryLibrary.Models.General;
-using LegendaryLibrary.Models.Actions;
 
 /// <summary>
 /// Panel of teammate portraits shown beside the healer. It opens on a tap of the healer, tracks the

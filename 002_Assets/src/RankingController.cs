@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.ProfileData;
-using LegendaryLibrary.Models.Hero;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary.Models.General.ProfileData;
-using LegendaryLibrary.Models.Hero;
 using UnityEngine;
 
 /// <summary>

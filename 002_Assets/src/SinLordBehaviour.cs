@@ -1,11 +1,8 @@
 using LegendaryLibrary.Models.General.CharacterData;
-using Engine.Utility;
 using Assets.Dranolio.PanAssetBundle.Models;
-using Engine.Connection.Handlers;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.ItemData;
 using LegendaryLibrary.Models.General.SkillData;
-using LegendaryLibrary.Models.General.Stats;
 using UnityEngine;
 using Spine;
 

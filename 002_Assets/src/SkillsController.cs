@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Controllers;
 using Assets.Scripts.GUI;
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary.Models.Documents.User;

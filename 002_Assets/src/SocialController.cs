@@ -9,10 +9,7 @@ using LegendaryLibrary.Models.Documents.Guild;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.AchievementsData;
 using LegendaryLibrary.Models.General.SocialData;
-using LegendaryLibrary.Models.Requests;
-using LegendaryLibrary.Models.Responses;
 using Newtonsoft.Json;
-using Assets.Scripts.Utilities;
 using Assets.Scripts.GUI.Window;
 using UnityEngine;
 

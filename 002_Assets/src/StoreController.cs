@@ -1,9 +1,5 @@
-using Assets.Scripts.GUI.Camping.Goblins;
-using Assets.Scripts.GUI.Common.FadeInOut;
-using Assets.Scripts.GUI.CommonUI.HomeScreenPopup;
 using Assets.Scripts.GUI.Store.StoreHelpers;
 using Assets.Scripts.GUI.Window;
-using com.mansion;
 using ExitGames.Client.Photon;
 using LegendaryLibrary;
 using LegendaryLibrary.Models.Documents.User;
@@ -11,7 +7,6 @@ using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.CharacterData;
 using LegendaryLibrary.Models.General.GameData;
 using LegendaryLibrary.Models.General.SocialData;
-using LegendaryLibrary.Models.Photon;
 using LegendaryLibrary.Photon.Operations;
 using Assets.Dranolio.PanInAppBilling.Models;
 using System;

@@ -1,8 +1,6 @@
 using LegendaryLibrary.Models.General;
-using Engine.Connection.Handlers;
 using LegendaryLibrary.Models.General.ItemData;
 using LegendaryLibrary.Models.General.SkillData;
-using Engine.Connection;
 using UnityEngine;
 using Spine;
 

@@ -1,4 +1,3 @@
-using LegendaryLibrary.Constants;
 using UnityEngine;
 
 /// <summary>

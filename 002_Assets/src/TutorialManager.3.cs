@@ -1,6 +1,5 @@
 using Assets.Scripts.GUI;
 using Assets.Scripts.GUI.Map;
-using Assets.Scripts.GUI.MessageBanner;
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary.Models.General.MapData;
 using LegendaryLibrary.Models.General.SpecialRewardBox;

@@ -1,13 +1,10 @@
 using Assets.Scripts.GUI;
 using Assets.Scripts.GUI.Window;
-using LegendaryLibrary.Models.Base;
 using LegendaryLibrary.Models.Documents.User;
 using UnityEngine;
 using LegendaryLibrary.Models.General.CharacterData;
 using LegendaryLibrary.Models.General.MapData;
 using DG.Tweening;
-using LegendaryLibrary.Models.General.Social.FirstUser;
-using LegendaryLibrary.Models.NetworkCommands.UseSkill;
 
 /// <summary>
 /// TutorialManager Class

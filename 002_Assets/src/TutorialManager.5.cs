@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Game.Tutorial;
 using Assets.Scripts.GUI;
-using Assets.Scripts.GUI.Machines;
-using Assets.Scripts.GUI.Popups;
 using Assets.Scripts.GUI.Window;
 using UnityEngine;
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts.GUI;
 using Assets.Scripts.GUI.Window;
-using LegendaryLibrary.Models.Documents.ActorData;
-using LegendaryLibrary.Models.Documents.Game;
 using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.ItemData;

@@ -2,13 +2,11 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using LegendaryLibrary.Models.General;
-using LegendaryLibrary.Models.Documents.General;
 using LegendaryLibrary.Models.General.MapData;
 using Assets.Scripts.GUI.Map;
 using Assets.Scripts.GUI.Window;
 using Assets.Scripts.GUI;
 using LegendaryLibrary.Models.Documents.User;
-using LegendaryLibrary.Models.General.CommonData;
 using LegendaryLibrary.Models.General.MapData.Tasks;
 using LegendaryLibrary.Models.General.SpecialRewardBox;
 

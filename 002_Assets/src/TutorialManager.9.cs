@@ -1,11 +1,8 @@
 using System;
 using System.Linq;
 using Assets.Dranolio.PanLog;
-using Assets.Plugins.Pixelplacement.iTween;
-using Assets.Scripts.GUI.Transitions;
 using Assets.Scripts.GUI.Window;
 using ExitGames.Client.Photon;
-using LegendaryLibrary.Game;
 using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Photon.Operations;

@@ -5,7 +5,6 @@ using System.Linq;
 using Assets.Scripts.ConnectionHelper;
 using Assets.Scripts.GUI.Vault.Upgrade;
 using Assets.Scripts.GUI.Window;
-using Assets.Scripts.GUI.Window.Common;
 using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.ItemData;

@@ -1,5 +1,4 @@
 using Assets.Scripts.GUI.Window;
-using LegendaryLibrary.Models.Documents.General;
 using System;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using LegendaryLibrary.Models.General;
 using UnityEngine;
-using Loc = Assets.Scripts.Models.Loc;
 
 /// <summary>
 /// Component with no members. It exists only so it can be attached.

@@ -1,4 +1,3 @@
-using Assets.Scripts.GUI.Common;
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General.ItemData;

@@ -2,7 +2,6 @@
 
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary;
-using LegendaryLibrary.Models.Collections;
 using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.CharacterData;

@@ -1,7 +1,7 @@
 #region
 
 using System.Collections.Generic;
-using Assets.Scripts.GamePlay.StageTaskController;
+using static Assets.Scripts.GamePlay.StageTaskController;
 using UnityEngine;
 
 #endregion

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Extensions;
 using Assets.Dranolio.PanLog;
 using Assets.Scripts.GUI.Window;
 using Spine;

@@ -13,8 +13,6 @@ using LegendaryLibrary.Models.General.MapData;
 using LegendaryLibrary.Models.General.MapData.Tasks;
 using LegendaryLibrary.Models.General.SocialData;
 using LegendaryLibrary.Models.General.SpecialRewardBox;
-using LegendaryLibrary.Models.Parameters.Request;
-using LegendaryLibrary.Models.Parameters.Response;
 using LegendaryLibrary.Photon.Operations;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary.Models.General.Activity;
-using LegendaryLibrary.Models.Helpers.Arena;
 using UnityEngine;
 
 /// <summary>

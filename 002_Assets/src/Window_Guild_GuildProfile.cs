@@ -6,7 +6,6 @@ using ExitGames.Client.Photon;
 using LegendaryLibrary;
 using LegendaryLibrary.Models.Documents.Guild;
 using LegendaryLibrary.Models.General.ProfileData;
-using LegendaryLibrary.Photon.Client;
 using LegendaryLibrary.Photon.Operations;
 using UnityEngine;
 

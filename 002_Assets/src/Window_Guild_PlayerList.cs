@@ -1,4 +1,3 @@
-using LegendaryLibrary.Lokalizasyon;
 using LegendaryLibrary.Models.Documents.Guild;
 using LegendaryLibrary.Photon.Operations;
 using UnityEngine;

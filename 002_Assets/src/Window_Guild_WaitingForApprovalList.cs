@@ -6,7 +6,6 @@ using LegendaryLibrary.Models.Documents.Guild;
 using LegendaryLibrary.Models.General.Activity;
 using LegendaryLibrary.Photon.Operations;
 using UnityEngine;
-using Loc = LegendaryLibrary.Localization.LocalizationText;
 
 /// <summary>
 /// Window Guild List Controller class.

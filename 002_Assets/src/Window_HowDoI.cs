@@ -1,6 +1,5 @@
 using LegendaryLibrary;
 using LegendaryLibrary.Models.Documents.User;
-using LegendaryLibrary.RuleSets.V1;
 using UnityEngine;
 
 /// <summary>

@@ -6,7 +6,6 @@ using System;
 using LegendaryLibrary.Models.Documents.User;
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary.Models.General;
-using LegendaryLibrary.Utilities;
 
 /// <summary>
 /// Gem production screen: selects a gem tier by centring it, starts, boosts, cancels and claims

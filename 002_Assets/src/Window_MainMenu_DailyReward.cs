@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using LegendaryLibrary.Models.General;
-using LegendaryLibrary.Models.Single.GameEvents;
 using LegendaryLibrary.Photon.Operations;
 using UnityEngine;
 

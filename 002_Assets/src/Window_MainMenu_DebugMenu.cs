@@ -1,8 +1,4 @@
-using Assets.Scripts.Buildings;
-using Assets.Scripts.GUI.GameUI.GameStone;
 using LegendaryLibrary.Models.General;
-using LegendaryLibrary.Models.Single.GameModels.Dranolio;
-using LegendaryLibrary.Models.Single.Pcvp;
 using LegendaryLibrary.Photon.Operations;
 using UnityEngine;
 

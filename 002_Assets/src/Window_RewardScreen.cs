@@ -3,16 +3,13 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-using Assets.Scripts.Common.Util;
 using Assets.Scripts.GUI.Window;
 
 using ExitGames.Client.Photon;
 
 using LegendaryLibrary;
-using LegendaryLibrary.Models.Documents.Game;
 using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
-using LegendaryLibrary.Models.General.ClosetData;
 using LegendaryLibrary.Models.General.ItemData;
 using LegendaryLibrary.Models.General.SpecialRewardBox;
 using LegendaryLibrary.Photon.Operations;

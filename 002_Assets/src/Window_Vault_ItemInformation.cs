@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.CharacterData;
 using LegendaryLibrary.Models.General.ItemData;
-using LegendaryLibrary.Models.Texts;
 
 using UnityEngine;
 using UserItem = LegendaryLibrary.Models.Documents.User.UserItem;

@@ -1,10 +1,7 @@
 using Assets.Dranolio.PanAssetBundle.Models;
 using LegendaryLibrary.Models.General.CharacterData;
-using Engine.Utility;
 using LegendaryLibrary.Models.General.ItemData;
 using LegendaryLibrary.Models.General.SkillData;
-using LegendaryLibrary.Models.General.Stats;
-using TurnBasedPro.Attackers;
 using UnityEngine;
 using Spine;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using LegendaryLibrary.Models.General.OfflineChanges;
-using LegendaryLibrary.Networking;
 
 namespace LegendaryLibrary.Models.General
 {

@@ -220,9 +220,6 @@ namespace LegendaryLibrary
         /// </summary>
         public void AddByte(byte value)
         {
-            if (1 + _length > _bufferSize)
-                throw new Exception("NetworkMessage buffer is full.");
-
             AddBytes(new[] { value });
         }
 

@@ -1,18 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using LegendaryLibrary.Controllers.Shared;
-using LegendaryLibrary.Controllers.Shared.CheatingMonitor.CheatingFileObjects;
-using LegendaryLibrary.Controllers.Shared.Payment.AppleReceiptVerifier.ValueObjects;
-using LegendaryLibrary.Controllers.Shared.Payment.TestAppleReceiptVerifier.ValueObjects;
 using LegendaryLibrary.Models.Documents.Guild;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.CharacterData;
-using LegendaryLibrary.Models.General.Common.LogData;
 using LegendaryLibrary.Models.General.MapData;
 using LegendaryLibrary.Models.General.Notifications;
-using LegendaryLibrary.Models.General.PreSetCharacterData;
-using ProudSockets;
 
 namespace LegendaryLibrary.Models.Documents.User {
     /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using ProudSockets;
 
 namespace LegendaryLibrary.Models.Documents.User {
     /// <summary>

@@ -1,10 +1,8 @@
-using ProudSockets;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using LegendaryLibrary.Models.General.MapData;
-using LegendaryLibrary.Controllers.Shared;
 
 namespace LegendaryLibrary.Models.Documents.User {
     /// <summary>

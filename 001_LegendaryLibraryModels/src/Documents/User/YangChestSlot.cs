@@ -1,4 +1,3 @@
-using ProudSockets;
 using System;
 using System.Linq;
 

@@ -38,27 +38,4 @@ namespace LegendaryLibrary.Models.General.AchievementsData {
         #region Fields
         #endregion Fields
     }
-
-    #region Enums
-
-    public enum EnemyKillType {
-
-        #region Values
-
-        Normal,
-
-        Election
-
-        #endregion Values
-    };
-    public enum ProgressAchievementSubType {
-
-        #region Values
-
-        Gathering,
-        Upgrade
-
-        #endregion Values
-    }
-    #endregion Enums
 }

@@ -1,10 +1,6 @@
 using LegendaryLibrary.Models.General.SocialData;
-using LegendaryLibrary.Models.General.SocialMedia;
-using ProudSockets;
 using System;
 using System.Collections.Generic;
-using Renmenex.Foundation.Models.General.SocialMedia;
-using Renmenex.Foundation.Models.General.SocialMedia.FacebookSocialMedia;
 
 namespace LegendaryLibrary.Models.General.AchievementsData
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using LegendaryLibrary.Models.General.Activity;
 using LegendaryLibrary.Models.General.RewardData;
-using LegendaryLibrary.Networking;
 using LegendaryLibrary.Models.General.MailboxData;
 using LegendaryLibrary.Models.General.SocialData;
 

@@ -1,4 +1,3 @@
-using LegendaryLibrary.Networking;
 
 namespace LegendaryLibrary.Models.General.OfflineChanges
 {

@@ -1,4 +1,3 @@
-using LegendaryLibrary.Networking;
 using LegendaryLibrary.Models.General.MapData;
 
 namespace LegendaryLibrary.Models.General.OfflineChanges

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using LegendaryLibrary.Models.General.MapData;
 using LegendaryLibrary.Models.Documents.Guild;
 using LegendaryLibrary.Models.Documents.User;
-using LegendaryLibrary.Networking;
 using LegendaryLibrary.Models.General.CharacterData;
 
 namespace LegendaryLibrary.Models.General.ProfileData

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using LegendaryLibrary.Networking;
 using LegendaryLibrary.Models.General.CharacterData;
-using LegendaryLibrary.Models.General.CharacterData.Enemy;
+using static LegendaryLibrary.Models.General.CharacterData.Enemy;
 
 namespace LegendaryLibrary.Models.General.ProfileData
 {

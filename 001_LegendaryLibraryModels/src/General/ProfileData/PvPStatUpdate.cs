@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using LegendaryLibrary.Networking;
 using LegendaryLibrary.Models.General.CharacterData;
 
 namespace LegendaryLibrary.Models.General.ProfileData

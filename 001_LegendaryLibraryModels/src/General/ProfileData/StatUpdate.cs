@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using LegendaryLibrary.Networking;
 
 namespace LegendaryLibrary.Models.General.ProfileData
 {

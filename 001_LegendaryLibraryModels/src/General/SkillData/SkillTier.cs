@@ -5,6 +5,10 @@ namespace LegendaryLibrary.Models.General.SkillData {
     public enum SkillTier : byte {
         One = 1,
         Two,
-        Three
+        Three,
+        // The same three tiers by the names SkillInfo uses.
+        Basic = One,
+        Advanced = Two,
+        Ultimate = Three
     }
 }

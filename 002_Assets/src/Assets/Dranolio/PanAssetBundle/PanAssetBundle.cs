@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using Assets.Dranolio.PanAssetBundle.Models;
 using Assets.Dranolio.PanDownloadManager;
-using Assets.Dranolio.PanDownloadManager.Models;
 using UnityEngine;
 
 namespace Assets.Dranolio.PanAssetBundle

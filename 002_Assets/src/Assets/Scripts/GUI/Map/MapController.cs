@@ -2,19 +2,14 @@ using System;
 using Assets.Dranolio.PanLog;
 using System.Collections.Generic;
 using Assets.Scripts.GUI.GoblinsSpoils;
-using Assets.Scripts.GUI.Script;
 using Assets.Scripts.GUI.Window;
 using System.Diagnostics;
 using System.Linq;
-using LegendaryLibrary.Models.Game.GameData;
 using LegendaryLibrary.Models.General;
-using LegendaryLibrary.Models.Player.UserData;
 using LegendaryLibrary.Photon.Operations;
 using UnityEngine;
 using LegendaryLibrary.Models.General.AdSalesData;
 using LegendaryLibrary.Models.General.MapData;
-using Utils = Assets.Scripts.GUI.Common.Utils;
-using Debug = PanDebug;
 
 namespace Assets.Scripts.GUI.Map
 {

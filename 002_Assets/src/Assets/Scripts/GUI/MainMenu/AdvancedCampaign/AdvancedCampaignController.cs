@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Dranolio.PanInAppBilling.Models;
 using Assets.Dranolio.PanLog;
-using Assets.Scripts.GUI.MainMenu.HTMLViews;
-using Assets.Scripts.GUI.Tutorial;
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.GameData;

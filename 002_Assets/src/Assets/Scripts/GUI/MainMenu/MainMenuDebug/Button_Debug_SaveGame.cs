@@ -2,7 +2,6 @@ using UnityEngine;
 using LegendaryLibrary.Photon.Operations;
 using System.Collections.Generic;
 using Photon;
-using LegendaryLibrary.Networking;
 using ExitGames.Client.Photon;
 
 namespace Assets.Scripts.GUI.MainMenu.MainMenuDebug {

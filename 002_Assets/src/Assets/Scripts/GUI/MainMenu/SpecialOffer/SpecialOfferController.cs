@@ -1,5 +1,4 @@
 using Assets.Dranolio.PanLog;
-using Assets.Scripts.GUI.MainMenu.HTMLViews;
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.GameData;

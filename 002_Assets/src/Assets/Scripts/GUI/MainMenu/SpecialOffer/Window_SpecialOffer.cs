@@ -1,9 +1,6 @@
 using System.Collections;
 using Assets.Scripts.Models;
-using LegendaryLibrary.Models.Game;
-using Loc = Assets.Scripts.Models.Loc;
 using UnityEngine;
-using LegendaryLibrary.Models.General.StorePrices;
 
 namespace Assets.Scripts.GUI.MainMenu.SpecialOffer
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using Assets.Scripts.Audio;
 
 using LegendaryLibrary.Models.General;
 

@@ -1,5 +1,4 @@
 using LegendaryLibrary;
-using LegendaryLibrary.Models.ClientActions.Store;
 
 namespace Assets.Scripts.GUI.Store.StoreHelpers {
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Assets.Dranolio.PanLog;
 using LegendaryLibrary;
-using LegendaryLibrary.Models.ClientActions.Store;
 using System.Text;
 using UnityEngine;
 

@@ -1,0 +1,158 @@
+// Stand-in for the game's game server: account, profile and ranking operations.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LegendaryLibrary;
+using LegendaryLibrary.Models.Documents.User;
+using LegendaryLibrary.Models.General;
+using LegendaryLibrary.Models.General.OfflineChanges;
+using LegendaryLibrary.Models.General.ProfileData;
+using LegendaryLibrary.Photon.Events;
+using LegendaryLibrary.Photon.Operations;
+
+namespace LegendaryServer
+{
+    public sealed partial class GameServer
+    {
+        /// <summary>
+        /// The daily reward amounts are not in the game's data, so the kept values come back as they are.
+        /// </summary>
+        private static void CollectReward(Call c)
+        {
+            c.SetCurrency();
+            c.Set(LocalParameterCode.ConsecutiveLogins, c.Data.ConsecutiveLogins);
+        }
+
+        private static void UpdateGameOptions(Call c)
+        {
+            var bs = new ByteStream((byte[])c.Get(ParameterCode.GameOptions));
+            var count = bs.GetInt32();
+            for (var i = 0; i < count; i++)
+                c.Data.GameOptions[(UserGameOptions)bs.GetByte()] = bs.GetBoolean();
+        }
+
+        /// <summary>
+        /// Achievement progress and new stage records made while offline are kept as reported.
+        /// </summary>
+        private static void SyncOfflineChanges(Call c)
+        {
+            foreach (var change in OfflineChange.DeserializeList(new ByteStream((byte[])c.Get(ParameterCode.OfflineChanges))))
+            {
+                var achievement = change as OfflineAchievementUnlockedChange;
+                if (achievement != null)
+                    c.Data.AchievementProgress[achievement.AchievementId] = achievement.AchievementProgress;
+                var record = change as OfflineMapNewRecordChange;
+                if (record != null)
+                    KeepScore(c.Data, record.MapId, record.MapMode, record.Score);
+            }
+        }
+
+        private static void BlockUser(Call c)
+        {
+            var userId = c.Text(ParameterCode.LoginId);
+            var block = (bool)c.Get(ParameterCode.DataTypeToBlock);
+            c.Data.BlockList.Remove(userId);
+            if (block) c.Data.BlockList.Add(userId);
+            c.Set(LocalParameterCode.BlockState, block);
+            c.Set(LocalParameterCode.UserId, userId);
+        }
+
+        private static ProfileData Profile(ServerUser user)
+        {
+            var data = user.Data;
+            var summary = user.Summary();
+            return new ProfileData
+            {
+                UserID = data.UserId,
+                Name = data.Name,
+                LastPlayedMapId = data.LastPlayedMapId,
+                MaxAchievedMapId = data.MaxAchievedMapId,
+                LastPlayedMapMode = data.LastPlayedMapMode,
+                MaxAchievedMapMode = data.MaxAchievedMapMode,
+                PvpData = data.PvpData,
+                StageScores = data.StageScores,
+                PartyHeroLevelAverage = data.PartyHeroLevelAverage,
+                EternalFightScores = data.EternalFightScores,
+                EternalFightDurations = data.EternalFightDurations,
+                MaxAchievedEternalFightWaves = data.MaxAchievedEternalFightWaves,
+                AchievementPoints = data.AchievementPoints,
+                PlatformUserID = data.PlatformUserID,
+                HighestLevelHero = summary.HighestLevelHero,
+                TeamScore = data.TeamScore,
+                UserGuildInfo = data.GuildInfo
+            };
+        }
+
+        private void OpponentProfile(Call c)
+        {
+            var other = _users.Find(c.Text(ParameterCode.LoginId));
+            if (other == null) c.Refuse(ErrorCode.InvalidUserID);
+            else c.Set(LocalParameterCode.ProfileData, Profile(other).Serialize());
+        }
+
+        private static byte[] SummaryList(IEnumerable<ServerUser> users)
+        {
+            var list = users.ToList();
+            var bs = new ByteStream();
+            bs.AddInt32(list.Count);
+            foreach (var user in list) bs.AddBytes(user.Summary().Serialize());
+            return bs.ToArray();
+        }
+
+        /// <summary>
+        /// Everyone kept, ordered for PvP by league then rank, and for PvE by the furthest stage
+        /// reached; the player's own place is its position in each list.
+        /// </summary>
+        private void TopPlayers(Call c)
+        {
+            var pvp = _users.ById.Values.OrderByDescending(u => u.Data.PvpData.League).ThenByDescending(u => u.Data.PvpData.Rank).ToList();
+            var pve = _users.ById.Values.OrderByDescending(u => u.Data.MaxAchievedMapMode).ThenByDescending(u => u.Data.MaxAchievedMapId).ToList();
+            var none = SummaryList(new ServerUser[0]);
+            c.Set(LocalParameterCode.CurrentPlayerPVPRank, pvp.IndexOf(c.User) + 1);
+            c.Set(LocalParameterCode.CurrentPlayerPVERank, pve.IndexOf(c.User) + 1);
+            c.Set(LocalParameterCode.PVP_TopPlayers, SummaryList(pvp));
+            c.Set(LocalParameterCode.PVP_TopPlayersBefore, none);
+            c.Set(LocalParameterCode.PVP_TopPlayersAfter, none);
+            c.Set(LocalParameterCode.PVE_TopPlayers, SummaryList(pve));
+            c.Set(LocalParameterCode.PVE_TopPlayersBefore, none);
+            c.Set(LocalParameterCode.PVE_TopPlayersAfter, none);
+            c.Set(LocalParameterCode.ProfilSummary, c.User.Summary().Serialize());
+        }
+
+        /// <summary>
+        /// Marks the reward as taken (-2, as the client does); the rewards themselves are not in
+        /// the data the server reads, so the balances come back unchanged.
+        /// </summary>
+        private static void ClaimAchievementReward(Call c)
+        {
+            var achievementId = c.Text(ParameterCode.AchievementId);
+            c.Data.AchievementProgress[achievementId] = -2;
+            c.Set(LocalParameterCode.AchievementId, achievementId);
+            c.SetCurrency();
+            c.SetEnergy();
+        }
+
+        private static void ConvertToFacebook(Call c)
+        {
+            c.User.SocialAccessToken = c.Text(ParameterCode.FacebookAccessToken);
+            c.Data.PlatformUserID = c.Text(ParameterCode.FacebookUserId) ?? "";
+            c.Data.PlatformType = PlatformTypes.Facebook;
+            SendEvent(c.Peer, EventCode.ConvertAccountToFacebookResult, new Dictionary<byte, object>
+            {
+                { (byte)LocalParameterCode.ErrorCode, (short)ErrorCode.Ok },
+                { (byte)LocalParameterCode.Crystal, c.Data.Crystal }
+            });
+        }
+
+        private static void ConvertToAccount(Call c)
+        {
+            c.User.Password = c.Text(ParameterCode.Password);
+            c.User.Email = c.Text(ParameterCode.Email);
+            c.Data.PlatformType = PlatformTypes.StandAlone;
+            SendEvent(c.Peer, EventCode.ConvertFacebookToAccountResult, new Dictionary<byte, object>
+            {
+                { (byte)LocalParameterCode.ErrorCode, (short)ErrorCode.Ok }
+            });
+        }
+    }
+}

@@ -1,0 +1,246 @@
+// Stand-in for the game's game server: stages, the eternal fight and battles against the computer; energy, progress, scores and experience kept on the user.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LegendaryLibrary;
+using LegendaryLibrary.Models.Documents.User;
+using LegendaryLibrary.Models.General.GameData;
+using LegendaryLibrary.Models.General.ItemData;
+using LegendaryLibrary.Models.General.MapData;
+using LegendaryLibrary.Models.General.SpecialRewardBox;
+using LegendaryLibrary.Photon.Operations;
+
+namespace LegendaryServer
+{
+    public sealed partial class GameServer
+    {
+        /// <summary>
+        /// Takes HeroEnergyDeductionAmount energy, or refuses NotEnoughEnergy with the energy kept.
+        /// </summary>
+        private bool SpendEnergy(Call c)
+        {
+            var constants = Constants(c);
+            if (constants == null) return false;
+            if (c.Data.Energy < constants.HeroEnergyDeductionAmount)
+            {
+                c.Refuse(ErrorCode.NotEnoughEnergy);
+                c.SetEnergy();
+                return false;
+            }
+            c.Data.Energy -= constants.HeroEnergyDeductionAmount;
+            c.Data.LastEnergyCalculationTime = DateTime.UtcNow;
+            c.SetEnergy();
+            return true;
+        }
+
+        private static void KeepScore(UserData data, int mapId, MapModes mode, int score)
+        {
+            Dictionary<MapModes, int> scores;
+            if (!data.StageScores.TryGetValue(mapId, out scores)) data.StageScores[mapId] = scores = new Dictionary<MapModes, int>();
+            int best;
+            if (!scores.TryGetValue(mode, out best) || score > best) scores[mode] = score;
+        }
+
+        private static byte[] EmptyRewardBox(PlayModes playMode)
+        {
+            var bs = new ByteStream();
+            bs.AddInt32(0);
+            bs.AddByte((byte)SpecialRewardBoxTiers.Tier1);
+            bs.AddByte((byte)playMode);
+            return bs.ToArray();
+        }
+
+        private void BeginStage(Call c)
+        {
+            c.User.PlayingMapId = c.Int(ParameterCode.DataTypeMapId);
+            c.User.PlayingMapMode = (MapModes)c.Int(ParameterCode.MapMode);
+            if (!SpendEnergy(c)) return;
+            c.Data.LastPlayedMapId = c.User.PlayingMapId;
+            c.Data.LastPlayedMapMode = c.User.PlayingMapMode;
+            c.Set(LocalParameterCode.MapId, c.User.PlayingMapId);
+            c.Set(LocalParameterCode.MapMode, (byte)c.User.PlayingMapMode);
+        }
+
+        /// <summary>
+        /// Adds experience as the client counts it: levels follow the game's ExperienceTable and
+        /// skill points are counted again.
+        /// </summary>
+        private void AddExperience(ServerUser user, Hero hero, int experience)
+        {
+            var table = Data.Settings.ExperienceTable;
+            hero.Experience += experience;
+            while (hero.Level < table.Length && hero.Experience > table[hero.Level])
+            {
+                hero.Experience -= table[hero.Level];
+                hero.Level++;
+            }
+            hero.UnspentSkillPoints = (hero.Level - 1) / 2 + 1 - hero.SpentSkillPoints.Values.Sum();
+            user.Data.MaxAchievedCharacterLevel = Math.Max(user.Data.MaxAchievedCharacterLevel, hero.Level);
+        }
+
+        /// <summary>
+        /// A won stage gives each surviving hero the stage's BaseExperienceReward and one item, at
+        /// random, of a party hero and of a type the stage drops (held waiting when its hero has no
+        /// free slot); the reported score and completed tasks are kept, and the progress moves on
+        /// as the client moves it. Gold and coins have no rule in the game's data, so none are given.
+        /// </summary>
+        private void EndStage(Call c)
+        {
+            var user = c.User;
+            var successful = (bool)c.Get(ParameterCode.IsSuccessful);
+            c.Set(LocalParameterCode.HasMapProgressChanged, successful);
+            if (!successful) return;
+            Stage stage;
+            var stageKey = (int)user.PlayingMapMode * 25 - 25 + user.PlayingMapId;
+            if (Data.Settings == null || Data.Items == null || Data.Stages == null || !Data.Stages.TryGetValue(stageKey, out stage))
+            {
+                c.Refuse(ErrorCode.MisconfiguredGameConstant);
+                return;
+            }
+            var partyTypes = user.Heroes.Values.Where(h => h.IsOnParty).Select(h => (CharacterTypes)(byte)h.CharacterId).ToList();
+            var candidates = Data.Items.Values.Where(i => partyTypes.Contains(i.CharacterType)).ToList();
+            var droppable = candidates.Where(i => stage.DroppableItemTypes.Contains(i.ItemType)).ToList();
+            if (droppable.Count > 0) candidates = droppable;
+            if (candidates.Count == 0)
+            {
+                c.Refuse(ErrorCode.ItemDataNotAvailable);
+                return;
+            }
+            var reward = candidates[_random.Next(candidates.Count)];
+            var rewardHero = user.Heroes[(int)reward.CharacterType];
+            var freeSlots = EmptySlots(user.Data, rewardHero);
+            if (freeSlots.Count == 0) user.WaitingItemId = reward.ItemId;
+            else rewardHero.Inventory.Add(freeSlots.Dequeue(), new UserItem { ItemId = reward.ItemId, Level = 0 });
+
+            var heroScores = new Dictionary<int, int>();
+            foreach (var heroId in (int[])c.Get(ParameterCode.SurvivedHeroes) ?? new int[0])
+            {
+                Hero hero;
+                if (!user.Heroes.TryGetValue(heroId, out hero)) continue;
+                heroScores[heroId] = stage.BaseExperienceReward;
+                AddExperience(user, hero, stage.BaseExperienceReward);
+            }
+
+            var data = user.Data;
+            var score = c.Int(ParameterCode.Score);
+            KeepScore(data, user.PlayingMapId, user.PlayingMapMode, score);
+            var tasks = c.Get(ParameterCode.CompletedTaskIndexes) as byte[];
+            if (tasks != null)
+            {
+                List<byte> done;
+                if (!data.CompletedStageTaskIndexes.TryGetValue(stageKey, out done)) data.CompletedStageTaskIndexes[stageKey] = done = new List<byte>();
+                done.AddRange(tasks.Where(t => !done.Contains(t)));
+            }
+            if (data.MaxAchievedMapMode == user.PlayingMapMode && data.MaxAchievedMapId < user.PlayingMapId)
+            {
+                if (user.PlayingMapId % Data.Settings.GameServerConstants.MapMaximumNumberOfMaps == 0)
+                {
+                    data.MaxAchievedMapId = 0;
+                    if (data.MaxAchievedMapMode != MapModes.Inferno) data.MaxAchievedMapMode++;
+                }
+                else if (data.MaxAchievedMapId == user.PlayingMapId - 1)
+                    data.MaxAchievedMapId++;
+            }
+
+            c.Set(LocalParameterCode.CoinEarned, 0);
+            c.Set(LocalParameterCode.CalculatedScore, score);
+            c.Set(LocalParameterCode.Gold, data.Gold);
+            c.Set(LocalParameterCode.ShopItemId, reward.ItemId);
+            c.Set(LocalParameterCode.HeroScores, heroScores);
+        }
+
+        private void StartEternalFight(Call c)
+        {
+            c.User.PlayingMapId = c.Int(ParameterCode.DataTypeMapId);
+            c.User.PlayingMapMode = (MapModes)c.Int(ParameterCode.MapMode);
+            if (!SpendEnergy(c)) return;
+            var constants = Data.Settings.GameServerConstants;
+            c.Set(LocalParameterCode.MapId, c.User.PlayingMapId);
+            c.Set(LocalParameterCode.MapMode, (byte)c.User.PlayingMapMode);
+            c.Set(LocalParameterCode.TotalThreatValue, constants.ThreatInitialValue);
+            c.Set(LocalParameterCode.ThreatValueIncrementFactor, constants.ThreatIncrementFactor);
+        }
+
+        /// <summary>
+        /// The reported threat value is the score, kept with the waves reached for the mode played.
+        /// </summary>
+        private static void FinishEternalFight(Call c)
+        {
+            var data = c.Data;
+            var mode = c.User.PlayingMapMode;
+            var score = c.Int(ParameterCode.TotalThreatValue);
+            var waves = c.Int(ParameterCode.CompletedWaves);
+            int best;
+            if (!data.EternalFightScores.TryGetValue(mode, out best) || score > best) data.EternalFightScores[mode] = score;
+            if (!data.MaxAchievedEternalFightWaves.TryGetValue(mode, out best) || waves > best) data.MaxAchievedEternalFightWaves[mode] = waves;
+            c.Set(LocalParameterCode.CoinEarned, 0);
+            c.Set(LocalParameterCode.CalculatedScore, score);
+            c.Set(LocalParameterCode.SpecialRewardBox, EmptyRewardBox(PlayModes.Survival));
+            c.Set(LocalParameterCode.HeroScores, new Dictionary<int, int>());
+        }
+
+        private static Dictionary<int, Hero> Party(ServerUser user)
+        {
+            return user.Heroes.Values.Where(h => h.IsOnParty).ToDictionary(h => h.CharacterId);
+        }
+
+        /// <summary>
+        /// Another kept user with a party, at random, for a battle against the computer playing
+        /// that user's heroes.
+        /// </summary>
+        private ServerUser Opponent(ServerUser user)
+        {
+            var others = _users.ById.Values.Where(u => u != user && u.Heroes.Values.Any(h => h.IsOnParty)).ToList();
+            return others.Count == 0 ? null : others[_random.Next(others.Count)];
+        }
+
+        private void StartAiBattle(Call c, ServerUser opponent)
+        {
+            if (opponent == null)
+            {
+                c.Refuse(ErrorCode.BattleNoMatchFound);
+                return;
+            }
+            if ((OperationCode)c.Request.OperationCode == OperationCode.PvPAiStartBattleRequest && !SpendEnergy(c)) return;
+            c.User.Opponent = opponent;
+            c.Set(LocalParameterCode.AiDifficulty, 1f);
+            c.Set(LocalParameterCode.UserName, opponent.Data.Name);
+            c.Set(LocalParameterCode.AchievementPoints, opponent.Data.AchievementPoints);
+            c.Set(LocalParameterCode.UserData, opponent.Data.PvpData.Serialize());
+            c.Set(LocalParameterCode.UserId, opponent.Id);
+            c.Set(LocalParameterCode.OpponentUserPlatformId, opponent.Data.PlatformUserID);
+            c.Set(LocalParameterCode.Characters, Hero.SerializeDictionary(Party(opponent)));
+        }
+
+        private static void CountBattle(UserData data, bool won)
+        {
+            var pvp = data.PvpData;
+            if (won)
+            {
+                pvp.WinCount++;
+                pvp.ConsecutiveWinCount++;
+                pvp.ConsecutiveLossCount = 0;
+                pvp.LongestWinStreak = Math.Max(pvp.LongestWinStreak, pvp.ConsecutiveWinCount);
+            }
+            else
+            {
+                pvp.LossCount++;
+                pvp.ConsecutiveLossCount++;
+                pvp.ConsecutiveWinCount = 0;
+            }
+            pvp.LastPvpDate = DateTime.UtcNow;
+        }
+
+        private static void FinishAiBattle(Call c)
+        {
+            var won = (bool)c.Get(ParameterCode.IsSuccessful);
+            CountBattle(c.Data, won);
+            c.User.Opponent = null;
+            c.Set(LocalParameterCode.HasMapProgressChanged, won);
+            c.Set(LocalParameterCode.UserData, c.Data.PvpData.Serialize());
+            c.Set(LocalParameterCode.CoinEarned, 0);
+            c.Set(LocalParameterCode.StageExperienceEarned, 0);
+            c.Set(LocalParameterCode.SpecialRewardBox, EmptyRewardBox(PlayModes.PvP));
+        }
+    }
+}

@@ -1,0 +1,53 @@
+// Stand-in for the game's server: starts the master and game server stand-ins in process, at the addresses the host's settings give.
+using System.Collections.Generic;
+using ExitGames.Client.Photon;
+using LegendaryLibrary.Models.General;
+using LegendaryLibrary.Models.General.ItemData;
+using LegendaryLibrary.Models.General.MapData;
+
+namespace LegendaryServer
+{
+    /// <summary>
+    /// The game's data files that the server reads like the client does (gamesettings, items, maps).
+    /// Operations whose price or reward comes from a missing part answer MisconfiguredGameConstant.
+    /// </summary>
+    public sealed class GameData
+    {
+        public GameSettings Settings;
+        public Dictionary<int, Item> Items;
+        public Dictionary<int, Stage> Stages;
+    }
+
+    /// <summary>
+    /// The entry point for the host and the tests: Start registers the master server at
+    /// masterAddress and the game server at gameAddress with the Photon stand-in; the master hands
+    /// gameAddress out to clients as the game server address.
+    /// </summary>
+    public static class ServerHost
+    {
+        public static UserStore Users { get; private set; }
+        public static MasterServer Master { get; private set; }
+        public static GameServer Game { get; private set; }
+        private static string _masterAddress;
+        private static string _gameAddress;
+
+        public static void Start(string masterAddress, string gameAddress, GameData data = null)
+        {
+            Stop();
+            _masterAddress = masterAddress;
+            _gameAddress = gameAddress;
+            Users = new UserStore(data ?? new GameData());
+            Master = new MasterServer(Users, gameAddress);
+            Game = new GameServer(Users);
+            PhotonServerRegistry.Register(masterAddress, Master);
+            PhotonServerRegistry.Register(gameAddress, Game);
+        }
+
+        public static void Stop()
+        {
+            if (_masterAddress != null) PhotonServerRegistry.Unregister(_masterAddress);
+            if (_gameAddress != null) PhotonServerRegistry.Unregister(_gameAddress);
+            _masterAddress = _gameAddress = null;
+        }
+    }
+}

@@ -1,0 +1,140 @@
+// Stand-in for the Unity engine: WWW and WWWForm, doing real file:// reads and HTTP requests (System.Net.Http) in the background.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public class WWW : IDisposable
+    {
+        static readonly HttpClient client = new HttpClient();
+        readonly Task work;
+        byte[] content = new byte[0];
+        string failure;
+        Dictionary<string, string> headers = new Dictionary<string, string>();
+
+        public WWW(string url) : this(url, null, null) { }
+
+        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
+
+        public WWW(string url, byte[] postData) : this(url, postData, null) { }
+
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+        {
+            this.url = url;
+            work = Task.Run(() => Fetch(url, postData, headers));
+        }
+
+        async Task Fetch(string url, byte[] postData, Dictionary<string, string> requestHeaders)
+        {
+            try
+            {
+                var uri = new Uri(url);
+                if (uri.IsFile) { content = File.ReadAllBytes(uri.LocalPath); return; }
+                var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, uri);
+                if (postData != null) request.Content = new ByteArrayContent(postData);
+                if (requestHeaders != null)
+                    foreach (var header in requestHeaders)
+                        if (!request.Headers.TryAddWithoutValidation(header.Key, header.Value) && request.Content != null)
+                            request.Content.Headers.TryAddWithoutValidation(header.Key, header.Value);
+                using (var response = await client.SendAsync(request))
+                {
+                    content = await response.Content.ReadAsByteArrayAsync();
+                    var received = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                    received["STATUS"] = "HTTP/" + response.Version + " " + (int)response.StatusCode + " " + response.ReasonPhrase;
+                    foreach (var header in response.Headers) received[header.Key.ToUpperInvariant()] = string.Join(", ", header.Value);
+                    foreach (var header in response.Content.Headers) received[header.Key.ToUpperInvariant()] = string.Join(", ", header.Value);
+                    headers = received;
+                    if (!response.IsSuccessStatusCode) failure = (int)response.StatusCode + " " + response.ReasonPhrase;
+                }
+            }
+            catch (Exception exception)
+            {
+                failure = exception.GetBaseException().Message;
+            }
+        }
+
+        public string url { get; private set; }
+        public bool isDone { get { return work.IsCompleted; } }
+        public float progress { get { return isDone ? 1f : 0f; } }
+        public string error { get { return isDone ? failure : null; } }
+        public byte[] bytes { get { return isDone ? content : new byte[0]; } }
+        public string text { get { return isDone ? new UTF8Encoding(false).GetString(content).TrimStart('\uFEFF') : ""; } }
+        public Dictionary<string, string> responseHeaders { get { return isDone ? headers : new Dictionary<string, string>(); } }
+
+        public Texture2D texture
+        {
+            get
+            {
+                var image = new Texture2D(2, 2);
+                image.LoadImage(bytes);
+                return image;
+            }
+        }
+
+        public AudioClip audioClip { get { return new AudioClip { name = Path.GetFileNameWithoutExtension(url) }; } }
+
+        public AssetBundle assetBundle { get { return isDone && failure == null ? new AssetBundle { name = Path.GetFileNameWithoutExtension(url) } : null; } }
+
+        public void Dispose() { }
+
+        public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
+
+        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s); }
+    }
+
+    public class WWWForm
+    {
+        readonly List<KeyValuePair<string, byte[]>> fields = new List<KeyValuePair<string, byte[]>>();
+        readonly List<string[]> files = new List<string[]>();
+        readonly string boundary = "----UnityStandIn" + Guid.NewGuid().ToString("N");
+
+        public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, byte[]>(fieldName, Encoding.UTF8.GetBytes(value ?? ""))); files.Add(null); }
+
+        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
+
+        public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
+
+        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
+        {
+            fields.Add(new KeyValuePair<string, byte[]>(fieldName, contents));
+            files.Add(new[] { fileName ?? fieldName + ".dat", mimeType ?? "application/octet-stream" });
+        }
+
+        bool Multipart { get { return files.Exists(file => file != null); } }
+
+        public Dictionary<string, string> headers
+        {
+            get { return new Dictionary<string, string> { { "Content-Type", Multipart ? "multipart/form-data; boundary=\"" + boundary + "\"" : "application/x-www-form-urlencoded" } }; }
+        }
+
+        public byte[] data
+        {
+            get
+            {
+                var stream = new MemoryStream();
+                for (int i = 0; i < fields.Count; i++)
+                {
+                    if (!Multipart)
+                    {
+                        var pair = (i > 0 ? "&" : "") + Uri.EscapeDataString(fields[i].Key) + "=" + Uri.EscapeDataString(Encoding.UTF8.GetString(fields[i].Value));
+                        var encoded = Encoding.UTF8.GetBytes(pair);
+                        stream.Write(encoded, 0, encoded.Length);
+                        continue;
+                    }
+                    var head = "--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + fields[i].Key + "\""
+                        + (files[i] != null ? "; filename=\"" + files[i][0] + "\"\r\nContent-Type: " + files[i][1] : "") + "\r\n\r\n";
+                    var headBytes = Encoding.UTF8.GetBytes(head);
+                    stream.Write(headBytes, 0, headBytes.Length);
+                    stream.Write(fields[i].Value, 0, fields[i].Value.Length);
+                    stream.Write(new byte[] { 13, 10 }, 0, 2);
+                }
+                if (Multipart) { var end = Encoding.UTF8.GetBytes("--" + boundary + "--\r\n"); stream.Write(end, 0, end.Length); }
+                return stream.ToArray();
+            }
+        }
+    }
+}
