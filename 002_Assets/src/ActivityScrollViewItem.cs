@@ -3,6 +3,7 @@ using UnityEngine;
 using System.Linq;
 using LegendaryLibrary.Photon.Operations;
 using LegendaryLibrary;
+using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.Documents.Guild;
 using LegendaryLibrary.Models.General.Activity;
 

@@ -255,7 +255,7 @@ public class ActivityTabController : MonoBehaviour
         {
             // The profile comes as a BSON byte payload and is parsed into GuildProfile before
             // joining.
-            byte[] response = (byte[])operationResponse.Parameters[(byte)LegendaryLibrary.Photon.Operations.Parameters.BsonResponse];
+            byte[] response = (byte[])operationResponse.Parameters[(byte)LegendaryLibrary.Photon.Operations.ParameterCode.Data];
             LegendaryLibrary.ByteStream byteStream = new LegendaryLibrary.ByteStream(response, false);
             LegendaryLibrary.Models.Documents.Guild.GuildProfile guildProfile = new LegendaryLibrary.Models.Documents.Guild.GuildProfile(byteStream);
             LT.GuildController.GuildMainWindowController.GuildProfileWindow.JoinGuild(guildProfile);

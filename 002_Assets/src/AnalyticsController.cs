@@ -15,6 +15,7 @@ using LegendaryLibrary.Models.General.SocialData;
 using LegendaryLibrary.Models.General.CharacterData;
 using LegendaryLibrary.Models.General.SpecialRewardBox;
 using LegendaryLibrary.Photon.Operations;
+using PremiumProductTypes = LegendaryLibrary.Models.General.GameData.PremiumProductType;
 
 using UnityEngine;
 

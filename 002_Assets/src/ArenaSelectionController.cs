@@ -1,5 +1,6 @@
 using LegendaryLibrary.Models.Documents.Guild;
 using LegendaryLibrary.Models.Documents.User;
+using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.CharacterData;
 using LegendaryLibrary.Models.General.MapData.MapProgress;
 using LegendaryLibrary.Models.General.RewardData;

@@ -54,7 +54,7 @@ public class AssassianShadowsReckoning : LegendarySkill
         // Damage intake is blocked while the skill is entered, then reopened only by SkillClear.
         Character.IsTakeDamageActive = false;
         Character.UsingSkill = true;
-        if (LT.Game.CurrentBattleMode >= GameMode.Online)
+        if (LT.Game.CurrentBattleMode >= BattleModes.Online)
         {
             Effect = CalculateEffect(Character.HeroInfos.SpentSkillPoints[SkillId]);
             // In online modes the attack multiplier grows by the level's EffectModifier1 and
@@ -95,7 +95,7 @@ public class AssassianShadowsReckoning : LegendarySkill
         SkillTickStarted = false;
         Character.IsTakeDamageActive = true;
 
-        if (LT.Game.CurrentBattleMode >= GameMode.Online)
+        if (LT.Game.CurrentBattleMode >= BattleModes.Online)
         {
             Character.AttackMultipler = 1f;
             Character.TakeDamageMultipler = 1f;

@@ -76,7 +76,7 @@ public class AssassinArmorBreak : LegendarySkill
         // The tint marks the target while its armor is reduced; SkillClear restores white.
         Target.SpineAnimation.color = new Color(0.05f, 1f, 0.89f);
 
-        if (LT.Game.CurrentBattleMode >= GameMode.Online)
+        if (LT.Game.CurrentBattleMode >= BattleModes.Online)
         {
             Effect = CalculateEffect(Character.HeroInfos.SpentSkillPoints[SkillId]);
             // The reduction equals current armor times EffectModifier1; SkillClear adds the same

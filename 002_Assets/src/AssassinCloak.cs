@@ -182,7 +182,7 @@ public class AssassinCloak : LegendarySkill
 
         // Frozen enemies are released only for a lone character on MyTeam in online modes; enemies
         // frozen on the OtherTeam branch are not released here.
-        if (LT.GameController.MyTeam.Count <= 1 && LT.GameController.MyTeam.Contains(Character) && LT.Game.CurrentBattleMode >= GameMode.Online)
+        if (LT.GameController.MyTeam.Count <= 1 && LT.GameController.MyTeam.Contains(Character) && LT.Game.CurrentBattleMode >= BattleModes.Online)
         {
             foreach (CharacterBehaviour enemy in LT.GameController.OtherTeam)
             {

@@ -65,7 +65,7 @@ public class AssassinDaggerStrike : LegendarySkill
         // Damage intake stays off during the wind-up; SkillClear reopens it.
         yield return new WaitForSeconds(LT.SkillInfos[SkillId].TimeToWaitBeforeExecution / TimeDivisionCount);
 
-        if (LT.Game.CurrentBattleMode >= GameMode.Online)
+        if (LT.Game.CurrentBattleMode >= BattleModes.Online)
         {
             Effect = CalculateEffect(Character.HeroInfos.SpentSkillPoints[SkillId]);
             // Online damage is a rolled hit times 1 plus EffectModifier1; other modes deal plain

@@ -18,7 +18,7 @@ public class AssassinDodge : LegendarySkill
         Log.Write("AssassinDodge.cs: CalculatePassiveEffect", string.Empty);
 
         // The flag stops repeated passive recalculation from subscribing twice.
-        if (!_isListening && LT.Game.CurrentBattleMode >= GameMode.Online)
+        if (!_isListening && LT.Game.CurrentBattleMode >= BattleModes.Online)
         {
             LT.GameController.GameCycleStarted += GameOnCycleStarted;
             LT.GameController.CharacterDead += GameOnCharacterDead;

@@ -268,7 +268,7 @@ public class AssetBundleController : MonoBehaviour
             // pending, only the previous map type's continent is kept.
             if (_previousBattleMode == BattleModes.Eternal || _lt.GameController.CurrentBattleMode == BattleModes.Eternal)
             {
-                if (_previousStageInfo.MapType == _currentStageInfo.MapType && _lt.GameController.CurrentBattleMode != BattleModes.Eternal && _lt.EternalController.CurrentEternalPackageBeforeTryAgain != EternalPackages.None)
+                if (_previousStageInfo.MapType == _currentStageInfo.MapType && _lt.GameController.CurrentBattleMode != BattleModes.Eternal && _lt.EternalController.CurrentEternalPackageBeforeTryAgain != PanABPackageIdentifiers.None)
                 {
                     UnloadAllContinentPackagesExceptCurrentMapType((int)_previousStageInfo.MapType);
                 }

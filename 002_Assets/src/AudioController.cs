@@ -710,11 +710,11 @@ public class AudioController : MonoBehaviour
         if (audioSource == null)
         {
             // A null source means the shared background source is used.
-            LegendaryTeamUtils.PlayAudio(BackgroundAudioSource, audioClip, isStopFirst: isStopFirst, isLoop: isLoop, delay: delay);
+            LegendaryTeamUtils.PlayAudio(BackgroundAudioSource, audioClip, stopFirst: isStopFirst, isLoop: isLoop, delay: delay);
         }
         else
         {
-            LegendaryTeamUtils.PlayAudio(audioSource, audioClip, isStopFirst: isStopFirst, isLoop: isLoop, delay: delay);
+            LegendaryTeamUtils.PlayAudio(audioSource, audioClip, stopFirst: isStopFirst, isLoop: isLoop, delay: delay);
         }
     }
 

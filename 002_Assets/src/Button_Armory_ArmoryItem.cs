@@ -2,7 +2,6 @@ using System;
 using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
 using UnityEngine;
-using UnityEngine.Rendering;
 using Object = System.Object;
 
 /// <summary>

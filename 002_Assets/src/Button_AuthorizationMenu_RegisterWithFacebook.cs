@@ -3,6 +3,7 @@ using System;
 using System.Text.RegularExpressions;
 using Assets.Scripts.GUI;
 using Assets.Scripts.GUI.Window;
+using LegendaryLibrary.Models.General;
 
 /// <summary>
 /// Takes a username for social registration, or converts the signed-in account when user data

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Photon;
 
 /// <summary>
 /// Sends the values chosen in the rank window to the server.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Photon;
 using LegendaryLibrary.Models.General.CharacterData;
 using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General.SocialData;

@@ -1,5 +1,4 @@
 using Assets.Scripts.GUI.Window;
-using Photon;
 
 /// <summary>
 /// The click handler does nothing.

@@ -1,4 +1,3 @@
-using Holoville.HOTween.Tweens;
 using LegendaryLibrary.Models.General;
 using UnityEngine;
 using LegendaryLibrary.Models.Documents.User;

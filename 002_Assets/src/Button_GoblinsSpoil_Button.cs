@@ -30,7 +30,7 @@ public class Button_GoblinsSpoil_Button : MonoBehaviour
         // tied to the controller's clock.
         while (timeLeft.TotalSeconds > 0)
         {
-            TimerLabel.text = string.Format("{0}", timeLeft.GetShortTimeWithShortString(true));
+            TimerLabel.text = string.Format("{0}", LegendaryTeamUtils.GetShortTimeWithShortString(timeLeft, true));
             yield return new WaitForSeconds(1);
             timeLeft = LegendaryTeam.Instance.MapController.GoblinsSpoilController.GetRemainingTimeForOffer();
         }

@@ -10,6 +10,6 @@ public class Button_GuildProfile_EditSettings : MonoBehaviour
     private void OnClick()
     {
         LegendaryTeam.Instance.CommonUIController.FireGuiButtonPressed();
-        WindowController.Instance.OpenChildWindow(WindowIdentifiers.Window_GuildProfile_EditSettings, hideCurrentWindow: false);
+        WindowController.Instance.OpenChildWindow(WindowIdentifiers.Window_GuildProfile_EditSettings, closeAllOtherChilds: false);
     }
 }

@@ -20,7 +20,7 @@ public class Button_LegendaryTeam_OpenWindow : MonoBehaviour
 			return;
 		}
 
-		if (LegendaryTeam.Instance.CurrentTutorialStep >= TutorialStep.Combat_Guide)
+		if (LegendaryTeam.Instance.CurrentTutorialStep >= LegendaryLibrary.Models.General.TutorialSteps.Combat_Guide)
 		{
 			gameObject.GetComponent<Collider>().enabled = true;
 			GetComponent<UISprite>().alpha = 1f;

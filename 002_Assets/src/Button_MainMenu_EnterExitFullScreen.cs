@@ -18,7 +18,7 @@ public class Button_MainMenu_EnterExitFullScreen : MonoBehaviour {
 	void OnClick () {
 		LegendaryTeam.Instance.FullScreenOperations ();
 		// After the toggle, so the icon shows the new mode.
-		LegendaryTeam.Instance.ArrangeFullScreenSprite (Sprite);
+		LegendaryTeam.Instance.ArrangeFullScreenSprite (Sprite, null, FullScreenButtonLocations.MainMenu);
 	}
 
 }

@@ -26,7 +26,7 @@ public class Button_MainMenu_GuildButton : LegendaryScrollViewButton
         if (!IsActive)
         {
             // The tooltip text depends on whether the tutorial manager disabled the button.
-            LT.CommonUIController.HelperItemToolTip.InitializeHelperToolTip(transform, gameObject.GetComponent<BoxCollider>(), !DisabledFromTutorialManager ? Loc.Get("Guild_TutorialDisabledButton") : Loc.Get("Tutorial_DisabledButtonTooltip"));
+            LT.CommonUIController.HelperItemToolTip.InitializeHelperToolTip(transform, gameObject.GetComponent<BoxCollider>(), !DisabledFromTutorialManager ? Loc.Get("Guild_TutorialDisabledButton") : Loc.Get("Tutorial_DisabledButtonTooltip"), new Vector3(0, 0, 0), ArrowPositionTypes.Bottom);
             return;
         }
 
@@ -44,7 +44,7 @@ public class Button_MainMenu_GuildButton : LegendaryScrollViewButton
     {
         if (!IsActive)
         {
-            LT.CommonUIController.HelperItemToolTip.InitializeHelperToolTip(transform, gameObject.GetComponent<BoxCollider>(), !DisabledFromTutorialManager ? Loc.Get("Guild_TutorialDisabledButton") : Loc.Get("Tutorial_DisabledButtonTooltip"));
+            LT.CommonUIController.HelperItemToolTip.InitializeHelperToolTip(transform, gameObject.GetComponent<BoxCollider>(), !DisabledFromTutorialManager ? Loc.Get("Guild_TutorialDisabledButton") : Loc.Get("Tutorial_DisabledButtonTooltip"), new Vector3(0, 0, 0), ArrowPositionTypes.Bottom);
         }
     }
 

@@ -9,7 +9,7 @@ public class Button_Mainmenu_Ranking : LegendaryScrollViewButton
     {
         if (LT.CommonUIController.HelperItemToolTip.IsToolTipOpened)
         {
-            LT.CommonUIController.HelperItemToolTip.CloseToolTip(bypassTimer: true);
+            LT.CommonUIController.HelperItemToolTip.CloseToolTip(closeImmediately: true);
         }
         if (IsActive)
         {
@@ -28,7 +28,7 @@ public class Button_Mainmenu_Ranking : LegendaryScrollViewButton
     {
            if (LT.CommonUIController.HelperItemToolTip.IsToolTipOpened)
         {
-            LT.CommonUIController.HelperItemToolTip.CloseToolTip(bypassTimer: true);
+            LT.CommonUIController.HelperItemToolTip.CloseToolTip(closeImmediately: true);
         }
         if (!IsActive)
         {

@@ -39,6 +39,6 @@ public class Button_Map_ContinueFight : LegendaryTeamButton
         LegendaryTeam.Instance.MapController.IsContinueFight = true;
         LegendaryTeam.Instance.MapController.SelectedStageDifficulty = mapMode;
         LegendaryTeam.Instance.MapController.SelectedStageId25 = stageId;
-        LegendaryTeam.Instance.LevelSelectionController.InitiliazeLevelSelectionWindow();
+        LegendaryTeam.Instance.LevelSelectionController.InitiliazeLevelSelectionWindow(true);
     }
 }

@@ -3,6 +3,7 @@ using LegendaryLibrary;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Photon.Operations;
 using UnityEngine;
+using SpecialRewardBox = LegendaryLibrary.Models.General.SpecialRewardBox;
 
 /// <summary>
 /// Shuffle button on the reward-box screen: pays the repick cost in crystals by default, or runs an
@@ -101,7 +102,7 @@ public class Button_RewardBox_Shuffle : MonoBehaviour
             // is hidden, and the buttons are laid out for the crystal path.
             LegendaryTeam.Instance.CommonUIController.RewardBoxScreen.HideDiscardedRewardBox(_discardedRewardBoxIndex);
             LegendaryTeam.Instance.CommonUIController.RewardBoxScreen.SetRewardContents();
-            LegendaryTeam.Instance.CommonUIController.RewardBoxScreen.ArrangeButtons(isForWatchAds: false);
+            LegendaryTeam.Instance.CommonUIController.RewardBoxScreen.ArrangeButtons(isShuffleOpen: false);
         }
         else
         {

@@ -1528,7 +1528,7 @@ public class CharacterBehaviour : MonoBehaviour {
     #region Main Menu Animations
 
     protected bool CheckOpenMainMenuAnimationRequirements() {
-        return WindowController.Instance.CurrentWindowIdentifier == WindowIdentifier.Main && !LT.MainMenuLeftSlideBoxController.IsOpened;
+        return WindowController.Instance.CurrentWindowIdentifier == WindowIdentifiers.MainMenu && !LT.MainMenuLeftSlideBoxController.IsOpened;
     }
 
     public virtual void MainMenuAnimation() {

@@ -3,6 +3,7 @@ using Assets.Dranolio.PanLog;
 using ExitGames.Client.Photon.Chat;
 using Newtonsoft.Json;
 using LegendaryLibrary;
+using LegendaryLibrary.Models.Documents.User;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -243,8 +244,8 @@ public class ChatController : MonoBehaviour, IChatClientListener
                         JSONObject chatMessageJSONObject = chatObject.Obj;
                         chatMessage.Channel = (int)chatMessageJSONObject["Channel"].Numb;
                         chatMessage.ChannelName = (string)chatMessageJSONObject["ChannelName"].Str;
-                        chatMessage.Rank = (Rank)(int)chatMessageJSONObject["Rank"].Numb;
-                        chatMessage.League = (League)(int)chatMessageJSONObject["League"].Numb;
+                        chatMessage.Rank = (byte)(int)chatMessageJSONObject["Rank"].Numb;
+                        chatMessage.League = (Leagues)(int)chatMessageJSONObject["League"].Numb;
                         chatMessage.MessageContent = (string)chatMessageJSONObject["MessageContent"].Str;
                         chatMessage.PlatformUserID = (string)chatMessageJSONObject["PlatformUserID"].Str;
                         chatMessage.GuildName = (string)chatMessageJSONObject["GuildName"].Str;

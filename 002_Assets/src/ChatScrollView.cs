@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Assets.Scripts.Models;
-using UnityEngine.Assertions.Must;
 using Assets.Dranolio.PanScrollView;
 
 public class ChatScrollView : PanScrollView<ChatMessage, ChatScrollViewItem>

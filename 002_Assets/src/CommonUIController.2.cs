@@ -1,6 +1,7 @@
 using Assets.Dranolio.PanLog;
 using Assets.Scripts.GUI.Window;
 using ExitGames.Client.Photon;
+using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.MapData;
 using LegendaryLibrary.Photon.Operations;
@@ -17,7 +18,6 @@ public partial class CommonUIController : MonoBehaviour
     public UILabel UILabelArenaCoinCount;
     public ButtonCrystalAddMore ButtonCrystalAddMore;
     public ButtonArenaCoinAddMore ButtonArenaCoinAddMore;
-    public RankPanelController RankPanel;
     private int _crystal = -1;
     private int _arenaCoin = -1;
     private TimeSpan _remainingTimeSpan = TimeSpan.Zero;

@@ -23,6 +23,7 @@ public partial class CommonUIController : MonoBehaviour
 	public Window_Common_CharacterToolTip CommonCharacterToolTip;
 	public Window_Common_HelperToolTip HelperItemToolTip;
 	public RankItem RankItem;
+	public RankPanelController RankPanel;
 
 	public GameObject Background;
 	public GameObject BackButton;

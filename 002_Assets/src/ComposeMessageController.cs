@@ -198,7 +198,7 @@ public class ComposeMessageController : MonoBehaviour
 
         PhotonGameClient.Instance.SendOperationRequest(OperationCode.ComposeMail, new Dictionary<byte, object>
         {
-            {ParameterCode.UserMailContent, mail.Serialize()}
+            {(byte)ParameterCode.UserMailContent, mail.Serialize()}
         });
     }
 
@@ -250,7 +250,7 @@ public class ComposeMessageController : MonoBehaviour
 
         PhotonGameClient.Instance.SendOperationRequest(OperationCode.GetUserInfoByUserName, new Dictionary<byte, object>
         {
-            {ParameterCode.UserName, userName}
+            {(byte)ParameterCode.UserName, userName}
         });
     }
 
@@ -267,7 +267,7 @@ public class ComposeMessageController : MonoBehaviour
 
             // The user information parameter is expected to hold a serialized ProfileSummary as a
             // byte array.
-            var profileSummary = new ProfileSummary(new ByteStream((byte[])operationResponse[ParameterCode.UserInformation], false));
+            var profileSummary = new ProfileSummary(new ByteStream((byte[])operationResponse[(byte)ParameterCode.UserInformation], false));
             // Rebuilds the form from the confirmed profile and keeps the current subject, which
             // gains a "Re: " prefix when it is not empty.
             InitializeMessage(profileSummary, MessageSubject.text);

@@ -436,7 +436,7 @@ public class ConvertAccountAndShowBannersController : MonoBehaviour
 	/// </summary>
 	private void MainWindowHasChanged(LegendaryTeamWindows currentWindow)
 	{
-		if (currentWindow == LegendaryTeamWindows.MainMenu && LT.CurrentTutorialStep >= TutorialController.HeroSelectionInformationsShown && WindowController.Instance.IsWindowOpenedByType(WindowTags.ConvertAccountAndShowBanners) && _canOpenRateDialog)
+		if (currentWindow == LegendaryTeamWindows.MainMenu && LT.CurrentTutorialStep >= TutorialSteps.HeroSelectionInformationsShown && WindowController.Instance.IsWindowOpenedByType(WindowTags.ConvertAccountAndShowBanners) && _canOpenRateDialog)
 		{
 			PanRating.Instance.RatingClosed += Instance_RatingClosed;
 			PanRating.Instance.InitializePanRating();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Photon;
 using ExitGames.Client.Photon;
 using LegendaryLibrary.Photon.Operations;
 using LegendaryLibrary.Models.Documents.User;

@@ -535,7 +535,7 @@ public partial class GameController {
     PauseButtonTransform.gameObject.SetActive(false);
     AutoAttackButtonTransform.gameObject.SetActive(false);
     SurrenderButtonTransformOnline.gameObject.SetActive(false);
-    LT.AudioController.FadeOutAudioClip(LT.GameController.BackgroundMusicAudioSource);
+    LT.AudioController.FadeOutAudioClip(LT.GameController.BackgroundMusicAudioSource, 5f);
 
     //Turn off wave indicators
     CurrentWaveProgressBar.value = 0;

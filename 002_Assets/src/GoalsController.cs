@@ -78,7 +78,7 @@ public class GoalsController : MonoBehaviour
     {
         // Only when no other window stays open is the energy bar position and its bar visibility
         // restored.
-        if (global::Assets.Scripts.GUI.Window.WindowController.Instance.CurrentWindowIdentifier == EnumWindowBase.None)
+        if (global::Assets.Scripts.GUI.Window.WindowController.Instance.CurrentWindowIdentifier == WindowIdentifiers.None)
         {
             _commonUiController.EnergyPanelController.transform.localPosition = _energyBarPos;
             global::Assets.Scripts.GUI.Window.WindowController.Instance.SetVisibleResourceBars(VisibleResourceBars.CurrencyEnergy);

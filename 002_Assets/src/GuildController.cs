@@ -429,7 +429,7 @@ public class GuildController : MonoBehaviour
                             });
                             GuildProfile.MemberCount++;
                             GuildProfile.GuildScore += guildMemberActivity.ProfileSummary.TeamScore;
-                            var allWaitings = WaitingForApprovalListListWindow.GetAllWaitingForApprovalData();
+                            allWaitings = WaitingForApprovalListListWindow.GetAllWaitingForApprovalData();
                             for (int i = allWaitings.Count - 1; i >= 0; i--)
                             {
                                 if (allWaitings[i].ActivityResult == GuildMemberActivityResultTypes.Waiting &&

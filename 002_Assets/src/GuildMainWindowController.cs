@@ -31,13 +31,13 @@ public class GuildMainWindowController : MonoBehaviour
         if (LT.GuildController.GuildProfile == null)
         {
             GuildProfileWindow.gameObject.SetActive(false);
-            LT.GuildController.ChangeTabObjectTransform(isForeground: false);
+            LT.GuildController.ChangeTabObjectTransform(amIInGuild: false);
         }
         else
         {
-            LT.GuildController.GuildMainWindowController.GuildProfileWindow.GetOrInitializeGuildProfile();
+            LT.GuildController.GuildMainWindowController.GuildProfileWindow.GetOrInitializeGuildProfile(true);
             GuildProfileWindow.gameObject.SetActive(true);
-            LT.GuildController.ChangeTabObjectTransform();
+            LT.GuildController.ChangeTabObjectTransform(true);
         }
     } 
 

@@ -96,7 +96,7 @@ public class HunterBlisteringShot : LegendarySkill
 
         // In Dungeon mode and the modes after it in the enum, damage is rolled with a skill
         // multiplier. In other modes the hit deals plain AttackPower.
-        if (LT.Game.CurrentBattleMode >= BattleMode.Dungeon)
+        if (LT.Game.CurrentBattleMode >= BattleModes.Online)
         {
             Effect = CalculateEffect(Character.HeroInfos.SpentSkillPoints[SkillId]);
             Target.DecreaseHealth(Character, Effect, DamageTypes.Normal);

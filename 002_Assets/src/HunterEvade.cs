@@ -176,7 +176,7 @@ public class HunterEvade : LegendarySkill
 
         bool isCritical;
 
-        var randomAttackDamage = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage,
+        float randomAttackDamage = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage,
             0,out isCritical ,(int)Character.HeroInfos.FinalCharacterStats.CriticalChance, 
             (int)Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
 

@@ -67,7 +67,7 @@ public class HunterFocus : LegendarySkill
 
         // The multiplier applies only in Dungeon mode and later modes, and SkillClear resets it
         // only in those modes.
-        if (LT.Game.CurrentBattleMode >= BattleMode.Dungeon)
+        if (LT.Game.CurrentBattleMode >= BattleModes.Online)
         {
             Effect = CalculateEffect(Character.HeroInfos.SpentSkillPoints[SkillId]);
 
@@ -157,7 +157,7 @@ public class HunterFocus : LegendarySkill
 
         SkillTickStarted = false;
 
-        if (LT.Game.CurrentBattleMode >= BattleMode.Dungeon)
+        if (LT.Game.CurrentBattleMode >= BattleModes.Online)
         {
             Character.AttackMultipler = 1f;
         }

@@ -81,7 +81,7 @@ public class HunterPiercingArrow : LegendarySkill
 		
 		PlaySelectedSkillAudio(HitAudio);
 		// Skill damage applies only in PvP or higher modes; other modes use plain AttackPower.
-		if (LT.Game.CurrentBattleMode >= BattleMode.PvP)
+		if (LT.Game.CurrentBattleMode >= BattleModes.Online)
         {
             Effect = CalculateEffect(Character.HeroInfos.SpentSkillPoints[SkillId]);
             Target.DecreaseHealth(Character, Effect, DamageTypes.Normal);
@@ -140,7 +140,7 @@ public class HunterPiercingArrow : LegendarySkill
     {
         Log.Write("GladiatorDefender.cs: CalculateEffect");
 
-        var normalDmg = RandomNumberGenerator.Instance.CalculateDamage((int) Character.CurrentMinDamage,
+        float normalDmg = RandomNumberGenerator.Instance.CalculateDamage((int) Character.CurrentMinDamage,
             (int) Character.CurrentMaxDamage, 0, out _, (int) Character.HeroInfos.FinalCharacterStats.CriticalChance,
             (int) Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
 

@@ -41,7 +41,7 @@ public class InboxMessage_ReportSender : MonoBehaviour
         // The subscription is shared with all operations; the handler ignores other codes and
         // stays subscribed until a ReportMessage response arrives.
         PhotonGameClient.OperationResponseReceived += PhotonGameClient_OperationResponseReceived;
-        PhotonGameClient.Instance.SendOperationRequest(LegendaryLibrary.Photon.Operations.OperationCode.ReportMessage, new System.Collections.Generic.Dictionary<byte, object> { { (byte)ParameterCode.MessageToReport, parameters.Serialize()} });
+        PhotonGameClient.Instance.SendOperationRequest(LegendaryLibrary.Photon.Operations.OperationCode.ReportMessage, new System.Collections.Generic.Dictionary<byte, object> { { (byte)LegendaryLibrary.Photon.Operations.ParameterCode.MessageToReport, parameters.Serialize()} });
 
     }
 

@@ -367,16 +367,16 @@ public partial class InformationScreenController : MonoBehaviour {
                   case InformationScreenTypes.Connecting:
                   case InformationScreenTypes.Error:
                   case InformationScreenTypes.Success:
-                        WindowController.Instance.OpenChildWindow(WindowIdentifiers.InformationScreen, openParentWindow: false, closeParentWindow: false, visibleResourceBars: VisibleResourceBars.None);
+                        WindowController.Instance.OpenChildWindow(WindowIdentifiers.InformationScreen, showCloseButton: false, visibleResourceBars: VisibleResourceBars.None);
                         break;
                   case InformationScreenTypes.GoldOrCrystal:
                         // Only GoldOrCrystal shows the currency bar. The caller's openCloseButton
                         // decides whether the parent window closes.
-                        WindowController.Instance.OpenChildWindow(WindowIdentifiers.InformationScreen, openParentWindow: false, closeParentWindow: _openCloseButton, visibleResourceBars: VisibleResourceBars.Currency);
+                        WindowController.Instance.OpenChildWindow(WindowIdentifiers.InformationScreen, showCloseButton: _openCloseButton, visibleResourceBars: VisibleResourceBars.Currency);
                         break;
                   case InformationScreenTypes.Confirmation:
                   case InformationScreenTypes.Information:
-                        WindowController.Instance.OpenChildWindow(WindowIdentifiers.InformationScreen, openParentWindow: false, closeParentWindow: false, visibleResourceBars: VisibleResourceBars.None);
+                        WindowController.Instance.OpenChildWindow(WindowIdentifiers.InformationScreen, showCloseButton: false, visibleResourceBars: VisibleResourceBars.None);
                         break;
             }
       }
@@ -493,7 +493,7 @@ public partial class InformationScreenController : MonoBehaviour {
                                     // they are already there or in a game.
                                     if (LT.CurrentWindow != LegendaryTeamWindows.MainMenu && LT.CurrentWindow != LegendaryTeamWindows.Game)
                                     {
-                                          LT.OpenWindow(LegendaryTeamWindows.MainMenu, openParentWindow: false);
+                                          LT.OpenWindow(LegendaryTeamWindows.MainMenu);
                                     }
 
                                     if (WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuRegisterationMenu))

@@ -45,8 +45,8 @@ public class InsufficentCrystal : InsufficentsBase {
             if (WindowController.Instance.IsWindowOpened(WindowIdentifiers.InformationScreenInsufficientCrystal) ||
                 WindowController.Instance.IsWindowOpened(WindowIdentifiers.InformationScreenInsufficientEnergy))
             {
-                  WindowController.Instance.CloseChildWindow(WindowIdentifiers.InformationScreenInsufficientEnergy, automaticOperations: VisibleResourceBars.Automatic);
-                  WindowController.Instance.CloseChildWindow(WindowIdentifiers.InformationScreenInsufficientCrystal, automaticOperations: VisibleResourceBars.Automatic);
+                  WindowController.Instance.CloseChildWindow(WindowIdentifiers.InformationScreenInsufficientEnergy, visibleResourceBars: VisibleResourceBars.Automatic);
+                  WindowController.Instance.CloseChildWindow(WindowIdentifiers.InformationScreenInsufficientCrystal, visibleResourceBars: VisibleResourceBars.Automatic);
             }
 
             LT.OpenWindow(LegendaryTeamWindows.Store, false);

@@ -776,7 +776,7 @@ public class InventorySystemDragDropSlot : MonoBehaviour
         {
             LegendaryTeamUtils.GetAndSetItemIcon(itemInfo, ref mSprite);
 
-            LegendaryTeamUtils.SlotIconControl(itemInfo, mSprite, SlotIconBack, SlotIconFront);
+            LegendaryTeamUtils.SlotIconControl(itemInfo, mSprite, SlotIconBack, SlotIconFront, null);
         }
 
         mSprite.MarkAsChanged();

@@ -376,7 +376,7 @@ public class InventorySystemRoot : MonoBehaviour
         }
     }
 
-    public static void FireSlotDragStarted(InventorySystemDragDropSlot slot, InventorySystemDragDropSlot targetSlot)
+    public static void FireSlotDragStarted(InventorySystemDragDropSlot slot, InventorySystemDragDropSlot targetSlot = null)
     {
         if (SlotDragStarted != null)
         {

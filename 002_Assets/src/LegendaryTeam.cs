@@ -58,6 +58,7 @@ public class LegendaryTeam : MonoBehaviour
     public PanConsole PanConsole;
 
     public AIController AIController;
+    public AiCommander AiCommander;
     public AdjustController AdjustController;
     public AudioController AudioController;
     public LoadingController LoadingController;

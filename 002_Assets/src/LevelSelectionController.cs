@@ -108,7 +108,7 @@ public class LevelSelectionController : MonoBehaviour
 
         if (!WindowController.Instance.IsWindowOpened(WindowIdentifiers.LevelSelection))
         {
-            WindowController.Instance.OpenChildWindow(WindowIdentifiers.LevelSelection, isUnderBlackBackground: false, setWindowDataValuesBackToLast: true, visibleResourceBars: visibleResourceBarsType, actionToInvoke: delegate
+            WindowController.Instance.OpenChildWindow(WindowIdentifiers.LevelSelection, visibleResourceBars: visibleResourceBarsType, actionToInvoke: delegate
             {
                 RepositionGrids();
 

@@ -86,6 +86,7 @@ public partial class Loc
 	public static string Vault_Inventory { get { return i.Get("Vault_Inventory");} }
 	public static string LegendaryTeam_Your_Team { get { return i.Get("LegendaryTeam_Your_Team");} }
 	public static string Login_Email { get { return i.Get("Login_Email");} }
+	public static string Login_Password { get { return i.Get("Login_Password");} }
 	public static string Game_Next_Level { get { return i.Get("Game_Next_Level");} }
 	public static string Game_Back_To_Menu { get { return i.Get("Game_Back_To_Menu");} }
 	public static string Game_Victory { get { return i.Get("Game_Victory");} }

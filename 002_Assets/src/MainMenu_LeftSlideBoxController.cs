@@ -146,11 +146,11 @@ public class MainMenu_LeftSlideBoxController : MonoBehaviour
 
             // Subscribed for every animation and removed in the completion handler, which ignores
             // other objects' animations.
-            Assets.Scripts.Animations.PanAnimation.AnimationCompleted +=
+            PanAnimation.AnimationCompleted +=
                 LeftSlideController_AnimationCompleted;
 
             // Slides the panel 575 units to the right of its current world position.
-            Assets.Scripts.Animations.PanAnimation.MoveLocal(gameObject, transform.localPosition,
+            PanAnimation.MoveLocal(gameObject, transform.localPosition,
                 transform.position + Vector3.right * 575,
                 1, 1, LeanTweenType.easeOutExpo, 0,
                 ScreenOperationsAfterAnimate.Open, null);
@@ -177,10 +177,10 @@ public class MainMenu_LeftSlideBoxController : MonoBehaviour
 
             LT.AudioController.PlayGuiAudio(CloseLeftSlideMenuAudioClip, null, 0f, false);
 
-            Assets.Scripts.Animations.PanAnimation.AnimationCompleted +=
+            PanAnimation.AnimationCompleted +=
                 LeftSlideController_AnimationCompleted;
 
-            Assets.Scripts.Animations.PanAnimation.MoveLocal(gameObject, transform.localPosition,
+            PanAnimation.MoveLocal(gameObject, transform.localPosition,
                 _initialPosition,
                 1, 1, LeanTweenType.easeOutExpo, 0,
                 ScreenOperationsAfterAnimate.Close, null);
@@ -202,7 +202,7 @@ public class MainMenu_LeftSlideBoxController : MonoBehaviour
         // handled here.
         if (go != gameObject)
             return;
-        Assets.Scripts.Animations.PanAnimation.AnimationCompleted -=
+        PanAnimation.AnimationCompleted -=
             LeftSlideController_AnimationCompleted;
 
         EnableCurrencyButtonColliders();

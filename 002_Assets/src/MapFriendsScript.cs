@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.GUI.Window;
-using DarkTonic.MasterAudio;
 using LegendaryLibrary.Models.Documents.User;
 using UnityEngine;
 using LegendaryLibrary.Models.Documents.Guild;

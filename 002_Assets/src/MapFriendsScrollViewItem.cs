@@ -1,5 +1,5 @@
 using Assets.Dranolio.PanScrollView;
-using DarkTonic.MasterAudio;
+using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.CharacterData;
 using LegendaryLibrary.Models.General.SocialData;
 
@@ -22,7 +22,7 @@ public class MapFriendsScrollViewItem : PanScrollViewItem<PlayerMapProgress>
 
         // Up to this tutorial step the fight button is turned off so the player cannot leave the
         // tutorial flow from here.
-        if (LegendaryTeam.Instance.CurrentTutorialStep <= TutorialStep.AtStartOfStageAgain)
+        if (LegendaryTeam.Instance.CurrentTutorialStep <= TutorialSteps.AtStartOfStageAgain)
         {
             FightButton.GetComponent<MapFriendsFight>().IsActive = false;
         }

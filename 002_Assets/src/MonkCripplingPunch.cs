@@ -61,7 +61,7 @@ public class MonkCripplingPunch : LegendarySkill
         Character.IsTakeDamageActive = true;
         Character.UsingSkill = false;
 
-        if(LT.GameController.CurrentBattleMode >= BattleMode.PvP)
+        if(LT.GameController.CurrentBattleMode >= BattleModes.Online)
         {
             Effect = CalculateEffect(Character.HeroInfos.SpentSkillPoints[SkillId]);
 
@@ -102,7 +102,7 @@ public class MonkCripplingPunch : LegendarySkill
 
         // The restore uses the same PvP check that applied the slow, so the attack speed is
         // written back only in those modes.
-        if (LT.GameController.CurrentBattleMode >= BattleMode.PvP)
+        if (LT.GameController.CurrentBattleMode >= BattleModes.Online)
         {
             Target.CurrentAttackSpeed = _tempSpeed;
         }

@@ -53,7 +53,7 @@ public class MonkEarthquake : LegendarySkill
         {
             // A tick deals damage straight away and then waits, so the first hit lands right after
             // the cast delay.
-            if (LT.Game.CurrentBattleMode >= BattleMode.PvP)
+            if (LT.Game.CurrentBattleMode >= BattleModes.Online)
             {
                 SkillOperations();
             }
@@ -137,7 +137,7 @@ public class MonkEarthquake : LegendarySkill
         Log.Write("MonkEarthquake.cs: CalculateEffect");
 
         // This roll uses the final min and max stats, not CurrentMinDamage and CurrentMaxDamage.
-        var normalDmg = RandomNumberGenerator.Instance.ArrangedRandom(Character.HeroInfos.FinalCharacterStats.MinDamage, Character.HeroInfos.FinalCharacterStats.MaxDamage);
+        float normalDmg = RandomNumberGenerator.Instance.ArrangedRandom(Character.HeroInfos.FinalCharacterStats.MinDamage, Character.HeroInfos.FinalCharacterStats.MaxDamage);
         normalDmg *= LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)level].EffectModifier1;
 
         return normalDmg;

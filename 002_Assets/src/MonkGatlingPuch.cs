@@ -60,7 +60,7 @@ public class MonkGatlingPuch : LegendarySkill
             TimeDivisionCount / (LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)SkillLevel].Period / TimeDivisionCount); i++)
         {
             yield return new WaitForSeconds(LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)SkillLevel].Period / TimeDivisionCount);
-            if(LT.Game.CurrentBattleMode >= BattleMode.PvP)
+            if(LT.Game.CurrentBattleMode >= BattleModes.Online)
             {
                 SkillOperations();
             }
@@ -159,7 +159,7 @@ public class MonkGatlingPuch : LegendarySkill
 
 	    bool isCritical;
         // The critical flag is rolled but not used here.
-        var normalDmg = RandomNumberGenerator.Instance.CalculateDamage((int) Character.CurrentMinDamage,
+        float normalDmg = RandomNumberGenerator.Instance.CalculateDamage((int) Character.CurrentMinDamage,
             (int) Character.CurrentMaxDamage, 0, out isCritical, (int) Character.HeroInfos.FinalCharacterStats.CriticalChance,
             (int) Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
 		normalDmg *= LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)level].EffectModifier1;

@@ -57,7 +57,7 @@ public class MonkMeditation : LegendarySkill
             yield return new WaitForSeconds(LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)this.SkillLevel].Period / this.TimeDivisionCount);
             // Heals are only applied in Multiplayer or higher battle modes. In lower modes the
             // channel still plays but restores no health.
-            if (LT.Game.CurrentBattleMode >= EBattleMode.Multiplayer)
+            if (LT.Game.CurrentBattleMode >= BattleModes.Online)
             {
                 this.Character.IncreaseHealth(this.Effect, DamageTypes.Normal);
             }

@@ -16,7 +16,7 @@ public class MonkPurifySoul : LegendarySkill
 
         // The _isListening flag keeps repeated passive recalculations from stacking
         // GameCycleStarted handlers.
-        if (!this._isListening && LT.Game.CurrentBattleMode >= EBattleMode.Multiplayer)
+        if (!this._isListening && LT.Game.CurrentBattleMode >= BattleModes.Online)
         {
             LT.GameController.GameCycleStarted += GameOnCycleStarted;
             this._isListening = true;

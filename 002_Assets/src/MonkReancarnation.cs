@@ -121,7 +121,7 @@ public class MonkReancarnation : LegendarySkill
         {
             // The freeze is undone only under the same last-on-team condition, and only in
             // Multiplayer or higher modes.
-            if (LT.GameController.MyTeam.Count <= 1 && LT.GameController.MyTeam.Contains(Character) && LT.Game.CurrentBattleMode >= EBattleMode.Multiplayer)
+            if (LT.GameController.MyTeam.Count <= 1 && LT.GameController.MyTeam.Contains(Character) && LT.Game.CurrentBattleMode >= BattleModes.Online)
             {
                 foreach (var enemy in LT.GameController.OtherTeam)
                 {
@@ -136,7 +136,7 @@ public class MonkReancarnation : LegendarySkill
         }
         else
         {
-            if (LT.GameController.OtherTeam.Count <= 1 && LT.GameController.OtherTeam.Contains(Character) && LT.Game.CurrentBattleMode >= EBattleMode.Multiplayer)
+            if (LT.GameController.OtherTeam.Count <= 1 && LT.GameController.OtherTeam.Contains(Character) && LT.Game.CurrentBattleMode >= BattleModes.Online)
             {
                 foreach (var ally in LT.GameController.MyTeam)
                 {

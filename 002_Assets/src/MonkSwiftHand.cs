@@ -41,7 +41,7 @@ public class MonkSwiftHand : LegendarySkill
         // Damage is blocked only during the cast wind-up.
         Character.IsTakeDamageActive = true;
 
-        if (LT.Game.CurrentBattleMode >= EBattleMode.Multiplayer)
+        if (LT.Game.CurrentBattleMode >= BattleModes.Online)
         {
             this.Effect = CalculateEffect(this.Character.HeroInfos.SpentSkillPoints[this.SkillId]);
             Character.CurrentAttackSpeed = Effect;
@@ -81,7 +81,7 @@ public class MonkSwiftHand : LegendarySkill
         this.SkillTickStarted = false;
         // The restore is limited to the same modes that applied the change, so lower modes keep
         // their speed.
-        if (LT.Game.CurrentBattleMode >= EBattleMode.Multiplayer)
+        if (LT.Game.CurrentBattleMode >= BattleModes.Online)
         {
             Character.CurrentAttackSpeed = this._tempSpeed;
         }

@@ -57,7 +57,7 @@ public class MonkTigerPuch : LegendarySkill
         yield return new WaitForSeconds(LT.SkillInfos[SkillId].TimeToWaitBeforeExecution / this.TimeDivisionCount);
 
         // Multiplayer modes use boosted rolled damage. Other modes use plain AttackPower.
-        if (LT.Game.CurrentBattleMode >= EBattleMode.Multiplayer)
+        if (LT.Game.CurrentBattleMode >= BattleModes.Online)
         {
             Effect = CalculateEffect(Character.HeroInfos.SpentSkillPoints[SkillId]);
             this.Target.DecreaseHealth(this.Character, Effect, DamageTypes.Normal);

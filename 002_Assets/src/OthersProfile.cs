@@ -6,6 +6,7 @@ using Assets.Scripts.GUI.Window;
 using ExitGames.Client.Photon;
 using LegendaryLibrary.Models.Documents.Guild;
 using LegendaryLibrary.Models.Documents.User;
+using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.MapData;
 using LegendaryLibrary.Photon.Operations;
 using UnityEngine;

@@ -41,7 +41,7 @@ public class PaladinDivineIntervention : LegendarySkill
         Character.CanUseSkill = false;
         yield return new WaitForSeconds(LT.SkillInfos[SkillId].TimeToWaitBeforeExecution / this.TimeDivisionCount);
 
-        if (LT.Game.CurrentBattleMode >= EBattleMode.Multiplayer)
+        if (LT.Game.CurrentBattleMode >= BattleModes.Online)
         {
             // Invulnerability starts only after the wind-up and only in Multiplayer modes.
             // SkillClear re-enables it unconditionally.

@@ -40,7 +40,7 @@ public class PaladinDivineShield : LegendarySkill
         var skillDuration = (skillInfo.SkillEffectsPerLevel[(SkillData.SkillTier)this.SkillLevel].Duration / this.TimeDivisionCount);
         Character.IsTakeDamageActive = false;
 
-        if (LT.Game.CurrentBattleMode >= EBattleMode.Multiplayer)
+        if (LT.Game.CurrentBattleMode >= BattleModes.Online)
         {
             Character.TakeDamageMultipler = 0;
         }
@@ -82,7 +82,7 @@ public class PaladinDivineShield : LegendarySkill
         this.SkillTickStarted = false;
         Character.IsTakeDamageActive = true;
 
-        if (LT.Game.CurrentBattleMode >= EBattleMode.Multiplayer)
+        if (LT.Game.CurrentBattleMode >= BattleModes.Online)
         {
             Character.TakeDamageMultipler = 1;
         }

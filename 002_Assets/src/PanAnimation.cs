@@ -243,6 +243,36 @@ public class PanAnimation : MonoBehaviour
     {
         LeanTween.cancelAll(callComplete);
     }
+
+    /// <summary>
+    /// Moves the given object by the given amount from where it stands, in the given time
+    /// </summary>
+    public void MoveWindowFasterByAmount(GameObject gameObjectToMove, float amountX, float amountY, float moveTime, LeanTweenType leanTweenType, ScreenOperationsAfterAnimate screenOperation)
+    {
+        Vector3 from = gameObjectToMove.transform.localPosition;
+        MoveLocal(gameObjectToMove, from, from + new Vector3(amountX, amountY, 0f), 0f, moveTime, leanTweenType, 0f, screenOperation);
+    }
+
+    /// <summary>
+    /// Scales the given object from its current scale to the given scale in the given time
+    /// </summary>
+    public void ScaleWindowByGivenValue(GameObject gameObjectToScale, Vector3 scale, float scaleTime, LeanTweenType leanTweenType, ScreenOperationsAfterAnimate screenOperation)
+    {
+        Scale(gameObjectToScale, gameObjectToScale.transform.localScale, scale, scaleTime, leanTweenType, 0f, screenOperation);
+    }
+
+    /// <summary>
+    /// Stops the running tweens of the given object, and of its children if asked
+    /// </summary>
+    public void StopITweenByGameObject(GameObject gameObjectToStop, bool includeChildren)
+    {
+        LeanTween.cancel(gameObjectToStop);
+        if (includeChildren)
+        {
+            foreach (Transform child in gameObjectToStop.transform)
+                StopITweenByGameObject(child.gameObject, true);
+        }
+    }
     #endregion
 
     #region Screen Animations

@@ -8,6 +8,7 @@ using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Photon.Operations;
 using LegendaryLibrary.Photon.Events;
 using LegendaryLibrary.Models.General.MapData.MapProgress;
+using ProfileData = LegendaryLibrary.Models.General.ProfileData;
 using Assets.Scripts.ConnectionHelper;
 using UnityEngine;
 using Assets.Dranolio.PanLog;
@@ -244,8 +245,8 @@ public class PhotonGameClient : MonoBehaviour, IPhotonPeerListener
         {
             foreach (KeyValuePair<byte, object> parameterData in parameters)
             {
-                if (parameterData.Key == ParameterCode.ProfileSecret || parameterData.Key == ParameterCode.Password ||
-                    parameterData.Key == ParameterCode.FacebookAccessToken)
+                if (parameterData.Key == (byte)ParameterCode.ProfileSecret || parameterData.Key == (byte)ParameterCode.Password ||
+                    parameterData.Key == (byte)ParameterCode.FacebookAccessToken)
                     continue;
 
                 _log.Notice(operationCode + " " + parameterData.Key + " " + parameterData.Value);
@@ -269,7 +270,7 @@ public class PhotonGameClient : MonoBehaviour, IPhotonPeerListener
         }
         else
         {
-            tempOpRequestKey = (int)parameters[ParameterCode.TempOpRequestKey];
+            tempOpRequestKey = (int)parameters[(byte)ParameterCode.TempOpRequestKey];
         }
 
         // The request is registered before it is sent or queued. It is removed in
@@ -1116,7 +1117,7 @@ public class PhotonGameClient : MonoBehaviour, IPhotonPeerListener
         // leave their entry in ConnectionHelper.
         if (operationResponse.Parameters.ContainsKey(ParameterCode.TempOpRequestKey))
         {
-            ConnectionHelper.RemoveOperationRequest((int)operationResponse.Parameters[ParameterCode.TempOpRequestKey]);
+            ConnectionHelper.RemoveOperationRequest((int)operationResponse.Parameters[(byte)ParameterCode.TempOpRequestKey]);
         }
 
         switch ((OperationCode)operationResponse.OperationCode)
@@ -1331,17 +1332,17 @@ public class PhotonGameClient : MonoBehaviour, IPhotonPeerListener
                         // An absent UserData or Heroes key throws KeyNotFoundException from the
                         // indexer. A value of the wrong type becomes null through the as-cast,
                         // while the MapProgress cast throws instead.
-                        var userParameter = eventData.Parameters[ParameterCode.UserData] as byte[];
+                        var userParameter = eventData.Parameters[(byte)ParameterCode.UserData] as byte[];
                         ByteStream byteStream = new ByteStream(userParameter);
                         LegendaryTeam.Instance.UserData = new UserData(byteStream);
 
-                        var mapProgressParameter = (byte[])eventData.Parameters[ParameterCode.MapProgress];
+                        var mapProgressParameter = (byte[])eventData.Parameters[(byte)ParameterCode.MapProgress];
                         ByteStream mapProgressStream = new ByteStream(mapProgressParameter);
                         MapProgress progress = new MapProgress(mapProgressStream);
                         LegendaryTeam.Instance.LevelSelectionController.MapProgress = progress;
 
                         // The server time arrives as DateTime ticks in a long.
-                        LegendaryTeamUtils.ServerTimeStamp = new DateTime((long)eventData.Parameters[ParameterCode.ServerTime]);
+                        LegendaryTeamUtils.ServerTimeStamp = new DateTime((long)eventData.Parameters[(byte)ParameterCode.ServerTime]);
                         GetProfileDataRequest();
                         // The difference is server time minus the client's current UTC time. For
                         // example, a server at 12:00:05 and a client at 12:00:00 UTC gives +5 s.
@@ -1353,7 +1354,7 @@ public class PhotonGameClient : MonoBehaviour, IPhotonPeerListener
                         // at the rename-hero tutorial step. Otherwise the local heroes are kept.
                         if (LegendaryTeam.Instance.Heroes == null || _game.IsRegistration || LegendaryTeam.Instance.CurrentTutorialStep == TutorialSteps.RenameHeroIntro)
                         {
-                            var heroParameter = eventData.Parameters[ParameterCode.Heroes] as byte[];
+                            var heroParameter = eventData.Parameters[(byte)ParameterCode.Heroes] as byte[];
                             byteStream = new ByteStream(heroParameter);
                             LegendaryTeam.Instance.Heroes = Hero.DeserializeDictionary(byteStream);
                         }

@@ -99,7 +99,7 @@ public class PlayerController : MonoBehaviour
 
     private void OpenActivityTabOnStart()
     {
-        if (LT.CurrentTutorialStep < ETutorialStep.AfterReceivingPowerDrink)
+        if (LT.CurrentTutorialStep < TutorialSteps.AfterReceivingPowerDrink)
         {
             return;
         }

@@ -51,7 +51,7 @@ public class PriestBehaviour : CharacterBehaviour
 			yield break;
 		
 		// Below Normal mode the heal amount keeps the current AttackPower.
-		if (LegendaryTeam.Instance.Game.CurrentBattleMode >= BattleModeName.Normal)
+		if (LegendaryTeam.Instance.Game.CurrentBattleMode >= BattleModes.Online)
 		{
 			bool isCritical;
 			AttackPower = RandomNumberGenerator.Instance.CalculateDamage((int)CurrentMinDamage, (int)CurrentMaxDamage,

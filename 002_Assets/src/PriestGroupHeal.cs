@@ -111,7 +111,7 @@ public class PriestGroupHeal : LegendarySkill
 
         // The status is reset only in battle mode Three and above; in lower modes the caster keeps
         // the Skill status.
-        if (LT.Game.CurrentBattleMode >= BattleMode.Three)
+        if (LT.Game.CurrentBattleMode >= BattleModes.Online)
             Character.CurrentStatus = Character.CurrentTargetBehaviour != null
                                           ? CharacterStatus.Attacking
                                           : CharacterStatus.Standing;
@@ -121,7 +121,7 @@ public class PriestGroupHeal : LegendarySkill
         Log.Write("PriestPointBoost.cs: CalculateEffect");
 
         bool I;
-        var damage = RandomNumberGenerator.Instance.CalculateDamage((int) Character.CurrentMinDamage,
+        float damage = RandomNumberGenerator.Instance.CalculateDamage((int) Character.CurrentMinDamage,
                                                                     (int) Character.CurrentMaxDamage, 0, out I,
                                                                     (int) Character.HeroInfos.FinalCharacterStats.CriticalChance,
                                                                     (int) Character.HeroInfos.FinalCharacterStats.CriticalMultipler);

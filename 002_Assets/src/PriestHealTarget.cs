@@ -66,7 +66,7 @@ public class PriestHealTarget : LegendarySkill
 
         // Mode Three and above heals by the rolled effect; lower modes heal by the caster's
         // AttackPower.
-        if (LT.Game.CurrentBattleMode >= BattleMode.Three)
+        if (LT.Game.CurrentBattleMode >= BattleModes.Online)
             Target.IncreaseHealth(Effect, DamageTypes.Normal);
         else
             Target.IncreaseHealth(Character.AttackPower, DamageTypes.Normal);
@@ -85,7 +85,7 @@ public class PriestHealTarget : LegendarySkill
         {
             Destroy(_skill.gameObject);
         }
-        if (LT.Game.CurrentBattleMode >= BattleMode.Three)
+        if (LT.Game.CurrentBattleMode >= BattleModes.Online)
             Character.CurrentStatus = Character.CurrentTargetBehaviour != null
                                           ? CharacterStatus.Attacking
                                           : CharacterStatus.Standing;
@@ -106,7 +106,7 @@ public class PriestHealTarget : LegendarySkill
         Log.Write("PriestPointBoost.cs: CalculateEffect");
 
         bool I;
-        var damage = RandomNumberGenerator.Instance.CalculateDamage((int) Character.CurrentMinDamage,
+        float damage = RandomNumberGenerator.Instance.CalculateDamage((int) Character.CurrentMinDamage,
                                                                     (int) Character.CurrentMaxDamage, 0, out I,
                                                                     (int) Character.HeroInfos.FinalCharacterStats.CriticalChance,
                                                                     (int) Character.HeroInfos.FinalCharacterStats.CriticalMultipler);

@@ -75,7 +75,7 @@ public class PriestHolyShield : LegendarySkill
 
         // The multiplier shrinks by the modifier. For example, 0.3 takes 1.0 to 0.7; the shield
         // only has this effect in mode Three and above.
-        if (LT.Game.CurrentBattleMode >= BattleMode.Three)
+        if (LT.Game.CurrentBattleMode >= BattleModes.Online)
             Target.TakeDamageMultipler *= 1 - (LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)SkillLevel].EffectModifier1);
 
         StatusArrangmentAfterSkill();
@@ -114,7 +114,7 @@ public class PriestHolyShield : LegendarySkill
         SkillTickStarted = false;
         // Sets the multiplier back to exactly 1, removing any other change to it as well, not only
         // this shield's.
-        if (LT.Game.CurrentBattleMode >= BattleMode.Three)
+        if (LT.Game.CurrentBattleMode >= BattleModes.Online)
             Target.TakeDamageMultipler = 1.0f;
 
         if (_skill != null)
@@ -134,7 +134,7 @@ public class PriestHolyShield : LegendarySkill
         Log.Write("PriestPointBoost.cs: CalculateEffect");
 
         bool I;
-        var damage = RandomNumberGenerator.Instance.CalculateDamage((int) Character.CurrentMinDamage,
+        float damage = RandomNumberGenerator.Instance.CalculateDamage((int) Character.CurrentMinDamage,
                                                                     (int) Character.CurrentMaxDamage, 0, out I,
                                                                     (int) Character.HeroInfos.FinalCharacterStats.CriticalChance,
                                                                     (int) Character.HeroInfos.FinalCharacterStats.CriticalMultipler);

@@ -112,7 +112,7 @@ public class PriestMassHeal : LegendarySkill
         Log.Write("PriestPointBoost.cs: CalculateEffect");
 
         bool I;
-        var damage = RandomNumberGenerator.Instance.CalculateDamage((int) Character.CurrentMinDamage,
+        float damage = RandomNumberGenerator.Instance.CalculateDamage((int) Character.CurrentMinDamage,
                                                                     (int) Character.CurrentMaxDamage, 0, out I,
                                                                     (int) Character.HeroInfos.FinalCharacterStats.CriticalChance,
                                                                     (int) Character.HeroInfos.FinalCharacterStats.CriticalMultipler);

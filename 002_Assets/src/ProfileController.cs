@@ -6,6 +6,7 @@ using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.MapData;
 using LegendaryLibrary.Models.General.ProfileData;
+using SkillTypes = LegendaryLibrary.Models.General.SkillData.Skill.SkillTypes;
 using UnityEngine;
 
 /// <summary>

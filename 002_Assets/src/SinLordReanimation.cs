@@ -78,7 +78,7 @@ public class SinLordReanimation : LegendarySkill
 		{
 			// In multiplayer modes each tick charges the caster Effect health as the price of the
 			// revive.
-			if (LT.Game.CurrentBattleMode >= Game.BattleMode.Multiplayer)
+			if (LT.Game.CurrentBattleMode >= BattleModes.Online)
 				Character.DecreaseHealth(null, Effect, DamageTypes.Normal);
 
 			yield return new WaitForSeconds(LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)SkillLevel].Period / TimeDivisionCount);
@@ -120,7 +120,7 @@ public class SinLordReanimation : LegendarySkill
 
 		Target.MovementSpeedBeforeSlowMotion = Target.HeroInfos.FinalCharacterStats.MovementSpeed;
 
-		if (LT.Game.CurrentBattleMode >= Game.BattleMode.Multiplayer)
+		if (LT.Game.CurrentBattleMode >= BattleModes.Online)
 		{
 			// Effect is the per-tick cost to the caster and is set only in multiplayer modes. The
 			// heal uses EffectModifier1 of max HP; for example, 1000 HP × 0.5 restores 500.

@@ -92,7 +92,7 @@ public class SinLordShadowBolt : LegendarySkill
 
 		PlaySelectedSkillAudio(HitAudio);		
 		// Outside multiplayer modes the hit uses plain AttackPower instead of the computed Effect.
-		Target.DecreaseHealth(Character, LT.Game.CurrentBattleMode >= Game.BattleMode.Multiplayer ? Effect : Character.AttackPower, DamageTypes.Normal);
+		Target.DecreaseHealth(Character, LT.Game.CurrentBattleMode >= BattleModes.Online ? Effect : Character.AttackPower, DamageTypes.Normal);
 		yield return new WaitForSeconds(1);
 		SkillClear();
 	}
@@ -139,7 +139,7 @@ public class SinLordShadowBolt : LegendarySkill
 	{
 		Log.Write("GladiatorDefender.cs: CalculateEffect", string.Empty);
 		bool critical;
-		var effect = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage, 0, out critical, (int)Character.HeroInfos.FinalCharacterStats.CriticalChance, (int)Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+		float effect = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage, 0, out critical, (int)Character.HeroInfos.FinalCharacterStats.CriticalChance, (int)Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
 		// The roll is scaled by 1 + EffectModifier1. For example, a 100 roll with 0.5 gives 150.
 		effect *= 1 + LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)level].EffectModifier1;
 		return effect;

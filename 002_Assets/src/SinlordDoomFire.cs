@@ -68,7 +68,7 @@ public class SinlordDoomFire : LegendarySkill
 		// 3 gives 3.
 		for (var i = 0; i < LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)SkillLevel].Duration / TimeDivisionCount / (LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)SkillLevel].Period / TimeDivisionCount); i++)
 		{
-			if (LT.Game.CurrentBattleMode >= Game.BattleMode.Multiplayer)
+			if (LT.Game.CurrentBattleMode >= BattleModes.Online)
 				Target.DecreaseHealth(Character, Effect, DamageTypes.Normal);
 
 			// The purple tint is reapplied on every tick and reset to white in SkillClear.
@@ -129,7 +129,7 @@ public class SinlordDoomFire : LegendarySkill
 	{
 		Log.Write("SinLordReanimation.cs: CalculateEffect", string.Empty);
 		bool critical;
-		var effect = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage, 0, out critical, (int)Character.HeroInfos.FinalCharacterStats.CriticalChance, (int)Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+		float effect = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage, 0, out critical, (int)Character.HeroInfos.FinalCharacterStats.CriticalChance, (int)Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
 		// The damage roll is scaled by 1 + EffectModifier1. For example, 100 with 0.3 gives 130.
 		effect *= LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)level].EffectModifier1 + 1;
 		return effect;

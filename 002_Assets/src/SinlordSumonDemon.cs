@@ -30,7 +30,7 @@ public class SinlordSumonDemon : LegendarySkill
 
         Character.SkillToBeUsed = (int) SkillData.FixedSkillIds.NormalAttack;
         Log.Write("SinlordSumonDemon.cs: SkillStart", string.Empty);
-        Character.CurrentStatus = CharacterBehaviour.CharacterStatus.Skill;
+        Character.CurrentStatus = CharacterStatus.Skill;
         SkillLevel = (byte)Character.HeroInfos
             .SpentSkillPoints[SkillId];
         var pos = Character.transform.position;
@@ -127,7 +127,7 @@ public class SinlordSumonDemon : LegendarySkill
         SkillOperations(false);
         if (_skill != null)
             Destroy(_skill.gameObject);
-        Character.CurrentStatus = CharacterBehaviour.CharacterStatus.Standing;
+        Character.CurrentStatus = CharacterStatus.Standing;
         LegendaryTeam.Instance.GameController.ShowSkillButtons();
     }
 

@@ -88,7 +88,7 @@ public class StoreController : MonoBehaviour
         LT.CommonUIController.EnergyPanelController.gameObject.SetActive(false);
         if (!LT.Payment.IsInitialized)
         {
-            LT.InformationScreenController.InitializeInformationScreen(InformationScreenTypes.Loading, string.Empty, 0f, 0f, "InformationScreen_", true, string.Empty, string.Empty, InformationScreenButtons.None);
+            LT.InformationScreenController.InitializeInformationScreen(InformationScreenTypes.Loading, string.Empty, 0, 0, "InformationScreen_", true, string.Empty, string.Empty, InformationScreenButtons.None);
             LT.Payment.PaymentSystemInitialized += PaymentSystemInitialized;
             LT.Payment.PaymentSystemFailed += PaymentSystemFailed;
 
@@ -417,7 +417,7 @@ public class StoreController : MonoBehaviour
         // bought; null if the SKU is not in the catalogue.
         _currentPuchasingItemInfo = AllStoreItemInfos.Values.ToList().Find(storeItemInfo => storeItemInfo.SkusId == item);
         LT.Payment.PurchaseItem(item);
-        LT.InformationScreenController.InitializeInformationScreen(InformationScreenTypes.Loading, string.Empty, 0f, 0f, "InformationScreen_", true, string.Empty, string.Empty, InformationScreenButtons.None);
+        LT.InformationScreenController.InitializeInformationScreen(InformationScreenTypes.Loading, string.Empty, 0, 0, "InformationScreen_", true, string.Empty, string.Empty, InformationScreenButtons.None);
     }
 
     public void ActivateStoreEvents()
@@ -455,7 +455,7 @@ public class StoreController : MonoBehaviour
         LT.Payment.PaymentSystemInitialized -= PaymentSystemInitialized;
         LT.Payment.PaymentSystemFailed -= PaymentSystemFailed;
 
-        LT.InformationScreenController.InitializeInformationScreen(InformationScreenTypes.Error, Loc.Store_ConnectionFailure, 0f, 0f, "InformationScreen_", true, string.Empty, string.Empty, InformationScreenButtons.None);
+        LT.InformationScreenController.InitializeInformationScreen(InformationScreenTypes.Error, Loc.Store_ConnectionFailure, 0, 0, "InformationScreen_", true, string.Empty, string.Empty, InformationScreenButtons.None);
         _log.Write("Payment System Failed",string.Empty);
     }
 
@@ -658,7 +658,7 @@ public class StoreController : MonoBehaviour
     private void WindowController_AllWindowsClosed()
     {
         WindowController.AllWindowsClosed -= WindowController_AllWindowsClosed;
-        LT.InformationScreenController.InitializeInformationScreen(InformationScreenTypes.Information, "Store_Payment_Success", 0f, 0f, "InformationScreen_", true, string.Empty, string.Empty, InformationScreenButtons.None);
+        LT.InformationScreenController.InitializeInformationScreen(InformationScreenTypes.Information, "Store_Payment_Success", 0, 0, "InformationScreen_", true, string.Empty, string.Empty, InformationScreenButtons.None);
         // Listens for any window closing and filters to the information screen, so the first
         // common information screen closed restores the panels.
         WindowController.WindowClosed += StoreController_InformationWindowClosed;
@@ -728,14 +728,14 @@ public class StoreController : MonoBehaviour
 
         if (isSuccess)
         {
-            LT.InformationScreenController.InitializeInformationScreen(InformationScreenTypes.Information, "PurchaseSuccessful", 0f, 0f, "InformationScreen_", true, string.Empty, string.Empty, InformationScreenButtons.None);
+            LT.InformationScreenController.InitializeInformationScreen(InformationScreenTypes.Information, "PurchaseSuccessful", 0, 0, "InformationScreen_", true, string.Empty, string.Empty, InformationScreenButtons.None);
             RemoveFromPaymentHelper();
         }
         else
         {
             string errorCode = ((ErrorCode)operationResponse.ReturnCode).ToString();
             _log.Warning(string.Format("Registration Error! ErrorCode = {0}", errorCode), string.Empty);
-            LT.InformationScreenController.InitializeInformationScreen(InformationScreenTypes.Information, errorCode, 0f, 0f, "InformationScreen_", true, string.Empty, string.Empty, InformationScreenButtons.None);
+            LT.InformationScreenController.InitializeInformationScreen(InformationScreenTypes.Information, errorCode, 0, 0, "InformationScreen_", true, string.Empty, string.Empty, InformationScreenButtons.None);
         }
     }
 
@@ -762,7 +762,7 @@ public class StoreController : MonoBehaviour
         // The short wait lets the loading screen close before the result screen opens.
         yield return new WaitForSeconds(time);
         LT.InformationScreenController.CloseInformationScreen(true);
-        LT.InformationScreenController.InitializeInformationScreen(informationScreenType, text, 0f, 0f, "InformationScreen_", true, string.Empty, string.Empty, InformationScreenButtons.None);
+        LT.InformationScreenController.InitializeInformationScreen(informationScreenType, text, 0, 0, "InformationScreen_", true, string.Empty, string.Empty, InformationScreenButtons.None);
     }
 
     private void PaymentCancelled(string itemID)

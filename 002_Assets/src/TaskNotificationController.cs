@@ -80,7 +80,7 @@ public class TaskNotificationController : MonoBehaviour
 
     private IEnumerator TaskNotificationSlideOperation(StageTask stageTask)
     {
-        if (_currentTaskStatus == StageTaskController.TaskStatus.isCompleted)
+        if (_currentTaskStatus == StageTaskController.TaskStatus.Completed)
         {
             TaskTitle.text = Loc.StageTask_Completed;
             IconSuccess.gameObject.SetActive(true);

@@ -78,7 +78,7 @@ public class Throwable : MonoBehaviour
     /// </summary>
     private void InitializeThrowableSound()
     {
-        if (LegendaryTeam.Instance.SoundStatus == SoundStatus.Mute)
+        if (LegendaryTeam.Instance.SoundStatus == AudioStatus.Off)
         {
             HitAudio.enabled = false;
         }
@@ -150,7 +150,7 @@ public class Throwable : MonoBehaviour
             _isExplosionAnimationCompleted = true;
         }
 
-        if (LegendaryTeam.Instance.SoundStatus != SoundStatus.Mute && HitAudio != null)
+        if (LegendaryTeam.Instance.SoundStatus != AudioStatus.Off && HitAudio != null)
         {
             HitAudio.Play();
             while (HitAudio.isPlaying)

@@ -4,7 +4,6 @@ using LegendaryLibrary.Models.Documents.User;
 using UnityEngine;
 using LegendaryLibrary.Models.General.CharacterData;
 using LegendaryLibrary.Models.General.MapData;
-using DG.Tweening;
 
 /// <summary>
 /// TutorialManager Class
@@ -174,7 +173,7 @@ public partial class TutorialManager : MonoBehaviour
                     TutorialInstructions.RemoveFromScene();
                     LT.GameController.PleaseWaitMessageTransform.gameObject.SetActive(true);
 
-                    _enemy = LT.GameController.GetEnemy(moveEnemy: false);
+                    _enemy = LT.GameController.GetEnemy(LT.MapController.SelectedStageId25);
                     // The enemy is moved onto the hero's row before it walks in, so the attack
                     // hint lines up horizontally.
                     _enemy.transform.position = new Vector3(_enemy.transform.position.x, LT.CharacterTransforms[1].position.y, _enemy.transform.position.z);
@@ -309,7 +308,7 @@ public partial class TutorialManager : MonoBehaviour
                     LT.Characters[4].CurrentStatus = CharacterStatus.Standing;
                     LT.GameController.DecreaseHealthCompleted += PriestHasTakenDamage;
                     LT.GameController.IsCursorEventsEnabled = false;
-                    var newEnemy = LT.GameController.GetEnemy(moveEnemy: false);
+                    var newEnemy = LT.GameController.GetEnemy(LT.MapController.SelectedStageId25);
                     // The old enemy is moved off-screen, 240 units past the right border, before
                     // the new enemy becomes the tracked one.
                     _enemy.CharacterTransform.localPosition = new Vector3(LT.GameController.RightBorderTransform.transform.localPosition.x + 240, 0);
@@ -373,7 +372,7 @@ public partial class TutorialManager : MonoBehaviour
                 {
                     SetCursorToDefaultIcon();
                     // Forces a jump past the remaining steps of this section.
-                    IncreaseTutorialStep(overrideSteps: true);
+                    IncreaseTutorialStep();
                     break;
                 }
         }

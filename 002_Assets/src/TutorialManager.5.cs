@@ -520,7 +520,7 @@ public partial class TutorialManager : MonoBehaviour
 
                 //Show the marker to equip item button
                 if (FindAndReturnAppropriateTransform(_equipItemButtonString) != null)
-                    MarkToClickObject(FindAndReturnAppropriateTransform(_equipItemButtonString, true));
+                    MarkToClickObject(FindAndReturnAppropriateTransform(_equipItemButtonString, true), MarkerPosition.TopToBottom);
                 else
                     ProceedToNextStep();
                 break;

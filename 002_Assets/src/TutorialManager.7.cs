@@ -386,7 +386,7 @@ public partial class TutorialManager : MonoBehaviour
                 LT.MapController.DisableMapNavigate = false;
                 // updateUntilNewTutorialHasCome is false here, and the method returns right after
                 // advancing. The next step then starts from the point it was given.
-                IncreaseTutorialStep(updateUntilNewTutorialHasCome:false);
+                IncreaseTutorialStep();
                 ProceedToNextStep();
                 return;
         }

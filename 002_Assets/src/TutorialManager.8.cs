@@ -277,7 +277,7 @@ public partial class TutorialManager : MonoBehaviour
     /// <summary>
     ///     Increases tutorial step if it is released as need or passes it for tutorial simulator.
     /// </summary>
-    private void IncreaseTutorialStep(int nextTutorialStartStepPoint, bool save = true)
+    private void IncreaseTutorialStep(int nextTutorialStartStepPoint = -1, bool save = true)
     {
         if (save)
         {

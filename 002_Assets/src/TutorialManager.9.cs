@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Assets.Dranolio.PanLog;
+using Assets.Plugins.Pixelplacement.iTween;
 using Assets.Scripts.GUI.Window;
 using ExitGames.Client.Photon;
 using LegendaryLibrary.Models.Documents.User;
@@ -502,7 +503,7 @@ public partial class TutorialManager : MonoBehaviour
             // Subscribed per request. The handler unsubscribes itself only when the
             // PostSyncTutorialProgress response arrives.
             PhotonGameClient.OperationResponseReceived += SyncTutorialStepCompleted;
-            PhotonGameClient.Instance.PostSyncTutorialProgressRequest((int)currentStepValue);
+            PhotonGameClient.Instance.PostSyncTutorialProgressRequest(currentStepValue);
         }
     }
 

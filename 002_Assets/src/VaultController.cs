@@ -484,6 +484,25 @@ public class VaultController : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The upgrade runs in the item upgrade window; the vault's upgrade buttons hand on to it.
+    /// The upgrade is paid by the gem made beforehand, so the button's payment type is not sent.
+    /// </summary>
+    public void UpgradeItem(PaymentTypes paymentType)
+    {
+        ItemUpgrade.StartUpgradeItem(ItemUpgrade.ItemUpgradeGemsWindow.ActiveGemType);
+    }
+
+    public void UpgradeAgain()
+    {
+        ItemUpgrade.UpgradeAgain();
+    }
+
+    public void ExitUpgrade()
+    {
+        WindowController.Instance.CloseChildWindow(WindowIdentifiers.VaultItemUpgrade);
+    }
+
     private void InitializeSlots()
     {
         // Any previously shown character is cleared and put back before the active hero is placed

@@ -147,15 +147,15 @@ public class Window_Armory_ItemComparison : MonoBehaviour
 			LeftPanelStatArmorLabel.text = string.Format(
 														"{0:f0} {1}",
 														Mathf.Floor(_armoryController.SelectedItem.ItemStats.Armor),
-														LegendaryTeamUtils.GetColoredStatChangeText(Mathf.Floor(_armoryController.SelectedItem.ItemStats.Armor - gearedStats.Armor)));
+														LegendaryTeamUtils.GetColoredStatChangeText(Mathf.Floor(_armoryController.SelectedItem.ItemStats.Armor - gearedStats.Armor), false));
 			LeftPanelStatHealthLabel.text = string.Format(
 														"{0:f0} {1}",
 														Mathf.Floor(_armoryController.SelectedItem.ItemStats.HitPoints),
-														LegendaryTeamUtils.GetColoredStatChangeText(Mathf.Floor(_armoryController.SelectedItem.ItemStats.HitPoints - gearedStats.HitPoints)));
+														LegendaryTeamUtils.GetColoredStatChangeText(Mathf.Floor(_armoryController.SelectedItem.ItemStats.HitPoints - gearedStats.HitPoints), false));
 			LeftPanelStatAttackLabel.text = string.Format(
 														"{0:f0} {1}",
 														Mathf.Floor(leftPanelAttack),
-														LegendaryTeamUtils.GetColoredStatChangeText(Mathf.Floor(leftPanelAttack - rightPanelAttack)));
+														LegendaryTeamUtils.GetColoredStatChangeText(Mathf.Floor(leftPanelAttack - rightPanelAttack), false));
 
 
 			RightPanelItemNameLabel.text = LegendaryTeamUtils.GetLocalizedItemName(gearedItem, heroGearedItem.Level);
@@ -189,9 +189,9 @@ public class Window_Armory_ItemComparison : MonoBehaviour
         else
 		{
 			// With nothing equipped, the difference equals the item's own value.
-			LeftPanelStatArmorLabel.text = string.Format("{0:f0} {1}", Mathf.Floor(_armoryController.SelectedItem.ItemStats.Armor), LegendaryTeamUtils.GetColoredStatChangeText(Mathf.Floor(_armoryController.SelectedItem.ItemStats.Armor)));
-			LeftPanelStatHealthLabel.text = string.Format("{0:f0} {1}", Mathf.Floor(_armoryController.SelectedItem.ItemStats.HitPoints), LegendaryTeamUtils.GetColoredStatChangeText(Mathf.Floor(_armoryController.SelectedItem.ItemStats.HitPoints)));
-			LeftPanelStatAttackLabel.text = string.Format("{0:f0} {1}", Mathf.Floor(leftPanelAttack), LegendaryTeamUtils.GetColoredStatChangeText(Mathf.Floor(leftPanelAttack)));
+			LeftPanelStatArmorLabel.text = string.Format("{0:f0} {1}", Mathf.Floor(_armoryController.SelectedItem.ItemStats.Armor), LegendaryTeamUtils.GetColoredStatChangeText(Mathf.Floor(_armoryController.SelectedItem.ItemStats.Armor), false));
+			LeftPanelStatHealthLabel.text = string.Format("{0:f0} {1}", Mathf.Floor(_armoryController.SelectedItem.ItemStats.HitPoints), LegendaryTeamUtils.GetColoredStatChangeText(Mathf.Floor(_armoryController.SelectedItem.ItemStats.HitPoints), false));
+			LeftPanelStatAttackLabel.text = string.Format("{0:f0} {1}", Mathf.Floor(leftPanelAttack), LegendaryTeamUtils.GetColoredStatChangeText(Mathf.Floor(leftPanelAttack), false));
 
 			ResetRightPanelLabels();
 		}

@@ -80,7 +80,7 @@ public class Window_Armory_ItemInformation : MonoBehaviour {
 		LegendaryTeamUtils.GetAndSetItemIcon(item, ref ItemSprite);
 
 		ItemCharacterSprite.spriteName = string.Format("head-{0}", _armoryController.SelectedItem.CharacterType.ToString().ToLowerInvariant());
-        LegendaryTeamUtils.SlotIconControl(item, ItemSprite, SlotIconBack, SlotIconFront);
+        LegendaryTeamUtils.SlotIconControl(item, ItemSprite, SlotIconBack, SlotIconFront, null);
 
 		if (_armoryController.SelectedItem.Price.Credit == 0 || !_armoryController.IsBuyOperation)
 		{

@@ -21,6 +21,14 @@ public class Window_Common_HelperToolTip : Assets.Scripts.GUI.CommonUI.Common_To
         MainMenu_LeftSlideBoxController.MainMenuLeftSlideOpening -= HelperToolTip_MainMenuLeftSlideOpening;
     }
 
+    /// <summary>
+    /// The short form the main-menu buttons use: no offset, arrow at the bottom as their other tooltips.
+    /// </summary>
+    public void InitializeHelperToolTip(Transform container, BoxCollider referenceCollider, string text)
+    {
+        InitializeHelperToolTip(container, referenceCollider, text, Vector3.zero, ArrowPositionTypes.Bottom);
+    }
+
     public void InitializeHelperToolTip(Transform container, BoxCollider referenceCollider, string text,
         Vector3 toolTipOffset, ArrowPositionTypes arrowPositionType,
         ToolTipPositionTypes toolTipPositionType = ToolTipPositionTypes.Center, bool showImmediately = false,

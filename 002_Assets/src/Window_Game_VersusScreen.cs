@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Dranolio.PanLog;
+using Assets.Scripts.GUI.Map;
 using Assets.Scripts.GUI.Window;
 using Spine;
 using UnityEngine;
@@ -110,7 +111,7 @@ public class Window_Game_VersusScreen : MonoBehaviour
     {
         _mapController = LT.MapController;
         _commonUiController = LT.CommonUIController;
-        _panAnimation = LT.PanAnimation;
+        _panAnimation = PanAnimation.Instance;
     }
 
     private void OnEnable()
@@ -180,7 +181,7 @@ public class Window_Game_VersusScreen : MonoBehaviour
         {
             stageId = 1;
         }
-		LT.MapController.SelectedStageId = stageId;
+		LT.MapController.SelectedStageId25 = stageId;
 
         LT.AiCommander.enabled = true;
         LT.CommonUIController.EnergyPanelController.StartDecreaseEnergyAnimation();
@@ -359,8 +360,8 @@ public class Window_Game_VersusScreen : MonoBehaviour
         _log.Error("EnemyInfoLocation:  " + SecondScreenEnemyInfo.gameObject.transform.localPosition);
         _log.Error("Difference:  " + difference.x);
 
-        _panAnimation.MoveWindowFasterByAmount(SecondScreenEnemyInfo.gameObject, -difference.x, 0, 1, EaseTypes.easeOutBounce, ScreenOperationsAfterAnimate.None);
-        _panAnimation.MoveWindowFasterByAmount(SecondScreenPlayerInfo.gameObject, difference.x, 0, 1, EaseTypes.easeOutBounce, ScreenOperationsAfterAnimate.None);
+        _panAnimation.MoveWindowFasterByAmount(SecondScreenEnemyInfo.gameObject, -difference.x, 0, 1, LeanTweenType.easeOutBounce, ScreenOperationsAfterAnimate.None);
+        _panAnimation.MoveWindowFasterByAmount(SecondScreenPlayerInfo.gameObject, difference.x, 0, 1, LeanTweenType.easeOutBounce, ScreenOperationsAfterAnimate.None);
 
         SecondScreenVersusSprite.gameObject.SetActive(true);
 
@@ -381,7 +382,7 @@ public class Window_Game_VersusScreen : MonoBehaviour
     {
         EnergyPanelController.DecreaseEnergyAnimationFinished -= OnDecreaseEnergyAnimationFinished;
         LeaveArenaButton.GetComponent<Collider>().enabled = false;
-         _panAnimation.ScaleWindowByGivenValue(TitleScreen.gameObject, _scaleCloseOfWindow, _speedCloseOfWindow, EaseTypes.easeInOutBack, ScreenOperationsAfterAnimate.Close);
+         _panAnimation.ScaleWindowByGivenValue(TitleScreen.gameObject, _scaleCloseOfWindow, _speedCloseOfWindow, LeanTweenType.easeInOutBack, ScreenOperationsAfterAnimate.Close);
         if (LT.CommonUIController.EnergyPanelController.IsAssetsLoaded)
         {
             LT.OpenWindow(LegendaryTeamWindows.Game, false);

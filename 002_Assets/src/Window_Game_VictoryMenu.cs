@@ -535,7 +535,7 @@ public class Window_Game_VictoryMenu : MonoBehaviour
         if (VictoryScreenState != VictoryScreenStates.NoItem)
         {
             EarnedItem = LT.Items[LT.GameController.StageFinalItemEarned];
-            EarnedItemStat = LegendaryTeamUtils.CalculateItemStats(EarnedItem);
+            EarnedItemStat = LegendaryTeamUtils.CalculateItemStats(EarnedItem, 0);
             LegendaryTeamUtils.GetAndSetItemIcon(EarnedItem, ref OfflineItemIcon);
             LegendaryTeamUtils.SlotIconControl(
                EarnedItem,
@@ -571,9 +571,9 @@ public class Window_Game_VictoryMenu : MonoBehaviour
                 var changeInArmor = EarnedItemStat.Armor - equippedItemStat.Armor;
                 var changeInHealth = EarnedItemStat.HitPoints - equippedItemStat.HitPoints;
 
-                OfflineTooltipItemAttackLabel.text += " " + LegendaryTeamUtils.GetColoredStatChangeText(changeInAttack);
-                OfflineTooltipItemArmorLabel.text += " " + LegendaryTeamUtils.GetColoredStatChangeText(changeInArmor);
-                OfflineTooltipItemHealthLabel.text += " " + LegendaryTeamUtils.GetColoredStatChangeText(changeInHealth);
+                OfflineTooltipItemAttackLabel.text += " " + LegendaryTeamUtils.GetColoredStatChangeText(changeInAttack, false);
+                OfflineTooltipItemArmorLabel.text += " " + LegendaryTeamUtils.GetColoredStatChangeText(changeInArmor, false);
+                OfflineTooltipItemHealthLabel.text += " " + LegendaryTeamUtils.GetColoredStatChangeText(changeInHealth, false);
 
                 // If the summed stat change is positive the equip button is highlighted, otherwise
                 // the sell button is.
@@ -596,9 +596,9 @@ public class Window_Game_VictoryMenu : MonoBehaviour
             {
                 // With no item equipped, the full stats are shown as the gain. No separating space
                 // is added here, unlike the comparison branch.
-                OfflineTooltipItemAttackLabel.text += LegendaryTeamUtils.GetColoredStatChangeText((Mathf.Floor(EarnedItemStat.MinDamage) + Mathf.Floor(EarnedItemStat.MaxDamage)) / 2f);
-                OfflineTooltipItemArmorLabel.text += LegendaryTeamUtils.GetColoredStatChangeText(EarnedItemStat.Armor);
-                OfflineTooltipItemHealthLabel.text += LegendaryTeamUtils.GetColoredStatChangeText(EarnedItemStat.HitPoints);
+                OfflineTooltipItemAttackLabel.text += LegendaryTeamUtils.GetColoredStatChangeText((Mathf.Floor(EarnedItemStat.MinDamage) + Mathf.Floor(EarnedItemStat.MaxDamage)) / 2f, false);
+                OfflineTooltipItemArmorLabel.text += LegendaryTeamUtils.GetColoredStatChangeText(EarnedItemStat.Armor, false);
+                OfflineTooltipItemHealthLabel.text += LegendaryTeamUtils.GetColoredStatChangeText(EarnedItemStat.HitPoints, false);
 
                 OfflineTooltipBuyItemButton.GetComponent<UISprite>().color = CommonUIController.CommonBgGreenColor;
                 OfflineTooltipBuyItemButtonLabel.color = CommonUIController.CommonLabelGreenColor;
@@ -963,11 +963,11 @@ public class Window_Game_VictoryMenu : MonoBehaviour
     private void OnThirdScreenAnimationFnished(GameObject arg1, ScreenOperationsAfterAnimate arg2)
     {
         PanAnimation.AnimationCompleted -= OnThirdScreenAnimationFnished;
-        if (_socialControl.IsLoggedIn && LT.PlatformType == Constants.PlatformTypePc && LT.GameController.CurrentBattleMode == BattleModes.Offline)
+        if (_socialControl.IsLoggedIn && LT.PlatformType == PlatformTypes.Pc && LT.GameController.CurrentBattleMode == BattleModes.Offline)
         {
             FacebookFriendsListRefreshOperations(true);
         }
-        else if (LT.PlatformType != Constants.PlatformTypePc && LT.GameController.CurrentBattleMode == BattleModes.Offline)
+        else if (LT.PlatformType != PlatformTypes.Pc && LT.GameController.CurrentBattleMode == BattleModes.Offline)
             FacebookDummyFriendsListRefreshOperations();
     }
 

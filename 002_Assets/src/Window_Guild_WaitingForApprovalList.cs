@@ -322,7 +322,7 @@ public class Window_Guild_WaitingForApprovalList : MonoBehaviour
             {
                 // Any other error is shown using its ErrorCode name, with the "InformationScreen_"
                 // prefix, as the localization key.
-                LT.InformationScreenController.InitializeInformationScreen(InformationScreenTypes.Information, LT.Game.LatestError, localize: true, localizeKeyPrefix: "InformationScreen_");
+                LT.InformationScreenController.InitializeInformationScreen(InformationScreenTypes.Information, LT.Game.LatestError, informationScreenText: "InformationScreen_");
             }
 
             // On failure the request is also taken off the list, so it is not offered again.

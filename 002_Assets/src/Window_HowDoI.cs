@@ -1,5 +1,6 @@
 using LegendaryLibrary;
 using LegendaryLibrary.Models.Documents.User;
+using LegendaryLibrary.Models.General.MapData;
 using UnityEngine;
 
 /// <summary>

@@ -99,7 +99,7 @@ public class Window_MainMenu_GeneralSettings : MonoBehaviour
 	{
 		// A disconnected client cannot change notification state: the toggle is ignored and
 		// nothing is saved.
-		if (PhotonGameClient.Instance != null && PhotonGameClient.Instance.State == ProtocolState.Disconnected)
+		if (PhotonGameClient.Instance != null && PhotonGameClient.Instance.State == ClientState.Disconnected)
 		{
 			if (WindowController.Instance.IsWindowOpened(WindowIdentifiers.MainMenuGeneralSettings))
 			{

@@ -615,9 +615,7 @@ public class Window_RewardScreen : MonoBehaviour
             LT.Game.LatestError = ((ErrorCode)operationResponse.ReturnCode).ToString();
             LT.InformationScreenController.InitializeInformationScreen(InformationScreenTypes.Information,
                                                                        LT.Game.LatestError,
-                                                                       messageString2: string.Empty,
-                                                                       messageString3: string.Empty,
-                                                                       messageCodePrefix: "InformationScreen_");
+                                                                       informationScreenText: "InformationScreen_");
 
             FireClaimOperationCompletedEvent(false);
         }
@@ -660,7 +658,7 @@ public class Window_RewardScreen : MonoBehaviour
         //Victory
         if (!isShuffleOpen)
         {
-            if (LT.CurrentWindow == WindowIdentifiers.Victory)
+            if (LT.CurrentWindow == LegendaryTeamWindows.Game)
             {
                 PlayAgainButton.gameObject.SetActive(false);
                 RepickButton.gameObject.SetActive(false);
@@ -683,7 +681,7 @@ public class Window_RewardScreen : MonoBehaviour
         else
         {
             //Victory
-            if (LT.CurrentWindow == WindowIdentifiers.Victory)
+            if (LT.CurrentWindow == LegendaryTeamWindows.Game)
             {
                 PlayAgainButton.gameObject.SetActive(false);
                 RepickButton.gameObject.SetActive(false);

@@ -27,7 +27,7 @@ public class WizardEntanglingRoots : LegendarySkill
         SkillLevel = (byte) Character.HeroInfos
             .SpentSkillPoints[SkillId];
         Log.Write("WizardEntanglingRoots.cs: SkillStart", string.Empty);
-        Character.CurrentStatus = CharacterBehaviour.CharacterStatus.Skill;
+        Character.CurrentStatus = CharacterStatus.Skill;
         Target = target;
 
         _skill =
@@ -85,7 +85,7 @@ public class WizardEntanglingRoots : LegendarySkill
         }
         Target.UsingSkill = true;
         Target.CanMove = false;
-        Target.CurrentStatus = CharacterBehaviour.CharacterStatus.Standing;
+        Target.CurrentStatus = CharacterStatus.Standing;
 
         var skillInfo = LT.SkillInfos[SkillId];
 

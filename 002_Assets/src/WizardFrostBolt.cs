@@ -33,7 +33,7 @@ public class WizardFrostBolt : LegendarySkill
             Destroy(_skill.gameObject);
 
         Log.Write("WizardFrostBolt.cs: SkillStart", string.Empty);
-        Character.CurrentStatus = CharacterBehaviour.CharacterStatus.Skill;
+        Character.CurrentStatus = CharacterStatus.Skill;
         SkillLevel = (byte) Character.HeroInfos
             .SpentSkillPoints[SkillId];
         _target = target.transform;
@@ -112,7 +112,7 @@ public class WizardFrostBolt : LegendarySkill
 
         // Computed skill damage applies only in Medium3v3 and larger modes; smaller modes use
         // plain attack power.
-        if ( LT.Game.CurrentBattleMode >= GameData.BattleMode.Medium3v3 )
+        if ( LT.Game.CurrentBattleMode >= BattleModes.Online )
             Target.DecreaseHealth(Character, Effect, DamageTypes.Normal);
         else
             Target.DecreaseHealth(Character, Character.AttackPower, DamageTypes.Normal);

@@ -25,7 +25,7 @@ public class WizardLeafFire : LegendarySkill
         Log.Write("WizardLeafFire.cs: SkillStart", string.Empty);
         SkillLevel = (byte) Character.HeroInfos
             .SpentSkillPoints[SkillId];
-        Character.CurrentStatus = CharacterBehaviour.CharacterStatus.Skill;
+        Character.CurrentStatus = CharacterStatus.Skill;
 
         _skill =
             ( (GameObject)

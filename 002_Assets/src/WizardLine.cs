@@ -24,7 +24,7 @@ public class WizardLine : LegendarySkill
         Log.Write("WizardLine.cs: SkillStart", string.Empty);
         SkillLevel = (byte) Character.HeroInfos
             .SpentSkillPoints[SkillId];
-        Character.CurrentStatus = CharacterBehaviour.CharacterStatus.Skill;
+        Character.CurrentStatus = CharacterStatus.Skill;
 
         _skill =
             ( (GameObject)
@@ -85,7 +85,7 @@ public class WizardLine : LegendarySkill
 
 
             // For example, a period of 1 s with a 0.1 s tick deals damage on every tenth tick.
-            if (LT.Game.CurrentBattleMode >= GameData.BattleMode.Medium3v3 &&
+            if (LT.Game.CurrentBattleMode >= BattleModes.Online &&
                 timerCounter >=
                 currentSkillEffectInfo.Period/TimeDivisionCount )
             {

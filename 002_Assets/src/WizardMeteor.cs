@@ -47,7 +47,7 @@ public class WizardMeteor : LegendarySkill
         // Damage lands 0.6 seconds into the cast, then the meteor stays 1.5 seconds more before
         // cleanup.
         yield return new WaitForSeconds(0.6f);
-        if (LT.Game.CurrentBattleMode >= LegendaryLibrary.Models.General.BattleMode.Normal)
+        if (LT.Game.CurrentBattleMode >= BattleModes.Online)
             SkillOperations();
         yield return new WaitForSeconds(1.5f);
         SkillClear();

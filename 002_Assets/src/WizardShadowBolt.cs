@@ -83,7 +83,7 @@ public class WizardShadowBolt : LegendarySkill
         PlaySelectedSkillAudio(HitAudio);
         // In battle modes below Normal the hit deals plain AttackPower instead of the rolled skill
         // damage.
-        if (LT.Game.CurrentBattleMode >= LegendaryLibrary.Models.General.BattleMode.Normal)
+        if (LT.Game.CurrentBattleMode >= BattleModes.Online)
         {
             Effect = CalculateEffect(Character.HeroInfos.SpentSkillPoints[SkillId]);
             Target.DecreaseHealth(Character, Effect, DamageTypes.Normal);

@@ -43,7 +43,7 @@ public class WizardThunderStrike : LegendarySkill
         // the 0.5 second wind-up.
         _skill.position = Target.CharacterTransform.position;
         // Below Normal battle mode the hit deals plain AttackPower instead of rolled skill damage.
-        if (LT.Game.CurrentBattleMode >= LegendaryLibrary.Models.General.BattleMode.Normal)
+        if (LT.Game.CurrentBattleMode >= BattleModes.Online)
         {
             Effect = CalculateEffect(Character.HeroInfos.SpentSkillPoints[SkillId]);
             Target.DecreaseHealth(Character, Effect, DamageTypes.Normal);

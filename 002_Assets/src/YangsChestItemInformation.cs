@@ -74,7 +74,7 @@ public class YangsChestItemInformation : MonoBehaviour
 		int price = item.Price.Gold;
 	    // Non-common items show a flat 25. Common items show their gold price scaled by
 	    // SellToBuyPriceCutRatio and floored: 99 × 0.5 = 49.5 shows 49.
-	    if (item.ItemClass != ItemClass.Common)
+	    if (item.ItemClass != ItemClasses.Campaign)
 	    {
 		    price = 25;
 	    }

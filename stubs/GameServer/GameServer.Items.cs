@@ -324,6 +324,11 @@ namespace LegendaryServer
         {
             var constants = Constants(c);
             if (constants == null) return;
+            if (Data.Settings.WoFPrizes.Count == 0)
+            {
+                c.Refuse(ErrorCode.MisconfiguredGameConstant);
+                return;
+            }
             var data = c.Data;
             if (data.WoFDailySpin > 0)
             {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using LegendaryLibrary;
 using LegendaryLibrary.Models.Documents.User;
+using LegendaryLibrary.Models.General.CharacterData;
 using LegendaryLibrary.Models.General.GameData;
 using LegendaryLibrary.Models.General.ItemData;
 using LegendaryLibrary.Models.General.MapData;

@@ -20,6 +20,8 @@ namespace LegendaryServer
         public readonly OperationRequest Request;
         public readonly OperationResponse Response;
         public ServerUser User;
+        /// <summary>Events that go out after the response, so the client has its answer first.</summary>
+        public readonly List<Action> Later = new List<Action>();
 
         public Call(PeerConnection peer, OperationRequest request)
         {
@@ -110,9 +112,10 @@ namespace LegendaryServer
         public void OnDisconnected(PeerConnection peer)
         {
             var user = peer.State as ServerUser;
-            if (user == null) return;
+            if (user == null || user.GamePeer != peer) return;
             _arenaQueue.Remove(user);
-            if (user.GamePeer == peer) user.GamePeer = null;
+            EndBattle(user, null);
+            user.GamePeer = null;
         }
 
         public void OnOperationRequest(PeerConnection peer, OperationRequest request)
@@ -138,6 +141,7 @@ namespace LegendaryServer
                 if (c.User != null) c.User.ResponsesByKey[Convert.ToInt32(key)] = c.Response;
             }
             peer.SendOperationResponse(c.Response);
+            foreach (var send in c.Later) send();
         }
 
         private void Dispatch(OperationCode code, Call c)
@@ -209,7 +213,7 @@ namespace LegendaryServer
                 case OperationCode.PvPJoinBattleRequest: JoinBattle(c); break;
                 case OperationCode.PvPBeginHeroMovementRequest: RelayMovement(c); break;
                 case OperationCode.PvPSurrenderBattleRequest:
-                case OperationCode.PvPLeaveBattleRequest: EndBattle(c.User, false); break;
+                case OperationCode.PvPLeaveBattleRequest: EndBattle(c.User, c); break;
                 case OperationCode.PvPFinalizeBattleRequest: FinalizeBattle(c); break;
                 // Only an OK: the client reads nothing more, or only reports something the server keeps no record of
                 case OperationCode.PingCloudRequest:

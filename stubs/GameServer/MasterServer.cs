@@ -63,6 +63,10 @@ namespace LegendaryServer
                     user.Data.PlatformType = PlatformTypes.Guest;
                     user.DeviceId = Text(parameters, ProtocolFields.CommunityFieldCodes.idva);
                     break;
+                case OperationCode.CheckFacebookUserExist:
+                    if (_users.FindBySocialToken(Text(parameters, ParameterCode.AccessToken)) != null)
+                        response.ReturnCode = (short)ErrorCode.FacebookUserAlreadyRegistered;
+                    break;
                 case OperationCode.SendFeedbackToServer:
                     break;
                 default:

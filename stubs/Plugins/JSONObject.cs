@@ -7,19 +7,19 @@ using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-public enum JSONValueType { String, Number, Object, Array, Boolean, Null }
+enum JSONValueType { String, Number, Object, Array, Boolean, Null }
 
 public class JSONValue
 {
-    public JSONValueType Type { get; private set; }
-    public string Str { get; set; }
-    public double Number { get; set; }
-    public double Numb { get { return Number; } set { Number = value; } }
-    public JSONObject Obj { get; set; }
-    public JSONArray Array { get; set; }
-    public bool Boolean { get; set; }
+    internal JSONValueType Type { get; private set; }
+    public string Str { get; private set; }
+    public double Number { get; private set; }
+    public double Numb { get { return Number; } }
+    public JSONObject Obj { get; private set; }
+    public JSONArray Array { get; private set; }
+    public bool Boolean { get; private set; }
 
-    public JSONValue(JSONValueType type) { Type = type; }
+    internal JSONValue(JSONValueType type) { Type = type; }
     public JSONValue(string value) { Type = value == null ? JSONValueType.Null : JSONValueType.String; Str = value; }
     public JSONValue(double value) { Type = JSONValueType.Number; Number = value; }
     public JSONValue(bool value) { Type = JSONValueType.Boolean; Boolean = value; }
@@ -27,12 +27,9 @@ public class JSONValue
     public JSONValue(JSONArray value) { Type = value == null ? JSONValueType.Null : JSONValueType.Array; Array = value; }
 
     public static implicit operator JSONValue(string value) { return new JSONValue(value); }
-    public static implicit operator JSONValue(double value) { return new JSONValue(value); }
     public static implicit operator JSONValue(bool value) { return new JSONValue(value); }
     public static implicit operator JSONValue(JSONObject value) { return new JSONValue(value); }
     public static implicit operator JSONValue(JSONArray value) { return new JSONValue(value); }
-
-    public JSONValue this[string key] { get { return Obj[key]; } set { Obj[key] = value; } }
 
     internal JToken ToToken()
     {
@@ -70,18 +67,11 @@ public class JSONArray : IEnumerable<JSONValue>
 {
     readonly List<JSONValue> values = new List<JSONValue>();
 
-    public JSONValue this[int index] { get { return values[index]; } set { values[index] = value; } }
+    public JSONValue this[int index] { get { return values[index]; } }
     public int Length { get { return values.Count; } }
 
     public void Add(JSONValue value) { values.Add(value); }
     public void Remove(int index) { if (index >= 0 && index < values.Count) values.RemoveAt(index); }
-    public void Clear() { values.Clear(); }
-
-    public static JSONArray Parse(string text)
-    {
-        var parsed = JSONObject.Parse("{\"array\":" + text + "}");
-        return parsed == null ? null : parsed.GetArray("array");
-    }
 
     internal JArray ToToken()
     {
@@ -102,7 +92,7 @@ public class JSONArray : IEnumerable<JSONValue>
     public override string ToString() { return ToToken().ToString(Formatting.None); }
 }
 
-public class JSONObject : IEnumerable<KeyValuePair<string, JSONValue>>
+public class JSONObject
 {
     readonly Dictionary<string, JSONValue> values = new Dictionary<string, JSONValue>();
 
@@ -110,17 +100,21 @@ public class JSONObject : IEnumerable<KeyValuePair<string, JSONValue>>
     public JSONValue this[string key]
     {
         get { JSONValue value; return values.TryGetValue(key, out value) ? value : null; }
-        set { values[key] = value; }
     }
 
-    public int Count { get { return values.Count; } }
+    public int Length { get { return values.Count; } }
 
     public void Add(string key, JSONValue value) { values[key] = value; }
-    public void Remove(string key) { values.Remove(key); }
-    public void Clear() { values.Clear(); }
     public bool ContainsKey(string key) { return values.ContainsKey(key); }
 
-    public JSONValue GetValue(string key) { return this[key]; }
+    // True when the key holds an array, which it gives.
+    public bool TryGetValue(string key, out JSONArray array)
+    {
+        var value = this[key];
+        array = value != null ? value.Array : null;
+        return array != null;
+    }
+
     public string GetString(string key) { var value = this[key]; return value == null ? string.Empty : value.Str; }
     public double GetNumber(string key) { var value = this[key]; return value == null ? double.NaN : value.Number; }
     public JSONObject GetObject(string key) { var value = this[key]; return value == null ? null : value.Obj; }
@@ -156,7 +150,5 @@ public class JSONObject : IEnumerable<KeyValuePair<string, JSONValue>>
         return obj;
     }
 
-    public IEnumerator<KeyValuePair<string, JSONValue>> GetEnumerator() { return values.GetEnumerator(); }
-    IEnumerator IEnumerable.GetEnumerator() { return values.GetEnumerator(); }
     public override string ToString() { return ToToken().ToString(Formatting.None); }
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 public enum LeanTweenType
 {
     linear, easeInCubic, easeOutCubic, easeInOutCubic, easeInQuart, easeOutQuart, easeInOutQuart, easeInOutSine,
-    easeOutExpo, easeInBack, easeOutBack, easeInOutBack, easeOutBounce, once, pingPong
+    easeOutExpo, easeInBack, easeOutBack, easeInOutBack, easeOutBounce, pingPong
 }
 
 // One running tween; its set... calls change it and return it, so they chain.
@@ -31,6 +31,18 @@ public class LTDescr
     public LTDescr setLoopPingPong() { pingPong = true; return this; }
     public LTDescr setOnComplete(Action value) { onComplete = value; return this; }
     public LTDescr setOnUpdate(Action<float> value) { onUpdateFloat = value; return this; }
+
+    // Rewinds the tween: the object goes back to the value it started from.
+    public LTDescr reset()
+    {
+        if (started && target != null && kind != Kind.Value) Apply(0f);
+        passed = 0f;
+        forward = true;
+        return this;
+    }
+
+    // Stops this tween where it is, without its callback.
+    public void cancel() { LeanTween.Stop(this); }
 
     static TweenEasing.Curve Curve(LeanTweenType type)
     {
@@ -157,6 +169,11 @@ public class LeanTween : MonoBehaviour
     public static LTDescr value(GameObject gameObject, Action<float> callOnUpdate, float from, float to, float time)
     {
         return value(gameObject, from, to, time).setOnUpdate(callOnUpdate);
+    }
+
+    internal static void Stop(LTDescr tween)
+    {
+        if (driver != null) driver.tweens.Remove(tween);
     }
 
     public static bool isTweening(GameObject gameObject)

@@ -1,5 +1,4 @@
 // Stand-in for MiniJSON (Facebook.MiniJSON.Json): JSON text to and from Dictionary<string, object> / List<object>, handed on to Newtonsoft.Json.
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;

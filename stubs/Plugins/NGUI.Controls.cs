@@ -1,26 +1,14 @@
-// Stand-in for NGUI: the controls (UIButton, UIButtonColor, UIButtonScale, UIToggle, UIInput, UIPopupList, UIProgressBar, UISlider, UIScrollBar); they keep their value and run their delegates.
+// Stand-in for NGUI: the controls (UIButton, UIButtonScale, UIToggle, UIInput, UIPopupList, UIProgressBar, UISlider, UIScrollBar); they keep their value and run their delegates.
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UIButtonColor : MonoBehaviour
+public class UIButton : MonoBehaviour
 {
-    public GameObject tweenTarget;
-}
-
-public class UIButton : UIButtonColor
-{
-    public static UIButton current;
-
-    public bool isEnabled = true;
     public List<EventDelegate> onClick = new List<EventDelegate>();
 
     void OnClick()
     {
-        if (!isEnabled || !enabled) return;
-        var previous = current;
-        current = this;
-        EventDelegate.Execute(onClick);
-        current = previous;
+        if (enabled) EventDelegate.Execute(onClick);
     }
 }
 
@@ -60,7 +48,6 @@ public class UIToggle : MonoBehaviour
 
     // Toggles sharing a group number other than 0 are radio buttons: turning one on turns the others off.
     public int group;
-    public bool optionCanBeNone;
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     [SerializeField] bool mIsActive;
@@ -71,7 +58,6 @@ public class UIToggle : MonoBehaviour
         set
         {
             if (mIsActive == value) return;
-            if (!value && group != 0 && !optionCanBeNone && !AnotherIsOn()) return;
             mIsActive = value;
             if (value && group != 0)
                 foreach (var toggle in list.ToArray())
@@ -83,26 +69,18 @@ public class UIToggle : MonoBehaviour
         }
     }
 
-    bool AnotherIsOn()
-    {
-        foreach (var toggle in list)
-            if (toggle != this && toggle.group == group && toggle.mIsActive) return true;
-        return false;
-    }
-
     void OnEnable() { list.Add(this); }
     void OnDisable() { list.Remove(this); }
 
+    // A click flips the toggle; a radio button that is on stays on.
     void OnClick()
     {
-        if (enabled) value = !value;
+        if (enabled && !(group != 0 && mIsActive)) value = !value;
     }
 }
 
 public class UIInput : MonoBehaviour
 {
-    public static UIInput current;
-
     public UILabel label;
     public int characterLimit;
     public Color activeTextColor = Color.white;
@@ -128,10 +106,7 @@ public class UIInput : MonoBehaviour
             if (mValue == value) return;
             mValue = value;
             UpdateLabel();
-            var previous = current;
-            current = this;
             EventDelegate.Execute(onChange);
-            current = previous;
         }
     }
 
@@ -167,33 +142,20 @@ public class UIInput : MonoBehaviour
 
 public class UIPopupList : MonoBehaviour
 {
-    public List<string> items = new List<string>();
     public string value;
 }
 
 public class UIProgressBar : MonoBehaviour
 {
-    public static UIProgressBar current;
-
     public UIWidget foregroundWidget;
-    public List<EventDelegate> onChange = new List<EventDelegate>();
 
     [SerializeField] float mValue = 1f;
 
-    // 0 .. 1; a change runs onChange.
+    // 0 .. 1.
     public float value
     {
         get { return mValue; }
-        set
-        {
-            float clamped = Mathf.Clamp01(value);
-            if (mValue == clamped) return;
-            mValue = clamped;
-            var previous = current;
-            current = this;
-            EventDelegate.Execute(onChange);
-            current = previous;
-        }
+        set { mValue = Mathf.Clamp01(value); }
     }
 
     // The alpha of the bar's widgets.

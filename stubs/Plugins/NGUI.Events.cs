@@ -9,14 +9,9 @@ public class UICamera : MonoBehaviour
     // One touch or mouse button and what it is doing.
     public class MouseOrTouch
     {
-        public Vector2 pos;
-        public Vector2 lastPos;
-        public Vector2 delta;
         public Vector2 totalDelta;
         public GameObject current;
         public GameObject pressed;
-        public GameObject dragged;
-        public float clickTime;
     }
 
     static readonly List<UICamera> list = new List<UICamera>();
@@ -26,13 +21,8 @@ public class UICamera : MonoBehaviour
     public static GameObject hoveredObject;
     public static GameObject selectedObject;
     public static GameObject fallThrough;
-    public static UICamera current;
-    public static RaycastHit lastHit;
-    public static Vector2 lastTouchPosition = Vector2.zero;
 
     public bool useMouse = true;
-    public bool useTouch = true;
-    public bool useKeyboard = true;
     public LayerMask eventReceiverMask = -1;
 
     // The first enabled UI camera.
@@ -57,7 +47,7 @@ public class UICamera : MonoBehaviour
     // OnPress(true), selection (OnSelect), OnPress(false), OnClick.
     public static void Click(GameObject target)
     {
-        var touch = new MouseOrTouch { current = target, pressed = target, clickTime = Time.realtimeSinceStartup };
+        var touch = new MouseOrTouch { current = target, pressed = target };
         currentTouch = touch;
         currentTouchID = -1;
         hoveredObject = target;
@@ -92,16 +82,11 @@ public class UIEventListener : MonoBehaviour
     public delegate void VoidDelegate(GameObject go);
     public delegate void BoolDelegate(GameObject go, bool state);
 
-    public object parameter;
     public VoidDelegate onClick;
-    public VoidDelegate onSubmit;
     public BoolDelegate onHover;
-    public BoolDelegate onPress;
 
     void OnClick() { if (onClick != null) onClick(gameObject); }
-    void OnSubmit() { if (onSubmit != null) onSubmit(gameObject); }
     void OnHover(bool isOver) { if (onHover != null) onHover(gameObject, isOver); }
-    void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
 
     // The object's listener, added when it has none.
     public static UIEventListener Get(GameObject go)
@@ -128,9 +113,6 @@ public class EventDelegate
         mTarget = target;
         mMethodName = methodName;
     }
-
-    public MonoBehaviour target { get { return mCallback != null ? mCallback.Target as MonoBehaviour : mTarget; } }
-    public string methodName { get { return mCallback != null ? mCallback.Method.Name : mMethodName; } }
 
     public bool Execute()
     {

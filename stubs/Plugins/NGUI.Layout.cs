@@ -7,7 +7,7 @@ using UnityEngine;
 public class UIGrid : MonoBehaviour
 {
     public enum Arrangement { Horizontal, Vertical }
-    public enum Sorting { None, Alphabetic, Horizontal, Vertical, Custom }
+    public enum Sorting { None, Alphabetic, Custom }
 
     public Arrangement arrangement = Arrangement.Horizontal;
     public Sorting sorting = Sorting.None;
@@ -18,13 +18,7 @@ public class UIGrid : MonoBehaviour
     public bool repositionNow;
     public Comparison<Transform> onCustomSort;
 
-    bool mStarted;
-
-    void Start()
-    {
-        mStarted = true;
-        Reposition();
-    }
+    void Start() { Reposition(); }
 
     void Update()
     {
@@ -41,8 +35,6 @@ public class UIGrid : MonoBehaviour
             if (!hideInactive || child.gameObject.activeSelf) list.Add(child);
         }
         if (sorting == Sorting.Alphabetic) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-        else if (sorting == Sorting.Horizontal) list.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
-        else if (sorting == Sorting.Vertical) list.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
         else if (onCustomSort != null && (sorting == Sorting.Custom || sorting == Sorting.None)) StableSort(list, onCustomSort);
         return list;
     }
@@ -52,6 +44,12 @@ public class UIGrid : MonoBehaviour
         var order = new Dictionary<Transform, int>();
         for (int i = 0; i < list.Count; i++) order[list[i]] = i;
         list.Sort((a, b) => { int result = comparison(a, b); return result != 0 ? result : order[a].CompareTo(order[b]); });
+    }
+
+    public Transform GetChild(int index)
+    {
+        var list = GetChildList();
+        return index < list.Count ? list[index] : null;
     }
 
     public void AddChild(Transform trans)
@@ -99,14 +97,13 @@ public class UIScrollView : MonoBehaviour
     // World-space distance still to travel; Update spends it over the following frames.
     public Vector3 currentMomentum = Vector3.zero;
     public OnDragNotification onDragStarted;
-    public OnDragNotification onDragFinished;
 
     UIPanel mPanel;
 
     public UIPanel panel { get { if (mPanel == null) mPanel = GetComponent<UIPanel>(); return mPanel; } }
 
     // Left, bottom, right, top of the child widgets, in the scroll view's own space.
-    public Vector4 bounds
+    internal Vector4 bounds
     {
         get
         {
@@ -248,11 +245,8 @@ public class UIDragScrollView : MonoBehaviour
 // Pulls the object's local position to `target` over the frames, moving the panel's clip offset back as it goes.
 public class SpringPanel : MonoBehaviour
 {
-    public delegate void OnFinished();
-
     public Vector3 target = Vector3.zero;
     public float strength = 10f;
-    public OnFinished onFinished;
 
     void Update()
     {
@@ -263,9 +257,7 @@ public class SpringPanel : MonoBehaviour
         var scrollView = GetComponent<UIScrollView>();
         if (scrollView != null) scrollView.MoveRelative(after - before);
         else transform.localPosition = after;
-        if (!done) return;
-        enabled = false;
-        if (onFinished != null) onFinished();
+        if (done) enabled = false;
     }
 
     public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
@@ -278,6 +270,16 @@ public class SpringPanel : MonoBehaviour
     }
 }
 
+// Centres its object in the scroll view when clicked, through the UICenterOnChild above it.
+public class UICenterOnClick : MonoBehaviour
+{
+    public void OnClick()
+    {
+        var center = NGUITools.FindInParents<UICenterOnChild>(gameObject);
+        if (center != null && center.enabled) center.CenterOn(transform);
+    }
+}
+
 // Brings a child of the scroll view's content to the middle of the window.
 public class UICenterOnChild : MonoBehaviour
 {
@@ -285,8 +287,6 @@ public class UICenterOnChild : MonoBehaviour
 
     public float springStrength = 8f;
     public OnCenterCallback onCenter;
-
-    public GameObject centeredObject { get; private set; }
 
     public void CenterOn(Transform target)
     {
@@ -298,8 +298,7 @@ public class UICenterOnChild : MonoBehaviour
         if (scrollView.movement == UIScrollView.Movement.Horizontal) offset.y = 0f;
         if (scrollView.movement == UIScrollView.Movement.Vertical) offset.x = 0f;
         scrollView.currentMomentum = Vector3.zero;
-        centeredObject = target.gameObject;
         SpringPanel.Begin(scrollView.gameObject, scrollView.transform.localPosition + offset, springStrength);
-        if (onCenter != null) onCenter(centeredObject);
+        if (onCenter != null) onCenter(target.gameObject);
     }
 }

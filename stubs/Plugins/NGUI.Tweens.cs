@@ -11,8 +11,6 @@ public abstract class UITweener : MonoBehaviour
 {
     public enum Style { Once, Loop, PingPong }
 
-    public static UITweener current;
-
     public Style style = Style.Once;
     public float delay;
     public float duration = 1f;
@@ -22,9 +20,6 @@ public abstract class UITweener : MonoBehaviour
     float mFactor;
     float mAmountPerDelta = 1f;
     float mDelayLeft;
-
-    // 0 at the start, 1 at the end.
-    public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); Sample(mFactor, false); } }
 
     public AnimationOrTween.Direction direction { get { return mAmountPerDelta < 0f ? AnimationOrTween.Direction.Reverse : AnimationOrTween.Direction.Forward; } }
 
@@ -50,10 +45,7 @@ public abstract class UITweener : MonoBehaviour
             mFactor = Mathf.Clamp01(mFactor);
             Sample(mFactor, true);
             enabled = false;
-            var previous = current;
-            current = this;
             EventDelegate.Execute(onFinished);
-            current = previous;
         }
         else Sample(mFactor, false);
     }
@@ -72,8 +64,6 @@ public abstract class UITweener : MonoBehaviour
     }
 
     public void PlayForward() { Play(true); }
-
-    public void PlayReverse() { Play(false); }
 
     // Back to the start of the current direction.
     public void ResetToBeginning()

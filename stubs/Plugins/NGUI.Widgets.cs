@@ -21,9 +21,10 @@ public abstract class UIRect : MonoBehaviour
 
     public abstract float alpha { get; set; }
 
-    public bool isAnchored { get { return leftAnchor.target || rightAnchor.target || bottomAnchor.target || topAnchor.target; } }
+    internal bool isAnchored { get { return leftAnchor.target || rightAnchor.target || bottomAnchor.target || topAnchor.target; } }
 
-    public virtual void ResetAnchors() { }
+    // The anchors' targets are read afresh at each update, so there is nothing cached to reset.
+    public void ResetAnchors() { }
 
     public virtual void UpdateAnchors() { }
 
@@ -48,13 +49,12 @@ public class UIWidget : UIRect
     public override float alpha { get { return mColor.a; } set { mColor.a = value; } }
     public int depth { get { return mDepth; } set { mDepth = value; } }
     public Pivot pivot { get { return mPivot; } set { mPivot = value; } }
-    public virtual int width { get { return mWidth; } set { mWidth = Mathf.Max(2, value); } }
-    public virtual int height { get { return mHeight; } set { mHeight = Mathf.Max(2, value); } }
+    public virtual int width { get { return mWidth; } set { mWidth = Mathf.Max(0, value); } }
+    public virtual int height { get { return mHeight; } set { mHeight = Mathf.Max(0, value); } }
     public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }
-    public bool isVisible { get { return enabled && gameObject.activeInHierarchy && mColor.a > 0.001f; } }
 
     // Where the widget's own position lies inside its rectangle: (0,0) bottom-left .. (1,1) top-right.
-    public Vector2 pivotOffset
+    internal Vector2 pivotOffset
     {
         get
         {
@@ -64,7 +64,7 @@ public class UIWidget : UIRect
     }
 
     // The rectangle's left, bottom, right, top in the widget's own space.
-    public Vector4 localRect
+    internal Vector4 localRect
     {
         get
         {
@@ -88,7 +88,14 @@ public class UIWidget : UIRect
 
     public virtual void MarkAsChanged() { }
 
-    public override void ResetAnchors() { }
+    // The widget is told it moved under another parent; nothing is drawn, so there is no panel to move it to.
+    public void ParentHasChanged() { }
+
+    // Each frame (and when called to refresh at once): an anchored widget follows its anchors.
+    public virtual void Update()
+    {
+        if (isAnchored) UpdateAnchors();
+    }
 
     // Moves the sides that have an anchor target onto that target's rectangle, in the parent's space.
     public override void UpdateAnchors()
@@ -106,8 +113,8 @@ public class UIWidget : UIRect
         if (!leftAnchor.target && rightAnchor.target) left = right - mWidth;
         if (bottomAnchor.target && !topAnchor.target) top = bottom + mHeight;
         if (!bottomAnchor.target && topAnchor.target) bottom = top - mHeight;
-        mWidth = Mathf.Max(2, Mathf.RoundToInt(right - left));
-        mHeight = Mathf.Max(2, Mathf.RoundToInt(top - bottom));
+        mWidth = Mathf.Max(0, Mathf.RoundToInt(right - left));
+        mHeight = Mathf.Max(0, Mathf.RoundToInt(top - bottom));
         var offset = pivotOffset;
         transform.localPosition = new Vector3(left + offset.x * mWidth, bottom + offset.y * mHeight, position.z);
     }
@@ -127,8 +134,8 @@ public class UIWidget : UIRect
 
 public class UILabel : UIWidget
 {
-    public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
-    public enum Effect { None, Shadow, Outline, Outline8 }
+    public enum Overflow { ShrinkContent, ResizeFreely, ResizeHeight }
+    public enum Effect { None, Outline }
 
     [SerializeField] string mText = "";
 
@@ -175,14 +182,11 @@ public class UIPanel : UIRect
     [SerializeField] Vector2 mClipOffset = Vector2.zero;
 
     public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
-    public int depth;
-
     // Centre x, y and size x (z), y (w) of the clipped area, before the clip offset.
     public Vector4 baseClipRegion { get { return mClipRange; } set { mClipRange = value; } }
     public Vector2 clipOffset { get { return mClipOffset; } set { mClipOffset = value; } }
     public Vector4 finalClipRegion { get { return new Vector4(mClipRange.x + mClipOffset.x, mClipRange.y + mClipOffset.y, mClipRange.z, mClipRange.w); } }
     public float width { get { return mClipRange.z; } }
-    public float height { get { return mClipRange.w; } }
 }
 
 public class UIRoot : MonoBehaviour

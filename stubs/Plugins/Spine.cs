@@ -10,20 +10,20 @@ namespace Spine
     public class Animation
     {
         public string Name { get; private set; }
-        public float Duration { get; set; }
-        public float duration { get { return Duration; } set { Duration = value; } }
+        public float Duration { get; private set; }
+        public float duration { get { return Duration; } }
 
-        public Animation(string name, float duration) { Name = name; Duration = duration; }
+        internal Animation(string name, float duration) { Name = name; Duration = duration; }
     }
 
-    public class BoneData
+    class BoneData
     {
         public string Name;
         public BoneData Parent;
         public float X, Y, Rotation, ScaleX = 1f, ScaleY = 1f;
     }
 
-    public class SlotData
+    class SlotData
     {
         public string Name;
         public string AttachmentName;
@@ -32,17 +32,28 @@ namespace Spine
 
     public class SkeletonData
     {
-        public List<BoneData> Bones = new List<BoneData>();
-        public List<SlotData> Slots = new List<SlotData>();
-        public List<Animation> Animations = new List<Animation>();
+        internal List<BoneData> Bones = new List<BoneData>();
+        internal List<SlotData> Slots = new List<SlotData>();
+        internal List<Animation> Animations = new List<Animation>();
 
-        public Animation FindAnimation(string animationName) { return Animations.Find(animation => animation.Name == animationName); }
+        internal bool read;
+
+        // Without the skeleton's JSON every name is known, as an animation that lasts no time.
+        public Animation FindAnimation(string animationName)
+        {
+            var found = Animations.Find(animation => animation.Name == animationName);
+            if (found != null || read) return found;
+            found = new Animation(animationName, 0f);
+            Animations.Add(found);
+            return found;
+        }
 
         // The bones, slots and animations of a Spine skeleton JSON; an animation lasts until its last key.
-        public static SkeletonData FromJson(string json)
+        internal static SkeletonData FromJson(string json)
         {
             var data = new SkeletonData();
             if (string.IsNullOrEmpty(json)) return data;
+            data.read = true;
             var root = JObject.Parse(json);
             foreach (JObject bone in (root["bones"] as JArray) ?? new JArray())
             {
@@ -80,20 +91,20 @@ namespace Spine
 
     public class Bone
     {
-        public BoneData Data { get; private set; }
-        public Bone Parent { get; private set; }
-        public float x, y, rotation, scaleX, scaleY;
-        public float worldX, worldY, worldRotation;
+        internal BoneData Data { get; private set; }
+        internal Bone Parent { get; private set; }
+        internal float x, y, rotation, scaleX, scaleY, worldRotation;
+        public float worldX, worldY;
 
-        public Bone(BoneData data, Bone parent) { Data = data; Parent = parent; SetToSetupPose(); }
+        internal Bone(BoneData data, Bone parent) { Data = data; Parent = parent; SetToSetupPose(); }
 
-        public void SetToSetupPose()
+        internal void SetToSetupPose()
         {
             x = Data.X; y = Data.Y; rotation = Data.Rotation; scaleX = Data.ScaleX; scaleY = Data.ScaleY;
         }
 
         // Position and rotation in the skeleton's space, through the parent bones.
-        public void UpdateWorldTransform()
+        internal void UpdateWorldTransform()
         {
             if (Parent == null) { worldX = x; worldY = y; worldRotation = rotation; return; }
             double radians = Parent.worldRotation * Math.PI / 180.0;
@@ -106,13 +117,14 @@ namespace Spine
 
     public class Slot
     {
-        public SlotData Data { get; private set; }
-        public float R, G, B, A;
-        public string AttachmentName;
+        internal SlotData Data { get; private set; }
+        public float R, G, B;
+        internal float A;
+        internal string AttachmentName;
 
-        public Slot(SlotData data) { Data = data; SetToSetupPose(); }
+        internal Slot(SlotData data) { Data = data; SetToSetupPose(); }
 
-        public void SetToSetupPose()
+        internal void SetToSetupPose()
         {
             R = Data.R; G = Data.G; B = Data.B; A = Data.A;
             AttachmentName = Data.AttachmentName;
@@ -122,11 +134,12 @@ namespace Spine
     public class Skeleton
     {
         public SkeletonData data { get; private set; }
-        public List<Bone> Bones { get; private set; }
+        internal List<Bone> Bones { get; private set; }
         public List<Slot> Slots { get; private set; }
-        public float R = 1f, G = 1f, B = 1f, A = 1f;
+        public float A = 1f;
+        internal string SkinName { get; private set; }
 
-        public Skeleton(SkeletonData data)
+        internal Skeleton(SkeletonData data)
         {
             this.data = data;
             Bones = new List<Bone>();
@@ -137,14 +150,17 @@ namespace Spine
             UpdateWorldTransform();
         }
 
-        public void UpdateWorldTransform()
+        internal void UpdateWorldTransform()
         {
             foreach (var bone in Bones) bone.UpdateWorldTransform();
         }
 
         public Bone FindBone(string boneName) { return Bones.Find(bone => bone.Data.Name == boneName); }
 
-        public Slot FindSlot(string slotName) { return Slots.Find(slot => slot.Data.Name == slotName); }
+        Slot FindSlot(string slotName) { return Slots.Find(slot => slot.Data.Name == slotName); }
+
+        // Attachments are looked up by the skin's name first; the stand-in keeps the name.
+        public void SetSkin(string skinName) { SkinName = skinName; }
 
         public void SetToSetupPose()
         {
@@ -163,14 +179,14 @@ namespace Spine
             foreach (var slot in Slots) slot.SetToSetupPose();
         }
 
-        // Shows the named attachment in the slot; a slot the skeleton lacks is an error, as in Spine.
+        // Shows the named attachment in the slot; a slot the skeleton lacks is an error, as in Spine
+        // (without the skeleton's JSON every slot is known, and made when first named).
         public void SetAttachment(string slotName, string attachmentName)
         {
             var slot = FindSlot(slotName);
             if (slot == null)
             {
-                // Without skeleton JSON the skeleton has no slots: the slot is kept as it is named.
-                if (data.Slots.Count > 0) throw new Exception("Slot not found: " + slotName);
+                if (data.read) throw new Exception("Slot not found: " + slotName);
                 slot = new Slot(new SlotData { Name = slotName });
                 Slots.Add(slot);
             }
@@ -186,9 +202,9 @@ namespace Spine
 
         public Animation Animation { get; internal set; }
         public Animation animation { get { return Animation; } }
-        public bool Loop { get; set; }
-        public float Time { get; set; }
-        public float Delay { get; set; }
+        internal bool Loop;
+        internal float Time;
+        internal float Delay;
         public float TimeScale { get; set; }
 
         public event AnimationState.CompleteDelegate Complete;
@@ -210,7 +226,7 @@ namespace Spine
 
         public event CompleteDelegate Complete;
 
-        public AnimationState(SkeletonData data)
+        internal AnimationState(SkeletonData data)
         {
             this.data = data;
             TimeScale = 1f;
@@ -219,10 +235,7 @@ namespace Spine
         Animation Find(string animationName)
         {
             var animation = data.FindAnimation(animationName);
-            if (animation != null) return animation;
-            // The skeleton's JSON is not here (or lacks the name): the animation is known by name only and lasts no time.
-            animation = new Animation(animationName, 0f);
-            data.Animations.Add(animation);
+            if (animation == null) throw new ArgumentException("Animation not found: " + animationName, "animationName");
             return animation;
         }
 
@@ -241,7 +254,7 @@ namespace Spine
         public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
         {
             var last = GetCurrent(trackIndex);
-            if (last == null) { var first = SetAnimation(trackIndex, animationName, loop); first.Delay = delay; return first; }
+            if (last == null) return SetAnimation(trackIndex, animationName, loop);
             while (last.next != null) last = last.next;
             var entry = new TrackEntry { Animation = Find(animationName), Loop = loop, TimeScale = 1f };
             entry.Delay = delay <= 0f ? Math.Max(0f, last.Animation.Duration + delay) : delay;
@@ -249,10 +262,10 @@ namespace Spine
             return entry;
         }
 
-        public void ClearTracks() { tracks.Clear(); }
+        internal void ClearTracks() { tracks.Clear(); }
 
         // Moves every track on by the time; fires Complete at each end of an animation (each loop for looping ones).
-        public void Update(float delta)
+        internal void Update(float delta)
         {
             delta *= TimeScale;
             for (int i = 0; i < tracks.Count; i++)
@@ -321,6 +334,12 @@ public class SkeletonAnimation : UIWidget
 
     void Awake() { Reset(); }
 
+    public void SetSkin(string skinName)
+    {
+        skeleton.SetSkin(skinName);
+        skeleton.SetSlotsToSetupPose();
+    }
+
     // Builds the skeleton and its state again from the data asset.
     public void Reset()
     {
@@ -329,8 +348,9 @@ public class SkeletonAnimation : UIWidget
         state = new Spine.AnimationState(data);
     }
 
-    void Update()
+    public override void Update()
     {
+        base.Update();
         if (paused || state == null) return;
         state.Update(Time.deltaTime * timeScale);
     }

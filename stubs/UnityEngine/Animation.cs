@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Animator (keeps its parameters and state, animates nothing) and AnimationCurve (evaluated as Unity does).
+// Stand-in for the Unity engine: Animator (keeps its parameters, animates nothing) and AnimationCurve (evaluated as Unity does).
 using System;
 using System.Collections.Generic;
 
@@ -6,38 +6,14 @@ namespace UnityEngine
 {
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        string stateName = "";
+        readonly Dictionary<string, bool> parameters = new Dictionary<string, bool>();
 
-        public float speed { get; set; } = 1f;
         public bool isInitialized { get { return true; } }
 
         public void SetBool(string name, bool value) { parameters[name] = value; }
-        public bool GetBool(string name) { object value; return parameters.TryGetValue(name, out value) && value is bool && (bool)value; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-        public int GetInteger(string name) { object value; return parameters.TryGetValue(name, out value) && value is int ? (int)value : 0; }
-        public void SetFloat(string name, float value) { parameters[name] = value; }
-        public float GetFloat(string name) { object value; return parameters.TryGetValue(name, out value) && value is float ? (float)value : 0f; }
-        public void SetTrigger(string name) { parameters[name] = true; }
-        public void ResetTrigger(string name) { parameters.Remove(name); }
-
-        public void Play(string stateName) { this.stateName = stateName; }
-        public void Play(string stateName, int layer) { this.stateName = stateName; }
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(stateName); }
+        public bool GetBool(string name) { bool value; return parameters.TryGetValue(name, out value) && value; }
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) { return new AnimatorClipInfo[0]; }
-    }
-
-    public struct AnimatorStateInfo
-    {
-        readonly string name;
-
-        internal AnimatorStateInfo(string name) { this.name = name; }
-
-        public bool IsName(string name) { return this.name == name; }
-        public float normalizedTime { get { return 1f; } }
-        public float length { get { return 0f; } }
     }
 
     public struct AnimatorClipInfo
@@ -72,11 +48,6 @@ namespace UnityEngine
         {
             float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
         }
 
         // Cubic Hermite between neighbouring keys; before the first and after the last key the end value holds.

@@ -9,11 +9,7 @@ namespace UnityEngine
     {
         public static string persistentDataPath { get { return Directory.CreateDirectory(Path.Combine(EngineHost.DataFolder, "persistent")).FullName; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static string loadedLevelName { get; private set; } = "";
-        public static bool isLoadingLevel { get; private set; }
 
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
@@ -45,32 +41,32 @@ namespace UnityEngine
 
         public static AsyncOperation LoadLevelAdditiveAsync(string levelName) { return Load(levelName, true); }
 
+        // As in Unity, the load happens at the end of the frame: the old scene's objects (but those kept by DontDestroyOnLoad) go, then the host's loader builds the level.
         static AsyncOperation Load(string levelName, bool additive)
         {
-            if (!additive)
+            var operation = new AsyncOperation();
+            Engine.QueueSceneLoad(() =>
             {
-                Engine.ClearScene(true);
-                loadedLevelName = levelName;
-                Time.LevelLoaded();
-            }
-            if (EngineHost.SceneLoader == null)
-            {
-                Debug.Log("Application: no scene loader; level '" + levelName + "' (additive: " + additive + ") not loaded.");
-                return new AsyncOperation(true);
-            }
-            isLoadingLevel = true;
-            try { return EngineHost.SceneLoader(levelName, additive) ?? new AsyncOperation(true); }
-            finally { isLoadingLevel = false; }
+                if (!additive) Engine.ClearScene(true);
+                if (EngineHost.SceneLoader == null)
+                {
+                    Debug.Log("Application: no scene loader; level '" + levelName + "' (additive: " + additive + ") not loaded.");
+                    operation.Finish();
+                    return;
+                }
+                operation.following = EngineHost.SceneLoader(levelName, additive);
+                if (operation.following == null) operation.Finish();
+            });
+            return operation;
         }
 
         internal static void Reset()
         {
-            loadedLevelName = "";
             targetFrameRate = -1;
         }
     }
 
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
     public enum SystemLanguage { English, Turkish, Unknown }
 }

@@ -8,10 +8,8 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
         public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public float time { get { return playing ? Time.unscaledTime - startTime : 0f; } }
 
         public bool isPlaying
@@ -26,10 +24,6 @@ namespace UnityEngine
             playing = true;
             startTime = Time.unscaledTime + delay;
         }
-
-        public void PlayOneShot(AudioClip clip) { }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
 
         public void Stop() { playing = false; }
 

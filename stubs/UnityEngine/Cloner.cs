@@ -25,7 +25,7 @@ namespace UnityEngine
             foreach (var source in ComponentSearch.Tree(sourceRoot.transform))
             {
                 var sourceObject = source.owner;
-                var target = new GameObject(sourceObject.name, true) { tag = sourceObject.tag, layer = sourceObject.layer, isStatic = sourceObject.isStatic };
+                var target = new GameObject(sourceObject.name, true) { tag = sourceObject.tag, layer = sourceObject.layer };
                 target.activeSelfValue = sourceObject.activeSelfValue;
                 map[sourceObject] = target;
                 map[source] = target.transform;
@@ -54,7 +54,7 @@ namespace UnityEngine
                 if ((object)behaviour != null) ((Behaviour)pair.Value).enabled = behaviour.enabled;
                 for (var type = pair.Key.GetType(); !engineBases.Contains(type); type = type.BaseType)
                     foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (!field.IsNotSerialized && !field.IsInitOnly) field.SetValue(pair.Value, Remap(field.GetValue(pair.Key), map));
+                        if (!field.IsNotSerialized && !field.IsInitOnly && !typeof(Delegate).IsAssignableFrom(field.FieldType)) field.SetValue(pair.Value, Remap(field.GetValue(pair.Key), map));
             }
             var root = ((GameObject)map[sourceRoot]).transform;
             root.owner.name = sourceRoot.name + "(Clone)";

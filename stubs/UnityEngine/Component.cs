@@ -67,6 +67,5 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return enabledValue && (object)owner != null && owner.activeInHierarchy; } }
     }
 }

@@ -37,15 +37,14 @@ namespace UnityEngine
     {
         bool done;
         float progressValue;
+        internal AsyncOperation following;
 
         public AsyncOperation() { }
 
         public AsyncOperation(bool isDone) { if (isDone) Finish(); }
 
-        public bool isDone { get { return done; } }
-        public float progress { get { return done ? 1f : progressValue; } set { progressValue = value; } }
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
+        public bool isDone { get { return done || (following != null && following.isDone); } }
+        public float progress { get { return isDone ? 1f : following != null ? following.progress : progressValue; } set { progressValue = value; } }
 
         public void Finish() { done = true; progressValue = 1f; }
     }

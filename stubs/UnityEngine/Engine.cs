@@ -23,7 +23,10 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
         static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
+        static readonly List<Action> sceneLoads = new List<Action>();
         static float fixedTimeLeft;
+
+        internal static void QueueSceneLoad(Action load) { sceneLoads.Add(load); }
 
         internal static List<GameObject> SceneObjects() { return sceneObjects; }
 
@@ -274,6 +277,21 @@ namespace UnityEngine
                 if (behaviour.live && behaviour.started && !behaviour.isDestroyed) Messages.Call(behaviour, methodName);
         }
 
+        static void RunOnGUI()
+        {
+            List<MonoBehaviour> drawing = null;
+            foreach (var behaviour in behaviours)
+                if (Messages.FindMethod(behaviour.GetType(), "OnGUI", null) != null) (drawing = drawing ?? new List<MonoBehaviour>()).Add(behaviour);
+            if (drawing == null) return;
+            foreach (var guiEvent in Event.FrameEvents())
+            {
+                Event.current = guiEvent;
+                foreach (var behaviour in drawing)
+                    if (behaviour.live && behaviour.started && !behaviour.isDestroyed) Messages.Call(behaviour, "OnGUI");
+            }
+            Event.current = null;
+        }
+
         static void RunStarts()
         {
             bool startedAny = true;
@@ -299,13 +317,16 @@ namespace UnityEngine
             while (Time.fixedDeltaTime > 0f && fixedTimeLeft >= Time.fixedDeltaTime)
             {
                 fixedTimeLeft -= Time.fixedDeltaTime;
+                Time.BeginFixedStep();
                 CallOnLive("FixedUpdate");
                 RunCoroutines(Phase.Fixed);
+                Time.EndFixedStep();
             }
             CallOnLive("Update");
             RunInvokes();
             RunCoroutines(Phase.Update);
             CallOnLive("LateUpdate");
+            RunOnGUI();
             RunCoroutines(Phase.EndOfFrame);
             coroutines.RemoveAll(coroutine => coroutine.done);
             foreach (var pending in destroyQueue.ToArray())
@@ -313,6 +334,12 @@ namespace UnityEngine
                 if (pending.Value > Time.time) continue;
                 destroyQueue.Remove(pending);
                 DestroyNow(pending.Key);
+            }
+            while (sceneLoads.Count > 0)
+            {
+                var load = sceneLoads[0];
+                sceneLoads.RemoveAt(0);
+                load();
             }
             Input.EndFrame();
         }
@@ -339,6 +366,7 @@ namespace UnityEngine
             coroutines.Clear();
             invokes.Clear();
             destroyQueue.Clear();
+            sceneLoads.Clear();
             fixedTimeLeft = 0f;
             Time.Reset();
             Input.Reset();
@@ -393,7 +421,7 @@ namespace UnityEngine
         {
             bool received = false;
             foreach (var gameObject in targets)
-                foreach (var component in gameObject.components.ToArray())
+                foreach (var component in gameObject.activeInHierarchy ? gameObject.components.ToArray() : new Component[0])
                 {
                     if (!(component is MonoBehaviour) || component.isDestroyed) continue;
                     var method = FindMethod(component.GetType(), name, value);

@@ -44,6 +44,13 @@ namespace UnityEngine
         // Puts an object (a prefab, a texture...) where Resources.Load finds it; a GameObject leaves the scene and serves as a prefab.
         public static void RegisterResource(string path, Object asset) { Resources.Register(path, asset); }
 
+        // The application goes to the background (true) or comes back (false): OnApplicationPause and OnApplicationFocus go to every behaviour.
+        public static void SetPaused(bool paused)
+        {
+            Engine.SendToAll("OnApplicationPause", paused);
+            Engine.SendToAll("OnApplicationFocus", !paused);
+        }
+
         // Names a layer, as the project's settings would (LayerMask.NameToLayer answers it).
         public static void SetLayerName(int layer, string name) { LayerMask.SetName(layer, name); }
 

@@ -15,10 +15,8 @@ namespace UnityEngine
         public static int touchCount { get { return currentTouches.Length; } }
         public static Touch[] touches { get { return (Touch[])currentTouches.Clone(); } }
 
-        public static bool GetKey(KeyCode key) { return keysHeld.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
-        public static bool GetMouseButton(int button) { return buttonsHeld[button]; }
         public static bool GetMouseButtonDown(int button) { return buttonsDown[button]; }
         public static bool GetMouseButtonUp(int button) { return buttonsUp[button]; }
         public static Touch GetTouch(int index) { return currentTouches[index]; }
@@ -49,6 +47,10 @@ namespace UnityEngine
 
         public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
 
+        internal static KeyCode[] KeysDown() { var keys = new KeyCode[keysDown.Count]; keysDown.CopyTo(keys); return keys; }
+
+        internal static KeyCode[] KeysUp() { var keys = new KeyCode[keysUp.Count]; keysUp.CopyTo(keys); return keys; }
+
         internal static void EndFrame()
         {
             keysDown.Clear();
@@ -70,15 +72,11 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+    public enum TouchPhase { Began = 0, Moved = 1, Ended = 3, Canceled = 4 }
 
     public enum KeyCode
     {
@@ -87,9 +85,8 @@ namespace UnityEngine
         Colon = 58, Semicolon = 59, Less = 60, Greater = 62, LeftBracket = 91, Backslash = 92, RightBracket = 93, BackQuote = 96,
         E = 101, Q = 113, R = 114, T = 116, W = 119,
         Keypad0 = 256, Keypad1 = 257, Keypad2 = 258, Keypad3 = 259, Keypad4 = 260, Keypad5 = 261, Keypad6 = 262, Keypad7 = 263, Keypad8 = 264, Keypad9 = 265,
-        KeypadPeriod = 266, KeypadDivide = 267, KeypadMultiply = 268, KeypadMinus = 269, KeypadPlus = 270, KeypadEnter = 271,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-        CapsLock = 301, RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306, RightAlt = 307, LeftAlt = 308,
-        Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
+        KeypadPeriod = 266, KeypadDivide = 267, KeypadMultiply = 268, KeypadMinus = 269, KeypadPlus = 270,
+        UpArrow = 273, LeftArrow = 276,
+        CapsLock = 301, RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306, RightAlt = 307, LeftAlt = 308
     }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
             set { var component = this as Component; if (component != null && (object)component.gameObject != null) component.gameObject.name = value; else objectName = value; }
         }
 
-        public HideFlags hideFlags { get; set; }
 
         internal Object CloneAsset()
         {
@@ -25,8 +24,6 @@ namespace UnityEngine
             copy.instanceId = ++lastInstanceId;
             return copy;
         }
-
-        public int GetInstanceID() { return instanceId; }
 
         public override int GetHashCode() { return instanceId; }
 
@@ -67,8 +64,6 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t) { if (obj) Engine.QueueDestroy(obj, t); }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
-        public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -89,5 +84,4 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object { return Engine.FindObjects(typeof(T), false).ConvertAll(found => (T)found).ToArray(); }
     }
 
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 }

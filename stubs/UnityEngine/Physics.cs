@@ -29,15 +29,6 @@ namespace UnityEngine
             return -1;
         }
 
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] ?? "" : ""; }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int result = 0;
-            foreach (var name in layerNames) { int layer = NameToLayer(name); if (layer >= 0) result |= 1 << layer; }
-            return result;
-        }
-
         internal static void SetName(int layer, string name)
         {
             int previous = Array.IndexOf(names, name);
@@ -49,7 +40,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
 
         internal virtual bool Raycast(Ray ray, float maxDistance, out float distance) { distance = 0f; return false; }
 
@@ -101,15 +91,6 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Transform transform { get { return (object)collider == null ? null : collider.transform; } }
-        public Rigidbody rigidbody { get { return (object)collider == null ? null : collider.GetComponent<Rigidbody>(); } }
-    }
-
-    public class Rigidbody : Component
-    {
-        public Vector3 velocity { get; set; }
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-        public float mass { get; set; } = 1f;
     }
 
     public static class Physics
@@ -158,7 +139,6 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
 
         internal virtual bool Raycast(Vector2 origin, Vector2 direction, float maxDistance, out float distance) { distance = 0f; return false; }

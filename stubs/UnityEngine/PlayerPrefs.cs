@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public static class PlayerPrefs
     {
-        // key -> [type, value]; type is "int", "float" or "string".
+        // key -> [type, value]; type is "int" or "string".
         static Dictionary<string, string[]> values;
 
         static string FilePath { get { return Path.Combine(EngineHost.DataFolder, "PlayerPrefs.json"); } }
@@ -38,21 +38,16 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { Set(key, "int", value.ToString(CultureInfo.InvariantCulture)); }
-        public static void SetFloat(string key, float value) { Set(key, "float", value.ToString("R", CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Set(key, "string", value); }
 
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { var value = Get(key, "int"); return value == null ? defaultValue : int.Parse(value, CultureInfo.InvariantCulture); }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) { var value = Get(key, "float"); return value == null ? defaultValue : float.Parse(value, CultureInfo.InvariantCulture); }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key, "string") ?? defaultValue; }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-
-        public static void DeleteAll() { Values.Clear(); Save(); }
 
         public static void Save()
         {

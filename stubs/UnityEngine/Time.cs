@@ -3,20 +3,20 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float time { get; private set; }
-        public static float deltaTime { get; private set; }
+        static float frameTime, frameDeltaTime;
+        static bool inFixedStep;
+
+        // Inside FixedUpdate, time and deltaTime are the fixed step's, as in Unity.
+        public static float time { get { return inFixedStep ? fixedTime : frameTime; } private set { frameTime = value; } }
+        public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameDeltaTime; } private set { frameDeltaTime = value; } }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float fixedTime { get { return time; } }
+        public static float fixedTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 1f / 3f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
 
-        static float levelLoadTime;
 
         internal static void Advance(float step)
         {
@@ -28,11 +28,13 @@ namespace UnityEngine
             time += deltaTime;
         }
 
-        internal static void LevelLoaded() { levelLoadTime = time; }
+        internal static void BeginFixedStep() { fixedTime += fixedDeltaTime; inFixedStep = true; }
+
+        internal static void EndFixedStep() { inFixedStep = false; }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = levelLoadTime = 0f;
+            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = fixedTime = 0f;
             frameCount = 0;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;

@@ -81,6 +81,14 @@ namespace UnityEngine
 
         public void Dispose() { }
 
+        // Downloads as a plain WWW; once done, the url and version count as cached.
+        public static WWW LoadFromCacheOrDownload(string url, int version)
+        {
+            var download = new WWW(url);
+            download.work.ContinueWith(task => { if (download.failure == null) Caching.Add(url, version); });
+            return download;
+        }
+
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 
         public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s); }
@@ -88,53 +96,17 @@ namespace UnityEngine
 
     public class WWWForm
     {
-        readonly List<KeyValuePair<string, byte[]>> fields = new List<KeyValuePair<string, byte[]>>();
-        readonly List<string[]> files = new List<string[]>();
-        readonly string boundary = "----UnityStandIn" + Guid.NewGuid().ToString("N");
+        readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 
-        public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, byte[]>(fieldName, Encoding.UTF8.GetBytes(value ?? ""))); files.Add(null); }
+        public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
 
         public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 
-        public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
-
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
-        {
-            fields.Add(new KeyValuePair<string, byte[]>(fieldName, contents));
-            files.Add(new[] { fileName ?? fieldName + ".dat", mimeType ?? "application/octet-stream" });
-        }
-
-        bool Multipart { get { return files.Exists(file => file != null); } }
-
-        public Dictionary<string, string> headers
-        {
-            get { return new Dictionary<string, string> { { "Content-Type", Multipart ? "multipart/form-data; boundary=\"" + boundary + "\"" : "application/x-www-form-urlencoded" } }; }
-        }
+        public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
 
         public byte[] data
         {
-            get
-            {
-                var stream = new MemoryStream();
-                for (int i = 0; i < fields.Count; i++)
-                {
-                    if (!Multipart)
-                    {
-                        var pair = (i > 0 ? "&" : "") + Uri.EscapeDataString(fields[i].Key) + "=" + Uri.EscapeDataString(Encoding.UTF8.GetString(fields[i].Value));
-                        var encoded = Encoding.UTF8.GetBytes(pair);
-                        stream.Write(encoded, 0, encoded.Length);
-                        continue;
-                    }
-                    var head = "--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + fields[i].Key + "\""
-                        + (files[i] != null ? "; filename=\"" + files[i][0] + "\"\r\nContent-Type: " + files[i][1] : "") + "\r\n\r\n";
-                    var headBytes = Encoding.UTF8.GetBytes(head);
-                    stream.Write(headBytes, 0, headBytes.Length);
-                    stream.Write(fields[i].Value, 0, fields[i].Value.Length);
-                    stream.Write(new byte[] { 13, 10 }, 0, 2);
-                }
-                if (Multipart) { var end = Encoding.UTF8.GetBytes("--" + boundary + "--\r\n"); stream.Write(end, 0, end.Length); }
-                return stream.ToArray();
-            }
+            get { return Encoding.UTF8.GetBytes(string.Join("&", fields.ConvertAll(pair => Uri.EscapeDataString(pair.Key) + "=" + Uri.EscapeDataString(pair.Value)))); }
         }
     }
 }

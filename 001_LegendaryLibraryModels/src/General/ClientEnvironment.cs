@@ -8,6 +8,11 @@ namespace LegendaryLibrary.Models.General {
         Test = 0,
         Develop = 1,
         Publish = 2,
-        Prerelease = 3
+        Prerelease = 3,
+        MasterRelease = 4,
+        GooglePlayStore = 5,
+        TestServer = 6,
+        LiveServer = 7,
+        PreRelease = Prerelease
     }
 }

@@ -12,6 +12,9 @@ namespace LegendaryLibrary.Models.General {
         IOSPhone = IOS + 10,
         IOSTablet = IOS + 20,
         Browser = 200,
-        Canvas = 210
+        Canvas = 210,
+        Phone = 220,
+        Tablet = 230,
+        Computer = 240
     }
 }

@@ -5,6 +5,8 @@ namespace LegendaryLibrary.Models.General {
     public enum PaymentTypes : byte {
         Gold = 1,
         Crystal = 2,
-        VideoAd = 3
+        VideoAd = 3,
+        RegularCurrency = 4,
+        AdLeftSpecialNRStyle = 5
     }
 }

@@ -9,6 +9,13 @@ namespace LegendaryLibrary.Models.General
         Currency = 10,
         PremiumCurrency = 15,
         Energy = 20,
-        Gem = 25
+        Gem = 25,
+        CrystalX75 = 30,
+        GoldX5000 = 35,
+        Energy5 = 40,
+        FriendRequest = 45,
+        UpgradeGem = Gem,
+        FreeSpin = Spin,
+        FreeGem = Gem
     }
 }

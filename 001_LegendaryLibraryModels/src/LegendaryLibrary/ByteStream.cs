@@ -51,6 +51,14 @@ namespace LegendaryLibrary
         }
 
         /// <summary>
+        /// ByteStream constructor over the rest of a stream's bytes (the stream stays open).
+        /// </summary>
+        public ByteStream(System.IO.Stream stream, bool versioning = false)
+            : this(new System.IO.BinaryReader(stream).ReadBytes((int)(stream.Length - stream.Position)), versioning)
+        {
+        }
+
+        /// <summary>
         /// ByteStream constructor
         /// </summary>
         /// <param name="bufferSize">maximum buffer size to hold</param>

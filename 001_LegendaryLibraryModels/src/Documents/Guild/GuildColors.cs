@@ -19,6 +19,20 @@ namespace LegendaryLibrary.Models.Documents.Guild {
         Yellow,
         Red,
         Purple,
-        Pink
+        Pink,
+        Olive,
+        Orange,
+        LowOpacityBlue,
+        LowOpacityGreen,
+        LowOpacityOlive,
+        LowOpacityOrange,
+        LowOpacityRed,
+        LowOpacityPurple,
+        LowOpacityPink,
+        Gold,
+        Light,
+        LightBlue,
+        Mint,
+        Lilac
     }
 }

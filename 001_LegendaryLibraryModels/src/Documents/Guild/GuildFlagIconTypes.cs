@@ -12,6 +12,7 @@ namespace LegendaryLibrary.Models.Documents.Guild {
         Sword,
         Victory,
         War,
-        Warrior
+        Warrior,
+        T
     }
 }

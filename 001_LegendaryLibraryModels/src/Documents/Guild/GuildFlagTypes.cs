@@ -12,6 +12,7 @@ namespace LegendaryLibrary.Models.Documents.Guild {
         Seven,
         Eight,
         Nine,
-        Ten
+        Ten,
+        BLANK
     }
 }

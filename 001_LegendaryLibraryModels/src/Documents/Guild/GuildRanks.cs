@@ -5,6 +5,16 @@ namespace LegendaryLibrary.Models.Documents.Guild {
     public enum GuildRanks : byte {
         Peon = 0,
         Moderator = 1,
-        Admin = 10
+        Admin = 10,
+        Recruit = 11,
+        Leader = 12,
+        Captain = 13,
+        creator = 14,
+        Member = Peon,
+        GuildAdmin = Admin,
+        GuildModerator = Moderator,
+        GuildPeon = Peon,
+        captain = Captain,
+        member = Member
     }
 }

@@ -5,6 +5,11 @@ namespace LegendaryLibrary.Models.Documents.User {
     public enum ItemPlace : byte {
         Inventory = 1,
         Gear = 2,
-        UpgradeSlot = 3
+        UpgradeSlot = 3,
+        Slots = 4,
+        Item = 5,
+        Equipment = 6,
+        Market = 7,
+        InventoryBag = Inventory
     }
 }

@@ -6,6 +6,7 @@ namespace LegendaryLibrary.Models.Documents.User {
         Bronze = 5,
         Silver = 10,
         Gold = 15,
-        Legendary = 20
+        Legendary = 20,
+        Glorious = 25
     }
 }

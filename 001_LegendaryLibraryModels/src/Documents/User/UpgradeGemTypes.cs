@@ -6,6 +6,12 @@ namespace LegendaryLibrary.Models.Documents.User {
         Tier1 = 1,
         Tier2,
         Tier3,
-        Empty = 0
+        Empty = 0,
+        Defective = 4,
+        GoldenSmoothGem = 5,
+        Basic = Tier1,
+        Professional = Tier2,
+        Master = Tier3,
+        None = Empty
     }
 }

@@ -16,6 +16,14 @@ namespace LegendaryLibrary.Models.General.AchievementsData
         RecruitAHero,
         UpgradeAnItem,
         Survival,
-        Unlock
+        Unlock,
+        HeroImprovement,
+        Daily,
+        DailyRecurring,
+        GearUp = Gear,
+        Recruit = RecruitAHero,
+        Upgrade = UpgradeAnItem,
+        RecruitHero = RecruitAHero,
+        Spend = SpendMoney
     }
 }

@@ -6,6 +6,7 @@ namespace LegendaryLibrary.Models.General.AchievementsData
     public enum EnemyKillType
     {
         NotBoss,
-        Boss
+        Boss,
+        Type
     }
 }

@@ -26,6 +26,26 @@ namespace LegendaryLibrary.Models.General.AchievementsData
         Unlock,
         ClimbUp,
         Lose,
-        Play
+        Play,
+        Score,
+        Level,
+        Purchase,
+        REQUEST_ENERGY,
+        SEND_ENERGY,
+        UNLOCK_CHARACTER,
+        LEVEL_UP,
+        RANK_UP,
+        BATTLE_STAGE,
+        KILL_ENEMY,
+        BATTLE_PLAYER,
+        GiveGift,
+        AskForGift,
+        ShareReward,
+        AskFor,
+        RequestFbGiftSent,
+        RequestFbGiftReceived,
+        GotAnEnergyRequest,
+        SentAnEnergy,
+        StockBoost
     }
 }

@@ -9,6 +9,15 @@ namespace LegendaryLibrary.Models.General.AchievementsData
         SendALife,
         AskforEnergy,
         ClaimAnEnergy,
-        SendInvitation
+        SendInvitation,
+        RequestEnergy,
+        InviteFriend,
+        Unknown,
+        SendFriendRewardRequest,
+        AskFor,
+        Energy,
+        SendEnergy = SendAnEnergy,
+        ClaimEnergy = ClaimAnEnergy,
+        InviteFriends = InviteFriend
     }
 }

@@ -9,6 +9,12 @@ namespace LegendaryLibrary.Models.General.AchievementsData
         LevelComplete,
         NoDamage,
         LastStanding,
-        PvP
+        PvP,
+        CompleteMap,
+        WinOrLooseAWarWOTutorial,
+        WinOrLosePvPFight,
+        WinAWarWithPriestOnly,
+        RankUp,
+        PlayerLevel
     }
 }

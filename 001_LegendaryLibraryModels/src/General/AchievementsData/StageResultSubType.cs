@@ -6,6 +6,8 @@ namespace LegendaryLibrary.Models.General.AchievementsData
     public enum StageResultSubType
     {
         Regular,
-        Streak
+        Streak,
+        WithoutDifficultiesChange,
+        WithDifficultiesChange
     }
 }

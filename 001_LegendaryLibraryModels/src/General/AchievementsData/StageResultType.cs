@@ -7,6 +7,7 @@ namespace LegendaryLibrary.Models.General.AchievementsData
     {
         None,
         Win,
-        Loose
+        Loose,
+        WinOrLoose
     }
 }

@@ -11,6 +11,16 @@ namespace LegendaryLibrary.Models.General.AchievementsData
         Survival,
         HeroicMode,
         LegendaryMode,
-        UpgradeAnItem
+        UpgradeAnItem,
+        CombatUnlocked,
+        MarketUnlocked,
+        MineUnlocked,
+        ResearchUnlocked,
+        TrainingCenterUnlocked,
+        TreasuryUnlocked,
+        FoundryUnlocked,
+        Items,
+        FortuneWheel = Wof,
+        Heroic = HeroicMode
     }
 }

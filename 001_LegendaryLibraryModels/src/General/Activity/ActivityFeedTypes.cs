@@ -8,6 +8,21 @@ namespace LegendaryLibrary.Models.General.Activity {
         GuildMember,
         GuildBattle,
         GuildFeature,
-        GuildGift
+        GuildGift,
+        Forward,
+        LevelVictory,
+        NewFeature,
+        Announce,
+        Friend,
+        EternalTowerHighScore,
+        Achievement,
+        AchievementFriendRequest,
+        Player,
+        GuildMemberActivity = GuildMember,
+        GuildFeaturesChanged = GuildFeature,
+        GuildGiftActivity = GuildGift,
+        GuildFeaturesChangedActivity = GuildFeature,
+        Guild = GuildMember,
+        GuildFeatures = GuildFeature
     }
 }

@@ -4,6 +4,7 @@ namespace LegendaryLibrary.Models.General.Activity {
     /// </summary>
     public enum DuelActivityResultTypes : byte {
         Defeat,
-        Victory
+        Victory,
+        Lose = Defeat
     }
 }

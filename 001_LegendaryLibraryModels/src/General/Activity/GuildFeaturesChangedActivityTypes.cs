@@ -5,6 +5,9 @@ namespace LegendaryLibrary.Models.General.Activity {
     public enum GuildFeaturesChangedActivityTypes : byte {
         Visuals,
         Description,
-        Privacy
+        Privacy,
+        DescriptionChanged = Description,
+        PrivacyChanged = Privacy,
+        UpdatedVisuals = Visuals
     }
 }

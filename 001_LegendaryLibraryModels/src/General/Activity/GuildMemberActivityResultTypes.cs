@@ -5,6 +5,11 @@ namespace LegendaryLibrary.Models.General.Activity {
     public enum GuildMemberActivityResultTypes : byte {
         Pending,
         Accepted,
-        Declined
+        Declined,
+        Waiting,
+        Authorized,
+        Invited,
+        Unprocessed,
+        Approved
     }
 }

@@ -7,6 +7,20 @@ namespace LegendaryLibrary.Models.General.AdSalesData {
         Static = 10,
         Interstisitals = 20,
         Video = 30,
-        Offerwall = 40
+        Offerwall = 40,
+        VideoAds = 50,
+        InterstitialAds = 60,
+        BrandEngage = 70,
+        OfferWall = 80,
+        Interstitial = 90,
+        InterstitialVideo = 100,
+        Interstitial_Map = 110,
+        RewardedVideo = 120,
+        ShuffleUsed = 130,
+        FreeGold = 140,
+        AutoVideo = 150,
+        PvPStart = 160,
+        InterstitialMapStageBegun = 170,
+        GoldReward = 180
     }
 }

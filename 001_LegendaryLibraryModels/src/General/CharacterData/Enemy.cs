@@ -15,12 +15,14 @@ namespace LegendaryLibrary.Models.General.CharacterData
 
         public enum AIRaces : byte
         {
-            Bandit = 1, Undead = 2, Golem = 3, Yeti = 4, Werewolf = 5
+            Bandit = 1, Undead = 2, Golem = 3, Yeti = 4, Werewolf = 5,
+            Beast = 6, Humanoid = 7, Reptile = 8, Plant = 9, Human = 10, Orc = 11, Elves = 12, Demon = 13,
+            Elf = Elves
         }
 
         public enum AIClasses : byte
         {
-            Warrior = 1, Shooter = 2, Mage = 3, Elite = 4, Boss = 5
+            Warrior = 1, Shooter = 2, Mage = 3, Elite = 4, Boss = 5, Archer = 6, Priest = 7, Commander = 8
         }
 
         public AIRaces Race { get; set; }

@@ -5,6 +5,8 @@ namespace LegendaryLibrary.Models.General.ItemData {
     public enum ItemClasses : byte {
         Campaign = 0,
         PvP = 1,
-        Survival = 2
+        Survival = 2,
+        Melee = 3,
+        Epic = 4
     }
 }

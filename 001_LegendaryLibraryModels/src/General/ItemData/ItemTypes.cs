@@ -9,6 +9,11 @@ namespace LegendaryLibrary.Models.General.ItemData {
         Hand = 2,
         Leg = 3,
         Weapon = 4,
-        Neck = 5
+        Neck = 5,
+        OffHandRange = 6,
+        Item = 7,
+        Back = 8,
+        Boots = 9,
+        Amulet = 10
     }
 }

@@ -7,6 +7,9 @@ namespace LegendaryLibrary.Models.General.MailboxData {
         User = 0,
         Support = 98,
         Notice = 99,
-        GuestAnnouncement = 100
+        GuestAnnouncement = 100,
+        ServerUnicast = 101,
+        GuestMail = 102,
+        Default = User
     }
 }

@@ -7,6 +7,23 @@ namespace LegendaryLibrary.Models.General.MapData {
         None = 0,
         Normal = 1,
         Heroic = 2,
-        Legendary = 3
+        Legendary = 3,
+        Nightmare = 4,
+        First = 5,
+        Hard = 6,
+        Hunting = 7,
+        Ultimate = 8,
+        Easy = 9,
+        Epic = 10,
+        Story = 11,
+        Hidden = 12,
+        Moderate = 13,
+        Inferno = 14,
+        Hardest = 15,
+        Survival = 16,
+        Mode1 = 17,
+        none = None,
+        Legend = Legendary,
+        HardMode = Hard
     }
 }

@@ -9,6 +9,18 @@ namespace LegendaryLibrary.Models.General.MapData {
         IceWorld = 3,
         Graveyard = 4,
         Forest = 5,
-        Eternal = 100
+        Eternal = 100,
+        Lava = 6,
+        Forge = 7,
+        Ice = 8,
+        Ruins = 9,
+        One = Desert,
+        Two = Temple,
+        Three = IceWorld,
+        Four = Graveyard,
+        Five = Forest,
+        Grassland = 10,
+        Island = 11,
+        Moon = 12
     }
 }

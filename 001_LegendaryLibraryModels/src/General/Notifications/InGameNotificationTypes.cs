@@ -8,6 +8,14 @@ namespace LegendaryLibrary.Models.General.Notifications {
         FriendGiftRequest = 2,
         FriendGiftReceived = 3,
         AutoclaimedReward = 4,
-        TextOnly = 5
+        TextOnly = 5,
+        Gift = 6,
+        KingdomTroopDonation = 7,
+        ActivityHasNotReadChanged = 8,
+        MailHasNotReadChanged = 9,
+        GuildActivityHasNotReadChanged = 10,
+        MailReceived = Mail,
+        ActivityReceived = Activity,
+        OfflineResourceCollected = AutoclaimedReward
     }
 }

@@ -11,6 +11,11 @@ namespace LegendaryLibrary.Models.General.RewardData {
         FbPrivateGift = 4,
         RetentionGift = 5,
         GuildSupportGift = 6,
-        InGameReward = 7
+        InGameReward = 7,
+        Gift = 8,
+        Guild = 9,
+        FriendGift = 10,
+        GuildGift = 11,
+        UserReward = 12
     }
 }

@@ -9,7 +9,7 @@ namespace LegendaryLibrary.Models.General.SkillData
     /// </summary>
     public class Skill : IStreamable
     {
-        public enum SkillTypes : byte { Self, CurrentTarget, ManuelTarget, Mass }
+        public enum SkillTypes : byte { Self, CurrentTarget, ManuelTarget, Mass, AOE, LifeGain, Boost, Steal, DamageAllEnemies, HealAlly, DamageSingleEnemy, AttackBuff, None }
 
         public int SkillId { get; set; }
         public string Name { get; set; }

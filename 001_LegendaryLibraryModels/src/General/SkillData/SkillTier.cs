@@ -9,6 +9,15 @@ namespace LegendaryLibrary.Models.General.SkillData {
         // The same three tiers by the names SkillInfo uses.
         Basic = One,
         Advanced = Two,
-        Ultimate = Three
+        Ultimate = Three,
+        Orange = 4,
+        Tier1 = One,
+        Tier2 = Two,
+        Tier3 = Three,
+        Level2 = Two,
+        Level1 = One,
+        First = One,
+        Second = Two,
+        Third = Three
     }
 }

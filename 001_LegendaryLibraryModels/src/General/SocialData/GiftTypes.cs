@@ -10,6 +10,23 @@ namespace LegendaryLibrary.Models.General.SocialData {
         UpgradeGem = 3,
         Item = 4,
         SpecialBoxShuffle = 5,
-        InfiniteEnergy = 6
+        InfiniteEnergy = 6,
+        CurrencySotxG = 7,
+        Gem = 8,
+        BattlePass = 9,
+        NoThanksTicket = 10,
+        Material = 11,
+        Guild = 12,
+        BootyChest = 13,
+        HeartChest = 14,
+        StarChest = 15,
+        RegularCurrency = 16,
+        PremiumTickets = 17,
+        RewardBox = 18,
+        boss = 19,
+        HeroItem = 20,
+        Equipment = 21,
+        UpgradePiece = 22,
+        Experience = 23
     }
 }

@@ -6,6 +6,8 @@ namespace LegendaryLibrary.Models.General.UserComplaintData
     public enum ComplaintReasons : byte
     {
         BadLanguage,
-        Harassment
+        Harassment,
+        Chat,
+        Default
     }
 }

@@ -13,6 +13,12 @@ namespace LegendaryLibrary.Models.General.MapData.Tasks {
         FinishWithoutUsingAnySkill = 41,
         FinishWithoutUsingXSkill = 42,
         KillXEnemiesWithYHero = 50,
-        ReachWaveX = 81
+        ReachWaveX = 81,
+        Unspecified = 82,
+        BeatTimeForDefeatingMonstersInTheStage = 83,
+        TimeLimit = 84,
+        Timer = 85,
+        FinishWar = Finish,
+        FinishWarInXSeconds = FinishInXSeconds
     }
 }

@@ -10,6 +10,8 @@ namespace Assets.Scripts.Models
     /// </summary>
     public class ChatMessage : IStreamable
     {
+        public int Channel;
+
         public string ChannelName;
 
         public string UserName;

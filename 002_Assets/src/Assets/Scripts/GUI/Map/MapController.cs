@@ -120,7 +120,7 @@ namespace Assets.Scripts.GUI.Map
                 // itself starts only when a difficulty is then set.
                 if (LT.Game.CurrentBattleMode == BattleModes.Eternal)
                 {
-                    WindowController.Instance.OpenChildWindow(WindowIdentifiers.EternalStatus, false, autoVisibleResourceManagement: VisibleResourceBars.Current);
+                    WindowController.Instance.OpenChildWindow(WindowIdentifiers.EternalStatus, false, visibleResourceBars: VisibleResourceBars.Current);
                 }
             }
         }
@@ -389,7 +389,7 @@ namespace Assets.Scripts.GUI.Map
             ArrangeMapButtonStatus();
 
             IsZoomedOut = false;
-            _lt.GuildController.GuildMainWindowController.GuildProfileWindow.GetOrInitializeGuildProfile(clearOldData: true);
+            _lt.GuildController.GuildMainWindowController.GuildProfileWindow.GetOrInitializeGuildProfile(true, forceToGet: true);
             LT.CommonUIController.CurrencyPanel.SetActive(false);
             LT.CommonUIController.EnergyPanelController.gameObject.SetActive(LT.Game is OnlineMode);
             // The panel's original position is saved here and restored in OnDisable. It must be
@@ -961,7 +961,7 @@ namespace Assets.Scripts.GUI.Map
                     LT.CommonUIController.EnergyPanelController.PreviousEnergy = LT.UserData.Energy;
 
                     LT.CommonUIController.EnergyPanelController.transform.localPosition = _notEnoughEnergyEnergyBarPos;
-                    WindowController.Instance.OpenChildWindow(WindowIdentifiers.InformationScreenInsufficientEnergy, autoVisibleResourceManagement: VisibleResourceBars.CurrencyEnergy);
+                    WindowController.Instance.OpenChildWindow(WindowIdentifiers.InformationScreenInsufficientEnergy, visibleResourceBars: VisibleResourceBars.CurrencyEnergy);
                     _isInTransaction = false;
 
                     // Stops the coroutine by its string name. This only affects a coroutine
@@ -1112,7 +1112,7 @@ namespace Assets.Scripts.GUI.Map
                     _isInTransaction = false;
 
                     LT.CommonUIController.EnergyPanelController.transform.localPosition = _notEnoughEnergyEnergyBarPos;
-                    WindowController.Instance.OpenChildWindow(WindowIdentifiers.InformationScreenInsufficientEnergy, autoVisibleResourceManagement: VisibleResourceBars.CurrencyEnergy);
+                    WindowController.Instance.OpenChildWindow(WindowIdentifiers.InformationScreenInsufficientEnergy, visibleResourceBars: VisibleResourceBars.CurrencyEnergy);
                 }
                 else
                 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using LegendaryLibrary.Photon.Operations;
 using System.Collections.Generic;
-using Photon;
 using LegendaryLibrary.Models.General.CharacterData;
 using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General.SocialData;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using LegendaryLibrary.Photon.Operations;
 using System.Collections.Generic;
-using Photon;
 using ExitGames.Client.Photon;
 
 namespace Assets.Scripts.GUI.MainMenu.MainMenuDebug {

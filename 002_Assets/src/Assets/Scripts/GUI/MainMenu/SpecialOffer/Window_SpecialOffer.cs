@@ -51,7 +51,7 @@ namespace Assets.Scripts.GUI.MainMenu.SpecialOffer
             // shows up at once.
             while (timeLeft.TotalSeconds > 0)
             {
-                TimerLabel.text = string.Format("({0} {1})", Loc.Common_ExpiresIn.ToUpper(CommonUIController.UserCultereInfo), timeLeft.GetShortTimeWithShortString(true));
+                TimerLabel.text = string.Format("({0} {1})", Loc.Common_ExpiresIn.ToUpper(CommonUIController.UserCultereInfo), LegendaryTeamUtils.GetShortTimeWithShortString(timeLeft, true));
 
                 yield return new WaitForSeconds(1f);
                 timeLeft = LegendaryTeam.Instance.MainMenuController.SpecialOfferController.GetRemainingTimeForOffer(_specialOfferData.PremiumProductType);

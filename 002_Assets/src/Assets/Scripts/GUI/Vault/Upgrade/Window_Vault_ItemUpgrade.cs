@@ -161,7 +161,7 @@ namespace Assets.Scripts.GUI.Vault.Upgrade
 				LeftPanelItemStatAttackLabel.text = string.Format("{0:f0}", Math.Floor((baseItemStat.MaxDamage + baseItemStat.MinDamage)/2f));
 				LeftPanelItemStatHealthLabel.text = string.Format("{0:f0}", baseItemStat.HitPoints);
 				LeftPanelItemSprite.gameObject.SetActive(true);
-				SelectedItem.GetAndSetItemIcon(ref LeftPanelItemSprite);
+				LegendaryTeamUtils.GetAndSetItemIcon(SelectedItem, ref LeftPanelItemSprite);
 
 				// The right panel stays unknown ("+?") until the server answers, because a failed
 				// upgrade never shows the new stats.
@@ -170,7 +170,7 @@ namespace Assets.Scripts.GUI.Vault.Upgrade
 				RightPanelItemStatHealthLabel.text = "??";
 				RightPanelItemStatAttackLabel.text = "??";
 				RightPanelItemSprite.gameObject.SetActive(true);
-				SelectedItem.GetAndSetItemIcon(ref RightPanelItemSprite);
+				LegendaryTeamUtils.GetAndSetItemIcon(SelectedItem, ref RightPanelItemSprite);
 
 				// A gem picked before any item was chosen is still held in CurrentUsedGemType.
 				// Once an item is selected, the upgrade starts at once.

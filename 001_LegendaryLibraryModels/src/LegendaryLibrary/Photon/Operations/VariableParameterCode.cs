@@ -1,0 +1,16 @@
+using System;
+
+
+namespace LegendaryLibrary.Photon.Operations
+{
+    /// <summary>
+    /// Keys that travel beside ParameterCode keys in the same payment answers and armor package
+    /// requests, so they take bytes that ParameterCode leaves free.
+    /// </summary>
+    public enum VariableParameterCode : byte
+    {
+        TransactionId = 249,
+        ArmorSetDataId = 250,
+        ChampionId = 251
+    }
+}

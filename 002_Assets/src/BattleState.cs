@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether a running battle is paused.
+/// </summary>
+public enum BattleState
+{
+    Paused,
+    Started
+}

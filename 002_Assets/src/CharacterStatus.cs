@@ -1,0 +1,14 @@
+/// <summary>
+/// What a character on the battlefield is doing.
+/// </summary>
+public enum CharacterStatus
+{
+    Dead,
+    Attacking,
+    Skill,
+    Standing,
+    Chasing,
+    Moving,
+    Defending,
+    Bored
+}

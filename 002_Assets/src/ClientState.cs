@@ -1,0 +1,10 @@
+/// <summary>
+/// Connection state of the Photon clients.
+/// </summary>
+public enum ClientState
+{
+    Connecting,
+    Disconnected,
+    Connected,
+    Stopped
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Where a full screen button stands.
+/// </summary>
+public enum FullScreenButtonLocations
+{
+    MainMenu,
+    GeneralSettings
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The kind of currency that was not enough, carried by GameMode.InsufficientFunds.
+/// </summary>
+public enum Funds
+{
+}

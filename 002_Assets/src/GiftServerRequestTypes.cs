@@ -1,0 +1,9 @@
+/// <summary>
+/// Requests sent to the gift server.
+/// </summary>
+public enum GiftServerRequestTypes
+{
+    GetDailyReceiverList,
+    RequestPrivateGift,
+    SendPrivateGift
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// State of an item of the goals list.
+/// </summary>
+public enum GoalsMenuItemStatus
+{
+    None,
+    Open,
+    Done,
+    Closed
+}

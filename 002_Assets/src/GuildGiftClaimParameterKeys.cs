@@ -1,0 +1,7 @@
+/// <summary>
+/// Parameter keys of the claim guild gift response.
+/// </summary>
+public enum GuildGiftClaimParameterKeys
+{
+    RewardBox
+}

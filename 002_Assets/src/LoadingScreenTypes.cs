@@ -1,0 +1,8 @@
+/// <summary>
+/// Size of the loading panel.
+/// </summary>
+public enum LoadingScreenTypes
+{
+    Big,
+    Small
+}

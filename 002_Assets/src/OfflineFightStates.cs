@@ -1,0 +1,7 @@
+/// <summary>
+/// Fight states of an offline fight.
+/// </summary>
+public enum OfflineFightStates
+{
+    OfflineEnter
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Fight states of an online fight.
+/// </summary>
+public enum OnlineFightStates
+{
+    OnlineEnter
+}

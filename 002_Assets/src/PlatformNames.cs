@@ -1,0 +1,9 @@
+/// <summary>
+/// Platform names compared with the running platform's name.
+/// </summary>
+public enum PlatformNames
+{
+    Android,
+    WP8Player,
+    IOSPlayer
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Kinds of pop-up window.
+/// </summary>
+public enum PopupWindowTypes
+{
+    Common
+}

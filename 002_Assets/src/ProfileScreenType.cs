@@ -1,0 +1,8 @@
+/// <summary>
+/// Whose profile a profile screen shows.
+/// </summary>
+public enum ProfileScreenType
+{
+    MyProfile,
+    ProfileController
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Kind of a Facebook request slot; set on the slot.
+/// </summary>
+public enum RequestSlotType
+{
+}

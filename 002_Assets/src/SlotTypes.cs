@@ -1,0 +1,11 @@
+/// <summary>
+/// The kinds of inventory slot.
+/// </summary>
+public enum SlotTypes
+{
+    None,
+    Storage,
+    Store,
+    Equipment,
+    Paperdoll
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// What a wheel of fortune spin is paid with.
+/// </summary>
+public enum SpinFeeType
+{
+    Spin,
+    Crystal
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Direction of a swipe.
+/// </summary>
+public enum SwipeDirection
+{
+    Up,
+    Right,
+    Left,
+    Down
+}

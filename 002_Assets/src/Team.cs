@@ -1,0 +1,7 @@
+/// <summary>
+/// Enemy teams; the number is stored as CharacterTeam.
+/// </summary>
+public enum Team
+{
+    GangOfHoth
+}

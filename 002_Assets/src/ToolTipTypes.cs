@@ -1,0 +1,9 @@
+/// <summary>
+/// The kinds of tool tip.
+/// </summary>
+public enum ToolTipTypes
+{
+    Item,
+    Character,
+    Helper
+}

@@ -1,0 +1,292 @@
+// Stand-in for the game's game server: mail, activities, friends' progress and guilds; the users these reach are told by events.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LegendaryLibrary;
+using LegendaryLibrary.Models.Documents.Guild;
+using LegendaryLibrary.Models.Documents.User;
+using LegendaryLibrary.Models.General.Activity;
+using LegendaryLibrary.Models.General.MailboxData;
+using LegendaryLibrary.Models.General.Notifications;
+using LegendaryLibrary.Photon.Events;
+using LegendaryLibrary.Photon.Operations;
+
+namespace LegendaryServer
+{
+    public sealed partial class GameServer
+    {
+        private readonly Dictionary<string, GuildProfile> _guilds = new Dictionary<string, GuildProfile>();
+
+        private void UserInfo(Call c)
+        {
+            var user = _users.FindByName(c.Text(ParameterCode.UserName));
+            if (user == null) c.Refuse(ErrorCode.InvalidUserName);
+            else c.Set(ParameterCode.UserInformation, user.Summary().Serialize());
+        }
+
+        private static MailUser MailUserOf(ServerUser user)
+        {
+            var bs = new ByteStream();
+            bs.AddString(user.Data.LastLoggedOnIP ?? "");
+            bs.AddBytes(user.Summary().Serialize());
+            return new MailUser(new ByteStream(bs.ToArray()));
+        }
+
+        /// <summary>
+        /// Keeps the mail in the recipient's box and, when the recipient is on line, sends a mail
+        /// notification (PUSH_CODE_ID with an InGameNotificationPackage holding the MailSummary).
+        /// </summary>
+        private void ComposeMail(Call c)
+        {
+            var content = new UserMailContent();
+            content.Deserialize(new ByteStream((byte[])c.Get(ParameterCode.UserMailContent)));
+            var recipient = _users.Find(content.RecipientID) ?? _users.FindByName(content.RecipientName);
+            if (recipient == null)
+            {
+                c.Refuse(ErrorCode.InvalidUserID);
+                return;
+            }
+            var mail = new Mail(new ByteStream(new byte[0]))
+            {
+                MailID = Guid.NewGuid().ToString("N"),
+                Subject = content.Subject,
+                Body = content.Body,
+                Type = MailType.User,
+                Sender = MailUserOf(c.User),
+                Recipient = MailUserOf(recipient),
+                SentAt = DateTime.UtcNow
+            };
+            recipient.Mails.Add(mail);
+            var summary = new MailSummary(new ByteStream(new byte[0]))
+            {
+                MailID = mail.MailID,
+                Subject = mail.Subject,
+                Type = mail.Type,
+                Sender = mail.Sender,
+                SentAt = mail.SentAt
+            };
+            var package = new InGameNotificationPackage { Type = InGameNotificationTypes.Mail, Text = mail.Subject, Data = summary };
+            c.Later.Add(() => SendEvent(recipient.GamePeer, EventCode.PUSH_CODE_ID, new Dictionary<byte, object>
+            {
+                { (byte)LocalParameterCode.NotificationMessage, package.Serialize() }
+            }));
+        }
+
+        private static void GetMail(Call c)
+        {
+            var mail = c.User.Mails.FirstOrDefault(m => m.MailID == c.Text(ParameterCode.MailId));
+            if (mail == null)
+            {
+                c.Refuse(ErrorCode.InvalidMailContent);
+                return;
+            }
+            if (mail.ReadAt == default(DateTime)) mail.ReadAt = DateTime.UtcNow;
+            c.Set(LocalParameterCode.TargetMail, mail.Serialize());
+        }
+
+        private static List<string> Ids(Call c, object key)
+        {
+            return ByteStream.DeserializeStringList(new ByteStream((byte[])c.Get(key)));
+        }
+
+        private static void DeleteMails(Call c)
+        {
+            var ids = Ids(c, ParameterCode.MailIds);
+            c.User.Mails.RemoveAll(m => ids.Contains(m.MailID));
+        }
+
+        private static void DeleteActivities(Call c)
+        {
+            var ids = Ids(c, ParameterCode.Activities);
+            c.User.Activities.RemoveAll(a => ids.Contains(a.ActivityID));
+        }
+
+        private static void MarkActivitiesAsRead(Call c)
+        {
+            var ids = Ids(c, ParameterCode.Activities);
+            foreach (var activity in c.User.Activities.Where(a => ids.Contains(a.ActivityID))) activity.IsRead = true;
+        }
+
+        /// <summary>
+        /// The progress of the guild friends named in the request (user ids); the Facebook list
+        /// names nobody the server keeps.
+        /// </summary>
+        private void FriendsProgress(Call c)
+        {
+            var friends = c.Has(ParameterCode.GuildFriendIdsList) && c.Get(ParameterCode.GuildFriendIdsList) != null
+                ? Ids(c, ParameterCode.GuildFriendIdsList).Select(_users.Find).Where(u => u != null).ToList()
+                : new List<ServerUser>();
+            var bs = new ByteStream();
+            var byMap = friends.GroupBy(u => u.Data.MaxAchievedMapId).ToList();
+            bs.AddInt32(byMap.Count);
+            foreach (var map in byMap)
+            {
+                bs.AddInt32(map.Count());
+                bs.AddInt32(map.Key);
+                foreach (var friend in map)
+                {
+                    var data = friend.Data;
+                    bs.AddInt32(data.StageScores.Count);
+                    foreach (var stage in data.StageScores)
+                    {
+                        bs.AddInt32(stage.Key);
+                        bs.AddInt32(stage.Value.Count);
+                        foreach (var score in stage.Value)
+                        {
+                            bs.AddByte((byte)score.Key);
+                            bs.AddInt32(score.Value);
+                        }
+                    }
+                    bs.AddInt32(0);
+                    bs.AddInt32(data.MaxAchievedMapId);
+                    bs.AddString(data.PlatformUserID);
+                    bs.AddString(data.Name);
+                    bs.AddByte((byte)data.MaxAchievedMapMode);
+                    bs.AddString(data.Name);
+                    bs.AddString(data.UserId);
+                    bs.AddByte((byte)data.PvpData.League);
+                    bs.AddInt32(data.PvpData.Rank);
+                }
+            }
+            c.Set(LocalParameterCode.FriendListData, bs.ToArray());
+        }
+
+        /// <summary>
+        /// Records a member joining or leaving in the guild and tells the other members on line
+        /// (BeginGuildActivities).
+        /// </summary>
+        private void GuildActivity(Call c, GuildProfile guild, GuildMemberActivityTypes type)
+        {
+            var activity = new GuildMemberActivity
+            {
+                ActivityID = Guid.NewGuid().ToString("N"),
+                ActivityFeedType = ActivityFeedTypes.GuildMember,
+                ActivityDate = DateTime.UtcNow,
+                GuildID = guild.GuildID,
+                ProfileSummary = c.User.Summary(),
+                GuildMemberActivityType = type,
+                ActivityResult = GuildMemberActivityResultTypes.Accepted
+            };
+            guild.GuildActivities.Add(activity);
+            foreach (var member in guild.Members.Select(m => _users.Find(m.ProfileSummary.UserID)).Where(u => u != null && u != c.User))
+            {
+                var peer = member.GamePeer;
+                c.Later.Add(() => SendEvent(peer, EventCode.BeginGuildActivities, new Dictionary<byte, object>
+                {
+                    { (byte)LocalParameterCode.GuildActivities, activity.Serialize() }
+                }));
+            }
+        }
+
+        private void AddMember(ServerUser user, GuildProfile guild, GuildRanks rank)
+        {
+            user.Data.GuildInfo = new UserGuildInfo { GuildID = guild.GuildID, GuildName = guild.Name, GuildRank = rank, JoinedAt = DateTime.UtcNow };
+            guild.Members.Add(new GuildMemberSummary { ProfileSummary = user.Summary() });
+            guild.MemberCount = (byte)guild.Members.Count;
+        }
+
+        /// <summary>
+        /// Costs GuildCreateFee gold; the creator leads the new guild.
+        /// </summary>
+        private void CreateGuild(Call c)
+        {
+            var constants = Constants(c);
+            if (constants == null) return;
+            var name = c.Text(ParameterCode.GuildName);
+            if (!string.IsNullOrEmpty(c.Data.GuildInfo.GuildID))
+                c.Refuse(ErrorCode.AlreadyInAnotherGuild);
+            else if (_guilds.Values.Any(g => string.Equals(g.Name, name, StringComparison.OrdinalIgnoreCase)))
+                c.Refuse(ErrorCode.Guild_AlreadyExist);
+            else if (c.Data.Gold < constants.GuildCreateFee)
+                c.Refuse(ErrorCode.NotEnoughGold);
+            else
+            {
+                c.Data.Gold -= constants.GuildCreateFee;
+                var visual = c.Get(ParameterCode.GuildVisual) as byte[];
+                var guild = new GuildProfile
+                {
+                    GuildID = Guid.NewGuid().ToString("N"),
+                    Name = name,
+                    GuildDescription = c.Text(ParameterCode.GuildDescription) ?? "",
+                    IsPrivate = (bool)c.Get(ParameterCode.IsPrivate),
+                    Visuals = visual == null ? new GuildVisuals() : new GuildVisuals(new ByteStream(visual)),
+                    Members = new List<GuildMemberSummary>(),
+                    GuildActivities = new List<ActivityFeedItem>(),
+                    GuildInvitationActivities = new List<ActivityFeedItem>(),
+                    MemberLimit = (byte)constants.MaxNumberOfGuildMembers,
+                    CreatedAt = DateTime.UtcNow,
+                    GiftLevel = 1
+                };
+                _guilds.Add(guild.GuildID, guild);
+                AddMember(c.User, guild, GuildRanks.Leader);
+                c.Set(ParameterCode.RawData, guild.Serialize());
+            }
+        }
+
+        private void GetGuildProfile(Call c)
+        {
+            var guildId = c.Text(ParameterCode.GuildID);
+            GuildProfile guild;
+            if (string.IsNullOrEmpty(guildId))
+                c.Refuse(ErrorCode.NoUserGuildInformation);
+            else if (!_guilds.TryGetValue(guildId, out guild))
+                c.Refuse(ErrorCode.GuildProfileNotExist);
+            else
+                c.Set(ParameterCode.Data, guild.Serialize());
+        }
+
+        /// <summary>
+        /// A page of guilds by score, filtered by name when a search text is given; with focus on
+        /// the user's own guild, its position comes back as the current page hint.
+        /// </summary>
+        private void GetGuildList(Call c)
+        {
+            var search = c.Text(ParameterCode.GuildName);
+            var guilds = _guilds.Values.Where(g => string.IsNullOrEmpty(search) || g.Name.IndexOf(search, StringComparison.OrdinalIgnoreCase) >= 0)
+                .OrderByDescending(g => g.GuildScore).ToList();
+            var page = guilds.Skip(c.Int(ParameterCode.Start)).Take(c.Int(ParameterCode.Size)).ToList();
+            var bs = new ByteStream();
+            bs.AddInt32(page.Count);
+            foreach (var g in page)
+                bs.AddBytes(new GuildSummary { GuildID = g.GuildID, Name = g.Name, IsPrivate = g.IsPrivate, GuildScore = g.GuildScore, Visuals = g.Visuals, MemberCount = g.MemberCount, MemberLimit = g.MemberLimit, GuildDescription = g.GuildDescription, GiftLevel = g.GiftLevel }.Serialize());
+            var focus = c.Has(ParameterCode.IsThisGuildFocus) && (bool)c.Get(ParameterCode.IsThisGuildFocus);
+            c.Set(ParameterCode.PacketData, bs.ToArray());
+            c.Set(ParameterCode.GuildTotalCount, guilds.Count);
+            c.Set(ParameterCode.GuildCurrentPage, focus ? guilds.FindIndex(g => g.GuildID == c.Data.GuildInfo.GuildID) + 1 : 0);
+        }
+
+        private void JoinGuild(Call c)
+        {
+            GuildProfile guild;
+            if (!_guilds.TryGetValue(c.Text(ParameterCode.GuildID) ?? "", out guild))
+                c.Refuse(ErrorCode.GuildProfileNotExist);
+            else if (!string.IsNullOrEmpty(c.Data.GuildInfo.GuildID))
+                c.Refuse(ErrorCode.AlreadyInAnotherGuild);
+            else if (guild.IsPrivate)
+                c.Refuse(ErrorCode.NotInvitedToGuild);
+            else if (guild.MemberLimit > 0 && guild.Members.Count >= guild.MemberLimit)
+                c.Refuse(ErrorCode.GuildFull);
+            else
+            {
+                AddMember(c.User, guild, GuildRanks.member);
+                GuildActivity(c, guild, GuildMemberActivityTypes.Join);
+                c.Set(ParameterCode.GuildData, guild.Serialize());
+            }
+        }
+
+        private void LeaveGuild(Call c)
+        {
+            GuildProfile guild;
+            if (!_guilds.TryGetValue(c.Data.GuildInfo.GuildID ?? "", out guild))
+            {
+                c.Refuse(ErrorCode.NotMemberOfGuild);
+                return;
+            }
+            guild.Members.RemoveAll(m => m.ProfileSummary.UserID == c.User.Id);
+            guild.MemberCount = (byte)guild.Members.Count;
+            c.Data.GuildInfo = new UserGuildInfo();
+            if (guild.Members.Count == 0) _guilds.Remove(guild.GuildID);
+            else GuildActivity(c, guild, GuildMemberActivityTypes.Leave);
+        }
+    }
+}
