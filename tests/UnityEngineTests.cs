@@ -119,6 +119,7 @@ public class UnityEngineTests
     [Fact]
     public void PlayerPrefsSurviveARestart()
     {
+        var previous = EngineHost.DataFolder;
         var folder = Path.Combine(Path.GetTempPath(), "engine-prefs-" + System.Guid.NewGuid().ToString("N"));
         EngineHost.DataFolder = folder;
         PlayerPrefs.SetInt("level", 3);
@@ -128,6 +129,7 @@ public class UnityEngineTests
         Assert.Equal("hero", PlayerPrefs.GetString("name"));
         Assert.False(PlayerPrefs.HasKey("missing"));
         Assert.True(File.Exists(Path.Combine(folder, "PlayerPrefs.json")));
+        EngineHost.DataFolder = previous;
         Directory.Delete(folder, true);
     }
 }

@@ -130,7 +130,6 @@ namespace LegendaryLibrary.Photon.Operations
         GetTopPlayersRequest,
         ClaimVideoAdRewardRequest,
         ClaimAchievementRewardRequest,
-        SyncOfflineChangesRequest,
         PvPSurrenderBattleRequest,
         ClaimEnergyReceivedOnFacebookRequest,
         SyncTutorialProgressRequest,
@@ -179,6 +178,7 @@ namespace LegendaryLibrary.Photon.Operations
         ClaimPromoCode,
         ClaimYangChestReward,
         SellYangsChestItem,
-        ResetYangChest
+        ResetYangChest,
+        SyncOfflineChangesRequest = SyncOfflineChanges
     }
 }
