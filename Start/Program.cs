@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using Assets.Dranolio.PanAdSales;
 using Assets.Dranolio.PanAssetBundle;
@@ -18,45 +19,47 @@ using UnityEngine;
 
 public static class Program
 {
-    /// <summary>The client's environment, as the boot scene sets it; it picks the file server folder and the urladresses entry.</summary>
+    /// <summary>The client's environment, as the boot scene sets it: it picks the file server's folder and the urladresses entry.</summary>
     public const ClientEnvironment Environment = ClientEnvironment.LiveServer;
 
-    /// <summary>002_Assets: FileServer (the file server's folder) and Resources (the app's resources) ship there with the code.</summary>
+    /// <summary>002_Assets, where the file server's folder (FileServer) and the app's Resources ship with the code.</summary>
     public static readonly string AssetsFolder = Path.GetFullPath(Path.Combine(SourceFolder(), "..", "002_Assets"));
 
     public static string FileServerFolder { get { return Path.Combine(AssetsFolder, "FileServer"); } }
 
     public static int Main()
     {
-        return Boot(20000) ? 0 : 1;
+        var done = Boot(FileServerFolder, 20000);
+        Debug.Log(done ? "Start: boot done." : "Start: the boot did not finish.");
+        return done ? 0 : 1;
     }
 
     /// <summary>
     /// Starts the server stand-in at the address the settings give, builds the boot scene, and steps
-    /// frames until the main menu or a log-in window is open (true) or maxFrames have passed (false).
+    /// frames until the main menu or the log-in window is open (true) or maxFrames have passed (false).
     /// </summary>
-    public static bool Boot(int maxFrames)
+    public static bool Boot(string fileServerFolder, int maxFrames)
     {
         EngineHost.ResourcesFolder = Path.Combine(AssetsFolder, "Resources");
         EngineHost.SceneLoader = LoadLevel;
-        RegisterCharacterPrefabs();
-        StartServer();
-        BuildBootScene();
+        StartServer(fileServerFolder);
+        RegisterPrefabs();
+        BuildBootScene(fileServerFolder);
         return EngineHost.RunUntil(BootDone, maxFrames);
     }
 
     public static bool BootDone()
     {
         var lt = LegendaryTeam.Instance;
-        if (lt == null || GameLoader.Instance != null || lt.LoadingController.IsLoadingPanelOpened) return false;
+        if (lt == null || WindowController.Instance == null) return false;
         return WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning)
-            || lt.CurrentWindow == LegendaryTeamWindows.MainMenu && lt.MainMenuController.gameObject.activeInHierarchy;
+            || GameLoader.Instance == null && !lt.LoadingController.IsLoadingPanelOpened && lt.CurrentWindow == LegendaryTeamWindows.MainMenu && lt.MainMenuController.gameObject.activeInHierarchy;
     }
 
-    // The master server from the urladresses data file, the game server beside it; both read the data files as the client does.
-    static void StartServer()
+    // The master server at the urladresses data file's address, the game server beside it; both read the data files as the client does.
+    static void StartServer(string fileServerFolder)
     {
-        var data = Path.Combine(FileServerFolder, "legendary_" + Environment, "1");
+        var data = Path.Combine(fileServerFolder, "legendary_" + Environment, "1");
         Func<string, ByteStream> read = name => new ByteStream(File.ReadAllBytes(Path.Combine(data, name + ".bytes")), true);
         var master = UrlAddress.DeserializeDictionary(read("urladresses"))[Environment].MasterServer;
         ServerHost.Start(master.IPAddress + ":" + master.UDPPort, master.IPAddress + ":" + (master.UDPPort + 1), new GameData
@@ -67,77 +70,43 @@ public static class Program
         });
     }
 
-    static GameObject Node(string name, Transform parent, params Type[] components)
-    {
-        var node = new GameObject(name);
-        if (parent == null) node.SetActive(false);
-        else node.transform.parent = parent;
-        foreach (var type in components) node.AddComponent(type);
-        return node;
-    }
-
-    static T Child<T>(string name, Transform parent) where T : Component
-    {
-        return Node(name, parent, typeof(T)).GetComponent<T>();
-    }
-
     // The boot scene: environment, asset bundles, and the loader with its loading panel, tracking items and versioning windows.
-    static void BuildBootScene()
+    static void BuildBootScene(string fileServerFolder)
     {
-        var environment = Node("ClientEnvironment", null, typeof(ClientEnvironmentController)).GetComponent<ClientEnvironmentController>();
+        var environment = Root<ClientEnvironmentController>("ClientEnvironment");
         environment.ClientEnvironment = Environment;
         environment.ClientConnectionProtocol = ConnectionProtocol.Udp;
         environment.gameObject.SetActive(true);
 
-        var bundles = Node("PanAssetBundle", null, typeof(PanDownloadManager), typeof(PanAssetBundle), typeof(AssetBundleController));
-        bundles.tag = "PanAssetBundle";
-        var panAssetBundle = bundles.GetComponent<PanAssetBundle>();
+        var panAssetBundle = Root<PanAssetBundle>("PanAssetBundle");
+        panAssetBundle.tag = "PanAssetBundle";
         panAssetBundle.UsePHPDownloader = false;
-        panAssetBundle.DownloadManager = bundles.GetComponent<PanDownloadManager>();
+        panAssetBundle.DownloadManager = panAssetBundle.gameObject.AddComponent<PanDownloadManager>();
         panAssetBundle.ABPackages = new[]
         {
             Package(PanABPackageIdentifiers.InitialLoading, "atlasInitialLoading"),
             Package(PanABPackageIdentifiers.MakeGamePlayable, "atlasGame", "atlasWheelOfFortune", "atlasBanditBoss", "atlasBandits", "Desert", "map_1"),
+            Package(PanABPackageIdentifiers.ContinentTextures, "map_1"),
         };
-        bundles.GetComponent<AssetBundleController>().PanAssetBundle = panAssetBundle;
-        UnityEngine.Object.DontDestroyOnLoad(bundles);
-        bundles.SetActive(true);
+        // The main menu's background: the texture in bundle map_1.
+        panAssetBundle.ABPackages[2].ABDefinitions[0].AssetDefinitions = new[] { new PanAssetDefinition(PanAssetTypes.Texture, null) { AssetName = "map_1" } };
+        panAssetBundle.gameObject.AddComponent<AssetBundleController>().PanAssetBundle = panAssetBundle;
+        UnityEngine.Object.DontDestroyOnLoad(panAssetBundle.gameObject);
+        panAssetBundle.gameObject.SetActive(true);
 
-        var loaderRoot = Node("Loader", null);
-        // The soldier's skeleton wakes before the panel that plays it.
-        var soldier = new GameObject("Soldier").AddComponent<SkeletonAnimation>();
+        var loaderRoot = new GameObject("Loader");
+        loaderRoot.SetActive(false);
         var loading = Child<LoadingController>("LoadingController", loaderRoot.transform);
-        loading.BigLoadingScreenTransform = Node("BigLoadingScreen", loading.transform).transform;
-        loading.SmallLoadingScreenTransform = Node("SmallLoadingScreen", loading.transform).transform;
-        loading.ConnectionLoadingScreenTransform = Node("ConnectionLoadingScreen", loading.transform).transform;
-        soldier.transform.parent = loading.BigLoadingScreenTransform;
-        loading.SoldierAnimation = soldier;
-        loading.ProgressBar = Child<UISlider>("ProgressBar", loading.BigLoadingScreenTransform);
-        loading.LoadingText = Child<UILabel>("LoadingText", loading.BigLoadingScreenTransform);
-        loading.LabelTip = Child<UILabel>("LabelTip", loading.BigLoadingScreenTransform);
-        var connectionLost = Child<Window_GameLoader_ConnectionLost>("Window_GameLoader_ConnectionLost", loading.transform);
-        connectionLost.TryAgainButtonTransform = Node("ButtonTryAgain", connectionLost.transform, typeof(UIButton)).transform;
-        connectionLost.gameObject.SetActive(false);
-        loading.WindowGameLoaderConnectionLost = connectionLost;
-
+        loading.WindowGameLoaderConnectionLost = Child<Window_GameLoader_ConnectionLost>("Window_GameLoader_ConnectionLost", loading.transform);
+        loading.WindowGameLoaderConnectionLost.gameObject.SetActive(false);
         var tracking = Node("TrackingItems", loaderRoot.transform);
-        Node("FPS", tracking.transform, typeof(HUDFPS));
-        Node("PanConsole", tracking.transform, typeof(PanConsole));
-
+        Child<HUDFPS>("FPS", tracking.transform);
+        Child<PanConsole>("PanConsole", tracking.transform);
         var versioning = Child<Window_Game_VersioningControl>("Window_Game_VersioningControl", loaderRoot.transform);
-        var required = Child<Window_Versioning_Must>("WindowRequired", versioning.transform);
-        required.ButtonDownload = Node("ButtonDownload", required.transform, typeof(UIButton));
-        required.TextTitle = Child<UILabel>("TextTitle", required.transform);
-        required.TextDescription = Child<UILabel>("TextDescription", required.transform);
-        var optional = Child<Window_versioning_Optional>("WindowOptional", versioning.transform);
-        optional.ButtonDownload = Node("ButtonDownload", optional.transform, typeof(UIButton));
-        optional.ButtonDontDownload = Node("ButtonDontDownload", optional.transform, typeof(UIButton));
-        optional.TextTitle = Child<UILabel>("TextTitle", optional.transform);
-        optional.TextDescription = Child<UILabel>("TextDescription", optional.transform);
-        versioning.WindowRequired = required.transform;
-        versioning.WindowOptional = optional.transform;
-        required.gameObject.SetActive(false);
-        optional.gameObject.SetActive(false);
+        versioning.WindowRequired = Child<Window_Versioning_Must>("WindowRequired", versioning.transform).transform;
+        versioning.WindowOptional = Child<Window_versioning_Optional>("WindowOptional", versioning.transform).transform;
+        versioning.WindowRequired.gameObject.SetActive(false);
+        versioning.WindowOptional.gameObject.SetActive(false);
         versioning.gameObject.SetActive(false);
 
         var loader = Child<GameLoader>("GameLoader", loaderRoot.transform);
@@ -146,69 +115,130 @@ public static class Program
         loader.LoaderRoot = loaderRoot;
         loader.TrackingItems = tracking;
         loader.WindowGameVersioning = versioning;
-        loader.GameVersionUrl = new Uri(FileServerFolder + "/").AbsoluteUri;
-        loader.FileServer = new Uri(Path.Combine(FileServerFolder, "legendary")).AbsoluteUri;
+        loader.GameVersionUrl = new Uri(fileServerFolder + "/").AbsoluteUri;
+        loader.FileServer = new Uri(Path.Combine(fileServerFolder, "legendary")).AbsoluteUri;
         loader.DataFiles = new[] { "gamesettings", "items", "maps", "skillinfo", "achievements", "urladresses" };
         loader.CurrentVersionOnClient = 1;
         loaderRoot.SetActive(true);
     }
 
-    // Resources/Characters/<type>: a hero's prefab, its behaviour with the Spine skeleton it plays.
-    static void RegisterCharacterPrefabs()
-    {
-        var behaviours = new Dictionary<string, Type> { { "Gladiator", typeof(GladiatorBehaviour) }, { "Hunter", typeof(HunterBehaviour) }, { "Paladin", typeof(PaladinBehaviour) }, { "Priest", typeof(PriestBehaviour) } };
-        foreach (var pair in behaviours)
-        {
-            var prefab = Node(pair.Key, null, pair.Value);
-            prefab.GetComponent<CharacterBehaviour>().SpineAnimation = Child<SkeletonAnimation>("Spine", prefab.transform);
-            EngineHost.RegisterResource("Characters/" + pair.Key, prefab);
-        }
-    }
-
-    static PanABPackage Package(PanABPackageIdentifiers identifier, params string[] bundleNames)
-    {
-        var definitions = Array.ConvertAll(bundleNames, name => new PanABDefinition { ABName = name, AssetDefinitions = new PanAssetDefinition[0] });
-        return new PanABPackage { ABPackageIdentifier = identifier, ABDefinitions = definitions };
-    }
-
     // Application.LoadLevelAdditiveAsync("LegendaryTeam_NGUI3"): the main level's root controllers.
     static AsyncOperation LoadLevel(string levelName, bool additive)
     {
-        var root = Node(levelName, null);
-        var lt = Node("LegendaryTeam", root.transform, typeof(LegendaryTeam), typeof(PhotonMasterClient)).GetComponent<LegendaryTeam>();
-        var camera = Node("Camera", root.transform, typeof(Camera), typeof(UICamera));
-        camera.tag = "MainCamera";
-        lt.Camera = camera.GetComponent<Camera>();
+        var level = new GameObject(levelName);
+        level.SetActive(false);
+        var root = level.transform;
+        var lt = Child<LegendaryTeam>("LegendaryTeam", root);
+        lt.gameObject.AddComponent<PhotonMasterClient>();
+        lt.Camera.tag = "MainCamera";
+        lt.Camera.gameObject.AddComponent<UICamera>();
 
-        var adSales = Node("AdSalesController", root.transform, typeof(PanAdSales), typeof(FyberController), typeof(AdSalesController)).GetComponent<AdSalesController>();
-        adSales.PanAdSales = adSales.GetComponent<PanAdSales>();
-        adSales.FyberController = adSales.GetComponent<FyberController>();
-        lt.AdSalesController = adSales;
-
-        lt.StoreController = Child<StoreController>("StoreController", root.transform);
-        lt.StoreController.gameObject.SetActive(false);
-
-        var common = Child<CommonUIController>("CommonUIController", root.transform);
-        common.TransparentBackgroundMenuTransition = Child<UISprite>("TransparentBackgroundMenuTransition", common.transform);
-        lt.CommonUIController = common;
-
-        var windows = Child<WindowController>("WindowController", root.transform);
+        var windows = Child<WindowController>("WindowController", root);
         windows.MainCamera = lt.Camera;
-        windows.ChildWindowCamera = Child<Camera>("ChildWindowCamera", windows.transform);
-        windows.FakeBackgroundSprite = Node("FakeBackgroundSprite", windows.transform).transform;
-        windows.BackgroundBlockerSprite = Node("BackgroundBlockerSprite", windows.transform).transform;
-        windows.CloseButtonTransform = Node("CloseButton", windows.transform).transform;
-        windows.ResourcePanel = Node("ResourcePanel", windows.transform).transform;
-        windows.ResourceBarEnergyTransform = Node("Energy", windows.ResourcePanel).transform;
-        windows.ResourceBarCurrencyTransform = Node("Currency", windows.ResourcePanel).transform;
-        windows.ResourceBarSpinTransform = Node("Spin", windows.ResourcePanel).transform;
-        windows.WindowsData = new[] { Window(WindowIdentifiers.AuthorizationMenuGuestWarning, windows.transform), Window(WindowIdentifiers.AuthorizationMenuRegisterationMenu, windows.transform) };
+        windows.WindowsData = new[] { Window(WindowIdentifiers.AuthorizationMenuGuestWarning, root), Window(WindowIdentifiers.AuthorizationMenuRegisterationMenu, root) };
 
-        lt.MainMenuController = Child<MainMenuController>("MainMenuController", root.transform);
-        lt.MainMenuController.gameObject.SetActive(false);
+        var common = lt.CommonUIController = Child<CommonUIController>("CommonUIController", root);
+        common.BackButton = Button<UIButton>("BackButton", common.transform).gameObject;
+        common.CloseButton = Button<UIButton>("CloseButton", common.transform).gameObject;
+        common.EnergyPanelController = Child<EnergyPanelController>("EnergyPanelController", common.transform);
+        common.AvatarPanelController = Child<AvatarPanelController>("AvatarPanelController", common.transform);
+        common.AvatarPanelController.gameObject.SetActive(false);
+        common.PlayerController = Child<PlayerController>("PlayerController", common.transform);
+        common.ButtonEnergyAddMore = Button<Button_Energy_AddMore>("ButtonEnergyAddMore", common.transform);
 
-        root.SetActive(true);
+        var adSales = lt.AdSalesController = Child<AdSalesController>("AdSalesController", root);
+        adSales.PanAdSales = adSales.gameObject.AddComponent<PanAdSales>();
+        adSales.FyberController = adSales.gameObject.AddComponent<FyberController>();
+
+        lt.AudioController = Child<AudioController>("AudioController", root);
+        lt.StoreController = Child<StoreController>("StoreController", root);
+        lt.StoreController.gameObject.SetActive(false);
+        lt.VaultController = Child<VaultController>("VaultController", root);
+        lt.VaultController.ItemUpgrade = Child<Assets.Scripts.GUI.Vault.Upgrade.Window_Vault_ItemUpgrade>("ItemUpgrade", lt.VaultController.transform);
+        lt.VaultController.ItemUpgrade.ItemUpgradeGemsWindow = Child<Window_ItemUpgrade_Gems>("ItemUpgradeGems", lt.VaultController.ItemUpgrade.transform);
+        lt.VaultController.gameObject.SetActive(false);
+
+        var mainMenu = lt.MainMenuController = Child<MainMenuController>("MainMenuController", root);
+        mainMenu.MainMenuScrollView = Child<ScrollView_Common>("MainMenuScrollView", mainMenu.transform);
+        mainMenu.ProfileInformationsWindow = Child<Button_MainMenu_OpenProfileWindow>("ProfileInformationsWindow", mainMenu.transform);
+        mainMenu.CharacterPlaces = new Transform[4];
+        for (var i = 0; i < mainMenu.CharacterPlaces.Length; i++)
+            mainMenu.CharacterPlaces[i] = Child<LevelInfoAnimation>("CharacterPlace" + i, mainMenu.transform).transform;
+        mainMenu.gameObject.SetActive(false);
+
+        level.SetActive(true);
         return null;
+    }
+
+    // Resources: a hero's prefab (Characters/<type>), its behaviour with the Spine skeleton it plays.
+    static void RegisterPrefabs()
+    {
+        var heroes = new Dictionary<string, Type> { { "Gladiator", typeof(GladiatorBehaviour) }, { "Hunter", typeof(HunterBehaviour) }, { "Paladin", typeof(PaladinBehaviour) }, { "Priest", typeof(PriestBehaviour) } };
+        foreach (var hero in heroes)
+        {
+            var prefab = new GameObject(hero.Key);
+            prefab.SetActive(false);
+            prefab.AddComponent<BoxCollider>();
+            Wire((Component)prefab.AddComponent(hero.Value));
+            EngineHost.RegisterResource("Characters/" + hero.Key, prefab);
+        }
+        var tutorial = Root<TutorialManager>("TutorialManager");
+        tutorial.TutorialInstructions = Child<Window_Tutorial_TutorialInstructions>("TutorialInstructions", tutorial.transform);
+        EngineHost.RegisterResource("GUI/TutorialManager", tutorial.gameObject);
+    }
+
+    static T Root<T>(string name) where T : Component
+    {
+        var node = new GameObject(name);
+        node.SetActive(false);
+        return Wire(node.AddComponent<T>());
+    }
+
+    // A child object with one of the game's components, its engine and plug-in references filled.
+    static T Child<T>(string name, Transform parent) where T : Component
+    {
+        var node = Node(name, parent);
+        return Wire(node.AddComponent<T>());
+    }
+
+    // A button: the game's or NGUI's button component on a sprite with a collider.
+    static T Button<T>(string name, Transform parent) where T : Component
+    {
+        var node = Node(name, parent);
+        node.AddComponent<UISprite>();
+        node.AddComponent<BoxCollider>();
+        return Wire(node.AddComponent<T>());
+    }
+
+    static GameObject Node(string name, Transform parent)
+    {
+        var node = new GameObject(name);
+        node.transform.parent = parent;
+        return node;
+    }
+
+    /// <summary>
+    /// As a scene does, sets each empty reference of an engine or plug-in type (objects, transforms,
+    /// widgets, colliders, audio sources, skeletons...) to a child object of that name; these wake
+    /// first, as they need nothing. References to the game's own components are set by the caller.
+    /// </summary>
+    static T Wire<T>(T component) where T : Component
+    {
+        foreach (var field in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            var type = field.FieldType;
+            if (field.GetValue(component) != null || type.Assembly == typeof(LegendaryTeam).Assembly) continue;
+            if (type == typeof(GameObject)) field.SetValue(component, Node(field.Name, component.transform));
+            else if (type == typeof(Transform)) field.SetValue(component, Node(field.Name, component.transform).transform);
+            else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+            {
+                var leaf = new GameObject(field.Name);
+                var leafComponent = leaf.AddComponent(type == typeof(Collider) ? typeof(BoxCollider) : type);
+                leaf.transform.parent = component.transform;
+                field.SetValue(component, leafComponent);
+            }
+        }
+        return component;
     }
 
     static WindowData Window(WindowIdentifiers identifier, Transform parent)
@@ -216,6 +246,12 @@ public static class Program
         var window = Node(identifier.ToString(), parent);
         window.SetActive(false);
         return new WindowData { WindowIdentifier = identifier, WindowTransform = window.transform, ChildLevel = 1 };
+    }
+
+    static PanABPackage Package(PanABPackageIdentifiers identifier, params string[] bundleNames)
+    {
+        var definitions = Array.ConvertAll(bundleNames, name => new PanABDefinition { ABName = name, AssetDefinitions = new PanAssetDefinition[0] });
+        return new PanABPackage { ABPackageIdentifier = identifier, ABDefinitions = definitions };
     }
 
     static string SourceFolder([CallerFilePath] string path = "")

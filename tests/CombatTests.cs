@@ -110,16 +110,20 @@ public class CombatTests
     }
 
     // A prefab the loader finds in Resources: the script on its root (wired), a collider, and its skills.
-    static void Prefab<T>(string path, params LegendarySkill[] skills) where T : CharacterBehaviour
+    static void Prefab<T>(string path, int id) where T : CharacterBehaviour
     {
         var go = new GameObject(path);
         go.SetActive(false);
         go.AddComponent<BoxCollider>();
         var character = go.AddComponent<T>();
+        character.CharacterId = id;
+        character.IsAI = id > 1000;
         Wire(character, 1);
         // The health bar of the prefab: its sprite and the three bars it looks up by name.
         var bar = character.HealthScript.gameObject;
         bar.AddComponent<UISprite>();
+        character.HealthScript.Health.gameObject.AddComponent<UISprite>();
+        character.HealthScript.Damage.gameObject.AddComponent<UISprite>();
         foreach (var name in new[] { "DamageBarSprite", "HealthBarSprite", "ShadowSprite" })
             new GameObject(name).AddComponent<UISprite>().transform.parent = bar.transform;
         foreach (Transform child in go.transform) child.gameObject.SetActive(true);
@@ -131,13 +135,13 @@ public class CombatTests
     static LegendaryTeam Fight(BattleModes mode, int stageId25 = 1)
     {
         var lt = Boot();
-        Prefab<GladiatorBehaviour>("Characters/Gladiator");
-        Prefab<HunterBehaviour>("Characters/Hunter");
-        Prefab<PaladinBehaviour>("Characters/Paladin");
-        Prefab<PriestBehaviour>("Characters/Priest");
-        Prefab<BanditWarriorBehaviour>("Enemies/Bandit");
-        Prefab<BanditShooterBehaviour>("Enemies/Bandit Archer");
-        Prefab<BanditBossBehaviour>("Enemies/Bandit Boss");
+        Prefab<GladiatorBehaviour>("Characters/Gladiator", 1);
+        Prefab<HunterBehaviour>("Characters/Hunter", 2);
+        Prefab<PaladinBehaviour>("Characters/Paladin", 3);
+        Prefab<PriestBehaviour>("Characters/Priest", 4);
+        Prefab<BanditWarriorBehaviour>("Enemies/Bandit", 1001);
+        Prefab<BanditShooterBehaviour>("Enemies/Bandit Archer", 1002);
+        Prefab<BanditBossBehaviour>("Enemies/Bandit Boss", 1003);
         foreach (var name in new[] { "Bandit", "BanditMage" })
         {
             var throwable = new GameObject(name);
@@ -150,9 +154,15 @@ public class CombatTests
         lt.BaseStats = settings.BaseStats;
         lt.UpgradeStats = settings.UpgradeStats;
         lt.GameServerConstants = settings.GameServerConstants;
+        // The data's speed of 1 walks 1/360 unit a step; the test's team and enemies walk at 150.
+        foreach (var character in settings.Characters.Values.Concat(settings.Enemies.Values)) { character.BaseCharacterStats.MovementSpeed = 150; character.BaseCharacterStats.AttackRange = character.BaseCharacterStats.AttackRange > 3 ? 450 : 100; }
+        foreach (var enemy in settings.Enemies.Values) enemy.CharacterType = CharacterTypes.Commander;
         lt.InstantiateCharacters(settings.Characters);
         lt.Enemies = settings.Enemies;
         lt.ExperienceTable = settings.ExperienceTable;
+        // The fight looks up the stage's race by the stage number (Enemies[1..25]); the data file
+        // keys its enemies from 1001, so the stage's first enemy is given that key too.
+        lt.Enemies[stageId25] = lt.Enemies[1001];
         lt.LTUrlAdresses = UrlAddress.DeserializeDictionary(Data("FileServer/legendary_LiveServer/1/urladresses.bytes"));
         ClientEnvironmentController.Instance.ClientEnvironment = lt.LTUrlAdresses.Keys.First();
         lt.Items = Item.DeserializeDictionary(Data("FileServer/legendary_LiveServer/1/items.bytes"));
@@ -167,16 +177,36 @@ public class CombatTests
             LegendaryTeamUtils.GearCharacter(lt.Characters[hero.CharacterId]);
             if (hero.IsOnParty) lt.HeroesOnParty.Add(hero);
         }
-        lt.CurrentTutorialStep = TutorialSteps.Completed;
+        lt.CurrentTutorialStep = TutorialSteps.Ended;
         lt.PanAssetBundle.DownloadedTextures["map_" + stageId25] = new Texture2D(4, 4);
         lt.PanAssetBundle.DownloadedAudioClips[lt.Stages[stageId25].MapType.ToString()] = new AudioClip();
         lt.GameController.HealPrefabParticleEmitter.gameObject.AddComponent<ParticleRenderer>();
+        var skillRow = new GameObject("SkillButtons").AddComponent<UIWidget>();
+        skillRow.transform.parent = lt.GameController.transform;
+        foreach (var button in lt.GameController.SkillButtons) button.transform.parent = skillRow.transform;
         lt.Game.CurrentBattleMode = mode;
         lt.MapController.SelectedStageDifficulty = MapModes.Normal;
         lt.MapController.SelectedStageId25 = stageId25;
         lt.GameController.AmIFirstTeam = true;
+        Layout(lt.GameController);
         lt.GameController.gameObject.SetActive(true);
         return lt;
+    }
+
+    // The fight field as the scene lays it out, in the UI root's pixels (a 1280x720 screen, 1/360 unit a pixel).
+    static void Layout(GameController game)
+    {
+        game.transform.parent.localScale = Vector3.one / 360f;
+        game.LeftBorderTransform.localPosition = new Vector3(-560, 0);
+        game.PvpLeftBorder.localPosition = new Vector3(-560, 0);
+        game.RightBorderTransform.localPosition = new Vector3(560, 0);
+        game.TopBorderTransform.localPosition = new Vector3(0, 60);
+        game.BottomBorderTransform.localPosition = new Vector3(0, -300);
+        for (int i = 0; i < 5; i++)
+        {
+            game.CharacterPointsOffLine[i].localPosition = game.CharacterPointsPVP[i].localPosition = new Vector3(-380 + 40 * (i % 2), 20 - 70 * i);
+            if (i < 4) game.AfterGameCharacterPoints[i].localPosition = new Vector3(-200 + 120 * i, -120);
+        }
     }
 
     [Fact]
@@ -185,6 +215,7 @@ public class CombatTests
         var lt = Fight(BattleModes.Offline);
         var game = lt.GameController;
         Assert.True(EngineHost.RunUntil(() => game.CurrentGameMode == GameModes.GameCycle, 2000));
+        for (int k = 0; k < 40; k++) { EngineHost.Run(250); Console.WriteLine("t={0} mode={1} wave={2} my={3} other={4} :: {5}", Time.time, game.CurrentGameMode, game.CurrentWaveNumber, game.MyTeam.Count, game.OtherTeam.Count, string.Join(" | ", game.CharactersOnScreen.Select(c => c.name + " " + c.CurrentStatus + " " + c.CharacterTransform.localPosition + " hp" + c.CurrentHealth + " tgt" + c.CharacterMovementTarget + " mv" + c.CanMove + " mt" + c.MovementTime + " ct" + c.CurrentTarget + " spd" + c.CurrentMovementSpeed))); }
         Assert.True(EngineHost.RunUntil(() => game.CurrentGameMode == GameModes.AfterGameEnd, 20000));
     }
 }

@@ -3,10 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using Assets.Dranolio.PanAdSales;
 using Assets.Scripts.ConnectionHelper;
 using Assets.Scripts.GUI.Window;
+using LegendaryLibrary.Models.Documents.Guild;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.GameData;
+using LegendaryLibrary.Models.General.MailboxData;
+using LegendaryLibrary.Photon.Operations;
 using LegendaryServer;
 using UnityEngine;
 using Xunit;
@@ -38,6 +42,10 @@ static class SocialScene
         settings.GameServerConstants.GuildCreateFee = 100;
         settings.GameServerConstants.MaxNumberOfGuildMembers = 30;
         settings.GameServerConstants.MaxEnergy = 50;
+        settings.AdSales = new Dictionary<LegendaryLibrary.Models.General.AdSalesData.AdTypes, LegendaryLibrary.Models.General.AdSalesData.PanAdvertisement>
+        {
+            { LegendaryLibrary.Models.General.AdSalesData.AdTypes.PvPStart, new LegendaryLibrary.Models.General.AdSalesData.PanAdvertisement() }
+        };
         ServerHost.Start(Master, Game, new GameData { Settings = settings });
         var bundles = new GameObject("PanAssetBundle") { tag = "PanAssetBundle" };
         bundles.transform.parent = Root.transform;
@@ -50,7 +58,7 @@ static class SocialScene
         camera.AddComponent<Camera>();
         camera.AddComponent<UICamera>();
         foreach (var type in all) Wire(Built[type], type == typeof(LegendaryTeam) ? 0 : 3);
-        Windows();
+        Windows((WindowIdentifiers.InformationScreen, Get<InformationScreenController>()));
         if (Built.ContainsKey(typeof(ChatController))) Get<ChatController>().ChannelsToJoinOnConnect = new[] { "GlobalChatLive" };
         ExitGames.Client.Photon.Chat.ChatServerStandIn.Open();
     }
@@ -83,7 +91,19 @@ static class SocialScene
             foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
                 var fieldType = field.FieldType;
+                if (field.Name == "ScrollViewItemPrefab" && type.IsGenericType)
+                {
+                    // The rows' prefab: an object with the row's component, kept out of the scene
+                    var row = Make(type.GetGenericArguments()[1], null, false);
+                    Wire(row, 1);
+                    EngineHost.RegisterResource(type.Name + "." + owner.name, row.gameObject);
+                    field.SetValue(owner, row.transform);
+                }
                 if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || field.GetValue(owner) as UnityEngine.Object != null) continue;
+                // A scene never holds a null list or text
+                if (field.GetValue(owner) == null && (fieldType.IsArray || fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>)))
+                    field.SetValue(owner, fieldType.IsArray ? Array.CreateInstance(fieldType.GetElementType(), 0) : Activator.CreateInstance(fieldType));
+                if (fieldType == typeof(string) && field.GetValue(owner) == null) field.SetValue(owner, "");
                 if (fieldType == typeof(GameObject)) field.SetValue(owner, Widget(owner, field.Name, null).gameObject);
                 else if (fieldType == typeof(Transform)) field.SetValue(owner, Widget(owner, field.Name, null).transform);
                 else if (!typeof(Component).IsAssignableFrom(fieldType) || fieldType.IsAbstract || fieldType.ContainsGenericParameters) continue;
@@ -91,7 +111,12 @@ static class SocialScene
                 else
                 {
                     var built = Built.Values.FirstOrDefault(fieldType.IsInstanceOfType);
-                    if (built == null && depth > 0) Wire(built = Make(fieldType, owner.transform), depth - 1);
+                    if (built == null && depth > 0)
+                    {
+                        // Controllers and lists run from the start; windows and the rest wait to be opened
+                        Wire(built = Make(fieldType, owner.transform), depth - 1);
+                        built.gameObject.SetActive(fieldType.Name.EndsWith("ScrollView") || fieldType.Name.EndsWith("Controller") && !fieldType.Name.Contains("Window"));
+                    }
                     if (built != null) field.SetValue(owner, built);
                 }
             }
@@ -118,16 +143,53 @@ static class SocialScene
         EngineHost.Step();
     }
 
+    /// <summary>Another player, on a connection of their own to the game server.</summary>
+    public sealed class Player : ExitGames.Client.Photon.IPhotonPeerListener
+    {
+        readonly ExitGames.Client.Photon.PhotonPeer _peer;
+        public readonly ServerUser User;
+        public ExitGames.Client.Photon.OperationResponse Response;
+
+        public Player(string name)
+        {
+            User = ServerHost.Users.Create(name, PlatformTypes.StandAlone);
+            User.Secret = "secret";
+            User.Data.Gold = 1000;
+            _peer = new ExitGames.Client.Photon.PhotonPeer(this, ExitGames.Client.Photon.ConnectionProtocol.Udp);
+            _peer.Connect(Game, "GameServer1");
+            Send(OperationCode.AuthenticationRequest, ParameterCode.LoginId, User.Id, ParameterCode.ProfileSecret, User.Secret);
+        }
+
+        public ExitGames.Client.Photon.OperationResponse Send(OperationCode code, params object[] keysAndValues)
+        {
+            var parameters = new Dictionary<byte, object>();
+            for (var i = 0; i < keysAndValues.Length; i += 2) parameters[(byte)(ParameterCode)keysAndValues[i]] = keysAndValues[i + 1];
+            _peer.Service();
+            _peer.OpCustom((byte)code, parameters, true);
+            _peer.Service();
+            return Response;
+        }
+
+        public void DebugReturn(ExitGames.Client.Photon.DebugLevel level, string message) { }
+        public void OnOperationResponse(ExitGames.Client.Photon.OperationResponse operationResponse) { Response = operationResponse; }
+        public void OnStatusChanged(ExitGames.Client.Photon.StatusCode statusCode) { }
+        public void OnEvent(ExitGames.Client.Photon.EventData eventData) { }
+    }
+
     /// <summary>Registers the windows the jobs open with WindowController, as its WindowsData list in the scene.</summary>
     public static void Windows(params (WindowIdentifiers id, Component window)[] windows)
     {
-        Get<WindowController>().WindowsData = windows.Select(w => new WindowData { WindowIdentifier = w.id, WindowTransform = w.window.transform }).ToArray();
+        var controller = Get<WindowController>();
+        controller.WindowsData = (controller.WindowsData ?? new WindowData[0]).Concat(windows.Select(w => new WindowData { WindowIdentifier = w.id, WindowTransform = w.window.transform })).ToArray();
     }
 
     /// <summary>Wakes the scene and logs a new user of the server in, as the game does after the master server.</summary>
     public static ServerUser Wake(string name)
     {
         Root.SetActive(true);
+        // What the game loader takes from the game settings
+        LT.GameServerConstants = ServerHost.Users.Data.Settings.GameServerConstants;
+        if (Built.ContainsKey(typeof(AdSalesController))) Get<AdSalesController>().PanAdSales.Advertisements = ServerHost.Users.Data.Settings.AdSales;
         EngineHost.Step();
         var user = ServerHost.Users.Create(name, PlatformTypes.StandAlone);
         user.Secret = "secret";
@@ -147,26 +209,164 @@ public class SocialTests
     [Fact]
     public void CreatedGuildIsFoundInTheGuildList()
     {
-        SocialScene.Build(typeof(GuildController), typeof(ChatController));
-        var guild = SocialScene.Get<GuildController>();
-        SocialScene.Fill(guild.GuildTabController.TabObjects, 6, guild);
-        SocialScene.Wake("alice");
-        SocialScene.Open(guild.FlagCustomizationController.Window_EditFlag);
+        var guild = GuildScene();
+        CreateGuild(guild, "Knights");
+        Assert.Equal("Knights", SocialScene.LT.UserData.GuildInfo.GuildName);
+        Assert.Equal(900, SocialScene.LT.UserData.Gold);
+
+        var list = guild.GuildListWindowController.GuildListWindow;
+        guild.GuildListWindowController.OpenWindow(GuildListWindows.GuildList);
+        list.GuildNameInput.value = "Knig";
+        SocialScene.Click<Button_Guild_GuildList_Search>();
+        Assert.True(EngineHost.RunUntil(() => list.GuildListScrollView.Items != null && list.GuildListScrollView.Items.Values.Any(row => row.LabelGuildName.text == "Knights"), 300));
+    }
+
+    [Fact]
+    public void PlayerJoinsAndLeavesAGuild()
+    {
+        var guild = GuildScene();
+        var owner = new SocialScene.Player("bob");
+        owner.Send(OperationCode.CreateGuild, ParameterCode.GuildName, "Owls", ParameterCode.IsPrivate, false);
         var list = guild.GuildListWindowController.GuildListWindow;
         SocialScene.Open(list);
+        Assert.True(EngineHost.RunUntil(() => list.GuildListScrollView.Items != null && list.GuildListScrollView.Items.Count == 1, 300));
+        UICamera.Click(list.GuildListScrollView.Items.Values.First().gameObject);
+        Assert.True(EngineHost.RunUntil(() => guild.OtherGuildProfile != null, 300));
+
+        SocialScene.Click<Button_GuildProfile_JoinGuild>();
+        Assert.True(EngineHost.RunUntil(() => guild.GuildProfile != null, 300));
+        Assert.Equal(2, ServerHost.Users.FindByName("bob").Data.GuildInfo.GuildID == SocialScene.LT.UserData.GuildInfo.GuildID ? guild.GuildProfile.Members.Count : 0);
+
+        SocialScene.Click<Button_GuildProfile_LeaveGuild>();
+        Assert.True(EngineHost.RunUntil(() => guild.GuildProfile == null, 300));
+        Assert.True(string.IsNullOrEmpty(ServerHost.Users.FindByName("alice").Data.GuildInfo.GuildID));
+    }
+
+    [Fact]
+    public void LeaderMakesAMemberModeratorAndKicksHim()
+    {
+        var guild = GuildScene();
+        CreateGuild(guild, "Knights");
+        var member = new SocialScene.Player("bob");
+        member.Send(OperationCode.JoinGuild, ParameterCode.GuildID, guild.GuildProfile.GuildID);
+        Assert.True(EngineHost.RunUntil(() => guild.GuildProfile.Members.Count == 2, 300));
+        var players = guild.GuildPlayerListWindow;
+        SocialScene.Open(players);
+        Assert.True(EngineHost.RunUntil(() => players.GuildPlayerListScrollView.Items != null && players.GuildPlayerListScrollView.Items.Count == 1, 300));
+        var row = players.GuildPlayerListScrollView.Items.Values.First();
+
+        UICamera.Click(new GameObject("promote", typeof(Button_GuildProfile_SetAsModerator)) { transform = { parent = row.transform } });
+        SocialScene.Click<Button_InformationScreen_Yes>();
+        Assert.True(EngineHost.RunUntil(() => member.User.Data.GuildInfo.GuildRank == GuildRanks.Moderator, 300));
+
+        players.KickPlayer(row);
+        Assert.True(EngineHost.RunUntil(() => string.IsNullOrEmpty(member.User.Data.GuildInfo.GuildID), 300));
+    }
+
+    [Fact]
+    public void GuildChatMessageIsSentAndListed()
+    {
+        var guild = GuildScene();
+        CreateGuild(guild, "Knights");
+        var chat = SocialScene.LT.ChatController;
+        SocialScene.Open(guild.GuildChatWindow);
+        chat.GuildChatInputField.value = "Hello guild";
+        SocialScene.Click<Button_GuildChat_Send_Message>();
+        Assert.True(EngineHost.RunUntil(() => chat.GuildChatScrollView.Items.Values.Any(row => row.ChatMessage != null && row.ChatMessage.MessageContent == "Hello guild"), 300));
+        Assert.Equal("alice", chat.ReturnGuildChatList().Single().UserName);
+    }
+
+    [Fact]
+    public void MailIsComposedThenReadReportedAndRemoved()
+    {
+        SocialScene.Build(typeof(MainMenu_LeftSlideBoxController), typeof(MainMenuController));
+        var slide = SocialScene.Get<MainMenu_LeftSlideBoxController>();
+        SocialScene.Fill(slide.LeftSlideWindowTabController.TabObjects, 3, slide);
+        var alice = SocialScene.Wake("alice");
+        var bob = new SocialScene.Player("bob");
+        var inbox = SocialScene.LT.CommonUIController.InboxController;
+        var compose = inbox.ComposeMessageController;
+        foreach (var label in new[] { compose.RecipientUserName, compose.MessageSubject, compose.MessageBody })
+            label.gameObject.AddComponent<UIInput>().label = label;
+
+        SocialScene.Click<ComposeMessage_ButtonCompose>();
+        compose.RecipientUserName.GetComponent<UIInput>().value = "bob";
+        SocialScene.Click<ComposeMessage_ButtonCheckUser>();
+        Assert.True(EngineHost.RunUntil(() => !compose.ButtonCheck.gameObject.activeSelf, 300));
+        compose.MessageSubject.GetComponent<UIInput>().value = "Hi";
+        compose.MessageBody.GetComponent<UIInput>().value = "Join us";
+        SocialScene.Click<InboxController_SendMessage>();
+        Assert.True(EngineHost.RunUntil(() => bob.User.Mails.Count == 1, 300));
+        Assert.Equal("Join us", bob.User.Mails[0].Body);
+
+        SocialScene.Open(inbox.InboxMessageScrollView);
+        bob.Send(OperationCode.ComposeMail, ParameterCode.UserMailContent, new UserMailContent { RecipientID = alice.Id, RecipientName = "alice", Subject = "Spam", Body = "Buy gold" }.Serialize());
+        Assert.True(EngineHost.RunUntil(() => inbox.InboxMessageScrollView.Items != null && inbox.InboxMessageScrollView.Items.Count == 1, 300));
+        var row = inbox.InboxMessageScrollView.Items.Values.First();
+        UICamera.Click(new GameObject("read", typeof(InboxMessage_ReadMessage)) { transform = { parent = row.transform } });
+        Assert.True(EngineHost.RunUntil(() => inbox.BiggerMessageSlot.LabelMessage.text == "Buy gold", 300));
+
+        SocialScene.Click<InboxMessage_ReportSender>();
+        SocialScene.Click<Button_InformationScreen_Yes>();
+        Assert.True(EngineHost.RunUntil(() => ServerHost.Game.Complaints.Any(c => c.ReportedUserID == bob.User.Id), 300));
+
+        UICamera.Click(new GameObject("remove", typeof(InboxMessage_RemoveMessage)) { transform = { parent = row.transform } });
+        Assert.True(EngineHost.RunUntil(() => alice.Mails.Count == 0, 300));
+        Assert.Empty(inbox.MailSummaries);
+    }
+
+    [Fact]
+    public void PlayerJoinsAndLeavesTheArenaQueue()
+    {
+        SocialScene.Build(typeof(MainMenuController), typeof(AdSalesController));
+        SocialScene.Windows((WindowIdentifiers.VersusScreen, SocialScene.Get<CommonUIController>().VersusScreenController));
+        SocialScene.Wake("alice");
+        // The ad customer that the country look-up (a web address) would make
+        SocialScene.Get<AdSalesController>().PanCustomer = new PanCustomer();
+        SocialScene.Click<Button_Map_JoinArenaQueue>();
+        Assert.True(EngineHost.RunUntil(() => SocialScene.LT.Game.CurrentBattleMode == BattleModes.Online, 300));
+        SocialScene.Click<Button_Map_LeaveArenaQueue>();
+        Assert.True(EngineHost.RunUntil(() => SocialScene.LT.Game.CurrentBattleMode == BattleModes.Offline, 300));
+    }
+
+    [Fact]
+    public void RankingListIsFilledFromTheServersAnswer()
+    {
+        SocialScene.Build(typeof(RankingController));
+        var ranking = SocialScene.Get<RankingController>();
+        ranking.RankingPVPItemContainer.gameObject.AddComponent<UIGrid>();
+        ranking.RankingPVEItemContainer.gameObject.AddComponent<UIGrid>();
+        SocialScene.Wake("alice");
+        new SocialScene.Player("bob").User.Data.PvpData.Rank = 7;
+        SocialScene.Open(ranking);
+        ranking.GetTopPlayers();
+        Assert.True(EngineHost.RunUntil(() => ranking.CurrentPVPStanding == 2, 300));
+        new GameObject("PvP tab", typeof(OnlinePvpRankingWindowScript)).transform.parent = ranking.transform;
+        EngineHost.Step();
+        Assert.Equal(new[] { "bob", "alice" }, ranking.RankingPvPList.Select(row => row.UserNameLabel.text));
+        Assert.Equal("7", ranking.RankingPvPList[0].UserRankLabel.text);
+    }
+
+    /// <summary>The user creates a guild in the create window, with a flag of their choice.</summary>
+    static void CreateGuild(GuildController guild, string name)
+    {
+        SocialScene.Open(guild.GuildListWindowController.GuildListWindow);
         SocialScene.Click<Button_Guild_CreateGuildWindowOpen>();
+        guild.FlagCustomizationController.Window_EditFlag.GuildVisual = new GuildVisuals { GuildFlagColor = GuildColors.Red, GuildFlagIconColor = GuildColors.White };
         var create = guild.GuildListWindowController.CreateGuildWindow;
-        create.GuildNameInput.value = "Knights";
+        create.GuildNameInput.value = name;
         create.GuildDescriptionInput.value = "We ride";
         create.TooglePublicGuild.value = true;
         SocialScene.Click<Button_Guild_CreateGuild>();
         Assert.True(EngineHost.RunUntil(() => guild.GuildProfile != null, 600));
-        Assert.Equal("Knights", SocialScene.LT.UserData.GuildInfo.GuildName);
-        Assert.Equal(900, SocialScene.LT.UserData.Gold);
+    }
 
-        guild.GuildListWindowController.OpenWindow(GuildListWindows.GuildList);
-        list.GuildNameInput.value = "Knig";
-        SocialScene.Click<Button_Guild_GuildList_Search>();
-        Assert.True(EngineHost.RunUntil(() => list.GuildSummaries.Any(g => g.Name == "Knights"), 300));
+    static GuildController GuildScene()
+    {
+        SocialScene.Build(typeof(GuildController), typeof(ChatController), typeof(MainMenu_LeftSlideBoxController));
+        var guild = SocialScene.Get<GuildController>();
+        SocialScene.Fill(guild.GuildTabController.TabObjects, 6, guild);
+        SocialScene.Wake("alice");
+        return guild;
     }
 }

@@ -153,11 +153,12 @@ public class KeyboardController : MonoBehaviour
 
     private void Update()
     {
-        // Only Escape is polled each frame; HandleKeyboardInput is never called from this class.
+        // Escape and the game's shortcuts are polled each frame.
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             CloseWindow();
         }
+        HandleKeyboardInput();
     }
 
     private void HandleKeyboardInput()

@@ -8,6 +8,7 @@ using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General.Activity;
 using LegendaryLibrary.Models.General.MailboxData;
 using LegendaryLibrary.Models.General.Notifications;
+using LegendaryLibrary.Models.General.UserComplaintData;
 using LegendaryLibrary.Photon.Events;
 using LegendaryLibrary.Photon.Operations;
 
@@ -82,6 +83,23 @@ namespace LegendaryServer
             }
             if (mail.ReadAt == default(DateTime)) mail.ReadAt = DateTime.UtcNow;
             c.Set(LocalParameterCode.TargetMail, mail.Serialize());
+        }
+
+        /// <summary>Reports of mails, kept for the game's moderators, newest last.</summary>
+        public readonly List<MessageComplaint> Complaints = new List<MessageComplaint>();
+
+        /// <summary>
+        /// Keeps the report of a mail in the reporter's box; a mail the reporter never got is
+        /// refused with InvalidMailContent.
+        /// </summary>
+        private void ReportMessage(Call c)
+        {
+            var complaint = new MessageComplaint();
+            complaint.Deserialize(new ByteStream((byte[])c.Get(ParameterCode.MessageToReport)));
+            if (c.User.Mails.All(m => m.MailID != complaint.MessageID))
+                c.Refuse(ErrorCode.InvalidMailContent);
+            else
+                Complaints.Add(complaint);
         }
 
         private static List<string> Ids(Call c, object key)
@@ -232,7 +250,11 @@ namespace LegendaryServer
             else if (!_guilds.TryGetValue(guildId, out guild))
                 c.Refuse(ErrorCode.GuildProfileNotExist);
             else
+            {
+                // GuildController reads the profile under Data, the guild profile window under GuildData
                 c.Set(ParameterCode.Data, guild.Serialize());
+                c.Set(ParameterCode.GuildData, guild.Serialize());
+            }
         }
 
         /// <summary>
@@ -272,6 +294,47 @@ namespace LegendaryServer
                 GuildActivity(c, guild, GuildMemberActivityTypes.Join);
                 c.Set(ParameterCode.GuildData, guild.Serialize());
             }
+        }
+
+        /// <summary>
+        /// The member of the caller's guild named by UserID, or null after refusing:
+        /// NotMemberOfGuild when there is no such member, UnauthorizedGuildCommand when the caller
+        /// is neither the guild's leader nor a moderator.
+        /// </summary>
+        private GuildMemberSummary ManagedMember(Call c, out GuildProfile guild)
+        {
+            var member = _guilds.TryGetValue(c.Data.GuildInfo.GuildID ?? "", out guild)
+                ? guild.Members.FirstOrDefault(m => m.ProfileSummary.UserID == c.Text(ParameterCode.UserID)) : null;
+            if (member == null)
+                c.Refuse(ErrorCode.NotMemberOfGuild);
+            else if (c.Data.GuildInfo.GuildRank != GuildRanks.Leader && c.Data.GuildInfo.GuildRank != GuildRanks.Moderator)
+            {
+                c.Refuse(ErrorCode.UnauthorizedGuildCommand);
+                member = null;
+            }
+            return member;
+        }
+
+        private void ChangePlayerGuildRank(Call c)
+        {
+            GuildProfile guild;
+            var member = ManagedMember(c, out guild);
+            if (member == null) return;
+            var rank = (GuildRanks)Convert.ToByte(c.Get(ParameterCode.GuildRank));
+            member.ProfileSummary.GuildInfo.GuildRank = rank;
+            var user = _users.Find(member.ProfileSummary.UserID);
+            if (user != null) user.Data.GuildInfo.GuildRank = rank;
+        }
+
+        private void KickFromGuild(Call c)
+        {
+            GuildProfile guild;
+            var member = ManagedMember(c, out guild);
+            if (member == null) return;
+            guild.Members.Remove(member);
+            guild.MemberCount = (byte)guild.Members.Count;
+            var user = _users.Find(member.ProfileSummary.UserID);
+            if (user != null) user.Data.GuildInfo = new UserGuildInfo();
         }
 
         private void LeaveGuild(Call c)

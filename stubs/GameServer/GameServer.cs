@@ -198,6 +198,7 @@ namespace LegendaryServer
                 case OperationCode.ComposeMail: ComposeMail(c); break;
                 case OperationCode.GetMailRequest: GetMail(c); break;
                 case OperationCode.DeleteMailsRequest: DeleteMails(c); break;
+                case OperationCode.ReportMessage: ReportMessage(c); break;
                 case OperationCode.GetActivitiesRequest: c.Set(LocalParameterCode.ActivityFeed, LegendaryLibrary.Models.General.Activity.ActivityFeedItem.SerializeList(c.User.Activities)); break;
                 case OperationCode.DeleteActivitiesRequest: DeleteActivities(c); break;
                 case OperationCode.MarkActivitiesAsReadRequest: MarkActivitiesAsRead(c); break;
@@ -207,6 +208,8 @@ namespace LegendaryServer
                 case OperationCode.GetGuildList: GetGuildList(c); break;
                 case OperationCode.JoinGuild: JoinGuild(c); break;
                 case OperationCode.LeaveGuild: LeaveGuild(c); break;
+                case OperationCode.ChangePlayerGuildRank: ChangePlayerGuildRank(c); break;
+                case OperationCode.KickFromGuild: KickFromGuild(c); break;
                 // Arena against another player
                 case OperationCode.JoinArenaQueue: JoinArenaQueue(c); break;
                 case OperationCode.LeaveArenaQueue: _arenaQueue.Remove(c.User); break;

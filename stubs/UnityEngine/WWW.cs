@@ -77,7 +77,17 @@ namespace UnityEngine
 
         public AudioClip audioClip { get { return new AudioClip { name = Path.GetFileNameWithoutExtension(url) }; } }
 
-        public AssetBundle assetBundle { get { return isDone && failure == null ? new AssetBundle { name = Path.GetFileNameWithoutExtension(url) } : null; } }
+        // A bundle file holds at most one asset: a non-empty file is an image, the bundle's texture of the bundle's name.
+        public AssetBundle assetBundle
+        {
+            get
+            {
+                if (!isDone || failure != null) return null;
+                var bundle = new AssetBundle { name = Path.GetFileNameWithoutExtension(url) };
+                if (content.Length > 0) { var texture = Texture2D.FromFile(content); texture.name = bundle.name; bundle.mainAsset = texture; }
+                return bundle;
+            }
+        }
 
         public void Dispose() { }
 

@@ -9,8 +9,8 @@ namespace LegendaryLibrary.Photon.Operations
     /// </summary>
     public enum VariableParameterCode : byte
     {
-        TransactionId = 249,
-        ArmorSetDataId = 250,
-        ChampionId = 251
+        TransactionId = 251,
+        ArmorSetDataId = 252,
+        ChampionId = 253
     }
 }
