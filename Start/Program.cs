@@ -158,6 +158,11 @@ public static class Program
         lt.VaultController.ItemUpgrade.ItemUpgradeGemsWindow = Child<Window_ItemUpgrade_Gems>("ItemUpgradeGems", lt.VaultController.ItemUpgrade.transform);
         lt.VaultController.gameObject.SetActive(false);
 
+        lt.GameController = Child<GameController>("GameController", root);
+        lt.GameController.gameObject.SetActive(false);
+        lt.MainMenuLeftSlideBoxController = Child<MainMenu_LeftSlideBoxController>("MainMenuLeftSlideBox", root);
+        lt.MainMenuLeftSlideBoxController.gameObject.SetActive(false);
+
         var mainMenu = lt.MainMenuController = Child<MainMenuController>("MainMenuController", root);
         mainMenu.MainMenuScrollView = Child<ScrollView_Common>("MainMenuScrollView", mainMenu.transform);
         mainMenu.ProfileInformationsWindow = Child<Button_MainMenu_OpenProfileWindow>("ProfileInformationsWindow", mainMenu.transform);

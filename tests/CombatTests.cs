@@ -16,15 +16,23 @@ using LegendaryLibrary.Models.General.ItemData;
 using LegendaryLibrary.Models.General.MapData;
 using LegendaryLibrary.Models.General.SkillData;
 using LegendaryLibrary.Models.Documents.User;
+using LegendaryServer;
 using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
 public class CombatTests
 {
+    private const string MasterAddress = "localhost:5355";
+
     static ByteStream Data(string name, [CallerFilePath] string file = "")
     {
         return new ByteStream(File.ReadAllBytes(Path.Combine(Path.GetDirectoryName(file), "..", "002_Assets", name)), true);
+    }
+
+    static ByteStream Live(string name)
+    {
+        return Data("FileServer/legendary_LiveServer/1/" + name + ".bytes");
     }
 
     // Fills the null component fields of a script as the scene would: each gets a child object
@@ -79,11 +87,20 @@ public class CombatTests
         return component;
     }
 
-    // The boot objects and the game data, as the loader leaves them: camera, asset bundles,
-    // LegendaryTeam with its controllers, characters from their prefabs, a stage picked.
+    // The boot objects, as the loader leaves them: camera, asset bundles, the Photon client,
+    // LegendaryTeam with its controllers. Static event handlers of the last test's objects are dropped.
     static LegendaryTeam Boot()
     {
         EngineHost.Reset();
+        foreach (var field in typeof(LegendaryTeam).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+                     .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                     .Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+            field.SetValue(null, null);
+        typeof(LegendaryTeam).GetField("_timeStopped", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+        SkeletonAnimation.paused = false;
+        EternalController.EternalEnemyDict.Clear();
+        PlayerPrefs.DeleteKey("accesstoken.json");
+        PlayerPrefs.SetString("tutorial.json", "{}");
         EngineHost.SetLayerName(8, "MyTeam");
         EngineHost.SetLayerName(9, "OtherTeam");
         var camera = new GameObject("Camera") { tag = "MainCamera" };
@@ -99,26 +116,31 @@ public class CombatTests
         });
         Add<AssetBundleController>(null, 0, bundles, c => c.PanAssetBundle = bundle);
         Add<LoadingController>("Loading");
-        Add<WindowController>("Windows", 1, null, w => w.WindowsData = new WindowData[0]);
+        Add<Assets.Scripts.ConnectionHelper.ConnectionHelper>("ConnectionHelper", 0);
+        Add<PhotonMasterClient>("Photon", 0, null, p => p.ServerAdress = MasterAddress);
+        var windows = Add<WindowController>("Windows", 1, null, w => w.WindowsData = new[] { WindowIdentifiers.AuthorizationMenuGuestWarning, WindowIdentifiers.GamePause, WindowIdentifiers.GameVictory, WindowIdentifiers.DownloadConsole }
+            .Select(id => new WindowData { WindowIdentifier = id, WindowTransform = new GameObject(id.ToString()).transform, ChildLevel = 1 }).ToArray());
         var ltObject = new GameObject("LegendaryTeam");
         ltObject.SetActive(false);
         var lt = ltObject.AddComponent<LegendaryTeam>();
         Wire(lt, 2);
+        lt.CommonUIController.EnergyPanelController.AddButton.gameObject.AddComponent<BoxCollider>();
         ltObject.SetActive(true);
         EngineHost.Step();
         return lt;
     }
 
-    // A prefab the loader finds in Resources: the script on its root (wired), a collider, and its skills.
-    static void Prefab<T>(string path, int id) where T : CharacterBehaviour
+    // A prefab the loader finds in Resources: the script on its root (wired), a collider, its skills.
+    static void Prefab<T>(string path, int id, params (Type skill, int skillId)[] skills) where T : CharacterBehaviour
     {
         var go = new GameObject(path);
         go.SetActive(false);
         go.AddComponent<BoxCollider>();
         var character = go.AddComponent<T>();
         character.CharacterId = id;
-        character.IsAI = id > 1000;
+        character.IsAI = path.StartsWith("Enemies/");
         Wire(character, 1);
+        foreach (var skill in skills) ((LegendarySkill)go.AddComponent(skill.skill)).SkillId = skill.skillId;
         // The health bar of the prefab: its sprite and the three bars it looks up by name.
         var bar = character.HealthScript.gameObject;
         bar.AddComponent<UISprite>();
@@ -130,75 +152,11 @@ public class CombatTests
         EngineHost.RegisterResource(path, go);
     }
 
-    // The game's data files loaded as the loader does, the party bound to its characters, and a
-    // stage picked on the map; then the game window (GameController) is shown and the fight starts.
-    static LegendaryTeam Fight(BattleModes mode, int stageId25 = 1)
-    {
-        var lt = Boot();
-        Prefab<GladiatorBehaviour>("Characters/Gladiator", 1);
-        Prefab<HunterBehaviour>("Characters/Hunter", 2);
-        Prefab<PaladinBehaviour>("Characters/Paladin", 3);
-        Prefab<PriestBehaviour>("Characters/Priest", 4);
-        Prefab<BanditWarriorBehaviour>("Enemies/Bandit", 1001);
-        Prefab<BanditShooterBehaviour>("Enemies/Bandit Archer", 1002);
-        Prefab<BanditBossBehaviour>("Enemies/Bandit Boss", 1003);
-        foreach (var name in new[] { "Bandit", "BanditMage" })
-        {
-            var throwable = new GameObject(name);
-            Wire(throwable.AddComponent<Throwable>(), 0);
-            EngineHost.RegisterResource("Throwables/" + name, throwable);
-        }
-        Add<RandomNumberGenerator>("Random", 0, null, r => r.Chances = new[] { 10, 10, 10, 10, 10, 10, 10, 10, 10, 10 });
-
-        var settings = new GameSettings(Data("FileServer/legendary_LiveServer/1/gamesettings.bytes"));
-        lt.BaseStats = settings.BaseStats;
-        lt.UpgradeStats = settings.UpgradeStats;
-        lt.GameServerConstants = settings.GameServerConstants;
-        // The data's speed of 1 walks 1/360 unit a step; the test's team and enemies walk at 150.
-        foreach (var character in settings.Characters.Values.Concat(settings.Enemies.Values)) { character.BaseCharacterStats.MovementSpeed = 150; character.BaseCharacterStats.AttackRange = character.BaseCharacterStats.AttackRange > 3 ? 450 : 100; }
-        foreach (var enemy in settings.Enemies.Values) enemy.CharacterType = CharacterTypes.Commander;
-        lt.InstantiateCharacters(settings.Characters);
-        lt.Enemies = settings.Enemies;
-        lt.ExperienceTable = settings.ExperienceTable;
-        // The fight looks up the stage's race by the stage number (Enemies[1..25]); the data file
-        // keys its enemies from 1001, so the stage's first enemy is given that key too.
-        lt.Enemies[stageId25] = lt.Enemies[1001];
-        lt.LTUrlAdresses = UrlAddress.DeserializeDictionary(Data("FileServer/legendary_LiveServer/1/urladresses.bytes"));
-        ClientEnvironmentController.Instance.ClientEnvironment = lt.LTUrlAdresses.Keys.First();
-        lt.Items = Item.DeserializeDictionary(Data("FileServer/legendary_LiveServer/1/items.bytes"));
-        lt.Stages = Stage.DeserializeDictionary(Data("FileServer/legendary_LiveServer/1/maps.bytes"));
-        lt.SkillInfos = SkillInfo.DeserializeDictionary(Data("FileServer/legendary_LiveServer/1/skillinfo.bytes"));
-        lt.Heroes = Hero.DeserializeDictionary(Data("Resources/Heroes.bytes"));
-        foreach (var hero in lt.Heroes.Values)
-        {
-            lt.Characters[hero.CharacterId].HeroInfos = hero;
-            hero.Character = lt.Characters[hero.CharacterId].Character;
-            LegendaryTeamUtils.CalculateFinalStats(hero, false, null);
-            LegendaryTeamUtils.GearCharacter(lt.Characters[hero.CharacterId]);
-            if (hero.IsOnParty) lt.HeroesOnParty.Add(hero);
-        }
-        lt.CurrentTutorialStep = TutorialSteps.Ended;
-        lt.PanAssetBundle.DownloadedTextures["map_" + stageId25] = new Texture2D(4, 4);
-        lt.PanAssetBundle.DownloadedAudioClips[lt.Stages[stageId25].MapType.ToString()] = new AudioClip();
-        lt.GameController.HealPrefabParticleEmitter.gameObject.AddComponent<ParticleRenderer>();
-        var skillRow = new GameObject("SkillButtons").AddComponent<UIWidget>();
-        skillRow.transform.parent = lt.GameController.transform;
-        foreach (var button in lt.GameController.SkillButtons) button.transform.parent = skillRow.transform;
-        lt.Game.CurrentBattleMode = mode;
-        lt.MapController.SelectedStageDifficulty = MapModes.Normal;
-        lt.MapController.SelectedStageId25 = stageId25;
-        lt.GameController.AmIFirstTeam = true;
-        Layout(lt.GameController);
-        lt.GameController.gameObject.SetActive(true);
-        return lt;
-    }
-
     // The fight field as the scene lays it out, in the UI root's pixels (a 1280x720 screen, 1/360 unit a pixel).
     static void Layout(GameController game)
     {
         game.transform.parent.localScale = Vector3.one / 360f;
-        game.LeftBorderTransform.localPosition = new Vector3(-560, 0);
-        game.PvpLeftBorder.localPosition = new Vector3(-560, 0);
+        game.LeftBorderTransform.localPosition = game.PvpLeftBorder.localPosition = new Vector3(-560, 0);
         game.RightBorderTransform.localPosition = new Vector3(560, 0);
         game.TopBorderTransform.localPosition = new Vector3(0, 60);
         game.BottomBorderTransform.localPosition = new Vector3(0, -300);
@@ -209,13 +167,86 @@ public class CombatTests
         }
     }
 
+    // The game's data files loaded as the loader does; the server stand-in running with them and a
+    // user whose party is the shipped one (Resources/Heroes) signed in through it; the stage (or the
+    // survival fight) begun on the server, as the map does; then the game window's controller is
+    // shown and the fight starts.
+    static LegendaryTeam Fight(BattleModes mode)
+    {
+        var lt = Boot();
+        Prefab<GladiatorBehaviour>("Characters/Gladiator", 1, (typeof(GladiatorAxeString), 11));
+        Prefab<HunterBehaviour>("Characters/Hunter", 2);
+        Prefab<PaladinBehaviour>("Characters/Paladin", 3, (typeof(PaladinDivineShield), 31));
+        Prefab<PriestBehaviour>("Characters/Priest", 4);
+        Prefab<BanditWarriorBehaviour>("Enemies/Bandit", 1);
+        Prefab<BanditShooterBehaviour>("Enemies/Bandit Archer", 2);
+        Prefab<BanditMageBehaviour>("Enemies/Bandit Mage", 3);
+        Prefab<BanditElitBehaviour>("Enemies/Bandit Elite", 4);
+        Prefab<BanditBossBehaviour>("Enemies/Bandit Boss", 5);
+        foreach (var name in new[] { "Throwables/Bandit", "Throwables/BanditMage", "Skills/SkillStart", "Skills/Gladiator/Axe Strike", "Skills/Paladin/DivineShield" })
+        {
+            var asset = new GameObject(name);
+            if (name.StartsWith("Throwables")) Wire(asset.AddComponent<Throwable>(), 0);
+            new GameObject("rune10").AddComponent<NcCurveAnimation>().transform.parent = asset.transform;
+            EngineHost.RegisterResource(name, asset);
+        }
+        Add<RandomNumberGenerator>("Random", 0, null, r => r.Chances = new[] { 10, 10, 10, 10, 10, 10, 10, 10, 10, 10 });
+
+        var settings = new GameSettings(Live("gamesettings"));
+        lt.Items = Item.DeserializeDictionary(Live("items"));
+        lt.Stages = Stage.DeserializeDictionary(Live("maps"));
+        ServerHost.Start(MasterAddress, "localhost:5356", new GameData { Settings = new GameSettings(Live("gamesettings")), Items = lt.Items, Stages = lt.Stages });
+        var user = ServerHost.Users.Create("fighter", PlatformTypes.StandAlone);
+        user.Password = "secret1";
+        user.Heroes = Hero.DeserializeDictionary(Data("Resources/Heroes.bytes"));
+
+        lt.BaseStats = settings.BaseStats;
+        lt.UpgradeStats = settings.UpgradeStats;
+        lt.GameServerConstants = settings.GameServerConstants;
+        lt.InstantiateCharacters(settings.Characters);
+        lt.Enemies = settings.Enemies;
+        lt.ExperienceTable = settings.ExperienceTable;
+        lt.LTUrlAdresses = UrlAddress.DeserializeDictionary(Live("urladresses"));
+        ClientEnvironmentController.Instance.ClientEnvironment = lt.LTUrlAdresses.Keys.First();
+        lt.SkillInfos = SkillInfo.DeserializeDictionary(Live("skillinfo"));
+        PhotonMasterClient.Instance.Connect();
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning), 100));
+        lt.Game.LoginUsingUsernamePassword("fighter", "secret1");
+        EngineHost.RunUntil(() => lt.IsUserDataEventListenedSuccessfully, 300); Console.WriteLine("ERR " + lt.Game.LatestError + " ud " + (lt.UserData != null) + " heroes " + (lt.Heroes != null) + " gc " + (PhotonGameClient.Instance != null) + " loginid " + lt.LoginId);
+        Assert.True(lt.IsUserDataEventListenedSuccessfully);
+        foreach (var hero in lt.Heroes.Values)
+        {
+            lt.Characters[hero.CharacterId].HeroInfos = hero;
+            hero.Character = lt.Characters[hero.CharacterId].Character;
+            LegendaryTeamUtils.CalculateFinalStats(hero, false, null);
+            LegendaryTeamUtils.GearCharacter(lt.Characters[hero.CharacterId]);
+            if (hero.IsOnParty) lt.HeroesOnParty.Add(hero);
+        }
+        lt.CurrentTutorialStep = TutorialSteps.Ended;
+        lt.MapController.SelectedStageDifficulty = MapModes.Normal;
+        lt.MapController.SelectedStageId25 = 1;
+        if (mode == BattleModes.Eternal) lt.Game.StartEternalFight(MapModes.Normal, 1);
+        else lt.Game.BeginStage(MapModes.Normal, 1);
+        Assert.True(EngineHost.RunUntil(() => lt.Game.CurrentBattleMode == mode, 300));
+
+        lt.PanAssetBundle.DownloadedTextures["map_1"] = new Texture2D(4, 4);
+        lt.PanAssetBundle.DownloadedAudioClips[lt.Stages[1].MapType.ToString()] = new AudioClip();
+        lt.GameController.HealPrefabParticleEmitter.gameObject.AddComponent<ParticleRenderer>();
+        var skillRow = new GameObject("SkillButtons").AddComponent<UIWidget>();
+        skillRow.transform.parent = lt.GameController.transform;
+        foreach (var button in lt.GameController.SkillButtons) button.transform.parent = skillRow.transform;
+        Layout(lt.GameController);
+        lt.GameController.gameObject.SetActive(true);
+        Assert.True(EngineHost.RunUntil(() => lt.GameController.CurrentGameMode == GameModes.GameCycle, 2000));
+        return lt;
+    }
+
     [Fact]
     public void StageFightIsWonAndEndsTheStage()
     {
         var lt = Fight(BattleModes.Offline);
         var game = lt.GameController;
-        Assert.True(EngineHost.RunUntil(() => game.CurrentGameMode == GameModes.GameCycle, 2000));
-        for (int k = 0; k < 40; k++) { EngineHost.Run(250); Console.WriteLine("t={0} mode={1} wave={2} my={3} other={4} :: {5}", Time.time, game.CurrentGameMode, game.CurrentWaveNumber, game.MyTeam.Count, game.OtherTeam.Count, string.Join(" | ", game.CharactersOnScreen.Select(c => c.name + " " + c.CurrentStatus + " " + c.CharacterTransform.localPosition + " hp" + c.CurrentHealth + " tgt" + c.CharacterMovementTarget + " mv" + c.CanMove + " mt" + c.MovementTime + " ct" + c.CurrentTarget + " spd" + c.CurrentMovementSpeed))); }
+        for (int k = 0; k < 12; k++) { EngineHost.Run(250); Console.WriteLine("t={0} mode={1} wave={2} my={3} other={4} :: {5}", Time.time, game.CurrentGameMode, game.CurrentWaveNumber, game.MyTeam.Count, game.OtherTeam.Count, string.Join(" | ", game.CharactersOnScreen.Select(c => c.name + " " + c.CurrentStatus + " " + c.CharacterTransform.localPosition + " hp" + c.CurrentHealth))); }
         Assert.True(EngineHost.RunUntil(() => game.CurrentGameMode == GameModes.AfterGameEnd, 20000));
     }
 }

@@ -30,6 +30,7 @@ public class GearTests
     {
         EngineHost.Reset();
         Made.Clear();
+        Parts.Clear();
         var log = new StreamWriter("/tmp/gear-log.txt") { AutoFlush = true }; System.Console.SetOut(log);
         var files = Path.Combine(Path.GetDirectoryName(here), "../002_Assets/FileServer/legendary_LiveServer/1/");
         System.Func<string, ByteStream> file = name => new ByteStream(File.ReadAllBytes(files + name + ".bytes"), true);
@@ -41,44 +42,53 @@ public class GearTests
 
         var scene = new GameObject("Scene");
         scene.SetActive(false);
+        var windows = Child<WindowController>(scene);
         var bundles = Child<PanAssetBundle>(scene).gameObject;
         bundles.tag = "PanAssetBundle";
-        Fill(Made[typeof(AssetBundleController)] = bundles.AddComponent<AssetBundleController>(), true);
+        Fill(Made[typeof(AssetBundleController)] = bundles.AddComponent<AssetBundleController>(), 0);
         Child<ClientEnvironmentController>(scene);
-        var windows = Child<WindowController>(scene);
-        windows.WindowsData = new WindowData[Windows.Count];
-        int index = 0;
-        foreach (var window in Windows)
-        {
-            var script = Make(scene, window.Value, false);
-            Fill(script, true);
-            windows.WindowsData[index++] = new WindowData { WindowIdentifier = window.Key, WindowTransform = script.transform };
-        }
         var lt = Child<LegendaryTeam>(scene);
         var client = Child<PhotonGameClient>(scene);
-        foreach (var type in new[] { typeof(LoadingController), typeof(Assets.Scripts.ConnectionHelper.ConnectionHelper), typeof(UICamera), typeof(PanAnimation), typeof(InformationScreenController) })
-            Make(scene, type, true);
-        Child<InventorySystemRoot>(scene).InventorySlot = Slot(Prefab(typeof(InventorySystemDragDropSlot)), SlotTypes.Storage, 0).transform;
-        Child<AdSalesController>(scene);
-        var ui = Child<CommonUIController>(scene);
-        ui.EnergyPanelController.AddButton.gameObject.AddComponent<BoxCollider>();
-        Child<AvatarPanelController>(scene).AvatarIcons = new[] { 0, 1, 2, 3 }.Select(i => (Button_AvatarPanel_AvatarIcon)New(ui.AvatarPanelController.gameObject, typeof(Button_AvatarPanel_AvatarIcon))).ToArray();
-        ui.AvatarPanelController.gameObject.SetActive(false);
-        foreach (var window in new MonoBehaviour[] { Child<VaultController>(scene), Child<ArmoryController>(scene) })
+        foreach (var type in new[] { typeof(LoadingController), typeof(Assets.Scripts.ConnectionHelper.ConnectionHelper), typeof(UICamera), typeof(PanAnimation),
+            typeof(InformationScreenController), typeof(InventorySystemRoot), typeof(AdSalesController), typeof(CommonUIController) })
+            Child(scene, type).gameObject.SetActive(true);
+        windows.WindowsData = Windows.Select(w => new WindowData { WindowIdentifier = w.Key, WindowTransform = (Parts.FirstOrDefault(p => p.GetType() == w.Value) ?? Child(scene, w.Value)).transform }).ToArray();
+        lt.InventorySystemRoot.InventorySlot = Slot(Prefab(typeof(InventorySystemDragDropSlot)), SlotTypes.Storage, 0).transform;
+        var avatars = lt.CommonUIController.AvatarPanelController;
+        avatars.AvatarIcons = new[] { 0, 1, 2, 3 }.Select(i => (Button_AvatarPanel_AvatarIcon)New(avatars.gameObject, typeof(Button_AvatarPanel_AvatarIcon), true, 1)).ToArray();
+        avatars.gameObject.SetActive(false);
+        foreach (var window in new MonoBehaviour[] { lt.VaultController, lt.ArmoryController })
         {
             var container = (Transform)window.GetType().GetField("InventorySlotsContainer").GetValue(window);
             container.gameObject.AddComponent<UIGrid>();
             container.parent.gameObject.AddComponent<UIScrollView>();
-            window.gameObject.SetActive(false);
         }
         for (int id = 1; id <= 2; id++)
-            Slot(New(lt.ArmoryController.gameObject, typeof(InventorySystemDragDropSlot)).gameObject, SlotTypes.Store, id);
+            Slot(New(lt.ArmoryController.gameObject, typeof(InventorySystemDragDropSlot), true, 1).gameObject, SlotTypes.Store, id);
+        var gems = lt.VaultController.ItemUpgrade.ItemUpgradeGemsWindow;
+        gems.CenterOnChild.gameObject.AddComponent<UIScrollView>();
+        gems.GemAmountLabels = new[] { 0, 1, 2 }.Select(i => (UILabel)New(gems.gameObject, typeof(UILabel))).ToArray();
+        gems.Gems = new[] { UpgradeGemTypes.Tier1, UpgradeGemTypes.Tier2, UpgradeGemTypes.Tier3 }.Select(gemType =>
+        {
+            var gem = (ItemUpgrade_Gem_OnTheScene)New(gems.CenterOnChild.gameObject, typeof(ItemUpgrade_Gem_OnTheScene), true, 2);
+            gem.GemType = gemType;
+            gem.GemIndex = (int)gemType - 1;
+            return gem.gameObject.AddComponent<UICenterOnClick>().transform;
+        }).ToArray();
+        var tabs = (PanTabController)New(lt.ArmoryController.gameObject, typeof(PanTabController), true, 1);
+        foreach (var tag in new[] { "Campaign", "PvP" })
+            tabs.RegisterTabObject((PanTabObject)New(tabs.gameObject, typeof(PanTabObject), true, 2));
+        tabs.TabObjects[0].TabTag = "Campaign";
+        tabs.TabObjects[1].TabTag = "PvP";
         scene.SetActive(true);
         EngineHost.Step();
 
         // GameLoader's part: the data files and the heroes' character objects.
         foreach (var character in data.Settings.Characters.Values)
+        {
             EngineHost.RegisterResource("Characters/" + character.CharacterType, Prefab(HeroTypes[character.CharacterType]));
+            EngineHost.RegisterResource("Characters_GUI/" + character.CharacterType + "_GUI", Prefab(typeof(SkeletonAnimation)));
+        }
         var settings = data.Settings;
         lt.BaseStats = settings.BaseStats;
         lt.UpgradeStats = settings.UpgradeStats;
@@ -105,41 +115,40 @@ public class GearTests
     }
 
     private static readonly Dictionary<System.Type, Component> Made = new Dictionary<System.Type, Component>();
+    private static readonly List<Component> Parts = new List<Component>();
 
     /// <summary>
-    /// The scene's one object with the game's component T, active, with its inspector fields
-    /// filled as the scene fills them (see Fill); a window, or a main window or controller that
-    /// LegendaryTeam references, stays inactive until it is asked for or opened.
+    /// The scene's one object with the game's component T (made, inactive, if not yet; Child<T>
+    /// makes it active), with its inspector fields filled as the scene fills them (see Fill).
     /// </summary>
-    private static T Child<T>(GameObject parent) where T : Component { return (T)Make(parent, typeof(T), true); }
+    private static T Child<T>(GameObject parent) where T : Component
+    {
+        var component = (T)Child(parent, typeof(T));
+        component.gameObject.SetActive(true);
+        return component;
+    }
 
-    private static Component Make(GameObject parent, System.Type type, bool asked, bool active = false)
+    private static Component Child(GameObject parent, System.Type type)
     {
         Component component;
-        if (type.Assembly != typeof(LegendaryTeam).Assembly) return New(parent, type);
-        if (!Made.TryGetValue(type, out component)) Made[type] = component = New(parent, type, active);
-        if (asked)
-        {
-            Fill(component, true);
-            component.gameObject.SetActive(true);
-        }
+        if (!Made.TryGetValue(type, out component)) Made[type] = component = New(parent, type, false, 0);
         return component;
     }
 
     /// <summary>
-    /// A new object under the parent with the component (a button with its collider and sprite), its engine
-    /// and NGUI fields filled; an
-    /// engine or NGUI object is woken before its owner (as Spine and NGUI children are ready
-    /// first), the game's own object with its parent (if it is to be active).
+    /// A new object under the parent with the component (a button with its collider and sprite),
+    /// its fields filled; an engine or NGUI object is woken before its owner (as Spine and NGUI
+    /// children are ready first), the game's own object with its parent (if it is to be active).
     /// </summary>
-    private static Component New(GameObject parent, System.Type type, bool active = true)
+    private static Component New(GameObject parent, System.Type type, bool active = true, int depth = 0)
     {
         var child = new GameObject(type.Name);
         child.SetActive(false);
         var component = type == typeof(Transform) ? child.transform : child.AddComponent(type);
         if (type.Name.StartsWith("Button")) child.AddComponent<BoxCollider>().gameObject.AddComponent<UISprite>();
-        Fill(component, false);
+        Fill(component, depth);
         bool own = type.Assembly == typeof(LegendaryTeam).Assembly;
+        if (own) Parts.Add(component);
         if (!own) child.SetActive(true);
         child.transform.parent = parent.transform;
         child.SetActive(active);
@@ -151,6 +160,7 @@ public class GearTests
     {
         { WindowIdentifiers.VaultItemComparison, typeof(Window_Vault_ItemComparison) }, { WindowIdentifiers.VaultItemInfo, typeof(Window_Vault_ItemInformation) },
         { WindowIdentifiers.ArmoryItemComparison, typeof(Window_Armory_ItemComparison) }, { WindowIdentifiers.ArmoryItemInformation, typeof(Window_Armory_ItemInformation) },
+        { WindowIdentifiers.VaultItemUpgrade, typeof(Assets.Scripts.GUI.Vault.Upgrade.Window_Vault_ItemUpgrade) },
     };
 
     private static readonly Dictionary<CharacterTypes, System.Type> HeroTypes = new Dictionary<CharacterTypes, System.Type>
@@ -165,7 +175,7 @@ public class GearTests
         var prefab = new GameObject(type.Name);
         prefab.SetActive(false);
         prefab.AddComponent<BoxCollider>();
-        Fill(prefab.AddComponent(type), false);
+        Fill(prefab.AddComponent(type), 1);
         EngineHost.RegisterResource("Prefabs/" + type.Name, prefab);
         prefab.SetActive(true);
         return prefab;
@@ -181,38 +191,63 @@ public class GearTests
         return script;
     }
 
-    private static void Fill(Component component, bool fillOwn)
+    /// <summary>
+    /// Fills the inspector fields as the scene does: a GameObject or Transform gets an object of
+    /// its own (a button with a collider), an engine or NGUI component one of its own, and a field
+    /// of the game's own type the scene's one of that type if there is one (LegendaryTeam's main
+    /// windows and controllers are made first, inactive until opened), else a part of its own (a
+    /// window part inactive).
+    /// </summary>
+    private static void Fill(Component component, int depth)
     {
-        foreach (var field in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        var fields = component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance);
+        if (component is LegendaryTeam)
+            foreach (var field in fields.Where(f => f.FieldType.Assembly == component.GetType().Assembly && typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && !Made.ContainsKey(f.FieldType)))
+            {
+                var child = new GameObject(field.FieldType.Name);
+                child.SetActive(false);
+                child.transform.parent = component.transform;
+                field.SetValue(component, Made[field.FieldType] = child.AddComponent(field.FieldType));
+            }
+        foreach (var field in fields)
         {
             var value = field.GetValue(component);
-            if ((value != null && !value.Equals(null)) || field.FieldType.IsAbstract) continue;
-            if (field.FieldType == typeof(GameObject) || field.FieldType == typeof(Transform))
+            var type = field.FieldType;
+            Component made;
+            if (component is LegendaryTeam && value is Component && ((Component)value).transform.parent == component.transform)
+                Fill((Component)value, depth + 1);
+            if ((value != null && !value.Equals(null)) || type.IsAbstract) continue;
+            if (type == typeof(GameObject) || type == typeof(Transform))
             {
-                var made = Make(component.gameObject, typeof(Transform), false);
+                made = New(component.gameObject, typeof(Transform));
                 if (field.Name.Contains("Button")) made.gameObject.AddComponent<BoxCollider>();
-                field.SetValue(component, field.FieldType == typeof(Transform) ? (object)made : made.gameObject);
+                field.SetValue(component, type == typeof(Transform) ? (object)made : made.gameObject);
             }
-            else if (typeof(Component).IsAssignableFrom(field.FieldType) && (fillOwn || field.FieldType.Assembly != typeof(LegendaryTeam).Assembly))
-                field.SetValue(component, Make(component.gameObject, field.FieldType, false, !(component is LegendaryTeam) && !field.FieldType.Name.StartsWith("Window_")));
+            else if (!typeof(Component).IsAssignableFrom(type)) continue;
+            else if (type.Assembly != typeof(LegendaryTeam).Assembly)
+                field.SetValue(component, New(component.gameObject, type));
+            else if (Made.TryGetValue(type, out made))
+                field.SetValue(component, made);
+            else if (depth < 3)
+                field.SetValue(component, New(component.gameObject, type, !type.Name.StartsWith("Window_"), depth + 1));
         }
     }
 
-    /// <summary>A hero of the user on the server, on the party, wearing the first item and holding the others in the bag.</summary>
+    /// <summary>A hero of the user on the server, on the party, with the items in the bag.</summary>
     private static Hero GiveHero(ServerUser user, GameData data, CharacterTypes type, params int[] items)
     {
         var hero = new Hero(data.Settings.Characters[(int)type], type.ToString()) { IsOnParty = true };
         user.Heroes.Add(hero.CharacterId, hero);
         for (int i = 0; i < items.Length; i++)
-            if (i == 0) hero.Gear[data.Items[items[i]].ItemType] = new UserItem { ItemId = items[i] };
-            else hero.Inventory[i - 1] = new UserItem { ItemId = items[i] };
+            hero.Inventory[i] = new UserItem { ItemId = items[i] };
         return hero;
     }
 
+    /// <summary>Clicks the button of that script that is on screen, and lets the answer come.</summary>
     private static void Click<T>() where T : Component
     {
-        UICamera.Click(Make(new GameObject(), typeof(T), true).gameObject);
-        EngineHost.Run(10);
+        UICamera.Click(Object.FindObjectOfType<T>().gameObject);
+        EngineHost.Run(40);
     }
 
     [Fact]
@@ -222,39 +257,35 @@ public class GearTests
         var lt = Boot((user, data) => hero = GiveHero(user, data, CharacterTypes.Gladiator, 100, 110));
         lt.OpenWindow(LegendaryTeamWindows.Vault, true);
         Assert.True(EngineHost.RunUntil(() => lt.VaultController.gameObject.activeInHierarchy, 100));
-        var slot = lt.InventorySystemRoot.InventorySlots.Find(s => s.ID == 1);
 
-        UICamera.Click(slot.gameObject);
-        Click<Button_Vault_Equip>();
-        Assert.Equal(110, hero.Gear[ItemTypes.Helmet].ItemId);
-        Assert.Equal(100, hero.Inventory[0].ItemId);
-        Assert.Equal(110, lt.Heroes[1].Gear[ItemTypes.Helmet].ItemId);
-
-        UICamera.Click(slot.gameObject);
+        UICamera.Click(lt.InventorySystemRoot.InventorySlots.Find(s => s.ID == 1).gameObject);
         Click<Button_Vault_Equip>();
         Assert.Equal(100, hero.Gear[ItemTypes.Helmet].ItemId);
-        Assert.Equal(110, lt.Heroes[1].Inventory[0].ItemId);
+        Assert.Equal(100, lt.Heroes[1].Gear[ItemTypes.Helmet].ItemId);
+        Assert.False(lt.Heroes[1].Inventory.ContainsKey(0));
+
+        // The other helmet takes its place, then the first one is swapped back on.
+        foreach (var worn in new[] { 110, 100 })
+        {
+            UICamera.Click(lt.InventorySystemRoot.InventorySlots.Find(s => s.ID == 2).gameObject);
+            Click<Button_Vault_SwapItems>();
+            Assert.Equal(worn, hero.Gear[ItemTypes.Helmet].ItemId);
+            Assert.Equal(worn, lt.Heroes[1].Gear[ItemTypes.Helmet].ItemId);
+            Assert.Equal(210 - worn, lt.Heroes[1].Inventory[1].ItemId);
+        }
     }
 
     [Fact]
     public void SellingAnItemPaysACutOfItsPrice()
     {
         Hero hero = null;
-        var lt = Boot((user, data) => hero = GiveHero(user, data, CharacterTypes.Gladiator, 100, 104));
+        var lt = Boot((user, data) => hero = GiveHero(user, data, CharacterTypes.Gladiator, 104));
         lt.OpenWindow(LegendaryTeamWindows.Armory, true);
         Assert.True(EngineHost.RunUntil(() => lt.ArmoryController.gameObject.activeInHierarchy, 100));
 
-        System.Console.WriteLine("DEBUG slots " + string.Join(",", lt.InventorySystemRoot.InventorySlots.Select(s => s.ID + ":" + (s.ItemInfo == null ? "-" : s.ItemInfo.ItemId.ToString()) + ":" + s.gameObject.activeInHierarchy)) + " window " + lt.CurrentWindow);
-        InventorySystemRoot.SlotPressed += (i, t, p) => System.Console.WriteLine("DEBUG pressed " + i + " " + t);
         UICamera.Click(lt.InventorySystemRoot.InventorySlots.Find(s => s.ID == 1).gameObject);
-        System.Console.WriteLine("DEBUG flags " + lt.InventorySystemRoot.DisableSlotClick + lt.InventorySystemRoot.DisableSellItemClick + (lt.InventorySystemRoot.ForcedSlotToClick != null) + " same " + (lt.InventorySystemRoot.InventorySlots.Find(s => s.ID == 1).GetComponent<InventorySystemDragDropSlot>().SlotType));
-        System.Console.WriteLine("DEBUG sel " + lt.ArmoryController.SelectedInventoryId + " buy " + lt.ArmoryController.IsBuyOperation);
-        PhotonGameClient.OperationResponseReceived += (code, r, ok) => System.Console.WriteLine("DEBUG response " + code + " " + r.ReturnCode);
-        var b = Make(new GameObject(), typeof(Button_Armory_LeftButton), true);
-        System.Console.WriteLine("DEBUG button " + b.gameObject.activeInHierarchy + " " + ((MonoBehaviour)b).enabled);
-        UICamera.Click(b.gameObject);
-        EngineHost.Run(10);
-        System.Console.WriteLine("DEBUG err " + lt.Game.LatestError);
+        Click<Button_Armory_LeftButton>();
+        Assert.Equal("NotEnoughFunds", lt.Game.LatestError);
         Assert.Empty(hero.Inventory);
         Assert.Equal(50, ServerHost.Users.Find(lt.LoginId).Data.Gold);
         Assert.Equal(50, lt.UserData.Gold);
@@ -267,23 +298,51 @@ public class GearTests
         Hero hero = null;
         var lt = Boot((user, data) =>
         {
-            hero = GiveHero(user, data, CharacterTypes.Gladiator, 100);
+            hero = GiveHero(user, data, CharacterTypes.Gladiator);
             user.Data.UserStore = new List<int> { 101, 104 };
             user.Data.Gold = 150;
         });
         lt.OpenWindow(LegendaryTeamWindows.Armory, true);
         Assert.True(EngineHost.RunUntil(() => lt.ArmoryController.gameObject.activeInHierarchy, 100));
 
+        foreach (var tab in Object.FindObjectsOfType<PanTabObject>().OrderBy(t => t.TabTag == "Campaign"))
+            UICamera.Click(tab.gameObject);
         UICamera.Click(lt.InventorySystemRoot.StoreSlots.Find(s => s.ID == 1).gameObject);
         Click<Button_Armory_LeftButton>();
-        Assert.Equal(101, hero.Inventory[0].ItemId);
+        Assert.Equal(101, hero.Gear[ItemTypes.Chest].ItemId);
         Assert.Equal(50, lt.UserData.Gold);
+        Assert.Equal(101, lt.Heroes[1].Gear[ItemTypes.Chest].ItemId);
         EngineHost.Run(60);
 
         UICamera.Click(lt.InventorySystemRoot.StoreSlots.Find(s => s.ID == 1).gameObject);
         Click<Button_Armory_LeftButton>();
-        Assert.Single(hero.Inventory);
+        Assert.Equal("NotEnoughFunds", lt.Game.LatestError);
+        Assert.Empty(hero.Inventory);
         Assert.Equal(50, ServerHost.Users.Find(lt.LoginId).Data.Gold);
         Assert.Equal(50, lt.UserData.Gold);
+    }
+
+    [Fact]
+    public void UpgradingAnItemWithAGem()
+    {
+        Hero hero = null;
+        var lt = Boot((user, data) =>
+        {
+            hero = GiveHero(user, data, CharacterTypes.Gladiator, 100);
+            user.Data.CurrentTutorialStep = (byte)TutorialSteps.Skipped;
+            user.Data.MaxAchievedMapId = 15;
+            user.Data.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1] = 1;
+            data.Settings.GameServerConstants.VaultItemUpgradeGemChances[(int)UpgradeGemTypes.Tier1] = 1f;
+        });
+        lt.OpenWindow(LegendaryTeamWindows.Vault, true);
+        Assert.True(EngineHost.RunUntil(() => lt.VaultController.gameObject.activeInHierarchy, 100));
+
+        UICamera.Click(lt.InventorySystemRoot.InventorySlots.Find(s => s.ID == 1).gameObject);
+        Click<Button_ItemUpgrade_OpenUpgrade>();
+        UICamera.Click(lt.VaultController.ItemUpgrade.ItemUpgradeGemsWindow.Gems[0].gameObject);
+        Click<Button_ItemUpgrade_UpgradeItem>();
+        Assert.Equal(1, hero.Inventory[0].Level);
+        Assert.Equal(0, ServerHost.Users.Find(lt.LoginId).Data.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1]);
+        Assert.Equal(1, lt.Heroes[1].Inventory[0].Level);
     }
 }

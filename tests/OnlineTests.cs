@@ -176,12 +176,15 @@ public class OnlineTests
         UICamera.Click(Add<RegistrationMenuController>(lt.transform.parent).ButtonContinueAsGuest);
         Assert.True(EngineHost.RunUntil(() => lt.IsUserDataEventListenedSuccessfully, 200));
         var form = Add<Button_Settings_ConvertToStandaloneEmail>(lt.transform.parent, typeof(UIInput));
+        form.InputPassword = new GameObject("password").AddComponent<UIInput>();
+        form.InputEmail = new GameObject("email").AddComponent<UIInput>();
         form.InputPassword.value = "ab..cd";
         form.InputEmail.value = "guest";
         UICamera.Click(form.gameObject);
         Assert.True(form.ErrorPassword.activeSelf && form.ErrorEmail.activeSelf);
-        // The form only checks its fields; the conversion request is the game client's.
-        PhotonGameClient.Instance.PostConvertPlatformToAccountRequest("secret1", "guest@example.org");
+        form.InputPassword.value = "secret1";
+        form.InputEmail.value = "guest@example.org";
+        UICamera.Click(form.gameObject);
         Assert.True(EngineHost.RunUntil(() => lt.PlatformType == PlatformTypes.StandAlone, 100));
         var user = ServerHost.Users.Find(lt.LoginId);
         Assert.Equal(("secret1", "guest@example.org", PlatformTypes.StandAlone), (user.Password, user.Email, user.Data.PlatformType));

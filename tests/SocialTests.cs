@@ -6,8 +6,10 @@ using System.Runtime.CompilerServices;
 using Assets.Dranolio.PanAdSales;
 using Assets.Scripts.ConnectionHelper;
 using Assets.Scripts.GUI.Window;
+using ExitGames.Client.Photon;
 using LegendaryLibrary.Models.Documents.Guild;
 using LegendaryLibrary.Models.General;
+using LegendaryLibrary.Models.General.AdSalesData;
 using LegendaryLibrary.Models.General.GameData;
 using LegendaryLibrary.Models.General.MailboxData;
 using LegendaryLibrary.Photon.Operations;
@@ -32,7 +34,6 @@ static class SocialScene
 
     public static void Build(params Type[] types)
     {
-        Console.SetOut(new System.IO.StreamWriter("/tmp/socialwork/log.txt") { AutoFlush = true }); // DEBUG
         EngineHost.Reset();
         Built.Clear();
         Root = new GameObject("Scene");
@@ -42,10 +43,8 @@ static class SocialScene
         settings.GameServerConstants.GuildCreateFee = 100;
         settings.GameServerConstants.MaxNumberOfGuildMembers = 30;
         settings.GameServerConstants.MaxEnergy = 50;
-        settings.AdSales = new Dictionary<LegendaryLibrary.Models.General.AdSalesData.AdTypes, LegendaryLibrary.Models.General.AdSalesData.PanAdvertisement>
-        {
-            { LegendaryLibrary.Models.General.AdSalesData.AdTypes.PvPStart, new LegendaryLibrary.Models.General.AdSalesData.PanAdvertisement() }
-        };
+        settings.GameServerConstants.EnergyGiftReward = 5;
+        settings.AdSales = new Dictionary<AdTypes, PanAdvertisement> { { AdTypes.PvPStart, new PanAdvertisement() } };
         ServerHost.Start(Master, Game, new GameData { Settings = settings });
         var bundles = new GameObject("PanAssetBundle") { tag = "PanAssetBundle" };
         bundles.transform.parent = Root.transform;
@@ -57,7 +56,8 @@ static class SocialScene
         var camera = new GameObject("UI Root");
         camera.AddComponent<Camera>();
         camera.AddComponent<UICamera>();
-        foreach (var type in all) Wire(Built[type], type == typeof(LegendaryTeam) ? 0 : 3);
+        foreach (var type in all.Skip(1)) Wire(Built[type], 3);
+        Wire(Built[typeof(LegendaryTeam)], 0);
         Windows((WindowIdentifiers.InformationScreen, Get<InformationScreenController>()));
         if (Built.ContainsKey(typeof(ChatController))) Get<ChatController>().ChannelsToJoinOnConnect = new[] { "GlobalChatLive" };
         ExitGames.Client.Photon.Chat.ChatServerStandIn.Open();
@@ -95,6 +95,7 @@ static class SocialScene
                 {
                     // The rows' prefab: an object with the row's component, kept out of the scene
                     var row = Make(type.GetGenericArguments()[1], null, false);
+                    row.gameObject.AddComponent<BoxCollider>();
                     Wire(row, 1);
                     EngineHost.RegisterResource(type.Name + "." + owner.name, row.gameObject);
                     field.SetValue(owner, row.transform);
@@ -136,31 +137,39 @@ static class SocialScene
         for (var transform = window.transform; transform != null; transform = transform.parent) transform.gameObject.SetActive(true);
     }
 
-    /// <summary>A tap on a button of the scene that has the given handler.</summary>
-    public static void Click<T>() where T : Component
+    /// <summary>A tap on a button of the scene that has the given handler (inside a row when given).</summary>
+    public static void Click<T>(Component row = null) where T : Component
     {
-        UICamera.Click(new GameObject(typeof(T).Name, typeof(T)));
+        var button = new GameObject(typeof(T).Name, typeof(T));
+        if (row != null) button.transform.parent = row.transform;
+        UICamera.Click(button);
         EngineHost.Step();
     }
 
-    /// <summary>Another player, on a connection of their own to the game server.</summary>
-    public sealed class Player : ExitGames.Client.Photon.IPhotonPeerListener
+    /// <summary>The rows a list shows.</summary>
+    public static List<TItem> Rows<TData, TItem>(Assets.Dranolio.PanScrollView.PanScrollView<TData, TItem> list) where TItem : Assets.Dranolio.PanScrollView.PanScrollViewItem<TData>
     {
-        readonly ExitGames.Client.Photon.PhotonPeer _peer;
+        return list.Items == null ? new List<TItem>() : list.Items.Values.ToList();
+    }
+
+    /// <summary>Another player, on a connection of their own to the game server.</summary>
+    public sealed class Player : IPhotonPeerListener
+    {
+        readonly PhotonPeer _peer;
         public readonly ServerUser User;
-        public ExitGames.Client.Photon.OperationResponse Response;
+        public OperationResponse Response;
 
         public Player(string name)
         {
             User = ServerHost.Users.Create(name, PlatformTypes.StandAlone);
             User.Secret = "secret";
             User.Data.Gold = 1000;
-            _peer = new ExitGames.Client.Photon.PhotonPeer(this, ExitGames.Client.Photon.ConnectionProtocol.Udp);
+            _peer = new PhotonPeer(this, ConnectionProtocol.Udp);
             _peer.Connect(Game, "GameServer1");
             Send(OperationCode.AuthenticationRequest, ParameterCode.LoginId, User.Id, ParameterCode.ProfileSecret, User.Secret);
         }
 
-        public ExitGames.Client.Photon.OperationResponse Send(OperationCode code, params object[] keysAndValues)
+        public OperationResponse Send(OperationCode code, params object[] keysAndValues)
         {
             var parameters = new Dictionary<byte, object>();
             for (var i = 0; i < keysAndValues.Length; i += 2) parameters[(byte)(ParameterCode)keysAndValues[i]] = keysAndValues[i + 1];
@@ -170,10 +179,10 @@ static class SocialScene
             return Response;
         }
 
-        public void DebugReturn(ExitGames.Client.Photon.DebugLevel level, string message) { }
-        public void OnOperationResponse(ExitGames.Client.Photon.OperationResponse operationResponse) { Response = operationResponse; }
-        public void OnStatusChanged(ExitGames.Client.Photon.StatusCode statusCode) { }
-        public void OnEvent(ExitGames.Client.Photon.EventData eventData) { }
+        public void DebugReturn(DebugLevel level, string message) { }
+        public void OnOperationResponse(OperationResponse operationResponse) { Response = operationResponse; }
+        public void OnStatusChanged(StatusCode statusCode) { }
+        public void OnEvent(EventData eventData) { }
     }
 
     /// <summary>Registers the windows the jobs open with WindowController, as its WindowsData list in the scene.</summary>
@@ -194,10 +203,13 @@ static class SocialScene
         var user = ServerHost.Users.Create(name, PlatformTypes.StandAlone);
         user.Secret = "secret";
         user.Data.Gold = 1000;
+        user.Data.CurrentTutorialStep = (byte)TutorialSteps.Completed;
         LT.LoginId = user.Id;
         LT.Secret = user.Secret;
         PhotonGameClient.Instance.Initialize(user.Id, Game);
         Assert.True(EngineHost.RunUntil(() => LT.UserData != null, 300));
+        // As the main menu's start does with the user's data
+        LT.CurrentTutorialStep = (TutorialSteps)LT.UserData.CurrentTutorialStep;
         EngineHost.Run(30);
         return user;
     }
@@ -218,7 +230,7 @@ public class SocialTests
         guild.GuildListWindowController.OpenWindow(GuildListWindows.GuildList);
         list.GuildNameInput.value = "Knig";
         SocialScene.Click<Button_Guild_GuildList_Search>();
-        Assert.True(EngineHost.RunUntil(() => list.GuildListScrollView.Items != null && list.GuildListScrollView.Items.Values.Any(row => row.LabelGuildName.text == "Knights"), 300));
+        Assert.True(EngineHost.RunUntil(() => SocialScene.Rows(list.GuildListScrollView).Any(row => row.LabelGuildName.text == "Knights"), 300));
     }
 
     [Fact]
@@ -229,13 +241,14 @@ public class SocialTests
         owner.Send(OperationCode.CreateGuild, ParameterCode.GuildName, "Owls", ParameterCode.IsPrivate, false);
         var list = guild.GuildListWindowController.GuildListWindow;
         SocialScene.Open(list);
-        Assert.True(EngineHost.RunUntil(() => list.GuildListScrollView.Items != null && list.GuildListScrollView.Items.Count == 1, 300));
-        UICamera.Click(list.GuildListScrollView.Items.Values.First().gameObject);
+        Assert.True(EngineHost.RunUntil(() => SocialScene.Rows(list.GuildListScrollView).Count == 1, 300));
+        UICamera.Click(SocialScene.Rows(list.GuildListScrollView)[0].gameObject);
         Assert.True(EngineHost.RunUntil(() => guild.OtherGuildProfile != null, 300));
 
         SocialScene.Click<Button_GuildProfile_JoinGuild>();
         Assert.True(EngineHost.RunUntil(() => guild.GuildProfile != null, 300));
-        Assert.Equal(2, ServerHost.Users.FindByName("bob").Data.GuildInfo.GuildID == SocialScene.LT.UserData.GuildInfo.GuildID ? guild.GuildProfile.Members.Count : 0);
+        Assert.Equal(owner.User.Data.GuildInfo.GuildID, SocialScene.LT.UserData.GuildInfo.GuildID);
+        Assert.Equal(2, guild.GuildProfile.Members.Count);
 
         SocialScene.Click<Button_GuildProfile_LeaveGuild>();
         Assert.True(EngineHost.RunUntil(() => guild.GuildProfile == null, 300));
@@ -252,13 +265,14 @@ public class SocialTests
         Assert.True(EngineHost.RunUntil(() => guild.GuildProfile.Members.Count == 2, 300));
         var players = guild.GuildPlayerListWindow;
         SocialScene.Open(players);
-        Assert.True(EngineHost.RunUntil(() => players.GuildPlayerListScrollView.Items != null && players.GuildPlayerListScrollView.Items.Count == 1, 300));
-        var row = players.GuildPlayerListScrollView.Items.Values.First();
+        Assert.True(EngineHost.RunUntil(() => SocialScene.Rows(players.GuildPlayerListScrollView).Count == 1, 300));
+        var row = SocialScene.Rows(players.GuildPlayerListScrollView)[0];
 
-        UICamera.Click(new GameObject("promote", typeof(Button_GuildProfile_SetAsModerator)) { transform = { parent = row.transform } });
+        SocialScene.Click<Button_GuildProfile_SetAsModerator>(row);
         SocialScene.Click<Button_InformationScreen_Yes>();
         Assert.True(EngineHost.RunUntil(() => member.User.Data.GuildInfo.GuildRank == GuildRanks.Moderator, 300));
 
+        // The kick button sends once the InformationScreenCommon window closes, which the information screen never is (it opens as InformationScreen), so the list's kick is called as that handler would
         players.KickPlayer(row);
         Assert.True(EngineHost.RunUntil(() => string.IsNullOrEmpty(member.User.Data.GuildInfo.GuildID), 300));
     }
@@ -272,7 +286,7 @@ public class SocialTests
         SocialScene.Open(guild.GuildChatWindow);
         chat.GuildChatInputField.value = "Hello guild";
         SocialScene.Click<Button_GuildChat_Send_Message>();
-        Assert.True(EngineHost.RunUntil(() => chat.GuildChatScrollView.Items.Values.Any(row => row.ChatMessage != null && row.ChatMessage.MessageContent == "Hello guild"), 300));
+        Assert.True(EngineHost.RunUntil(() => SocialScene.Rows(chat.GuildChatScrollView).Any(row => row.ChatMessage != null && row.ChatMessage.MessageContent == "Hello guild"), 300));
         Assert.Equal("alice", chat.ReturnGuildChatList().Single().UserName);
     }
 
@@ -301,16 +315,16 @@ public class SocialTests
 
         SocialScene.Open(inbox.InboxMessageScrollView);
         bob.Send(OperationCode.ComposeMail, ParameterCode.UserMailContent, new UserMailContent { RecipientID = alice.Id, RecipientName = "alice", Subject = "Spam", Body = "Buy gold" }.Serialize());
-        Assert.True(EngineHost.RunUntil(() => inbox.InboxMessageScrollView.Items != null && inbox.InboxMessageScrollView.Items.Count == 1, 300));
-        var row = inbox.InboxMessageScrollView.Items.Values.First();
-        UICamera.Click(new GameObject("read", typeof(InboxMessage_ReadMessage)) { transform = { parent = row.transform } });
+        Assert.True(EngineHost.RunUntil(() => SocialScene.Rows(inbox.InboxMessageScrollView).Count == 1, 300));
+        var row = SocialScene.Rows(inbox.InboxMessageScrollView)[0];
+        SocialScene.Click<InboxMessage_ReadMessage>(row);
         Assert.True(EngineHost.RunUntil(() => inbox.BiggerMessageSlot.LabelMessage.text == "Buy gold", 300));
 
         SocialScene.Click<InboxMessage_ReportSender>();
         SocialScene.Click<Button_InformationScreen_Yes>();
         Assert.True(EngineHost.RunUntil(() => ServerHost.Game.Complaints.Any(c => c.ReportedUserID == bob.User.Id), 300));
 
-        UICamera.Click(new GameObject("remove", typeof(InboxMessage_RemoveMessage)) { transform = { parent = row.transform } });
+        SocialScene.Click<InboxMessage_RemoveMessage>(row);
         Assert.True(EngineHost.RunUntil(() => alice.Mails.Count == 0, 300));
         Assert.Empty(inbox.MailSummaries);
     }
@@ -347,6 +361,71 @@ public class SocialTests
         Assert.Equal("7", ranking.RankingPvPList[0].UserRankLabel.text);
     }
 
+    [Fact]
+    public void OtherPlayersProfileIsOpenedAndBlocked()
+    {
+        SocialScene.Build(typeof(OthersProfileScreenController));
+        SocialScene.Windows((WindowIdentifiers.OthersProfile_FixedPoint, SocialScene.Get<OthersProfile>()));
+        var alice = SocialScene.Wake("alice");
+        var bob = new SocialScene.Player("bob").User;
+        SocialScene.LT.CommonUIController.PlayerController.OthersProfileButtonClicked(bob.Id, "");
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.OthersProfile_FixedPoint), 300));
+        Assert.Equal("bob", SocialScene.LT.OthersProfile.OtherProfileData.Name);
+
+        SocialScene.Click<Button_OthersProfile_Block>();
+        Assert.True(EngineHost.RunUntil(() => SocialScene.LT.UserData.BlockList.Contains(bob.Id), 300));
+        Assert.Contains(bob.Id, alice.Data.BlockList);
+        Assert.Equal(Loc.Unblock_User, SocialScene.LT.OthersProfile.BlockButtonLabel.text);
+    }
+
+    [Fact]
+    public void PlayerFightsBackFromTheActivityFeed()
+    {
+        SocialScene.Build(typeof(GameController), typeof(Assets.Scripts.AI.AIController), typeof(MainMenu_LeftSlideBoxController), typeof(MainMenuController));
+        var alice = SocialScene.Wake("alice");
+        var bob = new SocialScene.Player("bob");
+        bob.Send(OperationCode.StartOfflineDuelBattleRequest, ParameterCode.LoginId, alice.Id);
+        bob.Send(OperationCode.FinishOfflineDuelBattleRequest, ParameterCode.IsSuccessful, true);
+        SocialScene.LT.CommonUIController.PlayerController.GetActivities();
+        Assert.True(EngineHost.RunUntil(() => SocialScene.LT.Activities.Count == 1, 300));
+        var activities = SocialScene.LT.CommonUIController.PlayerController.ActivityTabController;
+        var prefab = activities.ActivityScrollView.ScrollViewItemPrefab.GetComponent<ActivityScrollViewItem>();
+        prefab.gameObject.AddComponent<UIButtonScale>();
+        prefab.FightButton.gameObject.AddComponent<UISprite>();
+        prefab.FightButton.gameObject.AddComponent<Button_Activity_Fight>();
+        SocialScene.Open(activities);
+        Assert.True(EngineHost.RunUntil(() => SocialScene.Rows(activities.ActivityScrollView).Count == 1, 300));
+        var row = SocialScene.Rows(activities.ActivityScrollView)[0];
+        Assert.Equal("bob", row.UserNameLabel.text);
+
+        Assert.True(row.FightButton.GetComponent<Collider>().enabled);
+        UICamera.Click(row.FightButton.gameObject);
+        Assert.True(EngineHost.RunUntil(() => SocialScene.LT.Game.CurrentBattleMode == BattleModes.Ai, 300));
+        Assert.Equal("bob", SocialScene.LT.GameController.PvpEnemyName);
+        Assert.Same(bob.User, alice.Opponent);
+    }
+
+    [Fact]
+    public void GuildGiftIsClaimed()
+    {
+        var guild = GuildScene(typeof(MainMenuController));
+        CreateGuild(guild, "Knights");
+        var bob = new SocialScene.Player("bob");
+        bob.Send(OperationCode.JoinGuild, ParameterCode.GuildID, guild.GuildProfile.GuildID);
+        bob.Send(OperationCode.SendGuildGift, ParameterCode.UserID, SocialScene.LT.UserData.UserId);
+        var gifts = SocialScene.LT.CommonUIController.GiftController;
+        SocialScene.Open(gifts.UserRewardClaimGiftScrollView);
+        guild.GetGuildGiftsList();
+        Assert.True(EngineHost.RunUntil(() => SocialScene.Rows(gifts.UserRewardClaimGiftScrollView).Count == 1, 300));
+
+        UICamera.Click(SocialScene.Rows(gifts.UserRewardClaimGiftScrollView)[0].gameObject);
+        var alice = ServerHost.Users.FindByName("alice");
+        Assert.True(EngineHost.RunUntil(() => SocialScene.LT.CommonUIController.RewardBoxScreen.SpecialRewardBox != null, 300));
+        Assert.Equal(5, SocialScene.LT.CommonUIController.RewardBoxScreen.SpecialRewardBox.SpecialRewards.Single().Amount);
+        Assert.True(alice.Gifts.Single().IsClaimed);
+        Assert.Equal(55, alice.Data.Energy);
+    }
+
     /// <summary>The user creates a guild in the create window, with a flag of their choice.</summary>
     static void CreateGuild(GuildController guild, string name)
     {
@@ -361,9 +440,9 @@ public class SocialTests
         Assert.True(EngineHost.RunUntil(() => guild.GuildProfile != null, 600));
     }
 
-    static GuildController GuildScene()
+    static GuildController GuildScene(params Type[] more)
     {
-        SocialScene.Build(typeof(GuildController), typeof(ChatController), typeof(MainMenu_LeftSlideBoxController));
+        SocialScene.Build(new[] { typeof(GuildController), typeof(ChatController), typeof(MainMenu_LeftSlideBoxController) }.Concat(more).ToArray());
         var guild = SocialScene.Get<GuildController>();
         SocialScene.Fill(guild.GuildTabController.TabObjects, 6, guild);
         SocialScene.Wake("alice");

@@ -17,7 +17,7 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class WindowsTests
+public class WindowsTests : IDisposable
 {
     private const string GameAddress = "localhost:5456";
     private static readonly Dictionary<Type, Component> Made = new Dictionary<Type, Component>();
@@ -25,6 +25,8 @@ public class WindowsTests
     private static ServerUser _user;
 
     private static string Here([CallerFilePath] string path = null) { return Path.GetDirectoryName(path); }
+
+    public void Dispose() { EngineHost.ResourcesFolder = null; }
 
     /// <summary>
     /// The scene's one T, awake under the scene (a field of the game's own type that nothing asked
@@ -308,11 +310,12 @@ public class WindowsTests
         UICamera.Click(flag.ClickArea);
         EngineHost.Run(40);
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.LevelSelection));
-        Assert.Equal("Bandit Hideout", levels.ContinentTitleLabel.text);
+        Assert.Equal(lt.Stages[2].Name, levels.ContinentTitleLabel.text);
 
+        var energy = lt.UserData.Energy - lt.GameServerConstants.HeroEnergyDeductionAmount;
         UICamera.Click(fight.gameObject);
         Assert.True(EngineHost.RunUntil(() => lt.UserData.LastPlayedMapId == 2, 100));
-        Assert.Equal((2, MapModes.Normal, 45), (_user.Data.LastPlayedMapId, _user.Data.LastPlayedMapMode, _user.Data.Energy));
-        Assert.Equal(45, lt.UserData.Energy);
+        Assert.Equal((2, MapModes.Normal, energy), (_user.Data.LastPlayedMapId, _user.Data.LastPlayedMapMode, _user.Data.Energy));
+        Assert.Equal(energy, lt.UserData.Energy);
     }
 }

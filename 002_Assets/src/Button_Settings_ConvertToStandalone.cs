@@ -33,6 +33,10 @@ public class Button_Settings_ConvertToStandalone : MonoBehaviour
         {
             LegendaryTeam.Instance.InformationScreenController.InitializeInformationScreen(InformationScreenTypes.Information, Loc.GoOnline_Error);
         }
+        else if (PhotonGameClient.Instance != null && InputControl())
+        {
+            PhotonGameClient.Instance.PostConvertPlatformToAccountRequest(InputPassword.value);
+        }
     }
 
     private void ClearAllValues()

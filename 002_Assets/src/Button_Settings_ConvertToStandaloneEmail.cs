@@ -37,6 +37,10 @@ public class Button_Settings_ConvertToStandaloneEmail : MonoBehaviour
         {
             LegendaryTeam.Instance.InformationScreenController.InitializeInformationScreen(InformationScreenTypes.Information, Loc.GoOnline_Error);
         }
+        else if (PhotonGameClient.Instance != null && InputControl())
+        {
+            PhotonGameClient.Instance.PostConvertPlatformToAccountRequest(InputPassword.value, InputEmail.value);
+        }
     }
 
     private void ClearAllValues()

@@ -7,7 +7,11 @@ using LegendaryLibrary.Models.Documents.Guild;
 using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General.Activity;
 using LegendaryLibrary.Models.General.MailboxData;
+using LegendaryLibrary.Models.General.GameData;
 using LegendaryLibrary.Models.General.Notifications;
+using LegendaryLibrary.Models.General.RewardData;
+using LegendaryLibrary.Models.General.SocialData;
+using LegendaryLibrary.Models.General.SpecialRewardBox;
 using LegendaryLibrary.Models.General.UserComplaintData;
 using LegendaryLibrary.Photon.Events;
 using LegendaryLibrary.Photon.Operations;
@@ -335,6 +339,64 @@ namespace LegendaryServer
             guild.MemberCount = (byte)guild.Members.Count;
             var user = _users.Find(member.ProfileSummary.UserID);
             if (user != null) user.Data.GuildInfo = new UserGuildInfo();
+        }
+
+        /// <summary>
+        /// A member gives another member of their guild EnergyGiftReward energy, which waits a day
+        /// in the receiver's guild gifts.
+        /// </summary>
+        private void SendGuildGift(Call c)
+        {
+            var constants = Constants(c);
+            if (constants == null) return;
+            var receiver = _users.Find(c.Text(ParameterCode.UserID));
+            if (receiver == null || string.IsNullOrEmpty(c.Data.GuildInfo.GuildID) || receiver.Data.GuildInfo.GuildID != c.Data.GuildInfo.GuildID)
+            {
+                c.Refuse(ErrorCode.NotMemberOfGuild);
+                return;
+            }
+            receiver.Gifts.Add(new Reward
+            {
+                RewardID = Guid.NewGuid().ToString("N"),
+                ReceiverServerID = "",
+                ReceiverID = receiver.Id,
+                SourceType = RewardSourceType.GuildSupportGift,
+                Content = new UserRewardContent(constants.EnergyGiftReward, true, c.User.Summary(), DateTime.UtcNow.AddDays(1))
+            });
+        }
+
+        private static void GetGuildGifts(Call c)
+        {
+            var gifts = c.User.Gifts.Where(g => !g.IsClaimed).ToList();
+            var bs = new ByteStream();
+            bs.AddInt32(gifts.Count);
+            foreach (var gift in gifts)
+                bs.AddBytes(gift.Serialize());
+            c.Set(ParameterCode.Collection, bs.ToArray());
+        }
+
+        /// <summary>
+        /// The gift's energy goes to its receiver and comes back as a reward box of that one gift;
+        /// a gift the user has not got, or already claimed, is refused with GiftServerError.
+        /// </summary>
+        private static void ClaimGuildGift(Call c)
+        {
+            var gift = c.User.Gifts.FirstOrDefault(g => g.RewardID == c.Text(ParameterCode.GiftID) && !g.IsClaimed);
+            if (gift == null)
+            {
+                c.Refuse(ErrorCode.GiftServerError);
+                return;
+            }
+            gift.IsClaimed = true;
+            gift.ClaimedAt = DateTime.UtcNow;
+            c.Data.Energy += gift.Content.Amount;
+            var bs = new ByteStream();
+            bs.AddInt32(1);
+            bs.AddBytes(new Gift { GiftType = GiftTypes.Energy, Amount = gift.Content.Amount }.Serialize());
+            bs.AddByte((byte)SpecialRewardBoxTiers.Tier1);
+            bs.AddByte((byte)PlayModes.Guild);
+            c.Set(ParameterCode.SpecialRewardBoxData, bs.ToArray());
+            c.SetEnergy();
         }
 
         private void LeaveGuild(Call c)

@@ -232,10 +232,26 @@ namespace LegendaryServer
             pvp.LastPvpDate = DateTime.UtcNow;
         }
 
+        /// <summary>
+        /// After a duel against another player's team, that player finds it in their activity feed
+        /// (a DuelActivity naming the attacker, Defeat when the attacker won).
+        /// </summary>
         private static void FinishAiBattle(Call c)
         {
             var won = (bool)c.Get(ParameterCode.IsSuccessful);
             CountBattle(c.Data, won);
+            if ((OperationCode)c.Request.OperationCode == OperationCode.FinishOfflineDuelBattleRequest && c.User.Opponent != null)
+                c.User.Opponent.Activities.Add(new LegendaryLibrary.Models.General.Activity.DuelActivity
+                {
+                    ActivityID = Guid.NewGuid().ToString("N"),
+                    ActivityDate = DateTime.UtcNow,
+                    UserID = c.User.Id,
+                    UserName = c.Data.Name,
+                    PlatformUserID = c.Data.PlatformUserID,
+                    Rank = c.Data.PvpData.Rank,
+                    League = c.Data.PvpData.League,
+                    DuelActivityResultType = won ? LegendaryLibrary.Models.General.Activity.DuelActivityResultTypes.Defeat : LegendaryLibrary.Models.General.Activity.DuelActivityResultTypes.Victory
+                });
             c.User.Opponent = null;
             c.Set(LocalParameterCode.HasMapProgressChanged, won);
             c.Set(LocalParameterCode.UserData, c.Data.PvpData.Serialize());

@@ -210,6 +210,9 @@ namespace LegendaryServer
                 case OperationCode.LeaveGuild: LeaveGuild(c); break;
                 case OperationCode.ChangePlayerGuildRank: ChangePlayerGuildRank(c); break;
                 case OperationCode.KickFromGuild: KickFromGuild(c); break;
+                case OperationCode.SendGuildGift: SendGuildGift(c); break;
+                case OperationCode.GetGuildGifts: GetGuildGifts(c); break;
+                case OperationCode.ClaimGuildGift: ClaimGuildGift(c); break;
                 // Arena against another player
                 case OperationCode.JoinArenaQueue: JoinArenaQueue(c); break;
                 case OperationCode.LeaveArenaQueue: _arenaQueue.Remove(c.User); break;

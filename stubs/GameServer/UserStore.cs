@@ -29,6 +29,7 @@ namespace LegendaryServer
         public PeerConnection GamePeer;
         public List<Mail> Mails = new List<Mail>();
         public List<ActivityFeedItem> Activities = new List<ActivityFeedItem>();
+        public List<LegendaryLibrary.Models.General.RewardData.Reward> Gifts = new List<LegendaryLibrary.Models.General.RewardData.Reward>();
         public int WaitingItemId = -1;
         public int PlayingMapId;
         public MapModes PlayingMapMode;

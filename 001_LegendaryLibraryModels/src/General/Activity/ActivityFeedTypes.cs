@@ -17,7 +17,7 @@ namespace LegendaryLibrary.Models.General.Activity {
         EternalTowerHighScore,
         Achievement,
         AchievementFriendRequest,
-        Player,
+        Player = Duel,
         GuildMemberActivity = GuildMember,
         GuildFeaturesChanged = GuildFeature,
         GuildGiftActivity = GuildGift,

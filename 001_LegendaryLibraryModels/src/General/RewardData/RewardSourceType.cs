@@ -15,7 +15,7 @@ namespace LegendaryLibrary.Models.General.RewardData {
         Gift = 8,
         Guild = 9,
         FriendGift = 10,
-        GuildGift = 11,
+        GuildGift = GuildSupportGift,
         UserReward = 12
     }
 }

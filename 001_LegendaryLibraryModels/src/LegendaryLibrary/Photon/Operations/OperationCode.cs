@@ -166,7 +166,6 @@ namespace LegendaryLibrary.Photon.Operations
         VerifyIosPayment,
         VerifyCanvasPayment,
         ClaimArmorPackage,
-        PostSyncTutorialProgress,
         AutoJoinToGuild,
         GuildGift_SendGift,
         AllowPlayerToGuild,
@@ -179,6 +178,7 @@ namespace LegendaryLibrary.Photon.Operations
         ClaimYangChestReward,
         SellYangsChestItem,
         ResetYangChest,
-        SyncOfflineChangesRequest = SyncOfflineChanges
+        SyncOfflineChangesRequest = SyncOfflineChanges,
+        PostSyncTutorialProgress = SyncTutorialProgressRequest
     }
 }

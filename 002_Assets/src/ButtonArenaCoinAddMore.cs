@@ -1,8 +1,0 @@
-using UnityEngine;
-
-/// <summary>
-/// The add more button of the arena coin counter.
-/// </summary>
-public class ButtonArenaCoinAddMore : MonoBehaviour
-{
-}

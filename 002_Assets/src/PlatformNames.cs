@@ -1,9 +1,0 @@
-/// <summary>
-/// Platform names compared with the running platform's name.
-/// </summary>
-public enum PlatformNames
-{
-    Android,
-    WP8Player,
-    IOSPlayer
-}
