@@ -30,7 +30,8 @@ public static class Program
     public static int Main()
     {
         var done = Boot(FileServerFolder, 20000);
-        Debug.Log(done ? "Start: boot done." : "Start: the boot did not finish.");
+        var logIn = done && WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning);
+        Debug.Log(done ? "Start: boot done, the " + (logIn ? "log-in window" : "main menu") + " is open." : "Start: the boot did not finish.");
         return done ? 0 : 1;
     }
 
@@ -103,13 +104,13 @@ public static class Program
         Child<HUDFPS>("FPS", tracking.transform);
         Child<PanConsole>("PanConsole", tracking.transform);
         var versioning = Child<Window_Game_VersioningControl>("Window_Game_VersioningControl", loaderRoot.transform);
-        versioning.WindowRequired = Child<Window_Versioning_Must>("WindowRequired", versioning.transform).transform;
-        versioning.WindowOptional = Child<Window_versioning_Optional>("WindowOptional", versioning.transform).transform;
+        Add<Window_Versioning_Must>(versioning.WindowRequired.gameObject);
+        Add<Window_versioning_Optional>(versioning.WindowOptional.gameObject);
         versioning.WindowRequired.gameObject.SetActive(false);
         versioning.WindowOptional.gameObject.SetActive(false);
         versioning.gameObject.SetActive(false);
 
-        var loader = Child<GameLoader>("GameLoader", loaderRoot.transform);
+        var loader = Node("GameLoader", loaderRoot.transform).AddComponent<GameLoader>();
         loader.LoadingController = loading;
         loader.PanAssetBundleInstance = panAssetBundle;
         loader.LoaderRoot = loaderRoot;
@@ -196,13 +197,17 @@ public static class Program
     {
         var node = new GameObject(name);
         node.SetActive(false);
-        return Wire(node.AddComponent<T>());
+        return Add<T>(node);
     }
 
     // A child object with one of the game's components, its engine and plug-in references filled.
     static T Child<T>(string name, Transform parent) where T : Component
     {
-        var node = Node(name, parent);
+        return Add<T>(Node(name, parent));
+    }
+
+    static T Add<T>(GameObject node) where T : Component
+    {
         return Wire(node.AddComponent<T>());
     }
 
@@ -212,7 +217,7 @@ public static class Program
         var node = Node(name, parent);
         node.AddComponent<UISprite>();
         node.AddComponent<BoxCollider>();
-        return Wire(node.AddComponent<T>());
+        return Add<T>(node);
     }
 
     static GameObject Node(string name, Transform parent)

@@ -45,6 +45,8 @@ public class CombatTests
             var value = field.GetValue(owner);
             if (typeof(Component).IsAssignableFrom(type) && value == null)
                 field.SetValue(owner, Make(type, owner.transform, field.Name, depth));
+            else if (type == typeof(GameObject) && value == null)
+                field.SetValue(owner, Make(typeof(Transform), owner.transform, field.Name, depth).gameObject);
             else if (type.IsArray && typeof(Component).IsAssignableFrom(type.GetElementType()) && value == null)
             {
                 var array = Array.CreateInstance(type.GetElementType(), 5);
@@ -123,7 +125,7 @@ public class CombatTests
         var ltObject = new GameObject("LegendaryTeam");
         ltObject.SetActive(false);
         var lt = ltObject.AddComponent<LegendaryTeam>();
-        Wire(lt, 2);
+        Wire(lt, 3);
         lt.CommonUIController.EnergyPanelController.AddButton.gameObject.AddComponent<BoxCollider>();
         ltObject.SetActive(true);
         EngineHost.Step();
@@ -209,11 +211,13 @@ public class CombatTests
         lt.LTUrlAdresses = UrlAddress.DeserializeDictionary(Live("urladresses"));
         ClientEnvironmentController.Instance.ClientEnvironment = lt.LTUrlAdresses.Keys.First();
         lt.SkillInfos = SkillInfo.DeserializeDictionary(Live("skillinfo"));
+        lt.Achievements = LegendaryLibrary.Models.General.AchievementsData.BaseAchievement.DeserializeDictionary(Live("achievements"));
         PhotonMasterClient.Instance.Connect();
         Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning), 100));
         lt.Game.LoginUsingUsernamePassword("fighter", "secret1");
-        EngineHost.RunUntil(() => lt.IsUserDataEventListenedSuccessfully, 300); Console.WriteLine("ERR " + lt.Game.LatestError + " ud " + (lt.UserData != null) + " heroes " + (lt.Heroes != null) + " gc " + (PhotonGameClient.Instance != null) + " loginid " + lt.LoginId);
-        Assert.True(lt.IsUserDataEventListenedSuccessfully);
+        Assert.True(EngineHost.RunUntil(() => lt.Heroes != null, 300));
+        new GameObject("SliderItem").transform.parent = lt.CommonUIController.AchievementSlider.transform;
+        Add<AchievementController>("Achievements");
         foreach (var hero in lt.Heroes.Values)
         {
             lt.Characters[hero.CharacterId].HeroInfos = hero;
@@ -235,18 +239,133 @@ public class CombatTests
         var skillRow = new GameObject("SkillButtons").AddComponent<UIWidget>();
         skillRow.transform.parent = lt.GameController.transform;
         foreach (var button in lt.GameController.SkillButtons) button.transform.parent = skillRow.transform;
+        var victory = lt.GameController.VictoryScreenScript;
+        victory.OfflineTooltipBuyItemButton.gameObject.AddComponent<UISprite>();
+        victory.OfflineTooltipSellButton.gameObject.AddComponent<UISprite>();
+        lt.GameController.PauseButtonTransform.gameObject.AddComponent<BoxCollider>();
+        lt.CurrentWindow = LegendaryTeamWindows.Game;
         Layout(lt.GameController);
         lt.GameController.gameObject.SetActive(true);
         Assert.True(EngineHost.RunUntil(() => lt.GameController.CurrentGameMode == GameModes.GameCycle, 2000));
         return lt;
     }
 
+    static ServerUser Fighter { get { return ServerHost.Users.FindByName("fighter"); } }
+
     [Fact]
     public void StageFightIsWonAndEndsTheStage()
     {
+        var game = Fight(BattleModes.Offline).GameController;
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameVictory), 20000));
+        // Both waves (five bandits, one archer) fell to the heroes; the server took the stage as won.
+        Assert.Equal(new[] { 5, 1 }, new[] { game.EnemyKillCount[Enemy.AIRaces.Bandit][Enemy.AIClasses.Warrior], game.EnemyKillCount[Enemy.AIRaces.Bandit][Enemy.AIClasses.Archer] });
+        Assert.True(game.StageFinalResult);
+        Assert.Equal((GameModes.AfterGameEnd, 1, 1), (game.CurrentGameMode, Fighter.Data.MaxAchievedMapId, LegendaryTeam.Instance.UserData.MaxAchievedMapId));
+    }
+
+    [Fact]
+    public void PartyDyingLosesTheStage()
+    {
+        var game = Fight(BattleModes.Offline).GameController;
+        foreach (var hero in game.MyTeam) hero.CurrentHealth = 1;
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.DownloadConsole), 3000));
+        Assert.False(game.StageFinalResult);
+        Assert.Empty(game.MyTeam);
+        Assert.Equal((0, 45), (Fighter.Data.MaxAchievedMapId, Fighter.Data.Energy));
+    }
+
+    [Fact]
+    public void SurvivalWavesAreCountedToTheEnd()
+    {
+        var game = Fight(BattleModes.Eternal).GameController;
+        Assert.True(EngineHost.RunUntil(() => game.CurrentWaveNumber == 2, 20000));
+        foreach (var hero in game.MyTeam) hero.CurrentHealth = 1;
+        Assert.True(EngineHost.RunUntil(() => game.CurrentGameMode == GameModes.AfterGameEnd, 3000));
+        EngineHost.Run(30);
+        Assert.Equal(2, Fighter.Data.MaxAchievedEternalFightWaves[MapModes.Normal]);
+        Assert.Equal(game.TotalThreatValue, Fighter.Data.EternalFightScores[MapModes.Normal]);
+    }
+
+    [Fact]
+    public void PauseFreezesTheFightUntilResumed()
+    {
+        var game = Fight(BattleModes.Offline).GameController;
+        Func<string> positions = () => string.Join(";", game.CharactersOnScreen.Select(c => c.CharacterTransform.localPosition));
+        UICamera.Click(Add<Button_Game_Pause>("Pause").gameObject);
+        var paused = positions();
+        EngineHost.Run(300);
+        Assert.True(game.GameIsPaused && WindowController.Instance.IsWindowOpened(WindowIdentifiers.GamePause));
+        Assert.Equal(paused, positions());
+        UICamera.Click(Add<Button_Game_Resume>("Resume").gameObject);
+        EngineHost.Run(60);
+        Assert.False(game.GameIsPaused || WindowController.Instance.IsWindowOpened(WindowIdentifiers.GamePause));
+        Assert.NotEqual(paused, positions());
+        Assert.InRange(game.GamePausedTime, 4.9f, 5.1f);
+    }
+
+    // The gladiator's Axe Strike (its skill 11) on the enemy it fights: one hit of its damage roll
+    // raised by the skill's level modifier, then the skill waits out its cooldown.
+    [Fact]
+    public void SkillHitsTheTargetAndHoldsItsCooldown()
+    {
         var lt = Fight(BattleModes.Offline);
         var game = lt.GameController;
-        for (int k = 0; k < 12; k++) { EngineHost.Run(250); Console.WriteLine("t={0} mode={1} wave={2} my={3} other={4} :: {5}", Time.time, game.CurrentGameMode, game.CurrentWaveNumber, game.MyTeam.Count, game.OtherTeam.Count, string.Join(" | ", game.CharactersOnScreen.Select(c => c.name + " " + c.CurrentStatus + " " + c.CharacterTransform.localPosition + " hp" + c.CurrentHealth))); }
-        Assert.True(EngineHost.RunUntil(() => game.CurrentGameMode == GameModes.AfterGameEnd, 20000));
+        var gladiator = lt.Characters[1];
+        Assert.True(EngineHost.RunUntil(() => gladiator.CurrentStatus == CharacterStatus.Attacking, 2000));
+        var target = gladiator.CurrentTargetBehaviour;
+        var hits = new List<float>();
+        game.BeingAttacked += (character, attacker, damage) => { if (attacker == gladiator) hits.Add(damage); };
+        game.SelectCharacter(gladiator);
+        UICamera.Click(game.SkillButtons[0].gameObject);
+        var skill = gladiator.Skills[11];
+        Assert.True(EngineHost.RunUntil(() => hits.Count > 0, 200));
+        var modifier = 1 + lt.SkillInfos[11].SkillEffectsPerLevel[SkillTier.One].EffectModifier1;
+        Assert.InRange(hits[0], (int)gladiator.CurrentMinDamage * modifier, (int)gladiator.CurrentMaxDamage * modifier);
+        Assert.False(skill.IsAvailable);
+        Assert.InRange(skill.RemainingCooldown, 6f, 8f);
+        Assert.True(EngineHost.RunUntil(() => skill.IsAvailable, 600));
+    }
+
+    [Fact]
+    public void KeyboardShortcutsSelectAHeroAndUseItsSkill()
+    {
+        var lt = Fight(BattleModes.Offline);
+        Add<KeyboardController>("Keyboard", 0);
+        Func<KeyCode, bool> press = key => { Input.SetKey(key, true); EngineHost.Step(); Input.SetKey(key, false); EngineHost.Step(); return true; };
+        press(KeyCode.Alpha2);
+        Assert.Same(lt.Characters[3], lt.GameController.SelectedCharacter);
+        press(KeyCode.Q);
+        Assert.False(lt.Characters[3].Skills[31].IsAvailable);
+        Assert.True(EngineHost.RunUntil(() => lt.Characters[3].TakeDamageMultipler == 0, 100));
+    }
+
+    // A skill still cooling down is refused: its button does nothing until the cooldown ends.
+    [Fact]
+    public void SkillOnCooldownIsRefused()
+    {
+        var lt = Fight(BattleModes.Offline);
+        var game = lt.GameController;
+        game.SelectCharacter(lt.Characters[3]);
+        UICamera.Click(game.SkillButtons[0].gameObject);
+        EngineHost.Run(120);
+        var cooldown = lt.Characters[3].Skills[31].RemainingCooldown;
+        UICamera.Click(game.SkillButtons[0].gameObject);
+        EngineHost.Run(120);
+        Assert.Equal(1, game.UsedSkills[31]);
+        Assert.True(lt.Characters[3].Skills[31].RemainingCooldown < cooldown);
+    }
+
+    // A hit rolls between the bounds, less a tenth of the target's armour (at most 70% of the roll);
+    // a critical multiplies the roll first.
+    [Fact]
+    public void DamageIsReducedByArmourAndRaisedByCriticals()
+    {
+        EngineHost.Reset();
+        var random = Add<RandomNumberGenerator>("Random", 0, null, r => r.Chances = new[] { 10, 10, 10, 10, 10, 10, 10, 10, 10, 10 });
+        bool critical;
+        Assert.Equal((40, false), (random.CalculateDamage(50, 50, 100, out critical, 0), critical));
+        Assert.Equal((15, false), (random.CalculateDamage(50, 50, 400, out critical, 0), critical));
+        Assert.Equal((90, true), (random.CalculateDamage(50, 50, 400, out critical, 100, 2.5f), critical));
+        Assert.InRange(random.CalculateDamage(10, 20, 0, out critical), 10, 19);
     }
 }

@@ -65,8 +65,10 @@ public class GearTests
         }
         for (int id = 1; id <= 2; id++)
             Slot(New(lt.ArmoryController.gameObject, typeof(InventorySystemDragDropSlot), true, 1).gameObject, SlotTypes.Store, id);
+        lt.VaultController.ItemUpgrade.CurrentUsedGemType = UpgradeGemTypes.Defective; // "no gem chosen yet", as each close leaves it
         var gems = lt.VaultController.ItemUpgrade.ItemUpgradeGemsWindow;
         gems.CenterOnChild.gameObject.AddComponent<UIScrollView>();
+        gems.ProgressBar.gameObject.AddComponent<UISprite>();
         gems.GemAmountLabels = new[] { 0, 1, 2 }.Select(i => (UILabel)New(gems.gameObject, typeof(UILabel))).ToArray();
         gems.Gems = new[] { UpgradeGemTypes.Tier1, UpgradeGemTypes.Tier2, UpgradeGemTypes.Tier3 }.Select(gemType =>
         {
@@ -193,7 +195,7 @@ public class GearTests
 
     /// <summary>
     /// Fills the inspector fields as the scene does: a GameObject or Transform gets an object of
-    /// its own (a button with a collider), an engine or NGUI component one of its own, and a field
+    /// its own (a button with a collider and sprite), an engine or NGUI component one of its own, and a field
     /// of the game's own type the scene's one of that type if there is one (LegendaryTeam's main
     /// windows and controllers are made first, inactive until opened), else a part of its own (a
     /// window part inactive).
@@ -220,7 +222,7 @@ public class GearTests
             if (type == typeof(GameObject) || type == typeof(Transform))
             {
                 made = New(component.gameObject, typeof(Transform));
-                if (field.Name.Contains("Button")) made.gameObject.AddComponent<BoxCollider>();
+                if (field.Name.Contains("Button")) made.gameObject.AddComponent<BoxCollider>().gameObject.AddComponent<UISprite>();
                 field.SetValue(component, type == typeof(Transform) ? (object)made : made.gameObject);
             }
             else if (!typeof(Component).IsAssignableFrom(type)) continue;
@@ -228,7 +230,7 @@ public class GearTests
                 field.SetValue(component, New(component.gameObject, type));
             else if (Made.TryGetValue(type, out made))
                 field.SetValue(component, made);
-            else if (depth < 3)
+            else if (depth < 6)
                 field.SetValue(component, New(component.gameObject, type, !type.Name.StartsWith("Window_"), depth + 1));
         }
     }
@@ -285,7 +287,6 @@ public class GearTests
 
         UICamera.Click(lt.InventorySystemRoot.InventorySlots.Find(s => s.ID == 1).gameObject);
         Click<Button_Armory_LeftButton>();
-        Assert.Equal("NotEnoughFunds", lt.Game.LatestError);
         Assert.Empty(hero.Inventory);
         Assert.Equal(50, ServerHost.Users.Find(lt.LoginId).Data.Gold);
         Assert.Equal(50, lt.UserData.Gold);

@@ -140,8 +140,11 @@ static class SocialScene
     /// <summary>A tap on a button of the scene that has the given handler (inside a row when given).</summary>
     public static void Click<T>(Component row = null) where T : Component
     {
-        var button = new GameObject(typeof(T).Name, typeof(T));
+        var button = new GameObject(typeof(T).Name);
+        button.SetActive(false);
         if (row != null) button.transform.parent = row.transform;
+        button.AddComponent<T>();
+        button.SetActive(true);
         UICamera.Click(button);
         EngineHost.Step();
     }
@@ -272,8 +275,10 @@ public class SocialTests
         SocialScene.Click<Button_InformationScreen_Yes>();
         Assert.True(EngineHost.RunUntil(() => member.User.Data.GuildInfo.GuildRank == GuildRanks.Moderator, 300));
 
-        // The kick button sends once the InformationScreenCommon window closes, which the information screen never is (it opens as InformationScreen), so the list's kick is called as that handler would
-        players.KickPlayer(row);
+        SocialScene.Click<Button_GuildProfile_KickFromGuild>(row);
+        var yes = new GameObject("yes").AddComponent<Button_InformationScreen_Respond>();
+        yes.ButtonType = InformationScreenButtons.Left;
+        UICamera.Click(yes.gameObject);
         Assert.True(EngineHost.RunUntil(() => string.IsNullOrEmpty(member.User.Data.GuildInfo.GuildID), 300));
     }
 

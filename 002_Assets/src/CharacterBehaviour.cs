@@ -592,6 +592,9 @@ public class CharacterBehaviour : MonoBehaviour {
     /// ignored.
     /// </summary>
     public AttackArea FindNextPossibleAttackArea(AttackArea currentArea) {
+        // With every slot taken the walk never ends; the callers catch the stack running out, so
+        // it is thrown as an exception before the stack is gone (.NET ends the process on overflow).
+        System.Runtime.CompilerServices.RuntimeHelpers.EnsureSufficientExecutionStack();
         Vector2 newPos;
         float distance = CurrentTargetBehaviour.IsThrower
             ? CurrentAttackRange

@@ -40,9 +40,7 @@ namespace LegendaryLibrary.Photon.Operations
         SendPopUp,
         RequestEvent,
         DeleteFacebookAccount,
-        MakeModerator,
         GuildPreferencesChanged,
-        SendGiftToGuildMember,
         RepickRewardBoxes,
         SendComplaintReport,
         CreateReferenceCode,
@@ -167,7 +165,6 @@ namespace LegendaryLibrary.Photon.Operations
         VerifyCanvasPayment,
         ClaimArmorPackage,
         AutoJoinToGuild,
-        GuildGift_SendGift,
         AllowPlayerToGuild,
         DeclineGuildActivity,
         DeleteUser,
@@ -179,6 +176,9 @@ namespace LegendaryLibrary.Photon.Operations
         SellYangsChestItem,
         ResetYangChest,
         SyncOfflineChangesRequest = SyncOfflineChanges,
-        PostSyncTutorialProgress = SyncTutorialProgressRequest
+        PostSyncTutorialProgress = SyncTutorialProgressRequest,
+        MakeModerator = ChangePlayerGuildRank,
+        GuildGift_SendGift = SendGuildGift,
+        SendGiftToGuildMember = SendGuildGift
     }
 }

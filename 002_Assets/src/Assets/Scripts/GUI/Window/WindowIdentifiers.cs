@@ -87,7 +87,6 @@ namespace Assets.Scripts.GUI.Window
         Window_GuildProfile_EditSettings,
         Window_Guild_Settings,
         HowDoI,
-        InformationScreen,
         UpgradeUsePoint,
         SelectUpgrade,
         UpgradeResources,
@@ -168,6 +167,7 @@ namespace Assets.Scripts.GUI.Window
         Victory,
         CrystalWindow,
         LootNew,
-        ChoseToSellWindow
+        ChoseToSellWindow,
+        InformationScreen = InformationScreenCommon
     }
 }
