@@ -2,8 +2,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Assets.Dranolio.PanAdSales;
 using Assets.Dranolio.PanAssetBundle;
 using Assets.Dranolio.PanAssetBundle.Models;
@@ -44,6 +46,7 @@ public static class Program
         EngineHost.ResourcesFolder = Path.Combine(AssetsFolder, "Resources");
         EngineHost.SceneLoader = LoadLevel;
         StartServer(fileServerFolder);
+        ServeFileServer();
         RegisterPrefabs();
         BuildBootScene(fileServerFolder);
         return EngineHost.RunUntil(BootDone, maxFrames);
@@ -262,6 +265,29 @@ public static class Program
     {
         var definitions = Array.ConvertAll(bundleNames, name => new PanABDefinition { ABName = name, AssetDefinitions = new PanAssetDefinition[0] });
         return new PanABPackage { ABPackageIdentifier = identifier, ABDefinitions = definitions };
+    }
+
+    static HttpListener _fileServer;
+
+    // The urladresses data file points the asset bundles at http://localhost:8642/: the shipped
+    // FileServer folder, served on this machine as a file server would serve it.
+    static void ServeFileServer()
+    {
+        if (_fileServer != null) return;
+        _fileServer = new HttpListener();
+        _fileServer.Prefixes.Add("http://localhost:8642/");
+        _fileServer.Start();
+        Task.Run(() =>
+        {
+            while (true)
+            {
+                var context = _fileServer.GetContext();
+                var path = Path.Combine(FileServerFolder, Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/'));
+                context.Response.StatusCode = File.Exists(path) ? 200 : 404;
+                if (File.Exists(path)) context.Response.OutputStream.Write(File.ReadAllBytes(path));
+                context.Response.Close();
+            }
+        });
     }
 
     static string SourceFolder([CallerFilePath] string path = "")

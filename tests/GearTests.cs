@@ -346,4 +346,27 @@ public class GearTests
         Assert.Equal(0, ServerHost.Users.Find(lt.LoginId).Data.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1]);
         Assert.Equal(1, lt.Heroes[1].Inventory[0].Level);
     }
+
+    [Fact]
+    public void BuyingAHero()
+    {
+        var lt = Boot((user, data) =>
+        {
+            GiveHero(user, data, CharacterTypes.Gladiator);
+            user.Data.Gold = 600;
+        });
+        var consul = lt.ConsulController;
+        consul.CharacterTransformList = Enumerable.Range(0, 8).Select(i => New(consul.gameObject, typeof(Consul_Character_Script)).transform).ToList();
+        lt.OpenWindow(LegendaryTeamWindows.Consul, true);
+        Assert.True(EngineHost.RunUntil(() => consul.gameObject.activeInHierarchy, 100));
+
+        // The hero is tapped on the slider, then recruited (the recruit button's action).
+        consul.SliderMenuItemSelected((int)CharacterTypes.Hunter);
+        consul.PurchaseHero();
+        EngineHost.Run(40);
+        Assert.True(ServerHost.Users.Find(lt.LoginId).Heroes.ContainsKey((int)CharacterTypes.Hunter));
+        Assert.Equal(100, ServerHost.Users.Find(lt.LoginId).Data.Gold);
+        Assert.Equal(100, lt.UserData.Gold);
+        Assert.Contains(lt.Heroes[(int)CharacterTypes.Hunter], lt.HeroesOnParty);
+    }
 }
