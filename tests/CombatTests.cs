@@ -114,7 +114,8 @@ public class CombatTests
         {
             b.DownloadManager = bundles.AddComponent<PanDownloadManager>();
             b.ABPackages = new[] { new PanABPackage { ABPackageIdentifier = PanABPackageIdentifiers.ContinentTextures,
-                ABDefinitions = new[] { new PanABDefinition { ABName = "map_1" }, new PanABDefinition { ABName = "map_2" } } } };
+                ABDefinitions = new[] { new PanABDefinition { ABName = "map_1" }, new PanABDefinition { ABName = "map_2" } } } }
+                .Concat(Enumerable.Range(2, 4).Select(i => new PanABPackage { ABPackageIdentifier = (PanABPackageIdentifiers)Enum.Parse(typeof(PanABPackageIdentifiers), "Continent" + i), ABDefinitions = new PanABDefinition[0] })).ToArray();
         });
         Add<AssetBundleController>(null, 0, bundles, c => c.PanAssetBundle = bundle);
         Add<LoadingController>("Loading");
@@ -143,6 +144,7 @@ public class CombatTests
         character.IsAI = path.StartsWith("Enemies/");
         Wire(character, 1);
         foreach (var skill in skills) ((LegendarySkill)go.AddComponent(skill.skill)).SkillId = skill.skillId;
+        character.SpineAnimation.skeletonDataAsset = new SkeletonDataAsset { skeletonJSON = Skeleton() };
         // The health bar of the prefab: its sprite and the three bars it looks up by name.
         var bar = character.HealthScript.gameObject;
         bar.AddComponent<UISprite>();
@@ -152,6 +154,22 @@ public class CombatTests
             new GameObject(name).AddComponent<UISprite>().transform.parent = bar.transform;
         foreach (Transform child in go.transform) child.gameObject.SetActive(true);
         EngineHost.RegisterResource(path, go);
+    }
+
+    // The characters' Spine skeleton JSON (a resource file): the gear slots, and the animations the fight plays with their lengths.
+    static TextAsset Skeleton()
+    {
+        var folder = Path.Combine(Path.GetTempPath(), "CombatTests");
+        var lengths = "Walk 0.8 Stand 1 Attack 0.6 TakeDamage 0.3 Bored 2 Die 1 Yell 1 Taunt 1 Transform 1 Attack3 0.6 Attack4 0.6 DivineShield 1".Split(' ');
+        Directory.CreateDirectory(folder);
+        var slots = "armorHelmet armorChest armorBootsLeft armorBootsRight armorItemLeft armorItemRight WeaponMainHand WeaponOffHand".Split(' ');
+        File.WriteAllText(Path.Combine(folder, "Skeleton.json"), "{\"slots\":[" + string.Join(",", slots.Select(slot => "{\"name\":\"" + slot + "\"}")) + "],\"animations\":{" + string.Join(",", Enumerable.Range(0, lengths.Length / 2)
+            .Select(i => "\"" + lengths[2 * i] + "\":{\"keys\":[{\"time\":" + lengths[2 * i + 1] + "}]}")) + "}}");
+        var resources = EngineHost.ResourcesFolder;
+        EngineHost.ResourcesFolder = folder;
+        var json = Resources.Load<TextAsset>("Skeleton");
+        EngineHost.ResourcesFolder = resources;
+        return json;
     }
 
     // The fight field as the scene lays it out, in the UI root's pixels (a 1280x720 screen, 1/360 unit a pixel).
@@ -207,6 +225,7 @@ public class CombatTests
         lt.GameServerConstants = settings.GameServerConstants;
         lt.InstantiateCharacters(settings.Characters);
         lt.Enemies = settings.Enemies;
+        lt.EternalController.gameObject.SetActive(true);
         lt.ExperienceTable = settings.ExperienceTable;
         lt.LTUrlAdresses = UrlAddress.DeserializeDictionary(Live("urladresses"));
         ClientEnvironmentController.Instance.ClientEnvironment = lt.LTUrlAdresses.Keys.First();
@@ -216,7 +235,7 @@ public class CombatTests
         Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning), 100));
         lt.Game.LoginUsingUsernamePassword("fighter", "secret1");
         Assert.True(EngineHost.RunUntil(() => lt.Heroes != null, 300));
-        new GameObject("SliderItem").transform.parent = lt.CommonUIController.AchievementSlider.transform;
+        Add<AchievementSlider>("SliderItem", 0).transform.parent = lt.CommonUIController.AchievementSlider.transform;
         Add<AchievementController>("Achievements");
         foreach (var hero in lt.Heroes.Values)
         {
@@ -243,6 +262,7 @@ public class CombatTests
         victory.OfflineTooltipBuyItemButton.gameObject.AddComponent<UISprite>();
         victory.OfflineTooltipSellButton.gameObject.AddComponent<UISprite>();
         lt.GameController.PauseButtonTransform.gameObject.AddComponent<BoxCollider>();
+        while (lt.GameController.EnemyIndicators.Count < 9) lt.GameController.EnemyIndicators.Add((UISprite)Make(typeof(UISprite), lt.GameController.transform, "EnemyIndicator", 0));
         lt.CurrentWindow = LegendaryTeamWindows.Game;
         Layout(lt.GameController);
         lt.GameController.gameObject.SetActive(true);
@@ -291,6 +311,7 @@ public class CombatTests
     {
         var game = Fight(BattleModes.Offline).GameController;
         Func<string> positions = () => string.Join(";", game.CharactersOnScreen.Select(c => c.CharacterTransform.localPosition));
+        Assert.True(EngineHost.RunUntil(() => game.OtherTeam.Count == 3, 100));
         UICamera.Click(Add<Button_Game_Pause>("Pause").gameObject);
         var paused = positions();
         EngineHost.Run(300);
