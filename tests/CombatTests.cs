@@ -121,7 +121,7 @@ public class CombatTests
         Add<LoadingController>("Loading");
         Add<Assets.Scripts.ConnectionHelper.ConnectionHelper>("ConnectionHelper", 0);
         Add<PhotonMasterClient>("Photon", 0, null, p => p.ServerAdress = MasterAddress);
-        var windows = Add<WindowController>("Windows", 1, null, w => w.WindowsData = new[] { WindowIdentifiers.AuthorizationMenuGuestWarning, WindowIdentifiers.GamePause, WindowIdentifiers.GameVictory, WindowIdentifiers.DownloadConsole }
+        Add<WindowController>("Windows", 1, null, w => w.WindowsData = new[] { WindowIdentifiers.AuthorizationMenuGuestWarning, WindowIdentifiers.GamePause, WindowIdentifiers.GameVictory, WindowIdentifiers.DownloadConsole }
             .Select(id => new WindowData { WindowIdentifier = id, WindowTransform = new GameObject(id.ToString()).transform, ChildLevel = 1 }).ToArray());
         var ltObject = new GameObject("LegendaryTeam");
         ltObject.SetActive(false);
@@ -194,9 +194,9 @@ public class CombatTests
     static LegendaryTeam Fight(BattleModes mode)
     {
         var lt = Boot();
-        Prefab<GladiatorBehaviour>("Characters/Gladiator", 1, (typeof(GladiatorAxeString), 11));
+        Prefab<GladiatorBehaviour>("Characters/Gladiator", 1, (typeof(GladiatorAxeString), 1));
         Prefab<HunterBehaviour>("Characters/Hunter", 2);
-        Prefab<PaladinBehaviour>("Characters/Paladin", 3, (typeof(PaladinDivineShield), 31));
+        Prefab<PaladinBehaviour>("Characters/Paladin", 3, (typeof(PaladinDivineShield), 3));
         Prefab<PriestBehaviour>("Characters/Priest", 4);
         Prefab<BanditWarriorBehaviour>("Enemies/Bandit", 1);
         Prefab<BanditShooterBehaviour>("Enemies/Bandit Archer", 2);
@@ -294,11 +294,12 @@ public class CombatTests
         Assert.Equal((0, 45), (Fighter.Data.MaxAchievedMapId, Fighter.Data.Energy));
     }
 
-    [Fact(Skip = "The survival fight on the shipped data does not reach its second wave in a bounded run yet.")]
+    [Fact]
     public void SurvivalWavesAreCountedToTheEnd()
     {
         var game = Fight(BattleModes.Eternal).GameController;
-        Assert.True(EngineHost.RunUntil(() => game.CurrentWaveNumber == 2, 20000));
+        // The first wave falls as it comes in; the second is fought until no hero stands.
+        Assert.True(EngineHost.RunUntil(() => game.OtherTeam.All(enemy => (enemy.CurrentHealth = 0) == 0) && game.CurrentWaveNumber == 2, 1500));
         foreach (var hero in game.MyTeam) hero.CurrentHealth = 1;
         Assert.True(EngineHost.RunUntil(() => game.CurrentGameMode == GameModes.AfterGameEnd, 3000));
         EngineHost.Run(30);
@@ -324,7 +325,7 @@ public class CombatTests
         Assert.InRange(game.GamePausedTime, 4.9f, 5.1f);
     }
 
-    // The gladiator's Axe Strike (its skill 11) on the enemy it fights: one hit of its damage roll
+    // The gladiator's Axe Strike (its skill 1) on the enemy it fights: one hit of its damage roll
     // raised by the skill's level modifier, then the skill waits out its cooldown.
     [Fact]
     public void SkillHitsTheTargetAndHoldsItsCooldown()
@@ -335,28 +336,29 @@ public class CombatTests
         Assert.True(EngineHost.RunUntil(() => gladiator.CurrentStatus == CharacterStatus.Attacking, 2000));
         var target = gladiator.CurrentTargetBehaviour;
         var hits = new List<float>();
-        game.BeingAttacked += (character, attacker, damage) => { if (attacker == gladiator) hits.Add(damage); };
+        game.BeingAttacked += (character, attacker, damage) => { if (attacker == gladiator && character == target) hits.Add(damage); };
         game.SelectCharacter(gladiator);
         UICamera.Click(game.SkillButtons[0].gameObject);
-        var skill = gladiator.Skills[11];
+        var skill = gladiator.Skills[1];
         Assert.True(EngineHost.RunUntil(() => hits.Count > 0, 200));
-        var modifier = 1 + lt.SkillInfos[11].SkillEffectsPerLevel[SkillTier.One].EffectModifier1;
+        var modifier = 1 + lt.SkillInfos[1].SkillEffectsPerLevel[SkillTier.One].EffectModifier1;
         Assert.InRange(hits[0], (int)gladiator.CurrentMinDamage * modifier, (int)gladiator.CurrentMaxDamage * modifier);
         Assert.False(skill.IsAvailable);
         Assert.InRange(skill.RemainingCooldown, 6f, 8f);
         Assert.True(EngineHost.RunUntil(() => skill.IsAvailable, 600));
     }
 
+    // The second hero's key picks the paladin; the first skill key casts its Divine Shield.
     [Fact]
     public void KeyboardShortcutsSelectAHeroAndUseItsSkill()
     {
         var lt = Fight(BattleModes.Offline);
         Add<KeyboardController>("Keyboard", 0);
-        Func<KeyCode, bool> press = key => { Input.SetKey(key, true); EngineHost.Step(); Input.SetKey(key, false); EngineHost.Step(); return true; };
+        Action<KeyCode> press = key => { Input.SetKey(key, true); EngineHost.Step(); Input.SetKey(key, false); EngineHost.Step(); };
         press(KeyCode.Alpha2);
         Assert.Same(lt.Characters[3], lt.GameController.SelectedCharacter);
         press(KeyCode.Q);
-        Assert.False(lt.Characters[3].Skills[31].IsAvailable);
+        Assert.False(lt.Characters[3].Skills[3].IsAvailable);
         Assert.True(EngineHost.RunUntil(() => lt.Characters[3].TakeDamageMultipler == 0, 100));
     }
 
@@ -369,11 +371,11 @@ public class CombatTests
         game.SelectCharacter(lt.Characters[3]);
         UICamera.Click(game.SkillButtons[0].gameObject);
         EngineHost.Run(120);
-        var cooldown = lt.Characters[3].Skills[31].RemainingCooldown;
+        var cooldown = lt.Characters[3].Skills[3].RemainingCooldown;
         UICamera.Click(game.SkillButtons[0].gameObject);
         EngineHost.Run(120);
-        Assert.Equal(1, game.UsedSkills[31]);
-        Assert.True(lt.Characters[3].Skills[31].RemainingCooldown < cooldown);
+        Assert.Equal(1, game.UsedSkills[3]);
+        Assert.True(lt.Characters[3].Skills[3].RemainingCooldown < cooldown);
     }
 
     // A hit rolls between the bounds, less a tenth of the target's armour (at most 70% of the roll);

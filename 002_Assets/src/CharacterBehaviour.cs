@@ -591,10 +591,11 @@ public class CharacterBehaviour : MonoBehaviour {
     /// stationary character stands within 30 units of it. Moving and chasing characters are
     /// ignored.
     /// </summary>
-    public AttackArea FindNextPossibleAttackArea(AttackArea currentArea) {
-        // With every slot taken the walk never ends; the callers catch the stack running out, so
-        // it is thrown as an exception before the stack is gone (.NET ends the process on overflow).
-        System.Runtime.CompilerServices.RuntimeHelpers.EnsureSufficientExecutionStack();
+    public AttackArea FindNextPossibleAttackArea(AttackArea currentArea, int step = 0) {
+        // With every slot taken the walk goes round for ever until the stack overflows, which the
+        // callers catch; .NET ends the process on an overflow, so once the walk has gone all the
+        // way round (six steps) it throws instead.
+        if (step > 6) throw new InvalidOperationException("No free attack area.");
         Vector2 newPos;
         float distance = CurrentTargetBehaviour.IsThrower
             ? CurrentAttackRange
@@ -625,7 +626,7 @@ public class CharacterBehaviour : MonoBehaviour {
                                                     characterBehaviour.CurrentStatus == CharacterStatus.Chasing)))
 
                     return AttackArea.RightBottom;
-                return FindNextPossibleAttackArea(AttackArea.RightTop);
+                return FindNextPossibleAttackArea(AttackArea.RightTop, step + 1);
 
             case AttackArea.RightTop:
                 newPos =
@@ -650,7 +651,7 @@ public class CharacterBehaviour : MonoBehaviour {
                                                     characterBehaviour.CurrentStatus == CharacterStatus.Chasing)))
 
                     return AttackArea.LeftTop;
-                return FindNextPossibleAttackArea(AttackArea.LeftTop);
+                return FindNextPossibleAttackArea(AttackArea.LeftTop, step + 1);
 
             case AttackArea.LeftTop:
                 newPos =
@@ -675,7 +676,7 @@ public class CharacterBehaviour : MonoBehaviour {
                                                     characterBehaviour.CurrentStatus == CharacterStatus.Chasing)))
 
                     return AttackArea.RightTop;
-                return FindNextPossibleAttackArea(AttackArea.LeftCenter);
+                return FindNextPossibleAttackArea(AttackArea.LeftCenter, step + 1);
 
             case AttackArea.LeftCenter:
                 newPos =
@@ -700,7 +701,7 @@ public class CharacterBehaviour : MonoBehaviour {
                                                     characterBehaviour.CurrentStatus == CharacterStatus.Chasing)))
 
                     return AttackArea.LeftTop;
-                return FindNextPossibleAttackArea(AttackArea.LeftBottom);
+                return FindNextPossibleAttackArea(AttackArea.LeftBottom, step + 1);
 
             case AttackArea.LeftBottom:
                 newPos =
@@ -725,7 +726,7 @@ public class CharacterBehaviour : MonoBehaviour {
                                                     characterBehaviour.CurrentStatus == CharacterStatus.Chasing)))
 
                     return AttackArea.RightBottom;
-                return FindNextPossibleAttackArea(AttackArea.RightBottom);
+                return FindNextPossibleAttackArea(AttackArea.RightBottom, step + 1);
 
             case AttackArea.RightBottom:
                 newPos =
@@ -750,7 +751,7 @@ public class CharacterBehaviour : MonoBehaviour {
                                                     characterBehaviour.CurrentStatus == CharacterStatus.Chasing)))
 
                     return AttackArea.LeftBottom;
-                return FindNextPossibleAttackArea(AttackArea.RightCenter);
+                return FindNextPossibleAttackArea(AttackArea.RightCenter, step + 1);
 
             default:
                 return AttackArea.None;
