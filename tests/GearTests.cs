@@ -516,13 +516,15 @@ public class GearTests
         Assert.Equal(kept.Gold, lt.UserData.Gold);
     }
 
-    [Fact(Skip = "The game server stand-in has no ClaimYangChestReward (it answers OperationInvalid); the claim request goes out.")]
+    [Fact]
     public void OpeningYangsChest()
     {
         var lt = Boot((user, data) =>
         {
             GiveHero(user, data, CharacterTypes.Gladiator);
             user.Data.YangChestSlot.LastClaimedChestIndex = -1;
+            data.Settings.YangsChestRewards[0].RewardType = GiftTypes.Gold; // the first chest holds 40 gold
+            data.Settings.YangsChestRewards[0].Amount = 40;
         });
         var row = Prefab(typeof(YangsChestScrollViewItem));
         Fill(row.GetComponent<YangsChestScrollViewItem>().ClaimButtonGameObject.AddComponent<Button_YangsChest_Claim>(), 2);
@@ -530,11 +532,10 @@ public class GearTests
         Click<Button_MainMenu_YangsChest>();
 
         Click<Button_YangsChest_Claim>();
-        var first = lt.YangChestRewards[0];
         Assert.Equal(0, Kept(lt).YangChestSlot.LastClaimedChestIndex);
         Assert.Equal(0, lt.UserData.YangChestSlot.LastClaimedChestIndex);
-        if (first.RewardType == GiftTypes.Gold)
-            Assert.Equal(first.Amount, lt.UserData.Gold);
+        Assert.Equal(40, Kept(lt).Gold);
+        Assert.Equal(40, lt.UserData.Gold);
     }
 
     [Fact(Skip = "The game server stand-in stamps LastLoggedOn at log-in, so the client never sees a new day to claim (the collect button stays hidden); CollectReward grants no amount.")]

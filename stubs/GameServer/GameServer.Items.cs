@@ -6,6 +6,7 @@ using LegendaryLibrary;
 using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.ItemData;
+using LegendaryLibrary.Models.General.SocialData;
 using LegendaryLibrary.Photon.Operations;
 
 namespace LegendaryServer
@@ -364,6 +365,100 @@ namespace LegendaryServer
             c.Set(LocalParameterCode.WoFGemType, (byte)UpgradeGemTypes.Tier1);
             c.Set(LocalParameterCode.WoFGemCount, (int)prize.Amount);
             c.SetEnergy();
+        }
+
+        /// <summary>
+        /// Gives the next of the game's chest rewards once the wait the client counts down is
+        /// over (YangChestTimeMultiplier minutes a chest already claimed, at most
+        /// YangChestUpperTimeLimit), under the keys YangsChestController reads. Equipment for a
+        /// hero the user lacks is refused with SellItemNotFound, on which the client offers to
+        /// sell it.
+        /// </summary>
+        private void ClaimYangChestReward(Call c)
+        {
+            var constants = Constants(c);
+            if (constants == null) return;
+            var slot = c.Data.YangChestSlot;
+            var index = c.Int(ParameterCode.Transaction);
+            var wait = Math.Min(constants.YangChestTimeMultiplier * index, constants.YangChestUpperTimeLimit);
+            if (index != slot.LastClaimedChestIndex + 1 || index >= Data.Settings.YangsChestRewards.Count)
+            {
+                c.Refuse(ErrorCode.OperationInvalid);
+                return;
+            }
+            if (DateTime.UtcNow - slot.ClaimedAt < TimeSpan.FromMinutes(wait))
+            {
+                c.Refuse(ErrorCode.YangChestClaimTimeUnfinished);
+                return;
+            }
+            var reward = Data.Settings.YangsChestRewards[index];
+            var data = c.Data;
+            switch (reward.RewardType)
+            {
+                case GiftTypes.Energy: data.Energy += reward.Amount; break;
+                case GiftTypes.Crystal: data.Crystal += reward.Amount; break;
+                case GiftTypes.Gold: data.Gold += reward.Amount; break;
+                case GiftTypes.UpgradePiece:
+                    int count;
+                    data.UpgradeGemSlot.UpgradeGemInventory.TryGetValue(UpgradeGemTypes.Tier1, out count);
+                    data.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1] = count + reward.Amount;
+                    break;
+                case GiftTypes.Equipment:
+                    var item = ItemOf(c, reward.ItemId);
+                    Hero hero;
+                    if (item == null) return;
+                    if (!c.User.Heroes.TryGetValue((int)item.CharacterType, out hero))
+                    {
+                        c.Refuse(ErrorCode.SellItemNotFound);
+                        return;
+                    }
+                    var freeSlots = EmptySlots(data, hero);
+                    if (freeSlots.Count == 0)
+                    {
+                        c.Refuse(ErrorCode.InventoryFull);
+                        return;
+                    }
+                    hero.Inventory.Add(freeSlots.Dequeue(), new UserItem { ItemId = item.ItemId, Level = 0 });
+                    break;
+            }
+            ClaimYangChest(data);
+            c.Set(ParameterCode.GiftType, (byte)reward.RewardType);
+            c.Set(ParameterCode.UserEnergy, data.Energy);
+            c.Set(ParameterCode.LastEnergyCalculationTime, data.LastEnergyCalculationTime.Ticks);
+            c.Set(ParameterCode.ServerTimeStamp, DateTime.UtcNow.Ticks);
+            c.Set(ParameterCode.UserCreditsCrystal, data.Crystal);
+            c.Set(ParameterCode.UserCreditsGold, data.Gold);
+            c.Set(ParameterCode.ItemID, reward.ItemId);
+            c.Set(ParameterCode.UpgradeGemTypeAmount, reward.Amount);
+            c.Set(ParameterCode.UpgradeGemType, (byte)UpgradeGemTypes.Tier1);
+        }
+
+        /// <summary>
+        /// Sells the current chest's item for its gold price cut by SellToBuyPriceCutRatio, which
+        /// counts as its claim.
+        /// </summary>
+        private void SellYangsChestItem(Call c)
+        {
+            var constants = Constants(c);
+            if (constants == null) return;
+            var index = c.Data.YangChestSlot.LastClaimedChestIndex + 1;
+            var rewards = Data.Settings.YangsChestRewards;
+            if (index >= rewards.Count || rewards[index].ItemId != c.Int(ParameterCode.ItemID))
+            {
+                c.Refuse(ErrorCode.OperationInvalid);
+                return;
+            }
+            var item = ItemOf(c, rewards[index].ItemId);
+            if (item == null) return;
+            c.Data.Gold += (int)Math.Floor(item.Price.Gold * constants.SellToBuyPriceCutRatio);
+            ClaimYangChest(c.Data);
+            c.Set(ParameterCode.UserCreditsGold, c.Data.Gold);
+        }
+
+        private static void ClaimYangChest(UserData data)
+        {
+            data.YangChestSlot.LastClaimedChestIndex++;
+            data.YangChestSlot.ClaimedAt = DateTime.UtcNow;
         }
     }
 }

@@ -184,6 +184,9 @@ namespace LegendaryServer
                 case OperationCode.ExchangeCrystalsForGoldRequest: ExchangeForGold(c); break;
                 case OperationCode.ExchangeCrystalsForEnergyRequest: ExchangeForEnergy(c); break;
                 case OperationCode.StartSpinRequest: Spin(c); break;
+                case OperationCode.ClaimYangChestReward: ClaimYangChestReward(c); break;
+                case OperationCode.SellYangsChestItem: SellYangsChestItem(c); break;
+                case OperationCode.ResetYangChest: c.Data.YangChestSlot.LastClaimedChestIndex = -1; break;
                 // Stages and battles against the computer
                 case OperationCode.PvEBeginStageRequest: BeginStage(c); break;
                 case OperationCode.PvEEndStageRequest: EndStage(c); break;

@@ -35,7 +35,6 @@ namespace LegendaryLibrary.Photon.Operations
         Sync,
         LoadGame,
         SaveGame,
-        ClaimChestReward,
         GetMapRewardsList,
         SendPopUp,
         RequestEvent,
@@ -179,6 +178,7 @@ namespace LegendaryLibrary.Photon.Operations
         PostSyncTutorialProgress = SyncTutorialProgressRequest,
         MakeModerator = ChangePlayerGuildRank,
         GuildGift_SendGift = SendGuildGift,
-        SendGiftToGuildMember = SendGuildGift
+        SendGiftToGuildMember = SendGuildGift,
+        ClaimChestReward = ClaimYangChestReward
     }
 }
