@@ -71,6 +71,7 @@ public static class Program
             Settings = new GameSettings(read("gamesettings")),
             Items = Item.DeserializeDictionary(read("items")),
             Stages = Stage.DeserializeDictionary(read("maps")),
+            DailyRewards = new[] { (100, 0), (200, 0), (300, 0), (400, 0), (500, 5) }, // as the DailyReward_Reward_ texts name them
         });
     }
 

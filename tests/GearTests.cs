@@ -538,7 +538,7 @@ public class GearTests
         Assert.Equal(40, lt.UserData.Gold);
     }
 
-    [Fact(Skip = "The game server stand-in stamps LastLoggedOn at log-in, so the client never sees a new day to claim (the collect button stays hidden); CollectReward grants no amount.")]
+    [Fact]
     public void ClaimingADailyReward()
     {
         var lt = Boot((user, data) =>
@@ -546,6 +546,8 @@ public class GearTests
             GiveHero(user, data, CharacterTypes.Gladiator);
             user.Data.LastLoggedOn = DateTime.UtcNow.AddDays(-1);
             user.Data.ConsecutiveLogins = 7;
+            user.Data.CurrentTutorialStep = (byte)TutorialSteps.Skipped;
+            data.DailyRewards = new[] { (100, 0), (500, 5) };
         });
         var window = (Window_MainMenu_DailyReward)Made[typeof(Window_MainMenu_DailyReward)];
         window.DaySprites = Enumerable.Range(0, 5).Select(i => (UISprite)New(window.gameObject, typeof(UISprite))).ToArray();
@@ -556,8 +558,13 @@ public class GearTests
 
         Click<Button_DailyReward_Collect>();
         Assert.Equal(5, lt.UserData.ConsecutiveLogins); // the day shown stops at the fifth
-        Assert.True(lt.UserData.Gold > 0);
-        Assert.Equal(Kept(lt).Gold, lt.UserData.Gold);
+        Assert.Equal(500, lt.UserData.Gold); // the last day's reward, as the streak goes on
+        Assert.Equal(5, lt.UserData.Crystal);
+        Assert.Equal(500, Kept(lt).Gold);
+
+        // The same day, the reward is not there again.
+        Click<Assets.Scripts.GUI.MainMenu.ButtonMainMenuOpenDailyRewardWindow>();
+        Assert.False(window.CollectButton.gameObject.activeSelf);
     }
 
     [Fact]

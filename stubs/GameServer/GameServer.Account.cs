@@ -15,12 +15,29 @@ namespace LegendaryServer
     public sealed partial class GameServer
     {
         /// <summary>
-        /// The daily reward amounts are not in the game's data, so the kept values come back as they are.
+        /// Once a calendar day (or in the first session), as the client's daily reward button
+        /// checks: the streak goes on when the last claim was yesterday or today by the window's
+        /// rule and starts again otherwise, and the streak day's reward is given.
         /// </summary>
-        private static void CollectReward(Call c)
+        private void CollectReward(Call c)
         {
+            var data = c.Data;
+            var now = DateTime.UtcNow;
+            if (now.Date == data.LastLoggedOn.Date && data.LastLoggedOn != data.RegisteredOn)
+            {
+                c.Refuse(ErrorCode.UserDailyRewardNotAvailable);
+                return;
+            }
+            data.ConsecutiveLogins = now.Subtract(data.LastLoggedOn.Date).TotalDays < 2 ? data.ConsecutiveLogins + 1 : 1;
+            data.LastLoggedOn = now;
+            if (Data.DailyRewards.Length > 0)
+            {
+                var reward = Data.DailyRewards[Math.Min(data.ConsecutiveLogins, Data.DailyRewards.Length) - 1];
+                data.Gold += reward.Gold;
+                data.Crystal += reward.Crystal;
+            }
             c.SetCurrency();
-            c.Set(LocalParameterCode.ConsecutiveLogins, c.Data.ConsecutiveLogins);
+            c.Set(LocalParameterCode.ConsecutiveLogins, data.ConsecutiveLogins);
         }
 
         private static void UpdateGameOptions(Call c)

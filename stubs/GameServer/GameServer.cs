@@ -292,7 +292,6 @@ namespace LegendaryServer
                 SendEvent(user.GamePeer, EventCode.SimultaneousLogin, new Dictionary<byte, object>());
             user.GamePeer = c.Peer;
             c.Peer.State = c.User = user;
-            user.Data.LastLoggedOn = DateTime.UtcNow;
             SendEvent(c.Peer, EventCode.AuthenticationSuccessful, new Dictionary<byte, object>
             {
                 { (byte)ParameterCode.UserData, user.Data.Serialize() },

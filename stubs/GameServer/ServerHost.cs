@@ -16,6 +16,11 @@ namespace LegendaryServer
         public GameSettings Settings;
         public Dictionary<int, Item> Items;
         public Dictionary<int, Stage> Stages;
+        /// <summary>
+        /// The gold and crystals of each day of a daily log-in streak, the last repeating; the
+        /// data files hold none, so the host's settings give them.
+        /// </summary>
+        public (int Gold, int Crystal)[] DailyRewards = new (int, int)[0];
     }
 
     /// <summary>
