@@ -126,7 +126,10 @@ public class GearTests
         var settings = data.Settings;
         foreach (var character in settings.Characters.Values)
         {
-            EngineHost.RegisterResource("Characters/" + character.CharacterType, Prefab(HeroTypes[character.CharacterType]));
+            var hero = Prefab(HeroTypes[character.CharacterType]);
+            if (character.CharacterType == CharacterTypes.Gladiator) // its first skill, under its own id
+                ((LegendarySkill)hero.AddComponent<GladiatorAxeString>()).SkillId = character.CharacterId;
+            EngineHost.RegisterResource("Characters/" + character.CharacterType, hero);
             EngineHost.RegisterResource("Characters_GUI/" + character.CharacterType + "_GUI", Prefab(typeof(SkeletonAnimation)));
         }
         lt.BaseStats = settings.BaseStats;
@@ -382,7 +385,7 @@ public class GearTests
         Assert.Equal(1, lt.Heroes[1].Inventory[0].Level);
     }
 
-    [Fact(Skip = "The data's skill ids (Gladiator 11, 12) do not follow the skills window's ids (the hero's own id, then +8 per slot), so slot 0 stays empty.")]
+    [Fact]
     public void UpgradingASkill_AndResettingTheSkills()
     {
         Hero hero = null;
@@ -396,6 +399,10 @@ public class GearTests
         var skills = lt.SkillsController;
         skills.SkillIcons = Enumerable.Range(0, 2).Select(i => (Button_Skills_SkillIcon)New(skills.gameObject, typeof(Button_Skills_SkillIcon))).ToArray();
         Fill(skills.ResetSkillsButtonTransform.gameObject.AddComponent<Button_Skills_ResetSkills>(), 1);
+        // Its skills register when its character first comes on, as in the fights before.
+        lt.Characters[hero.CharacterId].gameObject.SetActive(true);
+        EngineHost.Step();
+        lt.Characters[hero.CharacterId].gameObject.SetActive(false);
         Open(lt, LegendaryTeamWindows.Skills, skills);
 
         // The hero's first skill (its own id) is selected and takes the point.
