@@ -357,7 +357,7 @@ public class GearTests
 
         Click(lt.InventorySystemRoot.StoreSlots.Find(s => s.ID == 1));
         Click<Button_Armory_LeftButton>();
-        Assert.Equal("NotEnoughFunds", lt.Game.LatestError);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.InsufficentFunds)); // gold to buy is offered
         Assert.Empty(hero.Inventory);
         Assert.Equal(50, Kept(lt).Gold);
         Assert.Equal(50, lt.UserData.Gold);
