@@ -291,9 +291,7 @@ namespace LegendaryServer
                 c.Refuse(ErrorCode.ItemUpgradeGemUnfinished);
             else
             {
-                int count;
-                slot.UpgradeGemInventory.TryGetValue(slot.UpgradeGemType, out count);
-                slot.UpgradeGemInventory[slot.UpgradeGemType] = count + 1;
+                AddGems(slot, slot.UpgradeGemType, 1);
                 slot.UpgradeGemType = UpgradeGemTypes.Empty;
             }
         }
@@ -349,11 +347,7 @@ namespace LegendaryServer
                 case WoFPrizeTypes.Currency: data.Gold += prize.Amount; break;
                 case WoFPrizeTypes.PremiumCurrency: data.Crystal += prize.Amount; break;
                 case WoFPrizeTypes.Energy: data.Energy += prize.Amount; break;
-                case WoFPrizeTypes.Gem:
-                    int count;
-                    data.UpgradeGemSlot.UpgradeGemInventory.TryGetValue(UpgradeGemTypes.Tier1, out count);
-                    data.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1] = count + prize.Amount;
-                    break;
+                case WoFPrizeTypes.Gem: AddGems(data.UpgradeGemSlot, UpgradeGemTypes.Tier1, prize.Amount); break;
             }
             var result = new ByteStream();
             result.AddBytes(prize.Serialize());
@@ -398,11 +392,7 @@ namespace LegendaryServer
                 case GiftTypes.Energy: data.Energy += reward.Amount; break;
                 case GiftTypes.Crystal: data.Crystal += reward.Amount; break;
                 case GiftTypes.Gold: data.Gold += reward.Amount; break;
-                case GiftTypes.UpgradePiece:
-                    int count;
-                    data.UpgradeGemSlot.UpgradeGemInventory.TryGetValue(UpgradeGemTypes.Tier1, out count);
-                    data.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1] = count + reward.Amount;
-                    break;
+                case GiftTypes.UpgradePiece: AddGems(data.UpgradeGemSlot, UpgradeGemTypes.Tier1, reward.Amount); break;
                 case GiftTypes.Equipment:
                     var item = ItemOf(c, reward.ItemId);
                     Hero hero;
@@ -453,6 +443,13 @@ namespace LegendaryServer
             c.Data.Gold += (int)Math.Floor(item.Price.Gold * constants.SellToBuyPriceCutRatio);
             ClaimYangChest(c.Data);
             c.Set(ParameterCode.UserCreditsGold, c.Data.Gold);
+        }
+
+        private static void AddGems(UpgradeGemSlots slot, UpgradeGemTypes gemType, int amount)
+        {
+            int count;
+            slot.UpgradeGemInventory.TryGetValue(gemType, out count);
+            slot.UpgradeGemInventory[gemType] = count + amount;
         }
 
         private static void ClaimYangChest(UserData data)
