@@ -374,13 +374,12 @@ namespace LegendaryServer
             if (constants == null) return;
             var slot = c.Data.YangChestSlot;
             var index = c.Int(ParameterCode.Transaction);
-            var wait = Math.Min(constants.YangChestTimeMultiplier * index, constants.YangChestUpperTimeLimit);
             if (index != slot.LastClaimedChestIndex + 1 || index >= Data.Settings.YangsChestRewards.Count)
             {
                 c.Refuse(ErrorCode.OperationInvalid);
                 return;
             }
-            if (DateTime.UtcNow - slot.ClaimedAt < TimeSpan.FromMinutes(wait))
+            if (DateTime.UtcNow - slot.ClaimedAt < TimeSpan.FromMinutes(Math.Min(constants.YangChestTimeMultiplier * index, constants.YangChestUpperTimeLimit)))
             {
                 c.Refuse(ErrorCode.YangChestClaimTimeUnfinished);
                 return;
@@ -395,8 +394,8 @@ namespace LegendaryServer
                 case GiftTypes.UpgradePiece: AddGems(data.UpgradeGemSlot, UpgradeGemTypes.Tier1, reward.Amount); break;
                 case GiftTypes.Equipment:
                     var item = ItemOf(c, reward.ItemId);
-                    Hero hero;
                     if (item == null) return;
+                    Hero hero;
                     if (!c.User.Heroes.TryGetValue((int)item.CharacterType, out hero))
                     {
                         c.Refuse(ErrorCode.SellItemNotFound);
