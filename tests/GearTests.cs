@@ -443,9 +443,7 @@ public class GearTests
             GiveHero(user, data, CharacterTypes.Gladiator);
             user.Data.Crystal = 7;
         });
-        // PaymentBase.Initialize gives a payment only under UNITY_EDITOR or UNITY_ANDROID, and the
-        // store works with the Android one: it is given here as the Android build gives it.
-        typeof(LegendaryTeam).GetProperty("Payment").SetValue(lt, new AndroidPayment());
+        Assert.IsType<AndroidPayment>(lt.Payment); // the Android build's payment
         foreach (var product in lt.StoreController.AllStoreItemInfos.Values)
             GoogleIAB.StandInAddSku(new GoogleSkuInfo { productId = product.SkusId, price = "$1.99", priceAmountMicros = 1990000, priceCurrencyCode = "USD" });
         var slot = Prefab(typeof(Button_Store_BuyItem));
