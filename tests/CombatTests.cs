@@ -206,7 +206,12 @@ public class CombatTests
         foreach (var name in new[] { "Throwables/Bandit", "Throwables/BanditMage", "Skills/SkillStart", "Skills/Gladiator/Axe Strike", "Skills/Paladin/DivineShield" })
         {
             var asset = new GameObject(name);
-            if (name.StartsWith("Throwables")) Wire(asset.AddComponent<Throwable>(), 0);
+            if (name.StartsWith("Throwables"))
+            {
+                var throwable = asset.AddComponent<Throwable>();
+                Wire(throwable, 0);
+                throwable.ThrowableSpeed = 600; // the prefab's speed, in the fight field's pixels a second
+            }
             new GameObject("rune10").AddComponent<NcCurveAnimation>().transform.parent = asset.transform;
             EngineHost.RegisterResource(name, asset);
         }
@@ -275,8 +280,18 @@ public class CombatTests
     [Fact]
     public void StageFightIsWonAndEndsTheStage()
     {
-        var game = Fight(BattleModes.Offline).GameController;
-        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameVictory), 20000));
+        var lt = Fight(BattleModes.Offline);
+        var game = lt.GameController;
+        Assert.True(EngineHost.RunUntil(() =>
+        {
+            // The player's part: a hero left idle is sent at an enemy, as a drag from hero to enemy does.
+            foreach (var hero in game.MyTeam.Where(h => h.CurrentTargetBehaviour == null && (h.CurrentStatus == CharacterStatus.Standing || h.CurrentStatus == CharacterStatus.Bored)))
+            {
+                var enemy = game.OtherTeam.FirstOrDefault(e => e.IsTargetable);
+                if (enemy != null) lt.Game.BeginAttack(hero, enemy);
+            }
+            return WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameVictory);
+        }, 20000));
         // Both waves (five bandits, one archer) fell to the heroes; the server took the stage as won.
         Assert.Equal(new[] { 5, 1 }, new[] { game.EnemyKillCount[Enemy.AIRaces.Bandit][Enemy.AIClasses.Warrior], game.EnemyKillCount[Enemy.AIRaces.Bandit][Enemy.AIClasses.Archer] });
         Assert.True(game.StageFinalResult);
