@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -19,7 +20,7 @@ using LegendaryLibrary.Models.General.MapData;
 using LegendaryServer;
 using UnityEngine;
 
-public static class Program
+public static partial class Program
 {
     /// <summary>The client's environment, as the boot scene sets it: it picks the file server's folder and the urladresses entry.</summary>
     public const ClientEnvironment Environment = ClientEnvironment.LiveServer;
@@ -127,57 +128,176 @@ public static class Program
         loaderRoot.SetActive(true);
     }
 
-    // Application.LoadLevelAdditiveAsync("LegendaryTeam_NGUI3"): the main level's root controllers.
+    /// <summary>The main level's one object of each of the game's component types.</summary>
+    public static readonly Dictionary<Type, Component> Level = new Dictionary<Type, Component>();
+
+    /// <summary>The main level's object of the game's component T.</summary>
+    public static T Get<T>() where T : Component
+    {
+        return (T)Level[typeof(T)];
+    }
+
+    // The main windows (LegendaryTeam.OpenWindow switches them), shut until opened.
+    static readonly Type[] MainWindows = { typeof(MainMenuController), typeof(ConsulController), typeof(VaultController), typeof(ArmoryController), typeof(SkillsController),
+        typeof(Assets.Scripts.GUI.Map.MapController), typeof(GameController), typeof(GoalsController), typeof(StoreController) };
+
+    // The child windows (WindowController opens them), each on the object of its window's script, or a panel of its own.
+    static readonly Dictionary<WindowIdentifiers, Type> ChildWindows = new Dictionary<WindowIdentifiers, Type>
+    {
+        { WindowIdentifiers.InformationScreen, typeof(InformationScreenController) }, { WindowIdentifiers.AuthorizationMenuGuestWarning, null },
+        { WindowIdentifiers.AuthorizationMenuRegisterationMenu, null }, { WindowIdentifiers.MainMenuGeneralSettings, null }, { WindowIdentifiers.Controls, null },
+        { WindowIdentifiers.HTMLScreen, typeof(HTMLScreen) }, { WindowIdentifiers.LevelSelection, typeof(LevelSelectionController) },
+        { WindowIdentifiers.StageSelectionDifficulty, typeof(DifficultySelectionController) },
+        { WindowIdentifiers.VaultItemComparison, typeof(Window_Vault_ItemComparison) }, { WindowIdentifiers.VaultItemInfo, typeof(Window_Vault_ItemInformation) },
+        { WindowIdentifiers.ArmoryItemComparison, typeof(Window_Armory_ItemComparison) }, { WindowIdentifiers.ArmoryItemInformation, typeof(Window_Armory_ItemInformation) },
+        { WindowIdentifiers.VaultItemUpgrade, typeof(Assets.Scripts.GUI.Vault.Upgrade.Window_Vault_ItemUpgrade) },
+        { WindowIdentifiers.PromoCodeWindow, typeof(Window_Store_PromoCode) }, { WindowIdentifiers.Game_WheelOfFortuneWindow, typeof(WoFController) },
+        { WindowIdentifiers.ConsulCharacterInformation, typeof(Window_Consul_CharacterInformation) }, { WindowIdentifiers.YangsChestNew, typeof(YangsChestController) },
+        { WindowIdentifiers.MainMenuDailyRewards, typeof(Window_MainMenu_DailyReward) },
+    };
+
+    static Transform _level;
+
+    // Application.LoadLevelAdditiveAsync("LegendaryTeam_NGUI3"): the main level's objects, as the scene holds them.
     static AsyncOperation LoadLevel(string levelName, bool additive)
     {
+        Level.Clear();
+        foreach (var boot in new Type[] { typeof(PanAssetBundle), typeof(AssetBundleController), typeof(LoadingController), typeof(ClientEnvironmentController) })
+            Level[boot] = (Component)UnityEngine.Object.FindObjectOfType(boot);
         var level = new GameObject(levelName);
         level.SetActive(false);
-        var root = level.transform;
-        var lt = Child<LegendaryTeam>("LegendaryTeam", root);
+        _level = level.transform;
+        var lt = Part<LegendaryTeam>();
         lt.gameObject.AddComponent<PhotonMasterClient>();
+        lt.Camera = Node("UI Root", _level).AddComponent<Camera>();
         lt.Camera.tag = "MainCamera";
         lt.Camera.gameObject.AddComponent<UICamera>();
+        foreach (var type in new[] { typeof(Assets.Scripts.ConnectionHelper.ConnectionHelper), typeof(WindowController), typeof(PanAnimation), typeof(PanRating), typeof(RandomNumberGenerator) })
+            Part(type);
+        foreach (var field in typeof(LegendaryTeam).GetFields(BindingFlags.Public | BindingFlags.Instance))
+            if (Own(field.FieldType) && typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && field.GetValue(lt) == null)
+                field.SetValue(lt, Part(field.FieldType));
+        foreach (var window in ChildWindows.Values)
+            if (window != null) Part(window);
 
-        var windows = Child<WindowController>("WindowController", root);
+        var windows = Get<WindowController>();
         windows.MainCamera = lt.Camera;
-        windows.WindowsData = new[] { Window(WindowIdentifiers.AuthorizationMenuGuestWarning, root), Window(WindowIdentifiers.AuthorizationMenuRegisterationMenu, root) };
+        windows.WindowsData = ChildWindows.Select(pair => new WindowData
+        {
+            WindowIdentifier = pair.Key,
+            WindowTransform = pair.Value == null ? Node(pair.Key.ToString(), _level).transform : Level[pair.Value].transform,
+            ChildLevel = 1
+        }).ToArray();
 
-        var common = lt.CommonUIController = Child<CommonUIController>("CommonUIController", root);
-        common.BackButton = Button<UIButton>("BackButton", common.transform).gameObject;
-        common.CloseButton = Button<UIButton>("CloseButton", common.transform).gameObject;
-        common.EnergyPanelController = Child<EnergyPanelController>("EnergyPanelController", common.transform);
-        common.AvatarPanelController = Child<AvatarPanelController>("AvatarPanelController", common.transform);
-        common.AvatarPanelController.gameObject.SetActive(false);
-        common.PlayerController = Child<PlayerController>("PlayerController", common.transform);
-        common.ButtonEnergyAddMore = Button<Button_Energy_AddMore>("ButtonEnergyAddMore", common.transform);
+        // Every part's fields, as the scene sets them; then what the scene holds beyond them.
+        foreach (var part in Level.Values.ToList())
+            if (part.transform.root == _level) Fill(part, 4);
+        var blocker = Node("BackgroundBlocker", _level).transform;
+        windows.FakeBackgroundSprite.parent = blocker;
+        windows.FakeBackgroundSprite.gameObject.AddComponent<UITexture>();
+        foreach (var button in new[] { InformationScreenButtons.Left, InformationScreenButtons.Right })
+        {
+            var screen = lt.InformationScreenController;
+            Add<Button_InformationScreen_Respond>((button == InformationScreenButtons.Left ? screen.ButtonLeft : screen.ButtonRight).gameObject).ButtonType = button;
+        }
+        lt.MainMenuController.CharacterPlaces = Enumerable.Range(0, 4).Select(i => Part<LevelInfoAnimation>(lt.MainMenuController.transform).transform).ToArray();
+        BuildOnline(lt);
+        BuildWindows(lt);
+        BuildGear(lt);
+        BuildSocial(lt);
+        BuildCombat(lt);
+        BuildOffline(lt);
 
-        var adSales = lt.AdSalesController = Child<AdSalesController>("AdSalesController", root);
-        adSales.PanAdSales = adSales.gameObject.AddComponent<PanAdSales>();
-        adSales.FyberController = adSales.gameObject.AddComponent<FyberController>();
-
-        lt.AudioController = Child<AudioController>("AudioController", root);
-        lt.StoreController = Child<StoreController>("StoreController", root);
-        lt.StoreController.gameObject.SetActive(false);
-        lt.VaultController = Child<VaultController>("VaultController", root);
-        lt.VaultController.ItemUpgrade = Child<Assets.Scripts.GUI.Vault.Upgrade.Window_Vault_ItemUpgrade>("ItemUpgrade", lt.VaultController.transform);
-        lt.VaultController.ItemUpgrade.ItemUpgradeGemsWindow = Child<Window_ItemUpgrade_Gems>("ItemUpgradeGems", lt.VaultController.ItemUpgrade.transform);
-        lt.VaultController.gameObject.SetActive(false);
-
-        lt.GameController = Child<GameController>("GameController", root);
-        lt.GameController.gameObject.SetActive(false);
-        lt.MainMenuLeftSlideBoxController = Child<MainMenu_LeftSlideBoxController>("MainMenuLeftSlideBox", root);
-        lt.MainMenuLeftSlideBoxController.gameObject.SetActive(false);
-
-        var mainMenu = lt.MainMenuController = Child<MainMenuController>("MainMenuController", root);
-        mainMenu.MainMenuScrollView = Child<ScrollView_Common>("MainMenuScrollView", mainMenu.transform);
-        mainMenu.ProfileInformationsWindow = Child<Button_MainMenu_OpenProfileWindow>("ProfileInformationsWindow", mainMenu.transform);
-        mainMenu.CharacterPlaces = new Transform[4];
-        for (var i = 0; i < mainMenu.CharacterPlaces.Length; i++)
-            mainMenu.CharacterPlaces[i] = Child<LevelInfoAnimation>("CharacterPlace" + i, mainMenu.transform).transform;
-        mainMenu.gameObject.SetActive(false);
-
+        foreach (var main in MainWindows) Level[main].gameObject.SetActive(false);
+        foreach (var window in windows.WindowsData) window.WindowTransform.gameObject.SetActive(false);
         level.SetActive(true);
         return null;
+    }
+
+    // Each area's objects of the level beyond the scripts' fields (Start/Level.<area>.cs).
+    static partial void BuildOnline(LegendaryTeam lt);
+    static partial void BuildWindows(LegendaryTeam lt);
+    static partial void BuildGear(LegendaryTeam lt);
+    static partial void BuildSocial(LegendaryTeam lt);
+    static partial void BuildCombat(LegendaryTeam lt);
+    static partial void BuildOffline(LegendaryTeam lt);
+    static partial void RegisterWindowsPrefabs();
+    static partial void RegisterGearPrefabs();
+    static partial void RegisterSocialPrefabs();
+    static partial void RegisterCombatPrefabs();
+
+    static bool Own(Type type)
+    {
+        return type.Assembly == typeof(LegendaryTeam).Assembly;
+    }
+
+    /// <summary>The level's one object with the game's component T, made under the level (or parent) if not there yet.</summary>
+    static T Part<T>(Transform parent = null) where T : Component
+    {
+        return (T)Part(typeof(T), parent);
+    }
+
+    static Component Part(Type type, Transform parent = null)
+    {
+        Component part;
+        if (parent == null && Level.TryGetValue(type, out part)) return part;
+        part = Node(type.Name, parent ?? _level).AddComponent(type);
+        if (parent == null) Level[type] = part;
+        return part;
+    }
+
+    /// <summary>
+    /// Fills the inspector fields as the scene does: a list or array is empty, not null (as Unity
+    /// loads it), a text empty; a GameObject, Transform or an engine or NGUI component gets an
+    /// object of its own, with a collider as NGUI's widgets have to take taps; a field of the
+    /// game's own type gets the level's one of that type if there is one, else a part of its own
+    /// (a window part shut until opened); a scroll view's row prefab is kept out of the scene.
+    /// </summary>
+    static void Fill(Component owner, int depth)
+    {
+        for (var type = owner.GetType(); Own(type); type = type.BaseType)
+            foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                var fieldType = field.FieldType;
+                var value = field.GetValue(owner);
+                if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || value as UnityEngine.Object != null) continue;
+                if (field.Name == "ScrollViewItemPrefab" && type.IsGenericType)
+                {
+                    var row = new GameObject(type.GetGenericArguments()[1].Name);
+                    row.SetActive(false);
+                    row.AddComponent<BoxCollider>();
+                    Fill(row.AddComponent(type.GetGenericArguments()[1]), 1);
+                    EngineHost.RegisterResource(type.Name + "." + owner.name, row);
+                    field.SetValue(owner, row.transform);
+                }
+                else if (value == null && (fieldType.IsArray || fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>)))
+                    field.SetValue(owner, fieldType.IsArray ? Array.CreateInstance(fieldType.GetElementType(), 0) : Activator.CreateInstance(fieldType));
+                else if (fieldType == typeof(string) && value == null) field.SetValue(owner, "");
+                else if (fieldType == typeof(GameObject)) field.SetValue(owner, Widget(owner, field.Name, null).gameObject);
+                else if (fieldType == typeof(Transform)) field.SetValue(owner, Widget(owner, field.Name, null));
+                else if (!typeof(Component).IsAssignableFrom(fieldType) || fieldType.IsAbstract || fieldType.ContainsGenericParameters) continue;
+                else if (!Own(fieldType)) field.SetValue(owner, Widget(owner, field.Name, fieldType));
+                else
+                {
+                    var made = Level.Values.FirstOrDefault(fieldType.IsInstanceOfType);
+                    if (made == null && depth > 0)
+                    {
+                        made = Part(fieldType, owner.transform);
+                        Fill(made, depth - 1);
+                        made.gameObject.SetActive(!fieldType.Name.StartsWith("Window_"));
+                    }
+                    if (made != null) field.SetValue(owner, made);
+                }
+            }
+    }
+
+    // A widget of a part: its own object with a collider, and the engine or NGUI component asked for.
+    static Component Widget(Component owner, string name, Type type)
+    {
+        var node = Node(name, owner.transform);
+        node.AddComponent<BoxCollider>();
+        if (type == null) return node.transform;
+        return type == typeof(Collider) ? node.GetComponent<Collider>() : node.GetComponent(type) ?? node.AddComponent(type);
     }
 
     // Resources: a hero's prefab (Characters/<type>), its behaviour with the Spine skeleton it plays.
@@ -192,9 +312,10 @@ public static class Program
             Wire((Component)prefab.AddComponent(hero.Value));
             EngineHost.RegisterResource("Characters/" + hero.Key, prefab);
         }
-        var tutorial = Root<TutorialManager>("TutorialManager");
-        tutorial.TutorialInstructions = Child<Window_Tutorial_TutorialInstructions>("TutorialInstructions", tutorial.transform);
-        EngineHost.RegisterResource("GUI/TutorialManager", tutorial.gameObject);
+        RegisterWindowsPrefabs();
+        RegisterGearPrefabs();
+        RegisterSocialPrefabs();
+        RegisterCombatPrefabs();
     }
 
     static T Root<T>(string name) where T : Component
@@ -215,13 +336,21 @@ public static class Program
         return Wire(node.AddComponent<T>());
     }
 
-    // A button: the game's or NGUI's button component on a sprite with a collider.
-    static T Button<T>(string name, Transform parent) where T : Component
+    // A button of the level: the game's or NGUI's button component on a sprite with a collider, its fields filled.
+    static T Button<T>(Transform parent) where T : Component
     {
-        var node = Node(name, parent);
+        var node = Node(typeof(T).Name, parent);
         node.AddComponent<UISprite>();
         node.AddComponent<BoxCollider>();
-        return Add<T>(node);
+        var button = node.AddComponent<T>();
+        Fill(button, 2);
+        return button;
+    }
+
+    // The object of a child window of the level.
+    static Transform Window(WindowIdentifiers identifier)
+    {
+        return Get<WindowController>().WindowsData.First(window => window.WindowIdentifier == identifier).WindowTransform;
     }
 
     static GameObject Node(string name, Transform parent)
@@ -255,13 +384,6 @@ public static class Program
         return component;
     }
 
-    static WindowData Window(WindowIdentifiers identifier, Transform parent)
-    {
-        var window = Node(identifier.ToString(), parent);
-        window.SetActive(false);
-        return new WindowData { WindowIdentifier = identifier, WindowTransform = window.transform, ChildLevel = 1 };
-    }
-
     static PanABPackage Package(PanABPackageIdentifiers identifier, params string[] bundleNames)
     {
         var definitions = Array.ConvertAll(bundleNames, name => new PanABDefinition { ABName = name, AssetDefinitions = new PanAssetDefinition[0] });
@@ -277,7 +399,8 @@ public static class Program
         if (_fileServer != null) return;
         _fileServer = new HttpListener();
         _fileServer.Prefixes.Add("http://localhost:8642/");
-        _fileServer.Start();
+        try { _fileServer.Start(); }
+        catch (HttpListenerException) { return; } // another start on this machine serves the same folder
         Task.Run(() =>
         {
             while (true)

@@ -210,3 +210,16 @@ public class OnlineTests
         Assert.Null(lt.UserData);
     }
 }
+
+[Collection("Engine")]
+public class LogInJobTests
+{
+    [Fact]
+    public void LogInByTheForm_ReachesTheMainMenu()
+    {
+        var user = Jobs.LogIn("aria");
+        var lt = LegendaryTeam.Instance;
+        Assert.Equal(user.Id, lt.UserData.UserId);
+        Assert.Equal(LegendaryTeamWindows.MainMenu, lt.CurrentWindow);
+    }
+}

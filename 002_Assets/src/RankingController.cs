@@ -449,6 +449,7 @@ public class RankingController : MonoBehaviour
                 }
 
             case ClientEnvironment.Publish:
+            case ClientEnvironment.LiveServer:
                 {
                     UpdateTimeInterval = publishTimeInSeconds;
 

@@ -44,9 +44,12 @@ public class UICamera : MonoBehaviour
     }
 
     // Host/test entry: a left-button click on the object, as a player's tap would give it:
-    // OnPress(true), selection (OnSelect), OnPress(false), OnClick.
+    // OnPress(true), selection (OnSelect), OnPress(false), OnClick. As NGUI's ray, it reaches only
+    // an active object with an enabled collider.
     public static void Click(GameObject target)
     {
+        var collider = target != null && target.activeInHierarchy ? target.GetComponent<Collider>() : null;
+        if (collider == null || !collider.enabled) return;
         var touch = new MouseOrTouch { current = target, pressed = target };
         currentTouch = touch;
         currentTouchID = -1;

@@ -1,0 +1,20 @@
+// The start's main level, online area: the log-in and registration menus and the settings' account buttons.
+using Assets.Scripts.GUI.Window;
+using UnityEngine;
+
+public static partial class Program
+{
+    static partial void BuildOnline(LegendaryTeam lt)
+    {
+        var guestWarning = Window(WindowIdentifiers.AuthorizationMenuGuestWarning);
+        Button<Button_AuthorizationMenu_OpenLoginMenu>(guestWarning);
+        Button<Button_AuthorizationMenu_OpenRegistrationMenu>(guestWarning);
+        var registration = Window(WindowIdentifiers.AuthorizationMenuRegisterationMenu);
+        Button<Button_AuthorizationMenu_Login>(registration);
+        Button<Button_AuthorizationMenu_RegisterWithEmail>(registration);
+        Fill(Part<RegistrationMenuController>(registration), 1);
+        var settings = Window(WindowIdentifiers.MainMenuGeneralSettings);
+        Button<SettingsMenu_Button_Logout>(settings);
+        Button<Button_Settings_ConvertToStandaloneEmail>(settings);
+    }
+}

@@ -1,0 +1,12 @@
+// The start's main level, windows-map-tutorial area: the tutorial's prefab (GUI/TutorialManager).
+using UnityEngine;
+
+public static partial class Program
+{
+    static partial void RegisterWindowsPrefabs()
+    {
+        var tutorial = Root<TutorialManager>("TutorialManager");
+        tutorial.TutorialInstructions = Child<Window_Tutorial_TutorialInstructions>("TutorialInstructions", tutorial.transform);
+        EngineHost.RegisterResource("GUI/TutorialManager", tutorial.gameObject);
+    }
+}

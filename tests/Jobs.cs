@@ -1,0 +1,69 @@
+// The job tests' way in: a new process of the program (a fresh data folder), booted by the start, then a user's taps.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Assets.Scripts.GUI.Window;
+using LegendaryLibrary.Models.General;
+using LegendaryServer;
+using UnityEngine;
+using Xunit;
+
+static class Jobs
+{
+    /// <summary>What a new process starts without: the game's static event handlers and its kept objects.</summary>
+    public static void ForgetStatics()
+    {
+        foreach (var type in typeof(LegendaryTeam).Assembly.GetTypes())
+            if (!type.ContainsGenericParameters)
+                foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (!field.IsInitOnly && !field.IsLiteral && (typeof(Delegate).IsAssignableFrom(field.FieldType) || typeof(Component).IsAssignableFrom(field.FieldType)))
+                        field.SetValue(null, null);
+    }
+
+    /// <summary>A new device (nothing saved but the given tutorial token), booted by the start to the log-in window or main menu.</summary>
+    public static LegendaryTeam Boot(string tutorialToken = "{\"CurrentTutorialStep\":3}")
+    {
+        EngineHost.Reset();
+        ForgetStatics();
+        EngineHost.DataFolder = Directory.CreateTempSubdirectory("job").FullName;
+        if (tutorialToken != null) PlayerPrefs.SetString("tutorial.json", tutorialToken);
+        Assert.True(Program.Boot(Program.FileServerFolder, 20000));
+        return LegendaryTeam.Instance;
+    }
+
+    /// <summary>
+    /// Boots, makes a user that the server stand-in keeps with the password "secret1" (set up as
+    /// given), and logs in by the log-in form, to the main menu.
+    /// </summary>
+    public static ServerUser LogIn(string name, Action<ServerUser> setUp = null)
+    {
+        var lt = Boot();
+        var user = ServerHost.Users.Create(name, PlatformTypes.StandAlone);
+        user.Password = "secret1";
+        if (setUp != null) setUp(user);
+        Tap<Button_AuthorizationMenu_OpenLoginMenu>();
+        var form = Find<Button_AuthorizationMenu_Login>();
+        form.InputUserName.value = name;
+        form.InputPassword.value = "secret1";
+        Tap(form);
+        Assert.True(EngineHost.RunUntil(() => lt.IsUserDataEventListenedSuccessfully && Program.BootDone() && !WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuRegisterationMenu), 2000));
+        return user;
+    }
+
+    /// <summary>The level's object with component T that is on screen (or the first one, when none is).</summary>
+    public static T Find<T>() where T : Component
+    {
+        var all = LegendaryTeam.Instance.transform.root.GetComponentsInChildren<T>(true);
+        return all.FirstOrDefault(found => found.gameObject.activeInHierarchy) ?? all.FirstOrDefault();
+    }
+
+    /// <summary>A tap on the button of that script that is on screen, and the frames for its answer.</summary>
+    public static void Tap<T>() where T : Component { Tap(Find<T>()); }
+
+    public static void Tap(Component button, int frames = 40)
+    {
+        UICamera.Click(button.gameObject);
+        EngineHost.Run(frames);
+    }
+}
