@@ -7,6 +7,8 @@ public static partial class Program
     {
         var tutorial = Root<TutorialManager>("TutorialManager");
         tutorial.TutorialInstructions = Child<Window_Tutorial_TutorialInstructions>("TutorialInstructions", tutorial.transform);
+        tutorial.PointerSprite.gameObject.SetActive(false); // the hints show when a step points at something
+        tutorial.DragSprite.gameObject.SetActive(false);
         EngineHost.RegisterResource("GUI/TutorialManager", tutorial.gameObject);
     }
 }

@@ -175,7 +175,7 @@ public static partial class Program
         foreach (var type in new[] { typeof(Assets.Scripts.ConnectionHelper.ConnectionHelper), typeof(WindowController), typeof(PanAnimation), typeof(PanRating), typeof(RandomNumberGenerator) })
             Part(type);
         foreach (var field in typeof(LegendaryTeam).GetFields(BindingFlags.Public | BindingFlags.Instance))
-            if (Own(field.FieldType) && typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && field.GetValue(lt) == null)
+            if (Own(field.FieldType) && field.FieldType != typeof(TutorialManager) && typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && field.GetValue(lt) == null)
                 field.SetValue(lt, Part(field.FieldType));
         foreach (var window in ChildWindows.Values)
             if (window != null) Part(window);
@@ -241,7 +241,13 @@ public static partial class Program
     {
         Component part;
         if (parent == null && Level.TryGetValue(type, out part)) return part;
-        part = Node(type.Name, parent ?? _level).AddComponent(type);
+        var node = Node(type.Name, parent ?? _level);
+        if (type.Name.Contains("Button")) // a button's sprite and the collider that takes its taps
+        {
+            node.AddComponent<UISprite>();
+            node.AddComponent<BoxCollider>();
+        }
+        part = node.AddComponent(type);
         if (parent == null) Level[type] = part;
         return part;
     }
@@ -276,6 +282,7 @@ public static partial class Program
                 else if (fieldType == typeof(GameObject)) field.SetValue(owner, Widget(owner, field.Name, null).gameObject);
                 else if (fieldType == typeof(Transform)) field.SetValue(owner, Widget(owner, field.Name, null));
                 else if (!typeof(Component).IsAssignableFrom(fieldType) || fieldType.IsAbstract || fieldType.ContainsGenericParameters) continue;
+                else if (fieldType == typeof(TutorialManager)) continue; // from its prefab (GUI/TutorialManager), which LegendaryTeam instantiates
                 else if (!Own(fieldType)) field.SetValue(owner, Widget(owner, field.Name, fieldType));
                 else
                 {
@@ -339,10 +346,7 @@ public static partial class Program
     // A button of the level: the game's or NGUI's button component on a sprite with a collider, its fields filled.
     static T Button<T>(Transform parent) where T : Component
     {
-        var node = Node(typeof(T).Name, parent);
-        node.AddComponent<UISprite>();
-        node.AddComponent<BoxCollider>();
-        var button = node.AddComponent<T>();
+        var button = (T)Part(typeof(T), parent);
         Fill(button, 2);
         return button;
     }

@@ -22,32 +22,37 @@ static class Jobs
     }
 
     /// <summary>A new device (nothing saved but the given tutorial token), booted by the start to the log-in window or main menu.</summary>
-    public static LegendaryTeam Boot(string tutorialToken = "{\"CurrentTutorialStep\":3}")
+    public static LegendaryTeam Boot(string tutorialToken = "{\"CurrentTutorialStep\":255}")
     {
+        EngineHost.ResourcesFolder = Path.Combine(Program.AssetsFolder, "Resources");
         EngineHost.Reset();
-        ForgetStatics();
         EngineHost.DataFolder = Directory.CreateTempSubdirectory("job").FullName;
+        ForgetStatics();
         if (tutorialToken != null) PlayerPrefs.SetString("tutorial.json", tutorialToken);
+        // Loc meets its manager at its first look-up, once a process: here, the manager of this start.
+        typeof(Loc).GetField("i", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, PanLocManager.Instance);
         Assert.True(Program.Boot(Program.FileServerFolder, 20000));
         return LegendaryTeam.Instance;
     }
 
     /// <summary>
-    /// Boots, makes a user that the server stand-in keeps with the password "secret1" (set up as
-    /// given), and logs in by the log-in form, to the main menu.
+    /// Boots, makes a user that the server stand-in keeps with the password "secret1", past the
+    /// tutorial (set up as given), and logs in by the log-in form, to the main menu.
     /// </summary>
     public static ServerUser LogIn(string name, Action<ServerUser> setUp = null)
     {
         var lt = Boot();
         var user = ServerHost.Users.Create(name, PlatformTypes.StandAlone);
         user.Password = "secret1";
+        user.Data.CurrentTutorialStep = (byte)TutorialSteps.Ended;
         if (setUp != null) setUp(user);
         Tap<Button_AuthorizationMenu_OpenLoginMenu>();
         var form = Find<Button_AuthorizationMenu_Login>();
         form.InputUserName.value = name;
         form.InputPassword.value = "secret1";
         Tap(form);
-        Assert.True(EngineHost.RunUntil(() => lt.IsUserDataEventListenedSuccessfully && Program.BootDone() && !WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuRegisterationMenu), 2000));
+        Assert.True(EngineHost.RunUntil(() => lt.IsUserDataEventListenedSuccessfully && lt.MainMenuController.gameObject.activeInHierarchy && !lt.LoadingController.IsLoadingPanelOpened, 2000));
+        EngineHost.Run(40);
         return user;
     }
 
