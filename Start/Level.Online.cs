@@ -13,8 +13,11 @@ public static partial class Program
         Button<Button_AuthorizationMenu_Login>(registration);
         Button<Button_AuthorizationMenu_RegisterWithEmail>(registration);
         Fill(Part<RegistrationMenuController>(registration), 1);
-        var settings = Window(WindowIdentifiers.MainMenuGeneralSettings);
-        Button<SettingsMenu_Button_Logout>(settings);
-        Button<Button_Settings_ConvertToStandaloneEmail>(settings);
+        var openSettings = Button<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>(lt.MainMenuController.transform);
+        openSettings.TargetWindow = WindowIdentifiers.MainMenuGeneralSettings;
+        openSettings.VisibleResourceBars = VisibleResourceBars.Currency;
+        var settings = lt.MainMenuController.SettingsWindow;
+        Add<SettingsMenu_Button_Logout>(settings.ButtonLogOut.gameObject);
+        Button<Button_Settings_ConvertToStandaloneEmail>(settings.transform);
     }
 }

@@ -141,11 +141,15 @@ public static partial class Program
     static readonly Type[] MainWindows = { typeof(MainMenuController), typeof(ConsulController), typeof(VaultController), typeof(ArmoryController), typeof(SkillsController),
         typeof(Assets.Scripts.GUI.Map.MapController), typeof(GameController), typeof(GoalsController), typeof(StoreController) };
 
+    // The controllers that run from the start; the rest of LegendaryTeam's are windows, shut until opened.
+    static readonly Type[] AlwaysOn = { typeof(AuthorizationMenuController), typeof(CommonUIController), typeof(InventorySystemRoot), typeof(PanConsole), typeof(Assets.Scripts.AI.AIController),
+        typeof(AiCommander), typeof(AdjustController), typeof(AudioController), typeof(AdSalesController), typeof(GuildController), typeof(Assets.Scripts.GamePlay.StageTaskController) };
+
     // The child windows (WindowController opens them), each on the object of its window's script, or a panel of its own.
     static readonly Dictionary<WindowIdentifiers, Type> ChildWindows = new Dictionary<WindowIdentifiers, Type>
     {
         { WindowIdentifiers.InformationScreen, typeof(InformationScreenController) }, { WindowIdentifiers.AuthorizationMenuGuestWarning, null },
-        { WindowIdentifiers.AuthorizationMenuRegisterationMenu, null }, { WindowIdentifiers.MainMenuGeneralSettings, null }, { WindowIdentifiers.Controls, null },
+        { WindowIdentifiers.AuthorizationMenuRegisterationMenu, null }, { WindowIdentifiers.MainMenuGeneralSettings, typeof(Window_MainMenu_GeneralSettings) }, { WindowIdentifiers.Controls, null },
         { WindowIdentifiers.HTMLScreen, typeof(HTMLScreen) }, { WindowIdentifiers.LevelSelection, typeof(LevelSelectionController) },
         { WindowIdentifiers.StageSelectionDifficulty, typeof(DifficultySelectionController) },
         { WindowIdentifiers.VaultItemComparison, typeof(Window_Vault_ItemComparison) }, { WindowIdentifiers.VaultItemInfo, typeof(Window_Vault_ItemInformation) },
@@ -176,7 +180,11 @@ public static partial class Program
             Part(type);
         foreach (var field in typeof(LegendaryTeam).GetFields(BindingFlags.Public | BindingFlags.Instance))
             if (Own(field.FieldType) && field.FieldType != typeof(TutorialManager) && typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && field.GetValue(lt) == null)
-                field.SetValue(lt, Part(field.FieldType));
+            {
+                var part = Part(field.FieldType);
+                field.SetValue(lt, part);
+                if (part.transform.root == _level) part.gameObject.SetActive(AlwaysOn.Contains(field.FieldType));
+            }
         foreach (var window in ChildWindows.Values)
             if (window != null) Part(window);
 
@@ -200,6 +208,7 @@ public static partial class Program
             var screen = lt.InformationScreenController;
             Add<Button_InformationScreen_Respond>((button == InformationScreenButtons.Left ? screen.ButtonLeft : screen.ButtonRight).gameObject).ButtonType = button;
         }
+        lt.ChatController.ChannelsToJoinOnConnect = new[] { "GlobalChat" + Environment };
         lt.MainMenuController.CharacterPlaces = Enumerable.Range(0, 4).Select(i => Part<LevelInfoAnimation>(lt.MainMenuController.transform).transform).ToArray();
         BuildOnline(lt);
         BuildWindows(lt);
@@ -303,6 +312,7 @@ public static partial class Program
     {
         var node = Node(name, owner.transform);
         node.AddComponent<BoxCollider>();
+        if (type == null && name.Contains("Button")) node.AddComponent<UISprite>();
         if (type == null) return node.transform;
         return type == typeof(Collider) ? node.GetComponent<Collider>() : node.GetComponent(type) ?? node.AddComponent(type);
     }
