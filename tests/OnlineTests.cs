@@ -63,7 +63,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void ContinueAsGuest()
+    public void ContinueAsAGuest()
     {
         Jobs.Boot();
         ContinueAsGuest();
