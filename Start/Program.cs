@@ -385,8 +385,8 @@ public static partial class Program
         {
             var type = field.FieldType;
             if (field.GetValue(component) != null || type.Assembly == typeof(LegendaryTeam).Assembly) continue;
-            if (type == typeof(GameObject)) field.SetValue(component, Node(field.Name, component.transform));
-            else if (type == typeof(Transform)) field.SetValue(component, Node(field.Name, component.transform).transform);
+            if (type == typeof(GameObject)) field.SetValue(component, Widget(component, field.Name, null).gameObject);
+            else if (type == typeof(Transform)) field.SetValue(component, Widget(component, field.Name, null));
             else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
             {
                 var leaf = new GameObject(field.Name);

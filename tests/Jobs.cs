@@ -21,8 +21,8 @@ static class Jobs
                         field.SetValue(null, null);
     }
 
-    /// <summary>A new device (nothing saved but the given tutorial token), booted by the start to the log-in window or main menu.</summary>
-    public static LegendaryTeam Boot(string tutorialToken = "{\"CurrentTutorialStep\":255}")
+    /// <summary>A new device (nothing saved but the given tutorial token), as a new process of the program finds it.</summary>
+    public static void Device(string tutorialToken)
     {
         EngineHost.ResourcesFolder = Path.Combine(Program.AssetsFolder, "Resources");
         EngineHost.Reset();
@@ -31,6 +31,12 @@ static class Jobs
         if (tutorialToken != null) PlayerPrefs.SetString("tutorial.json", tutorialToken);
         // Loc meets its manager at its first look-up, once a process: here, the manager of this start.
         typeof(Loc).GetField("i", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, PanLocManager.Instance);
+    }
+
+    /// <summary>A new device booted by the start to the log-in window (or, with no tutorial token, the main menu).</summary>
+    public static LegendaryTeam Boot(string tutorialToken = "{\"CurrentTutorialStep\":255}")
+    {
+        Device(tutorialToken);
         Assert.True(Program.Boot(Program.FileServerFolder, 20000));
         return LegendaryTeam.Instance;
     }

@@ -1,6 +1,5 @@
 // Issue 9: the start (Start/Program.cs) boots from the version check through the shipped data files to the main level and a window.
 using System.IO;
-using System.Reflection;
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary.Models.General;
 using UnityEngine;
@@ -9,33 +8,15 @@ using Xunit;
 [Collection("Engine")]
 public class StartTests : System.IDisposable
 {
-    // The start's host settings go with the test, and the game's statics with the boot.
+    // The start's host settings go with the test.
     public void Dispose()
     {
         EngineHost.SceneLoader = null;
         EngineHost.ResourcesFolder = null;
         EngineHost.DataFolder = null;
-        ForgetStatics();
     }
 
-    // What a new process starts without: the game's static event handlers and its kept LegendaryTeam.
-    static void ForgetStatics()
-    {
-        foreach (var type in typeof(LegendaryTeam).Assembly.GetTypes())
-            if (!type.ContainsGenericParameters)
-                foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (!field.IsInitOnly && (typeof(System.Delegate).IsAssignableFrom(field.FieldType) || field.FieldType == typeof(LegendaryTeam)))
-                        field.SetValue(null, null);
-    }
-
-    // A device with nothing saved but, for a returning guest, the tutorial token.
-    static void Device(string tutorialToken)
-    {
-        EngineHost.Reset();
-        ForgetStatics();
-        EngineHost.DataFolder = Directory.CreateTempSubdirectory("start").FullName;
-        if (tutorialToken != null) PlayerPrefs.SetString("tutorial.json", tutorialToken);
-    }
+    static void Device(string tutorialToken) { Jobs.Device(tutorialToken); }
 
     // A copy of the shipped file server's folder, to change a file in.
     static string FileServerCopy()
