@@ -1,7 +1,0 @@
-/// <summary>
-/// Fight states of an offline fight.
-/// </summary>
-public enum OfflineFightStates
-{
-    OfflineEnter
-}

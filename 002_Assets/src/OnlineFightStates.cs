@@ -1,7 +1,0 @@
-/// <summary>
-/// Fight states of an online fight.
-/// </summary>
-public enum OnlineFightStates
-{
-    OnlineEnter
-}
