@@ -248,7 +248,11 @@ namespace LegendaryServer
                 case OperationCode.ClaimEnergyReceivedOnFacebookRequest:
                     c.Refuse(ErrorCode.GiftServerError);
                     break;
+                // The client's debug menu adds the resources itself and tells the server
                 case OperationCode.DebugAddResourcesRequest:
+                    c.Data.Gold += c.Int(ParameterCode.Gold);
+                    c.Data.Crystal += c.Int(ParameterCode.Credits);
+                    break;
                 case OperationCode.DebugResetResourcesRequest:
                 case OperationCode.DebugRefillEnergyRequest:
                 case OperationCode.DebugPartyLevelUpRequest:
