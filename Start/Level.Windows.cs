@@ -1,4 +1,11 @@
-// The start's main level, windows-map-tutorial area: the tutorial's prefab (GUI/TutorialManager).
+// The start's main level, windows-map-tutorial area: the tutorial's prefab (GUI/TutorialManager), the settings and their
+// windows, the debug menu, the feedback page, and the map's flags, difficulty and level selection windows.
+using System.Linq;
+using Assets.Scripts.GUI.MainMenu;
+using Assets.Scripts.GUI.Window;
+using LegendaryLibrary;
+using LegendaryLibrary.Models.General.MapData;
+using LegendaryServer;
 using UnityEngine;
 
 public static partial class Program
@@ -23,5 +30,81 @@ public static partial class Program
         node.gameObject.AddComponent<UISprite>();
         node.gameObject.AddComponent<BoxCollider>();
         return Add<T>(node.gameObject);
+    }
+
+    static partial void BuildWindows(LegendaryTeam lt)
+    {
+        var windows = Get<WindowController>();
+        // The skip's log-in window and the debug menu, each a panel of its own.
+        windows.WindowsData = windows.WindowsData.Concat(new[] { WindowIdentifiers.Login, WindowIdentifiers.MainMenuDebug }.Select(identifier => new WindowData
+        {
+            WindowIdentifier = identifier, WindowTransform = Node(identifier.ToString(), _level).transform, ChildLevel = 1
+        })).ToArray();
+        Add<Button_LegendaryTeam_CloseSubwindow>(windows.CloseButtonTransform.gameObject);
+        var logIn = Window(WindowIdentifiers.Login);
+        Button<Button_AuthorizationMenu_OpenLoginMenu>(logIn);
+        Button<Button_AuthorizationMenu_OpenRegistrationMenu>(logIn);
+
+        // The main menu's settings and debug buttons; in the settings: the controls, music, sound, feedback and a localized label.
+        var mainMenu = lt.MainMenuController.transform;
+        OpenChildWindowButton(mainMenu, WindowIdentifiers.MainMenuGeneralSettings, VisibleResourceBars.Currency);
+        OpenChildWindowButton(mainMenu, WindowIdentifiers.MainMenuDebug, VisibleResourceBars.Current);
+        var settings = Window(WindowIdentifiers.MainMenuGeneralSettings);
+        OpenChildWindowButton(settings, WindowIdentifiers.Controls, VisibleResourceBars.CurrencyEnergy);
+        foreach (var status in new[] { AudioStatus.On, AudioStatus.Off })
+            Button<Button_Settings_MusicOnOff>(settings).ButtonType = status;
+        Button<Button_Settings_SoundSlider>(settings);
+        Button<Button_Feedback_SendFeedback>(settings);
+        Node("Label_Notifications", settings).AddComponent<UILabel>().gameObject.AddComponent<PanUILocalize>().Term = "Settings_Notifications_On";
+        var debug = Window(WindowIdentifiers.MainMenuDebug);
+        Button<Button_Debug_AddGolds>(debug);
+        Button<Button_Debug_AddCrystals>(debug);
+
+        // The map, from the main menu's campaign button: a flag for each stage of the maps data (the survival stage has a button of its own), the difficulty
+        // button; the difficulty window's modes; the level selection's task, enemy and reward rows and its fight button.
+        lt.MainMenuController.CampaignButton.TargetWindow = LegendaryTeamWindows.Map;
+        var map = lt.MapController.transform;
+        foreach (var stage in ServerHost.Users.Data.Stages.Where(stage => stage.Value.MapType != MapTypes.Eternal).Select(stage => stage.Key))
+        {
+            var flag = Button<Button_Map_ClickableWaypoint>(map);
+            flag.name = "Waypoint_" + (100 + stage); // as the tutorial finds them
+            flag.StageId = flag.Index = stage;
+            flag.FlagGlow.gameObject.AddComponent<UISprite>();
+            Fill(Part<MapFacebookFriends>(flag.transform), 1);
+        }
+        Button<Button_MapDifficultySelection>(map);
+        var difficulty = lt.MapController.DifficultySelectionController;
+        difficulty.name = "MapDifficultySelection";
+        difficulty.PveDifficultySelectionTransform.name = "PVEDifficultySelection";
+        foreach (var mode in new[] { MapModes.Normal, MapModes.Heroic, MapModes.Legendary })
+        {
+            var button = Button<Button_Map_SelectDifficulty>(difficulty.PveDifficultySelectionTransform);
+            button.DifficultyMode = mode;
+            button.name = mode + "Mode";
+        }
+        var levels = lt.LevelSelectionController;
+        for (var row = 0; row < 4; row++)
+        {
+            levels.TaskItemList.Add(Filled<LevelSelection_TaskItem>(levels.TaskLabelsContainer.transform));
+            levels.EnemyItemList.Add(Filled<LevelSelection_EnemyItem>(levels.EnemySpritesContainer.transform));
+            levels.RewardsItemList.Add(Filled<LevelSelection_RewardItem>(levels.transform));
+        }
+        levels.FightButton.AddComponent<UISprite>();
+        Add<Button_LevelSelection_Fight>(levels.FightButton);
+    }
+
+    static void OpenChildWindowButton(Transform parent, WindowIdentifiers target, VisibleResourceBars bars)
+    {
+        var button = Button<Button_MainMenu_OpenChildWindow>(parent);
+        button.name = "Button_Open" + target;
+        button.TargetWindow = target;
+        button.VisibleResourceBars = bars;
+    }
+
+    static T Filled<T>(Transform parent) where T : Component
+    {
+        var part = Part<T>(parent);
+        Fill(part, 1);
+        return part;
     }
 }
