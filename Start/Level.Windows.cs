@@ -56,6 +56,10 @@ public static partial class Program
         Button<Button_Settings_SoundSlider>(settings);
         Button<Button_Feedback_SendFeedback>(settings);
         Node("Label_Notifications", settings).AddComponent<UILabel>().gameObject.AddComponent<PanUILocalize>().Term = "Settings_Notifications_On";
+        // The achievements' banner, which the achievement controller finds by name once a player is past the tutorial's skip.
+        Filled<AchievementSlider>(lt.CommonUIController.AchievementSlider.transform).name = "SliderItem";
+        // The unclaimed achievements' count sits in a bubble that shows when there are some.
+        lt.MainMenuController.UnclaimedAchievementsNumberlabel.transform.parent = Node("UnclaimedAchievementsBubble", mainMenu).transform;
         var debug = Window(WindowIdentifiers.MainMenuDebug);
         Button<Button_Debug_AddGolds>(debug);
         Button<Button_Debug_AddCrystals>(debug);
