@@ -4,8 +4,8 @@ public class Button_Game_GoOffline : UnityEngine.MonoBehaviour
 {
     private void OnClick()
     {
-        // Going offline is passed as the close callback, so it runs after the connection error
-        // window is closed.
-        WindowController.Instance.CloseChildWindow( WindowIdentifiers.ConnectionErrorWindow, VisibleResourceBars.Automatic, () => LegendaryTeam.Instance.GoOffline());
+        // Going offline is passed as the close callback, so it runs after the online-offline window
+        // that holds this button is closed.
+        WindowController.Instance.CloseChildWindow( WindowIdentifiers.OnlineOfflineDiffirences, VisibleResourceBars.Automatic, () => LegendaryTeam.Instance.GoOffline());
     }
 }

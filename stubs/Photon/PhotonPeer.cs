@@ -191,7 +191,7 @@ namespace ExitGames.Client.Photon
             }
         }
 
-        internal void DisconnectedByServer(PeerConnection connection)
+        internal void DisconnectedByServer(PeerConnection connection, StatusCode status)
         {
             lock (_lock)
             {
@@ -206,7 +206,7 @@ namespace ExitGames.Client.Photon
                         _connection = null;
                         PeerState = PeerStateValue.Disconnected;
                     }
-                    _listener.OnStatusChanged(StatusCode.Disconnect);
+                    _listener.OnStatusChanged(status);
                 });
             }
         }

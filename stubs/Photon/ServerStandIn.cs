@@ -26,6 +26,8 @@ namespace ExitGames.Client.Photon
             Address = address;
             ApplicationName = applicationName;
             Connected = true;
+            lock (PhotonServerRegistry.Open)
+                PhotonServerRegistry.Open.Add(this);
         }
 
         internal IPhotonServerStandIn Server { get; private set; }
@@ -71,9 +73,14 @@ namespace ExitGames.Client.Photon
         /// </summary>
         public void Disconnect()
         {
+            Disconnect(StatusCode.Disconnect);
+        }
+
+        internal void Disconnect(StatusCode clientStatus)
+        {
             if (!Connected)
                 return;
-            _peer.DisconnectedByServer(this);
+            _peer.DisconnectedByServer(this, clientStatus);
             Close();
         }
 
@@ -82,6 +89,8 @@ namespace ExitGames.Client.Photon
             if (!Connected)
                 return;
             Connected = false;
+            lock (PhotonServerRegistry.Open)
+                PhotonServerRegistry.Open.Remove(this);
             Server.OnDisconnected(this);
         }
     }
@@ -95,6 +104,28 @@ namespace ExitGames.Client.Photon
     public static class PhotonServerRegistry
     {
         private static readonly List<KeyValuePair<string, IPhotonServerStandIn>> Servers = new List<KeyValuePair<string, IPhotonServerStandIn>>();
+        internal static readonly List<PeerConnection> Open = new List<PeerConnection>();
+        private static bool _networkDown;
+
+        /// <summary>
+        /// This machine's network, for hosts and tests that drop it as a pulled cable would: going
+        /// down ends every open connection (the server's OnDisconnected runs, the client gets
+        /// StatusCode.TimeoutDisconnect with its next Service), and while it is down no server is
+        /// found, so Connect ends in ExceptionOnConnect.
+        /// </summary>
+        public static bool NetworkDown
+        {
+            get { return _networkDown; }
+            set
+            {
+                _networkDown = value;
+                List<PeerConnection> open;
+                lock (Open)
+                    open = value ? new List<PeerConnection>(Open) : new List<PeerConnection>();
+                foreach (var connection in open)
+                    connection.Disconnect(StatusCode.TimeoutDisconnect);
+            }
+        }
 
         public static void Register(string address, IPhotonServerStandIn server)
         {
@@ -119,7 +150,7 @@ namespace ExitGames.Client.Photon
 
         internal static IPhotonServerStandIn Find(string address)
         {
-            if (address == null)
+            if (address == null || _networkDown)
                 return null;
             lock (Servers)
             {
