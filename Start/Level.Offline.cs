@@ -1,0 +1,18 @@
+// The start's main level, offline area: the online-offline window that a lost connection opens (go offline, try again), the information screen's button that closes the connection message, and the main menu's go-online button.
+using System.Linq;
+using Assets.Scripts.GUI.Window;
+using UnityEngine;
+
+public static partial class Program
+{
+    static partial void BuildOffline(LegendaryTeam lt)
+    {
+        var window = Part<Window_Game_OnlineOffline>();
+        var windows = Get<WindowController>();
+        windows.WindowsData = windows.WindowsData.Concat(new[] { new WindowData { WindowIdentifier = WindowIdentifiers.OnlineOfflineDiffirences, WindowTransform = window.transform, ChildLevel = 1 } }).ToArray();
+        window.Button_GoOffline.AddComponent<Button_Game_GoOffline>();
+        window.Button_TryAgain.AddComponent<Button_OnlineOffline_TryAgain>();
+        Add<Button_InformationScreen_Respond>(lt.InformationScreenController.ButtonCenter.gameObject).ButtonType = InformationScreenButtons.Center;
+        lt.CommonUIController.ButtonGoOnline.AddComponent<Button_Game_GoOnline>();
+    }
+}
