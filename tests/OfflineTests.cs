@@ -1,19 +1,35 @@
-// Offline play: a user whose connection drops goes offline by the button, plays, and comes back online.
+// Offline play: a logged-in user whose connection drops goes offline by the button, plays on the cached account, and comes back online.
+using System;
 using System.Linq;
 using Assets.Scripts.GUI.Window;
 using ExitGames.Client.Photon;
+using LegendaryLibrary;
+using LegendaryLibrary.Models.Documents.User;
+using LegendaryLibrary.Models.General;
+using LegendaryLibrary.Models.General.CharacterData;
 using LegendaryLibrary.Models.General.MapData;
+using LegendaryLibrary.Models.General.OfflineChanges;
 using LegendaryServer;
 using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class OfflineTests
+public class OfflineTests : IDisposable
 {
-    /// <summary>Logs in, lets the cached account be saved, drops the network and takes the go-offline button, to the offline main menu.</summary>
+    public void Dispose()
+    {
+        PhotonServerRegistry.NetworkDown = false;
+    }
+
+    /// <summary>
+    /// A user with a Gladiator and a Priest on the party logs in; once the account is cached the
+    /// network drops, the user closes the connection message and takes the go-offline button.
+    /// </summary>
     static ServerUser GoOffline(string name)
     {
-        var user = Jobs.LogIn(name);
+        var user = Jobs.LogIn(name, setUp => setUp.Heroes = new[] { CharacterTypes.Gladiator, CharacterTypes.Priest }
+            .Select(type => new Hero(ServerHost.Users.Data.Settings.Characters[(int)type], type.ToString()) { IsOnParty = true })
+            .ToDictionary(hero => hero.CharacterId));
         var lt = LegendaryTeam.Instance;
         Assert.True(EngineHost.RunUntil(() => PlayerPrefs.HasKey("offlineaccount"), 400));
         PhotonServerRegistry.NetworkDown = true;
@@ -25,14 +41,73 @@ public class OfflineTests
         return user;
     }
 
+    /// <summary>The stage picked on the map, begun, and ended won with these heroes alive, as the fight's end reports it.</summary>
+    static void WinStage(LegendaryTeam lt, int stageId, params int[] livingHeroes)
+    {
+        lt.MapController.SelectedStageDifficulty = MapModes.Normal;
+        lt.MapController.SelectedStageId25 = stageId;
+        lt.Game.BeginStage(MapModes.Normal, stageId);
+        lt.Game.EndStage(true, livingHeroes, 0, new byte[0]);
+    }
+
     [Fact]
     public void StageWonOfflineReachesTheServerOnceOnline()
     {
-        try
-        {
-            var user = GoOffline("offline1");
-            var lt = LegendaryTeam.Instance;
-        }
-        finally { PhotonServerRegistry.NetworkDown = false; }
+        var user = GoOffline("offline1");
+        var lt = LegendaryTeam.Instance;
+
+        WinStage(lt, 1, 1, 4);
+        Assert.Equal(3, lt.UserData.StageScores[1][MapModes.Normal]);
+        Assert.False(user.Data.StageScores.ContainsKey(1));
+
+        PhotonServerRegistry.NetworkDown = false;
+        Jobs.Tap(lt.CommonUIController.ButtonGoOnline.GetComponent<Button_Game_GoOnline>());
+        Assert.True(EngineHost.RunUntil(() => user.Data.StageScores.ContainsKey(1), 600));
+        Assert.Equal(3, user.Data.StageScores[1][MapModes.Normal]);
+        Assert.True(lt.Game is OnlineMode);
+        Assert.True(EngineHost.RunUntil(() => lt.OfflineChanges.Count == 0, 200));
+    }
+
+    /// <summary>
+    /// Offline, only a better score is a new record (one change, the cache saved with it), a lost
+    /// stage changes nothing, a stage past the progress is refused; achievement progress is one
+    /// change an achievement; what needs the server fails with the offline error and costs nothing.
+    /// </summary>
+    [Fact]
+    public void OfflineKeepsOnlyNewRecordsAndRefusesWhatNeedsTheServer()
+    {
+        GoOffline("offline2");
+        var lt = LegendaryTeam.Instance;
+        var ended = new System.Collections.Generic.List<(bool won, int score, bool record)>();
+        lt.Game.EndStageCompleted += (won, gold, drop, experience, score, record, time, waiting, tasks, box) => ended.Add((won, score, record));
+
+        WinStage(lt, 1, 1);
+        WinStage(lt, 1, 1, 4);
+        WinStage(lt, 1, 4);
+        lt.Game.BeginStage(MapModes.Normal, 1);
+        lt.Game.EndStage(false, null, 0, new byte[0]);
+        Assert.Equal(new[] { (true, 1, true), (true, 3, true), (true, 1, false), (false, 0, false) }, ended);
+        var records = lt.OfflineChanges.OfType<OfflineMapNewRecordChange>().ToList();
+        Assert.Equal(new[] { 1, 3 }, records.Select(change => change.Score));
+        Assert.Equal(1, lt.UserData.MaxAchievedMapId);
+        var cached = new UserData(new ByteStream(Convert.FromBase64String(PlayerPrefs.GetString("offlineaccount")), false));
+        Assert.Equal(3, cached.StageScores[1][MapModes.Normal]);
+
+        var begun = new System.Collections.Generic.List<bool>();
+        lt.Game.BeginStageCompleted += (ok, mode, stage) => begun.Add(ok);
+        lt.Game.BeginStage(MapModes.Normal, 3);
+        Assert.Equal(new[] { false }, begun);
+
+        lt.Game.AchievementProgress("a1", 1);
+        lt.Game.AchievementProgress("a1", 2);
+        Assert.Equal(2, lt.OfflineChanges.OfType<OfflineAchievementUnlockedChange>().Single(change => change.AchievementId == "a1").AchievementProgress);
+
+        var bought = new System.Collections.Generic.List<bool>();
+        lt.Game.BuyItemFromArmoryCompleted += (ok, item, slot) => bought.Add(ok);
+        var gold = lt.UserData.Gold;
+        lt.Game.BuyItemFromArmory(lt.Items.Keys.First(), PaymentTypes.Gold);
+        Assert.Equal(new[] { false }, bought);
+        Assert.Equal(LegendaryLibrary.Photon.Operations.ErrorCode.NotAvailableInOfflineMode.ToString(), lt.Game.LatestError);
+        Assert.Equal(gold, lt.UserData.Gold);
     }
 }

@@ -194,9 +194,9 @@ public class ProfileController : MonoBehaviour
             EnemiesKilledValueLabel.text = ProfileData.KilledEnemyCount.ToString();
             MaxDamageValueLabel.text = ProfileData.MaxDamage.ToString();
 
-            // SkillTypes.None means no skill recorded; any other value must be a key in
+            // 0 means no skill recorded, as in OthersProfile; any other value must be a key in
             // LT.SkillInfos.
-            if (ProfileData != null && ProfileData.MostUsedSkill != (int)SkillTypes.None)
+            if (ProfileData != null && ProfileData.MostUsedSkill != 0)
             {
                 MostUsedSkillValueLabel.text = Loc.Get(LT.SkillInfos[ProfileData.MostUsedSkill].SkillName);
             }

@@ -993,11 +993,15 @@ namespace Assets.Scripts.GUI.Map
             }
 
             // Online mode waits for the energy animation. Other modes close the Eternal status
-            // window first and continue in MapControllerBeginStage_WindowClosed. This relies on a
-            // WindowClosed event being raised, even if the window was not open.
+            // window first and continue in MapControllerBeginStage_WindowClosed, at once when it
+            // is not open.
             if (LT.Game is OnlineMode)
             {
                 LT.CommonUIController.EnergyPanelController.StartDecreaseEnergyAnimation();
+            }
+            else if (!WindowController.Instance.IsWindowOpened(WindowIdentifiers.EternalStatus))
+            {
+                MapControllerBeginStage_WindowClosed(null);
             }
             else
             {
