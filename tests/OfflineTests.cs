@@ -22,8 +22,8 @@ public class OfflineTests : IDisposable
     }
 
     /// <summary>
-    /// A user with a Gladiator and a Priest on the party logs in; once the account is cached the
-    /// network drops, the user closes the connection message and takes the go-offline button.
+    /// A user with a Gladiator and a Priest on the party logs in; once the account is cached and the
+    /// menu's first requests are sent, the network drops; the user closes the connection message and takes the go-offline button.
     /// </summary>
     static ServerUser GoOffline(string name)
     {
@@ -31,7 +31,8 @@ public class OfflineTests : IDisposable
             .Select(type => new Hero(ServerHost.Users.Data.Settings.Characters[(int)type], type.ToString()) { IsOnParty = true })
             .ToDictionary(hero => hero.CharacterId));
         var lt = LegendaryTeam.Instance;
-        Assert.True(EngineHost.RunUntil(() => PlayerPrefs.HasKey("offlineaccount"), 400));
+        EngineHost.Run(400); // the account cached (2 s on the main menu), the notification setting sent (5 s)
+        Assert.True(PlayerPrefs.HasKey("offlineaccount"));
         PhotonServerRegistry.NetworkDown = true;
         Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.InformationScreen), 600));
         Jobs.Tap(lt.InformationScreenController.ButtonCenter);
@@ -118,6 +119,7 @@ public class OfflineTests : IDisposable
         var user = GoOffline("offline3");
         var lt = LegendaryTeam.Instance;
         Jobs.Tap(lt.CommonUIController.ButtonGoOnline.GetComponent<Button_Game_GoOnline>());
+        EngineHost.RunUntil(() => lt.Game is OfflineMode && lt.CommonUIController.ButtonGoOnline.activeInHierarchy, 600);
         Assert.True(EngineHost.RunUntil(() => lt.Game is OfflineMode && lt.CommonUIController.ButtonGoOnline.activeInHierarchy, 600));
 
         PhotonServerRegistry.NetworkDown = false;
