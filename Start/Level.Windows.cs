@@ -77,6 +77,7 @@ public static partial class Program
             Fill(Part<MapFacebookFriends>(flag.transform), 1);
         }
         Button<Button_MapDifficultySelection>(map);
+        TapArea<Assets.Scripts.GUI.Map.Button_Map_ZoomOut>(lt.MapController.ZoomOutButtonGameObject.transform);
         var difficulty = lt.MapController.DifficultySelectionController;
         difficulty.name = "MapDifficultySelection";
         difficulty.PveDifficultySelectionTransform.name = "PVEDifficultySelection";

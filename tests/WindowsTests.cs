@@ -120,6 +120,7 @@ public class WindowsTests
         Assert.Equal(LegendaryTeamWindows.Map, lt.CurrentWindow);
         Jobs.Tap<Button_MapDifficultySelection>();
         Jobs.Tap(Jobs.Find<Button_Map_SelectDifficulty>().transform.parent.GetComponentsInChildren<Button_Map_SelectDifficulty>().First(button => button.DifficultyMode == MapModes.Normal));
+        Jobs.Tap(WindowController.Instance.CloseButtonTransform);
         Assert.Equal(MapModes.Normal, lt.MapController.SelectedStageDifficulty);
         Jobs.Tap(lt.MapController.ClickableWaypoints[2].ClickArea.transform);
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.LevelSelection));
