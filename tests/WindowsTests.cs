@@ -57,7 +57,9 @@ public class WindowsTests
         Assert.False(lt.AudioController.BackgroundAudioSource.enabled);
         Assert.Equal(0.25f, lt.AudioController.GuiAudioSource.volume);
 
-        // The program starts again on the same device.
+        // The user logs out, and the program starts again on the same device.
+        Jobs.Tap<SettingsMenu_Button_Logout>();
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning), 600));
         EngineHost.Reset();
         Jobs.ForgetStatics();
         typeof(Loc).GetField("i", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, PanLocManager.Instance);
