@@ -134,4 +134,56 @@ public class WindowsTests
         Assert.Equal((2, MapModes.Normal, energy), (user.Data.LastPlayedMapId, user.Data.LastPlayedMapMode, user.Data.Energy));
         Assert.Equal(energy, lt.UserData.Energy);
     }
+
+    // The tutorial's next-text tap: the first completes the text being written, the next one asks for the next text.
+    static void NextText()
+    {
+        Jobs.Tap(Jobs.Find<Button_Tutorial_FinishTextWrite>());
+        Jobs.Tap(Jobs.Find<Button_Tutorial_FinishTextWrite>(), 200);
+    }
+
+    [Fact]
+    public void NewDevicesTutorial_SkippedByItsButton_IsKeptOnTheServerAndGoesOnAtTheNextLogIn()
+    {
+        var lt = Jobs.Boot(null);
+        Assert.True(EngineHost.RunUntil(() => lt.TutorialController != null && lt.TutorialController.TutorialInstructions.TutorialText.text == Loc.Tutorial_GiveFirstInformation_1, 600));
+        NextText();
+        var tutorial = lt.TutorialController;
+        Assert.Equal(TutorialSteps.RescuePriest, lt.CurrentTutorialStep);
+        Assert.Equal(Loc.Tutorial_GiveFirstInformation_2, tutorial.TutorialInstructions.TutorialText.text);
+
+        // The skip asks first; with no account yet, yes leads to the log-in window, where the player registers.
+        Jobs.Tap<Button_Tutorial_SkipTutorial>();
+        Assert.Equal(InformationScreenTypes.Confirmation, lt.InformationScreenController.CurrentScreen);
+        Jobs.Tap(lt.InformationScreenController.ButtonLeft);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.Login));
+        Jobs.Tap<Button_AuthorizationMenu_OpenRegistrationMenu>();
+        var form = Jobs.Find<Button_AuthorizationMenu_RegisterWithEmail>();
+        form.InputUsername.value = "Newcomer";
+        form.InputPassword.value = "secret1";
+        form.InputEmail.value = "newcomer@example.org";
+        Jobs.Tap(form);
+        Assert.True(EngineHost.RunUntil(() => lt.IsUserDataEventListenedSuccessfully && tutorial.gameObject.activeInHierarchy && tutorial.TutorialInstructions.gameObject.activeInHierarchy, 1000));
+        var user = ServerHost.Users.FindByName("newcomer");
+        Assert.Equal((byte)TutorialSteps.SkipCombatOfTutorial, user.Data.CurrentTutorialStep);
+        Assert.Equal((TutorialSteps.GiveBasicMapInfo, 0), (tutorial.CurrentTutorialStep, tutorial.CurrentTutorialStepPoint));
+        Assert.NotNull(AchievementController.Current); // past the skip, the achievements are kept
+
+        // The map lesson's two texts, then the pointer at the campaign button; a log-out on the way leaves it.
+        NextText();
+        NextText();
+        Assert.True(tutorial.PointerSprite.gameObject.activeInHierarchy);
+        Assert.Same(lt.MainMenuController.CampaignButton.transform, tutorial.TargetObjectTransform);
+        Jobs.Tap(Opener(WindowIdentifiers.MainMenuGeneralSettings));
+        Jobs.Tap<SettingsMenu_Button_Logout>();
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning), 600));
+        Assert.False(tutorial.gameObject.activeSelf);
+
+        // The next log-in (the server keeps the step) goes on with the map lesson, not from the start.
+        var step = user.Data.CurrentTutorialStep;
+        Jobs.LogIn("newcomer", again => again.Data.CurrentTutorialStep = step);
+        lt = LegendaryTeam.Instance;
+        Assert.Equal(TutorialSteps.GiveBasicMapInfo, lt.TutorialController.CurrentTutorialStep);
+        Assert.Equal(Loc.Tutorial_GiveBasicMapInfo_2, lt.TutorialController.TutorialInstructions.TutorialText.text);
+    }
 }
