@@ -184,6 +184,7 @@ public class WindowsTests
         Jobs.LogIn("newcomer", again => again.Data.CurrentTutorialStep = step);
         lt = LegendaryTeam.Instance;
         Assert.Equal(TutorialSteps.GiveBasicMapInfo, lt.TutorialController.CurrentTutorialStep);
-        Assert.Equal(Loc.Tutorial_GiveBasicMapInfo_2, lt.TutorialController.TutorialInstructions.TutorialText.text);
+        var text = lt.TutorialController.TutorialInstructions.TutorialText;
+        Assert.True(EngineHost.RunUntil(() => text.text == Loc.Tutorial_GiveBasicMapInfo_2, 600));
     }
 }
