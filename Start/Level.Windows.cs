@@ -28,7 +28,7 @@ public static partial class Program
     static T TapArea<T>(Transform node) where T : Component
     {
         node.gameObject.AddComponent<UISprite>();
-        node.gameObject.AddComponent<BoxCollider>();
+        if (node.GetComponent<BoxCollider>() == null) node.gameObject.AddComponent<BoxCollider>();
         return Add<T>(node.gameObject);
     }
 
@@ -94,8 +94,7 @@ public static partial class Program
             levels.EnemyItemList.Add(Filled<LevelSelection_EnemyItem>(levels.EnemySpritesContainer.transform));
             levels.RewardsItemList.Add(Filled<LevelSelection_RewardItem>(levels.transform));
         }
-        levels.FightButton.AddComponent<UISprite>();
-        Add<Button_LevelSelection_Fight>(levels.FightButton);
+        TapArea<Button_LevelSelection_Fight>(levels.FightButton.transform);
     }
 
     static void OpenChildWindowButton(Transform parent, WindowIdentifiers target, VisibleResourceBars bars)
