@@ -13,9 +13,6 @@ public static partial class Program
         Button<Button_AuthorizationMenu_Login>(registration);
         Button<Button_AuthorizationMenu_RegisterWithEmail>(registration);
         Fill(Part<RegistrationMenuController>(registration), 1);
-        var openSettings = Button<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>(lt.MainMenuController.transform);
-        openSettings.TargetWindow = WindowIdentifiers.MainMenuGeneralSettings;
-        openSettings.VisibleResourceBars = VisibleResourceBars.Currency;
         var settings = lt.MainMenuController.SettingsWindow;
         Add<SettingsMenu_Button_Logout>(settings.ButtonLogOut.gameObject);
         Button<Button_Settings_ConvertToStandaloneEmail>(settings.transform);

@@ -61,9 +61,11 @@ public static partial class Program
             || GameLoader.Instance == null && !lt.LoadingController.IsLoadingPanelOpened && lt.CurrentWindow == LegendaryTeamWindows.MainMenu && lt.MainMenuController.gameObject.activeInHierarchy;
     }
 
-    // The master server at the urladresses data file's address, the game server beside it; both read the data files as the client does.
+    // The master server at the urladresses data file's address, the game server beside it; both read the data files as the
+    // client does. The servers outlive the program: a start finds them running if an earlier start on this machine left them so.
     static void StartServer(string fileServerFolder)
     {
+        if (ServerHost.Running) return;
         var data = Path.Combine(fileServerFolder, "legendary_" + Environment, "1");
         Func<string, ByteStream> read = name => new ByteStream(File.ReadAllBytes(Path.Combine(data, name + ".bytes")), true);
         var master = UrlAddress.DeserializeDictionary(read("urladresses"))[Environment].MasterServer;
@@ -209,7 +211,12 @@ public static partial class Program
             Add<Button_InformationScreen_Respond>((button == InformationScreenButtons.Left ? screen.ButtonLeft : screen.ButtonRight).gameObject).ButtonType = button;
         }
         lt.ChatController.ChannelsToJoinOnConnect = new[] { "GlobalChat" + Environment };
-        lt.MainMenuController.CharacterPlaces = Enumerable.Range(0, 4).Select(i => Part<LevelInfoAnimation>(lt.MainMenuController.transform).transform).ToArray();
+        lt.MainMenuController.CharacterPlaces = Enumerable.Range(0, 4).Select(i =>
+        {
+            var place = Part<LevelInfoAnimation>(lt.MainMenuController.transform);
+            Fill(place, 1);
+            return place.transform;
+        }).ToArray();
         BuildOnline(lt);
         BuildWindows(lt);
         BuildGear(lt);

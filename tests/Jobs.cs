@@ -1,5 +1,6 @@
 // The job tests' way in: a new process of the program (a fresh data folder), booted by the start, then a user's taps.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -11,21 +12,31 @@ using Xunit;
 
 static class Jobs
 {
-    /// <summary>What a new process starts without: the game's static event handlers and its kept objects.</summary>
+    static Dictionary<FieldInfo, object> _atStart;
+
+    /// <summary>
+    /// What a new process starts with: the game's static fields as they were at the first call
+    /// (values, texts and empty references), no static event handlers and no kept objects.
+    /// </summary>
     public static void ForgetStatics()
     {
-        foreach (var type in typeof(LegendaryTeam).Assembly.GetTypes())
-            if (!type.ContainsGenericParameters)
-                foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (!field.IsInitOnly && !field.IsLiteral && (typeof(Delegate).IsAssignableFrom(field.FieldType) || typeof(Component).IsAssignableFrom(field.FieldType)))
-                        field.SetValue(null, null);
+        var fields = typeof(LegendaryTeam).Assembly.GetTypes().Where(type => !type.ContainsGenericParameters)
+            .SelectMany(type => type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            .Where(field => !field.IsInitOnly && !field.IsLiteral).ToList();
+        if (_atStart == null)
+            _atStart = fields.Where(field => field.FieldType.IsValueType || field.FieldType == typeof(string) || field.GetValue(null) == null)
+                .ToDictionary(field => field, field => field.GetValue(null));
+        foreach (var field in fields)
+            if (_atStart.ContainsKey(field)) field.SetValue(null, _atStart[field]);
+            else if (typeof(Delegate).IsAssignableFrom(field.FieldType) || typeof(Component).IsAssignableFrom(field.FieldType)) field.SetValue(null, null);
     }
 
-    /// <summary>A new device (nothing saved but the given tutorial token), as a new process of the program finds it.</summary>
+    /// <summary>A new device (nothing saved but the given tutorial token), as a new process of the program finds it, and a new server.</summary>
     public static void Device(string tutorialToken)
     {
         EngineHost.ResourcesFolder = Path.Combine(Program.AssetsFolder, "Resources");
         EngineHost.Reset();
+        ServerHost.Stop(); // and a server of its own
         EngineHost.DataFolder = Directory.CreateTempSubdirectory("job").FullName;
         ForgetStatics();
         if (tutorialToken != null) PlayerPrefs.SetString("tutorial.json", tutorialToken);

@@ -91,7 +91,7 @@ public class OnlineTests
         logIn.InputPassword.value = "wrong1";
         Jobs.Tap(logIn, 200);
         Assert.Equal("AuthenticationFailed", LT.Game.LatestError);
-        Assert.Equal(InformationScreenTypes.Information, LT.InformationScreenController.CurrentScreen);
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.InformationScreen)); // before any tutorial step is known, no message
         Assert.Null(LT.UserData);
     }
 }

@@ -48,6 +48,9 @@ namespace LegendaryServer
             PhotonServerRegistry.Register(gameAddress, Game);
         }
 
+        /// <summary>Whether a master and a game server are registered (Stop ends them).</summary>
+        public static bool Running { get { return _masterAddress != null; } }
+
         public static void Stop()
         {
             if (_masterAddress != null) PhotonServerRegistry.Unregister(_masterAddress);
