@@ -217,7 +217,7 @@ public abstract class GameMode : MonoBehaviour
     #region Equipment : Inventory
 
     /// <summary>
-    /// Moves an inventory item into the first free equipment-side slot of the hero. The hero is
+    /// Takes a worn item (sourcePosition: its item type) off into the hero's first free bag slot. The hero is
     /// looked up by using the character type's numeric value as an index into Heroes, so that order
     /// must match the enum.
     /// </summary>
@@ -228,7 +228,7 @@ public abstract class GameMode : MonoBehaviour
         var availableSlots = FindEmptySlots(LegendaryTeam.Instance.Heroes[(int)character], 1);
         if (availableSlots != null)
         {
-            MoveInventoryItem(character, ItemPlace.Inventory, sourcePosition, ItemPlace.Equipment, availableSlots.Dequeue());
+            MoveInventoryItem(character, ItemPlace.Equipment, sourcePosition, ItemPlace.Inventory, availableSlots.Dequeue());
         }
         else
         {
