@@ -73,6 +73,8 @@ public static partial class Program
             Items = Item.DeserializeDictionary(read("items")),
             Stages = Stage.DeserializeDictionary(read("maps")),
             DailyRewards = new[] { (100, 0), (200, 0), (300, 0), (400, 0), (500, 5) }, // as the DailyReward_Reward_ texts name them
+            Achievements = LegendaryLibrary.Models.General.AchievementsData.BaseAchievement.DeserializeDictionary(read("achievements")),
+            PromoCodes = { { "WELCOME", new LegendaryLibrary.Models.General.SocialData.Gift { GiftType = LegendaryLibrary.Models.General.SocialData.GiftTypes.Gold, Amount = 500 } } }, // the host's promo code
         });
     }
 

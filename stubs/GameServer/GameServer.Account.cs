@@ -1,12 +1,16 @@
-// Stand-in for the game's game server: account, profile and ranking operations.
+// Stand-in for the game's game server: account, profile, ranking, achievement and promo code operations.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using LegendaryLibrary;
 using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
+using LegendaryLibrary.Models.General.AchievementsData;
 using LegendaryLibrary.Models.General.OfflineChanges;
+using LegendaryLibrary.Models.General.Notifications;
 using LegendaryLibrary.Models.General.ProfileData;
+using LegendaryLibrary.Models.General.RewardData;
+using LegendaryLibrary.Models.General.SocialData;
 using LegendaryLibrary.Photon.Events;
 using LegendaryLibrary.Photon.Operations;
 
@@ -137,16 +141,72 @@ namespace LegendaryServer
         }
 
         /// <summary>
-        /// Marks the reward as taken (-2, as the client does); the rewards themselves are not in
-        /// the data the server reads, so the balances come back unchanged.
+        /// Pays a completed (-1) achievement's reward, as its data names it, and marks it taken
+        /// (-2, as the client does); one not completed, or taken before, is refused.
         /// </summary>
-        private static void ClaimAchievementReward(Call c)
+        private void ClaimAchievementReward(Call c)
         {
             var achievementId = c.Text(ParameterCode.AchievementId);
+            BaseAchievement achievement;
+            int progress;
+            if (Data.Achievements == null || !Data.Achievements.TryGetValue(achievementId, out achievement))
+            {
+                c.Refuse(ErrorCode.InvalidAchievementID);
+                return;
+            }
+            c.Data.AchievementProgress.TryGetValue(achievementId, out progress);
+            if (progress != -1)
+            {
+                c.Refuse(progress == -2 ? ErrorCode.AchievementRewardNA : ErrorCode.AchievementIncomplete);
+                return;
+            }
+            Grant(c.Data, achievement.RewardType, achievement.RewardAmount);
             c.Data.AchievementProgress[achievementId] = -2;
             c.Set(LocalParameterCode.AchievementId, achievementId);
             c.SetCurrency();
             c.SetEnergy();
+        }
+
+        private static void Grant(UserData data, GiftTypes type, int amount)
+        {
+            if (type == GiftTypes.Gold) data.Gold += amount;
+            if (type == GiftTypes.Crystal) data.Crystal += amount;
+            if (type == GiftTypes.Energy) data.Energy += amount;
+        }
+
+        /// <summary>
+        /// A code the host gives is taken once a user: its reward is added and sent after the
+        /// answer as the client hears resources the server grants (an auto-claimed reward
+        /// notification). An unknown code is InvalidPromoCode, a used one PromoCodeAlreadyUsed.
+        /// </summary>
+        private void ClaimPromoCode(Call c)
+        {
+            var code = c.Text(ParameterCode.PromoCode) ?? "";
+            Gift reward;
+            if (!Data.PromoCodes.TryGetValue(code, out reward))
+            {
+                c.Refuse(ErrorCode.InvalidPromoCode);
+                return;
+            }
+            if (!c.User.UsedPromoCodes.Add(code))
+            {
+                c.Refuse(ErrorCode.PromoCodeAlreadyUsed);
+                return;
+            }
+            var data = c.Data;
+            Grant(data, reward.GiftType, reward.Amount);
+            var bs = new ByteStream();
+            bs.AddInt32(data.Gold);
+            bs.AddInt32(data.Crystal);
+            bs.AddInt32(data.Energy);
+            bs.AddInt64(data.LastEnergyCalculationTime.Ticks);
+            bs.AddInt64(DateTime.UtcNow.Ticks);
+            bs.AddBytes(reward.Serialize());
+            var package = new InGameNotificationPackage { Type = InGameNotificationTypes.AutoclaimedReward, Data = new AutoclaimedReward(new ByteStream(bs.ToArray())) };
+            c.Later.Add(() => SendEvent(c.Peer, EventCode.PUSH_CODE_ID, new Dictionary<byte, object>
+            {
+                { (byte)LocalParameterCode.NotificationMessage, package.Serialize() }
+            }));
         }
 
         private static void ConvertToFacebook(Call c)

@@ -159,6 +159,7 @@ namespace LegendaryServer
                 case OperationCode.GetOpponentProfileDataRequest: OpponentProfile(c); break;
                 case OperationCode.GetTopPlayersRequest: TopPlayers(c); break;
                 case OperationCode.ClaimAchievementRewardRequest: ClaimAchievementReward(c); break;
+                case OperationCode.ClaimPromoCode: ClaimPromoCode(c); break;
                 case OperationCode.ConvertAccountToFacebookRequest: ConvertToFacebook(c); break;
                 case OperationCode.ConvertFacebookToAccountRequest: ConvertToAccount(c); break;
                 // Heroes

@@ -2,13 +2,15 @@
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using LegendaryLibrary.Models.General;
+using LegendaryLibrary.Models.General.AchievementsData;
 using LegendaryLibrary.Models.General.ItemData;
 using LegendaryLibrary.Models.General.MapData;
+using LegendaryLibrary.Models.General.SocialData;
 
 namespace LegendaryServer
 {
     /// <summary>
-    /// The game's data files that the server reads like the client does (gamesettings, items, maps).
+    /// The game's data files that the server reads like the client does (gamesettings, items, maps, achievements).
     /// Operations whose price or reward comes from a missing part answer MisconfiguredGameConstant.
     /// </summary>
     public sealed class GameData
@@ -21,6 +23,10 @@ namespace LegendaryServer
         /// data files hold none, so the host's settings give them.
         /// </summary>
         public (int Gold, int Crystal)[] DailyRewards = new (int, int)[0];
+        /// <summary>The achievements data file, whose rewards a claim pays.</summary>
+        public Dictionary<string, BaseAchievement> Achievements;
+        /// <summary>The promo codes and each one's reward; the data files hold none, so the host gives them.</summary>
+        public Dictionary<string, Gift> PromoCodes = new Dictionary<string, Gift>();
     }
 
     /// <summary>

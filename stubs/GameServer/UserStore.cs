@@ -30,6 +30,7 @@ namespace LegendaryServer
         public List<Mail> Mails = new List<Mail>();
         public List<ActivityFeedItem> Activities = new List<ActivityFeedItem>();
         public List<LegendaryLibrary.Models.General.RewardData.Reward> Gifts = new List<LegendaryLibrary.Models.General.RewardData.Reward>();
+        public HashSet<string> UsedPromoCodes = new HashSet<string>();
         public int WaitingItemId = -1;
         public int PlayingMapId;
         public MapModes PlayingMapMode;
