@@ -1,0 +1,160 @@
+// The start's main level, gear-store-rewards area: the vault's and armory's slots, tabs and buttons, the item upgrade's gems, skills, consul, store, promo code, wheel, Yang's chest, daily reward and goals; the heroes' vault figures (Characters_GUI/<type>_GUI).
+using System;
+using System.Linq;
+using Assets.Scripts.GUI.MainMenu.YangsChest;
+using Assets.Scripts.GUI.Window;
+using LegendaryLibrary.Models.Documents.User;
+using LegendaryLibrary.Models.General;
+using LegendaryLibrary.Models.General.ItemData;
+using UnityEngine;
+
+public static partial class Program
+{
+    static partial void BuildGear(LegendaryTeam lt)
+    {
+        lt.ChatController.ChannelsToJoinOnConnect = new[] { "GlobalChat" }; // TEMP social's
+        // The main menu's buttons to the gear windows.
+        var menu = lt.MainMenuController;
+        menu.VaultButton.TargetWindow = LegendaryTeamWindows.Vault;
+        menu.ArmoryButton.TargetWindow = LegendaryTeamWindows.Armory;
+        menu.ConsulButton.TargetWindow = LegendaryTeamWindows.Consul;
+        menu.GoalsButton.TargetWindow = LegendaryTeamWindows.Goals;
+        menu.SkillsButton.TargetWindow = LegendaryTeamWindows.Skills;
+        Button<Button_MainMenu_WheelOfFortuneOpen>(menu.transform);
+        menu.YangsChestButtonAnimationController.transform.parent = menu.YangsChestButton.transform;
+        var addCrystal = Add<Button_CommonUI_AddCurrency>(lt.CommonUIController.ButtonAddCrystal);
+        addCrystal.gameObject.AddComponent<UISprite>();
+        addCrystal.CurrencyType = PaymentTypes.Crystal;
+
+        // The bag's slot (a prefab the vault and armory fill their grids with), the vault's worn
+        // gear slots, the armory's shelf and its two tabs; each grid in a scroll view.
+        var root = lt.InventorySystemRoot;
+        root.InventorySlot = Slot(GearPrefab<InventorySystemDragDropSlot>("Prefabs/InventorySlot"), SlotTypes.Storage, 0).transform;
+        foreach (ItemTypes type in new[] { ItemTypes.Helmet, ItemTypes.Chest, ItemTypes.Hand, ItemTypes.Leg, ItemTypes.Weapon, ItemTypes.Neck, ItemTypes.OffHandRange })
+        {
+            var slot = Slot(Part<InventorySystemDragDropSlot>(lt.VaultController.transform), SlotTypes.Equipment, (int)type);
+            slot.ItemType = type;
+            slot.EquipmentSlotPlace = EquipmentSlotPlaces.Vault;
+        }
+        for (int id = 1; id <= 2; id++)
+            Slot(Part<InventorySystemDragDropSlot>(lt.ArmoryController.transform), SlotTypes.Store, id);
+        foreach (var container in new[] { lt.VaultController.InventorySlotsContainer, lt.ArmoryController.InventorySlotsContainer })
+        {
+            var scrollView = Node("ScrollView", container.parent).AddComponent<UIScrollView>();
+            container.parent = scrollView.transform;
+            container.gameObject.AddComponent<UIGrid>();
+        }
+        var tabs = Part<PanTabController>(lt.ArmoryController.transform);
+        foreach (var tag in new[] { "Campaign", "PvP" })
+        {
+            var tab = Part<PanTabObject>(tabs.transform);
+            tab.gameObject.AddComponent<BoxCollider>();
+            Fill(tab, 1);
+            tab.TabTag = tag;
+            tabs.TabObjects.Add(tab);
+        }
+        var avatars = lt.CommonUIController.AvatarPanelController;
+        avatars.AvatarIcons = Enumerable.Range(0, 4).Select(i => Button<Button_AvatarPanel_AvatarIcon>(avatars.transform)).ToArray();
+
+        var vault = lt.VaultController;
+
+        // The item upgrade's gems, on a centring scroll view, "no gem chosen yet".
+        vault.ItemUpgrade.CurrentUsedGemType = UpgradeGemTypes.Defective;
+        var gems = vault.ItemUpgrade.ItemUpgradeGemsWindow;
+        gems.CenterOnChild.gameObject.AddComponent<UIScrollView>();
+        gems.ProgressBar.gameObject.AddComponent<UISprite>();
+        gems.GemAmountLabels = Enumerable.Range(0, 3).Select(i => Node("GemAmount", gems.transform).AddComponent<UILabel>()).ToArray();
+        gems.Gems = new[] { UpgradeGemTypes.Tier1, UpgradeGemTypes.Tier2, UpgradeGemTypes.Tier3 }.Select(gemType =>
+        {
+            var gem = Part<ItemUpgrade_Gem_OnTheScene>(gems.CenterOnChild.transform);
+            gem.gameObject.AddComponent<BoxCollider>();
+            Fill(gem, 1);
+            gem.GemType = gemType;
+            gem.GemIndex = (int)gemType - 1;
+            return gem.gameObject.AddComponent<UICenterOnClick>().transform;
+        }).ToArray();
+
+        // Skills: an icon a skill, the reset button.
+        var skills = lt.SkillsController;
+        skills.SkillIcons = Enumerable.Range(0, 2).Select(i => Button<Button_Skills_SkillIcon>(skills.transform)).ToArray();
+        Add<Button_Skills_ResetSkills>(skills.ResetSkillsButtonTransform.gameObject).gameObject.AddComponent<UISprite>();
+        Fill(skills.ResetSkillsButtonTransform.GetComponent<Button_Skills_ResetSkills>(), 1);
+
+        // The consul's slider: a figure a hero.
+        var consul = lt.ConsulController;
+        consul.CharacterTransformList = Enumerable.Range(0, 8).Select(i => { var figure = Part<Consul_Character_Script>(consul.transform); Fill(figure, 1); return figure.transform; }).ToList();
+
+        // The store: its row prefab, the grid, the promo code's buttons.
+        var store = lt.StoreController;
+        store.SlotStoreObjectToCreate = GearPrefab<Button_Store_BuyItem>("Prefabs/StoreSlot").gameObject;
+        store.ContainerObject.AddComponent<UIGrid>();
+        Button<Button_Store_OpenPromeCode>(store.transform);
+        Button<Button_Store_ClaimPromeCode>(Window(WindowIdentifiers.PromoCodeWindow));
+
+        // The wheel: its collider on layer 21 under the pointer, the reward window shut until a
+        // prize comes, and the gesture manager that reads the touches.
+        var wheel = menu.WoFController;
+        wheel.WheelAnimation.gameObject.layer = 21;
+        wheel.WheelAnimation.GetComponent<BoxCollider>().size = Vector3.one * 10000;
+        wheel.RewardWindow.gameObject.SetActive(false);
+        Part<VallarixGestureManager>();
+
+        // Yang's chest: its row prefab with the claim button.
+        var chest = lt.YangsChestController;
+        var row = GearPrefab<YangsChestScrollViewItem>("Prefabs/YangsChestItem");
+        Add<Button_YangsChest_Claim>(row.ClaimButtonGameObject).gameObject.AddComponent<UISprite>();
+        Fill(row.ClaimButtonGameObject.GetComponent<Button_YangsChest_Claim>(), 2);
+        chest.YangsChestItemPrefab = row.transform;
+
+        // The daily reward's five days, each with its lock, check and label.
+        var daily = (Window_MainMenu_DailyReward)Level[typeof(Window_MainMenu_DailyReward)];
+        daily.DaySprites = Enumerable.Range(0, 5).Select(i => Node("Day" + (i + 1), daily.transform).AddComponent<UISprite>()).ToArray();
+        foreach (var day in daily.DaySprites) Node("Lock", day.transform);
+        daily.CheckSprites = daily.DaySprites.Select(day => Node("Check", day.transform).AddComponent<UISprite>()).ToArray();
+        daily.DayLabels = daily.DaySprites.Select(day => Node("Label", day.transform).AddComponent<UILabel>()).ToArray();
+
+        // Goals: the achievement banner's slider item, the rows' collect and share colliders, the
+        // list's cell height and clip region.
+        Part<AchievementSlider>(lt.CommonUIController.AchievementSlider.transform).name = "SliderItem";
+        var goals = lt.GoalsController.GoalsScrollView;
+        goals.Grid.cellHeight = 100;
+        goals.Panel.baseClipRegion = new Vector4(0, 0, 500, 500);
+
+        // The child windows of the gear area beyond the core's table.
+        var windows = Get<WindowController>();
+        windows.WindowsData = windows.WindowsData.Concat(new[]
+        {
+            new WindowData { WindowIdentifier = WindowIdentifiers.InsufficentFunds, WindowTransform = lt.InsufficentGold.transform, ChildLevel = 1 },
+        }).ToArray();
+    }
+
+    static partial void RegisterGearPrefabs()
+    {
+        // A hero's figure in the vault's item windows: its Spine skeleton.
+        foreach (var hero in new[] { "Gladiator", "Hunter", "Paladin", "Priest" })
+            GearPrefab<SkeletonAnimation>("Characters_GUI/" + hero + "_GUI");
+    }
+
+    // A prefab (out of the scene, where Resources.Load finds it) of the component, its fields filled, with a collider.
+    static T GearPrefab<T>(string path) where T : Component
+    {
+        var prefab = new GameObject(typeof(T).Name);
+        prefab.SetActive(false);
+        prefab.AddComponent<BoxCollider>();
+        var component = prefab.AddComponent<T>();
+        if (Own(typeof(T))) Fill(component, 1);
+        EngineHost.RegisterResource(path, prefab);
+        return component;
+    }
+
+    // A bag, worn gear or shelf slot, with its item icon.
+    static InventorySystemDragDropSlot Slot(InventorySystemDragDropSlot slot, SlotTypes type, int id)
+    {
+        Node("Icon_Item", slot.transform).AddComponent<UISprite>();
+        if (slot.GetComponent<BoxCollider>() == null) slot.gameObject.AddComponent<BoxCollider>();
+        if (slot.transform.root == _level) Fill(slot, 1);
+        slot.SlotType = type;
+        slot.ID = id;
+        return slot;
+    }
+}
