@@ -12,7 +12,6 @@ public static partial class Program
 {
     static partial void BuildGear(LegendaryTeam lt)
     {
-        lt.ChatController.ChannelsToJoinOnConnect = new[] { "GlobalChat" }; // TEMP social's
         // The main menu's buttons to the gear windows.
         var menu = lt.MainMenuController;
         menu.VaultButton.TargetWindow = LegendaryTeamWindows.Vault;
