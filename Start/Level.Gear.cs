@@ -79,16 +79,30 @@ public static partial class Program
         Add<Button_Skills_ResetSkills>(skills.ResetSkillsButtonTransform.gameObject).gameObject.AddComponent<UISprite>();
         Fill(skills.ResetSkillsButtonTransform.GetComponent<Button_Skills_ResetSkills>(), 1);
 
-        // The consul's slider: a figure a hero.
+        // The consul's slider: a figure a hero, centred by a tap, and the recruit button.
         var consul = lt.ConsulController;
-        consul.CharacterTransformList = Enumerable.Range(0, 8).Select(i => { var figure = Part<Consul_Character_Script>(consul.transform); Fill(figure, 1); return figure.transform; }).ToList();
+        consul.CenterOnChild.transform.parent = consul.ScrollView.transform;
+        consul.CharacterTransformList = Enumerable.Range(0, 8).Select(i =>
+        {
+            var figure = Part<Consul_Character_Script>(consul.CenterOnChild.transform);
+            figure.CharacterIndex = i < 4 ? i + 1 : 0; // Gladiator, Hunter, Paladin, Priest
+            figure.gameObject.AddComponent<BoxCollider>();
+            figure.gameObject.AddComponent<UICenterOnClick>();
+            return figure.transform;
+        }).ToList();
+        var recruit = Part<UIButton>(consul.transform);
+        recruit.name = "Button_Consul_Recruit";
+        recruit.onClick.Add(new EventDelegate(consul, "PurchaseHero"));
 
         // The store: its row prefab, the grid, the promo code's buttons.
         var store = lt.StoreController;
         store.SlotStoreObjectToCreate = GearPrefab<Button_Store_BuyItem>("Prefabs/StoreSlot").gameObject;
+        store.SlotStoreObjectToCreate.SetActive(false); // a row wakes once its product is set
         store.ContainerObject.AddComponent<UIGrid>();
         Button<Button_Store_OpenPromeCode>(store.transform);
-        Button<Button_Store_ClaimPromeCode>(Window(WindowIdentifiers.PromoCodeWindow));
+        var promoCode = Window(WindowIdentifiers.PromoCodeWindow);
+        Button<Button_Store_ClaimPromeCode>(promoCode);
+        promoCode.GetComponent<Window_Store_PromoCode>().LabelError.transform.parent = Node("ErrorPanel", promoCode).transform;
 
         // The wheel: its collider on layer 21 under the pointer, the reward window shut until a
         // prize comes, and the gesture manager that reads the touches.

@@ -202,7 +202,7 @@ namespace LegendaryServer
             bs.AddInt64(data.LastEnergyCalculationTime.Ticks);
             bs.AddInt64(DateTime.UtcNow.Ticks);
             bs.AddBytes(reward.Serialize());
-            var package = new InGameNotificationPackage { Type = InGameNotificationTypes.AutoclaimedReward, Data = new AutoclaimedReward(new ByteStream(bs.ToArray())) };
+            var package = new InGameNotificationPackage { Type = InGameNotificationTypes.AutoclaimedReward, Text = "", Data = new AutoclaimedReward(new ByteStream(bs.ToArray())) };
             c.Later.Add(() => SendEvent(c.Peer, EventCode.PUSH_CODE_ID, new Dictionary<byte, object>
             {
                 { (byte)LocalParameterCode.NotificationMessage, package.Serialize() }
