@@ -106,6 +106,8 @@ public class GearTests
         });
         var lt = LegendaryTeam.Instance;
         Jobs.Tap(lt.MainMenuController.ArmoryButton);
+        foreach (var tab in new[] { "PvP", "Campaign" }) // the shelf shows a tab's items
+            Jobs.Tap(lt.ArmoryController.GetComponentsInChildren<PanTabObject>().Single(t => t.TabTag == tab));
         Jobs.Tap(lt.InventorySystemRoot.StoreSlots.Find(s => s.ID == 1));
         Jobs.Tap<Button_Armory_LeftButton>();
         Assert.Equal(101, hero.Gear[ItemTypes.Chest].ItemId); // bought, and worn as the window's toggle asks
@@ -129,15 +131,20 @@ public class GearTests
         var user = Jobs.LogIn("gear", u =>
         {
             hero = GiveHero(u, CharacterTypes.Gladiator, 100);
-            u.Data.MaxAchievedMapId = 15;
+            u.Data.MaxAchievedMapId = 15; // the item upgrade opens from the fifteenth stage on
             u.Data.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1] = 1;
         });
         var lt = LegendaryTeam.Instance;
         Jobs.Tap(lt.MainMenuController.VaultButton);
         Jobs.Tap(BagSlot(1));
+        var dbg = "bag=" + WindowController.Instance.CurrentWindowIdentifier + " openup=" + Jobs.Find<Button_ItemUpgrade_OpenUpgrade>().gameObject.activeInHierarchy + " " + Jobs.Find<Button_ItemUpgrade_OpenUpgrade>().transform.parent.name;
         Jobs.Tap<Button_ItemUpgrade_OpenUpgrade>();
+        dbg += " cmp=" + WindowController.Instance.CurrentWindowIdentifier;
         Jobs.Tap(lt.VaultController.ItemUpgrade.ItemUpgradeGemsWindow.Gems[0]);
+        var g = lt.VaultController.ItemUpgrade.ItemUpgradeGemsWindow;
+        dbg += " gem=" + g.Gems[0].gameObject.activeInHierarchy + " active=" + g.ActiveGemType + " up=" + Jobs.Find<Button_ItemUpgrade_UpgradeItem>()?.gameObject.activeInHierarchy + " win=" + WindowController.Instance.CurrentWindowIdentifier;
         Jobs.Tap<Button_ItemUpgrade_UpgradeItem>();
+        System.IO.File.WriteAllText("/tmp/dbg.txt", dbg + " err=" + lt.Game.LatestError + " status=" + lt.VaultController.ItemUpgrade.CurrentUpgradeStatus + " info=" + lt.InformationScreenController.TwoLineText.text);
         Assert.Equal(0, user.Data.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1]); // the gem is spent, whether the item gains a level or not
         Assert.Equal(hero.Inventory[0].Level, lt.Heroes[1].Inventory[0].Level);
     }
