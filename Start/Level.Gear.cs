@@ -126,9 +126,7 @@ public static partial class Program
         daily.CheckSprites = daily.DaySprites.Select(day => Node("Check", day.transform).AddComponent<UISprite>()).ToArray();
         daily.DayLabels = daily.DaySprites.Select(day => Node("Label", day.transform).AddComponent<UILabel>()).ToArray();
 
-        // Goals: the achievement banner's slider item, the rows' collect and share colliders, the
-        // list's cell height and clip region.
-        Part<AchievementSlider>(lt.CommonUIController.AchievementSlider.transform).name = "SliderItem";
+        // Goals: the list's cell height and clip region.
         var goals = lt.GoalsController.GoalsScrollView;
         goals.Grid.cellHeight = 100;
         goals.Panel.baseClipRegion = new Vector4(0, 0, 500, 500);
