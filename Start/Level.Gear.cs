@@ -76,6 +76,7 @@ public static partial class Program
         // Skills: an icon a skill, the reset button.
         var skills = lt.SkillsController;
         skills.SkillIcons = Enumerable.Range(0, 2).Select(i => Button<Button_Skills_SkillIcon>(skills.transform)).ToArray();
+        Node("Count", menu.SkillsExclamation).AddComponent<UILabel>(); // the main menu's count of unspent points
         Add<Button_Skills_ResetSkills>(skills.ResetSkillsButtonTransform.gameObject).gameObject.AddComponent<UISprite>();
         Fill(skills.ResetSkillsButtonTransform.GetComponent<Button_Skills_ResetSkills>(), 1);
 
