@@ -131,20 +131,16 @@ public class GearTests
         var user = Jobs.LogIn("gear", u =>
         {
             hero = GiveHero(u, CharacterTypes.Gladiator, 100);
-            u.Data.MaxAchievedMapId = 15; // the item upgrade opens from the fifteenth stage on
+            u.Data.CurrentTutorialStep = (byte)TutorialSteps.Skipped; // the item upgrade opens past the tutorial (Ended stands below its step) and from the fifteenth stage on
+            u.Data.MaxAchievedMapId = 15;
             u.Data.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1] = 1;
         });
         var lt = LegendaryTeam.Instance;
         Jobs.Tap(lt.MainMenuController.VaultButton);
         Jobs.Tap(BagSlot(1));
-        var dbg = "bag=" + WindowController.Instance.CurrentWindowIdentifier + " openup=" + Jobs.Find<Button_ItemUpgrade_OpenUpgrade>().gameObject.activeInHierarchy + " " + Jobs.Find<Button_ItemUpgrade_OpenUpgrade>().transform.parent.name;
         Jobs.Tap<Button_ItemUpgrade_OpenUpgrade>();
-        dbg += " cmp=" + WindowController.Instance.CurrentWindowIdentifier;
         Jobs.Tap(lt.VaultController.ItemUpgrade.ItemUpgradeGemsWindow.Gems[0]);
-        var g = lt.VaultController.ItemUpgrade.ItemUpgradeGemsWindow;
-        dbg += " gem=" + g.Gems[0].gameObject.activeInHierarchy + " active=" + g.ActiveGemType + " up=" + Jobs.Find<Button_ItemUpgrade_UpgradeItem>()?.gameObject.activeInHierarchy + " win=" + WindowController.Instance.CurrentWindowIdentifier;
         Jobs.Tap<Button_ItemUpgrade_UpgradeItem>();
-        System.IO.File.WriteAllText("/tmp/dbg.txt", dbg + " err=" + lt.Game.LatestError + " status=" + lt.VaultController.ItemUpgrade.CurrentUpgradeStatus + " info=" + lt.InformationScreenController.TwoLineText.text);
         Assert.Equal(0, user.Data.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1]); // the gem is spent, whether the item gains a level or not
         Assert.Equal(hero.Inventory[0].Level, lt.Heroes[1].Inventory[0].Level);
     }
