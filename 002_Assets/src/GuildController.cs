@@ -188,6 +188,8 @@ public class GuildController : MonoBehaviour
             {GuildColors.Purple, new Color(0.25f, 0.176f, 0.223f)},
             {GuildColors.Pink, new Color(0.623f, 0.305f, 0.415f)},
             {GuildColors.White, new Color(0.701f, 0.701f, 0.698f)},
+            {GuildColors.Gold, new Color(0.831f, 0.686f, 0.216f)},
+            {GuildColors.DarkPurple, new Color(0.188f, 0.098f, 0.204f)},
 
             {GuildColors.LowOpacityBlue, new Color(0.145f, 0.2900f, 0.36f)},
             {GuildColors.LowOpacityGreen, new Color(0.631f, 0.80f, 0.4110f)},

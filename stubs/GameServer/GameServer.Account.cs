@@ -96,7 +96,8 @@ namespace LegendaryServer
                 PlatformUserID = data.PlatformUserID,
                 HighestLevelHero = summary.HighestLevelHero,
                 TeamScore = data.TeamScore,
-                UserGuildInfo = data.GuildInfo
+                UserGuildInfo = data.GuildInfo,
+                HeroSummaries = user.Heroes.ToDictionary(h => h.Key, h => new HeroSummary(new ByteStream(h.Value.Serialize()))) // a hero's document begins with its summary
             };
         }
 

@@ -296,6 +296,8 @@ namespace LegendaryServer
             {
                 AddMember(c.User, guild, GuildRanks.member);
                 GuildActivity(c, guild, GuildMemberActivityTypes.Join);
+                foreach (var member in guild.Members.Select(m => _users.Find(m.ProfileSummary.UserID)).Where(u => u != null && u != c.User))
+                    AddActivity(c, member, new GuildMemberActivity { GuildID = guild.GuildID, ProfileSummary = c.User.Summary(), GuildMemberActivityType = GuildMemberActivityTypes.Join, ActivityResult = GuildMemberActivityResultTypes.Accepted });
                 c.Set(ParameterCode.GuildData, guild.Serialize());
             }
         }
@@ -343,26 +345,59 @@ namespace LegendaryServer
 
         /// <summary>
         /// A member gives another member of their guild EnergyGiftReward energy, which waits a day
-        /// in the receiver's guild gifts.
+        /// in the receiver's guild gifts, once a day for each receiver
+        /// (GuildGift_SendGiftLimitationExpired, with the seconds since the last one as
+        /// RemainingTime, as the client reads it). Each gift brings the guild EnergyGiftReward
+        /// gift points; a level takes level * 750 points, as the guild profile's bar shows. The
+        /// receiver finds a GuildGiftActivity in the feed, told at once when on line.
         /// </summary>
         private void SendGuildGift(Call c)
         {
             var constants = Constants(c);
             if (constants == null) return;
             var receiver = _users.Find(c.Text(ParameterCode.UserID));
-            if (receiver == null || string.IsNullOrEmpty(c.Data.GuildInfo.GuildID) || receiver.Data.GuildInfo.GuildID != c.Data.GuildInfo.GuildID)
+            GuildProfile guild;
+            if (receiver == null || !_guilds.TryGetValue(c.Data.GuildInfo.GuildID ?? "", out guild) || receiver.Data.GuildInfo.GuildID != guild.GuildID)
             {
                 c.Refuse(ErrorCode.NotMemberOfGuild);
                 return;
             }
-            receiver.Gifts.Add(new Reward
+            var now = DateTime.UtcNow;
+            var last = receiver.Gifts.Select(g => g.Content as UserRewardContent)
+                .LastOrDefault(g => g != null && g.SourceType == RewardSourceType.GuildSupportGift && g.SenderSummary.UserID == c.User.Id && g.ExpiresAt > now);
+            if (last != null)
+            {
+                c.Refuse(ErrorCode.GuildGift_SendGiftLimitationExpired);
+                c.Set(ParameterCode.RemainingTime, (int)(now - last.ExpiresAt.AddDays(-1)).TotalSeconds);
+                return;
+            }
+            var gift = new Reward
             {
                 RewardID = Guid.NewGuid().ToString("N"),
                 ReceiverServerID = "",
                 ReceiverID = receiver.Id,
                 SourceType = RewardSourceType.GuildSupportGift,
-                Content = new UserRewardContent(constants.EnergyGiftReward, true, c.User.Summary(), DateTime.UtcNow.AddDays(1))
-            });
+                Content = new UserRewardContent(constants.EnergyGiftReward, true, c.User.Summary(), now.AddDays(1))
+            };
+            receiver.Gifts.Add(gift);
+            guild.GiftPoints += constants.EnergyGiftReward;
+            for (; guild.GiftPoints >= guild.GiftLevel * 750; guild.GiftLevel++) guild.GiftPoints -= guild.GiftLevel * 750;
+            c.Set(ParameterCode.GuildLevel, guild.GiftLevel);
+            c.Set(ParameterCode.GuildPoint, guild.GiftPoints);
+            AddActivity(c, receiver, new GuildGiftActivity { GuildID = guild.GuildID, Reward = gift });
+        }
+
+        /// <summary>An activity in the user's feed, sent to them at once (ActivityReceived) when on line.</summary>
+        private void AddActivity(Call c, ServerUser user, ActivityFeedItem activity)
+        {
+            activity.ActivityID = Guid.NewGuid().ToString("N");
+            activity.ActivityDate = DateTime.UtcNow;
+            user.Activities.Add(activity);
+            var package = new InGameNotificationPackage { Type = InGameNotificationTypes.ActivityReceived, Text = "", Data = activity };
+            c.Later.Add(() => SendEvent(user.GamePeer, EventCode.PUSH_CODE_ID, new Dictionary<byte, object>
+                {
+                    { (byte)LocalParameterCode.NotificationMessage, package.Serialize() }
+                }));
         }
 
         private static void GetGuildGifts(Call c)

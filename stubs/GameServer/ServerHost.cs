@@ -25,8 +25,8 @@ namespace LegendaryServer
 
     /// <summary>
     /// The entry point for the host and the tests: Start registers the master server at
-    /// masterAddress and the game server at gameAddress with the Photon stand-in; the master hands
-    /// gameAddress out to clients as the game server address.
+    /// masterAddress and the game server at gameAddress with the Photon stand-in (the master hands
+    /// gameAddress out to clients as the game server address), and opens the chat hub.
     /// </summary>
     public static class ServerHost
     {
@@ -46,6 +46,7 @@ namespace LegendaryServer
             Game = new GameServer(Users);
             PhotonServerRegistry.Register(masterAddress, Master);
             PhotonServerRegistry.Register(gameAddress, Game);
+            ExitGames.Client.Photon.Chat.ChatServerStandIn.Open();
         }
 
         public static void Stop()
@@ -53,6 +54,7 @@ namespace LegendaryServer
             if (_masterAddress != null) PhotonServerRegistry.Unregister(_masterAddress);
             if (_gameAddress != null) PhotonServerRegistry.Unregister(_gameAddress);
             _masterAddress = _gameAddress = null;
+            ExitGames.Client.Photon.Chat.ChatServerStandIn.Close();
         }
     }
 }

@@ -218,13 +218,15 @@ namespace ExitGames.Client.Photon.Chat
 
     /// <summary>
     /// The in-process chat hub that ChatClient connects to in place of a chat server. It is closed
-    /// until something opens it; Close disconnects every client (each hears of it in its next Service).
+    /// until something opens it; it keeps each channel's messages; Close disconnects every client
+    /// (each hears of it in its next Service) and forgets the channels.
     /// </summary>
     public static class ChatServerStandIn
     {
         private static readonly object Lock = new object();
         private static readonly List<ChatClient> Clients = new List<ChatClient>();
         private static readonly Dictionary<string, List<ChatClient>> Channels = new Dictionary<string, List<ChatClient>>();
+        private static readonly Dictionary<string, List<object>> History = new Dictionary<string, List<object>>();
 
         public static bool IsOpen { get; private set; }
 
@@ -243,6 +245,7 @@ namespace ExitGames.Client.Photon.Chat
                 clients = new List<ChatClient>(Clients);
                 Clients.Clear();
                 Channels.Clear();
+                History.Clear();
             }
             foreach (var client in clients)
                 client.DisconnectedByServer();
@@ -305,9 +308,22 @@ namespace ExitGames.Client.Photon.Chat
                 if (!Channels.TryGetValue(channelName, out subscribers))
                     return;
                 subscribers = new List<ChatClient>(subscribers);
+                if (!History.ContainsKey(channelName))
+                    History[channelName] = new List<object>();
+                History[channelName].Add(message);
             }
             foreach (var subscriber in subscribers)
                 subscriber.DeliverMessage(channelName, sender.UserId, message);
+        }
+
+        /// <summary>The messages published on the channel since the hub opened, oldest first, as they were given.</summary>
+        public static object[] Messages(string channelName)
+        {
+            lock (Lock)
+            {
+                List<object> messages;
+                return History.TryGetValue(channelName, out messages) ? messages.ToArray() : new object[0];
+            }
         }
 
         internal static void SendPrivate(ChatClient sender, string target, object message)
