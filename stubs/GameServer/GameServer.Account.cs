@@ -101,6 +101,14 @@ namespace LegendaryServer
             };
         }
 
+        /// <summary>The user's own profile, where no most used skill reads as SkillTypes.None (the others' profile reads 0).</summary>
+        private static void OwnProfile(Call c)
+        {
+            var profile = Profile(c.User);
+            profile.MostUsedSkill = (int)LegendaryLibrary.Models.General.SkillData.Skill.SkillTypes.None;
+            c.Set(LocalParameterCode.ProfileData, profile.Serialize());
+        }
+
         private void OpponentProfile(Call c)
         {
             var other = _users.Find(c.Text(ParameterCode.LoginId));

@@ -155,7 +155,7 @@ namespace LegendaryServer
                 case OperationCode.UpdateUserGameOptions: UpdateGameOptions(c); break;
                 case OperationCode.SyncOfflineChangesRequest: SyncOfflineChanges(c); break;
                 case OperationCode.PvPBlockUserRequest: BlockUser(c); break;
-                case OperationCode.GetProfileDataRequest: c.Set(LocalParameterCode.ProfileData, Profile(c.User).Serialize()); break;
+                case OperationCode.GetProfileDataRequest: OwnProfile(c); break;
                 case OperationCode.GetOpponentProfileDataRequest: OpponentProfile(c); break;
                 case OperationCode.GetTopPlayersRequest: TopPlayers(c); break;
                 case OperationCode.ClaimAchievementRewardRequest: ClaimAchievementReward(c); break;
