@@ -1,12 +1,20 @@
 // The start's main level, social-guild-arena area: the guild window with its tabs and panes, chat, inbox, gifts, activity feed, profiles, arena and rankings.
 using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
 using Assets.Scripts.GUI.Window;
+using Assets.Scripts.Models;
+using ExitGames.Client.Photon.Chat;
+using LegendaryLibrary;
+using Newtonsoft.Json;
 using UnityEngine;
 
 public static partial class Program
 {
     static partial void BuildSocial(LegendaryTeam lt)
     {
+        ServeChatHistory();
         var chat = lt.ChatController;
         chat.ChatAppId = "chat";
         chat.ChannelsToJoinOnConnect = new[] { "GlobalChat" + Environment };
@@ -75,5 +83,33 @@ public static partial class Program
     {
         if (widget.GetComponent<UIWidget>() == null) widget.gameObject.AddComponent<UISprite>();
         return widget.gameObject.AddComponent<T>();
+    }
+
+    static HttpListener _chatHistory;
+
+    // The chat server that urladresses' ChatServerUrl names (http://localhost:8642, beside the file
+    // server): a channel's history is the messages the chat hub holds for it, in the JSON that
+    // ChatController reads; a message sent to it is already on its channel.
+    static void ServeChatHistory()
+    {
+        if (_chatHistory != null) return;
+        _chatHistory = new HttpListener();
+        _chatHistory.Prefixes.Add("http://localhost:8642/message/");
+        try { _chatHistory.Start(); }
+        catch (HttpListenerException) { return; } // another start on this machine serves it
+        Task.Run(() =>
+        {
+            while (true)
+            {
+                var context = _chatHistory.GetContext();
+                var messages = ChatServerStandIn.Messages(context.Request.QueryString["ChannelName"] ?? "").Select(message => new ChatMessage(new ByteStream((byte[])message))).Select(message => new
+                {
+                    message.Channel, message.ChannelName, message.Rank, League = (int)message.League, message.MessageContent, message.PlatformUserID,
+                    message.GuildName, SentOn = message.SentOn.ToString("o"), UserID = message.UserId, message.UserName
+                });
+                context.Response.OutputStream.Write(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new { messages })));
+                context.Response.Close();
+            }
+        });
     }
 }

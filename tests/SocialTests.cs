@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.GUI.Window;
+using Assets.Scripts.Models;
 using ExitGames.Client.Photon;
+using ExitGames.Client.Photon.Chat;
 using LegendaryLibrary.Models.Documents.Guild;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Photon.Operations;
@@ -16,9 +18,11 @@ sealed class OtherPlayer : IPhotonPeerListener
     public readonly ServerUser User;
     public OperationResponse Response;
 
-    public OtherPlayer(string name)
+    public OtherPlayer(string name) : this(ServerHost.Users.Create(name, PlatformTypes.StandAlone)) { }
+
+    public OtherPlayer(ServerUser user)
     {
-        User = ServerHost.Users.Create(name, PlatformTypes.StandAlone);
+        User = user;
         User.Secret = "secret";
         User.Data.Gold = 1000;
         _peer = new PhotonPeer(this, ConnectionProtocol.Udp);
@@ -40,6 +44,31 @@ sealed class OtherPlayer : IPhotonPeerListener
     public void OnOperationResponse(OperationResponse operationResponse) { Response = operationResponse; }
     public void OnStatusChanged(StatusCode statusCode) { }
     public void OnEvent(EventData eventData) { }
+}
+
+/// <summary>A player's chat client beside the game's, on the chat hub.</summary>
+sealed class OtherChat : IChatClientListener
+{
+    public readonly ChatClient Client;
+
+    public OtherChat(string userId, string channel)
+    {
+        Client = new ChatClient(this);
+        Client.Connect("chat", "1.0", new AuthenticationValues(userId));
+        Client.Service();
+        Client.Subscribe(new[] { channel }, 0);
+        Client.Service();
+    }
+
+    public void DebugReturn(DebugLevel level, string message) { }
+    public void OnDisconnected() { }
+    public void OnConnected() { }
+    public void OnChatStateChange(ChatState state) { }
+    public void OnGetMessages(string channelName, string[] senders, object[] messages) { }
+    public void OnPrivateMessage(string sender, object message, string channelName) { }
+    public void OnSubscribed(string[] channels, bool[] results) { }
+    public void OnUnsubscribed(string[] channels) { }
+    public void OnStatusUpdate(string user, int status, bool gotMessage, object message) { }
 }
 
 [Collection("Engine")]
@@ -71,5 +100,43 @@ public class SocialTests
         var bob = new OtherPlayer("bob");
         Assert.Equal(0, bob.Send(OperationCode.JoinGuild, ParameterCode.GuildID, guild.GuildProfile.GuildID).ReturnCode);
         Assert.Equal("Knights", bob.User.Data.GuildInfo.GuildName);
+    }
+
+    /// <summary>Logs in a user who already leads a guild of the given name (made at the server side), with members as named.</summary>
+    static ServerUser LogInAsGuildLeader(string name, string guildName, out GuildProfile guild, params string[] members)
+    {
+        GuildProfile made = null;
+        var user = Jobs.LogIn(name, leader =>
+        {
+            var created = new OtherPlayer(leader).Send(OperationCode.CreateGuild, ParameterCode.GuildName, guildName, ParameterCode.IsPrivate, false);
+            made = new GuildProfile(new LegendaryLibrary.ByteStream((byte[])created.Parameters[(byte)ParameterCode.RawData]));
+            foreach (var member in members)
+                new OtherPlayer(member).Send(OperationCode.JoinGuild, ParameterCode.GuildID, made.GuildID);
+        });
+        guild = made;
+        return user;
+    }
+
+    [Fact]
+    public void GuildChatShowsTheChannelsHistoryAndTheSendersOwnMessage()
+    {
+        GuildProfile guild = null;
+        Jobs.LogIn("alice", user =>
+        {
+            var created = new OtherPlayer(user).Send(OperationCode.CreateGuild, ParameterCode.GuildName, "Knights", ParameterCode.IsPrivate, false);
+            guild = new GuildProfile(new LegendaryLibrary.ByteStream((byte[])created.Parameters[(byte)ParameterCode.RawData]));
+            var bob = new OtherPlayer("bob");
+            bob.Send(OperationCode.JoinGuild, ParameterCode.GuildID, guild.GuildID);
+            new OtherChat(bob.User.Id, guild.GuildID).Client.PublishMessage(guild.GuildID, new ChatMessage { ChannelName = guild.GuildID, UserName = "bob", UserId = bob.User.Id, MessageContent = "Welcome" }.Serialize());
+        });
+        Jobs.Tap<Button_MainMenu_GuildButton>();
+        var guildController = LT.GuildController;
+        Jobs.Tap(guildController.GuildTabController.TabObjects[2]);
+        Assert.True(EngineHost.RunUntil(() => LT.ChatController.ReturnGuildChatList().Any(m => m.MessageContent == "Welcome" && m.UserName == "bob"), 300));
+
+        guildController.GuildChatWindow.GuildChatInputField.value = "Hello guild";
+        Jobs.Tap<Button_GuildChat_Send_Message>();
+        Assert.True(EngineHost.RunUntil(() => LT.ChatController.GuildChatScrollView.Items != null && LT.ChatController.GuildChatScrollView.Items.Values.Any(row => row.ChatMessage != null && row.ChatMessage.MessageContent == "Hello guild"), 300));
+        Assert.Equal("alice", LT.ChatController.ReturnGuildChatList().First().UserName);
     }
 }
