@@ -6,6 +6,7 @@ using ExitGames.Client.Photon;
 using ExitGames.Client.Photon.Chat;
 using LegendaryLibrary.Models.Documents.Guild;
 using LegendaryLibrary.Models.General;
+using LegendaryLibrary.Models.General.Activity;
 using LegendaryLibrary.Photon.Operations;
 using LegendaryServer;
 using UnityEngine;
@@ -138,5 +139,65 @@ public class SocialTests
         Jobs.Tap<Button_GuildChat_Send_Message>();
         Assert.True(EngineHost.RunUntil(() => LT.ChatController.GuildChatScrollView.Items != null && LT.ChatController.GuildChatScrollView.Items.Values.Any(row => row.ChatMessage != null && row.ChatMessage.MessageContent == "Hello guild"), 300));
         Assert.Equal("alice", LT.ChatController.ReturnGuildChatList().First().UserName);
+    }
+
+    [Fact]
+    public void PlayerFindsAGuildJoinsItAndLeaves()
+    {
+        OtherPlayer bob = null;
+        GuildProfile owls = null;
+        Jobs.LogIn("alice", user =>
+        {
+            bob = new OtherPlayer("bob");
+            owls = new GuildProfile(new LegendaryLibrary.ByteStream((byte[])bob.Send(OperationCode.CreateGuild, ParameterCode.GuildName, "Owls", ParameterCode.IsPrivate, false).Parameters[(byte)ParameterCode.RawData]));
+        });
+        Jobs.Tap<Button_MainMenu_GuildButton>();
+        var list = LT.GuildController.GuildListWindowController.GuildListWindow;
+        list.GuildNameInput.value = "Owls";
+        Jobs.Tap<Button_Guild_GuildList_Search>();
+        Assert.True(EngineHost.RunUntil(() => list.GuildListScrollView.Items != null && list.GuildListScrollView.Items.Values.Any(row => row.gameObject.activeInHierarchy), 300));
+        Jobs.Tap(list.GuildListScrollView.Items.Values.First(row => row.gameObject.activeInHierarchy));
+        Assert.True(EngineHost.RunUntil(() => LT.GuildController.OtherGuildProfile != null, 300));
+
+        Jobs.Tap<Button_GuildProfile_JoinGuild>();
+        Assert.True(EngineHost.RunUntil(() => LT.GuildController.GuildProfile != null, 300));
+        Assert.Equal(owls.GuildID, ServerHost.Users.FindByName("alice").Data.GuildInfo.GuildID);
+        // The owner's feed tells of the join
+        var joined = Assert.IsType<GuildMemberActivity>(bob.User.Activities.Single());
+        Assert.Equal(GuildMemberActivityTypes.Join, joined.GuildMemberActivityType);
+        Assert.Equal("alice", joined.ProfileSummary.UserName);
+
+        Jobs.Tap<Button_GuildProfile_LeaveGuild>();
+        Assert.True(EngineHost.RunUntil(() => LT.GuildController.GuildProfile == null, 300));
+        Assert.True(string.IsNullOrEmpty(ServerHost.Users.FindByName("alice").Data.GuildInfo.GuildID));
+    }
+
+    /// <summary>Taps the left answer (OK) of the information screen's question.</summary>
+    static void Confirm()
+    {
+        Jobs.Tap(Jobs.Find<InformationScreenController>().ButtonLeft.GetComponent<Button_InformationScreen_Respond>());
+    }
+
+    [Fact]
+    public void LeaderMakesAMemberModeratorThenKicksHim()
+    {
+        GuildProfile guild;
+        LogInAsGuildLeader("alice", "Knights", out guild, "bob");
+        var bob = ServerHost.Users.FindByName("bob");
+        Jobs.Tap<Button_MainMenu_GuildButton>();
+        var players = LT.GuildController.GuildPlayerListWindow;
+        Jobs.Tap(LT.GuildController.GuildTabController.TabObjects[4]);
+        Assert.True(EngineHost.RunUntil(() => players.GuildPlayerListScrollView.Items != null && players.GuildPlayerListScrollView.Items.Values.Any(row => row.gameObject.activeInHierarchy), 300));
+        var row = players.GuildPlayerListScrollView.Items.Values.First(item => item.gameObject.activeInHierarchy);
+        Assert.Equal("bob", row.LabelUserName.text);
+
+        Jobs.Tap(row.ChangePlayerGuildRankButtonTransform.GetComponent<Button_GuildProfile_SetAsModerator>());
+        Confirm();
+        Assert.True(EngineHost.RunUntil(() => bob.Data.GuildInfo.GuildRank == GuildRanks.Moderator, 300));
+        Assert.Equal(GuildRanks.Moderator, row.GuildMemberSummary.ProfileSummary.GuildInfo.GuildRank);
+
+        Jobs.Tap(row.KickButtonTransform.GetComponent<Button_GuildProfile_KickFromGuild>());
+        Confirm();
+        Assert.True(EngineHost.RunUntil(() => string.IsNullOrEmpty(bob.Data.GuildInfo.GuildID), 300));
     }
 }
