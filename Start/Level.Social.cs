@@ -15,6 +15,14 @@ public static partial class Program
     static partial void BuildSocial(LegendaryTeam lt)
     {
         ServeChatHistory();
+        // The registration form's name field is its user name input: the form's answer to every
+        // confirmation (it never lets go of the event) selects it, and would throw before a guild
+        // rank change heard its own answer. (Online area's object; wired here until its file does.)
+        foreach (var register in _level.GetComponentsInChildren<Button_AuthorizationMenu_RegisterWithEmail>(true))
+            register.NameFieldTransform = register.InputUsername.transform;
+        // The controllers of the area that run from the start (the rest are windows).
+        foreach (var part in new Component[] { lt.ChatController, lt.OthersProfileScreenController })
+            part.gameObject.SetActive(true);
         var chat = lt.ChatController;
         chat.ChatAppId = "chat";
         chat.ChannelsToJoinOnConnect = new[] { "GlobalChat" + Environment };
@@ -27,16 +35,27 @@ public static partial class Program
         AddWindow(WindowIdentifiers.Profile, lt.ProfileController.transform);
         AddWindow(WindowIdentifiers.OthersProfile_FixedPoint, lt.OthersProfile.transform);
         Button<Button_MainMenu_GuildButton>(lt.MainMenuController.transform);
-        var panes = new Component[] { guild.GuildMainWindowController, guild.GuildListWindowController, guild.GuildChatWindow, guild.WaitingForApprovalListListWindow, guild.GuildPlayerListWindow, guild.GuildActivitiesWindow };
-        foreach (var part in panes.Concat(new Component[] { guild.GuildTabController, guild.FlagCustomizationController, guild.LabelCommonGuildTitle, guild.LabelCommonNoObjectTitle }))
+        Node("Count", lt.MainMenuController.GuildWaitingForApprovalExclamation).AddComponent<UILabel>();
+        foreach (var part in new Component[] { guild.GuildTabController, guild.FlagCustomizationController, guild.LabelCommonGuildTitle, guild.LabelCommonNoObjectTitle })
             part.transform.parent = guildWindow;
-        foreach (var pane in panes)
-        {
-            var tab = Tappable<PanTabObject>(guild.GuildTabController.transform);
-            tab.TabObjectTransform = pane.transform;
-            guild.GuildTabController.TabObjects.Add(tab);
-            pane.gameObject.SetActive(false);
-        }
+        Tabs(guild.GuildTabController, guildWindow, guild.GuildMainWindowController, guild.GuildListWindowController, Node("GuildChatTab", guildWindow).transform,
+            guild.WaitingForApprovalListListWindow, guild.GuildPlayerListWindow, guild.GuildActivitiesWindow);
+
+        // The main menu's left slide box, its window shown while it is open: guild chat, mail box,
+        // gift requests, gifts to claim and activities, one tab each.
+        var slide = lt.MainMenuLeftSlideBoxController;
+        slide.gameObject.SetActive(true);
+        slide.TabLocations = new Vector2[5];
+        var box = slide.WindowObject;
+        box.gameObject.SetActive(false);
+        slide.LeftSlideWindowTabController.transform.parent = box;
+        On<Button_MainMenu_LeftSlideBoxClose>(slide.CloseButtonTransform);
+        var inbox = lt.CommonUIController.InboxController;
+        var mailBox = Node("MailBoxTab", box).transform;
+        foreach (var part in new Component[] { inbox.MailBox, inbox.ReadMessage, inbox.ComposeMessage, inbox.InboxMessageScrollView, inbox.BiggerMessageSlot, inbox.ComposeMessageController })
+            part.transform.parent = mailBox;
+        var gifts = lt.CommonUIController.GiftController;
+        Tabs(slide.LeftSlideWindowTabController, box, guild.GuildChatWindow, mailBox, gifts.FacebookSendGiftScrollView, gifts.UserRewardClaimGiftScrollView, lt.CommonUIController.PlayerController.ActivityTabController);
 
         var list = guild.GuildListWindowController;
         On<Button_Guild_CreateGuildWindowOpen>(list.GuildListWindow.CreateGuildButton);
@@ -58,6 +77,20 @@ public static partial class Program
         chat.GuildChatInputField = guild.GuildChatWindow.GuildChatInputField;
         chat.GuildChatScrollView.transform.parent = guild.GuildChatWindow.transform;
         Button<Button_GuildChat_Send_Message>(guild.GuildChatWindow.transform);
+    }
+
+    // A tab strip's tabs, one for each pane (under the window that shows them), the panes shut until their tab is chosen.
+    static void Tabs(PanTabController strip, Transform window, params Component[] panes)
+    {
+        foreach (var pane in panes)
+        {
+            pane.transform.parent = window;
+            pane.gameObject.SetActive(false);
+            var tab = Tappable<PanTabObject>(strip.transform);
+            tab.TabObjectTransform = pane.transform;
+            Node("Count", tab.TabNotificationSprite.transform).AddComponent<UILabel>();
+            strip.TabObjects.Add(tab);
+        }
     }
 
     // A child window of the level, shut until opened.
@@ -87,14 +120,15 @@ public static partial class Program
 
     static HttpListener _chatHistory;
 
-    // The chat server that urladresses' ChatServerUrl names (http://localhost:8642, beside the file
-    // server): a channel's history is the messages the chat hub holds for it, in the JSON that
-    // ChatController reads; a message sent to it is already on its channel.
+    // The chat server that urladresses' ChatServerUrl names (http://localhost:8643, a port of its
+    // own beside the file server's, as its answers come from this process's chat hub): a channel's
+    // history is the messages the hub holds for it, in the JSON that ChatController reads; a
+    // message sent to it is already on its channel.
     static void ServeChatHistory()
     {
         if (_chatHistory != null) return;
         _chatHistory = new HttpListener();
-        _chatHistory.Prefixes.Add("http://localhost:8642/message/");
+        _chatHistory.Prefixes.Add("http://localhost:8643/message/");
         try { _chatHistory.Start(); }
         catch (HttpListenerException) { return; } // another start on this machine serves it
         Task.Run(() =>

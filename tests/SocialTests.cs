@@ -130,12 +130,10 @@ public class SocialTests
             bob.Send(OperationCode.JoinGuild, ParameterCode.GuildID, guild.GuildID);
             new OtherChat(bob.User.Id, guild.GuildID).Client.PublishMessage(guild.GuildID, new ChatMessage { ChannelName = guild.GuildID, UserName = "bob", UserId = bob.User.Id, MessageContent = "Welcome" }.Serialize());
         });
-        Jobs.Tap<Button_MainMenu_GuildButton>();
-        var guildController = LT.GuildController;
-        Jobs.Tap(guildController.GuildTabController.TabObjects[2]);
+        OpenLeftSlideBox();
         Assert.True(EngineHost.RunUntil(() => LT.ChatController.ReturnGuildChatList().Any(m => m.MessageContent == "Welcome" && m.UserName == "bob"), 300));
 
-        guildController.GuildChatWindow.GuildChatInputField.value = "Hello guild";
+        Jobs.Find<Window_Guild_GuildChat>().GuildChatInputField.value = "Hello guild";
         Jobs.Tap<Button_GuildChat_Send_Message>();
         Assert.True(EngineHost.RunUntil(() => LT.ChatController.GuildChatScrollView.Items != null && LT.ChatController.GuildChatScrollView.Items.Values.Any(row => row.ChatMessage != null && row.ChatMessage.MessageContent == "Hello guild"), 300));
         Assert.Equal("alice", LT.ChatController.ReturnGuildChatList().First().UserName);
@@ -170,6 +168,16 @@ public class SocialTests
         Jobs.Tap<Button_GuildProfile_LeaveGuild>();
         Assert.True(EngineHost.RunUntil(() => LT.GuildController.GuildProfile == null, 300));
         Assert.True(string.IsNullOrEmpty(ServerHost.Users.FindByName("alice").Data.GuildInfo.GuildID));
+    }
+
+    /// <summary>Opens the main menu's left slide box (guild chat, mail, gifts, activities) and waits for its window.</summary>
+    static MainMenu_LeftSlideBoxController OpenLeftSlideBox()
+    {
+        Jobs.Tap<Assets.Scripts.GUI.MainMenu.MainMenu_LeftSlideBox.Button_MainMenu_LeftSlideBoxOpen>();
+        var slide = LT.MainMenuLeftSlideBoxController;
+        Assert.True(EngineHost.RunUntil(() => slide.WindowObject.gameObject.activeInHierarchy, 300));
+        EngineHost.Run(10);
+        return slide;
     }
 
     /// <summary>Taps the left answer (OK) of the information screen's question.</summary>
