@@ -208,4 +208,39 @@ public class SocialTests
         Confirm();
         Assert.True(EngineHost.RunUntil(() => string.IsNullOrEmpty(bob.Data.GuildInfo.GuildID), 300));
     }
+
+    [Fact]
+    public void GuildMembersSendGiftsOnceADayAndTheReceiverClaimsOne()
+    {
+        GuildProfile guild;
+        var alice = LogInAsGuildLeader("alice", "Knights", out guild, "bob");
+        var bob = new OtherPlayer(ServerHost.Users.FindByName("bob"));
+        var gift = ServerHost.Users.Data.Settings.GameServerConstants.EnergyGiftReward;
+        Jobs.Tap<Button_MainMenu_GuildButton>();
+        var members = LT.GuildController.GuildMainWindowController.GuildProfileWindow.GuildProfileScrollView;
+        Assert.True(EngineHost.RunUntil(() => members.Items != null && members.Items.Values.Any(row => row.gameObject.activeInHierarchy && row.LabelUserName.text == "bob"), 300));
+        var bobsRow = members.Items.Values.First(row => row.gameObject.activeInHierarchy && row.LabelUserName.text == "bob");
+        Jobs.Tap(bobsRow.SupportButtonTransform.GetComponent<Button_GuildProfile_SendGiftToUser>());
+        Assert.True(EngineHost.RunUntil(() => bob.User.Gifts.Count == 1, 300));
+        // The answer's guild level and points reach the guild profile; the receiver's feed tells of the gift
+        Assert.True(EngineHost.RunUntil(() => LT.GuildController.GuildProfile.GiftPoints == gift, 300));
+        Assert.Equal(1, LT.GuildController.GuildProfile.GiftLevel);
+        Assert.Equal(bob.User.Gifts[0].RewardID, Assert.IsType<GuildGiftActivity>(bob.User.Activities.Single()).Reward.RewardID);
+
+        // Bob gives back, once a day
+        Assert.Equal(0, bob.Send(OperationCode.SendGuildGift, ParameterCode.UserID, alice.Id).ReturnCode);
+        Assert.Equal(2 * gift, (int)bob.Response.Parameters[(byte)ParameterCode.GuildPoint]);
+        Assert.Equal((short)ErrorCode.GuildGift_SendGiftLimitationExpired, bob.Send(OperationCode.SendGuildGift, ParameterCode.UserID, alice.Id).ReturnCode);
+        Assert.InRange((int)bob.Response.Parameters[(byte)ParameterCode.RemainingTime], 0, 60);
+
+        // The gift waits in alice's claim list
+        var slide = OpenLeftSlideBox();
+        Jobs.Tap(slide.LeftSlideWindowTabController.TabObjects[3]);
+        var claims = LT.CommonUIController.GiftController.UserRewardClaimGiftScrollView;
+        Assert.True(EngineHost.RunUntil(() => claims.Items != null && claims.Items.Values.Any(row => row.gameObject.activeInHierarchy), 300));
+        var energy = alice.Data.Energy;
+        Jobs.Tap(claims.Items.Values.First(row => row.gameObject.activeInHierarchy));
+        Assert.True(EngineHost.RunUntil(() => alice.Gifts.Single().IsClaimed, 300));
+        Assert.Equal(energy + gift, alice.Data.Energy);
+    }
 }
