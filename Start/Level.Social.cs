@@ -52,8 +52,23 @@ public static partial class Program
         On<Button_MainMenu_LeftSlideBoxClose>(slide.CloseButtonTransform);
         var inbox = lt.CommonUIController.InboxController;
         var mailBox = Node("MailBoxTab", box).transform;
-        foreach (var part in new Component[] { inbox.MailBox, inbox.ReadMessage, inbox.ComposeMessage, inbox.InboxMessageScrollView, inbox.BiggerMessageSlot, inbox.ComposeMessageController })
+        var compose = inbox.ComposeMessageController;
+        inbox.ComposeMessage = compose.transform;
+        foreach (var part in new Component[] { inbox.MailBox, inbox.ReadMessage, compose })
             part.transform.parent = mailBox;
+        inbox.InboxMessageScrollView.transform.parent = inbox.MailBox;
+        Button<ComposeMessage_ButtonCompose>(inbox.MailBox);
+        var message = inbox.InboxMessageScrollView.ScrollViewItemPrefab;
+        Tappable<InboxMessage_ReadMessage>(message);
+        Tappable<InboxMessage_RemoveMessage>(message);
+        inbox.BiggerMessageSlot.transform.parent = inbox.ReadMessage;
+        On<InboxMessage_ReportSender>(inbox.BiggerMessageSlot.ReportButton);
+        Button<Button_Inbox_CloseBiggerMessageSlot>(inbox.ReadMessage);
+        foreach (var field in new[] { compose.RecipientUserName, compose.MessageSubject, compose.MessageBody })
+            field.gameObject.AddComponent<UIInput>().label = field;
+        On<ComposeMessage_ButtonCheckUser>(compose.ButtonCheck);
+        Tappable<InboxController_SendMessage>(compose.transform);
+        compose.gameObject.SetActive(false);
         var gifts = lt.CommonUIController.GiftController;
         Tabs(slide.LeftSlideWindowTabController, box, guild.GuildChatWindow, mailBox, gifts.FacebookSendGiftScrollView, gifts.UserRewardClaimGiftScrollView, lt.CommonUIController.PlayerController.ActivityTabController);
 

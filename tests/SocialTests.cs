@@ -243,4 +243,40 @@ public class SocialTests
         Assert.True(EngineHost.RunUntil(() => alice.Gifts.Single().IsClaimed, 300));
         Assert.Equal(energy + gift, alice.Data.Energy);
     }
+
+    [Fact]
+    public void MailIsComposedThenReadReportedAndRemoved()
+    {
+        var alice = Jobs.LogIn("alice");
+        var bob = new OtherPlayer("bob");
+        var inbox = LT.CommonUIController.InboxController;
+        var compose = inbox.ComposeMessageController;
+        var slide = OpenLeftSlideBox();
+        Jobs.Tap(slide.LeftSlideWindowTabController.TabObjects[1]);
+        Jobs.Tap<ComposeMessage_ButtonCompose>();
+        compose.RecipientUserName.GetComponent<UIInput>().value = "bob";
+        Jobs.Tap<ComposeMessage_ButtonCheckUser>();
+        Assert.True(EngineHost.RunUntil(() => !compose.ButtonCheck.gameObject.activeSelf, 300));
+        compose.MessageSubject.GetComponent<UIInput>().value = "Hi";
+        compose.MessageBody.GetComponent<UIInput>().value = "Join us";
+        Jobs.Tap<InboxController_SendMessage>();
+        Assert.True(EngineHost.RunUntil(() => bob.User.Mails.Count == 1, 300));
+        Assert.Equal("Join us", bob.User.Mails[0].Body);
+
+        bob.Send(OperationCode.ComposeMail, ParameterCode.UserMailContent, new LegendaryLibrary.Models.General.MailboxData.UserMailContent { RecipientID = alice.Id, RecipientName = "alice", Subject = "Spam", Body = "Buy gold" }.Serialize());
+        var rows = inbox.InboxMessageScrollView;
+        Assert.True(EngineHost.RunUntil(() => rows.Items != null && rows.Items.Values.Any(row => row.gameObject.activeInHierarchy), 300));
+        var message = rows.Items.Values.First(row => row.gameObject.activeInHierarchy);
+        Jobs.Tap(message.GetComponentInChildren<InboxMessage_ReadMessage>());
+        Assert.True(EngineHost.RunUntil(() => inbox.BiggerMessageSlot.LabelMessage.text == "Buy gold", 300));
+
+        Jobs.Tap<InboxMessage_ReportSender>();
+        Confirm();
+        Assert.True(EngineHost.RunUntil(() => ServerHost.Game.Complaints.Any(c => c.ReportedUserID == bob.User.Id), 300));
+
+        Jobs.Tap<Button_Inbox_CloseBiggerMessageSlot>();
+        Jobs.Tap(message.GetComponentInChildren<InboxMessage_RemoveMessage>());
+        Assert.True(EngineHost.RunUntil(() => alice.Mails.Count == 0, 300));
+        Assert.Empty(inbox.MailSummaries);
+    }
 }
