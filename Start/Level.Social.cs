@@ -72,6 +72,22 @@ public static partial class Program
         var gifts = lt.CommonUIController.GiftController;
         Tabs(slide.LeftSlideWindowTabController, box, guild.GuildChatWindow, mailBox, gifts.FacebookSendGiftScrollView, gifts.UserRewardClaimGiftScrollView, lt.CommonUIController.PlayerController.ActivityTabController);
 
+        // The rankings window (from the main menu), a tab for the PvP list and one for the team list.
+        var ranking = lt.RankingController;
+        AddWindow(WindowIdentifiers.Ranking, ranking.transform);
+        Button<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>(lt.MainMenuController.transform).TargetWindow = WindowIdentifiers.Ranking;
+        var pvp = Node("PVPRank", ranking.transform).AddComponent<OnlinePvpRankingWindowScript>();
+        var pve = Node("PVERank", ranking.transform).AddComponent<OnlinePveRankingWindowScript>();
+        Tabs(ranking.RankingTabController, ranking.transform, pvp, pve);
+        ranking.RankingTabController.TabObjects[0].TabTag = "PVPRank";
+        ranking.RankingTabController.TabObjects[1].TabTag = "PVERank";
+        ranking.RankingPVPItemContainer.parent = pvp.transform;
+        ranking.RankingPVEItemContainer.parent = pve.transform;
+        ranking.RankingPVPItemContainer.gameObject.AddComponent<UIGrid>();
+        ranking.RankingPVEItemContainer.gameObject.AddComponent<UIGrid>();
+        ranking.RankingPVPItem.gameObject.SetActive(false);
+        ranking.RankingPVEItem.gameObject.SetActive(false);
+
         var list = guild.GuildListWindowController;
         On<Button_Guild_CreateGuildWindowOpen>(list.GuildListWindow.CreateGuildButton);
         On<Button_Guild_GuildList_Search>(list.GuildListWindow.SearchButton);

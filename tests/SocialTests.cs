@@ -279,4 +279,31 @@ public class SocialTests
         Assert.True(EngineHost.RunUntil(() => alice.Mails.Count == 0, 300));
         Assert.Empty(inbox.MailSummaries);
     }
+
+    [Fact]
+    public void RankingsWindowListsThePlayersAndStaysOpenThroughSeveralRefreshes()
+    {
+        Jobs.LogIn("alice", user => new OtherPlayer("bob").User.Data.PvpData.Rank = 7);
+        Jobs.Tap(LT.transform.root.GetComponentsInChildren<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>().First(button => button.TargetWindow == WindowIdentifiers.Ranking));
+        var ranking = LT.RankingController;
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.Ranking));
+
+        // The window refreshes every half hour on the live server; a second a frame
+        var fixedStep = Time.fixedDeltaTime;
+        Time.fixedDeltaTime = 1f;
+        EngineHost.Run(1800 + 5, 1f);
+        Jobs.Tap(ranking.RankingTabController.TabObjects[1]);
+        Jobs.Tap(ranking.RankingTabController.TabObjects[0]);
+        Assert.Equal(2, ranking.CurrentPVPStanding);
+        Assert.Equal(new[] { "bob", "alice" }, ranking.RankingPvPList.Select(row => row.UserNameLabel.text));
+        Assert.Equal("7", ranking.RankingPvPList[0].UserRankLabel.text);
+
+        ServerHost.Users.FindByName("bob").Data.PvpData.Rank = 9;
+        EngineHost.Run(1800 + 5, 1f);
+        Time.fixedDeltaTime = fixedStep;
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.Ranking) && ranking.gameObject.activeInHierarchy);
+        Jobs.Tap(ranking.RankingTabController.TabObjects[1]);
+        Jobs.Tap(ranking.RankingTabController.TabObjects[0]);
+        Assert.Equal("9", ranking.RankingPvPList[0].UserRankLabel.text);
+    }
 }
