@@ -72,6 +72,8 @@ public static partial class Program
         var gifts = lt.CommonUIController.GiftController;
         Tabs(slide.LeftSlideWindowTabController, box, guild.GuildChatWindow, mailBox, gifts.FacebookSendGiftScrollView, gifts.UserRewardClaimGiftScrollView, lt.CommonUIController.PlayerController.ActivityTabController);
 
+        Button<Button_OthersProfile_Block>(lt.OthersProfile.transform);
+
         // The rankings window (from the main menu), a tab for the PvP list and one for the team list.
         var ranking = lt.RankingController;
         AddWindow(WindowIdentifiers.Ranking, ranking.transform);
@@ -108,6 +110,20 @@ public static partial class Program
         chat.GuildChatInputField = guild.GuildChatWindow.GuildChatInputField;
         chat.GuildChatScrollView.transform.parent = guild.GuildChatWindow.transform;
         Button<Button_GuildChat_Send_Message>(guild.GuildChatWindow.transform);
+    }
+
+    // Resources: each character's figure for the profile windows (Characters_GUI/<type>_Profile).
+    static partial void RegisterSocialPrefabs()
+    {
+        foreach (var type in System.Enum.GetNames(typeof(LegendaryLibrary.Models.General.CharacterData.CharacterTypes)))
+        {
+            var figure = new GameObject(type + "_Profile");
+            figure.SetActive(false);
+            figure.AddComponent<SkeletonAnimation>();
+            figure.AddComponent<UIDragScrollView>();
+            Fill(figure.AddComponent<ProfileCharacterScript>(), 1);
+            EngineHost.RegisterResource("Characters_GUI/" + type + "_Profile", figure);
+        }
     }
 
     // A tab strip's tabs, one for each pane (under the window that shows them), the panes shut until their tab is chosen.

@@ -306,4 +306,29 @@ public class SocialTests
         Jobs.Tap(ranking.RankingTabController.TabObjects[0]);
         Assert.Equal("9", ranking.RankingPvPList[0].UserRankLabel.text);
     }
+
+    [Fact]
+    public void OtherPlayersProfileShowsTheirHeroesAndIsBlocked()
+    {
+        GuildProfile guild;
+        var alice = LogInAsGuildLeader("alice", "Knights", out guild, "bob");
+        var bob = ServerHost.Users.FindByName("bob");
+        var character = ServerHost.Users.Data.Settings.Characters.Values.First(c => LT.Characters.ContainsKey(c.CharacterId));
+        bob.Heroes.Add(character.CharacterId, new LegendaryLibrary.Models.Documents.User.Hero(character, character.Name) { IsOnParty = true, Level = 3, CharacterStats = character.BaseCharacterStats ?? new Stat() });
+        Jobs.Tap<Button_MainMenu_GuildButton>();
+        var members = LT.GuildController.GuildMainWindowController.GuildProfileWindow.GuildProfileScrollView;
+        Assert.True(EngineHost.RunUntil(() => members.Items != null && members.Items.Values.Any(row => row.gameObject.activeInHierarchy && row.LabelUserName.text == "bob"), 300));
+        Jobs.Tap(members.Items.Values.First(row => row.gameObject.activeInHierarchy && row.LabelUserName.text == "bob"));
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.OthersProfile_FixedPoint), 300));
+        var profile = LT.OthersProfile;
+        Assert.Equal("bob", profile.OtherProfileData.Name);
+        var hero = Assert.Single(profile.HeroesOnOpponentParty);
+        Assert.Equal(character.CharacterId, hero.CharacterId);
+        Assert.Equal(3, hero.Level);
+
+        Jobs.Tap<Button_OthersProfile_Block>();
+        Assert.True(EngineHost.RunUntil(() => LT.UserData.BlockList.Contains(bob.Id), 300));
+        Assert.Contains(bob.Id, alice.Data.BlockList);
+        Assert.Equal(Loc.Unblock_User, profile.BlockButtonLabel.text);
+    }
 }
