@@ -70,7 +70,12 @@ public static partial class Program
         Tappable<InboxController_SendMessage>(compose.transform);
         compose.gameObject.SetActive(false);
         var gifts = lt.CommonUIController.GiftController;
-        Tabs(slide.LeftSlideWindowTabController, box, guild.GuildChatWindow, mailBox, gifts.FacebookSendGiftScrollView, gifts.UserRewardClaimGiftScrollView, lt.CommonUIController.PlayerController.ActivityTabController);
+        var players = lt.CommonUIController.PlayerController;
+        Tabs(slide.LeftSlideWindowTabController, box, guild.GuildChatWindow, mailBox, gifts.FacebookSendGiftScrollView, gifts.UserRewardClaimGiftScrollView, players.ActivityTabController);
+        var activity = players.ActivityTabController.ActivityScrollView.ScrollViewItemPrefab.GetComponent<ActivityScrollViewItem>();
+        activity.gameObject.AddComponent<UIButtonScale>();
+        On<Button_Activity_Fight>(activity.FightButton);
+        players.PlayerControllerTabController.gameObject.SetActive(false); // a strip with no tabs in the jobs' level
 
         Button<Button_OthersProfile_Block>(lt.OthersProfile.transform);
 

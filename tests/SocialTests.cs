@@ -331,4 +331,27 @@ public class SocialTests
         Assert.Contains(bob.Id, alice.Data.BlockList);
         Assert.Equal(Loc.Unblock_User, profile.BlockButtonLabel.text);
     }
+
+    [Fact]
+    public void PlayerFightsBackFromTheActivityFeed()
+    {
+        OtherPlayer bob = null;
+        var alice = Jobs.LogIn("alice", user =>
+        {
+            bob = new OtherPlayer("bob");
+            bob.Send(OperationCode.StartOfflineDuelBattleRequest, ParameterCode.LoginId, user.Id);
+            bob.Send(OperationCode.FinishOfflineDuelBattleRequest, ParameterCode.IsSuccessful, true);
+        });
+        var slide = OpenLeftSlideBox();
+        Jobs.Tap(slide.LeftSlideWindowTabController.TabObjects[4]);
+        var activities = LT.CommonUIController.PlayerController.ActivityTabController.ActivityScrollView;
+        Assert.True(EngineHost.RunUntil(() => activities.Items != null && activities.Items.Values.Any(row => row.gameObject.activeInHierarchy), 300));
+        var row = activities.Items.Values.First(item => item.gameObject.activeInHierarchy);
+        Assert.Equal("bob", row.UserNameLabel.text);
+
+        Jobs.Tap(row.FightButton.GetComponent<Button_Activity_Fight>());
+        Assert.True(EngineHost.RunUntil(() => LT.Game.CurrentBattleMode == BattleModes.Ai, 300));
+        Assert.Equal("bob", LT.GameController.PvpEnemyName);
+        Assert.Same(bob.User, alice.Opponent);
+    }
 }
