@@ -79,6 +79,13 @@ public static partial class Program
 
         Button<Button_OthersProfile_Block>(lt.OthersProfile.transform);
 
+        // The arena: its window (from the main menu) joins the queue, the versus screen leaves it.
+        AddWindow(WindowIdentifiers.MapArenaSelection, lt.ArenaSelectionController.transform);
+        Button<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>(lt.MainMenuController.transform).TargetWindow = WindowIdentifiers.MapArenaSelection;
+        Button<Button_Map_JoinArenaQueue>(lt.ArenaSelectionController.transform);
+        AddWindow(WindowIdentifiers.VersusScreen, lt.CommonUIController.VersusScreenController.transform);
+        Button<Button_Map_LeaveArenaQueue>(lt.CommonUIController.VersusScreenController.transform);
+
         // The rankings window (from the main menu), a tab for the PvP list and one for the team list.
         var ranking = lt.RankingController;
         AddWindow(WindowIdentifiers.Ranking, ranking.transform);

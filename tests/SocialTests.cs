@@ -354,4 +354,16 @@ public class SocialTests
         Assert.Equal("bob", LT.GameController.PvpEnemyName);
         Assert.Same(bob.User, alice.Opponent);
     }
+
+    [Fact]
+    public void PlayerJoinsAndLeavesTheArenaQueue()
+    {
+        var alice = Jobs.LogIn("alice");
+        Jobs.Tap(LT.transform.root.GetComponentsInChildren<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>().First(button => button.TargetWindow == WindowIdentifiers.MapArenaSelection));
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.MapArenaSelection));
+        Jobs.Tap<Button_Map_JoinArenaQueue>();
+        Assert.True(EngineHost.RunUntil(() => LT.Game.CurrentBattleMode == BattleModes.Online && WindowController.Instance.IsWindowOpened(WindowIdentifiers.VersusScreen), 300));
+        Jobs.Tap<Button_Map_LeaveArenaQueue>();
+        Assert.True(EngineHost.RunUntil(() => LT.Game.CurrentBattleMode == BattleModes.Offline && WindowController.Instance.IsWindowOpened(WindowIdentifiers.MapArenaSelection), 300));
+    }
 }
