@@ -25,6 +25,11 @@ public static partial class Program
             part.gameObject.SetActive(true);
         var chat = lt.ChatController;
         chat.ChatAppId = "chat";
+        // The main menu's chat: its input, list and send button.
+        var mainChat = Part<Window_MainMenu_Chat>(lt.MainMenuController.transform);
+        foreach (var part in new Component[] { chat.InputField, chat.InputFieldBackgroundSprite, chat.InputFieldMutedLabel, chat.ChatScrollView })
+            part.transform.parent = mainChat.transform;
+        Button<Button_Chat_Send_Message>(mainChat.transform);
         chat.ChannelsToJoinOnConnect = new[] { "GlobalChat" + Environment };
 
         // The guild window: the guild's panes under it, one tab of its strip for each pane.

@@ -51,6 +51,7 @@ sealed class OtherPlayer : IPhotonPeerListener
 sealed class OtherChat : IChatClientListener
 {
     public readonly ChatClient Client;
+    public readonly List<ChatMessage> Received = new List<ChatMessage>();
 
     public OtherChat(string userId, string channel)
     {
@@ -65,7 +66,7 @@ sealed class OtherChat : IChatClientListener
     public void OnDisconnected() { }
     public void OnConnected() { }
     public void OnChatStateChange(ChatState state) { }
-    public void OnGetMessages(string channelName, string[] senders, object[] messages) { }
+    public void OnGetMessages(string channelName, string[] senders, object[] messages) { Received.AddRange(messages.Select(message => new ChatMessage(new LegendaryLibrary.ByteStream((byte[])message)))); }
     public void OnPrivateMessage(string sender, object message, string channelName) { }
     public void OnSubscribed(string[] channels, bool[] results) { }
     public void OnUnsubscribed(string[] channels) { }
@@ -365,5 +366,18 @@ public class SocialTests
         Assert.True(EngineHost.RunUntil(() => LT.Game.CurrentBattleMode == BattleModes.Online && WindowController.Instance.IsWindowOpened(WindowIdentifiers.VersusScreen), 300));
         Jobs.Tap<Button_Map_LeaveArenaQueue>();
         Assert.True(EngineHost.RunUntil(() => LT.Game.CurrentBattleMode == BattleModes.Offline && WindowController.Instance.IsWindowOpened(WindowIdentifiers.MapArenaSelection), 300));
+    }
+
+    [Fact]
+    public void ChatMessageReachesThePlayersOnTheGlobalChannel()
+    {
+        Jobs.LogIn("alice");
+        var bob = new OtherChat("bob", "GlobalChat" + Program.Environment);
+        Jobs.Find<ChatController>().InputField.value = "Hello all";
+        Jobs.Tap<Button_Chat_Send_Message>();
+        bob.Client.Service();
+        var message = Assert.Single(bob.Received);
+        Assert.Equal("Hello all", message.MessageContent);
+        Assert.Equal("alice", message.UserName);
     }
 }
