@@ -43,6 +43,7 @@ public static partial class Program
         Node("Count", lt.MainMenuController.GuildWaitingForApprovalExclamation).AddComponent<UILabel>();
         foreach (var part in new Component[] { guild.GuildTabController, guild.FlagCustomizationController, guild.LabelCommonGuildTitle, guild.LabelCommonNoObjectTitle })
             part.transform.parent = guildWindow;
+        // The guild chat itself is the left slide box's first pane (its list is refreshed while the box is open).
         Tabs(guild.GuildTabController, guildWindow, guild.GuildMainWindowController, guild.GuildListWindowController, Node("GuildChatTab", guildWindow).transform,
             guild.WaitingForApprovalListListWindow, guild.GuildPlayerListWindow, guild.GuildActivitiesWindow);
 
@@ -74,6 +75,9 @@ public static partial class Program
         On<ComposeMessage_ButtonCheckUser>(compose.ButtonCheck);
         Tappable<InboxController_SendMessage>(compose.transform);
         compose.gameObject.SetActive(false);
+        chat.GuildChatInputField = guild.GuildChatWindow.GuildChatInputField;
+        chat.GuildChatScrollView.transform.parent = guild.GuildChatWindow.transform;
+        Button<Button_GuildChat_Send_Message>(guild.GuildChatWindow.transform);
         var gifts = lt.CommonUIController.GiftController;
         var players = lt.CommonUIController.PlayerController;
         Tabs(slide.LeftSlideWindowTabController, box, guild.GuildChatWindow, mailBox, gifts.FacebookSendGiftScrollView, gifts.UserRewardClaimGiftScrollView, players.ActivityTabController);
@@ -124,9 +128,6 @@ public static partial class Program
             row.SupportButtonTransform.parent = row.SupportTransform;
             On<Button_GuildProfile_SendGiftToUser>(row.SupportButtonTransform);
         }
-        chat.GuildChatInputField = guild.GuildChatWindow.GuildChatInputField;
-        chat.GuildChatScrollView.transform.parent = guild.GuildChatWindow.transform;
-        Button<Button_GuildChat_Send_Message>(guild.GuildChatWindow.transform);
     }
 
     // Resources: each character's figure for the profile windows (Characters_GUI/<type>_Profile).
