@@ -19,6 +19,7 @@ public class PluginsTests
     {
         EngineHost.Reset();
         var go = new GameObject("button");
+        go.AddComponent<BoxCollider>();
         var target = go.AddComponent<Clickable>();
         go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, "Clicked"));
         UIEventListener.Get(go).onClick += clicked => target.Log.Add("listener " + clicked.name);
