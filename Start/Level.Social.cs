@@ -1,0 +1,214 @@
+// The start's main level, social-guild-arena area: the guild window with its tabs and panes, chat, inbox, gifts, activity feed, profiles, arena and rankings.
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
+using Assets.Scripts.GUI.Window;
+using Assets.Scripts.Models;
+using ExitGames.Client.Photon.Chat;
+using LegendaryLibrary;
+using Newtonsoft.Json;
+using UnityEngine;
+
+public static partial class Program
+{
+    static partial void BuildSocial(LegendaryTeam lt)
+    {
+        ServeChatHistory();
+        // The registration form's name field is its user name input: the form's answer to every
+        // confirmation (it never lets go of the event) selects it, and would throw before a guild
+        // rank change heard its own answer. (Online area's object; wired here until its file does.)
+        foreach (var register in _level.GetComponentsInChildren<Button_AuthorizationMenu_RegisterWithEmail>(true))
+            register.NameFieldTransform = register.InputUsername.transform;
+        // The controllers of the area that run from the start (the rest are windows).
+        foreach (var part in new Component[] { lt.ChatController, lt.OthersProfileScreenController })
+            part.gameObject.SetActive(true);
+        var chat = lt.ChatController;
+        chat.ChatAppId = "chat";
+        // The main menu's chat: its input, list and send button.
+        var mainChat = Part<Window_MainMenu_Chat>(lt.MainMenuController.transform);
+        foreach (var part in new Component[] { chat.InputField, chat.InputFieldBackgroundSprite, chat.InputFieldMutedLabel, chat.ChatScrollView })
+            part.transform.parent = mainChat.transform;
+        Button<Button_Chat_Send_Message>(mainChat.transform);
+        chat.ChannelsToJoinOnConnect = new[] { "GlobalChat" + Environment };
+
+        // The guild window: the guild's panes under it, one tab of its strip for each pane.
+        var guild = lt.GuildController;
+        var guildWindow = guild.GuildWindowsTransform;
+        AddWindow(WindowIdentifiers.Guild, guildWindow);
+        AddWindow(WindowIdentifiers.Window_GuildProfile_EditSettings, guild.GuildSettings.transform);
+        AddWindow(WindowIdentifiers.Profile, lt.ProfileController.transform);
+        AddWindow(WindowIdentifiers.OthersProfile_FixedPoint, lt.OthersProfile.transform);
+        Button<Button_MainMenu_GuildButton>(lt.MainMenuController.transform);
+        Node("Count", lt.MainMenuController.GuildWaitingForApprovalExclamation).AddComponent<UILabel>();
+        foreach (var part in new Component[] { guild.GuildTabController, guild.FlagCustomizationController, guild.LabelCommonGuildTitle, guild.LabelCommonNoObjectTitle })
+            part.transform.parent = guildWindow;
+        // The guild chat itself is the left slide box's first pane (its list is refreshed while the box is open).
+        Tabs(guild.GuildTabController, guildWindow, guild.GuildMainWindowController, guild.GuildListWindowController, Node("GuildChatTab", guildWindow).transform,
+            guild.WaitingForApprovalListListWindow, guild.GuildPlayerListWindow, guild.GuildActivitiesWindow);
+
+        // The main menu's left slide box, its window shown while it is open: guild chat, mail box,
+        // gift requests, gifts to claim and activities, one tab each.
+        var slide = lt.MainMenuLeftSlideBoxController;
+        slide.gameObject.SetActive(true);
+        slide.TabLocations = new Vector2[5];
+        var box = slide.WindowObject;
+        box.gameObject.SetActive(false);
+        slide.LeftSlideWindowTabController.transform.parent = box;
+        On<Button_MainMenu_LeftSlideBoxClose>(slide.CloseButtonTransform);
+        var inbox = lt.CommonUIController.InboxController;
+        var mailBox = Node("MailBoxTab", box).transform;
+        var compose = inbox.ComposeMessageController;
+        inbox.ComposeMessage = compose.transform;
+        foreach (var part in new Component[] { inbox.MailBox, inbox.ReadMessage, compose })
+            part.transform.parent = mailBox;
+        inbox.InboxMessageScrollView.transform.parent = inbox.MailBox;
+        Button<ComposeMessage_ButtonCompose>(inbox.MailBox);
+        var message = inbox.InboxMessageScrollView.ScrollViewItemPrefab;
+        Tappable<InboxMessage_ReadMessage>(message);
+        Tappable<InboxMessage_RemoveMessage>(message);
+        inbox.BiggerMessageSlot.transform.parent = inbox.ReadMessage;
+        On<InboxMessage_ReportSender>(inbox.BiggerMessageSlot.ReportButton);
+        Button<Button_Inbox_CloseBiggerMessageSlot>(inbox.ReadMessage);
+        foreach (var field in new[] { compose.RecipientUserName, compose.MessageSubject, compose.MessageBody })
+            field.gameObject.AddComponent<UIInput>().label = field;
+        On<ComposeMessage_ButtonCheckUser>(compose.ButtonCheck);
+        Tappable<InboxController_SendMessage>(compose.transform);
+        compose.gameObject.SetActive(false);
+        chat.GuildChatInputField = guild.GuildChatWindow.GuildChatInputField;
+        chat.GuildChatScrollView.transform.parent = guild.GuildChatWindow.transform;
+        Button<Button_GuildChat_Send_Message>(guild.GuildChatWindow.transform);
+        var gifts = lt.CommonUIController.GiftController;
+        var players = lt.CommonUIController.PlayerController;
+        Tabs(slide.LeftSlideWindowTabController, box, guild.GuildChatWindow, mailBox, gifts.FacebookSendGiftScrollView, gifts.UserRewardClaimGiftScrollView, players.ActivityTabController);
+        var activity = players.ActivityTabController.ActivityScrollView.ScrollViewItemPrefab.GetComponent<ActivityScrollViewItem>();
+        activity.gameObject.AddComponent<UIButtonScale>();
+        On<Button_Activity_Fight>(activity.FightButton);
+        players.PlayerControllerTabController.gameObject.SetActive(false); // a strip with no tabs in the jobs' level
+
+        Button<Button_OthersProfile_Block>(lt.OthersProfile.transform);
+
+        // The arena: its window (from the main menu) joins the queue, the versus screen leaves it.
+        AddWindow(WindowIdentifiers.MapArenaSelection, lt.ArenaSelectionController.transform);
+        Button<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>(lt.MainMenuController.transform).TargetWindow = WindowIdentifiers.MapArenaSelection;
+        Button<Button_Map_JoinArenaQueue>(lt.ArenaSelectionController.transform);
+        AddWindow(WindowIdentifiers.VersusScreen, lt.CommonUIController.VersusScreenController.transform);
+        Button<Button_Map_LeaveArenaQueue>(lt.CommonUIController.VersusScreenController.transform);
+
+        // The rankings window (from the main menu), a tab for the PvP list and one for the team list.
+        var ranking = lt.RankingController;
+        AddWindow(WindowIdentifiers.Ranking, ranking.transform);
+        Button<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>(lt.MainMenuController.transform).TargetWindow = WindowIdentifiers.Ranking;
+        var pvp = Node("PVPRank", ranking.transform).AddComponent<OnlinePvpRankingWindowScript>();
+        var pve = Node("PVERank", ranking.transform).AddComponent<OnlinePveRankingWindowScript>();
+        Tabs(ranking.RankingTabController, ranking.transform, pvp, pve);
+        ranking.RankingTabController.TabObjects[0].TabTag = "PVPRank";
+        ranking.RankingTabController.TabObjects[1].TabTag = "PVERank";
+        ranking.RankingPVPItemContainer.parent = pvp.transform;
+        ranking.RankingPVEItemContainer.parent = pve.transform;
+        ranking.RankingPVPItemContainer.gameObject.AddComponent<UIGrid>();
+        ranking.RankingPVEItemContainer.gameObject.AddComponent<UIGrid>();
+        ranking.RankingPVPItem.gameObject.SetActive(false);
+        ranking.RankingPVEItem.gameObject.SetActive(false);
+
+        var list = guild.GuildListWindowController;
+        On<Button_Guild_CreateGuildWindowOpen>(list.GuildListWindow.CreateGuildButton);
+        On<Button_Guild_GuildList_Search>(list.GuildListWindow.SearchButton);
+        On<Button_Guild_CreateGuild>(list.CreateGuildWindow.CreateGuildButton);
+
+        var profile = guild.GuildMainWindowController.GuildProfileWindow;
+        var join = Button<Button_GuildProfile_JoinGuild>(profile.transform);
+        profile.LabelJoinOrSendRequestToGuild.transform.parent = join.transform;
+        On<Button_GuildProfile_LeaveGuild>(profile.LeaveGuildButton);
+        foreach (var members in new[] { profile.GuildProfileScrollView.ScrollViewItemPrefab, guild.GuildPlayerListWindow.GuildPlayerListScrollView.ScrollViewItemPrefab })
+        {
+            var row = members.GetComponent<GuildProfilePlayerScrollViewItem>();
+            On<Button_GuildProfile_KickFromGuild>(row.KickButtonTransform);
+            On<Button_GuildProfile_SetAsModerator>(row.ChangePlayerGuildRankButtonTransform);
+            row.SupportButtonTransform.parent = row.SupportTransform;
+            On<Button_GuildProfile_SendGiftToUser>(row.SupportButtonTransform);
+        }
+    }
+
+    // Resources: each character's figure for the profile windows (Characters_GUI/<type>_Profile).
+    static partial void RegisterSocialPrefabs()
+    {
+        foreach (var type in System.Enum.GetNames(typeof(LegendaryLibrary.Models.General.CharacterData.CharacterTypes)))
+        {
+            var figure = new GameObject(type + "_Profile");
+            figure.SetActive(false);
+            figure.AddComponent<SkeletonAnimation>();
+            figure.AddComponent<UIDragScrollView>();
+            Fill(figure.AddComponent<ProfileCharacterScript>(), 1);
+            EngineHost.RegisterResource("Characters_GUI/" + type + "_Profile", figure);
+        }
+    }
+
+    // A tab strip's tabs, one for each pane (under the window that shows them), the panes shut until their tab is chosen.
+    static void Tabs(PanTabController strip, Transform window, params Component[] panes)
+    {
+        foreach (var pane in panes)
+        {
+            pane.transform.parent = window;
+            pane.gameObject.SetActive(false);
+            var tab = Tappable<PanTabObject>(strip.transform);
+            tab.TabObjectTransform = pane.transform;
+            Node("Count", tab.TabNotificationSprite.transform).AddComponent<UILabel>();
+            strip.TabObjects.Add(tab);
+        }
+    }
+
+    // A child window of the level, shut until opened.
+    static void AddWindow(WindowIdentifiers identifier, Transform window)
+    {
+        var windows = Get<WindowController>();
+        windows.WindowsData = windows.WindowsData.Concat(new[] { new WindowData { WindowIdentifier = identifier, WindowTransform = window, ChildLevel = 1 } }).ToArray();
+    }
+
+    // A part that takes taps (its sprite and collider), its fields filled.
+    static T Tappable<T>(Transform parent) where T : Component
+    {
+        var node = Node(typeof(T).Name, parent);
+        node.AddComponent<UISprite>();
+        node.AddComponent<BoxCollider>();
+        var part = node.AddComponent<T>();
+        Fill(part, 1);
+        return part;
+    }
+
+    // A button's script on a widget of the scene (its sprite and collider).
+    static T On<T>(Component widget) where T : Component
+    {
+        if (widget.GetComponent<UIWidget>() == null) widget.gameObject.AddComponent<UISprite>();
+        return widget.gameObject.AddComponent<T>();
+    }
+
+    static HttpListener _chatHistory;
+
+    // The chat server that urladresses' ChatServerUrl names (http://localhost:8643, a port of its
+    // own beside the file server's, as its answers come from this process's chat hub): a channel's
+    // history is the messages the hub holds for it, in the JSON that ChatController reads; a
+    // message sent to it is already on its channel.
+    static void ServeChatHistory()
+    {
+        if (_chatHistory != null) return;
+        _chatHistory = new HttpListener();
+        _chatHistory.Prefixes.Add("http://localhost:8643/message/");
+        try { _chatHistory.Start(); }
+        catch (HttpListenerException) { return; } // another start on this machine serves it
+        Task.Run(() =>
+        {
+            while (true)
+            {
+                var context = _chatHistory.GetContext();
+                var messages = ChatServerStandIn.Messages(context.Request.QueryString["ChannelName"] ?? "").Select(message => new ChatMessage(new ByteStream((byte[])message))).Select(message => new
+                {
+                    message.Channel, message.ChannelName, message.Rank, League = (int)message.League, message.MessageContent, message.PlatformUserID,
+                    message.GuildName, SentOn = message.SentOn.ToString("o"), UserID = message.UserId, message.UserName
+                });
+                context.Response.OutputStream.Write(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new { messages })));
+                context.Response.Close();
+            }
+        });
+    }
+}
