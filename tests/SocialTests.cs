@@ -105,18 +105,14 @@ public class SocialTests
     }
 
     /// <summary>Logs in a user who already leads a guild of the given name (made at the server side), with members as named.</summary>
-    static ServerUser LogInAsGuildLeader(string name, string guildName, out GuildProfile guild, params string[] members)
+    static ServerUser LogInAsGuildLeader(string name, string guildName, params string[] members)
     {
-        GuildProfile made = null;
-        var user = Jobs.LogIn(name, leader =>
+        return Jobs.LogIn(name, leader =>
         {
-            var created = new OtherPlayer(leader).Send(OperationCode.CreateGuild, ParameterCode.GuildName, guildName, ParameterCode.IsPrivate, false);
-            made = new GuildProfile(new LegendaryLibrary.ByteStream((byte[])created.Parameters[(byte)ParameterCode.RawData]));
+            new OtherPlayer(leader).Send(OperationCode.CreateGuild, ParameterCode.GuildName, guildName, ParameterCode.IsPrivate, false);
             foreach (var member in members)
-                new OtherPlayer(member).Send(OperationCode.JoinGuild, ParameterCode.GuildID, made.GuildID);
+                new OtherPlayer(member).Send(OperationCode.JoinGuild, ParameterCode.GuildID, leader.Data.GuildInfo.GuildID);
         });
-        guild = made;
-        return user;
     }
 
     [Fact]
@@ -190,8 +186,7 @@ public class SocialTests
     [Fact]
     public void LeaderMakesAMemberModeratorThenKicksHim()
     {
-        GuildProfile guild;
-        LogInAsGuildLeader("alice", "Knights", out guild, "bob");
+        LogInAsGuildLeader("alice", "Knights", "bob");
         var bob = ServerHost.Users.FindByName("bob");
         Jobs.Tap<Button_MainMenu_GuildButton>();
         var players = LT.GuildController.GuildPlayerListWindow;
@@ -213,8 +208,7 @@ public class SocialTests
     [Fact]
     public void GuildMembersSendGiftsOnceADayAndTheReceiverClaimsOne()
     {
-        GuildProfile guild;
-        var alice = LogInAsGuildLeader("alice", "Knights", out guild, "bob");
+        var alice = LogInAsGuildLeader("alice", "Knights", "bob");
         var bob = new OtherPlayer(ServerHost.Users.FindByName("bob"));
         var gift = ServerHost.Users.Data.Settings.GameServerConstants.EnergyGiftReward;
         Jobs.Tap<Button_MainMenu_GuildButton>();
@@ -311,8 +305,7 @@ public class SocialTests
     [Fact]
     public void OtherPlayersProfileShowsTheirHeroesAndIsBlocked()
     {
-        GuildProfile guild;
-        var alice = LogInAsGuildLeader("alice", "Knights", out guild, "bob");
+        var alice = LogInAsGuildLeader("alice", "Knights", "bob");
         var bob = ServerHost.Users.FindByName("bob");
         var character = ServerHost.Users.Data.Settings.Characters.Values.First(c => LT.Characters.ContainsKey(c.CharacterId));
         bob.Heroes.Add(character.CharacterId, new LegendaryLibrary.Models.Documents.User.Hero(character, character.Name) { IsOnParty = true, Level = 3, CharacterStats = character.BaseCharacterStats ?? new Stat() });
