@@ -11,7 +11,10 @@ public static partial class Program
         Button<Button_AuthorizationMenu_OpenRegistrationMenu>(guestWarning);
         var registration = Window(WindowIdentifiers.AuthorizationMenuRegisterationMenu);
         Button<Button_AuthorizationMenu_Login>(registration);
-        Button<Button_AuthorizationMenu_RegisterWithEmail>(registration);
+        // The form's name field is its user name input: the form's answer to every confirmation (it
+        // never lets go of the event) selects it.
+        var register = Button<Button_AuthorizationMenu_RegisterWithEmail>(registration);
+        register.NameFieldTransform = register.InputUsername.transform;
         Fill(Part<RegistrationMenuController>(registration), 1);
         var settings = lt.MainMenuController.SettingsWindow;
         Add<SettingsMenu_Button_Logout>(settings.ButtonLogOut.gameObject);

@@ -15,11 +15,6 @@ public static partial class Program
     static partial void BuildSocial(LegendaryTeam lt)
     {
         ServeChatHistory();
-        // The registration form's name field is its user name input: the form's answer to every
-        // confirmation (it never lets go of the event) selects it, and would throw before a guild
-        // rank change heard its own answer. (Online area's object; wired here until its file does.)
-        foreach (var register in _level.GetComponentsInChildren<Button_AuthorizationMenu_RegisterWithEmail>(true))
-            register.NameFieldTransform = register.InputUsername.transform;
         // The controllers of the area that run from the start (the rest are windows).
         foreach (var part in new Component[] { lt.ChatController, lt.OthersProfileScreenController })
             part.gameObject.SetActive(true);

@@ -423,7 +423,7 @@ public static partial class Program
         _fileServer = new HttpListener();
         _fileServer.Prefixes.Add("http://localhost:8642/");
         try { _fileServer.Start(); }
-        catch (HttpListenerException) { return; } // another start on this machine serves the same folder
+        catch (HttpListenerException) { _fileServer = null; return; } // another start on this machine serves the same folder; the next boot tries again
         Task.Run(() =>
         {
             while (true)
