@@ -58,19 +58,27 @@ static class Jobs
     /// </summary>
     public static ServerUser LogIn(string name, Action<ServerUser> setUp = null)
     {
-        var lt = Boot();
+        Boot();
         var user = ServerHost.Users.Create(name, PlatformTypes.StandAlone);
         user.Password = "secret1";
         user.Data.CurrentTutorialStep = (byte)TutorialSteps.Ended;
         if (setUp != null) setUp(user);
+        LogInByTheForm(name);
+        return user;
+    }
+
+    /// <summary>From the log-in window, the log-in form filled with the name and "secret1" and sent, to the main menu.</summary>
+    public static void LogInByTheForm(string name)
+    {
+        var lt = LegendaryTeam.Instance;
         Tap<Button_AuthorizationMenu_OpenLoginMenu>();
         var form = Find<Button_AuthorizationMenu_Login>();
+        Assert.True(EngineHost.RunUntil(() => form.gameObject.activeInHierarchy, 200));
         form.InputUserName.value = name;
         form.InputPassword.value = "secret1";
         Tap(form);
         Assert.True(EngineHost.RunUntil(() => lt.IsUserDataEventListenedSuccessfully && lt.MainMenuController.gameObject.activeInHierarchy && !lt.LoadingController.IsLoadingPanelOpened, 2000));
         EngineHost.Run(40);
-        return user;
     }
 
     /// <summary>The level's object with component T that is on screen (or the first one, when none is).</summary>

@@ -36,7 +36,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void LogOutFromTheSettings()
+    public void LogOutFromTheSettings_AndInAgain()
     {
         var user = Jobs.LogIn("aria");
         OpenSettings();
@@ -44,6 +44,9 @@ public class OnlineTests
         Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning), 200));
         Assert.Null(LT.UserData);
         Assert.Null(user.GamePeer);
+
+        Jobs.LogInByTheForm("aria");
+        Assert.Equal(user.Id, LT.UserData.UserId);
     }
 
     [Fact]
