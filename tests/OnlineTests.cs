@@ -65,13 +65,31 @@ public class OnlineTests
         Assert.Equal(user.Id, LT.UserData.UserId);
     }
 
+    /// <summary>A new device skips the tutorial, goes on as a guest, and makes the guest an account in the settings.</summary>
     [Fact]
-    public void ContinueAsAGuest()
+    public void GuestConvertsToAnAccountInTheSettings()
     {
-        Jobs.Boot();
+        Jobs.Boot(null);
+        Assert.True(EngineHost.RunUntil(() => LT.TutorialController != null && LT.TutorialController.TutorialInstructions.gameObject.activeInHierarchy, 600));
+        Jobs.Tap<Button_Tutorial_SkipTutorial>();
+        Jobs.Tap(LT.InformationScreenController.ButtonLeft);
         ContinueAsGuest();
         Assert.Equal(PlatformTypes.Guest, ServerHost.Users.Find(LT.LoginId).Data.PlatformType);
-        Assert.Equal(LT.LoginId, LT.UserData.UserId);
+        Assert.True(EngineHost.RunUntil(() => LT.MainMenuController.gameObject.activeInHierarchy && !LT.LoadingController.IsLoadingPanelOpened, 1000));
+        EngineHost.Run(100);
+
+        OpenSettings();
+        var form = Jobs.Find<Button_Settings_ConvertToStandaloneEmail>();
+        form.InputPassword.value = "ab..cd";
+        form.InputEmail.value = "guest";
+        Jobs.Tap(form);
+        Assert.True(form.ErrorPassword.activeSelf && form.ErrorEmail.activeSelf);
+        form.InputPassword.value = "secret1";
+        form.InputEmail.value = "guest@example.org";
+        Jobs.Tap(form);
+        Assert.True(EngineHost.RunUntil(() => LT.PlatformType == PlatformTypes.StandAlone, 100));
+        var user = ServerHost.Users.Find(LT.LoginId);
+        Assert.Equal(("secret1", "guest@example.org", PlatformTypes.StandAlone), (user.Password, user.Email, user.Data.PlatformType));
     }
 
     [Fact]
