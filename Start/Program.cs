@@ -61,9 +61,11 @@ public static partial class Program
             || GameLoader.Instance == null && !lt.LoadingController.IsLoadingPanelOpened && lt.CurrentWindow == LegendaryTeamWindows.MainMenu && lt.MainMenuController.gameObject.activeInHierarchy;
     }
 
-    // The master server at the urladresses data file's address, the game server beside it; both read the data files as the client does.
+    // The master server at the urladresses data file's address, the game server beside it; both read the data files as the
+    // client does. The servers outlive the program: a start finds them running if an earlier start on this machine left them so.
     static void StartServer(string fileServerFolder)
     {
+        if (ServerHost.Running) return;
         var data = Path.Combine(fileServerFolder, "legendary_" + Environment, "1");
         Func<string, ByteStream> read = name => new ByteStream(File.ReadAllBytes(Path.Combine(data, name + ".bytes")), true);
         var master = UrlAddress.DeserializeDictionary(read("urladresses"))[Environment].MasterServer;
@@ -73,6 +75,8 @@ public static partial class Program
             Items = Item.DeserializeDictionary(read("items")),
             Stages = Stage.DeserializeDictionary(read("maps")),
             DailyRewards = new[] { (100, 0), (200, 0), (300, 0), (400, 0), (500, 5) }, // as the DailyReward_Reward_ texts name them
+            Achievements = LegendaryLibrary.Models.General.AchievementsData.BaseAchievement.DeserializeDictionary(read("achievements")),
+            PromoCodes = { { "WELCOME", new LegendaryLibrary.Models.General.SocialData.Gift { GiftType = LegendaryLibrary.Models.General.SocialData.GiftTypes.Gold, Amount = 500 } } }, // the host's promo code
         });
     }
 
@@ -209,7 +213,12 @@ public static partial class Program
             Add<Button_InformationScreen_Respond>((button == InformationScreenButtons.Left ? screen.ButtonLeft : screen.ButtonRight).gameObject).ButtonType = button;
         }
         lt.ChatController.ChannelsToJoinOnConnect = new[] { "GlobalChat" + Environment };
-        lt.MainMenuController.CharacterPlaces = Enumerable.Range(0, 4).Select(i => Part<LevelInfoAnimation>(lt.MainMenuController.transform).transform).ToArray();
+        lt.MainMenuController.CharacterPlaces = Enumerable.Range(0, 4).Select(i =>
+        {
+            var place = Part<LevelInfoAnimation>(lt.MainMenuController.transform);
+            Fill(place, 1);
+            return place.transform;
+        }).ToArray();
         BuildOnline(lt);
         BuildWindows(lt);
         BuildGear(lt);
@@ -414,7 +423,7 @@ public static partial class Program
         _fileServer = new HttpListener();
         _fileServer.Prefixes.Add("http://localhost:8642/");
         try { _fileServer.Start(); }
-        catch (HttpListenerException) { return; } // another start on this machine serves the same folder
+        catch (HttpListenerException) { _fileServer = null; return; } // another start on this machine serves the same folder; the next boot tries again
         Task.Run(() =>
         {
             while (true)

@@ -2,13 +2,15 @@
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using LegendaryLibrary.Models.General;
+using LegendaryLibrary.Models.General.AchievementsData;
 using LegendaryLibrary.Models.General.ItemData;
 using LegendaryLibrary.Models.General.MapData;
+using LegendaryLibrary.Models.General.SocialData;
 
 namespace LegendaryServer
 {
     /// <summary>
-    /// The game's data files that the server reads like the client does (gamesettings, items, maps).
+    /// The game's data files that the server reads like the client does (gamesettings, items, maps, achievements).
     /// Operations whose price or reward comes from a missing part answer MisconfiguredGameConstant.
     /// </summary>
     public sealed class GameData
@@ -21,12 +23,16 @@ namespace LegendaryServer
         /// data files hold none, so the host's settings give them.
         /// </summary>
         public (int Gold, int Crystal)[] DailyRewards = new (int, int)[0];
+        /// <summary>The achievements data file, whose rewards a claim pays.</summary>
+        public Dictionary<string, BaseAchievement> Achievements;
+        /// <summary>The promo codes and each one's reward; the data files hold none, so the host gives them.</summary>
+        public Dictionary<string, Gift> PromoCodes = new Dictionary<string, Gift>();
     }
 
     /// <summary>
     /// The entry point for the host and the tests: Start registers the master server at
-    /// masterAddress and the game server at gameAddress with the Photon stand-in; the master hands
-    /// gameAddress out to clients as the game server address.
+    /// masterAddress and the game server at gameAddress with the Photon stand-in (the master hands
+    /// gameAddress out to clients as the game server address), and opens the chat hub.
     /// </summary>
     public static class ServerHost
     {
@@ -46,13 +52,18 @@ namespace LegendaryServer
             Game = new GameServer(Users);
             PhotonServerRegistry.Register(masterAddress, Master);
             PhotonServerRegistry.Register(gameAddress, Game);
+            ExitGames.Client.Photon.Chat.ChatServerStandIn.Open();
         }
+
+        /// <summary>Whether a master and a game server are registered (Stop ends them).</summary>
+        public static bool Running { get { return _masterAddress != null; } }
 
         public static void Stop()
         {
             if (_masterAddress != null) PhotonServerRegistry.Unregister(_masterAddress);
             if (_gameAddress != null) PhotonServerRegistry.Unregister(_gameAddress);
             _masterAddress = _gameAddress = null;
+            ExitGames.Client.Photon.Chat.ChatServerStandIn.Close();
         }
     }
 }
