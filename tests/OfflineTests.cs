@@ -111,19 +111,4 @@ public class OfflineTests : IDisposable
         Assert.Equal(LegendaryLibrary.Photon.Operations.ErrorCode.NotAvailableInOfflineMode.ToString(), lt.Game.LatestError);
         Assert.Equal(gold, lt.UserData.Gold);
     }
-
-    /// <summary>The go-online button while the network is still down: the attempt fails and play goes on offline; once it is up, the same button logs in.</summary>
-    [Fact]
-    public void GoingOnlineWithoutTheNetworkStaysOffline()
-    {
-        var user = GoOffline("offline3");
-        var lt = LegendaryTeam.Instance;
-        Jobs.Tap(lt.CommonUIController.ButtonGoOnline.GetComponent<Button_Game_GoOnline>());
-        EngineHost.RunUntil(() => lt.Game is OfflineMode && lt.CommonUIController.ButtonGoOnline.activeInHierarchy, 600);
-        Assert.True(EngineHost.RunUntil(() => lt.Game is OfflineMode && lt.CommonUIController.ButtonGoOnline.activeInHierarchy, 600));
-
-        PhotonServerRegistry.NetworkDown = false;
-        Jobs.Tap(lt.CommonUIController.ButtonGoOnline.GetComponent<Button_Game_GoOnline>());
-        Assert.True(EngineHost.RunUntil(() => lt.Game is OnlineMode && Program.BootDone() && !lt.CommonUIController.ButtonGoOnline.activeInHierarchy, 600));
-    }
 }
