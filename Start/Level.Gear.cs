@@ -85,7 +85,6 @@ public static partial class Program
         consul.CharacterTransformList = Enumerable.Range(0, 8).Select(i =>
         {
             var figure = Part<Consul_Character_Script>(consul.CenterOnChild.transform);
-            figure.CharacterIndex = i < 4 ? i + 1 : 0; // Gladiator, Hunter, Paladin, Priest
             figure.gameObject.AddComponent<BoxCollider>();
             figure.gameObject.AddComponent<UICenterOnClick>();
             return figure.transform;

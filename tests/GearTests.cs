@@ -256,7 +256,7 @@ public class GearTests
         var lt = LegendaryTeam.Instance;
         var wheel = lt.MainMenuController.WoFController;
         Jobs.Tap<Button_MainMenu_WheelOfFortuneOpen>();
-        Assert.True(EngineHost.RunUntil(() => wheel.gameObject.activeInHierarchy, 200));
+        Assert.True(EngineHost.RunUntil(() => wheel.gameObject.activeInHierarchy, 2000)); // once the wheel's bundle is downloaded
 
         foreach (var touch in new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Ended })
         {

@@ -314,8 +314,9 @@ public class ConsulController : MonoBehaviour
 
 
     /// <summary>
-    /// Parents each character's model under a fixed slot by type. Warrior goes to 0, Rengar 1,
-    /// Warlock 2, Sorceress 3, Monk 4, Druid 5, Barbarian 6 and ComingSoon 7.
+    /// Parents each character's model under a fixed slot by type. Warrior (or Gladiator) goes to 0,
+    /// Rengar (or Hunter) 1, Warlock (or Paladin) 2, Sorceress (or Priest) 3, Monk 4, Druid 5,
+    /// Barbarian 6 and ComingSoon 7.
     /// CharacterTransformList must therefore hold at least 8 entries. Any other type keeps its old
     /// parent and its slot's index is left unchanged.
     /// </summary>
@@ -330,18 +331,22 @@ public class ConsulController : MonoBehaviour
                     CharacterTransformList[5].GetComponent<Consul_Character_Script>().CharacterIndex = character.Key;
                     break;
                 case CharacterData.CharacterTypes.Warrior:
+                case CharacterData.CharacterTypes.Gladiator:
                     character.Value.CharacterTransform.parent = CharacterTransformList[0];
                     CharacterTransformList[0].GetComponent<Consul_Character_Script>().CharacterIndex = character.Key;
                     break;
                 case CharacterData.CharacterTypes.Rengar:
+                case CharacterData.CharacterTypes.Hunter:
                     character.Value.CharacterTransform.parent = CharacterTransformList[1];
                     CharacterTransformList[1].GetComponent<Consul_Character_Script>().CharacterIndex = character.Key;
                     break;
                 case CharacterData.CharacterTypes.Warlock:
+                case CharacterData.CharacterTypes.Paladin:
                     character.Value.CharacterTransform.parent = CharacterTransformList[2];
                     CharacterTransformList[2].GetComponent<Consul_Character_Script>().CharacterIndex = character.Key;
                     break;
                 case CharacterData.CharacterTypes.Sorceress:
+                case CharacterData.CharacterTypes.Priest:
                     character.Value.CharacterTransform.parent = CharacterTransformList[3];
                     CharacterTransformList[3].GetComponent<Consul_Character_Script>().CharacterIndex = character.Key;
                     break;
