@@ -17,7 +17,6 @@ using Xunit;
 [Collection("Engine")]
 public class GearTests
 {
-    public GearTests() { Console.SetOut(new System.IO.StreamWriter("/tmp/gear.log", true) { AutoFlush = true }); } // DEBUG
     /// <summary>A hero of the user on the server, on the party, with the items in the bag.</summary>
     private static Hero GiveHero(ServerUser user, CharacterTypes type, params int[] items)
     {
