@@ -21,6 +21,7 @@ public static partial class Program
         Button<Button_MainMenu_WheelOfFortuneOpen>(menu.transform);
         menu.YangsChestButtonAnimationController.transform.parent = menu.YangsChestButton.transform;
         var addCrystal = Add<Button_CommonUI_AddCurrency>(lt.CommonUIController.ButtonAddCrystal);
+        addCrystal.transform.parent = Get<WindowController>().ResourceBarCurrencyTransform; // on the currency bar
         addCrystal.gameObject.AddComponent<UISprite>();
         addCrystal.CurrencyType = PaymentTypes.Crystal;
 

@@ -27,16 +27,10 @@ public class GearTests
         return hero;
     }
 
-    /// <summary>
-    /// The store, opened as the resource bar's add-crystal button opens it (that button hides
-    /// itself once any window has opened after the log-in, and shows again only when the main
-    /// menu is a child window on top, which nothing in this version opens).
-    /// </summary>
+    /// <summary>The store, by the currency bar's add-crystal button.</summary>
     private static void OpenStore(LegendaryTeam lt)
     {
-        lt.StoreController.CurrentPaymentType = PaymentTypes.Crystal;
-        lt.OpenWindow(LegendaryTeamWindows.Store, false);
-        EngineHost.Run(40);
+        Jobs.Tap(lt.CommonUIController.ButtonAddCrystal.GetComponent<Button_CommonUI_AddCurrency>());
     }
 
     private static InventorySystemDragDropSlot BagSlot(int id)
