@@ -100,8 +100,17 @@ namespace LegendaryServer
                 PlatformUserID = data.PlatformUserID,
                 HighestLevelHero = summary.HighestLevelHero,
                 TeamScore = data.TeamScore,
-                UserGuildInfo = data.GuildInfo
+                UserGuildInfo = data.GuildInfo,
+                HeroSummaries = user.Heroes.ToDictionary(h => h.Key, h => new HeroSummary(new ByteStream(h.Value.Serialize()))) // a hero's document begins with its summary
             };
+        }
+
+        /// <summary>The user's own profile, where no most used skill reads as SkillTypes.None (the others' profile reads 0).</summary>
+        private static void OwnProfile(Call c)
+        {
+            var profile = Profile(c.User);
+            profile.MostUsedSkill = (int)LegendaryLibrary.Models.General.SkillData.Skill.SkillTypes.None;
+            c.Set(LocalParameterCode.ProfileData, profile.Serialize());
         }
 
         private void OpponentProfile(Call c)
