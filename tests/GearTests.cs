@@ -135,6 +135,7 @@ public class GearTests
         Jobs.Tap(lt.VaultController.ItemUpgrade.ItemUpgradeGemsWindow.Gems[0]);
         Jobs.Tap<Button_ItemUpgrade_UpgradeItem>();
         Assert.Equal(0, user.Data.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1]); // the gem is spent, whether the item gains a level or not
+        Assert.Equal(0, lt.UserData.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1]);
         Assert.Equal(hero.Inventory[0].Level, lt.Heroes[1].Inventory[0].Level);
     }
 
