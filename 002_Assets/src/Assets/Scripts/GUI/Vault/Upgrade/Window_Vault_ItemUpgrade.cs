@@ -343,9 +343,9 @@ namespace Assets.Scripts.GUI.Vault.Upgrade
 
 		void Game_UpgradeItemCompleted(bool isSucessful, UserItem userItem)
 		{
-			// A max-level error is handled like a failed upgrade, with the animation and a red
+			// A failed upgrade, and a max-level error like it, plays the animation with a red
 			// message. Any other error resets the window and shows the error text.
-			if (isSucessful || LT.Game.LatestError == ErrorCode.ItemMaximumLevel.ToString())
+			if (isSucessful || LT.Game.LatestError == ErrorCode.ItemUpgradeFailed.ToString() || LT.Game.LatestError == ErrorCode.ItemMaximumLevel.ToString())
 			{
 				LT.Game.UpgradeItemCompleted -= Game_UpgradeItemCompleted;
 				_isUpgradeSuccessful = isSucessful;
