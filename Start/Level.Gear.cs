@@ -21,6 +21,7 @@ public static partial class Program
         Button<Button_MainMenu_WheelOfFortuneOpen>(menu.transform);
         menu.YangsChestButtonAnimationController.transform.parent = menu.YangsChestButton.transform;
         var addCrystal = Add<Button_CommonUI_AddCurrency>(lt.CommonUIController.ButtonAddCrystal);
+        addCrystal.transform.parent = Get<WindowController>().ResourceBarCurrencyTransform; // on the currency bar
         addCrystal.gameObject.AddComponent<UISprite>();
         addCrystal.CurrencyType = PaymentTypes.Crystal;
 
@@ -85,7 +86,6 @@ public static partial class Program
         consul.CharacterTransformList = Enumerable.Range(0, 8).Select(i =>
         {
             var figure = Part<Consul_Character_Script>(consul.CenterOnChild.transform);
-            figure.CharacterIndex = i < 4 ? i + 1 : 0; // Gladiator, Hunter, Paladin, Priest
             figure.gameObject.AddComponent<BoxCollider>();
             figure.gameObject.AddComponent<UICenterOnClick>();
             return figure.transform;

@@ -17,7 +17,6 @@ using Xunit;
 [Collection("Engine")]
 public class GearTests
 {
-    public GearTests() { Console.SetOut(new System.IO.StreamWriter("/tmp/gear.log", true) { AutoFlush = true }); } // DEBUG
     /// <summary>A hero of the user on the server, on the party, with the items in the bag.</summary>
     private static Hero GiveHero(ServerUser user, CharacterTypes type, params int[] items)
     {
@@ -28,16 +27,10 @@ public class GearTests
         return hero;
     }
 
-    /// <summary>
-    /// The store, opened as the resource bar's add-crystal button opens it (that button hides
-    /// itself once any window has opened after the log-in, and shows again only when the main
-    /// menu is a child window on top, which nothing in this version opens).
-    /// </summary>
+    /// <summary>The store, by the currency bar's add-crystal button.</summary>
     private static void OpenStore(LegendaryTeam lt)
     {
-        lt.StoreController.CurrentPaymentType = PaymentTypes.Crystal;
-        lt.OpenWindow(LegendaryTeamWindows.Store, false);
-        EngineHost.Run(40);
+        Jobs.Tap(lt.CommonUIController.ButtonAddCrystal.GetComponent<Button_CommonUI_AddCurrency>());
     }
 
     private static InventorySystemDragDropSlot BagSlot(int id)
@@ -142,6 +135,7 @@ public class GearTests
         Jobs.Tap(lt.VaultController.ItemUpgrade.ItemUpgradeGemsWindow.Gems[0]);
         Jobs.Tap<Button_ItemUpgrade_UpgradeItem>();
         Assert.Equal(0, user.Data.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1]); // the gem is spent, whether the item gains a level or not
+        Assert.Equal(0, lt.UserData.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1]);
         Assert.Equal(hero.Inventory[0].Level, lt.Heroes[1].Inventory[0].Level);
     }
 
@@ -256,7 +250,7 @@ public class GearTests
         var lt = LegendaryTeam.Instance;
         var wheel = lt.MainMenuController.WoFController;
         Jobs.Tap<Button_MainMenu_WheelOfFortuneOpen>();
-        Assert.True(EngineHost.RunUntil(() => wheel.gameObject.activeInHierarchy, 200));
+        Assert.True(EngineHost.RunUntil(() => wheel.gameObject.activeInHierarchy, 2000)); // once the wheel's bundle is downloaded
 
         foreach (var touch in new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Ended })
         {
