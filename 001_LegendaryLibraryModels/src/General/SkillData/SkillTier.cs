@@ -10,7 +10,8 @@ namespace LegendaryLibrary.Models.General.SkillData {
         Basic = One,
         Advanced = Two,
         Ultimate = Three,
-        Orange = 4,
+        // The boss skills' tier: the top one, as a skill's info holds three.
+        Orange = Three,
         Tier1 = One,
         Tier2 = Two,
         Tier3 = Three,

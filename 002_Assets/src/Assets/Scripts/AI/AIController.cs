@@ -138,15 +138,11 @@ namespace Assets.Scripts.AI
 			// health until these values differ.
 			CharacterClassesPoints = new Dictionary<CharacterTypes, float>()
 			{
-				{CharacterTypes.Warrior,2},
-				{CharacterTypes.Ranger,2},
-				{CharacterTypes.Rogue,2},
-				{CharacterTypes.Healer,2},
-				{CharacterTypes.Mage,2},
-				{CharacterTypes.Tank,2},
-				{CharacterTypes.Knight,2},
-				{CharacterTypes.Hybrid,2},
-				{CharacterTypes.Guardian,2}
+				{CharacterTypes.Gladiator,2},
+				{CharacterTypes.Hunter,2},
+				{CharacterTypes.Paladin,2},
+				{CharacterTypes.Priest,2},
+				{CharacterTypes.Commander,2}
 			};
 
 			SkillTypePoints = new Dictionary<Skill.SkillTypes, int>()
