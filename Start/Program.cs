@@ -92,10 +92,12 @@ public static partial class Program
         {
             Package(PanABPackageIdentifiers.InitialLoading, "atlasInitialLoading"),
             Package(PanABPackageIdentifiers.MakeGamePlayable, "atlasGame", "atlasWheelOfFortune", "atlasBanditBoss", "atlasBandits", "Desert", "map_1"),
-            Package(PanABPackageIdentifiers.ContinentTextures, "map_1"),
-        };
-        // The main menu's background: the texture in bundle map_1.
-        panAssetBundle.ABPackages[2].ABDefinitions[0].AssetDefinitions = new[] { new PanAssetDefinition(PanAssetTypes.Texture, null) { AssetName = "map_1" } };
+            Package(PanABPackageIdentifiers.ContinentTextures, Enumerable.Range(1, 25).Select(stage => "map_" + stage).ToArray()),
+            Package(PanABPackageIdentifiers.BackgroundAudio, "Desert"),
+        }.Concat(Enumerable.Range(1, 5).Select(continent => Package((PanABPackageIdentifiers)Enum.Parse(typeof(PanABPackageIdentifiers), "Continent" + continent), "atlasBandits", "atlasBanditBoss"))).ToArray();
+        // The main menu's and the fight's backgrounds: the texture in each stage's bundle map_<stage>; the map's music: the clip in its bundle.
+        foreach (var map in panAssetBundle.ABPackages[2].ABDefinitions) map.AssetDefinitions = new[] { new PanAssetDefinition(PanAssetTypes.Texture, null) { AssetName = map.ABName } };
+        panAssetBundle.ABPackages[3].ABDefinitions[0].AssetDefinitions = new[] { new PanAssetDefinition(PanAssetTypes.Audio, null) { AssetName = "Desert" } };
         panAssetBundle.gameObject.AddComponent<AssetBundleController>().PanAssetBundle = panAssetBundle;
         UnityEngine.Object.DontDestroyOnLoad(panAssetBundle.gameObject);
         panAssetBundle.gameObject.SetActive(true);

@@ -77,14 +77,15 @@ namespace UnityEngine
 
         public AudioClip audioClip { get { return new AudioClip { name = Path.GetFileNameWithoutExtension(url) }; } }
 
-        // A bundle file holds at most one asset: a non-empty file is an image, the bundle's texture of the bundle's name.
+        // A bundle file holds at most one asset of the bundle's name: a WAV (RIFF) file is a sound clip, another non-empty file an image.
         public AssetBundle assetBundle
         {
             get
             {
                 if (!isDone || failure != null) return null;
                 var bundle = new AssetBundle { name = Path.GetFileNameWithoutExtension(url) };
-                if (content.Length > 0) { var texture = Texture2D.FromFile(content); texture.name = bundle.name; bundle.mainAsset = texture; }
+                if (content.Length > 4 && Encoding.ASCII.GetString(content, 0, 4) == "RIFF") bundle.mainAsset = new AudioClip { name = bundle.name };
+                else if (content.Length > 0) { var texture = Texture2D.FromFile(content); texture.name = bundle.name; bundle.mainAsset = texture; }
                 return bundle;
             }
         }
