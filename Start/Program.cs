@@ -309,18 +309,9 @@ public static partial class Program
         return type == typeof(Collider) ? node.GetComponent<Collider>() : node.GetComponent(type) ?? node.AddComponent(type);
     }
 
-    // Resources: a hero's prefab (Characters/<type>), its behaviour with the Spine skeleton it plays.
+    // Resources: each area's prefabs (Start/Level.<area>.cs).
     static void RegisterPrefabs()
     {
-        var heroes = new Dictionary<string, Type> { { "Gladiator", typeof(GladiatorBehaviour) }, { "Hunter", typeof(HunterBehaviour) }, { "Paladin", typeof(PaladinBehaviour) }, { "Priest", typeof(PriestBehaviour) } };
-        foreach (var hero in heroes)
-        {
-            var prefab = new GameObject(hero.Key);
-            prefab.SetActive(false);
-            prefab.AddComponent<BoxCollider>();
-            Wire((Component)prefab.AddComponent(hero.Value));
-            EngineHost.RegisterResource("Characters/" + hero.Key, prefab);
-        }
         RegisterWindowsPrefabs();
         RegisterGearPrefabs();
         RegisterSocialPrefabs();

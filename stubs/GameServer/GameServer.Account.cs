@@ -82,6 +82,7 @@ namespace LegendaryServer
             {
                 UserID = data.UserId,
                 Name = data.Name,
+                MostUsedSkill = (int)LegendaryLibrary.Models.General.SkillData.Skill.SkillTypes.None, // no skill use is counted here
                 LastPlayedMapId = data.LastPlayedMapId,
                 MaxAchievedMapId = data.MaxAchievedMapId,
                 LastPlayedMapMode = data.LastPlayedMapMode,

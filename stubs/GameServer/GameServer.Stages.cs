@@ -79,6 +79,23 @@ namespace LegendaryServer
             user.Data.MaxAchievedCharacterLevel = Math.Max(user.Data.MaxAchievedCharacterLevel, hero.Level);
         }
 
+        /// <summary>The items a stage can drop for the user's party: of a party hero, of a type the stage drops if any is.</summary>
+        private List<Item> DropCandidates(ServerUser user, Stage stage)
+        {
+            var partyTypes = user.Heroes.Values.Where(h => h.IsOnParty).Select(h => (CharacterTypes)(byte)h.CharacterId).ToList();
+            var candidates = Data.Items.Values.Where(i => partyTypes.Contains(i.CharacterType)).ToList();
+            var droppable = candidates.Where(i => stage.DroppableItemTypes.Contains(i.ItemType)).ToList();
+            return droppable.Count > 0 ? droppable : candidates;
+        }
+
+        /// <summary>The map progress as the level window reads it: each stage's drops for the party.</summary>
+        private LegendaryLibrary.Models.General.MapData.MapProgress.MapProgress MapProgressOf(ServerUser user)
+        {
+            foreach (var stage in Data.Stages ?? new Dictionary<int, Stage>())
+                user.MapProgress.DropItems[stage.Key] = DropCandidates(user, stage.Value).Select(item => item.ItemId).ToList();
+            return user.MapProgress;
+        }
+
         /// <summary>
         /// A won stage gives each surviving hero the stage's BaseExperienceReward and one item, at
         /// random, of a party hero and of a type the stage drops (held waiting when its hero has no
@@ -98,10 +115,7 @@ namespace LegendaryServer
                 c.Refuse(ErrorCode.MisconfiguredGameConstant);
                 return;
             }
-            var partyTypes = user.Heroes.Values.Where(h => h.IsOnParty).Select(h => (CharacterTypes)(byte)h.CharacterId).ToList();
-            var candidates = Data.Items.Values.Where(i => partyTypes.Contains(i.CharacterType)).ToList();
-            var droppable = candidates.Where(i => stage.DroppableItemTypes.Contains(i.ItemType)).ToList();
-            if (droppable.Count > 0) candidates = droppable;
+            var candidates = DropCandidates(user, stage);
             if (candidates.Count == 0)
             {
                 c.Refuse(ErrorCode.ItemDataNotAvailable);

@@ -295,7 +295,7 @@ namespace LegendaryServer
             SendEvent(c.Peer, EventCode.AuthenticationSuccessful, new Dictionary<byte, object>
             {
                 { (byte)ParameterCode.UserData, user.Data.Serialize() },
-                { (byte)ParameterCode.MapProgress, user.MapProgress.Serialize() },
+                { (byte)ParameterCode.MapProgress, MapProgressOf(user).Serialize() },
                 { (byte)ParameterCode.ServerTime, DateTime.UtcNow.Ticks },
                 { (byte)ParameterCode.Heroes, Hero.SerializeDictionary(user.Heroes) }
             });

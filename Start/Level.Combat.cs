@@ -1,0 +1,140 @@
+// The start's main level, combat area: the fight's field, windows and buttons, and the fight's prefabs (heroes, enemies, throwables, skill effects).
+using System;
+using System.Linq;
+using Assets.Scripts.GUI.Window;
+using LegendaryLibrary.Models.General;
+using UnityEngine;
+
+public static partial class Program
+{
+    static partial void BuildCombat(LegendaryTeam lt)
+    {
+        var game = lt.GameController;
+        Get<RandomNumberGenerator>().Chances = Enumerable.Repeat(10, 10).ToArray();
+        // The fight field as the scene lays it out, in the UI root's pixels (a 1280x720 screen, 1/360 unit a pixel).
+        _level.localScale = Vector3.one / 360f;
+        game.LeftBorderTransform.localPosition = game.PvpLeftBorder.localPosition = new Vector3(-560, 0);
+        game.RightBorderTransform.localPosition = new Vector3(560, 0);
+        game.TopBorderTransform.localPosition = new Vector3(0, 60);
+        game.BottomBorderTransform.localPosition = new Vector3(0, -300);
+        for (int i = 0; i < 5; i++)
+        {
+            game.CharacterPointsOffLine.Add(Node("CharacterPointOffLine", game.transform).transform);
+            game.CharacterPointsPVP.Add(Node("CharacterPointPVP", game.transform).transform);
+            game.CharacterPointsOffLine[i].localPosition = game.CharacterPointsPVP[i].localPosition = new Vector3(-380 + 40 * (i % 2), 20 - 70 * i);
+            if (i < 4) game.AfterGameCharacterPoints.Add(Node("AfterGameCharacterPoint", game.transform).transform);
+            if (i < 4) game.AfterGameCharacterPoints[i].localPosition = new Vector3(-200 + 120 * i, -120);
+        }
+        for (int i = 0; i < 9; i++) game.EnemyIndicators.Add(Node("EnemyIndicator", game.transform).AddComponent<UISprite>());
+        var skillRow = Node("SkillButtons", game.transform).AddComponent<UIWidget>();
+        game.SkillButtons = Enumerable.Range(0, 4).Select(i => Button<Button_Game_UseSkill>(skillRow.transform)).ToArray();
+        game.HealPrefabParticleEmitter.gameObject.AddComponent<ParticleRenderer>();
+        game.ExperienceBars = Enumerable.Range(0, 4).Select(i => Node("ExperienceBar", game.transform).AddComponent<UIProgressBar>()).ToArray();
+        foreach (var bar in game.ExperienceBars.Concat(new[] { game.CurrentWaveProgressBar })) bar.foregroundWidget = Node("Foreground", bar.transform).AddComponent<UISprite>();
+        game.VsPanelController.gameObject.SetActive(false); // shown for an arena match
+        // The priest's heal panel follows the hero it is opened on: none until then.
+        UnityEngine.Object.Destroy(game.HealAvatarPanel.CurrentCharacterBehaviour.gameObject);
+        game.HealAvatarPanel.CurrentCharacterBehaviour = null;
+        Add<Button_Game_Pause>(game.PauseButtonTransform.gameObject);
+
+        // The fight's windows: pause, victory, defeat.
+        var pause = Part<Window_Game_PauseMenu>(game.transform);
+        Fill(pause, 1);
+        Button<Button_Game_Resume>(pause.transform);
+        var defeat = Part<Window_Game_DefeatMenu>(game.transform);
+        Fill(defeat, 1);
+        // The map: the main menu's button to it, a flag for each stage, its fight menu (difficulty, survival), the difficulty
+        // window's buttons and the level window's fight button.
+        Button<Button_LegendaryTeam_OpenWindow>(lt.MainMenuController.transform).TargetWindow = LegendaryTeamWindows.Map;
+        for (int stage = 1; stage <= 25; stage++)
+        {
+            var flag = Button<Button_Map_ClickableWaypoint>(lt.MapController.transform);
+            flag.StageId = flag.Index = stage;
+            flag.ClickArea.AddComponent<UIButtonScale>();
+            flag.FlagGlow.gameObject.AddComponent<UISprite>();
+            Fill(Part<MapFacebookFriends>(flag.transform), 1);
+        }
+        Button<Button_Map_OpenMapContainerWindows>(lt.MapController.transform);
+        var fightMenu = Node(WindowIdentifiers.EnterFightButtonCollection.ToString(), lt.MapController.transform).transform;
+        Button<Button_MapDifficultySelection>(fightMenu);
+        Button<Button_Map_StartSurvivalFromScrollMenu>(fightMenu);
+        var eternalStatus = Node(WindowIdentifiers.EternalStatus.ToString(), lt.MapController.transform).transform;
+        lt.MapController.DifficultySelectionController.EternalDifficultySelectionTransform.parent = eternalStatus;
+        foreach (var difficulty in new[] { lt.MapController.DifficultySelectionController.transform, eternalStatus })
+            Button<Button_Map_SelectDifficulty>(difficulty).DifficultyMode = LegendaryLibrary.Models.General.MapData.MapModes.Normal;
+        var levels = lt.LevelSelectionController;
+        Button<Button_LevelSelection_Fight>(levels.transform);
+        for (int i = 0; i < 4; i++)
+        {
+            levels.TaskItemList.Add(Part<LevelSelection_TaskItem>(levels.transform));
+            levels.EnemyItemList.Add(Part<LevelSelection_EnemyItem>(levels.transform));
+        }
+        for (int i = 0; i < 24; i++) levels.RewardsItemList.Add(Part<LevelSelection_RewardItem>(levels.transform)); // room for each shipped item a stage can drop
+        foreach (var item in levels.TaskItemList.Concat<Component>(levels.EnemyItemList).Concat(levels.RewardsItemList)) Fill(item, 1);
+
+        var windows = Get<WindowController>();
+        windows.WindowsData = windows.WindowsData.Concat(new[]
+        {
+            new WindowData { WindowIdentifier = WindowIdentifiers.GamePause, WindowTransform = pause.transform, ChildLevel = 1 },
+            new WindowData { WindowIdentifier = WindowIdentifiers.GameVictory, WindowTransform = game.VictoryScreenScript.transform, ChildLevel = 1 },
+            new WindowData { WindowIdentifier = WindowIdentifiers.DownloadConsole, WindowTransform = defeat.transform, ChildLevel = 1 },
+            new WindowData { WindowIdentifier = WindowIdentifiers.EnterFightButtonCollection, WindowTransform = fightMenu, ChildLevel = 1 },
+            new WindowData { WindowIdentifier = WindowIdentifiers.EternalStatus, WindowTransform = eternalStatus, ChildLevel = 1 },
+        }).ToArray();
+    }
+
+    // The fight's resources: the heroes (Characters/<type>) and enemies (Enemies/<name>) with their skills, health bars and
+    // Spine skeletons; the throwables, the skill effects; the layers of the two teams.
+    static partial void RegisterCombatPrefabs()
+    {
+        EngineHost.SetLayerName(8, "MyTeam");
+        EngineHost.SetLayerName(9, "OtherTeam");
+        var skeleton = new SkeletonDataAsset { skeletonJSON = Resources.Load<TextAsset>("Skeletons/Character") };
+        Character<GladiatorBehaviour>("Characters/Gladiator", 1, skeleton, (typeof(GladiatorAxeString), 1), (typeof(GladiatorBattleCry), 9));
+        Character<HunterBehaviour>("Characters/Hunter", 2, skeleton, (typeof(HunterPiercingArrow), 2), (typeof(HunterFocus), 10));
+        Character<PaladinBehaviour>("Characters/Paladin", 3, skeleton, (typeof(PaladinDivineShield), 3), (typeof(PaladinHolyRoar), 11));
+        Character<PriestBehaviour>("Characters/Priest", 4, skeleton, (typeof(PriestHealTarget), 4), (typeof(PriestGroupHeal), 12));
+        Character<BanditWarriorBehaviour>("Enemies/Bandit", 1, skeleton);
+        Character<BanditShooterBehaviour>("Enemies/Bandit Archer", 2, skeleton);
+        Character<BanditMageBehaviour>("Enemies/Bandit Mage", 3, skeleton);
+        Character<BanditElitBehaviour>("Enemies/Bandit Elite", 4, skeleton);
+        var boss = Character<BanditBossBehaviour>("Enemies/Bandit Boss", 5, skeleton, (typeof(BanditBossQuakee), 13), (typeof(BanditBossSlam), 14));
+        boss.MinSkillUseTime = boss.MinSkillUseTimeAfterTransform = 8;
+        boss.MaxSkillUseTime = boss.MaxSkillUseTimeAfterTransform = 12;
+        foreach (var name in new[] { "Throwables/Bandit", "Throwables/BanditMage", "Throwables/ThrowArrow" })
+        {
+            var throwable = Root<Throwable>(name);
+            throwable.ThrowableSpeed = 600; // in the fight field's pixels a second
+            Wire(throwable);
+            EngineHost.RegisterResource(name, throwable.gameObject);
+        }
+        foreach (var name in new[] { "Skills/SkillStart", "Skills/LevelUp", "Skills/Gladiator/Axe Strike", "Skills/Gladiator/BattleCry", "Skills/Hunter/PiercingArrow", "Skills/Hunter/Focus",
+            "Skills/Paladin/DivineShield", "Skills/Paladin/HolyRoar", "Skills/Priest/HealTarget", "Skills/Bosses/BanditBoss/Quake", "Skills/Bosses/BanditBoss/SlamLast" })
+        {
+            var effect = new GameObject(name);
+            Node("rune10", effect.transform).AddComponent<NcCurveAnimation>();
+            EngineHost.RegisterResource(name, effect);
+        }
+    }
+
+    // A character's prefab: its behaviour on the root with a collider, its skills, its health bar (the sprite and the three bars
+    // it looks up by name) and its Spine skeleton.
+    static T Character<T>(string path, int id, SkeletonDataAsset skeleton, params (Type skill, int skillId)[] skills) where T : CharacterBehaviour
+    {
+        var prefab = new GameObject(path.Substring(path.IndexOf('/') + 1));
+        prefab.SetActive(false);
+        prefab.AddComponent<BoxCollider>();
+        var character = prefab.AddComponent<T>();
+        character.CharacterId = id;
+        character.IsAI = path.StartsWith("Enemies/");
+        Fill(character, 2);
+        foreach (var skill in skills) ((LegendarySkill)Wire(prefab.AddComponent(skill.skill))).SkillId = skill.skillId;
+        character.SpineAnimation.skeletonDataAsset = skeleton;
+        var bar = character.HealthScript;
+        foreach (var sprite in new Component[] { bar, bar.Health, bar.Damage }) sprite.gameObject.AddComponent<UISprite>();
+        foreach (var name in new[] { "DamageBarSprite", "HealthBarSprite", "ShadowSprite" })
+            Node(name, bar.transform).AddComponent<UISprite>();
+        EngineHost.RegisterResource(path, prefab);
+        return character;
+    }
+}
