@@ -35,7 +35,13 @@ public static partial class Program
         // The priest's heal panel follows the hero it is opened on: none until then.
         UnityEngine.Object.Destroy(game.HealAvatarPanel.CurrentCharacterBehaviour.gameObject);
         game.HealAvatarPanel.CurrentCharacterBehaviour = null;
+        // Survival's enemies table is made as the fight's window first opens, past the data's loading.
+        lt.EternalController.transform.parent = game.transform;
+        lt.EternalController.gameObject.SetActive(true);
         Add<Button_Game_Pause>(game.PauseButtonTransform.gameObject);
+        Add<Assets.Scripts.GUI.Game.Button_Game_AutoAttack>(game.AutoAttackButtonTransform.gameObject);
+        Part<KeyboardController>();
+        game.VictoryScreenScript.RewardBox.gameObject.AddComponent<BoxCollider>();
 
         // The fight's windows: pause, victory, defeat.
         var pause = Part<Window_Game_PauseMenu>(game.transform);
@@ -43,34 +49,18 @@ public static partial class Program
         Button<Button_Game_Resume>(pause.transform);
         var defeat = Part<Window_Game_DefeatMenu>(game.transform);
         Fill(defeat, 1);
-        // The map: the main menu's button to it, a flag for each stage, its fight menu (difficulty, survival), the difficulty
-        // window's buttons and the level window's fight button.
-        Button<Button_LegendaryTeam_OpenWindow>(lt.MainMenuController.transform).TargetWindow = LegendaryTeamWindows.Map;
-        for (int stage = 1; stage <= 25; stage++)
-        {
-            var flag = Button<Button_Map_ClickableWaypoint>(lt.MapController.transform);
-            flag.StageId = flag.Index = stage;
-            flag.ClickArea.AddComponent<UIButtonScale>();
-            flag.FlagGlow.gameObject.AddComponent<UISprite>();
-            Fill(Part<MapFacebookFriends>(flag.transform), 1);
-        }
+        // The three task rows of the pause and victory windows.
+        foreach (var window in new Component[] { pause, game.VictoryScreenScript })
+            window.GetType().GetField("TaskItems").SetValue(window, Enumerable.Range(0, 3).Select(i => Part<LevelSelection_TaskItem>(window.transform)).ToArray());
+        foreach (var row in pause.TaskItems.Concat(game.VictoryScreenScript.TaskItems)) Fill(row, 1);
+        // The map's flags (Level.Windows.cs) with the tap effect that a fight's start switches back on; the map's fight menu with the
+        // survival button; survival's difficulty window: the difficulty window, showing its survival panel.
+        foreach (var flag in lt.MapController.GetComponentsInChildren<Button_Map_ClickableWaypoint>(true)) flag.ClickArea.AddComponent<UIButtonScale>();
         Button<Button_Map_OpenMapContainerWindows>(lt.MapController.transform);
         var fightMenu = Node(WindowIdentifiers.EnterFightButtonCollection.ToString(), lt.MapController.transform).transform;
-        Button<Button_MapDifficultySelection>(fightMenu);
         Button<Button_Map_StartSurvivalFromScrollMenu>(fightMenu);
-        var eternalStatus = Node(WindowIdentifiers.EternalStatus.ToString(), lt.MapController.transform).transform;
-        lt.MapController.DifficultySelectionController.EternalDifficultySelectionTransform.parent = eternalStatus;
-        foreach (var difficulty in new[] { lt.MapController.DifficultySelectionController.transform, eternalStatus })
-            Button<Button_Map_SelectDifficulty>(difficulty).DifficultyMode = LegendaryLibrary.Models.General.MapData.MapModes.Normal;
-        var levels = lt.LevelSelectionController;
-        Button<Button_LevelSelection_Fight>(levels.transform);
-        for (int i = 0; i < 4; i++)
-        {
-            levels.TaskItemList.Add(Part<LevelSelection_TaskItem>(levels.transform));
-            levels.EnemyItemList.Add(Part<LevelSelection_EnemyItem>(levels.transform));
-        }
-        for (int i = 0; i < 24; i++) levels.RewardsItemList.Add(Part<LevelSelection_RewardItem>(levels.transform)); // room for each shipped item a stage can drop
-        foreach (var item in levels.TaskItemList.Concat<Component>(levels.EnemyItemList).Concat(levels.RewardsItemList)) Fill(item, 1);
+        var eternalStatus = lt.MapController.DifficultySelectionController.transform;
+        Button<Button_Map_SelectDifficulty>(lt.MapController.DifficultySelectionController.EternalDifficultySelectionTransform).DifficultyMode = LegendaryLibrary.Models.General.MapData.MapModes.Normal;
 
         var windows = Get<WindowController>();
         windows.WindowsData = windows.WindowsData.Concat(new[]

@@ -3,9 +3,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using Assets.Scripts.GUI.Game;
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary;
 using LegendaryLibrary.Models.Documents.User;
+using LegendaryLibrary.Models.General.MapData;
 using LegendaryServer;
 using UnityEngine;
 using Xunit;
@@ -13,56 +15,89 @@ using Xunit;
 [Collection("Engine")]
 public class CombatTests
 {
-    // A user whose party is the shipped one (Resources/Heroes), logged in to the main menu.
-    static ServerUser LogIn()
+    // A user whose heroes are the shipped ones (Resources/Heroes: the gladiator and the paladin in the party), logged in to the main menu.
+    static ServerUser LogIn(Action<ServerUser> setUp = null)
     {
         var heroes = new ByteStream(File.ReadAllBytes(Path.Combine(Program.AssetsFolder, "Resources", "Heroes.bytes")), true);
-        try { return Jobs.LogIn("fighter", user => user.Heroes = Hero.DeserializeDictionary(heroes)); }
-        catch
+        return Jobs.LogIn("fighter", user =>
         {
-            var lt = LegendaryTeam.Instance;
-            Debug.Log("LOGIN " + lt.IsUserDataEventListenedSuccessfully + " mm=" + lt.MainMenuController.gameObject.activeInHierarchy + " load=" + lt.LoadingController.IsLoadingPanelOpened + " cur=" + lt.CurrentWindow + " win=" + WindowController.Instance.CurrentWindowIdentifier + " ud=" + (lt.UserData != null) + " st=" + PhotonGameClient.Instance?.State);
-            throw;
-        }
+            user.Heroes = Hero.DeserializeDictionary(heroes);
+            if (setUp != null) setUp(user);
+        });
     }
 
-    // The map from the main menu, the normal difficulty from its fight menu, the stage's flag, the level window's fight button.
-    static LegendaryTeam StageFromTheMap(int stage)
+    // The map from the main menu, the normal difficulty, the stage's flag, the level window's fight button.
+    static GameController StageFromTheMap(int stage)
     {
         var lt = LegendaryTeam.Instance;
-        Jobs.Tap(lt.MainMenuController.GetComponentsInChildren<Button_LegendaryTeam_OpenWindow>().First(button => button.TargetWindow == LegendaryTeamWindows.Map));
-        Debug.Log("STEP 1");
-        Jobs.Tap<Button_Map_OpenMapContainerWindows>();
-        Debug.Log("STEP 2");
+        Jobs.Tap(lt.MainMenuController.CampaignButton);
         Jobs.Tap<Button_MapDifficultySelection>();
-        Debug.Log("STEP 3");
-        Jobs.Tap<Button_Map_SelectDifficulty>();
-        Debug.Log("STEP 4");
+        Jobs.Tap(lt.MapController.DifficultySelectionController.PveDifficultySelectionTransform.GetComponentsInChildren<Button_Map_SelectDifficulty>().First(button => button.DifficultyMode == MapModes.Normal));
         Jobs.Tap(lt.MapController.ClickableWaypoints[stage].ClickArea.transform);
-        Debug.Log("STEP 5");
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.LevelSelection));
         Jobs.Tap<Button_LevelSelection_Fight>();
-        Debug.Log("STEP 6");
-        Assert.True(EngineHost.RunUntil(() => lt.GameController.CurrentGameMode == GameModes.GameCycle, 2000));
-        return lt;
+        Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.Game && lt.GameController.CurrentGameMode == GameModes.GameCycle, 2000));
+        return lt.GameController;
     }
 
     static ServerUser Fighter() { return ServerHost.Users.FindByName("fighter"); }
 
+    static bool Ended()
+    {
+        return WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameVictory) || WindowController.Instance.IsWindowOpened(WindowIdentifiers.DownloadConsole);
+    }
+
     [Fact]
-    public void StageTakenFromTheMapIsFoughtToItsEnd()
+    public void StageTakenFromTheMapIsWon()
     {
         var user = LogIn();
-        var lt = StageFromTheMap(1);
-        var game = lt.GameController;
-        for (int k = 0; k < 6; k++)
-        {
-            EngineHost.Run(300);
-            Debug.Log("S " + Fighter().Data.LastPlayedMapId + " e=" + lt.UserData.Energy + " lvl=" + WindowController.Instance.IsWindowOpened(WindowIdentifiers.LevelSelection) + " anim=" + lt.CommonUIController.EnergyPanelController.IsAnimationWorking + " load=" + lt.LoadingController.IsLoadingPanelOpened + " tr=" + typeof(Assets.Scripts.GUI.Map.MapController).GetField("_isInTransaction", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lt.MapController) + " cur=" + WindowController.Instance.CurrentWindowIdentifier);
-            Debug.Log("G " + game.gameObject.activeInHierarchy + " " + lt.CurrentWindow + " " + (game.MyTeam == null) + " " + (game.OtherTeam == null) + " " + game.CurrentBattleMode);
-            if (game.MyTeam != null) Debug.Log("T " + Time.time + " wave " + game.CurrentWaveNumber + " mode " + game.CurrentGameMode + " | " + string.Join("; ", game.MyTeam.Concat(game.OtherTeam).Select(c => c.name + " " + c.CurrentStatus + " " + c.CurrentHealth + " " + c.CharacterTransform.localPosition + " t=" + (c.CurrentTargetBehaviour == null ? "-" : c.CurrentTargetBehaviour.name))));
-        }
-        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameVictory) || WindowController.Instance.IsWindowOpened(WindowIdentifiers.DownloadConsole), 2000));
-        Debug.Log("END " + game.StageFinalResult + " " + Time.time + " " + game.MyTeam.Count + " " + game.OtherTeam.Count);
+        var energy = user.Data.Energy;
+        var game = StageFromTheMap(1);
+        Assert.True(EngineHost.RunUntil(Ended, 20000));
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameVictory));
+        Assert.True(game.StageFinalResult);
+        var lt = LegendaryTeam.Instance;
+        Assert.Equal((1, 1), (user.Data.MaxAchievedMapId, lt.UserData.MaxAchievedMapId));
+        Assert.Equal(energy - lt.GameServerConstants.HeroEnergyDeductionAmount, user.Data.Energy);
+    }
+
+    // Auto attack hands the party to the AI, which also casts the heroes' skills, and the stage is fought to its end.
+    [Fact]
+    public void AutoAttackFightsTheStageToItsEnd()
+    {
+        LogIn();
+        var game = StageFromTheMap(1);
+        Jobs.Tap<Button_Game_AutoAttack>();
+        Assert.True(game.IsAutoAttackEnabled);
+        Assert.True(EngineHost.RunUntil(Ended, 20000));
+        Assert.True(game.StageFinalResult);
+        Assert.NotEmpty(game.UsedSkills);
+    }
+
+    // Survival from the map's fight menu (open past stage 20): the waves come until the party falls, and the server keeps the waves reached.
+    [Fact]
+    public void SurvivalIsFoughtToItsEnd()
+    {
+        var user = LogIn(u => { u.Data.MaxAchievedMapId = 20; u.Data.LastPlayedMapMode = MapModes.Normal; });
+        var lt = LegendaryTeam.Instance;
+        Func<object> flag = () => typeof(LoadingController).GetField("_isProgressAnimationContinues", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lt.LoadingController);
+        Debug.Log("FL0 " + flag());
+        Jobs.Tap(lt.MainMenuController.CampaignButton);
+        Debug.Log("FL1 " + flag());
+        Jobs.Tap<Button_Map_OpenMapContainerWindows>();
+        Debug.Log("SV1 " + WindowController.Instance.IsWindowOpened(WindowIdentifiers.EnterFightButtonCollection) + " big=" + lt.LoadingController.BigLoadingScreenTransform.gameObject.activeInHierarchy + " act=" + Jobs.Find<Button_Map_StartSurvivalFromScrollMenu>().IsActive + " on=" + Jobs.Find<Button_Map_StartSurvivalFromScrollMenu>().gameObject.activeInHierarchy + " max=" + lt.UserData.MaxAchievedMapId + " map=" + lt.MapController.gameObject.activeInHierarchy);
+        Jobs.Tap<Button_Map_StartSurvivalFromScrollMenu>();
+        Debug.Log("SV2 " + lt.Game.CurrentBattleMode + " " + lt.MapController.SelectedStageId25 + " " + WindowController.Instance.CurrentWindowIdentifier + " " + lt.MapController.DifficultySelectionController.EternalDifficultySelectionTransform.gameObject.activeInHierarchy + " " + lt.CurrentWindow + " fight=" + WindowController.Instance.IsWindowOpened(WindowIdentifiers.EnterFightButtonCollection));
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.EternalStatus));
+        Debug.Log("FL2 " + flag());
+        Jobs.Tap<Button_Map_SelectDifficulty>();
+        for (int k = 0; k < 5; k++) { Debug.Log("SV3 " + lt.CurrentWindow + " " + lt.GameController.CurrentGameMode + " load=" + lt.LoadingController.IsLoadingPanelOpened + " win=" + WindowController.Instance.CurrentWindowIdentifier + " anim=" + lt.CommonUIController.EnergyPanelController.IsAnimationWorking + " srv=" + Fighter().PlayingMapId + " e=" + lt.UserData.Energy + " loaded=" + lt.CommonUIController.EnergyPanelController.IsAssetsLoaded + " bar=" + lt.LoadingController.ProgressBar.value + " p=" + lt.LoadingController.Progress + " anim=" + typeof(LoadingController).GetField("_isProgressAnimationContinues", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lt.LoadingController) + " big=" + lt.LoadingController.BigLoadingScreenTransform.gameObject.activeInHierarchy + " act=" + lt.LoadingController.gameObject.activeInHierarchy + " cf=" + EternalController.CreatingFinished); EngineHost.Run(100); }
+        Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.Game && lt.GameController.CurrentGameMode == GameModes.GameCycle, 2000));
+        Debug.Log("ET " + EternalController.EternalEnemyDict.Count + " " + lt.EternalController.gameObject.activeInHierarchy + " " + lt.EternalController.transform.parent.name + " " + lt.EternalController.gameObject.activeSelf);
+        Assert.Equal(BattleModes.Eternal, lt.GameController.CurrentBattleMode);
+        Assert.True(EngineHost.RunUntil(Ended, 60000));
+        Debug.Log("SURV " + lt.GameController.CurrentWaveNumber + " " + Time.time);
+        EngineHost.Run(60);
+        Assert.Equal(lt.GameController.CurrentWaveNumber, user.Data.MaxAchievedEternalFightWaves[MapModes.Normal]);
     }
 }

@@ -164,6 +164,8 @@ public class LoadingController : MonoBehaviour
     public void HideLoadingPanel()
     {
         IsLoadingPanelOpened = false;
+        // Switching the panel off stops the bar's coroutine, so the bar no longer animates.
+        _isProgressAnimationContinues = false;
 
         BigLoadingScreenTransform.gameObject.SetActive(false);
         SmallLoadingScreenTransform.gameObject.SetActive(false);

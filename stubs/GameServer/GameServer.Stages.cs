@@ -88,11 +88,11 @@ namespace LegendaryServer
             return droppable.Count > 0 ? droppable : candidates;
         }
 
-        /// <summary>The map progress as the level window reads it: each stage's drops for the party.</summary>
+        /// <summary>The map progress as the level window reads it: each stage's drops for the party, one of each type it drops.</summary>
         private LegendaryLibrary.Models.General.MapData.MapProgress.MapProgress MapProgressOf(ServerUser user)
         {
             foreach (var stage in Data.Stages ?? new Dictionary<int, Stage>())
-                user.MapProgress.DropItems[stage.Key] = DropCandidates(user, stage.Value).Select(item => item.ItemId).ToList();
+                user.MapProgress.DropItems[stage.Key] = DropCandidates(user, stage.Value).GroupBy(item => item.ItemType).Select(type => type.First().ItemId).ToList();
             return user.MapProgress;
         }
 
