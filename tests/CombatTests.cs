@@ -69,9 +69,9 @@ public class CombatTests
         var game = StageFromTheMap(1);
         Jobs.Tap<Button_Game_AutoAttack>();
         Assert.True(game.IsAutoAttackEnabled);
-        Assert.True(EngineHost.RunUntil(Ended, 20000));
+        var cast = false;
+        Assert.True(EngineHost.RunUntil(() => (cast |= game.MyTeam.Any(hero => hero.Skills.Values.Any(skill => !skill.IsAvailable))) && Ended(), 20000));
         Assert.True(game.StageFinalResult);
-        Assert.NotEmpty(game.UsedSkills);
     }
 
     // Survival from the map's fight menu (open past stage 20): the waves come until the party falls, and the server keeps the waves reached.
@@ -80,24 +80,97 @@ public class CombatTests
     {
         var user = LogIn(u => { u.Data.MaxAchievedMapId = 20; u.Data.LastPlayedMapMode = MapModes.Normal; });
         var lt = LegendaryTeam.Instance;
-        Func<object> flag = () => typeof(LoadingController).GetField("_isProgressAnimationContinues", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lt.LoadingController);
-        Debug.Log("FL0 " + flag());
         Jobs.Tap(lt.MainMenuController.CampaignButton);
-        Debug.Log("FL1 " + flag());
         Jobs.Tap<Button_Map_OpenMapContainerWindows>();
-        Debug.Log("SV1 " + WindowController.Instance.IsWindowOpened(WindowIdentifiers.EnterFightButtonCollection) + " big=" + lt.LoadingController.BigLoadingScreenTransform.gameObject.activeInHierarchy + " act=" + Jobs.Find<Button_Map_StartSurvivalFromScrollMenu>().IsActive + " on=" + Jobs.Find<Button_Map_StartSurvivalFromScrollMenu>().gameObject.activeInHierarchy + " max=" + lt.UserData.MaxAchievedMapId + " map=" + lt.MapController.gameObject.activeInHierarchy);
         Jobs.Tap<Button_Map_StartSurvivalFromScrollMenu>();
-        Debug.Log("SV2 " + lt.Game.CurrentBattleMode + " " + lt.MapController.SelectedStageId25 + " " + WindowController.Instance.CurrentWindowIdentifier + " " + lt.MapController.DifficultySelectionController.EternalDifficultySelectionTransform.gameObject.activeInHierarchy + " " + lt.CurrentWindow + " fight=" + WindowController.Instance.IsWindowOpened(WindowIdentifiers.EnterFightButtonCollection));
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.EternalStatus));
-        Debug.Log("FL2 " + flag());
         Jobs.Tap<Button_Map_SelectDifficulty>();
-        for (int k = 0; k < 5; k++) { Debug.Log("SV3 " + lt.CurrentWindow + " " + lt.GameController.CurrentGameMode + " load=" + lt.LoadingController.IsLoadingPanelOpened + " win=" + WindowController.Instance.CurrentWindowIdentifier + " anim=" + lt.CommonUIController.EnergyPanelController.IsAnimationWorking + " srv=" + Fighter().PlayingMapId + " e=" + lt.UserData.Energy + " loaded=" + lt.CommonUIController.EnergyPanelController.IsAssetsLoaded + " bar=" + lt.LoadingController.ProgressBar.value + " p=" + lt.LoadingController.Progress + " anim=" + typeof(LoadingController).GetField("_isProgressAnimationContinues", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lt.LoadingController) + " big=" + lt.LoadingController.BigLoadingScreenTransform.gameObject.activeInHierarchy + " act=" + lt.LoadingController.gameObject.activeInHierarchy + " cf=" + EternalController.CreatingFinished); EngineHost.Run(100); }
         Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.Game && lt.GameController.CurrentGameMode == GameModes.GameCycle, 2000));
-        Debug.Log("ET " + EternalController.EternalEnemyDict.Count + " " + lt.EternalController.gameObject.activeInHierarchy + " " + lt.EternalController.transform.parent.name + " " + lt.EternalController.gameObject.activeSelf);
         Assert.Equal(BattleModes.Eternal, lt.GameController.CurrentBattleMode);
         Assert.True(EngineHost.RunUntil(Ended, 60000));
-        Debug.Log("SURV " + lt.GameController.CurrentWaveNumber + " " + Time.time);
         EngineHost.Run(60);
         Assert.Equal(lt.GameController.CurrentWaveNumber, user.Data.MaxAchievedEternalFightWaves[MapModes.Normal]);
+    }
+
+    // The party falling loses the stage: the defeat window opens, the stage is not reached and the energy is spent.
+    [Fact]
+    public void PartyFallingLosesTheStage()
+    {
+        var user = LogIn(u => { foreach (var hero in u.Heroes.Values) hero.IsOnParty = hero.CharacterId == 4; });
+        var game = StageFromTheMap(1);
+        Assert.True(EngineHost.RunUntil(Ended, 20000));
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.DownloadConsole));
+        Assert.False(game.StageFinalResult);
+        Assert.Empty(game.MyTeam);
+        Assert.Equal((0, 45), (user.Data.MaxAchievedMapId, user.Data.Energy));
+    }
+
+    [Fact]
+    public void PauseFreezesTheFightUntilResumed()
+    {
+        LogIn();
+        var game = StageFromTheMap(1);
+        Func<string> positions = () => string.Join(";", game.CharactersOnScreen.Select(c => c.CharacterTransform.localPosition));
+        Assert.True(EngineHost.RunUntil(() => game.OtherTeam.Count == 3, 300));
+        Jobs.Tap(Jobs.Find<Button_Game_Pause>(), 0);
+        var paused = positions();
+        EngineHost.Run(300);
+        Assert.True(game.GameIsPaused && WindowController.Instance.IsWindowOpened(WindowIdentifiers.GamePause));
+        Assert.Equal(paused, positions());
+        Jobs.Tap(Jobs.Find<Button_Game_Resume>(), 60);
+        Assert.False(game.GameIsPaused || WindowController.Instance.IsWindowOpened(WindowIdentifiers.GamePause));
+        Assert.NotEqual(paused, positions());
+        Assert.InRange(game.GamePausedTime, 4.9f, 5.1f);
+    }
+
+    static void Press(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        EngineHost.Step();
+        Input.SetKey(key, false);
+        EngineHost.Step();
+    }
+
+    // The first hero's key picks the gladiator, the first skill key casts its skill on the enemy it fights: one hit of its
+    // damage roll raised by the skill's level modifier; then the skill waits out its cooldown, and its key does nothing meanwhile.
+    [Fact]
+    public void SkillHitsTheTargetAndHoldsItsCooldown()
+    {
+        LogIn();
+        var game = StageFromTheMap(1);
+        var lt = LegendaryTeam.Instance;
+        var gladiator = lt.Characters[1];
+        Assert.True(EngineHost.RunUntil(() => gladiator.CurrentStatus == CharacterStatus.Attacking, 2000));
+        var target = gladiator.CurrentTargetBehaviour;
+        var hits = new System.Collections.Generic.List<float>();
+        game.BeingAttacked += (character, attacker, damage) => { if (attacker == gladiator && character == target) hits.Add(damage); };
+        Press(KeyCode.Alpha1);
+        Assert.Same(gladiator, game.SelectedCharacter);
+        Press(KeyCode.Q);
+        var skill = gladiator.Skills[1];
+        Assert.True(EngineHost.RunUntil(() => hits.Count > 0, 200));
+        var modifier = 1 + lt.SkillInfos[1].SkillEffectsPerLevel[LegendaryLibrary.Models.General.SkillData.SkillTier.One].EffectModifier1;
+        Assert.InRange(hits[0], (int)gladiator.CurrentMinDamage * modifier, (int)gladiator.CurrentMaxDamage * modifier);
+        Assert.False(skill.IsAvailable);
+        var cooldown = skill.RemainingCooldown;
+        Assert.InRange(cooldown, 6f, 8f);
+        Press(KeyCode.Q);
+        EngineHost.Run(60);
+        Assert.Equal(1, game.UsedSkills[1]);
+        Assert.True(skill.RemainingCooldown < cooldown);
+        Assert.True(EngineHost.RunUntil(() => skill.IsAvailable, 600));
+    }
+
+    // A hit rolls between the bounds, less a tenth of the target's armour (at most 70% of the roll); a critical multiplies the roll first.
+    [Fact]
+    public void DamageIsReducedByArmourAndRaisedByCriticals()
+    {
+        Jobs.Boot();
+        var random = RandomNumberGenerator.Instance;
+        bool critical;
+        Assert.Equal((40, false), (random.CalculateDamage(50, 50, 100, out critical, 0), critical));
+        Assert.Equal((15, false), (random.CalculateDamage(50, 50, 400, out critical, 0), critical));
+        Assert.Equal((90, true), (random.CalculateDamage(50, 50, 400, out critical, 100, 2.5f), critical));
+        Assert.InRange(random.CalculateDamage(10, 20, 0, out critical), 10, 19);
     }
 }
