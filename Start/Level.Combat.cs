@@ -11,6 +11,7 @@ public static partial class Program
     {
         var game = lt.GameController;
         Get<RandomNumberGenerator>().Chances = Enumerable.Repeat(10, 10).ToArray();
+        lt.Camera.gameObject.AddComponent<UnityStandardAssets.ImageEffects.BlurOptimized>(); // blurs the fight behind its end windows
         // The fight field as the scene lays it out, in the UI root's pixels (a 1280x720 screen, 1/360 unit a pixel).
         _level.localScale = Vector3.one / 360f;
         game.LeftBorderTransform.localPosition = game.PvpLeftBorder.localPosition = new Vector3(-560, 0);
@@ -32,6 +33,7 @@ public static partial class Program
         game.ExperienceBars = Enumerable.Range(0, 4).Select(i => Node("ExperienceBar", game.transform).AddComponent<UIProgressBar>()).ToArray();
         foreach (var bar in game.ExperienceBars.Concat(new[] { game.CurrentWaveProgressBar })) bar.foregroundWidget = Node("Foreground", bar.transform).AddComponent<UISprite>();
         game.VsPanelController.gameObject.SetActive(false); // shown for an arena match
+        Add<HUDText>(game.VsPanelController.TimeIsUp); // the match's messages: double damage, time up, knock-out
         // The priest's heal panel follows the hero it is opened on: none until then.
         UnityEngine.Object.Destroy(game.HealAvatarPanel.CurrentCharacterBehaviour.gameObject);
         game.HealAvatarPanel.CurrentCharacterBehaviour = null;
@@ -49,6 +51,10 @@ public static partial class Program
         Button<Button_Game_Resume>(pause.transform);
         var defeat = Part<Window_Game_DefeatMenu>(game.transform);
         Fill(defeat, 1);
+        defeat.OnlineRankPanel.gameObject.AddComponent<UISprite>();
+        // The windows' Spine animations (the defeat's, the versus screen's shield) hold their skeletons, as the scene does, before
+        // the windows first open.
+        foreach (var spine in new[] { defeat.SpineAnimation, lt.CommonUIController.VersusScreenController.WaitForOpponentScreen.ShieldAnimation }) spine.Reset();
         // The three task rows of the pause and victory windows.
         foreach (var window in new Component[] { pause, game.VictoryScreenScript })
             window.GetType().GetField("TaskItems").SetValue(window, Enumerable.Range(0, 3).Select(i => Part<LevelSelection_TaskItem>(window.transform)).ToArray());
@@ -61,6 +67,18 @@ public static partial class Program
         Button<Button_Map_StartSurvivalFromScrollMenu>(fightMenu);
         var eternalStatus = lt.MapController.DifficultySelectionController.transform;
         Button<Button_Map_SelectDifficulty>(lt.MapController.DifficultySelectionController.EternalDifficultySelectionTransform).DifficultyMode = LegendaryLibrary.Models.General.MapData.MapModes.Normal;
+
+        // The versus screen's second screen, as an arena match starts: a slot, head and level for each of four heroes a side.
+        var versus = lt.CommonUIController.VersusScreenController.StartFightWithOpponentScreen;
+        for (int i = 0; i < 4; i++)
+        {
+            versus.MyTeamCharacterSlots.Add(Node("MyTeamCharacterSlot", versus.transform).transform);
+            versus.OtherTeamCharacterSlots.Add(Node("OtherTeamCharacterSlot", versus.transform).transform);
+            versus.MyTeamAvatars.Add(Node("MyTeamAvatar", versus.MyTeamCharacterSlots[i]).AddComponent<UISprite>());
+            versus.OtherTeamAvatars.Add(Node("OtherTeamAvatar", versus.OtherTeamCharacterSlots[i]).AddComponent<UISprite>());
+            versus.MyTeamLevelPoints.Add(Node("MyTeamLevel", versus.MyTeamCharacterSlots[i]).AddComponent<UILabel>());
+            versus.OtherTeamLevelPoints.Add(Node("OtherTeamLevel", versus.OtherTeamCharacterSlots[i]).AddComponent<UILabel>());
+        }
 
         var windows = Get<WindowController>();
         windows.WindowsData = windows.WindowsData.Concat(new[]

@@ -16,12 +16,16 @@ using Xunit;
 public class CombatTests
 {
     // A user whose heroes are the shipped ones (Resources/Heroes: the gladiator and the paladin in the party), logged in to the main menu.
+    static System.Collections.Generic.Dictionary<int, Hero> ShippedHeroes()
+    {
+        return Hero.DeserializeDictionary(new ByteStream(File.ReadAllBytes(Path.Combine(Program.AssetsFolder, "Resources", "Heroes.bytes")), true));
+    }
+
     static ServerUser LogIn(Action<ServerUser> setUp = null)
     {
-        var heroes = new ByteStream(File.ReadAllBytes(Path.Combine(Program.AssetsFolder, "Resources", "Heroes.bytes")), true);
         return Jobs.LogIn("fighter", user =>
         {
-            user.Heroes = Hero.DeserializeDictionary(heroes);
+            user.Heroes = ShippedHeroes();
             if (setUp != null) setUp(user);
         });
     }
@@ -90,6 +94,28 @@ public class CombatTests
         Assert.True(EngineHost.RunUntil(Ended, 60000));
         EngineHost.Run(60);
         Assert.Equal(lt.GameController.CurrentWaveNumber, user.Data.MaxAchievedEternalFightWaves[MapModes.Normal]);
+    }
+
+    // The arena from the main menu: with nobody else waiting, the queue matches the player with the computer, which plays
+    // another user's party; the match is fought to its end screen.
+    [Fact]
+    public void ArenaMatchIsFoughtToItsEnd()
+    {
+        var user = LogIn(u =>
+        {
+            u.Data.LastPlayedMapMode = MapModes.Normal;
+            ServerHost.Users.Create("rival", LegendaryLibrary.Models.General.PlatformTypes.StandAlone).Heroes = ShippedHeroes();
+        });
+        var lt = LegendaryTeam.Instance;
+        Jobs.Tap(lt.transform.root.GetComponentsInChildren<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>().First(button => button.TargetWindow == WindowIdentifiers.MapArenaSelection));
+        Jobs.Tap<Button_Map_JoinArenaQueue>();
+        Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.Game && lt.GameController.CurrentGameMode == GameModes.GameCycle, 3000));
+        Assert.Equal(BattleModes.Ai, lt.GameController.CurrentBattleMode);
+        Assert.True(EngineHost.RunUntil(Ended, 20000));
+        EngineHost.Run(100);
+        // The match is counted, won or lost, on the server and the client, and its energy is spent.
+        Assert.Equal((1, 1), (user.Data.PvpData.WinCount + user.Data.PvpData.LossCount, lt.UserData.PvpData.WinCount + lt.UserData.PvpData.LossCount));
+        Assert.Equal(lt.GameServerConstants.MaxEnergy - lt.GameServerConstants.HeroEnergyDeductionAmount, user.Data.Energy);
     }
 
     // The party falling loses the stage: the defeat window opens, the stage is not reached and the energy is spent.
