@@ -96,10 +96,12 @@ public static partial class Program
         {
             Package(PanABPackageIdentifiers.InitialLoading, "atlasInitialLoading"),
             Package(PanABPackageIdentifiers.MakeGamePlayable, "atlasGame", "atlasWheelOfFortune", "atlasBanditBoss", "atlasBandits", "Desert", "map_1"),
-            Package(PanABPackageIdentifiers.ContinentTextures, "map_1"),
-        };
-        // The main menu's background: the texture in bundle map_1.
-        panAssetBundle.ABPackages[2].ABDefinitions[0].AssetDefinitions = new[] { new PanAssetDefinition(PanAssetTypes.Texture, null) { AssetName = "map_1" } };
+            Package(PanABPackageIdentifiers.ContinentTextures, Enumerable.Range(1, 25).Select(stage => "map_" + stage).ToArray()),
+            Package(PanABPackageIdentifiers.BackgroundAudio, "Desert"),
+        }.Concat(Enumerable.Range(1, 5).Select(continent => Package((PanABPackageIdentifiers)Enum.Parse(typeof(PanABPackageIdentifiers), "Continent" + continent), "atlasBandits", "atlasBanditBoss"))).ToArray();
+        // The main menu's and the fight's backgrounds: the texture in each stage's bundle map_<stage>; the map's music: the clip in its bundle.
+        foreach (var map in panAssetBundle.ABPackages[2].ABDefinitions) map.AssetDefinitions = new[] { new PanAssetDefinition(PanAssetTypes.Texture, null) { AssetName = map.ABName } };
+        panAssetBundle.ABPackages[3].ABDefinitions[0].AssetDefinitions = new[] { new PanAssetDefinition(PanAssetTypes.Audio, null) { AssetName = "Desert" } };
         panAssetBundle.gameObject.AddComponent<AssetBundleController>().PanAssetBundle = panAssetBundle;
         UnityEngine.Object.DontDestroyOnLoad(panAssetBundle.gameObject);
         panAssetBundle.gameObject.SetActive(true);
@@ -326,18 +328,9 @@ public static partial class Program
         return type == typeof(Collider) ? node.GetComponent<Collider>() : node.GetComponent(type) ?? node.AddComponent(type);
     }
 
-    // Resources: a hero's prefab (Characters/<type>), its behaviour with the Spine skeleton it plays.
+    // Resources: each area's prefabs (Start/Level.<area>.cs).
     static void RegisterPrefabs()
     {
-        var heroes = new Dictionary<string, Type> { { "Gladiator", typeof(GladiatorBehaviour) }, { "Hunter", typeof(HunterBehaviour) }, { "Paladin", typeof(PaladinBehaviour) }, { "Priest", typeof(PriestBehaviour) } };
-        foreach (var hero in heroes)
-        {
-            var prefab = new GameObject(hero.Key);
-            prefab.SetActive(false);
-            prefab.AddComponent<BoxCollider>();
-            Wire((Component)prefab.AddComponent(hero.Value));
-            EngineHost.RegisterResource("Characters/" + hero.Key, prefab);
-        }
         RegisterWindowsPrefabs();
         RegisterGearPrefabs();
         RegisterSocialPrefabs();
