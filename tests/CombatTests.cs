@@ -127,6 +127,23 @@ public class CombatTests
         Assert.Equal(lt.GameServerConstants.MaxEnergy - lt.GameServerConstants.HeroEnergyDeductionAmount, user.Data.Energy);
     }
 
+    // Stage 2's second wave brings the bandit boss, which uses its shipped skills in turn: the ground shakes under the heroes
+    // near it, and the skill ends, the boss fighting on.
+    [Fact]
+    public void BanditBossUsesItsSkills()
+    {
+        LogIn(u => u.Data.MaxAchievedMapId = 1);
+        var game = StageFromTheMap(2);
+        var lt = LegendaryTeam.Instance;
+        BossBehaviour boss = null;
+        var hurt = 0;
+        game.BeingAttacked += (character, attacker, damage) => { if (attacker is BossBehaviour && attacker.UsingSkill) hurt++; };
+        Assert.True(EngineHost.RunUntil(() => (boss = game.OtherTeam.OfType<BossBehaviour>().FirstOrDefault()) != null && boss.UsingSkill, 6000));
+        Assert.True(EngineHost.RunUntil(() => !boss.UsingSkill, 600));
+        Assert.True(hurt > 0);
+        Assert.False(LegendaryTeam.TimeStopped);
+    }
+
     // The party falling loses the stage: the defeat window opens, the stage is not reached and the energy is spent.
     [Fact]
     public void PartyFallingLosesTheStage()
