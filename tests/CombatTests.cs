@@ -24,12 +24,13 @@ public class CombatTests
         EternalController.CreatingFinished = false;
     }
 
-    // A user whose heroes are the shipped ones (Resources/Heroes: the gladiator and the paladin in the party), logged in to the main menu.
+    // The shipped heroes (Resources/Heroes): the gladiator and the paladin in the party.
     static System.Collections.Generic.Dictionary<int, Hero> ShippedHeroes()
     {
         return Hero.DeserializeDictionary(new ByteStream(File.ReadAllBytes(Path.Combine(Program.AssetsFolder, "Resources", "Heroes.bytes")), true));
     }
 
+    // A user with the shipped heroes (set up as given), logged in to the main menu.
     static ServerUser LogIn(Action<ServerUser> setUp = null)
     {
         return Jobs.LogIn("fighter", user =>
@@ -52,8 +53,6 @@ public class CombatTests
         Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.Game && lt.GameController.CurrentGameMode == GameModes.GameCycle, 2000));
         return lt.GameController;
     }
-
-    static ServerUser Fighter() { return ServerHost.Users.FindByName("fighter"); }
 
     static bool Ended()
     {
