@@ -45,7 +45,7 @@ public class StartTests : System.IDisposable
         Assert.Equal(10, lt.SkillInfos.Count);
         Assert.Equal(2, lt.Achievements.Count);
         Assert.Equal("localhost", lt.LTUrlAdresses[ClientEnvironment.LiveServer].MasterServer.IPAddress);
-        Assert.Equal(7, lt.ABVersionData.Count);
+        Assert.Equal(31, lt.ABVersionData.Count);
         Assert.Equal(ClientState.Connected, PhotonMasterClient.Instance.State);
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning));
     }
