@@ -15,12 +15,22 @@ using Xunit;
 [Collection("Engine")]
 public class CombatTests
 {
-    // A user whose heroes are the shipped ones (Resources/Heroes: the gladiator and the paladin in the party), logged in to the main menu.
+    // What a new process starts without, beyond Jobs.ForgetStatics: a fight's stopped time (a boss's skill stops it) and survival's
+    // made enemies.
+    public CombatTests()
+    {
+        typeof(LegendaryTeam).GetField("_timeStopped", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
+        SkeletonAnimation.paused = false;
+        EternalController.CreatingFinished = false;
+    }
+
+    // The shipped heroes (Resources/Heroes): the gladiator and the paladin in the party.
     static System.Collections.Generic.Dictionary<int, Hero> ShippedHeroes()
     {
         return Hero.DeserializeDictionary(new ByteStream(File.ReadAllBytes(Path.Combine(Program.AssetsFolder, "Resources", "Heroes.bytes")), true));
     }
 
+    // A user with the shipped heroes (set up as given), logged in to the main menu.
     static ServerUser LogIn(Action<ServerUser> setUp = null)
     {
         return Jobs.LogIn("fighter", user =>
@@ -43,8 +53,6 @@ public class CombatTests
         Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.Game && lt.GameController.CurrentGameMode == GameModes.GameCycle, 2000));
         return lt.GameController;
     }
-
-    static ServerUser Fighter() { return ServerHost.Users.FindByName("fighter"); }
 
     static bool Ended()
     {
@@ -116,6 +124,23 @@ public class CombatTests
         // The match is counted, won or lost, on the server and the client, and its energy is spent.
         Assert.Equal((1, 1), (user.Data.PvpData.WinCount + user.Data.PvpData.LossCount, lt.UserData.PvpData.WinCount + lt.UserData.PvpData.LossCount));
         Assert.Equal(lt.GameServerConstants.MaxEnergy - lt.GameServerConstants.HeroEnergyDeductionAmount, user.Data.Energy);
+    }
+
+    // Stage 2's second wave brings the bandit boss, which uses its shipped skills in turn: the ground shakes under the heroes
+    // near it, and the skill ends, the boss fighting on.
+    [Fact]
+    public void BanditBossUsesItsSkills()
+    {
+        LogIn(u => u.Data.MaxAchievedMapId = 1);
+        var game = StageFromTheMap(2);
+        var lt = LegendaryTeam.Instance;
+        BossBehaviour boss = null;
+        var hurt = 0;
+        game.BeingAttacked += (character, attacker, damage) => { if (attacker is BossBehaviour && attacker.UsingSkill) hurt++; };
+        Assert.True(EngineHost.RunUntil(() => (boss = game.OtherTeam.OfType<BossBehaviour>().FirstOrDefault()) != null && boss.UsingSkill, 6000));
+        Assert.True(EngineHost.RunUntil(() => !boss.UsingSkill, 600));
+        Assert.True(hurt > 0);
+        Assert.False(LegendaryTeam.TimeStopped);
     }
 
     // The party falling loses the stage: the defeat window opens, the stage is not reached and the energy is spent.
