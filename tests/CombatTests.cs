@@ -17,13 +17,6 @@ public class CombatTests
 {
     // What a new process starts without, beyond Jobs.ForgetStatics: a fight's stopped time (a boss's skill stops it) and survival's
     // made enemies.
-    public CombatTests()
-    {
-        typeof(LegendaryTeam).GetField("_timeStopped", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
-        SkeletonAnimation.paused = false;
-        EternalController.CreatingFinished = false;
-    }
-
     // The shipped heroes (Resources/Heroes): the gladiator and the paladin in the party.
     static System.Collections.Generic.Dictionary<int, Hero> ShippedHeroes()
     {

@@ -39,6 +39,7 @@ static class Jobs
         ServerHost.Stop(); // and a server of its own
         EngineHost.DataFolder = Directory.CreateTempSubdirectory("job").FullName;
         ForgetStatics();
+        SkeletonAnimation.paused = false;
         if (tutorialToken != null) PlayerPrefs.SetString("tutorial.json", tutorialToken);
         // Loc meets its manager at its first look-up, once a process: here, the manager of this start.
         typeof(Loc).GetField("i", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, PanLocManager.Instance);
