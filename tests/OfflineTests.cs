@@ -1,5 +1,7 @@
 // Offline play: a logged-in user whose connection drops goes offline by the button, plays on the cached account, and comes back online.
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Assets.Scripts.GUI.Window;
 using ExitGames.Client.Photon;
@@ -22,14 +24,16 @@ public class OfflineTests : IDisposable
     }
 
     /// <summary>
-    /// A user with a Gladiator and a Priest on the party logs in; once the account is cached and the
+    /// A user with the shipped heroes (the Gladiator and the Paladin on the party) logs in; once the account is cached and the
     /// menu's first requests are sent, the network drops; the user closes the connection message and takes the go-offline button.
     /// </summary>
     static ServerUser GoOffline(string name)
     {
-        var user = Jobs.LogIn(name, setUp => setUp.Heroes = new[] { CharacterTypes.Gladiator, CharacterTypes.Priest }
-            .Select(type => new Hero(ServerHost.Users.Data.Settings.Characters[(int)type], type.ToString()) { IsOnParty = true })
-            .ToDictionary(hero => hero.CharacterId));
+        var user = Jobs.LogIn(name, setUp =>
+        {
+            setUp.Heroes = Hero.DeserializeDictionary(new ByteStream(File.ReadAllBytes(Path.Combine(Program.AssetsFolder, "Resources", "Heroes.bytes")), true));
+            setUp.MapProgress.DropItems[1] = new List<int> { ServerHost.Users.Data.Items.Keys.First() };
+        });
         var lt = LegendaryTeam.Instance;
         EngineHost.Run(400); // the account cached (2 s on the main menu), the notification setting sent (5 s)
         Assert.True(PlayerPrefs.HasKey("offlineaccount"));
@@ -42,7 +46,7 @@ public class OfflineTests : IDisposable
         return user;
     }
 
-    /// <summary>The stage picked on the map, begun, and ended won with these heroes alive, as the fight's end reports it.</summary>
+    /// <summary>The stage begun, and ended won with these heroes alive, as the fight's end reports it.</summary>
     static void WinStage(LegendaryTeam lt, int stageId, params int[] livingHeroes)
     {
         lt.MapController.SelectedStageDifficulty = MapModes.Normal;
@@ -51,20 +55,32 @@ public class OfflineTests : IDisposable
         lt.Game.EndStage(true, livingHeroes, 0, new byte[0]);
     }
 
+    /// <summary>
+    /// Offline, the user takes stage 1 from the map and wins its fight (a new best score), goes back to the main menu and online
+    /// by its button; the server then holds the best score.
+    /// </summary>
     [Fact]
     public void StageWonOfflineReachesTheServerOnceOnline()
     {
         var user = GoOffline("offline1");
         var lt = LegendaryTeam.Instance;
 
-        WinStage(lt, 1, 1, 4);
-        Assert.Equal(3, lt.UserData.StageScores[1][MapModes.Normal]);
+        Jobs.Tap(lt.MainMenuController.CampaignButton);
+        Jobs.Tap<Button_MapDifficultySelection>();
+        Jobs.Tap(lt.MapController.DifficultySelectionController.PveDifficultySelectionTransform.GetComponentsInChildren<Button_Map_SelectDifficulty>().First(button => button.DifficultyMode == MapModes.Normal));
+        Jobs.Tap(lt.MapController.ClickableWaypoints[1].ClickArea.transform);
+        Jobs.Tap<Button_LevelSelection_Fight>();
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameVictory), 20000));
+        var best = lt.UserData.StageScores[1][MapModes.Normal];
+        Assert.True(best > 0);
+        Jobs.Tap<Button_VictoryMenu_Right>();
+        Assert.True(EngineHost.RunUntil(() => lt.CommonUIController.ButtonGoOnline.activeInHierarchy, 600));
         Assert.False(user.Data.StageScores.ContainsKey(1));
 
         PhotonServerRegistry.NetworkDown = false;
         Jobs.Tap(lt.CommonUIController.ButtonGoOnline.GetComponent<Button_Game_GoOnline>());
         Assert.True(EngineHost.RunUntil(() => user.Data.StageScores.ContainsKey(1), 600));
-        Assert.Equal(3, user.Data.StageScores[1][MapModes.Normal]);
+        Assert.Equal(best, user.Data.StageScores[1][MapModes.Normal]);
         Assert.True(lt.Game is OnlineMode);
         Assert.True(EngineHost.RunUntil(() => lt.OfflineChanges.Count == 0, 200));
     }
@@ -83,8 +99,8 @@ public class OfflineTests : IDisposable
         lt.Game.EndStageCompleted += (won, gold, drop, experience, score, record, time, waiting, tasks, box) => ended.Add((won, score, record));
 
         WinStage(lt, 1, 1);
-        WinStage(lt, 1, 1, 4);
-        WinStage(lt, 1, 4);
+        WinStage(lt, 1, 1, 3);
+        WinStage(lt, 1, 3);
         lt.Game.BeginStage(MapModes.Normal, 1);
         lt.Game.EndStage(false, null, 0, new byte[0]);
         Assert.Equal(new[] { (true, 1, true), (true, 3, true), (true, 1, false), (false, 0, false) }, ended);
