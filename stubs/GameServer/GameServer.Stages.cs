@@ -128,7 +128,8 @@ namespace LegendaryServer
             else rewardHero.Inventory.Add(freeSlots.Dequeue(), new UserItem { ItemId = reward.ItemId, Level = 0 });
 
             var heroScores = new Dictionary<int, int>();
-            foreach (var heroId in (int[])c.Get(ParameterCode.SurvivedHeroes) ?? new int[0])
+            var survived = (int[])c.Get(ParameterCode.SurvivedHeroes) ?? new int[0];
+            foreach (var heroId in survived)
             {
                 Hero hero;
                 if (!user.Heroes.TryGetValue(heroId, out hero)) continue;
@@ -137,7 +138,9 @@ namespace LegendaryServer
             }
 
             var data = user.Data;
-            var score = c.Int(ParameterCode.Score);
+            // The client sends no score of its own (0): the server's is the share of the map's
+            // maximum that the party's survivors make, the rule the client's offline mode keeps too.
+            var score = Data.Settings.GameServerConstants.MapMaximumAchievableScore * survived.Length / Math.Max(1, user.Heroes.Values.Count(hero => hero.IsOnParty));
             KeepScore(data, user.PlayingMapId, user.PlayingMapMode, score);
             var tasks = c.Get(ParameterCode.CompletedTaskIndexes) as byte[];
             if (tasks != null)
