@@ -33,6 +33,13 @@ public class CombatTests
         });
     }
 
+    // A party of level 5, which wins its stage and meets the bandit boss however the fight's dice fall (a level 1 party
+    // falls to the boss's wave about one time in four).
+    static void Seasoned(ServerUser user)
+    {
+        foreach (var hero in user.Heroes.Values) hero.Level = 5;
+    }
+
     // The map from the main menu, the normal difficulty, the stage's flag, the level window's fight button.
     static GameController StageFromTheMap(int stage)
     {
@@ -55,7 +62,7 @@ public class CombatTests
     [Fact]
     public void StageTakenFromTheMapIsWon()
     {
-        var user = LogIn();
+        var user = LogIn(Seasoned);
         var energy = user.Data.Energy;
         var game = StageFromTheMap(1);
         Assert.True(EngineHost.RunUntil(Ended, 20000));
@@ -124,7 +131,7 @@ public class CombatTests
     [Fact]
     public void BanditBossUsesItsSkills()
     {
-        LogIn(u => u.Data.MaxAchievedMapId = 1);
+        LogIn(u => { u.Data.MaxAchievedMapId = 1; Seasoned(u); });
         var game = StageFromTheMap(2);
         var lt = LegendaryTeam.Instance;
         BossBehaviour boss = null;
