@@ -76,6 +76,9 @@ public static partial class Program
             flag.FlagGlow.gameObject.AddComponent<UISprite>();
             Fill(Part<MapFacebookFriends>(flag.transform), 1);
         }
+        // The continents' chests panel, on the map, counts the stars when the map opens.
+        lt.ContinentRewardController.transform.parent = lt.MapController.ContinentRewardPanelWidget.transform;
+        lt.ContinentRewardController.gameObject.SetActive(true);
         Button<Button_MapDifficultySelection>(map);
         TapArea<Assets.Scripts.GUI.Map.Button_Map_ZoomOut>(lt.MapController.ZoomOutButtonGameObject.transform);
         var difficulty = lt.MapController.DifficultySelectionController;
@@ -95,6 +98,12 @@ public static partial class Program
             levels.RewardsItemList.Add(Filled<LevelSelection_RewardItem>(levels.transform));
         }
         TapArea<Button_LevelSelection_Fight>(levels.FightButton.transform);
+
+        // The victory window, as the tutorial's first war ends it: the tooltip's sell label sits on its button, which the
+        // window hides; the left button (to the main menu once an item is earned).
+        var victory = lt.GameController.VictoryScreenScript;
+        victory.OfflineTooltipSellButtonLabel.transform.parent = Node("OfflineTooltipSellButton", victory.transform).transform;
+        Button<Button_VictoryMenu_Left>(victory.VictoryMenuOfflineTransform);
     }
 
     static void OpenChildWindowButton(Transform parent, WindowIdentifiers target, VisibleResourceBars bars)

@@ -76,6 +76,7 @@ public static partial class Program
             Stages = Stage.DeserializeDictionary(read("maps")),
             DailyRewards = new[] { (100, 0), (200, 0), (300, 0), (400, 0), (500, 5) }, // as the DailyReward_Reward_ texts name them
             Achievements = LegendaryLibrary.Models.General.AchievementsData.BaseAchievement.DeserializeDictionary(read("achievements")),
+            StartingHeroes = LegendaryLibrary.Models.Documents.User.Hero.DeserializeDictionary(new ByteStream(File.ReadAllBytes(Path.Combine(AssetsFolder, "Resources", "Heroes.bytes")), true)), // the client's own new-device party
             PromoCodes = { { "WELCOME", new LegendaryLibrary.Models.General.SocialData.Gift { GiftType = LegendaryLibrary.Models.General.SocialData.GiftTypes.Gold, Amount = 500 } } }, // the host's promo code
         });
     }

@@ -181,10 +181,31 @@ public class WindowsTests
 
         // The next log-in (the server keeps the step) goes on with the map lesson, not from the start.
         var step = user.Data.CurrentTutorialStep;
-        Jobs.LogIn("newcomer", again => again.Data.CurrentTutorialStep = step);
+        user = Jobs.LogIn("newcomer", again => again.Data.CurrentTutorialStep = step);
         lt = LegendaryTeam.Instance;
         Assert.Equal(TutorialSteps.GiveBasicMapInfo, lt.TutorialController.CurrentTutorialStep);
         var text = lt.TutorialController.TutorialInstructions.TutorialText;
         Assert.True(EngineHost.RunUntil(() => text.text == Loc.Tutorial_GiveBasicMapInfo_2, 600));
+        tutorial = lt.TutorialController;
+
+        // The map: the pointer at the campaign button, a text, the pointer at the first stage's flag, its level window.
+        NextText();
+        NextText();
+        Jobs.Tap(lt.MainMenuController.CampaignButton);
+        Assert.Equal(LegendaryTeamWindows.Map, lt.CurrentWindow);
+        NextText();
+        Assert.Same(Jobs.Find<Button_Map_ClickableWaypoint>().ClickArea.transform, tutorial.TargetObjectTransform);
+        Jobs.Tap(tutorial.TargetObjectTransform);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.LevelSelection));
+
+        // The first war, won by the party the new account starts with; the victory window's button back to the main menu.
+        Assert.Equal(TutorialSteps.WinFirstWar, tutorial.CurrentTutorialStep);
+        Jobs.Tap<Button_LevelSelection_Fight>();
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameVictory), 20000));
+        Assert.Equal(1, user.Data.MaxAchievedMapId);
+        EngineHost.Run(300);
+        Jobs.Tap<Button_VictoryMenu_Left>();
+        Assert.True(EngineHost.RunUntil(() => tutorial.CurrentTutorialStep == TutorialSteps.ShowItemChange, 600));
+        Assert.Equal((LegendaryTeamWindows.MainMenu, 0), (lt.CurrentWindow, tutorial.CurrentTutorialStepPoint));
     }
 }

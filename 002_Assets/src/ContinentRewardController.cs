@@ -119,9 +119,9 @@ public class ContinentRewardController : MonoBehaviour
     #region Private Methods
 
     /// <summary>
-    /// Each continent owns five consecutive stages. Forest (1) starts at stage 1, Lava (2) at 5*1+1
+    /// Each continent owns five consecutive stages. One (1) starts at stage 1, Two (2) at 5*1+1
     /// = 6, and so on. Loops rely on the enum values being contiguous from Normal to Legendary and
-    /// from Forest to Ruins.
+    /// from One to Five.
     /// </summary>
     private void PopulateTaskCountDictionary()
     {
@@ -131,7 +131,7 @@ public class ContinentRewardController : MonoBehaviour
         {
             var continentTasks = new Dictionary<MapTypes, int>();
 
-            for (MapTypes j = MapTypes.Forest; j <= MapTypes.Ruins; j = j + 1)
+            for (MapTypes j = MapTypes.One; j <= MapTypes.Five; j = j + 1)
             {
                 //from the stageID to the stageID+4 if present sum the until it is not present
                 var stageIdstart = LT.StageTaskController.GetStageId(i, 5 * ((int)j - 1) + 1);

@@ -1,17 +1,19 @@
 /// <summary>
-/// States of the victory screen.
+/// States of the victory screen. An earned item's states, as the stage's end sets them, are the
+/// ones that the screen's buttons handle: kept waiting for a full inventory, earned in the
+/// tutorial, earned in the game.
 /// </summary>
 public enum VictoryScreenStates
 {
     HowToPlay,
     Victory,
     InventoryIsFull,
-    ItemAndMaxItem,
-    FirstItem,
-    ItemAndMaxItemNotFirst,
     NoItem,
     TutorialState,
     EquippedItemResults,
     InTutorialItemEarned,
-    InGameItemEarned
+    InGameItemEarned,
+    ItemAndMaxItem = InventoryIsFull,
+    FirstItem = InTutorialItemEarned,
+    ItemAndMaxItemNotFirst = InGameItemEarned
 }

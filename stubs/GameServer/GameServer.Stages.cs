@@ -88,12 +88,25 @@ namespace LegendaryServer
             return droppable.Count > 0 ? droppable : candidates;
         }
 
-        /// <summary>The map progress as the level window reads it: each stage's drops for the party, one of each type it drops.</summary>
+        /// <summary>The map progress as the level window reads it: each stage's drops for the party, one of each type it drops;
+        /// as the map's chests read it: each map's three tiers in each mode, unclaimed and empty (no chest contents are kept here).</summary>
         private LegendaryLibrary.Models.General.MapData.MapProgress.MapProgress MapProgressOf(ServerUser user)
         {
             foreach (var stage in Data.Stages ?? new Dictionary<int, Stage>())
+            {
                 user.MapProgress.DropItems[stage.Key] = DropCandidates(user, stage.Value).GroupBy(item => item.ItemType).Select(type => type.First().ItemId).ToList();
+                if (stage.Value.MapType == MapTypes.Eternal || user.MapProgress.ContinentRewards.ContainsKey(stage.Value.MapType)) continue;
+                user.MapProgress.ContinentRewards[stage.Value.MapType] = new[] { MapModes.Normal, MapModes.Heroic, MapModes.Legendary }.ToDictionary(mode => mode,
+                    mode => Enum.GetValues<LegendaryLibrary.Models.General.MapData.MapProgress.ContinentRewardTier>().ToDictionary(tier => tier, tier => EmptyChest()));
+            }
             return user.MapProgress;
+        }
+
+        private static LegendaryLibrary.Models.General.MapData.MapProgress.InGameRewardStatus EmptyChest()
+        {
+            var chest = new LegendaryLibrary.Models.General.MapData.MapProgress.InGameRewardStatus(new ByteStream(new byte[11])); // no amount, unclaimed
+            chest.RewardContent.SourceType = LegendaryLibrary.Models.General.RewardData.RewardSourceType.InGameReward;
+            return chest;
         }
 
         /// <summary>

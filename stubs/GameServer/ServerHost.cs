@@ -23,6 +23,8 @@ namespace LegendaryServer
         /// data files hold none, so the host's settings give them.
         /// </summary>
         public (int Gold, int Crystal)[] DailyRewards = new (int, int)[0];
+        /// <summary>The heroes a new account starts with, the party the client ships for a new device's first fight; the host gives them.</summary>
+        public Dictionary<int, LegendaryLibrary.Models.Documents.User.Hero> StartingHeroes = new Dictionary<int, LegendaryLibrary.Models.Documents.User.Hero>();
         /// <summary>The achievements data file, whose rewards a claim pays.</summary>
         public Dictionary<string, BaseAchievement> Achievements;
         /// <summary>The promo codes and each one's reward; the data files hold none, so the host gives them.</summary>

@@ -109,7 +109,7 @@ namespace LegendaryServer
             data.PlatformType = platformType;
             data.PvpData = new UserPvPData();
             data.RegisteredOn = data.LastLoggedOn = data.LastEnergyCalculationTime = now;
-            data.MaxAchievedMapMode = MapModes.Normal;
+            data.MaxAchievedMapMode = data.LastPlayedMapMode = MapModes.Normal;
             data.GuildInfo = new UserGuildInfo();
             data.UpgradeGemSlot = new UpgradeGemSlots();
             data.YangChestSlot = new YangChestSlot();
@@ -126,6 +126,7 @@ namespace LegendaryServer
             {
                 Data = data,
                 MapProgress = new MapProgress(new ByteStream(emptyProgress.ToArray())),
+                Heroes = Hero.DeserializeDictionary(new ByteStream(Hero.SerializeDictionary(Data.StartingHeroes))), // each account its own copies
                 AccessToken = Guid.NewGuid().ToString("N")
             };
             ById.Add(id, user);

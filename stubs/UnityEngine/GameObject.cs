@@ -173,7 +173,7 @@ namespace UnityEngine
                 {
                     if (gameObject.name == path && (!name.StartsWith("/") || (object)gameObject.transform.parentTransform == null)) return gameObject;
                 }
-                else if ((object)gameObject.transform.parentTransform == null && gameObject.name == path.Substring(0, slash))
+                else if ((!name.StartsWith("/") || (object)gameObject.transform.parentTransform == null) && gameObject.name == path.Substring(0, slash))
                 {
                     var child = gameObject.transform.Find(path.Substring(slash + 1));
                     if (child != null && child.gameObject.activeInHierarchy) return child.gameObject;
