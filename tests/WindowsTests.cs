@@ -60,11 +60,7 @@ public class WindowsTests
         // The user logs out, and the program starts again on the same device.
         Jobs.Tap<SettingsMenu_Button_Logout>();
         Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning), 600));
-        EngineHost.Reset();
-        Jobs.ForgetStatics();
-        typeof(Loc).GetField("i", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, PanLocManager.Instance);
-        Assert.True(Program.Boot(Program.FileServerFolder, 20000));
-        lt = LegendaryTeam.Instance;
+        lt = StartAgain();
         Assert.Equal((AudioStatus.Off, 0.25f, 1f), (lt.MusicStatus, lt.SoundVolume, lt.MusicVolume));
         Assert.False(lt.AudioController.BackgroundAudioSource.enabled);
         Assert.Equal(0.25f, lt.AudioController.GuiAudioSource.volume);
@@ -136,6 +132,16 @@ public class WindowsTests
     }
 
     // The tutorial's next-text tap: the first completes the text being written, the next one asks for the next text.
+    // The program started again on the same device (its saved settings kept), with the same server.
+    static LegendaryTeam StartAgain()
+    {
+        EngineHost.Reset();
+        Jobs.ForgetStatics();
+        typeof(Loc).GetField("i", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, PanLocManager.Instance);
+        Assert.True(Program.Boot(Program.FileServerFolder, 20000));
+        return LegendaryTeam.Instance;
+    }
+
     static void NextText()
     {
         Jobs.Tap(Jobs.Find<Button_Tutorial_FinishTextWrite>());
@@ -180,8 +186,8 @@ public class WindowsTests
         Assert.False(tutorial.gameObject.activeSelf);
 
         // The next log-in (the server keeps the step) goes on with the map lesson, not from the start.
-        var step = user.Data.CurrentTutorialStep;
-        user = Jobs.LogIn("newcomer", again => again.Data.CurrentTutorialStep = step);
+        StartAgain();
+        Jobs.LogInByTheForm("newcomer");
         lt = LegendaryTeam.Instance;
         Assert.Equal(TutorialSteps.GiveBasicMapInfo, lt.TutorialController.CurrentTutorialStep);
         var text = lt.TutorialController.TutorialInstructions.TutorialText;

@@ -96,7 +96,7 @@ namespace LegendaryServer
 
         private ServerUser CreateGuest(string deviceId)
         {
-            var user = _users.Create(null, PlatformTypes.Guest);
+            var user = _users.CreateAccount(null, PlatformTypes.Guest);
             user.DeviceId = deviceId;
             return user;
         }
@@ -113,7 +113,7 @@ namespace LegendaryServer
                 response.ReturnCode = (short)ErrorCode.AlreadyRegisteredWithFacebook;
             else
             {
-                var user = _users.Create(name, socialToken == null ? PlatformTypes.StandAlone : PlatformTypes.Facebook);
+                var user = _users.CreateAccount(name, socialToken == null ? PlatformTypes.StandAlone : PlatformTypes.Facebook);
                 user.Password = Text(parameters, ProtocolFields.CommunityFieldCodes.Password);
                 user.Email = Text(parameters, ProtocolFields.CommunityFieldCodes.Email);
                 user.DeviceId = Text(parameters, ProtocolFields.CommunityFieldCodes.idva);

@@ -97,6 +97,14 @@ namespace LegendaryServer
             return ById.Values.FirstOrDefault(u => u.SocialAccessToken != null && u.SocialAccessToken == accessToken);
         }
 
+        /// <summary>An account as a player makes one (registered or guest): a new user with the starting party, its own copies.</summary>
+        public ServerUser CreateAccount(string name, PlatformTypes platformType)
+        {
+            var user = Create(name, platformType);
+            user.Heroes = Hero.DeserializeDictionary(new ByteStream(Hero.SerializeDictionary(Data.StartingHeroes)));
+            return user;
+        }
+
         public ServerUser Create(string name, PlatformTypes platformType)
         {
             var now = DateTime.UtcNow;
@@ -126,7 +134,6 @@ namespace LegendaryServer
             {
                 Data = data,
                 MapProgress = new MapProgress(new ByteStream(emptyProgress.ToArray())),
-                Heroes = Hero.DeserializeDictionary(new ByteStream(Hero.SerializeDictionary(Data.StartingHeroes))), // each account its own copies
                 AccessToken = Guid.NewGuid().ToString("N")
             };
             ById.Add(id, user);
