@@ -99,6 +99,9 @@ public static partial class Program
         }
         TapArea<Button_LevelSelection_Fight>(levels.FightButton.transform);
 
+        // The common back button, to the main menu (the item lesson's way out of the vault).
+        TapArea<Button_LegendaryTeam_OpenWindow>(lt.CommonUIController.BackButton.transform).TargetWindow = LegendaryTeamWindows.MainMenu;
+
         // The victory window, as the tutorial's first war ends it: the tooltip's sell label sits on its button, which the
         // window hides; the left button (to the main menu once an item is earned).
         var victory = lt.GameController.VictoryScreenScript;

@@ -149,7 +149,7 @@ public class WindowsTests
     }
 
     [Fact]
-    public void NewDevicesTutorial_SkippedByItsButton_IsKeptOnTheServerAndGoesOnAtTheNextLogIn()
+    public void NewDevicesTutorial_GoesOnByTheClicksItAsksFor_IsKeptOnTheServer_AndGoesOnAtTheNextLogIn()
     {
         var lt = Jobs.Boot(null);
         Assert.True(EngineHost.RunUntil(() => lt.TutorialController != null && lt.TutorialController.TutorialInstructions.TutorialText.text == Loc.Tutorial_GiveFirstInformation_1, 600));
@@ -213,5 +213,33 @@ public class WindowsTests
         Jobs.Tap<Button_VictoryMenu_Left>();
         Assert.True(EngineHost.RunUntil(() => tutorial.CurrentTutorialStep == TutorialSteps.ShowItemChange, 600));
         Assert.Equal((LegendaryTeamWindows.MainMenu, 0), (lt.CurrentWindow, tutorial.CurrentTutorialStepPoint));
+
+        // The item lesson: to the vault, the second hero, its first bag slot and the equip button (when the war's item is
+        // the second hero's), back to the main menu.
+        NextText();
+        Jobs.Tap(lt.MainMenuController.VaultButton);
+        Assert.Equal(LegendaryTeamWindows.Vault, lt.CurrentWindow);
+        NextText();
+        NextText();
+        Assert.Same(lt.CommonUIController.AvatarPanelController.AvatarIcons[1].transform, tutorial.TargetObjectTransform);
+        Jobs.Tap(tutorial.TargetObjectTransform);
+        NextText();
+        if (tutorial.CurrentTutorialStepPoint == 6)
+        {
+            Jobs.Tap(tutorial.TargetObjectTransform);
+            Assert.True(WindowController.Instance.IsWindowOpenedByType(WindowTags.Vault));
+            NextText();
+        }
+        Assert.Equal(9, tutorial.CurrentTutorialStepPoint);
+        Jobs.Tap(lt.CommonUIController.BackButton.transform);
+        Assert.True(EngineHost.RunUntil(() => tutorial.CurrentTutorialStep == TutorialSteps.WinSecondWar, 600));
+
+        // The second war: a text, the pointer at the campaign button, the map. (The tutorial then points at "Waypoint_103",
+        // its "third level", while it lets only stage 2 be taken; it goes no further here.)
+        Assert.Equal(LegendaryTeamWindows.MainMenu, lt.CurrentWindow);
+        NextText();
+        Assert.Same(lt.MainMenuController.CampaignButton.transform, tutorial.TargetObjectTransform);
+        Jobs.Tap(lt.MainMenuController.CampaignButton);
+        Assert.Equal((LegendaryTeamWindows.Map, 2), (lt.CurrentWindow, tutorial.CurrentTutorialStepPoint));
     }
 }

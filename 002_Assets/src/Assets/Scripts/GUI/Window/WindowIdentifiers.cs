@@ -56,9 +56,6 @@ namespace Assets.Scripts.GUI.Window
         ConvertAccountTypeStart,
         ConvertAccountTypeFill,
         ConvertAccountTypeEnd,
-        Armory,
-        Hero,
-        Talent,
         Forge,
         ColorSwap,
         Travel,
@@ -168,6 +165,10 @@ namespace Assets.Scripts.GUI.Window
         CrystalWindow,
         LootNew,
         ChoseToSellWindow,
-        InformationScreen = InformationScreenCommon
+        InformationScreen = InformationScreenCommon,
+        // The vault's windows, as the vault tag names them (the tutorial's item lesson asks whether one is open).
+        Armory = VaultItemComparison,
+        Hero = VaultItemInfo,
+        Talent = VaultItemUpgrade
     }
 }
