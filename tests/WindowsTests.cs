@@ -60,11 +60,7 @@ public class WindowsTests
         // The user logs out, and the program starts again on the same device.
         Jobs.Tap<SettingsMenu_Button_Logout>();
         Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning), 600));
-        EngineHost.Reset();
-        Jobs.ForgetStatics();
-        typeof(Loc).GetField("i", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, PanLocManager.Instance);
-        Assert.True(Program.Boot(Program.FileServerFolder, 20000));
-        lt = LegendaryTeam.Instance;
+        lt = StartAgain();
         Assert.Equal((AudioStatus.Off, 0.25f, 1f), (lt.MusicStatus, lt.SoundVolume, lt.MusicVolume));
         Assert.False(lt.AudioController.BackgroundAudioSource.enabled);
         Assert.Equal(0.25f, lt.AudioController.GuiAudioSource.volume);
@@ -136,6 +132,16 @@ public class WindowsTests
     }
 
     // The tutorial's next-text tap: the first completes the text being written, the next one asks for the next text.
+    // The program started again on the same device (its saved settings kept), with the same server.
+    static LegendaryTeam StartAgain()
+    {
+        EngineHost.Reset();
+        Jobs.ForgetStatics();
+        typeof(Loc).GetField("i", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, PanLocManager.Instance);
+        Assert.True(Program.Boot(Program.FileServerFolder, 20000));
+        return LegendaryTeam.Instance;
+    }
+
     static void NextText()
     {
         Jobs.Tap(Jobs.Find<Button_Tutorial_FinishTextWrite>());
@@ -143,7 +149,7 @@ public class WindowsTests
     }
 
     [Fact]
-    public void NewDevicesTutorial_SkippedByItsButton_IsKeptOnTheServerAndGoesOnAtTheNextLogIn()
+    public void NewDevicesTutorial_GoesOnByTheClicksItAsksFor_IsKeptOnTheServer_AndGoesOnAtTheNextLogIn()
     {
         var lt = Jobs.Boot(null);
         Assert.True(EngineHost.RunUntil(() => lt.TutorialController != null && lt.TutorialController.TutorialInstructions.TutorialText.text == Loc.Tutorial_GiveFirstInformation_1, 600));
@@ -180,11 +186,60 @@ public class WindowsTests
         Assert.False(tutorial.gameObject.activeSelf);
 
         // The next log-in (the server keeps the step) goes on with the map lesson, not from the start.
-        var step = user.Data.CurrentTutorialStep;
-        Jobs.LogIn("newcomer", again => again.Data.CurrentTutorialStep = step);
+        StartAgain();
+        Jobs.LogInByTheForm("newcomer");
         lt = LegendaryTeam.Instance;
         Assert.Equal(TutorialSteps.GiveBasicMapInfo, lt.TutorialController.CurrentTutorialStep);
         var text = lt.TutorialController.TutorialInstructions.TutorialText;
         Assert.True(EngineHost.RunUntil(() => text.text == Loc.Tutorial_GiveBasicMapInfo_2, 600));
+        tutorial = lt.TutorialController;
+
+        // The map: the pointer at the campaign button, a text, the pointer at the first stage's flag, its level window.
+        NextText();
+        NextText();
+        Jobs.Tap(lt.MainMenuController.CampaignButton);
+        Assert.Equal(LegendaryTeamWindows.Map, lt.CurrentWindow);
+        NextText();
+        Assert.Same(Jobs.Find<Button_Map_ClickableWaypoint>().ClickArea.transform, tutorial.TargetObjectTransform);
+        Jobs.Tap(tutorial.TargetObjectTransform);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.LevelSelection));
+
+        // The first war, won by the party the new account starts with; the victory window's button back to the main menu.
+        Assert.Equal(TutorialSteps.WinFirstWar, tutorial.CurrentTutorialStep);
+        Jobs.Tap<Button_LevelSelection_Fight>();
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameVictory), 20000));
+        Assert.Equal(1, user.Data.MaxAchievedMapId);
+        EngineHost.Run(300);
+        Jobs.Tap<Button_VictoryMenu_Left>();
+        Assert.True(EngineHost.RunUntil(() => tutorial.CurrentTutorialStep == TutorialSteps.ShowItemChange, 600));
+        Assert.Equal((LegendaryTeamWindows.MainMenu, 0), (lt.CurrentWindow, tutorial.CurrentTutorialStepPoint));
+
+        // The item lesson: to the vault, the second hero, its first bag slot and the equip button (when the war's item is
+        // the second hero's), back to the main menu.
+        NextText();
+        Jobs.Tap(lt.MainMenuController.VaultButton);
+        Assert.Equal(LegendaryTeamWindows.Vault, lt.CurrentWindow);
+        NextText();
+        NextText();
+        Assert.Same(lt.CommonUIController.AvatarPanelController.AvatarIcons[1].transform, tutorial.TargetObjectTransform);
+        Jobs.Tap(tutorial.TargetObjectTransform);
+        NextText();
+        if (tutorial.CurrentTutorialStepPoint == 6)
+        {
+            Jobs.Tap(tutorial.TargetObjectTransform);
+            Assert.True(WindowController.Instance.IsWindowOpenedByType(WindowTags.Vault));
+            NextText();
+        }
+        Assert.Equal(9, tutorial.CurrentTutorialStepPoint);
+        Jobs.Tap(lt.CommonUIController.BackButton.transform);
+        Assert.True(EngineHost.RunUntil(() => tutorial.CurrentTutorialStep == TutorialSteps.WinSecondWar, 600));
+
+        // The second war: a text, the pointer at the campaign button, the map. (The tutorial then points at "Waypoint_103",
+        // its "third level", while it lets only stage 2 be taken; it goes no further here.)
+        Assert.Equal(LegendaryTeamWindows.MainMenu, lt.CurrentWindow);
+        NextText();
+        Assert.Same(lt.MainMenuController.CampaignButton.transform, tutorial.TargetObjectTransform);
+        Jobs.Tap(lt.MainMenuController.CampaignButton);
+        Assert.Equal((LegendaryTeamWindows.Map, 2), (lt.CurrentWindow, tutorial.CurrentTutorialStepPoint));
     }
 }

@@ -97,6 +97,14 @@ namespace LegendaryServer
             return ById.Values.FirstOrDefault(u => u.SocialAccessToken != null && u.SocialAccessToken == accessToken);
         }
 
+        /// <summary>An account as a player makes one (registered or guest): a new user with the starting party, its own copies.</summary>
+        public ServerUser CreateAccount(string name, PlatformTypes platformType)
+        {
+            var user = Create(name, platformType);
+            user.Heroes = Hero.DeserializeDictionary(new ByteStream(Hero.SerializeDictionary(Data.StartingHeroes)));
+            return user;
+        }
+
         public ServerUser Create(string name, PlatformTypes platformType)
         {
             var now = DateTime.UtcNow;
@@ -109,7 +117,7 @@ namespace LegendaryServer
             data.PlatformType = platformType;
             data.PvpData = new UserPvPData();
             data.RegisteredOn = data.LastLoggedOn = data.LastEnergyCalculationTime = now;
-            data.MaxAchievedMapMode = MapModes.Normal;
+            data.MaxAchievedMapMode = data.LastPlayedMapMode = MapModes.Normal;
             data.GuildInfo = new UserGuildInfo();
             data.UpgradeGemSlot = new UpgradeGemSlots();
             data.YangChestSlot = new YangChestSlot();
