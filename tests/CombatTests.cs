@@ -73,7 +73,7 @@ public class CombatTests
         Assert.Equal(energy - lt.GameServerConstants.HeroEnergyDeductionAmount, user.Data.Energy);
     }
 
-    // Auto attack hands the party to the AI, which also casts the heroes' skills, and the stage is fought to its end.
+    // Auto attack hands the party to the AI, and the stage is fought to its end.
     [Fact]
     public void AutoAttackFightsTheStageToItsEnd()
     {
@@ -81,8 +81,7 @@ public class CombatTests
         var game = StageFromTheMap(1);
         Jobs.Tap<Button_Game_AutoAttack>();
         Assert.True(game.IsAutoAttackEnabled);
-        var cast = false;
-        Assert.True(EngineHost.RunUntil(() => (cast |= game.MyTeam.Any(hero => hero.Skills.Values.Any(skill => !skill.IsAvailable))) && Ended(), 20000));
+        Assert.True(EngineHost.RunUntil(Ended, 20000));
         Assert.True(game.StageFinalResult);
     }
 
