@@ -80,15 +80,11 @@ public static partial class Program
             versus.OtherTeamLevelPoints.Add(Node("OtherTeamLevel", versus.OtherTeamCharacterSlots[i]).AddComponent<UILabel>());
         }
 
-        var windows = Get<WindowController>();
-        windows.WindowsData = windows.WindowsData.Concat(new[]
-        {
-            new WindowData { WindowIdentifier = WindowIdentifiers.GamePause, WindowTransform = pause.transform, ChildLevel = 1 },
-            new WindowData { WindowIdentifier = WindowIdentifiers.GameVictory, WindowTransform = game.VictoryScreenScript.transform, ChildLevel = 1 },
-            new WindowData { WindowIdentifier = WindowIdentifiers.DownloadConsole, WindowTransform = defeat.transform, ChildLevel = 1 },
-            new WindowData { WindowIdentifier = WindowIdentifiers.EnterFightButtonCollection, WindowTransform = fightMenu, ChildLevel = 1 },
-            new WindowData { WindowIdentifier = WindowIdentifiers.EternalStatus, WindowTransform = eternalStatus, ChildLevel = 1 },
-        }).ToArray();
+        AddWindow(WindowIdentifiers.GamePause, pause.transform);
+        AddWindow(WindowIdentifiers.GameVictory, game.VictoryScreenScript.transform);
+        AddWindow(WindowIdentifiers.DownloadConsole, defeat.transform);
+        AddWindow(WindowIdentifiers.EnterFightButtonCollection, fightMenu);
+        AddWindow(WindowIdentifiers.EternalStatus, eternalStatus);
     }
 
     // The fight's resources: the heroes (Characters/<type>) and enemies (Enemies/<name>) with their skills, health bars and

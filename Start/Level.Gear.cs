@@ -132,11 +132,7 @@ public static partial class Program
         goals.Panel.baseClipRegion = new Vector4(0, 0, 500, 500);
 
         // The child windows of the gear area beyond the core's table.
-        var windows = Get<WindowController>();
-        windows.WindowsData = windows.WindowsData.Concat(new[]
-        {
-            new WindowData { WindowIdentifier = WindowIdentifiers.InsufficentFunds, WindowTransform = lt.InsufficentGold.transform, ChildLevel = 1 },
-        }).ToArray();
+        AddWindow(WindowIdentifiers.InsufficentFunds, lt.InsufficentGold.transform);
     }
 
     static partial void RegisterGearPrefabs()

@@ -8,8 +8,7 @@ public static partial class Program
     static partial void BuildOffline(LegendaryTeam lt)
     {
         var window = Part<Window_Game_OnlineOffline>();
-        var windows = Get<WindowController>();
-        windows.WindowsData = windows.WindowsData.Concat(new[] { new WindowData { WindowIdentifier = WindowIdentifiers.OnlineOfflineDiffirences, WindowTransform = window.transform, ChildLevel = 1 } }).ToArray();
+        AddWindow(WindowIdentifiers.OnlineOfflineDiffirences, window.transform);
         window.Button_GoOffline.AddComponent<Button_Game_GoOffline>();
         window.Button_TryAgain.AddComponent<Button_OnlineOffline_TryAgain>();
         Add<Button_InformationScreen_Respond>(lt.InformationScreenController.ButtonCenter.gameObject).ButtonType = InformationScreenButtons.Center;

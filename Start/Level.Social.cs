@@ -153,13 +153,6 @@ public static partial class Program
         }
     }
 
-    // A child window of the level, shut until opened.
-    static void AddWindow(WindowIdentifiers identifier, Transform window)
-    {
-        var windows = Get<WindowController>();
-        windows.WindowsData = windows.WindowsData.Concat(new[] { new WindowData { WindowIdentifier = identifier, WindowTransform = window, ChildLevel = 1 } }).ToArray();
-    }
-
     // A part that takes taps (its sprite and collider), its fields filled.
     static T Tappable<T>(Transform parent) where T : Component
     {

@@ -36,10 +36,8 @@ public static partial class Program
     {
         var windows = Get<WindowController>();
         // The skip's log-in window and the debug menu, each a panel of its own.
-        windows.WindowsData = windows.WindowsData.Concat(new[] { WindowIdentifiers.Login, WindowIdentifiers.MainMenuDebug }.Select(identifier => new WindowData
-        {
-            WindowIdentifier = identifier, WindowTransform = Node(identifier.ToString(), _level).transform, ChildLevel = 1
-        })).ToArray();
+        foreach (var identifier in new[] { WindowIdentifiers.Login, WindowIdentifiers.MainMenuDebug })
+            AddWindow(identifier, Node(identifier.ToString(), _level).transform);
         Add<Button_LegendaryTeam_CloseSubwindow>(windows.CloseButtonTransform.gameObject);
         var logIn = Window(WindowIdentifiers.Login);
         Button<Button_AuthorizationMenu_OpenLoginMenu>(logIn);

@@ -364,6 +364,13 @@ public static partial class Program
         return button;
     }
 
+    // A child window of the level beyond the core's table, shut until opened.
+    static void AddWindow(WindowIdentifiers identifier, Transform window)
+    {
+        var windows = Get<WindowController>();
+        windows.WindowsData = windows.WindowsData.Concat(new[] { new WindowData { WindowIdentifier = identifier, WindowTransform = window, ChildLevel = 1 } }).ToArray();
+    }
+
     // The object of a child window of the level.
     static Transform Window(WindowIdentifiers identifier)
     {
