@@ -82,6 +82,23 @@ static class Jobs
         EngineHost.Run(40);
     }
 
+    /// <summary>The program started again on the same device (its saved settings kept), with the same server.</summary>
+    public static LegendaryTeam StartAgain()
+    {
+        EngineHost.Reset();
+        ForgetStatics();
+        typeof(Loc).GetField("i", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, PanLocManager.Instance);
+        Assert.True(Program.Boot(Program.FileServerFolder, 20000));
+        return LegendaryTeam.Instance;
+    }
+
+    /// <summary>The tutorial's next-text tap: the first completes the text being written, the next one asks for the next text.</summary>
+    public static void NextText()
+    {
+        Tap(Find<Button_Tutorial_FinishTextWrite>());
+        Tap(Find<Button_Tutorial_FinishTextWrite>(), 200);
+    }
+
     /// <summary>The level's object with component T that is on screen (or the first one, when none is).</summary>
     public static T Find<T>() where T : Component
     {

@@ -60,7 +60,7 @@ public class WindowsTests
         // The user logs out, and the program starts again on the same device.
         Jobs.Tap<SettingsMenu_Button_Logout>();
         Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning), 600));
-        lt = StartAgain();
+        lt = Jobs.StartAgain();
         Assert.Equal((AudioStatus.Off, 0.25f, 1f), (lt.MusicStatus, lt.SoundVolume, lt.MusicVolume));
         Assert.False(lt.AudioController.BackgroundAudioSource.enabled);
         Assert.Equal(0.25f, lt.AudioController.GuiAudioSource.volume);
@@ -131,29 +131,12 @@ public class WindowsTests
         Assert.Equal(energy, lt.UserData.Energy);
     }
 
-    // The tutorial's next-text tap: the first completes the text being written, the next one asks for the next text.
-    // The program started again on the same device (its saved settings kept), with the same server.
-    static LegendaryTeam StartAgain()
-    {
-        EngineHost.Reset();
-        Jobs.ForgetStatics();
-        typeof(Loc).GetField("i", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, PanLocManager.Instance);
-        Assert.True(Program.Boot(Program.FileServerFolder, 20000));
-        return LegendaryTeam.Instance;
-    }
-
-    static void NextText()
-    {
-        Jobs.Tap(Jobs.Find<Button_Tutorial_FinishTextWrite>());
-        Jobs.Tap(Jobs.Find<Button_Tutorial_FinishTextWrite>(), 200);
-    }
-
     [Fact]
     public void NewDevicesTutorial_GoesOnByTheClicksItAsksFor_IsKeptOnTheServer_AndGoesOnAtTheNextLogIn()
     {
         var lt = Jobs.Boot(null);
         Assert.True(EngineHost.RunUntil(() => lt.TutorialController != null && lt.TutorialController.TutorialInstructions.TutorialText.text == Loc.Tutorial_GiveFirstInformation_1, 600));
-        NextText();
+        Jobs.NextText();
         var tutorial = lt.TutorialController;
         Assert.Equal(TutorialSteps.RescuePriest, lt.CurrentTutorialStep);
         Assert.Equal(Loc.Tutorial_GiveFirstInformation_2, tutorial.TutorialInstructions.TutorialText.text);
@@ -176,8 +159,8 @@ public class WindowsTests
         Assert.NotNull(AchievementController.Current); // past the skip, the achievements are kept
 
         // The map lesson's two texts, then the pointer at the campaign button; a log-out on the way leaves it.
-        NextText();
-        NextText();
+        Jobs.NextText();
+        Jobs.NextText();
         Assert.True(tutorial.PointerSprite.gameObject.activeInHierarchy);
         Assert.Same(lt.MainMenuController.CampaignButton.transform, tutorial.TargetObjectTransform);
         Jobs.Tap(Opener(WindowIdentifiers.MainMenuGeneralSettings));
@@ -186,7 +169,7 @@ public class WindowsTests
         Assert.False(tutorial.gameObject.activeSelf);
 
         // The next log-in (the server keeps the step) goes on with the map lesson, not from the start.
-        StartAgain();
+        Jobs.StartAgain();
         Jobs.LogInByTheForm("newcomer");
         lt = LegendaryTeam.Instance;
         Assert.Equal(TutorialSteps.GiveBasicMapInfo, lt.TutorialController.CurrentTutorialStep);
@@ -195,11 +178,11 @@ public class WindowsTests
         tutorial = lt.TutorialController;
 
         // The map: the pointer at the campaign button, a text, the pointer at the first stage's flag, its level window.
-        NextText();
-        NextText();
+        Jobs.NextText();
+        Jobs.NextText();
         Jobs.Tap(lt.MainMenuController.CampaignButton);
         Assert.Equal(LegendaryTeamWindows.Map, lt.CurrentWindow);
-        NextText();
+        Jobs.NextText();
         Assert.Same(Jobs.Find<Button_Map_ClickableWaypoint>().ClickArea.transform, tutorial.TargetObjectTransform);
         Jobs.Tap(tutorial.TargetObjectTransform);
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.LevelSelection));
@@ -216,28 +199,27 @@ public class WindowsTests
 
         // The item lesson: to the vault, the second hero, its first bag slot and the equip button (when the war's item is
         // the second hero's), back to the main menu.
-        NextText();
+        Jobs.NextText();
         Jobs.Tap(lt.MainMenuController.VaultButton);
         Assert.Equal(LegendaryTeamWindows.Vault, lt.CurrentWindow);
-        NextText();
-        NextText();
+        Jobs.NextText();
+        Jobs.NextText();
         Assert.Same(lt.CommonUIController.AvatarPanelController.AvatarIcons[1].transform, tutorial.TargetObjectTransform);
         Jobs.Tap(tutorial.TargetObjectTransform);
-        NextText();
+        Jobs.NextText();
         if (tutorial.CurrentTutorialStepPoint == 6)
         {
             Jobs.Tap(tutorial.TargetObjectTransform);
             Assert.True(WindowController.Instance.IsWindowOpenedByType(WindowTags.Vault));
-            NextText();
+            Jobs.NextText();
         }
         Assert.Equal(9, tutorial.CurrentTutorialStepPoint);
         Jobs.Tap(lt.CommonUIController.BackButton.transform);
         Assert.True(EngineHost.RunUntil(() => tutorial.CurrentTutorialStep == TutorialSteps.WinSecondWar, 600));
 
-        // The second war: a text, the pointer at the campaign button, the map. (The tutorial then points at "Waypoint_103",
-        // its "third level", while it lets only stage 2 be taken; it goes no further here.)
+        // The second war: a text, the pointer at the campaign button, the map.
         Assert.Equal(LegendaryTeamWindows.MainMenu, lt.CurrentWindow);
-        NextText();
+        Jobs.NextText();
         Assert.Same(lt.MainMenuController.CampaignButton.transform, tutorial.TargetObjectTransform);
         Jobs.Tap(lt.MainMenuController.CampaignButton);
         Assert.Equal((LegendaryTeamWindows.Map, 2), (lt.CurrentWindow, tutorial.CurrentTutorialStepPoint));

@@ -495,7 +495,7 @@ public partial class TutorialManager : MonoBehaviour
                 // This call does no null check on the found transform, unlike the first-war flag
                 // marker.
                 LT.DoAfterGivenTime(0.1f, () =>
-                                        MarkToClickObject(FindAndReturnAppropriateTransform(_thirdLevelOfMapString, true), 
+                                        MarkToClickObject(FindAndReturnAppropriateTransform(_secondLevelOfMapString, true), 
                                                    MarkerPosition.RightToLeft, Vector3.right * 0.1f, 0.1f, 0.4f));
                 break;
             case 3:
