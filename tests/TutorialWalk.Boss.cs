@@ -1,9 +1,8 @@
-// The tutorial's segment from the achievements' lesson through the boss fight's wait to the armory's purchase (steps 7-9).
+// The tutorial's segment from the achievements' lesson through the wait for the fourth stage to the armory's purchase (steps 7-9).
 using System;
 using System.Linq;
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary;
-using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
 using LegendaryServer;
 using UnityEngine;
@@ -12,50 +11,100 @@ using Xunit;
 static partial class TutorialWalk
 {
     /// <summary>
-    /// From a restart with the server at CollectAchievementRewards (the second war won, a third hero recruited): the third
-    /// stage won, the achievement's reward claimed, the fourth stage won, an item bought in the armory; ends with the
-    /// server at GiveBossInformation.
+    /// From a restart with the server at CollectAchievementRewards (the second war won, a third hero on the party): the
+    /// third stage won, the goal's reward claimed, the fourth stage won from the map's continue button, an item bought
+    /// in the armory; ends on the main menu with the boss's text shown and the server at GiveBossInformation.
     /// </summary>
     public static void AchievementsBossAndShop(ServerUser user)
     {
         Assert.Equal((byte)TutorialSteps.CollectAchievementRewards, user.Data.CurrentTutorialStep);
+        // The stand-in pays no gold for a stage (the data has no rule for it): the gold a player has by the armory's lesson.
+        user.Data.Gold = Math.Max(user.Data.Gold, 400);
         Jobs.StartAgain();
         Jobs.LogInByTheForm(user.Data.Name);
         var lt = LegendaryTeam.Instance;
         var tutorial = lt.TutorialController;
+        var windows = WindowController.Instance;
         Assert.Equal((TutorialSteps.CollectAchievementRewards, 0), (tutorial.CurrentTutorialStep, tutorial.CurrentTutorialStepPoint));
-        Assert.Same(lt.MainMenuController.CampaignButton.transform, tutorial.TargetObjectTransform);
 
-        // The third stage, taken from the map as the first war was; its win brings the goals' lesson on the main menu.
+        // Below the third stage the lesson sends the player to the map; the third stage won there, as the first war was.
+        Assert.Same(lt.MainMenuController.CampaignButton.transform, tutorial.TargetObjectTransform);
         Jobs.Tap(lt.MainMenuController.CampaignButton);
         Assert.Equal((LegendaryTeamWindows.Map, 1), (lt.CurrentWindow, tutorial.CurrentTutorialStepPoint));
         Jobs.Tap(lt.MapController.ClickableWaypoints[3].ClickArea.transform);
-        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.LevelSelection));
-        Jobs.Tap<Button_LevelSelection_Fight>();
-        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameVictory), 20000));
-        Assert.Equal(3, user.Data.MaxAchievedMapId);
-        EngineHost.Run(300);
-        Jobs.Tap<Button_VictoryMenu_Left>();
-        Console.WriteLine($"at {tutorial.CurrentTutorialStep} {tutorial.CurrentTutorialStepPoint} {lt.CurrentWindow} text {tutorial.TutorialInstructions.TutorialText.text}");
+        WinTheStageOpened(user, 3);
         Assert.True(EngineHost.RunUntil(() => tutorial.CurrentTutorialStepPoint == 2, 600));
         Assert.Equal(LegendaryTeamWindows.MainMenu, lt.CurrentWindow);
 
-        // The goals: a text, the pointer at the goals button, the goals window, the first goal's reward claimed.
+        // The goals: a text, the goals button (the text asks for it; the pointer shows the main menu's scroll arrow, as
+        // the level's menu does not lay its buttons out), the goals window, the first goal's reward claimed.
         Jobs.NextText();
-        Console.WriteLine($"at {tutorial.CurrentTutorialStep} {tutorial.CurrentTutorialStepPoint} {lt.CurrentWindow} target {tutorial.TargetObjectTransform?.name} text {tutorial.TutorialInstructions.TutorialText.text}");
         Assert.Equal(3, tutorial.CurrentTutorialStepPoint);
         Jobs.Tap(lt.MainMenuController.GoalsButton);
-        Console.WriteLine($"at {tutorial.CurrentTutorialStep} {tutorial.CurrentTutorialStepPoint} {lt.CurrentWindow} target {tutorial.TargetObjectTransform?.name} text {tutorial.TutorialInstructions.TutorialText.text}");
         Assert.Equal(LegendaryTeamWindows.Goals, lt.CurrentWindow);
         Jobs.NextText();
         Assert.Equal(5, tutorial.CurrentTutorialStepPoint);
-        var gold = user.Data.Gold;
+        var crystal = user.Data.Crystal;
         Jobs.Tap(tutorial.TargetObjectTransform);
-        Console.WriteLine($"at {tutorial.CurrentTutorialStep} {tutorial.CurrentTutorialStepPoint} {lt.CurrentWindow} target {tutorial.TargetObjectTransform?.name} text {tutorial.TutorialInstructions.TutorialText.text} gold {gold}->{user.Data.Gold} server {user.Data.CurrentTutorialStep}");
-        // The reward's count runs on the currency bar, and the back button waits for it.
-        Assert.True(EngineHost.RunUntil(() => lt.CommonUIController.BackButton.GetComponent<Collider>().enabled, 600));
-        Jobs.Tap(lt.CommonUIController.BackButton.transform);
-        Console.WriteLine($"at {tutorial.CurrentTutorialStep} {tutorial.CurrentTutorialStepPoint} {lt.CurrentWindow} target {tutorial.TargetObjectTransform?.name} text {tutorial.TutorialInstructions.TutorialText.text} server {user.Data.CurrentTutorialStep}");
+        Assert.True(user.Data.Crystal > crystal);
+        Assert.Equal((byte)TutorialSteps.WaitForBossFight, user.Data.CurrentTutorialStep);
+        Back();
+        Assert.Equal((TutorialSteps.WaitForBossFight, 0, LegendaryTeamWindows.MainMenu), (tutorial.CurrentTutorialStep, tutorial.CurrentTutorialStepPoint, lt.CurrentWindow));
+
+        // The wait for the fourth stage: the pointer at the campaign button, then at the map's continue button, which
+        // opens the next stage's level window.
+        Assert.Same(lt.MainMenuController.CampaignButton.transform, tutorial.TargetObjectTransform);
+        Jobs.Tap(lt.MainMenuController.CampaignButton);
+        Assert.Equal((LegendaryTeamWindows.Map, 1), (lt.CurrentWindow, tutorial.CurrentTutorialStepPoint));
+        Assert.Same(lt.MapController.ContinueFightButton.transform, tutorial.TargetObjectTransform);
+        Jobs.Tap(tutorial.TargetObjectTransform);
+        WinTheStageOpened(user, 4);
+        Assert.Equal((byte)TutorialSteps.ShowItemBuySell, user.Data.CurrentTutorialStep);
+        Assert.True(EngineHost.RunUntil(() => tutorial.CurrentTutorialStep == TutorialSteps.ShowItemBuySell && tutorial.CurrentTutorialStepPoint == 0, 600));
+        Assert.Equal(LegendaryTeamWindows.MainMenu, lt.CurrentWindow);
+
+        // The armory: a text, the armory button, a text, the free renewal, two texts, an item of the shelf, its buy button.
+        Jobs.NextText();
+        Jobs.Tap(lt.MainMenuController.ArmoryButton);
+        Assert.Equal((LegendaryTeamWindows.Armory, 3), (lt.CurrentWindow, tutorial.CurrentTutorialStepPoint));
+        Jobs.NextText();
+        Assert.Same(lt.ArmoryController.FreeRenewalButton.transform, tutorial.TargetObjectTransform);
+        Jobs.Tap(tutorial.TargetObjectTransform);
+        Assert.NotEmpty(user.Data.UserStore);
+        Jobs.NextText();
+        Jobs.NextText();
+        Assert.Same(lt.ArmoryController.StoreBackgroundPanel, tutorial.TargetObjectTransform);
+        Jobs.Tap(lt.InventorySystemRoot.StoreSlots.Find(slot => slot.ID == 1));
+        Assert.Equal(8, tutorial.CurrentTutorialStepPoint);
+        var gold = user.Data.Gold;
+        Jobs.Tap<Button_Armory_LeftButton>();
+        Assert.True(user.Data.Gold < gold);
+        Assert.Equal((byte)TutorialSteps.GiveBossInformation, user.Data.CurrentTutorialStep);
+
+        // Back to the main menu, where the boss's lesson begins.
+        Assert.True(EngineHost.RunUntil(() => !windows.IsWindowOpenedByType(WindowTags.Armory), 200));
+        Back();
+        Assert.True(EngineHost.RunUntil(() => tutorial.CurrentTutorialStep == TutorialSteps.GiveBossInformation, 600));
+        Assert.Equal((LegendaryTeamWindows.MainMenu, 0), (lt.CurrentWindow, tutorial.CurrentTutorialStepPoint));
+    }
+
+    // The common back button, once the currency bar has counted what was paid or earned (the button waits for it).
+    static void Back()
+    {
+        var back = LegendaryTeam.Instance.CommonUIController.BackButton;
+        Assert.True(EngineHost.RunUntil(() => back.GetComponent<Collider>().enabled, 600));
+        Jobs.Tap(back.transform);
+    }
+
+    // The level window open on the map: its fight won by the party, the victory window's button back to the main menu.
+    static void WinTheStageOpened(ServerUser user, int stage)
+    {
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.LevelSelection));
+        Jobs.Tap<Button_LevelSelection_Fight>();
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameVictory), 20000));
+        Assert.Equal(stage, user.Data.MaxAchievedMapId);
+        EngineHost.Run(300);
+        Jobs.Tap<Button_VictoryMenu_Left>();
     }
 }
 
@@ -70,6 +119,7 @@ public class TutorialWalkBossTests
         user.Password = "secret1";
         user.Data.CurrentTutorialStep = (byte)TutorialSteps.CollectAchievementRewards;
         user.Data.MaxAchievedMapId = user.Data.LastPlayedMapId = 2;
+        user.Data.Gold = 100; // the first day's daily reward, which the recruit's lesson collects
         // The recruit's lesson puts a third hero of the starting heroes on the party.
         user.Heroes.Values.First(hero => !hero.IsOnParty).IsOnParty = true;
         TutorialWalk.AchievementsBossAndShop(user);

@@ -197,7 +197,7 @@ public partial class TutorialManager : MonoBehaviour
 
                 // Progress is saved before the buttons are restored, so a restart does not replay
                 // the purchase.
-                SaveTutorialData();
+                SaveTutorialData(true);
 
 				LT.CommonUIController.BackButton.SetActive(true);
 

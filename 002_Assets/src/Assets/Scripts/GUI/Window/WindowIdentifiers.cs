@@ -56,8 +56,6 @@ namespace Assets.Scripts.GUI.Window
         ConvertAccountTypeStart,
         ConvertAccountTypeFill,
         ConvertAccountTypeEnd,
-        Forge,
-        ColorSwap,
         Travel,
         Teleport,
         InformationScreenBuyCrystal,
@@ -169,6 +167,9 @@ namespace Assets.Scripts.GUI.Window
         // The vault's windows, as the vault tag names them (the tutorial's item lesson asks whether one is open).
         Armory = VaultItemComparison,
         Hero = VaultItemInfo,
-        Talent = VaultItemUpgrade
+        Talent = VaultItemUpgrade,
+        // The armory's item windows, as the armory tag names them (the tutorial's buying lesson asks whether one is open).
+        Forge = ArmoryItemComparison,
+        ColorSwap = ArmoryItemInformation
     }
 }
