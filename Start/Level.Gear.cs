@@ -46,7 +46,7 @@ public static partial class Program
         // The armory's renewal buttons, named as the tutorial finds them, and its way to the vault.
         lt.ArmoryController.FreeRenewalButton.name = "Button_RenewItems_ForFree";
         lt.ArmoryController.PaidRenewalButton.name = "Button_RenewItems_Paid";
-        Fill(Add<Button_Armory_GoVault>(lt.ArmoryController.GoToVaultButton.gameObject), 1);
+        Add<Button_Armory_GoVault>(lt.ArmoryController.GoToVaultButton.gameObject);
         var tabs = Part<PanTabController>(lt.ArmoryController.transform);
         foreach (var tag in new[] { "Campaign", "PvP" })
         {
