@@ -125,13 +125,13 @@ public class CombatTests
         Assert.Equal(lt.GameServerConstants.MaxEnergy - lt.GameServerConstants.HeroEnergyDeductionAmount, user.Data.Energy);
     }
 
-    // Stage 2's second wave brings the bandit boss, which uses its shipped skills in turn: the ground shakes under the heroes
+    // Stage 5's second wave brings the bandit boss, which uses its shipped skills in turn: the ground shakes under the heroes
     // near it, and the skill ends, the boss fighting on.
     [Fact]
     public void BanditBossUsesItsSkills()
     {
-        LogIn(u => { u.Data.MaxAchievedMapId = 1; Seasoned(u); });
-        var game = StageFromTheMap(2);
+        LogIn(u => { u.Data.MaxAchievedMapId = 4; Seasoned(u); });
+        var game = StageFromTheMap(5);
         var lt = LegendaryTeam.Instance;
         BossBehaviour boss = null;
         var hurt = 0;

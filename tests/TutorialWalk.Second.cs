@@ -29,6 +29,24 @@ static partial class TutorialWalk
         Assert.Equal((LegendaryTeamWindows.Map, 2), (lt.CurrentWindow, tutorial.CurrentTutorialStepPoint));
         Jobs.Tap(tutorial.TargetObjectTransform);
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.LevelSelection));
+
+        // The fight stops for the auto-attack lesson: a text, the pointer at the auto-attack button, a text; then the win.
+        Jobs.Tap<Button_LevelSelection_Fight>();
+        Assert.True(EngineHost.RunUntil(() => tutorial.TutorialInstructions.TutorialText.text == Loc.Tutorial_WinSecondWar_AutoAttack_1, 2000));
+        Assert.Equal(LegendaryTeamWindows.Game, lt.CurrentWindow);
+        Jobs.NextText();
+        EngineHost.Run(40);
+        Assert.Same(lt.GameController.AutoAttackButtonTransform, tutorial.TargetObjectTransform);
+        Jobs.Tap(tutorial.TargetObjectTransform);
+        Assert.True(EngineHost.RunUntil(() => tutorial.TutorialInstructions.TutorialText.text == Loc.Tutorial_WinSecondWar_AutoAttack_2, 600));
+        Jobs.NextText();
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameVictory), 20000));
+        Assert.Equal(2, user.Data.MaxAchievedMapId);
+        EngineHost.Run(300);
+        Jobs.Tap<Button_VictoryMenu_Left>();
+        Assert.True(EngineHost.RunUntil(() => tutorial.CurrentTutorialStep == TutorialSteps.RecruitAHero, 600));
+        Assert.Equal((byte)TutorialSteps.RecruitAHero, user.Data.CurrentTutorialStep);
+        Assert.Equal(LegendaryTeamWindows.MainMenu, lt.CurrentWindow);
     }
 }
 
