@@ -80,16 +80,18 @@ public static partial class Program
         Add<Button_Skills_ResetSkills>(skills.ResetSkillsButtonTransform.gameObject).gameObject.AddComponent<UISprite>();
         Fill(skills.ResetSkillsButtonTransform.GetComponent<Button_Skills_ResetSkills>(), 1);
 
-        // The consul's slider: a figure a hero, centred by a tap, and the recruit button.
+        // The consul's slider: a figure a hero, centred by a tap (the centred one's tap opens its information window, whose
+        // left button recruits it), and the recruit button.
         var consul = lt.ConsulController;
         consul.CenterOnChild.transform.parent = consul.ScrollView.transform;
         consul.CharacterTransformList = Enumerable.Range(0, 8).Select(i =>
         {
             var figure = Part<Consul_Character_Script>(consul.CenterOnChild.transform);
             figure.gameObject.AddComponent<BoxCollider>();
-            figure.gameObject.AddComponent<UICenterOnClick>();
+            figure.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(() => consul.SliderMenuItemSelected(figure.CharacterIndex)));
             return figure.transform;
         }).ToList();
+        Button<Button_CharacterInformation_Left>(Window(WindowIdentifiers.ConsulCharacterInformation)).name = "Button_Left";
         var recruit = Part<UIButton>(consul.transform);
         recruit.name = "Button_Consul_Recruit";
         recruit.onClick.Add(new EventDelegate(consul, "PurchaseHero"));

@@ -3,7 +3,8 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Information window of the hero selected on the consul screen. Left and right step to the
+/// Information window of the hero selected on the consul screen. Left (the tutorial's buy button,
+/// "Button_Left") recruits the hero, or puts an owned one in the party; right steps to the
 /// neighbouring hero of the consul list; the upgrade buttons step through the selected hero's
 /// upgrades.
 /// </summary>
@@ -16,7 +17,9 @@ public class Window_Consul_CharacterInformation : MonoBehaviour
 
     public void LeftButtonClicked()
     {
-        ShowNeighbourCharacter(-1);
+        ConsulController consul = LegendaryTeam.Instance.ConsulController;
+        if (LegendaryTeam.Instance.Heroes.ContainsKey(consul.SelectedCharacterId)) consul.AddHeroToParty();
+        else consul.PurchaseHero();
     }
 
     public void RightButtonClicked()

@@ -97,11 +97,11 @@ namespace LegendaryServer
             return ById.Values.FirstOrDefault(u => u.SocialAccessToken != null && u.SocialAccessToken == accessToken);
         }
 
-        /// <summary>An account as a player makes one (registered or guest): a new user with the starting party, its own copies.</summary>
+        /// <summary>An account as a player makes one (registered or guest): a new user with the starting party (the shipped heroes on the party; the rest are recruited at the consul), its own copies.</summary>
         public ServerUser CreateAccount(string name, PlatformTypes platformType)
         {
             var user = Create(name, platformType);
-            user.Heroes = Hero.DeserializeDictionary(new ByteStream(Hero.SerializeDictionary(Data.StartingHeroes)));
+            user.Heroes = Hero.DeserializeDictionary(new ByteStream(Hero.SerializeDictionary(Data.StartingHeroes.Where(hero => hero.Value.IsOnParty).ToDictionary(hero => hero.Key, hero => hero.Value))));
             return user;
         }
 
