@@ -10,16 +10,12 @@ using Xunit;
 static partial class TutorialWalk
 {
     /// <summary>
-    /// From a restart with the server at WinSecondWar and the first war won (MaxAchievedMapId 1): the map, the
+    /// From the main menu at WinSecondWar with the first war won (MaxAchievedMapId 1): the map, the
     /// second stage's flag, its fight with the auto-attack lesson, the win; the daily reward, the consul and a
     /// recruited hero; until the server holds CollectAchievementRewards.
     /// </summary>
     public static void SecondWarAndRecruit(ServerUser user)
     {
-        Assert.Equal((byte)TutorialSteps.WinSecondWar, user.Data.CurrentTutorialStep);
-        Assert.Equal(1, user.Data.MaxAchievedMapId);
-        Jobs.StartAgain();
-        Jobs.LogInByTheForm(user.Data.Name);
         var lt = LegendaryTeam.Instance;
         var tutorial = lt.TutorialController;
         Assert.True(EngineHost.RunUntil(() => tutorial.TutorialInstructions.TutorialText.text == Loc.Tutorial_WinSecondWar_1, 600));
@@ -99,6 +95,8 @@ public class TutorialWalkSecondTests
         user.Password = "secret1";
         user.Data.CurrentTutorialStep = (byte)TutorialSteps.WinSecondWar;
         user.Data.MaxAchievedMapId = 1;
+        Jobs.StartAgain();
+        Jobs.LogInByTheForm(user.Data.Name);
         TutorialWalk.SecondWarAndRecruit(user);
     }
 }

@@ -217,11 +217,6 @@ public class WindowsTests
         Jobs.Tap(lt.CommonUIController.BackButton.transform);
         Assert.True(EngineHost.RunUntil(() => tutorial.CurrentTutorialStep == TutorialSteps.WinSecondWar, 600));
 
-        // The second war: a text, the pointer at the campaign button, the map.
-        Assert.Equal(LegendaryTeamWindows.MainMenu, lt.CurrentWindow);
-        Jobs.NextText();
-        Assert.Same(lt.MainMenuController.CampaignButton.transform, tutorial.TargetObjectTransform);
-        Jobs.Tap(lt.MainMenuController.CampaignButton);
-        Assert.Equal((LegendaryTeamWindows.Map, 2), (lt.CurrentWindow, tutorial.CurrentTutorialStepPoint));
+        TutorialWalk.SecondWarAndRecruit(user);
     }
 }
