@@ -1,9 +1,10 @@
 // The tutorial's segment from the achievements' lesson through the wait for the fourth stage to the armory's purchase (steps 7-9).
 using System;
-using System.Linq;
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary;
+using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
+using LegendaryLibrary.Models.General.CharacterData;
 using LegendaryServer;
 using UnityEngine;
 using Xunit;
@@ -20,9 +21,10 @@ static partial class TutorialWalk
         Assert.Equal((byte)TutorialSteps.CollectAchievementRewards, user.Data.CurrentTutorialStep);
         // The stand-in pays no gold for a stage (the data has no rule for it): the gold a player has by the armory's lesson.
         user.Data.Gold = Math.Max(user.Data.Gold, 400);
-        Jobs.StartAgain();
-        Jobs.LogInByTheForm(user.Data.Name);
-        var lt = LegendaryTeam.Instance;
+        // The program started again on the device, which keeps the log-in: straight to the main menu.
+        var lt = Jobs.StartAgain();
+        Assert.True(EngineHost.RunUntil(() => lt.IsUserDataEventListenedSuccessfully && lt.MainMenuController.gameObject.activeInHierarchy && !lt.LoadingController.IsLoadingPanelOpened, 2000));
+        EngineHost.Run(40);
         var tutorial = lt.TutorialController;
         var windows = WindowController.Instance;
         Assert.Equal((TutorialSteps.CollectAchievementRewards, 0), (tutorial.CurrentTutorialStep, tutorial.CurrentTutorialStepPoint));
@@ -36,11 +38,10 @@ static partial class TutorialWalk
         Assert.True(EngineHost.RunUntil(() => tutorial.CurrentTutorialStepPoint == 2, 600));
         Assert.Equal(LegendaryTeamWindows.MainMenu, lt.CurrentWindow);
 
-        // The goals: a text, the goals button (the text asks for it; the pointer shows the main menu's scroll arrow, as
-        // the level's menu does not lay its buttons out), the goals window, the first goal's reward claimed.
+        // The goals: a text, the pointer at the goals button, the goals window, the first goal's reward claimed.
         Jobs.NextText();
-        Assert.Equal(3, tutorial.CurrentTutorialStepPoint);
-        Jobs.Tap(lt.MainMenuController.GoalsButton);
+        Assert.Same(lt.MainMenuController.GoalsButton.transform, tutorial.TargetObjectTransform);
+        Jobs.Tap(tutorial.TargetObjectTransform);
         Assert.Equal(LegendaryTeamWindows.Goals, lt.CurrentWindow);
         Jobs.NextText();
         Assert.Equal(5, tutorial.CurrentTutorialStepPoint);
@@ -120,8 +121,11 @@ public class TutorialWalkBossTests
         user.Data.CurrentTutorialStep = (byte)TutorialSteps.CollectAchievementRewards;
         user.Data.MaxAchievedMapId = user.Data.LastPlayedMapId = 2;
         user.Data.Gold = 100; // the first day's daily reward, which the recruit's lesson collects
-        // The recruit's lesson puts a third hero of the starting heroes on the party.
-        user.Heroes.Values.First(hero => !hero.IsOnParty).IsOnParty = true;
+        // The recruit's lesson's hero, on the party, as the consul's recruit makes it.
+        var priest = ServerHost.Users.Data.Settings.Characters[(int)CharacterTypes.Priest];
+        user.Heroes.Add(priest.CharacterId, new Hero(priest, priest.Name) { IsOnParty = true });
+        Jobs.LogInByTheForm(user.Data.Name);
+        Assert.True(EngineHost.RunUntil(() => PlayerPrefs.HasKey("accesstoken.json"), 600)); // the device keeps the log-in
         TutorialWalk.AchievementsBossAndShop(user);
     }
 }
