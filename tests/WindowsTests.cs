@@ -218,5 +218,6 @@ public class WindowsTests
         Assert.True(EngineHost.RunUntil(() => tutorial.CurrentTutorialStep == TutorialSteps.WinSecondWar, 600));
 
         TutorialWalk.SecondWarAndRecruit(user);
+        TutorialWalk.AchievementsBossAndShop(user);
     }
 }
