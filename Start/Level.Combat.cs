@@ -102,9 +102,13 @@ public static partial class Program
         Character<BanditShooterBehaviour>("Enemies/Bandit Archer", 2, skeleton);
         Character<BanditMageBehaviour>("Enemies/Bandit Mage", 3, skeleton);
         Character<BanditElitBehaviour>("Enemies/Bandit Elite", 4, skeleton);
-        var boss = Character<BanditBossBehaviour>("Enemies/Bandit Boss", 5, skeleton, (typeof(BanditBossQuakee), 13), (typeof(BanditBossSlam), 14));
-        boss.MinSkillUseTime = boss.MinSkillUseTimeAfterTransform = 8;
-        boss.MaxSkillUseTime = boss.MaxSkillUseTimeAfterTransform = 12;
+        // A boss for each fifth stage, its own prefab (a stage makes its boss by the stage's number as the enemy's id).
+        foreach (var stage in new[] { 5, 10, 15, 20, 25 })
+        {
+            var boss = Character<BanditBossBehaviour>("Enemies/Bandit Boss" + (stage == 5 ? "" : " " + stage), stage, skeleton, (typeof(BanditBossQuakee), 13), (typeof(BanditBossSlam), 14));
+            boss.MinSkillUseTime = boss.MinSkillUseTimeAfterTransform = 8;
+            boss.MaxSkillUseTime = boss.MaxSkillUseTimeAfterTransform = 12;
+        }
         foreach (var name in new[] { "Throwables/Bandit", "Throwables/BanditMage", "Throwables/ThrowArrow" })
         {
             var throwable = Root<Throwable>(name);
