@@ -65,7 +65,6 @@ public static partial class Program
         Button<Button_Map_OpenMapContainerWindows>(lt.MapController.transform);
         var fightMenu = Node(WindowIdentifiers.EnterFightButtonCollection.ToString(), lt.MapController.transform).transform;
         Button<Button_Map_StartSurvivalFromScrollMenu>(fightMenu);
-        var eternalStatus = lt.MapController.DifficultySelectionController.transform;
         Button<Button_Map_SelectDifficulty>(lt.MapController.DifficultySelectionController.EternalDifficultySelectionTransform).DifficultyMode = LegendaryLibrary.Models.General.MapData.MapModes.Normal;
 
         // The versus screen's second screen, as an arena match starts: a slot, head and level for each of four heroes a side.
@@ -84,7 +83,6 @@ public static partial class Program
         AddWindow(WindowIdentifiers.GameVictory, game.VictoryScreenScript.transform);
         AddWindow(WindowIdentifiers.DownloadConsole, defeat.transform);
         AddWindow(WindowIdentifiers.EnterFightButtonCollection, fightMenu);
-        AddWindow(WindowIdentifiers.EternalStatus, eternalStatus);
     }
 
     // The fight's resources: the heroes (Characters/<type>) and enemies (Enemies/<name>) with their skills, health bars and

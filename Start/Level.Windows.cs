@@ -62,6 +62,11 @@ public static partial class Program
         Button<Button_Debug_AddGolds>(debug);
         Button<Button_Debug_AddCrystals>(debug);
 
+        // The common banners' window; the arena's unlock banner holds the go-to-arena button (found by name by the tutorial).
+        var banners = lt.CommonUIController.ConvertAccountAndShowBannersController.ShowCommonBannersController;
+        AddWindow(WindowIdentifiers.ConvertAccountAndShowBannersCommonBanners, banners.transform);
+        Node("GoToArenaButton", banners.ArenaUnlockedObjectsTransform).AddComponent<BoxCollider>();
+
         // The map, from the main menu's campaign button: a flag for each stage of the maps data (the survival stage has a button of its own), the difficulty
         // button; the difficulty window's modes; the level selection's task, enemy and reward rows and its fight button.
         lt.MainMenuController.CampaignButton.TargetWindow = LegendaryTeamWindows.Map;
@@ -105,6 +110,9 @@ public static partial class Program
         var victory = lt.GameController.VictoryScreenScript;
         victory.OfflineTooltipSellButtonLabel.transform.parent = Node("OfflineTooltipSellButton", victory.transform).transform;
         Button<Button_VictoryMenu_Left>(victory.VictoryMenuOfflineTransform);
+
+        // The survival's unlock banner holds the go-to-survival button (found by name by the tutorial).
+        Button<Button_Tutorial_GoToSurvival>(lt.CommonUIController.ConvertAccountAndShowBannersController.ShowCommonBannersController.SurvivalUnlockedObjectsTransform).name = "GoToSurvivalButton";
     }
 
     static void OpenChildWindowButton(Transform parent, WindowIdentifiers target, VisibleResourceBars bars)

@@ -26,7 +26,20 @@ static partial class TutorialWalk
         var tutorial = lt.TutorialController;
         Console.WriteLine(tutorial.CurrentTutorialStep + " " + tutorial.CurrentTutorialStepPoint);
         Stage(MapModes.Normal, 20);
-        Console.WriteLine(tutorial.CurrentTutorialStep + " " + tutorial.CurrentTutorialStepPoint + " " + lt.CurrentWindow + " " + WindowController.Instance.GetChildWindowOnTop());
+        // Back at the main menu, the survival's unlock banner; its survival button leads to the map's survival button.
+        var windows = WindowController.Instance;
+        Assert.True(EngineHost.RunUntil(() => windows.IsWindowOpened(WindowIdentifiers.ConvertAccountAndShowBannersCommonBanners), 600));
+        EngineHost.Run(40);
+        Assert.Equal("GoToSurvivalButton", tutorial.TargetObjectTransform.name);
+        Jobs.Tap(tutorial.TargetObjectTransform);
+        Assert.True(EngineHost.RunUntil(() => tutorial.CurrentTutorialStepPoint == 3, 600));
+        Dump("map");
+        Console.WriteLine("tween " + tutorial.PointerSprite.GetComponents<Assets.Plugins.Pixelplacement.iTween.iTween>().Length + " " + tutorial.PointerSprite.gameObject.activeInHierarchy+ " " + Assets.Plugins.Pixelplacement.iTween.iTween.tweens.Count);
+        EngineHost.Run(40);
+        Console.WriteLine("tween " + tutorial.PointerSprite.GetComponents<Assets.Plugins.Pixelplacement.iTween.iTween>().Length + " " + tutorial.PointerSprite.gameObject.activeInHierarchy + " " + Assets.Plugins.Pixelplacement.iTween.iTween.tweens.Count);
+        Assert.Same(lt.MapController.SurvivalButton.transform, tutorial.TargetObjectTransform);
+        Jobs.Tap(tutorial.TargetObjectTransform);
+        Dump("survival");
     }
 
     // The map from the main menu, the difficulty, the stage's flag, the level window's fight button, the fight won, the
@@ -50,7 +63,12 @@ static partial class TutorialWalk
         EngineHost.Run(100);
     }
 
-    static string Name(this ServerUser user) { return user.Data.Name; }
+    static void Dump(string where)
+    {
+        var lt = LegendaryTeam.Instance;
+        var tutorial = lt.TutorialController;
+        Console.WriteLine("@@ " + where + ": " + tutorial.CurrentTutorialStep + " " + tutorial.CurrentTutorialStepPoint + " " + lt.CurrentWindow + " top " + WindowController.Instance.GetChildWindowOnTop() + " target " + (tutorial.TargetObjectTransform == null ? "-" : tutorial.TargetObjectTransform.name) + " text " + tutorial.TutorialInstructions.TutorialText.text + " server " + ServerHost.Users.ById.Values.Last().Data.CurrentTutorialStep);
+    }
 }
 
 [Collection("Engine")]

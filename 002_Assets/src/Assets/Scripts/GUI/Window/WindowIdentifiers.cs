@@ -14,7 +14,6 @@ namespace Assets.Scripts.GUI.Window
         InsufficentFunds,
         InfoQuickAcquireCrystal,
         ArmoryItemInformation,
-        MapDifficultySelection,
         FreeGoldsOffer,
         MainMenu,
         MainMenuWheelOfFortune,
@@ -27,7 +26,6 @@ namespace Assets.Scripts.GUI.Window
         Ranking,
         WINDOW_SPECIAL_OFFER,
         GoblinSpoil,
-        EternalStatus,
         LevelSelection,
         VaultUpgradeItemInventory,
         None,
@@ -119,7 +117,6 @@ namespace Assets.Scripts.GUI.Window
         ConvertAccountAndShowBannersCommonBanners,
         CommonConnectWithFacebookAgain,
         CommonFilloutOldAccountInformations,
-        DifficultySelection,
         LoadingSmall,
         GameSurrender,
         GameWaitForOpponent,
@@ -138,7 +135,6 @@ namespace Assets.Scripts.GUI.Window
         OthersProfile,
         GameDefeat,
         OthersProfile_FixedPoint,
-        ConvertToFacebook,
         InsufficentGold,
         PlayerNotEnoughResourceToDo,
         PromoCodeWindow,
@@ -169,6 +165,13 @@ namespace Assets.Scripts.GUI.Window
         // The vault's windows, as the vault tag names them (the tutorial's item lesson asks whether one is open).
         Armory = VaultItemComparison,
         Hero = VaultItemInfo,
-        Talent = VaultItemUpgrade
+        Talent = VaultItemUpgrade,
+        // The common banners' window, as the banners' controller opens it (the rest close and await it by its other name).
+        ConvertToFacebook = ConvertAccountAndShowBannersCommonBanners,
+        // The map's difficulty window, as its button opens it; survival opens it by its survival name (showing its survival
+        // panel), the tutorial and the energy panel await it by another.
+        MapDifficultySelection = StageSelectionDifficulty,
+        DifficultySelection = StageSelectionDifficulty,
+        EternalStatus = StageSelectionDifficulty
     }
 }
