@@ -113,6 +113,11 @@ public static partial class Program
 
         // The survival's unlock banner holds the go-to-survival button (found by name by the tutorial).
         Button<Button_Tutorial_GoToSurvival>(lt.CommonUIController.ConvertAccountAndShowBannersController.ShowCommonBannersController.SurvivalUnlockedObjectsTransform).name = "GoToSurvivalButton";
+        // The banner of a campaign's difficulty completed, closed by the common close button.
+        var completed = lt.CommonUIController.ConvertAccountAndShowBannersController.CompleteDifficultyBanner;
+        completed.gameObject.SetActive(false);
+        Fill(completed.gameObject.AddComponent<CompleteDifficultyBannerController>(), 1);
+        AddWindow(WindowIdentifiers.ConvertAccountAndShowBannersCompleteDifficulty, completed);
     }
 
     static void OpenChildWindowButton(Transform parent, WindowIdentifiers target, VisibleResourceBars bars)

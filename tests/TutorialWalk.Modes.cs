@@ -20,8 +20,7 @@ static partial class TutorialWalk
         // The normal campaign up to its 19th stage, and a party that wins the modes' last stages.
         user.Data.MaxAchievedMapId = 19;
         foreach (var hero in user.Heroes.Values) hero.Level = 30;
-        Jobs.StartAgain();
-        Jobs.LogInByTheForm(user.Data.Name);
+        StartAgain(user);
         var lt = LegendaryTeam.Instance;
         var tutorial = lt.TutorialController;
         Console.WriteLine(tutorial.CurrentTutorialStep + " " + tutorial.CurrentTutorialStepPoint);
@@ -34,12 +33,42 @@ static partial class TutorialWalk
         Jobs.Tap(tutorial.TargetObjectTransform);
         Assert.True(EngineHost.RunUntil(() => tutorial.CurrentTutorialStepPoint == 3, 600));
         Dump("map");
-        Console.WriteLine("tween " + tutorial.PointerSprite.GetComponents<Assets.Plugins.Pixelplacement.iTween.iTween>().Length + " " + tutorial.PointerSprite.gameObject.activeInHierarchy+ " " + Assets.Plugins.Pixelplacement.iTween.iTween.tweens.Count);
-        EngineHost.Run(40);
-        Console.WriteLine("tween " + tutorial.PointerSprite.GetComponents<Assets.Plugins.Pixelplacement.iTween.iTween>().Length + " " + tutorial.PointerSprite.gameObject.activeInHierarchy + " " + Assets.Plugins.Pixelplacement.iTween.iTween.tweens.Count);
+        EngineHost.Run(10);
         Assert.Same(lt.MapController.SurvivalButton.transform, tutorial.TargetObjectTransform);
         Jobs.Tap(tutorial.TargetObjectTransform);
         Dump("survival");
+        // The difficulty window may be closed: the tutorial waits for the normal campaign's last stage.
+        Jobs.Tap(windows.CloseButtonTransform);
+        Dump("closed");
+        Assert.Equal(6, tutorial.CurrentTutorialStepPoint);
+
+        // The normal campaign up to its last stage (the survival banner seen on this device), then its last stage won.
+        user.Data.MaxAchievedMapId = 24;
+        StartAgain(user);
+        lt = LegendaryTeam.Instance;
+        tutorial = lt.TutorialController;
+        windows = WindowController.Instance;
+        Assert.Equal((TutorialSteps.NormalModeComplete, 6), (tutorial.CurrentTutorialStep, tutorial.CurrentTutorialStepPoint));
+        Stage(MapModes.Normal, 25);
+        Assert.Equal((MapModes.Heroic, 0), (user.Data.MaxAchievedMapMode, user.Data.MaxAchievedMapId));
+        Assert.True(EngineHost.RunUntil(() => windows.IsWindowOpened(WindowIdentifiers.ConvertAccountAndShowBannersCompleteDifficulty), 600));
+        Dump("normal completed");
+        Jobs.Tap(windows.CloseButtonTransform);
+        Assert.True(EngineHost.RunUntil(() => tutorial.CurrentTutorialStepPoint == 9, 600));
+        Dump("heroic map");
+        EngineHost.Run(10);
+        Assert.Same(lt.MapController.DifficultySelectionButton.transform, tutorial.TargetObjectTransform);
+        Jobs.Tap(tutorial.TargetObjectTransform);
+        Dump("difficulty");
+        EngineHost.Run(10);
+        Assert.Equal("HeroicMode", tutorial.TargetObjectTransform.name);
+        Jobs.Tap(tutorial.TargetObjectTransform);
+        Dump("heroic");
+        EngineHost.Run(60);
+        Assert.Equal("Waypoint_101", tutorial.TargetObjectTransform.parent.name);
+        Jobs.Tap(tutorial.TargetObjectTransform);
+        Assert.True(windows.IsWindowOpened(WindowIdentifiers.LevelSelection));
+        Dump("level");
     }
 
     // The map from the main menu, the difficulty, the stage's flag, the level window's fight button, the fight won, the
@@ -61,6 +90,15 @@ static partial class TutorialWalk
         Jobs.Tap<Button_VictoryMenu_Left>();
         Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.MainMenu, 600));
         EngineHost.Run(100);
+    }
+
+    // The program started again: with the device's saved log-in it goes to the main menu by itself, else by the log-in form.
+    static void StartAgain(ServerUser user)
+    {
+        var lt = Jobs.StartAgain();
+        if (!PlayerPrefs.HasKey("accesstoken.json")) Jobs.LogInByTheForm(user.Data.Name);
+        else Assert.True(EngineHost.RunUntil(() => lt.IsUserDataEventListenedSuccessfully && lt.MainMenuController.gameObject.activeInHierarchy && !lt.LoadingController.IsLoadingPanelOpened, 2000));
+        EngineHost.Run(40);
     }
 
     static void Dump(string where)

@@ -37,7 +37,7 @@ public class CompleteDifficultyBannerController : MonoBehaviour
             LabelVictoryDescription.text = Loc.MainMap_Complete_Normal_Difficulty;
         }
 
-        else if (_lt.UserData.LastPlayedMapMode == LegendaryLibrary.Models.General.MapData.MapModes.Hard)
+        else if (_lt.UserData.LastPlayedMapMode == LegendaryLibrary.Models.General.MapData.MapModes.Heroic)
         {
             DifficultyFlagSprite.color = _completeHeroiclModeColor;
             LabelVictoryDescription.text = Loc.MainMap_Complete_Heroic_Difficulty;

@@ -38,7 +38,7 @@ public partial class TutorialManager : MonoBehaviour
                 break;
             case 1:
                 WindowController.WindowClosed += Common_ConvertAccountAndShowBannersControllerWindowClosed;
-                WindowController.Instance.OpenChildWindow(Assets.Scripts.GUI.Window.WindowIdentifiers.ConvertAccountAndShowBanners);
+                WindowController.Instance.OpenChildWindow(Assets.Scripts.GUI.Window.WindowIdentifiers.ConvertAccountAndShowBannersCompleteDifficulty);
                 break;
             case 2:
                 IncreaseTutorialStep(-1, true);
@@ -393,7 +393,7 @@ public partial class TutorialManager : MonoBehaviour
                 break;
             case 1:
                 WindowController.WindowClosed += Common_ConvertAccountAndShowBannersControllerWindowClosed;
-                WindowController.Instance.OpenChildWindow(Assets.Scripts.GUI.Window.WindowIdentifiers.ConvertAccountAndShowBanners);              
+                WindowController.Instance.OpenChildWindow(Assets.Scripts.GUI.Window.WindowIdentifiers.ConvertAccountAndShowBannersCompleteDifficulty);              
                 break;
             case 2:
                 // The last legendary step saves progress instead of calling IncreaseTutorialStep,

@@ -138,7 +138,6 @@ namespace Assets.Scripts.GUI.Window
         InsufficentGold,
         PlayerNotEnoughResourceToDo,
         PromoCodeWindow,
-        ConvertAccountAndShowBannersSurvivalBanner,
         Registration,
         VaultItemComparison,
         VaultItemInfo,
@@ -147,7 +146,6 @@ namespace Assets.Scripts.GUI.Window
         Upgrade_ItemUpgrade,
         ConvertAccountAndShowBannersAlreadyConnected,
         ConvertAccountAndShowBannersCompleteDifficulty,
-        EmptyWindow,
         WarningExpandGold,
         WarningExpandCrystal,
         GameComparision,
@@ -172,6 +170,10 @@ namespace Assets.Scripts.GUI.Window
         // panel), the tutorial and the energy panel await it by another.
         MapDifficultySelection = StageSelectionDifficulty,
         DifficultySelection = StageSelectionDifficulty,
-        EternalStatus = StageSelectionDifficulty
+        EternalStatus = StageSelectionDifficulty,
+        // The banner of a campaign's difficulty completed (the normal one's opened by this name), whose close the tutorial awaits.
+        ConvertAccountAndShowBannersSurvivalBanner = ConvertAccountAndShowBannersCompleteDifficulty,
+        // No child window on top, as the tutorial asks before it goes on.
+        EmptyWindow = None
     }
 }
