@@ -67,11 +67,11 @@ public static partial class Program
         AddWindow(WindowIdentifiers.ConvertAccountAndShowBannersCommonBanners, banners.transform);
         Node("GoToArenaButton", banners.ArenaUnlockedObjectsTransform).AddComponent<BoxCollider>();
 
-        // The map, from the main menu's campaign button: a flag for each stage of the maps data (the survival stage has a button of its own), the difficulty
+        // The map, from the main menu's campaign button: a flag for each stage of the maps data (a mode's stages share them; the survival stage has a button of its own), the difficulty
         // button; the difficulty window's modes; the level selection's task, enemy and reward rows and its fight button.
         lt.MainMenuController.CampaignButton.TargetWindow = LegendaryTeamWindows.Map;
         var map = lt.MapController.transform;
-        foreach (var stage in ServerHost.Users.Data.Stages.Where(stage => stage.Value.MapType != MapTypes.Eternal).Select(stage => stage.Key))
+        foreach (var stage in ServerHost.Users.Data.Stages.Where(stage => stage.Value.MapType != MapTypes.Eternal && stage.Value.Difficulty == MapModes.Normal).Select(stage => stage.Key))
         {
             var flag = Button<Button_Map_ClickableWaypoint>(map);
             flag.name = "Waypoint_" + (100 + stage); // as the tutorial finds them

@@ -69,6 +69,14 @@ static partial class TutorialWalk
         Jobs.Tap(tutorial.TargetObjectTransform);
         Assert.True(windows.IsWindowOpened(WindowIdentifiers.LevelSelection));
         Dump("level");
+        // The heroic campaign's first stage: its fight starts the heroic step, its win the wait for the heroic campaign's end.
+        Jobs.Tap<Button_LevelSelection_Fight>();
+        Assert.True(EngineHost.RunUntil(() => user.Data.CurrentTutorialStep == (byte)TutorialSteps.HeroicModeComplete, 600));
+        Assert.True(EngineHost.RunUntil(() => windows.IsWindowOpened(WindowIdentifiers.GameVictory), 30000));
+        EngineHost.Run(300);
+        Jobs.Tap<Button_VictoryMenu_Left>();
+        Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.MainMenu, 600));
+        Dump("heroic 1 won");
     }
 
     // The map from the main menu, the difficulty, the stage's flag, the level window's fight button, the fight won, the

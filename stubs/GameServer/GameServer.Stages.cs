@@ -89,14 +89,14 @@ namespace LegendaryServer
         }
 
         /// <summary>The map progress as the level window reads it: each stage's drops for the party, one of each type it drops;
-        /// as the map's chests read it: each continent's (five stages a continent, as the map counts them) three tiers in each mode,
+        /// as the map's chests read it: each continent's (five stages a continent in each mode's 25, as the map counts them) three tiers in each mode,
         /// unclaimed and empty (no chest contents are kept here).</summary>
         private LegendaryLibrary.Models.General.MapData.MapProgress.MapProgress MapProgressOf(ServerUser user)
         {
             foreach (var stage in Data.Stages ?? new Dictionary<int, Stage>())
             {
                 user.MapProgress.DropItems[stage.Key] = DropCandidates(user, stage.Value).GroupBy(item => item.ItemType).Select(type => type.First().ItemId).ToList();
-                var continent = (MapTypes)((stage.Key - 1) / 5 + 1);
+                var continent = (MapTypes)((stage.Key - 1) % 25 / 5 + 1);
                 if (stage.Value.MapType == MapTypes.Eternal || user.MapProgress.ContinentRewards.ContainsKey(continent)) continue;
                 user.MapProgress.ContinentRewards[continent] = new[] { MapModes.Normal, MapModes.Heroic, MapModes.Legendary }.ToDictionary(mode => mode,
                     mode => Enum.GetValues<LegendaryLibrary.Models.General.MapData.MapProgress.ContinentRewardTier>().ToDictionary(tier => tier, tier => EmptyChest()));
