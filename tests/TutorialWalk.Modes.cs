@@ -77,6 +77,26 @@ static partial class TutorialWalk
         Jobs.Tap<Button_VictoryMenu_Left>();
         Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.MainMenu, 600));
         Dump("heroic 1 won");
+
+        // The heroic and the legendary campaign up to their last stage; each last stage won, back at the main menu its banner.
+        foreach (var (mode, step) in new[] { (MapModes.Heroic, TutorialSteps.HeroicModeComplete), (MapModes.Legendary, TutorialSteps.LegendaryModeComplete) })
+        {
+            Assert.Equal((byte)step, user.Data.CurrentTutorialStep);
+            user.Data.MaxAchievedMapMode = mode;
+            user.Data.MaxAchievedMapId = 24;
+            StartAgain(user);
+            lt = LegendaryTeam.Instance;
+            tutorial = lt.TutorialController;
+            windows = WindowController.Instance;
+            Assert.Equal(step, tutorial.CurrentTutorialStep);
+            Stage(mode, 25);
+            Assert.True(EngineHost.RunUntil(() => windows.IsWindowOpened(WindowIdentifiers.ConvertAccountAndShowBannersCompleteDifficulty), 600));
+            Dump(mode + " completed");
+            Jobs.Tap(windows.CloseButtonTransform);
+            Assert.True(EngineHost.RunUntil(() => user.Data.CurrentTutorialStep == (byte)step + 1, 600));
+        }
+        Assert.Equal((byte)TutorialSteps.Ended, user.Data.CurrentTutorialStep);
+        Dump("ended");
     }
 
     // The map from the main menu, the difficulty, the stage's flag, the level window's fight button, the fight won, the
