@@ -97,6 +97,17 @@ static partial class TutorialWalk
         }
         Assert.Equal((byte)TutorialSteps.Ended, user.Data.CurrentTutorialStep);
         Dump("ended");
+
+        // A log-out, the program started again and a log-in by the form: the main menu, no tutorial.
+        Jobs.Tap(lt.transform.root.GetComponentsInChildren<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>(true).First(button => button.TargetWindow == WindowIdentifiers.MainMenuGeneralSettings));
+        Jobs.Tap<SettingsMenu_Button_Logout>();
+        Assert.True(EngineHost.RunUntil(() => windows.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning), 600));
+        lt = Jobs.StartAgain();
+        Jobs.LogInByTheForm(user.Data.Name);
+        EngineHost.Run(200);
+        Assert.Equal(TutorialSteps.Ended, lt.CurrentTutorialStep);
+        Assert.True(lt.TutorialController == null || !lt.TutorialController.gameObject.activeInHierarchy);
+        Assert.Equal((byte)TutorialSteps.Ended, user.Data.CurrentTutorialStep);
     }
 
     // The map from the main menu, the difficulty, the stage's flag, the level window's fight button, the fight won, the
