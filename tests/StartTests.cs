@@ -41,7 +41,7 @@ public class StartTests : System.IDisposable
         var lt = LegendaryTeam.Instance;
         Assert.Equal(4, lt.Characters.Count);
         Assert.Equal(24, lt.Items.Count);
-        Assert.Equal(26, lt.Stages.Count);
+        Assert.Equal(76, lt.Stages.Count);
         Assert.Equal(10, lt.SkillInfos.Count);
         Assert.Equal(2, lt.Achievements.Count);
         Assert.Equal("localhost", lt.LTUrlAdresses[ClientEnvironment.LiveServer].MasterServer.IPAddress);

@@ -291,7 +291,7 @@ public partial class TutorialManager : MonoBehaviour
     /// </summary>
     private void DifficultySelectionWindowOpened(WindowData windowData)
     {
-        if (windowData.WindowIdentifier != WindowIdentifiers.MapDifficultySelection)
+        if (windowData.WindowIdentifier != WindowIdentifiers.StageSelectionDifficulty)
             return;
         WindowController.WindowOpened -= DifficultySelectionWindowOpened;
         if (IsMarking == true)
@@ -336,7 +336,7 @@ public partial class TutorialManager : MonoBehaviour
 			StopMarking();
 			ProceedToNextStep();
 		}
-        else if (windowData.WindowIdentifier == WindowIdentifiers.MapDifficultySelection)
+        else if (windowData.WindowIdentifier == WindowIdentifiers.StageSelectionDifficulty)
         {
             LT.DoAfterGivenTime(.1f, () => { MarkToClickObject(FindAndReturnAppropriateTransform(_firstLevelOfMapString, true).transform, MarkerPosition.RightToLeft, Vector3.right * .1f, .1f, .4f); });
             LT.MapController.ZoomOutButtonGameObject.GetComponent<Button_Map_ZoomOut>().IsActive = false;

@@ -14,6 +14,7 @@ namespace Assets.Scripts.GUI.Window
         InsufficentFunds,
         InfoQuickAcquireCrystal,
         ArmoryItemInformation,
+        MapDifficultySelection,
         FreeGoldsOffer,
         MainMenu,
         MainMenuWheelOfFortune,
@@ -167,8 +168,7 @@ namespace Assets.Scripts.GUI.Window
         // The common banners' window, as the banners' controller opens it (the rest close and await it by its other name).
         ConvertToFacebook = ConvertAccountAndShowBannersCommonBanners,
         // The map's difficulty window, as its button opens it; survival opens it by its survival name (showing its survival
-        // panel), the tutorial and the energy panel await it by another.
-        MapDifficultySelection = StageSelectionDifficulty,
+        // panel), and a difficulty picked closes it by both.
         DifficultySelection = StageSelectionDifficulty,
         EternalStatus = StageSelectionDifficulty,
         // The banner of a campaign's difficulty completed (the normal one's opened by this name), whose close the tutorial awaits.
