@@ -62,6 +62,12 @@ public static partial class Program
         Button<Button_Debug_AddGolds>(debug);
         Button<Button_Debug_AddCrystals>(debug);
 
+        // The main menu's scroll: its buttons stand between its left and right edges (where the tutorial looks before it marks one).
+        var scroll = lt.MainMenuController.MainMenuScrollView;
+        scroll.ScrollLeft.parent = scroll.ScrollRight.parent = mainMenu;
+        scroll.ScrollLeft.localPosition = Vector3.left;
+        scroll.ScrollRight.localPosition = Vector3.right;
+
         // The common banners' window; the arena's unlock banner holds the go-to-arena button (found by name by the tutorial).
         var banners = lt.CommonUIController.ConvertAccountAndShowBannersController.ShowCommonBannersController;
         AddWindow(WindowIdentifiers.ConvertAccountAndShowBannersCommonBanners, banners.transform);
