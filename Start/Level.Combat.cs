@@ -65,7 +65,6 @@ public static partial class Program
         Button<Button_Map_OpenMapContainerWindows>(lt.MapController.transform);
         var fightMenu = Node(WindowIdentifiers.EnterFightButtonCollection.ToString(), lt.MapController.transform).transform;
         Button<Button_Map_StartSurvivalFromScrollMenu>(fightMenu);
-        var eternalStatus = lt.MapController.DifficultySelectionController.transform;
         Button<Button_Map_SelectDifficulty>(lt.MapController.DifficultySelectionController.EternalDifficultySelectionTransform).DifficultyMode = LegendaryLibrary.Models.General.MapData.MapModes.Normal;
 
         // The versus screen's second screen, as an arena match starts: a slot, head and level for each of four heroes a side.
@@ -84,7 +83,6 @@ public static partial class Program
         AddWindow(WindowIdentifiers.GameVictory, game.VictoryScreenScript.transform);
         AddWindow(WindowIdentifiers.DownloadConsole, defeat.transform);
         AddWindow(WindowIdentifiers.EnterFightButtonCollection, fightMenu);
-        AddWindow(WindowIdentifiers.EternalStatus, eternalStatus);
     }
 
     // The fight's resources: the heroes (Characters/<type>) and enemies (Enemies/<name>) with their skills, health bars and
@@ -102,9 +100,13 @@ public static partial class Program
         Character<BanditShooterBehaviour>("Enemies/Bandit Archer", 2, skeleton);
         Character<BanditMageBehaviour>("Enemies/Bandit Mage", 3, skeleton);
         Character<BanditElitBehaviour>("Enemies/Bandit Elite", 4, skeleton);
-        var boss = Character<BanditBossBehaviour>("Enemies/Bandit Boss", 5, skeleton, (typeof(BanditBossQuakee), 13), (typeof(BanditBossSlam), 14));
-        boss.MinSkillUseTime = boss.MinSkillUseTimeAfterTransform = 8;
-        boss.MaxSkillUseTime = boss.MaxSkillUseTimeAfterTransform = 12;
+        // A boss for each fifth stage, its own prefab (a stage makes its boss by the stage's number as the enemy's id).
+        foreach (var stage in new[] { 5, 10, 15, 20, 25 })
+        {
+            var boss = Character<BanditBossBehaviour>("Enemies/Bandit Boss" + (stage == 5 ? "" : " " + stage), stage, skeleton, (typeof(BanditBossQuakee), 13), (typeof(BanditBossSlam), 14));
+            boss.MinSkillUseTime = boss.MinSkillUseTimeAfterTransform = 8;
+            boss.MaxSkillUseTime = boss.MaxSkillUseTimeAfterTransform = 12;
+        }
         foreach (var name in new[] { "Throwables/Bandit", "Throwables/BanditMage", "Throwables/ThrowArrow" })
         {
             var throwable = Root<Throwable>(name);

@@ -68,11 +68,16 @@ public static partial class Program
         scroll.ScrollLeft.localPosition = Vector3.left;
         scroll.ScrollRight.localPosition = Vector3.right;
 
-        // The map, from the main menu's campaign button: a flag for each stage of the maps data (the survival stage has a button of its own), the difficulty
+        // The common banners' window; the arena's unlock banner holds the go-to-arena button (found by name by the tutorial).
+        var banners = lt.CommonUIController.ConvertAccountAndShowBannersController.ShowCommonBannersController;
+        AddWindow(WindowIdentifiers.ConvertAccountAndShowBannersCommonBanners, banners.transform);
+        Node("GoToArenaButton", banners.ArenaUnlockedObjectsTransform).AddComponent<BoxCollider>();
+
+        // The map, from the main menu's campaign button: a flag for each stage of the maps data (a mode's stages share them; the survival stage has a button of its own), the difficulty
         // button; the difficulty window's modes; the level selection's task, enemy and reward rows and its fight button.
         lt.MainMenuController.CampaignButton.TargetWindow = LegendaryTeamWindows.Map;
         var map = lt.MapController.transform;
-        foreach (var stage in ServerHost.Users.Data.Stages.Where(stage => stage.Value.MapType != MapTypes.Eternal).Select(stage => stage.Key))
+        foreach (var stage in ServerHost.Users.Data.Stages.Where(stage => stage.Value.MapType != MapTypes.Eternal && stage.Value.Difficulty == MapModes.Normal).Select(stage => stage.Key))
         {
             var flag = Button<Button_Map_ClickableWaypoint>(map);
             flag.name = "Waypoint_" + (100 + stage); // as the tutorial finds them
@@ -111,6 +116,14 @@ public static partial class Program
         var victory = lt.GameController.VictoryScreenScript;
         victory.OfflineTooltipSellButtonLabel.transform.parent = Node("OfflineTooltipSellButton", victory.transform).transform;
         Button<Button_VictoryMenu_Left>(victory.VictoryMenuOfflineTransform);
+
+        // The survival's unlock banner holds the go-to-survival button (found by name by the tutorial).
+        Button<Button_Tutorial_GoToSurvival>(lt.CommonUIController.ConvertAccountAndShowBannersController.ShowCommonBannersController.SurvivalUnlockedObjectsTransform).name = "GoToSurvivalButton";
+        // The banner of a campaign's difficulty completed, closed by the common close button.
+        var completed = lt.CommonUIController.ConvertAccountAndShowBannersController.CompleteDifficultyBanner;
+        completed.gameObject.SetActive(false);
+        Fill(completed.gameObject.AddComponent<CompleteDifficultyBannerController>(), 1);
+        AddWindow(WindowIdentifiers.ConvertAccountAndShowBannersCompleteDifficulty, completed);
     }
 
     static void OpenChildWindowButton(Transform parent, WindowIdentifiers target, VisibleResourceBars bars)

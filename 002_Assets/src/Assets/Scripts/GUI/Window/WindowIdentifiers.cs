@@ -27,7 +27,6 @@ namespace Assets.Scripts.GUI.Window
         Ranking,
         WINDOW_SPECIAL_OFFER,
         GoblinSpoil,
-        EternalStatus,
         LevelSelection,
         VaultUpgradeItemInventory,
         None,
@@ -117,7 +116,6 @@ namespace Assets.Scripts.GUI.Window
         ConvertAccountAndShowBannersCommonBanners,
         CommonConnectWithFacebookAgain,
         CommonFilloutOldAccountInformations,
-        DifficultySelection,
         LoadingSmall,
         GameSurrender,
         GameWaitForOpponent,
@@ -136,11 +134,9 @@ namespace Assets.Scripts.GUI.Window
         OthersProfile,
         GameDefeat,
         OthersProfile_FixedPoint,
-        ConvertToFacebook,
         InsufficentGold,
         PlayerNotEnoughResourceToDo,
         PromoCodeWindow,
-        ConvertAccountAndShowBannersSurvivalBanner,
         Registration,
         VaultItemComparison,
         VaultItemInfo,
@@ -149,7 +145,6 @@ namespace Assets.Scripts.GUI.Window
         Upgrade_ItemUpgrade,
         ConvertAccountAndShowBannersAlreadyConnected,
         ConvertAccountAndShowBannersCompleteDifficulty,
-        EmptyWindow,
         WarningExpandGold,
         WarningExpandCrystal,
         GameComparision,
@@ -170,6 +165,16 @@ namespace Assets.Scripts.GUI.Window
         Talent = VaultItemUpgrade,
         // The armory's item windows, as the armory tag names them (the tutorial's buying lesson asks whether one is open).
         Forge = ArmoryItemComparison,
-        ColorSwap = ArmoryItemInformation
+        ColorSwap = ArmoryItemInformation,
+        // The common banners' window, as the banners' controller opens it (the rest close and await it by its other name).
+        ConvertToFacebook = ConvertAccountAndShowBannersCommonBanners,
+        // The map's difficulty window, as its button opens it; survival opens it by its survival name (showing its survival
+        // panel), and a difficulty picked closes it by both.
+        DifficultySelection = StageSelectionDifficulty,
+        EternalStatus = StageSelectionDifficulty,
+        // The banner of a campaign's difficulty completed (the normal one's opened by this name), whose close the tutorial awaits.
+        ConvertAccountAndShowBannersSurvivalBanner = ConvertAccountAndShowBannersCompleteDifficulty,
+        // No child window on top, as the tutorial asks before it goes on.
+        EmptyWindow = None
     }
 }
