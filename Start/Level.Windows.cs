@@ -62,6 +62,12 @@ public static partial class Program
         Button<Button_Debug_AddGolds>(debug);
         Button<Button_Debug_AddCrystals>(debug);
 
+        // The main menu's scroll: its buttons stand between its left and right edges (where the tutorial looks before it marks one).
+        var scroll = lt.MainMenuController.MainMenuScrollView;
+        scroll.ScrollLeft.parent = scroll.ScrollRight.parent = mainMenu;
+        scroll.ScrollLeft.localPosition = Vector3.left;
+        scroll.ScrollRight.localPosition = Vector3.right;
+
         // The map, from the main menu's campaign button: a flag for each stage of the maps data (the survival stage has a button of its own), the difficulty
         // button; the difficulty window's modes; the level selection's task, enemy and reward rows and its fight button.
         lt.MainMenuController.CampaignButton.TargetWindow = LegendaryTeamWindows.Map;

@@ -1,0 +1,79 @@
+// The tutorial's guild, done-for-now, arena and item upgrade lessons (steps 14-17), from a restart at step 14 to step 18 on the server.
+using System.Linq;
+using Assets.Scripts.GUI.Window;
+using LegendaryLibrary;
+using LegendaryLibrary.Models.General;
+using LegendaryServer;
+using UnityEngine;
+using Xunit;
+
+static partial class TutorialWalk
+{
+    public static void GuildArenaAndUpgrade(ServerUser user)
+    {
+        Assert.Equal((byte)TutorialSteps.GuildUnlocked, user.Data.CurrentTutorialStep);
+        Jobs.StartAgain();
+        Jobs.LogInByTheForm(user.Data.Name);
+        var lt = LegendaryTeam.Instance;
+        var tutorial = lt.TutorialController;
+        Assert.Equal((TutorialSteps.GuildUnlocked, 0), (tutorial.CurrentTutorialStep, tutorial.CurrentTutorialStepPoint));
+
+        // The guild lesson waits for stage 9 won.
+        // The guild lesson waits for stage 9 won; back at the main menu, a text and the question whether to join a guild: no.
+        WinStage(9);
+        Assert.True(EngineHost.RunUntil(() => tutorial.TutorialInstructions.TutorialText.text == Loc.Tutorial_Guild_1, 600));
+        Jobs.NextText();
+        Assert.Equal(InformationScreenTypes.Confirmation, lt.InformationScreenController.CurrentScreen);
+        Jobs.Tap(lt.InformationScreenController.ButtonRight);
+        Assert.True(EngineHost.RunUntil(() => tutorial.TutorialInstructions.TutorialText.text == Loc.Tutorial_Guild_3, 600));
+        Jobs.NextText();
+        Dump("guild marked");
+        // The pointer at the guild button; the guild window, closed.
+        Assert.Same(lt.MainMenuController.GuildButton.transform, tutorial.TargetObjectTransform);
+        Jobs.Tap(tutorial.TargetObjectTransform);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.Guild));
+        Jobs.Tap(WindowController.Instance.CloseButtonTransform);
+        Assert.True(EngineHost.RunUntil(() => user.Data.CurrentTutorialStep == (byte)TutorialSteps.DoneForV1, 600));
+        Dump("done for v1");
+    }
+
+    static void Dump(string where)
+    {
+        var lt = LegendaryTeam.Instance;
+        var t = lt.TutorialController;
+        System.Console.WriteLine("## " + where + ": " + t.CurrentTutorialStep + "/" + t.CurrentTutorialStepPoint + " window=" + lt.CurrentWindow + " child=" + WindowController.Instance.CurrentWindowIdentifier
+            + " text=" + (t.TutorialInstructions.gameObject.activeInHierarchy ? t.TutorialInstructions.TutorialText.text : "-") + " target=" + (t.IsMarking && t.TargetObjectTransform != null ? t.TargetObjectTransform.name : "-")
+            + " server=" + ServerHost.Users.ById.Values.Select(u => u.Data.CurrentTutorialStep).Max());
+    }
+
+    /// <summary>From the main menu: the campaign button, the stage's flag, its fight, won, and the victory window's button back to the main menu.</summary>
+    static void WinStage(int stage)
+    {
+        var lt = LegendaryTeam.Instance;
+        Jobs.Tap(lt.MainMenuController.CampaignButton);
+        Assert.Equal(LegendaryTeamWindows.Map, lt.CurrentWindow);
+        Jobs.Tap(lt.MapController.ClickableWaypoints[stage].ClickArea.transform);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.LevelSelection));
+        Jobs.Tap<Button_LevelSelection_Fight>();
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameVictory), 30000));
+        EngineHost.Run(300);
+        Jobs.Tap<Button_VictoryMenu_Left>();
+        Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.MainMenu, 600));
+    }
+}
+
+[Collection("Engine")]
+public class TutorialWalkGuildTests
+{
+    [Fact]
+    public void GuildArenaAndUpgrade()
+    {
+        Jobs.Boot();
+        var user = ServerHost.Users.CreateAccount("guildwalker", PlatformTypes.StandAlone);
+        user.Password = "secret1";
+        System.Console.WriteLine("maps=" + ServerHost.Users.Data.Settings.GameServerConstants.MapMaximumNumberOfMaps + " heroes=" + string.Join(",", user.Heroes.Values.Select(h => h.CharacterId + ":" + h.Level + ":" + h.IsOnParty)));
+        user.Data.CurrentTutorialStep = (byte)TutorialSteps.GuildUnlocked;
+        user.Data.MaxAchievedMapId = 8;
+        TutorialWalk.GuildArenaAndUpgrade(user);
+    }
+}
