@@ -98,13 +98,18 @@ public static partial class Program
         Character<HunterBehaviour>("Characters/Hunter", 2, skeleton, (typeof(HunterPiercingArrow), 2), (typeof(HunterFocus), 10));
         Character<PaladinBehaviour>("Characters/Paladin", 3, skeleton, (typeof(PaladinDivineShield), 3), (typeof(PaladinHolyRoar), 11));
         Character<PriestBehaviour>("Characters/Priest", 4, skeleton, (typeof(PriestHealTarget), 4), (typeof(PriestGroupHeal), 12));
-        Character<BanditWarriorBehaviour>("Enemies/Bandit", 1, skeleton);
-        Character<BanditShooterBehaviour>("Enemies/Bandit Archer", 2, skeleton);
-        Character<BanditMageBehaviour>("Enemies/Bandit Mage", 3, skeleton);
-        Character<BanditElitBehaviour>("Enemies/Bandit Elite", 4, skeleton);
-        var boss = Character<BanditBossBehaviour>("Enemies/Bandit Boss", 5, skeleton, (typeof(BanditBossQuakee), 13), (typeof(BanditBossSlam), 14));
-        boss.MinSkillUseTime = boss.MinSkillUseTimeAfterTransform = 8;
-        boss.MaxSkillUseTime = boss.MaxSkillUseTimeAfterTransform = 12;
+        // The five bandits again on each continent, each enemy id of the data a prefab of its own (its pool is kept by its id).
+        for (var continent = 0; continent < 5; continent++)
+        {
+            var suffix = continent == 0 ? "" : " " + (continent + 1);
+            Character<BanditWarriorBehaviour>("Enemies/Bandit" + suffix, continent * 5 + 1, skeleton);
+            Character<BanditShooterBehaviour>("Enemies/Bandit Archer" + suffix, continent * 5 + 2, skeleton);
+            Character<BanditMageBehaviour>("Enemies/Bandit Mage" + suffix, continent * 5 + 3, skeleton);
+            Character<BanditElitBehaviour>("Enemies/Bandit Elite" + suffix, continent * 5 + 4, skeleton);
+            var boss = Character<BanditBossBehaviour>("Enemies/Bandit Boss" + suffix, continent * 5 + 5, skeleton, (typeof(BanditBossQuakee), 13), (typeof(BanditBossSlam), 14));
+            boss.MinSkillUseTime = boss.MinSkillUseTimeAfterTransform = 8;
+            boss.MaxSkillUseTime = boss.MaxSkillUseTimeAfterTransform = 12;
+        }
         foreach (var name in new[] { "Throwables/Bandit", "Throwables/BanditMage", "Throwables/ThrowArrow" })
         {
             var throwable = Root<Throwable>(name);

@@ -68,6 +68,11 @@ public static partial class Program
         scroll.ScrollLeft.localPosition = Vector3.left;
         scroll.ScrollRight.localPosition = Vector3.right;
 
+        // The common banners' window; the arena's unlock banner holds the go-to-arena button (found by name by the tutorial).
+        var banners = lt.CommonUIController.ConvertAccountAndShowBannersController.ShowCommonBannersController;
+        AddWindow(WindowIdentifiers.ConvertAccountAndShowBannersCommonBanners, banners.transform);
+        Node("GoToArenaButton", banners.ArenaUnlockedObjectsTransform).AddComponent<BoxCollider>();
+
         // The map, from the main menu's campaign button: a flag for each stage of the maps data (the survival stage has a button of its own), the difficulty
         // button; the difficulty window's modes; the level selection's task, enemy and reward rows and its fight button.
         lt.MainMenuController.CampaignButton.TargetWindow = LegendaryTeamWindows.Map;
@@ -111,6 +116,8 @@ public static partial class Program
         var victory = lt.GameController.VictoryScreenScript;
         victory.OfflineTooltipSellButtonLabel.transform.parent = Node("OfflineTooltipSellButton", victory.transform).transform;
         Button<Button_VictoryMenu_Left>(victory.VictoryMenuOfflineTransform);
+        // The achievements' progress screen that comes before it when a stage moved an achievement on, and its continue button.
+        Button<Button_AchievementSliderScreen_Continue>(lt.GameController.AchievementSliderScreenTransform);
     }
 
     static void OpenChildWindowButton(Transform parent, WindowIdentifiers target, VisibleResourceBars bars)

@@ -35,6 +35,16 @@ static partial class TutorialWalk
         Jobs.Tap(WindowController.Instance.CloseButtonTransform);
         Assert.True(EngineHost.RunUntil(() => user.Data.CurrentTutorialStep == (byte)TutorialSteps.DoneForV1, 600));
         Dump("done for v1");
+
+        // Done for now: the lesson waits for stage 10 won (the map's tenth of 25); back at the main menu, the arena's unlock banner.
+        WinStage(10);
+        Assert.Equal((byte)TutorialSteps.ArenaUnlocked, user.Data.CurrentTutorialStep);
+        var windows = WindowController.Instance;
+        Assert.True(EngineHost.RunUntil(() => windows.IsWindowOpened(WindowIdentifiers.ConvertAccountAndShowBannersCommonBanners), 600));
+        Dump("banner");
+        Jobs.Tap(windows.CloseButtonTransform);
+        Assert.True(EngineHost.RunUntil(() => user.Data.CurrentTutorialStep == (byte)TutorialSteps.UpgradeAnItem, 600));
+        Dump("upgrade");
     }
 
     static void Dump(string where)
@@ -57,7 +67,12 @@ static partial class TutorialWalk
         Jobs.Tap<Button_LevelSelection_Fight>();
         Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameVictory), 30000));
         EngineHost.Run(300);
+        // A stage that moved an achievement on shows their progress first.
+        if (lt.GameController.AchievementSliderScreenTransform.gameObject.activeInHierarchy)
+            Jobs.Tap(Jobs.Find<Button_AchievementSliderScreen_Continue>(), 300);
+        Dump("victory " + stage + " reward=" + lt.CommonUIController.RewardBoxScreen.IsRewardScreenOpened + " state=" + lt.GameController.VictoryScreenScript.VictoryScreenState + " left=" + string.Join(",", lt.transform.root.GetComponentsInChildren<Button_VictoryMenu_Left>(true).Select(b => b.gameObject.activeInHierarchy + "/" + b.transform.parent.name + "/" + b.transform.parent.gameObject.activeSelf)));
         Jobs.Tap<Button_VictoryMenu_Left>();
+        Dump("after left");
         Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.MainMenu, 600));
     }
 }
@@ -71,7 +86,15 @@ public class TutorialWalkGuildTests
         Jobs.Boot();
         var user = ServerHost.Users.CreateAccount("guildwalker", PlatformTypes.StandAlone);
         user.Password = "secret1";
-        System.Console.WriteLine("maps=" + ServerHost.Users.Data.Settings.GameServerConstants.MapMaximumNumberOfMaps + " heroes=" + string.Join(",", user.Heroes.Values.Select(h => h.CharacterId + ":" + h.Level + ":" + h.IsOnParty)));
+        // The party that stage 8 was won with: three heroes at level 5, the first with a skill learnt.
+        foreach (var hero in user.Heroes.Values.Where(hero => hero.CharacterId <= 3))
+        {
+            hero.IsOnParty = true;
+            hero.Level = 5;
+            hero.UnspentSkillPoints = 3;
+        }
+        user.Heroes[1].SpentSkillPoints[1] = 1;
+        user.Heroes[1].UnspentSkillPoints = 2;
         user.Data.CurrentTutorialStep = (byte)TutorialSteps.GuildUnlocked;
         user.Data.MaxAchievedMapId = 8;
         TutorialWalk.GuildArenaAndUpgrade(user);

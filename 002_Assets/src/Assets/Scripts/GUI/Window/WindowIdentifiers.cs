@@ -138,7 +138,6 @@ namespace Assets.Scripts.GUI.Window
         OthersProfile,
         GameDefeat,
         OthersProfile_FixedPoint,
-        ConvertToFacebook,
         InsufficentGold,
         PlayerNotEnoughResourceToDo,
         PromoCodeWindow,
@@ -169,6 +168,8 @@ namespace Assets.Scripts.GUI.Window
         // The vault's windows, as the vault tag names them (the tutorial's item lesson asks whether one is open).
         Armory = VaultItemComparison,
         Hero = VaultItemInfo,
-        Talent = VaultItemUpgrade
+        Talent = VaultItemUpgrade,
+        // The common banners' window, as the banners' controller opens it (the rest close and await it by its other name).
+        ConvertToFacebook = ConvertAccountAndShowBannersCommonBanners
     }
 }
