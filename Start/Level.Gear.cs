@@ -73,6 +73,12 @@ public static partial class Program
             return gem.gameObject.AddComponent<UICenterOnClick>().transform;
         }).ToArray();
 
+        // The item upgrade's select-item button where the tutorial finds it by name, and the item picker it opens.
+        vault.ItemUpgrade.name = "ItemUpgrade";
+        vault.ItemUpgrade.ButtonSelectItem.transform.parent = Node("CurrentItem", vault.ItemUpgrade.transform).transform;
+        vault.ItemUpgrade.ButtonSelectItem.name = "Button_SelectItem";
+        AddWindow(WindowIdentifiers.VaultUpgradeItemInventory, vault.UpgradeItemInventory.transform);
+
         // Skills: an icon a skill, the reset button.
         var skills = lt.SkillsController;
         skills.SkillIcons = Enumerable.Range(0, 2).Select(i => Button<Button_Skills_SkillIcon>(skills.transform)).ToArray();

@@ -94,6 +94,7 @@ public static partial class Program
         var ranking = lt.RankingController;
         AddWindow(WindowIdentifiers.Ranking, ranking.transform);
         Button<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>(lt.MainMenuController.transform).TargetWindow = WindowIdentifiers.Ranking;
+        lt.MainMenuController.RankingButton = Button<Button_Mainmenu_Ranking>(lt.MainMenuController.transform); // the main menu's ranking button, as the tutorial unlocks it
         var pvp = Node("PVPRank", ranking.transform).AddComponent<OnlinePvpRankingWindowScript>();
         var pve = Node("PVERank", ranking.transform).AddComponent<OnlinePveRankingWindowScript>();
         Tabs(ranking.RankingTabController, ranking.transform, pvp, pve);

@@ -12,42 +12,63 @@ static partial class TutorialWalk
     public static void GuildArenaAndUpgrade(ServerUser user)
     {
         Assert.Equal((byte)TutorialSteps.GuildUnlocked, user.Data.CurrentTutorialStep);
-        Jobs.StartAgain();
-        Jobs.LogInByTheForm(user.Data.Name);
+        GuildStartAgain(user);
         var lt = LegendaryTeam.Instance;
         var tutorial = lt.TutorialController;
         Assert.Equal((TutorialSteps.GuildUnlocked, 0), (tutorial.CurrentTutorialStep, tutorial.CurrentTutorialStepPoint));
 
         // The guild lesson waits for stage 9 won.
         // The guild lesson waits for stage 9 won; back at the main menu, a text and the question whether to join a guild: no.
-        WinStage(9);
+        GuildWinStage(9);
         Assert.True(EngineHost.RunUntil(() => tutorial.TutorialInstructions.TutorialText.text == Loc.Tutorial_Guild_1, 600));
         Jobs.NextText();
         Assert.Equal(InformationScreenTypes.Confirmation, lt.InformationScreenController.CurrentScreen);
         Jobs.Tap(lt.InformationScreenController.ButtonRight);
         Assert.True(EngineHost.RunUntil(() => tutorial.TutorialInstructions.TutorialText.text == Loc.Tutorial_Guild_3, 600));
         Jobs.NextText();
-        Dump("guild marked");
+        GuildDump("guild marked");
         // The pointer at the guild button; the guild window, closed.
         Assert.Same(lt.MainMenuController.GuildButton.transform, tutorial.TargetObjectTransform);
         Jobs.Tap(tutorial.TargetObjectTransform);
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.Guild));
         Jobs.Tap(WindowController.Instance.CloseButtonTransform);
         Assert.True(EngineHost.RunUntil(() => user.Data.CurrentTutorialStep == (byte)TutorialSteps.DoneForV1, 600));
-        Dump("done for v1");
+        GuildDump("done for v1");
 
         // Done for now: the lesson waits for stage 10 won (the map's tenth of 25); back at the main menu, the arena's unlock banner.
-        WinStage(10);
+        GuildWinStage(10);
         Assert.Equal((byte)TutorialSteps.ArenaUnlocked, user.Data.CurrentTutorialStep);
         var windows = WindowController.Instance;
         Assert.True(EngineHost.RunUntil(() => windows.IsWindowOpened(WindowIdentifiers.ConvertAccountAndShowBannersCommonBanners), 600));
-        Dump("banner");
+        GuildDump("banner");
         Jobs.Tap(windows.CloseButtonTransform);
         Assert.True(EngineHost.RunUntil(() => user.Data.CurrentTutorialStep == (byte)TutorialSteps.UpgradeAnItem, 600));
-        Dump("upgrade");
+        GuildDump("upgrade");
+
+        // The item upgrade lesson waits for stage 15 won: the player has played on to stage 14 when the program starts again.
+        user.Data.MaxAchievedMapId = 14;
+        GuildStartAgain(user);
+        lt = LegendaryTeam.Instance;
+        tutorial = lt.TutorialController;
+        Assert.Equal((TutorialSteps.UpgradeAnItem, 0), (tutorial.CurrentTutorialStep, tutorial.CurrentTutorialStepPoint));
+        GuildWinStage(15);
+        EngineHost.Run(300);
+        GuildDump("after 15");
+        Jobs.NextText();
+        Assert.Same(lt.MainMenuController.UpgradeItemButton.transform, tutorial.TargetObjectTransform);
+        Jobs.Tap(tutorial.TargetObjectTransform);
+        GuildDump("upgrade window");
+        Jobs.NextText();
+        GuildDump("select item");
+        Jobs.Tap(tutorial.TargetObjectTransform);
+        GuildDump("picker");
+        Jobs.NextText();
+        GuildDump("after picker text");
+        Jobs.NextText();
+        GuildDump("after picker text2");
     }
 
-    static void Dump(string where)
+    static void GuildDump(string where)
     {
         var lt = LegendaryTeam.Instance;
         var t = lt.TutorialController;
@@ -56,8 +77,18 @@ static partial class TutorialWalk
             + " server=" + ServerHost.Users.ById.Values.Select(u => u.Data.CurrentTutorialStep).Max());
     }
 
+    /// <summary>The program started again: to the main menu by the log-in form, or by the device's saved log-in.</summary>
+    static void GuildStartAgain(ServerUser user)
+    {
+        var lt = Jobs.StartAgain();
+        if (!lt.MainMenuController.gameObject.activeInHierarchy)
+            Jobs.LogInByTheForm(user.Data.Name);
+        Assert.True(EngineHost.RunUntil(() => lt.IsUserDataEventListenedSuccessfully && lt.TutorialController != null && !lt.LoadingController.IsLoadingPanelOpened, 2000));
+        EngineHost.Run(40);
+    }
+
     /// <summary>From the main menu: the campaign button, the stage's flag, its fight, won, and the victory window's button back to the main menu.</summary>
-    static void WinStage(int stage)
+    static void GuildWinStage(int stage)
     {
         var lt = LegendaryTeam.Instance;
         Jobs.Tap(lt.MainMenuController.CampaignButton);
@@ -70,9 +101,9 @@ static partial class TutorialWalk
         // A stage that moved an achievement on shows their progress first.
         if (lt.GameController.AchievementSliderScreenTransform.gameObject.activeInHierarchy)
             Jobs.Tap(Jobs.Find<Button_AchievementSliderScreen_Continue>(), 300);
-        Dump("victory " + stage + " reward=" + lt.CommonUIController.RewardBoxScreen.IsRewardScreenOpened + " state=" + lt.GameController.VictoryScreenScript.VictoryScreenState + " left=" + string.Join(",", lt.transform.root.GetComponentsInChildren<Button_VictoryMenu_Left>(true).Select(b => b.gameObject.activeInHierarchy + "/" + b.transform.parent.name + "/" + b.transform.parent.gameObject.activeSelf)));
+        GuildDump("victory " + stage + " reward=" + lt.CommonUIController.RewardBoxScreen.IsRewardScreenOpened + " state=" + lt.GameController.VictoryScreenScript.VictoryScreenState + " left=" + string.Join(",", lt.transform.root.GetComponentsInChildren<Button_VictoryMenu_Left>(true).Select(b => b.gameObject.activeInHierarchy + "/" + b.transform.parent.name + "/" + b.transform.parent.gameObject.activeSelf)));
         Jobs.Tap<Button_VictoryMenu_Left>();
-        Dump("after left");
+        GuildDump("after left");
         Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.MainMenu, 600));
     }
 }

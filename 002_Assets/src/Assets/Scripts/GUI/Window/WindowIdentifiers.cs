@@ -85,7 +85,6 @@ namespace Assets.Scripts.GUI.Window
         Window_Guild_Settings,
         HowDoI,
         UpgradeUsePoint,
-        SelectUpgrade,
         UpgradeResources,
         KeyboardBindingControls,
         EnergyStoreWindow,
@@ -147,7 +146,6 @@ namespace Assets.Scripts.GUI.Window
         VaultItemInfo,
         VaultUpgradeItemGems,
         VaultUpgradeItemBoost,
-        Upgrade_ItemUpgrade,
         ConvertAccountAndShowBannersAlreadyConnected,
         ConvertAccountAndShowBannersCompleteDifficulty,
         EmptyWindow,
@@ -170,6 +168,9 @@ namespace Assets.Scripts.GUI.Window
         Hero = VaultItemInfo,
         Talent = VaultItemUpgrade,
         // The common banners' window, as the banners' controller opens it (the rest close and await it by its other name).
-        ConvertToFacebook = ConvertAccountAndShowBannersCommonBanners
+        ConvertToFacebook = ConvertAccountAndShowBannersCommonBanners,
+        // The item upgrade's windows as its select-item button and the tutorial's item lesson name them.
+        SelectUpgrade = VaultUpgradeItemInventory,
+        Upgrade_ItemUpgrade = VaultItemUpgrade
     }
 }
