@@ -59,12 +59,13 @@ public static partial class Program
         foreach (var window in new Component[] { pause, game.VictoryScreenScript })
             window.GetType().GetField("TaskItems").SetValue(window, Enumerable.Range(0, 3).Select(i => Part<LevelSelection_TaskItem>(window.transform)).ToArray());
         foreach (var row in pause.TaskItems.Concat(game.VictoryScreenScript.TaskItems)) Fill(row, 1);
-        // The map's flags (Level.Windows.cs) with the tap effect that a fight's start switches back on; the map's fight menu with the
-        // survival button; survival's difficulty window: the difficulty window, showing its survival panel.
+        // The map's flags (Level.Windows.cs) with the tap effect that a fight's start switches back on; the fight menu with the
+        // survival and arena buttons; survival's difficulty window: the difficulty window, showing its survival panel.
         foreach (var flag in lt.MapController.GetComponentsInChildren<Button_Map_ClickableWaypoint>(true)) flag.ClickArea.AddComponent<UIButtonScale>();
         Button<Button_Map_OpenMapContainerWindows>(lt.MapController.transform);
-        var fightMenu = Node(WindowIdentifiers.EnterFightButtonCollection.ToString(), lt.MapController.transform).transform;
+        var fightMenu = Node(WindowIdentifiers.EnterFightButtonCollection.ToString(), _level).transform; // a child window, opened from the map and the main menu
         Button<Button_Map_StartSurvivalFromScrollMenu>(fightMenu);
+        Button<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>(fightMenu).TargetWindow = WindowIdentifiers.MapArenaSelection; // and the arena's
         var eternalStatus = lt.MapController.DifficultySelectionController.transform;
         Button<Button_Map_SelectDifficulty>(lt.MapController.DifficultySelectionController.EternalDifficultySelectionTransform).DifficultyMode = LegendaryLibrary.Models.General.MapData.MapModes.Normal;
 

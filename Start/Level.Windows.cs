@@ -71,7 +71,7 @@ public static partial class Program
         // The common banners' window; the arena's unlock banner holds the go-to-arena button (found by name by the tutorial).
         var banners = lt.CommonUIController.ConvertAccountAndShowBannersController.ShowCommonBannersController;
         AddWindow(WindowIdentifiers.ConvertAccountAndShowBannersCommonBanners, banners.transform);
-        Node("GoToArenaButton", banners.ArenaUnlockedObjectsTransform).AddComponent<BoxCollider>();
+        Button<Button_Tutorial_GoToArena>(banners.ArenaUnlockedObjectsTransform).name = "GoToArenaButton";
 
         // The map, from the main menu's campaign button: a flag for each stage of the maps data (the survival stage has a button of its own), the difficulty
         // button; the difficulty window's modes; the level selection's task, enemy and reward rows and its fight button.

@@ -41,6 +41,13 @@ static partial class TutorialWalk
         var windows = WindowController.Instance;
         Assert.True(EngineHost.RunUntil(() => windows.IsWindowOpened(WindowIdentifiers.ConvertAccountAndShowBannersCommonBanners), 600));
         GuildDump("banner");
+        Assert.True(EngineHost.RunUntil(() => tutorial.IsMarking && tutorial.TargetObjectTransform.name == "GoToArenaButton", 200));
+        Jobs.Tap(tutorial.TargetObjectTransform);
+        GuildDump("arena marked");
+        Jobs.Tap(tutorial.TargetObjectTransform);
+        GuildDump("fight menu");
+        Jobs.Tap(windows.GetWindowData(WindowIdentifiers.EnterFightButtonCollection).WindowTransform.GetComponentsInChildren<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>().First(button => button.TargetWindow == WindowIdentifiers.MapArenaSelection));
+        GuildDump("arena selection");
         Jobs.Tap(windows.CloseButtonTransform);
         Assert.True(EngineHost.RunUntil(() => user.Data.CurrentTutorialStep == (byte)TutorialSteps.UpgradeAnItem, 600));
         GuildDump("upgrade");

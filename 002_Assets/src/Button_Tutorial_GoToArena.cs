@@ -4,8 +4,7 @@ using Assets.Scripts.GUI.Window;
 public class Button_Tutorial_GoToArena : MonoBehaviour {
   void OnClick()
   {
-    // The press effect fires first, then the tutorial controller reacts, then the child window
-    // closes.
+    // The arena unlock banner's button, in the survival button's order: press effect, controller, then closing the child window.
     LegendaryTeam.Instance.CommonUIController.FireGuiButtonPressed();
     LegendaryTeam.Instance.TutorialController.GoToArenaButtonClicked();
     WindowController.Instance.CloseChildWindow();
