@@ -9,15 +9,19 @@ using Xunit;
 
 static partial class TutorialWalk
 {
+    /// <summary>
+    /// Steps 14-17, from a restart with the server at step 14 and stage 8 the furthest won (three heroes on the party), to
+    /// the server at step 18. On the way the server is given stage 14 as the furthest won before the second restart.
+    /// </summary>
     public static void GuildArenaAndUpgrade(ServerUser user)
     {
         Assert.Equal((byte)TutorialSteps.GuildUnlocked, user.Data.CurrentTutorialStep);
         GuildStartAgain(user);
         var lt = LegendaryTeam.Instance;
         var tutorial = lt.TutorialController;
+        var windows = WindowController.Instance;
         Assert.Equal((TutorialSteps.GuildUnlocked, 0), (tutorial.CurrentTutorialStep, tutorial.CurrentTutorialStepPoint));
 
-        // The guild lesson waits for stage 9 won.
         // The guild lesson waits for stage 9 won; back at the main menu, a text and the question whether to join a guild: no.
         GuildWinStage(9);
         Assert.True(EngineHost.RunUntil(() => tutorial.TutorialInstructions.TutorialText.text == Loc.Tutorial_Guild_1, 600));
@@ -26,62 +30,57 @@ static partial class TutorialWalk
         Jobs.Tap(lt.InformationScreenController.ButtonRight);
         Assert.True(EngineHost.RunUntil(() => tutorial.TutorialInstructions.TutorialText.text == Loc.Tutorial_Guild_3, 600));
         Jobs.NextText();
-        GuildDump("guild marked");
         // The pointer at the guild button; the guild window, closed.
         Assert.Same(lt.MainMenuController.GuildButton.transform, tutorial.TargetObjectTransform);
         Jobs.Tap(tutorial.TargetObjectTransform);
-        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.Guild));
-        Jobs.Tap(WindowController.Instance.CloseButtonTransform);
+        Assert.True(windows.IsWindowOpened(WindowIdentifiers.Guild));
+        Jobs.Tap(windows.CloseButtonTransform);
         Assert.True(EngineHost.RunUntil(() => user.Data.CurrentTutorialStep == (byte)TutorialSteps.DoneForV1, 600));
-        GuildDump("done for v1");
 
-        // Done for now: the lesson waits for stage 10 won (the map's tenth of 25); back at the main menu, the arena's unlock banner.
+        // Done for now: the lesson waits for stage 10 won (10 % MapMaximumNumberOfMaps, 25 in the data, is 10); back at the
+        // main menu, the arena's unlock banner with its go-to-arena button marked.
         GuildWinStage(10);
         Assert.Equal((byte)TutorialSteps.ArenaUnlocked, user.Data.CurrentTutorialStep);
-        var windows = WindowController.Instance;
-        Assert.True(EngineHost.RunUntil(() => windows.IsWindowOpened(WindowIdentifiers.ConvertAccountAndShowBannersCommonBanners), 600));
-        GuildDump("banner");
-        Assert.True(EngineHost.RunUntil(() => tutorial.IsMarking && tutorial.TargetObjectTransform.name == "GoToArenaButton", 200));
+        Assert.True(EngineHost.RunUntil(() => windows.IsWindowOpened(WindowIdentifiers.ConvertAccountAndShowBannersCommonBanners) && tutorial.IsMarking, 600));
+        Assert.Equal("GoToArenaButton", tutorial.TargetObjectTransform.name);
         Jobs.Tap(tutorial.TargetObjectTransform);
-        GuildDump("arena marked");
+        // The main menu's arena button marked: the fight menu, the arena's window from it, closed.
+        Assert.Same(lt.MainMenuController.ArenaButton.transform, tutorial.TargetObjectTransform);
         Jobs.Tap(tutorial.TargetObjectTransform);
-        GuildDump("fight menu");
-        Jobs.Tap(windows.GetWindowData(WindowIdentifiers.EnterFightButtonCollection).WindowTransform.GetComponentsInChildren<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>().First(button => button.TargetWindow == WindowIdentifiers.MapArenaSelection));
-        GuildDump("arena selection");
+        Assert.True(windows.IsWindowOpened(WindowIdentifiers.EnterFightButtonCollection));
+        Jobs.Tap(windows.GetWindowData(WindowIdentifiers.EnterFightButtonCollection).WindowTransform.GetComponentsInChildren<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>()
+            .First(button => button.TargetWindow == WindowIdentifiers.MapArenaSelection));
+        Assert.True(windows.IsWindowOpened(WindowIdentifiers.MapArenaSelection));
         Jobs.Tap(windows.CloseButtonTransform);
         Assert.True(EngineHost.RunUntil(() => user.Data.CurrentTutorialStep == (byte)TutorialSteps.UpgradeAnItem, 600));
-        GuildDump("upgrade");
+        Jobs.Tap(windows.CloseButtonTransform); // the fight menu beneath
 
-        // The item upgrade lesson waits for stage 15 won: the player has played on to stage 14 when the program starts again.
+        // The item lesson waits for stage 15 won: the player has played on to stage 14 when the program starts again.
         user.Data.MaxAchievedMapId = 14;
         GuildStartAgain(user);
         lt = LegendaryTeam.Instance;
         tutorial = lt.TutorialController;
+        windows = WindowController.Instance;
         Assert.Equal((TutorialSteps.UpgradeAnItem, 0), (tutorial.CurrentTutorialStep, tutorial.CurrentTutorialStepPoint));
         GuildWinStage(15);
-        EngineHost.Run(300);
-        GuildDump("after 15");
+        Assert.True(EngineHost.RunUntil(() => tutorial.TutorialInstructions.TutorialText.text == Loc.Tutorial_UpgradeAnItem_1, 600));
         Jobs.NextText();
+        // The pointer at the upgrade button: the item upgrade window, a text, the pointer at its select-item button: the item
+        // picker, a text. No party hero holds an amulet to upgrade (the data has none), so the lesson shuts the upgrade window
+        // and ends with its last text.
         Assert.Same(lt.MainMenuController.UpgradeItemButton.transform, tutorial.TargetObjectTransform);
         Jobs.Tap(tutorial.TargetObjectTransform);
-        GuildDump("upgrade window");
+        Assert.True(windows.IsWindowOpened(WindowIdentifiers.VaultItemUpgrade));
         Jobs.NextText();
-        GuildDump("select item");
+        Assert.Same(lt.VaultController.ItemUpgrade.ButtonSelectItem.transform, tutorial.TargetObjectTransform);
         Jobs.Tap(tutorial.TargetObjectTransform);
-        GuildDump("picker");
+        Assert.True(windows.IsWindowOpened(WindowIdentifiers.VaultUpgradeItemInventory));
         Jobs.NextText();
-        GuildDump("after picker text");
+        Assert.False(windows.IsWindowOpened(WindowIdentifiers.VaultItemUpgrade));
+        Assert.Equal(Loc.Tutorial_UpgradeAnItem_4, tutorial.TutorialInstructions.TutorialText.text);
         Jobs.NextText();
-        GuildDump("after picker text2");
-    }
-
-    static void GuildDump(string where)
-    {
-        var lt = LegendaryTeam.Instance;
-        var t = lt.TutorialController;
-        System.Console.WriteLine("## " + where + ": " + t.CurrentTutorialStep + "/" + t.CurrentTutorialStepPoint + " window=" + lt.CurrentWindow + " child=" + WindowController.Instance.CurrentWindowIdentifier
-            + " text=" + (t.TutorialInstructions.gameObject.activeInHierarchy ? t.TutorialInstructions.TutorialText.text : "-") + " target=" + (t.IsMarking && t.TargetObjectTransform != null ? t.TargetObjectTransform.name : "-")
-            + " server=" + ServerHost.Users.ById.Values.Select(u => u.Data.CurrentTutorialStep).Max());
+        Assert.True(EngineHost.RunUntil(() => user.Data.CurrentTutorialStep == (byte)TutorialSteps.NormalModeComplete, 600));
+        Assert.Equal(TutorialSteps.NormalModeComplete, tutorial.CurrentTutorialStep);
     }
 
     /// <summary>The program started again: to the main menu by the log-in form, or by the device's saved log-in.</summary>
@@ -94,7 +93,10 @@ static partial class TutorialWalk
         EngineHost.Run(40);
     }
 
-    /// <summary>From the main menu: the campaign button, the stage's flag, its fight, won, and the victory window's button back to the main menu.</summary>
+    /// <summary>
+    /// From the main menu: the campaign button, the stage's flag, its fight, won (the achievements' progress screen
+    /// continued when the stage moved one on), and the victory window's button back to the main menu.
+    /// </summary>
     static void GuildWinStage(int stage)
     {
         var lt = LegendaryTeam.Instance;
@@ -104,13 +106,11 @@ static partial class TutorialWalk
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.LevelSelection));
         Jobs.Tap<Button_LevelSelection_Fight>();
         Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameVictory), 30000));
+        Assert.Equal(stage, LegendaryTeam.Instance.UserData.MaxAchievedMapId);
         EngineHost.Run(300);
-        // A stage that moved an achievement on shows their progress first.
         if (lt.GameController.AchievementSliderScreenTransform.gameObject.activeInHierarchy)
             Jobs.Tap(Jobs.Find<Button_AchievementSliderScreen_Continue>(), 300);
-        GuildDump("victory " + stage + " reward=" + lt.CommonUIController.RewardBoxScreen.IsRewardScreenOpened + " state=" + lt.GameController.VictoryScreenScript.VictoryScreenState + " left=" + string.Join(",", lt.transform.root.GetComponentsInChildren<Button_VictoryMenu_Left>(true).Select(b => b.gameObject.activeInHierarchy + "/" + b.transform.parent.name + "/" + b.transform.parent.gameObject.activeSelf)));
         Jobs.Tap<Button_VictoryMenu_Left>();
-        GuildDump("after left");
         Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.MainMenu, 600));
     }
 }
@@ -124,7 +124,7 @@ public class TutorialWalkGuildTests
         Jobs.Boot();
         var user = ServerHost.Users.CreateAccount("guildwalker", PlatformTypes.StandAlone);
         user.Password = "secret1";
-        // The party that stage 8 was won with: three heroes at level 5, the first with a skill learnt.
+        // The party that won stage 8: three heroes at level 5, the first with a skill learnt.
         foreach (var hero in user.Heroes.Values.Where(hero => hero.CharacterId <= 3))
         {
             hero.IsOnParty = true;
