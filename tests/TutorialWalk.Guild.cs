@@ -2,7 +2,9 @@
 using System.Linq;
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary;
+using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
+using LegendaryLibrary.Models.General.CharacterData;
 using LegendaryServer;
 using UnityEngine;
 using Xunit;
@@ -124,8 +126,10 @@ public class TutorialWalkGuildTests
         Jobs.Boot();
         var user = ServerHost.Users.CreateAccount("guildwalker", PlatformTypes.StandAlone);
         user.Password = "secret1";
-        // The party that won stage 8: three heroes at level 5, the first with a skill learnt.
-        foreach (var hero in user.Heroes.Values.Where(hero => hero.CharacterId <= 3))
+        // The party that won stage 8: the new account's two heroes and the priest recruited at step 6, at level 5, the first
+        // with a skill learnt.
+        user.Heroes[(int)CharacterTypes.Priest] = new Hero(new ByteStream(ServerHost.Users.Data.StartingHeroes[(int)CharacterTypes.Priest].Serialize()));
+        foreach (var hero in user.Heroes.Values)
         {
             hero.IsOnParty = true;
             hero.Level = 5;
