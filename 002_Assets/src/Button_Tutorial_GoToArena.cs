@@ -4,7 +4,8 @@ using Assets.Scripts.GUI.Window;
 public class Button_Tutorial_GoToArena : MonoBehaviour {
   void OnClick()
   {
-    // The arena unlock banner's button, in the survival button's order: press effect, controller, then closing the child window.
+    // The press effect fires first, then the tutorial controller reacts, then the child window
+    // closes.
     LegendaryTeam.Instance.CommonUIController.FireGuiButtonPressed();
     LegendaryTeam.Instance.TutorialController.GoToArenaButtonClicked();
     WindowController.Instance.CloseChildWindow();
