@@ -59,12 +59,13 @@ public static partial class Program
         foreach (var window in new Component[] { pause, game.VictoryScreenScript })
             window.GetType().GetField("TaskItems").SetValue(window, Enumerable.Range(0, 3).Select(i => Part<LevelSelection_TaskItem>(window.transform)).ToArray());
         foreach (var row in pause.TaskItems.Concat(game.VictoryScreenScript.TaskItems)) Fill(row, 1);
-        // The map's flags (Level.Windows.cs) with the tap effect that a fight's start switches back on; the map's fight menu with the
-        // survival button; survival's difficulty window: the difficulty window, showing its survival panel.
+        // The map's flags (Level.Windows.cs) with the tap effect that a fight's start switches back on; the fight menu with the
+        // survival and arena buttons; survival's difficulty window: the difficulty window, showing its survival panel.
         foreach (var flag in lt.MapController.GetComponentsInChildren<Button_Map_ClickableWaypoint>(true)) flag.ClickArea.AddComponent<UIButtonScale>();
         Button<Button_Map_OpenMapContainerWindows>(lt.MapController.transform);
-        var fightMenu = Node(WindowIdentifiers.EnterFightButtonCollection.ToString(), lt.MapController.transform).transform;
+        var fightMenu = Node(WindowIdentifiers.EnterFightButtonCollection.ToString(), _level).transform; // a child window, opened from the map and the main menu
         Button<Button_Map_StartSurvivalFromScrollMenu>(fightMenu);
+        Button<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>(fightMenu).TargetWindow = WindowIdentifiers.MapArenaSelection; // and the arena's
         Button<Button_Map_SelectDifficulty>(lt.MapController.DifficultySelectionController.EternalDifficultySelectionTransform).DifficultyMode = LegendaryLibrary.Models.General.MapData.MapModes.Normal;
 
         // The versus screen's second screen, as an arena match starts: a slot, head and level for each of four heroes a side.
@@ -96,14 +97,15 @@ public static partial class Program
         Character<HunterBehaviour>("Characters/Hunter", 2, skeleton, (typeof(HunterPiercingArrow), 2), (typeof(HunterFocus), 10));
         Character<PaladinBehaviour>("Characters/Paladin", 3, skeleton, (typeof(PaladinDivineShield), 3), (typeof(PaladinHolyRoar), 11));
         Character<PriestBehaviour>("Characters/Priest", 4, skeleton, (typeof(PriestHealTarget), 4), (typeof(PriestGroupHeal), 12));
-        Character<BanditWarriorBehaviour>("Enemies/Bandit", 1, skeleton);
-        Character<BanditShooterBehaviour>("Enemies/Bandit Archer", 2, skeleton);
-        Character<BanditMageBehaviour>("Enemies/Bandit Mage", 3, skeleton);
-        Character<BanditElitBehaviour>("Enemies/Bandit Elite", 4, skeleton);
-        // A boss for each fifth stage, its own prefab (a stage makes its boss by the stage's number as the enemy's id).
-        foreach (var stage in new[] { 5, 10, 15, 20, 25 })
+        // The five bandits again on each continent, each enemy id of the data a prefab of its own (its pool is kept by its id).
+        for (var continent = 0; continent < 5; continent++)
         {
-            var boss = Character<BanditBossBehaviour>("Enemies/Bandit Boss" + (stage == 5 ? "" : " " + stage), stage, skeleton, (typeof(BanditBossQuakee), 13), (typeof(BanditBossSlam), 14));
+            var suffix = continent == 0 ? "" : " " + (continent + 1);
+            Character<BanditWarriorBehaviour>("Enemies/Bandit" + suffix, continent * 5 + 1, skeleton);
+            Character<BanditShooterBehaviour>("Enemies/Bandit Archer" + suffix, continent * 5 + 2, skeleton);
+            Character<BanditMageBehaviour>("Enemies/Bandit Mage" + suffix, continent * 5 + 3, skeleton);
+            Character<BanditElitBehaviour>("Enemies/Bandit Elite" + suffix, continent * 5 + 4, skeleton);
+            var boss = Character<BanditBossBehaviour>("Enemies/Bandit Boss" + suffix, continent * 5 + 5, skeleton, (typeof(BanditBossQuakee), 13), (typeof(BanditBossSlam), 14));
             boss.MinSkillUseTime = boss.MinSkillUseTimeAfterTransform = 8;
             boss.MaxSkillUseTime = boss.MaxSkillUseTimeAfterTransform = 12;
         }

@@ -82,7 +82,6 @@ namespace Assets.Scripts.GUI.Window
         Window_Guild_Settings,
         HowDoI,
         UpgradeUsePoint,
-        SelectUpgrade,
         UpgradeResources,
         KeyboardBindingControls,
         EnergyStoreWindow,
@@ -142,7 +141,6 @@ namespace Assets.Scripts.GUI.Window
         VaultItemInfo,
         VaultUpgradeItemGems,
         VaultUpgradeItemBoost,
-        Upgrade_ItemUpgrade,
         ConvertAccountAndShowBannersAlreadyConnected,
         ConvertAccountAndShowBannersCompleteDifficulty,
         WarningExpandGold,
@@ -175,6 +173,9 @@ namespace Assets.Scripts.GUI.Window
         // The banner of a campaign's difficulty completed (the normal one's opened by this name), whose close the tutorial awaits.
         ConvertAccountAndShowBannersSurvivalBanner = ConvertAccountAndShowBannersCompleteDifficulty,
         // No child window on top, as the tutorial asks before it goes on.
-        EmptyWindow = None
+        EmptyWindow = None,
+        // The item upgrade's windows as its select-item button and the tutorial's item lesson name them.
+        SelectUpgrade = VaultUpgradeItemInventory,
+        Upgrade_ItemUpgrade = VaultItemUpgrade
     }
 }
