@@ -5,6 +5,7 @@ using LegendaryLibrary;
 using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.CharacterData;
+using LegendaryLibrary.Photon.Operations;
 using LegendaryServer;
 using UnityEngine;
 using Xunit;
@@ -18,20 +19,24 @@ static partial class TutorialWalk
     public static void GuildArenaAndUpgrade(ServerUser user)
     {
         Assert.Equal((byte)TutorialSteps.GuildUnlocked, user.Data.CurrentTutorialStep);
+        new OtherPlayer("Founder").Send(OperationCode.CreateGuild, ParameterCode.GuildName, "Wayfarers", ParameterCode.IsPrivate, false);
         GuildStartAgain(user);
         var lt = LegendaryTeam.Instance;
         var tutorial = lt.TutorialController;
         var windows = WindowController.Instance;
         Assert.Equal((TutorialSteps.GuildUnlocked, 0), (tutorial.CurrentTutorialStep, tutorial.CurrentTutorialStepPoint));
 
-        // The guild lesson waits for stage 9 won; back at the main menu, a text and the question whether to join a guild: no.
+        // The guild lesson waits for stage 9 won; back at the main menu, a text and the question whether to join a guild: yes,
+        // into another player's public guild.
         GuildWinStage(9);
         Assert.True(EngineHost.RunUntil(() => tutorial.TutorialInstructions.TutorialText.text == Loc.Tutorial_Guild_1, 600));
         Jobs.NextText();
         Assert.Equal(InformationScreenTypes.Confirmation, lt.InformationScreenController.CurrentScreen);
-        Jobs.Tap(lt.InformationScreenController.ButtonRight);
-        Assert.True(EngineHost.RunUntil(() => tutorial.TutorialInstructions.TutorialText.text == Loc.Tutorial_Guild_3, 600));
+        Jobs.Tap(lt.InformationScreenController.ButtonLeft);
+        Assert.True(EngineHost.RunUntil(() => tutorial.TutorialInstructions.TutorialText.text == Loc.Tutorial_Guild_2, 600));
         Jobs.NextText();
+        Assert.Equal("Wayfarers", user.Data.GuildInfo.GuildName);
+        Assert.Equal("Wayfarers", lt.GuildController.GuildProfile.Name);
         // The pointer at the guild button; the guild window, closed.
         Assert.Same(lt.MainMenuController.GuildButton.transform, tutorial.TargetObjectTransform);
         Jobs.Tap(tutorial.TargetObjectTransform);

@@ -303,6 +303,19 @@ namespace LegendaryServer
         }
 
         /// <summary>
+        /// The tutorial's guild offer: the caller joins the public guild with room that scores
+        /// highest, as the join does, and gets its profile; GuildProfileNotExist when there is none.
+        /// </summary>
+        private void AutoJoinToGuild(Call c)
+        {
+            var guild = _guilds.Values.Where(g => !g.IsPrivate && (g.MemberLimit <= 0 || g.Members.Count < g.MemberLimit))
+                .OrderByDescending(g => g.GuildScore).FirstOrDefault();
+            c.Request.Parameters[(byte)ParameterCode.GuildID] = guild == null ? null : guild.GuildID;
+            JoinGuild(c);
+            if (!c.Failed) c.Set(ParameterCode.LegendaryGuildProfile, guild.Serialize());
+        }
+
+        /// <summary>
         /// The member of the caller's guild named by UserID, or null after refusing:
         /// NotMemberOfGuild when there is no such member, UnauthorizedGuildCommand when the caller
         /// is neither the guild's leader nor a moderator.

@@ -211,6 +211,7 @@ namespace LegendaryServer
                 case OperationCode.GetGuildProfile: GetGuildProfile(c); break;
                 case OperationCode.GetGuildList: GetGuildList(c); break;
                 case OperationCode.JoinGuild: JoinGuild(c); break;
+                case OperationCode.AutoJoinToGuild: AutoJoinToGuild(c); break;
                 case OperationCode.LeaveGuild: LeaveGuild(c); break;
                 case OperationCode.ChangePlayerGuildRank: ChangePlayerGuildRank(c); break;
                 case OperationCode.KickFromGuild: KickFromGuild(c); break;
