@@ -88,6 +88,8 @@ public static partial class Program
             button.DifficultyMode = mode;
             button.name = mode + "Mode";
         }
+        // The common banners (the skill lesson's boss banner), a window under the convert controller, closed by its cancel button.
+        AddWindow(WindowIdentifiers.ConvertAccountAndShowBannersCommonBanners, lt.CommonUIController.ConvertAccountAndShowBannersController.ShowCommonBannersController.transform);
         var levels = lt.LevelSelectionController;
         for (var row = 0; row < 4; row++)
         {

@@ -96,7 +96,6 @@ namespace Assets.Scripts.GUI.Window
         SettingsWindow,
         MainMenuGeneralSettings,
         Game_WheelOfFortuneWindow,
-        YangsChestNew,
         PlayerList,
         StageSelectionDifficulty,
         EnterFightButtonCollection,
@@ -138,7 +137,6 @@ namespace Assets.Scripts.GUI.Window
         OthersProfile,
         GameDefeat,
         OthersProfile_FixedPoint,
-        ConvertToFacebook,
         InsufficentGold,
         PlayerNotEnoughResourceToDo,
         PromoCodeWindow,
@@ -151,7 +149,6 @@ namespace Assets.Scripts.GUI.Window
         Upgrade_ItemUpgrade,
         ConvertAccountAndShowBannersAlreadyConnected,
         ConvertAccountAndShowBannersCompleteDifficulty,
-        EmptyWindow,
         WarningExpandGold,
         WarningExpandCrystal,
         GameComparision,
@@ -169,6 +166,12 @@ namespace Assets.Scripts.GUI.Window
         // The vault's windows, as the vault tag names them (the tutorial's item lesson asks whether one is open).
         Armory = VaultItemComparison,
         Hero = VaultItemInfo,
-        Talent = VaultItemUpgrade
+        Talent = VaultItemUpgrade,
+        // The common banners' window, as the banners' controller opens it (the tutorial and the convert controller wait for its close).
+        ConvertToFacebook = ConvertAccountAndShowBannersCommonBanners,
+        // No child window on top, as the tutorial asks before it goes on.
+        EmptyWindow = None,
+        // The chest's window, as the main menu's chest button opens it (the tutorial and the main menu wait for it by the other name).
+        YangsChestNew = MainMenuYangsChest
     }
 }
