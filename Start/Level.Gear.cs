@@ -79,6 +79,7 @@ public static partial class Program
         Node("Count", menu.SkillsExclamation).AddComponent<UILabel>(); // the main menu's count of unspent points
         Add<Button_Skills_ResetSkills>(skills.ResetSkillsButtonTransform.gameObject).gameObject.AddComponent<UISprite>();
         Fill(skills.ResetSkillsButtonTransform.GetComponent<Button_Skills_ResetSkills>(), 1);
+        skills.ResetSkillsButtonTransform.name = "Button_RestartSkill"; // as the skill lesson finds it
 
         // The consul's slider: a figure a hero, centred by a tap, and the recruit button.
         var consul = lt.ConsulController;

@@ -39,6 +39,7 @@ public static partial class Program
         foreach (var identifier in new[] { WindowIdentifiers.Login, WindowIdentifiers.MainMenuDebug })
             AddWindow(identifier, Node(identifier.ToString(), _level).transform);
         Add<Button_LegendaryTeam_CloseSubwindow>(windows.CloseButtonTransform.gameObject);
+        windows.CloseButtonTransform.name = "Anchor_Close"; // as the tutorial finds it
         var logIn = Window(WindowIdentifiers.Login);
         Button<Button_AuthorizationMenu_OpenLoginMenu>(logIn);
         Button<Button_AuthorizationMenu_OpenRegistrationMenu>(logIn);
@@ -98,6 +99,14 @@ public static partial class Program
             levels.RewardsItemList.Add(Filled<LevelSelection_RewardItem>(levels.transform));
         }
         TapArea<Button_LevelSelection_Fight>(levels.FightButton.transform);
+
+        // The main menu's scroll edges, fixed on the screen either side of its buttons (the tutorial asks whether a button is in view between them).
+        var scroll = lt.MainMenuController.MainMenuScrollView;
+        foreach (var edge in new[] { scroll.ScrollLeft, scroll.ScrollRight })
+        {
+            edge.parent = mainMenu;
+            edge.localPosition = new Vector3(edge == scroll.ScrollLeft ? -500 : 500, 0, 0);
+        }
 
         // The common back button, to the main menu (the item lesson's way out of the vault).
         TapArea<Button_LegendaryTeam_OpenWindow>(lt.CommonUIController.BackButton.transform).TargetWindow = LegendaryTeamWindows.MainMenu;

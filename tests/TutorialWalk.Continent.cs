@@ -13,6 +13,12 @@ static partial class TutorialWalk
     {
         Assert.Equal((byte)TutorialSteps.GiveBossInformation, user.Data.CurrentTutorialStep);
         Assert.Equal(4, user.Data.MaxAchievedMapId);
+        foreach (var hero in user.Heroes.Values.Where(hero => hero.IsOnParty && hero.Level < 3))
+        {
+            hero.Level = 3;
+            hero.Experience = 0;
+            hero.UnspentSkillPoints = (hero.Level - 1) / 2 + 1 - hero.SpentSkillPoints.Values.Sum();
+        }
         var lt = Jobs.StartAgain();
         Jobs.LogInByTheForm(user.Data.Name);
         lt = LegendaryTeam.Instance;
@@ -46,6 +52,18 @@ static partial class TutorialWalk
         Console.WriteLine($"step {tutorial.CurrentTutorialStep} point {tutorial.CurrentTutorialStepPoint} target {tutorial.TargetObjectTransform?.name} active {tutorial.TargetObjectTransform?.gameObject.activeInHierarchy}");
         Jobs.Tap(tutorial.TargetObjectTransform);
         Console.WriteLine($"step {tutorial.CurrentTutorialStep} point {tutorial.CurrentTutorialStepPoint} text '{tutorial.TutorialInstructions.TutorialText.text}' child {WindowController.Instance.CurrentWindowIdentifier}");
+        for (var i = 0; i < 24; i++)
+        {
+            Console.WriteLine($"step {tutorial.CurrentTutorialStep} point {tutorial.CurrentTutorialStepPoint} text '{tutorial.TutorialInstructions.TutorialText.text}' {tutorial.TutorialInstructions.gameObject.activeInHierarchy} child {WindowController.Instance.CurrentWindowIdentifier} window {lt.CurrentWindow} target {tutorial.TargetObjectTransform?.name} {tutorial.TargetObjectTransform?.gameObject.activeInHierarchy} pointer {tutorial.PointerSprite.gameObject.activeInHierarchy} server {user.Data.CurrentTutorialStep}");
+            var sv = lt.MainMenuController.MainMenuScrollView;
+            Console.WriteLine($"L {lt.transform.InverseTransformPoint(sv.ScrollLeft.position)} R {lt.transform.InverseTransformPoint(sv.ScrollRight.position)} S {lt.transform.InverseTransformPoint(lt.MainMenuController.SkillsButton.transform.position)} drag {tutorial.DragSprite.gameObject.activeInHierarchy} skills {lt.MainMenuController.SkillsButton.gameObject.activeInHierarchy} {lt.MainMenuController.SkillsButton.IsActive}");
+            for (var t = sv.ScrollLeft; t != null; t = t.parent) Console.Write($" {t.name}:{t.localPosition}:{t.localScale}");
+            Console.WriteLine();
+            for (var t = lt.MainMenuController.SkillsButton.transform; t != null; t = t.parent) Console.Write($" {t.name}:{t.localPosition}:{t.localScale}");
+            Console.WriteLine();
+            if (tutorial.TutorialInstructions.gameObject.activeInHierarchy) Jobs.NextText();
+            else Jobs.Tap(tutorial.TargetObjectTransform, 200);
+        }
     }
 }
 
