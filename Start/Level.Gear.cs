@@ -53,7 +53,12 @@ public static partial class Program
             tabs.TabObjects.Add(tab);
         }
         var avatars = lt.CommonUIController.AvatarPanelController;
-        avatars.AvatarIcons = Enumerable.Range(0, 4).Select(i => Button<Button_AvatarPanel_AvatarIcon>(avatars.transform)).ToArray();
+        avatars.AvatarIcons = Enumerable.Range(0, 4).Select(i =>
+        {
+            var icon = Button<Button_AvatarPanel_AvatarIcon>(avatars.transform);
+            icon.Index = i; // its place in the panel, as the scene numbers them
+            return icon;
+        }).ToArray();
 
         var vault = lt.VaultController;
 

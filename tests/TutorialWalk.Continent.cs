@@ -1,5 +1,4 @@
-// The tutorial's segment from the boss lesson (step 10) through the second continent, the skill lesson and the second boss, to the guild step.
-using System;
+// The tutorial's run from the boss lesson (step 10) through the second continent, the skill lesson and the second boss, to the guild step.
 using System.Linq;
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary.Models.General;
@@ -9,61 +8,114 @@ using Xunit;
 
 static partial class TutorialWalk
 {
+    /// <summary>
+    /// From a restart with the server at GiveBossInformation and stage 4 won, to the server at GuildUnlocked: the boss
+    /// lesson's text, stage 5 won (the second continent), the skill lesson (its boss banner, the chest, a skill point
+    /// spent, the second hero), and, after stages 6 and 7, stage 8 won (the second boss).
+    /// </summary>
     public static void BossContinentAndSkill(ServerUser user)
     {
         Assert.Equal((byte)TutorialSteps.GiveBossInformation, user.Data.CurrentTutorialStep);
         Assert.Equal(4, user.Data.MaxAchievedMapId);
+        // The heroes a player has by the time the first boss falls (stages played again on the way): level 3, a skill point each.
         foreach (var hero in user.Heroes.Values.Where(hero => hero.IsOnParty && hero.Level < 3))
         {
             hero.Level = 3;
             hero.Experience = 0;
             hero.UnspentSkillPoints = (hero.Level - 1) / 2 + 1 - hero.SpentSkillPoints.Values.Sum();
         }
-        var lt = Jobs.StartAgain();
-        Jobs.LogInByTheForm(user.Data.Name);
-        lt = LegendaryTeam.Instance;
+        var lt = StartAgain(user);
         var tutorial = lt.TutorialController;
-        Console.WriteLine($"step {tutorial.CurrentTutorialStep} point {tutorial.CurrentTutorialStepPoint} text '{tutorial.TutorialInstructions.TutorialText.text}' window {lt.CurrentWindow}");
+        var text = tutorial.TutorialInstructions.TutorialText;
+
+        // The boss lesson's text; the second continent's text; then the first boss, stage 5, won from the map.
+        Assert.True(EngineHost.RunUntil(() => text.text == Loc.Tutorial_GiveBossInformation_1, 600));
         Jobs.NextText();
-        Assert.True(EngineHost.RunUntil(() => tutorial.CurrentTutorialStep == TutorialSteps.WaitForSecondContinentUnlocked, 600));
-        Assert.Equal((byte)TutorialSteps.WaitForSecondContinentUnlocked, user.Data.CurrentTutorialStep);
-        Console.WriteLine($"step {tutorial.CurrentTutorialStep} point {tutorial.CurrentTutorialStepPoint} text '{tutorial.TutorialInstructions.TutorialText.text}' window {lt.CurrentWindow}");
+        Assert.Equal((TutorialSteps.WaitForSecondContinentUnlocked, (byte)TutorialSteps.WaitForSecondContinentUnlocked), (tutorial.CurrentTutorialStep, user.Data.CurrentTutorialStep));
+        Assert.True(EngineHost.RunUntil(() => text.text == Loc.Tutorial_WaitForSecondContinentUnlocked_1, 600));
         Jobs.NextText();
-        Console.WriteLine($"step {tutorial.CurrentTutorialStep} point {tutorial.CurrentTutorialStepPoint} text '{tutorial.TutorialInstructions.TutorialText.text}' window {lt.CurrentWindow}");
+        WinStage(lt, 5);
+        Assert.Equal((byte)TutorialSteps.LearnSkill, user.Data.CurrentTutorialStep);
+
+        // The skill lesson: on the main menu the boss banner, turned down.
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.ConvertAccountAndShowBannersCommonBanners), 600));
+        Assert.Equal((TutorialSteps.LearnSkill, LegendaryTeamWindows.MainMenu), (tutorial.CurrentTutorialStep, lt.CurrentWindow));
+        Jobs.Tap(Jobs.Find<ShowCommonBannersController>().ButtonCancelClicked.transform, 100);
+
+        // The chest: a text, its button, a text, the first item's claim, the window's close.
+        Assert.True(EngineHost.RunUntil(() => text.text == Loc.Tutorial_LearnSkill_YangsChest_1, 600));
+        Jobs.NextText();
+        Assert.Same(lt.MainMenuController.YangsChestButton.transform, tutorial.TargetObjectTransform);
+        Jobs.Tap(tutorial.TargetObjectTransform);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.MainMenuYangsChest));
+        Jobs.NextText();
+        Jobs.Tap(tutorial.TargetObjectTransform);
+        Assert.Equal(0, user.Data.YangChestSlot.LastClaimedChestIndex);
+        Assert.Same(WindowController.Instance.CloseButtonTransform, tutorial.TargetObjectTransform);
+        Jobs.Tap(tutorial.TargetObjectTransform);
+        Assert.Equal(WindowIdentifiers.None, WindowController.Instance.CurrentWindowIdentifier);
+
+        // The skills: a text, the skills button, two texts, the first skill, a text, the upgrade, a text, the second hero.
+        Assert.True(EngineHost.RunUntil(() => text.text == Loc.Tutorial_LearnSkill_1, 600));
+        Jobs.NextText();
+        Assert.Same(lt.MainMenuController.SkillsButton.transform, tutorial.TargetObjectTransform);
+        Jobs.Tap(tutorial.TargetObjectTransform);
+        Assert.Equal(LegendaryTeamWindows.Skills, lt.CurrentWindow);
+        Jobs.NextText();
+        Jobs.NextText();
+        Assert.Same(lt.SkillsController.SkillIcons[0].transform, tutorial.TargetObjectTransform);
+        Jobs.Tap(tutorial.TargetObjectTransform);
+        Jobs.NextText();
+        Assert.Same(lt.SkillsController.UpgradeButton.transform, tutorial.TargetObjectTransform);
+        var active = user.Heroes[(int)lt.CommonUIController.AvatarPanelController.ActiveHero.Character.CharacterType];
+        Jobs.Tap(tutorial.TargetObjectTransform);
+        Assert.Equal((2, 0), (active.SpentSkillPoints.Values.Sum(), active.UnspentSkillPoints));
+        Jobs.NextText();
+        Assert.Same(lt.CommonUIController.AvatarPanelController.AvatarIcons[1].transform, tutorial.TargetObjectTransform);
+        Jobs.Tap(tutorial.TargetObjectTransform);
+        Assert.NotSame(active, user.Heroes[(int)lt.CommonUIController.AvatarPanelController.ActiveHero.Character.CharacterType]);
+
+        // Back to the main menu, the lesson's last text.
+        Jobs.Tap(lt.CommonUIController.BackButton.transform);
+        Assert.Equal(LegendaryTeamWindows.MainMenu, lt.CurrentWindow);
+        Assert.True(EngineHost.RunUntil(() => text.text == Loc.Tutorial_LearnSkill_4, 600));
+        Jobs.NextText();
+        Assert.Equal((TutorialSteps.WaitForSecondBossFight, (byte)TutorialSteps.WaitForSecondBossFight), (tutorial.CurrentTutorialStep, user.Data.CurrentTutorialStep));
+
+        // Stages 6 and 7 won in the meantime; after a restart the second boss, stage 8, won from the map.
+        user.Data.MaxAchievedMapId = 7;
+        lt = StartAgain(user);
+        Assert.True(EngineHost.RunUntil(() => lt.TutorialController.CurrentTutorialStep == TutorialSteps.WaitForSecondBossFight && lt.TutorialController.CurrentTutorialStepPoint == 1, 600));
+        WinStage(lt, 8);
+        Assert.Equal((byte)TutorialSteps.GuildUnlocked, user.Data.CurrentTutorialStep);
+        Assert.Equal(TutorialSteps.GuildUnlocked, lt.TutorialController.CurrentTutorialStep);
+    }
+
+    // The program started again: a device that keeps its log-in goes to the main menu by itself, another logs in by the form.
+    static LegendaryTeam StartAgain(ServerUser user)
+    {
+        var lt = Jobs.StartAgain();
+        Assert.True(EngineHost.RunUntil(() => Jobs.Find<Button_AuthorizationMenu_OpenLoginMenu>().gameObject.activeInHierarchy || lt.IsUserDataEventListenedSuccessfully, 2000));
+        if (lt.IsUserDataEventListenedSuccessfully)
+            Assert.True(EngineHost.RunUntil(() => lt.MainMenuController.gameObject.activeInHierarchy && !lt.LoadingController.IsLoadingPanelOpened, 2000));
+        else
+            Jobs.LogInByTheForm(user.Data.Name);
+        return lt;
+    }
+
+    // The campaign button, the stage's flag, the fight, won, and the victory window's button back to the main menu.
+    static void WinStage(LegendaryTeam lt, int stage)
+    {
         Jobs.Tap(lt.MainMenuController.CampaignButton);
         Assert.Equal(LegendaryTeamWindows.Map, lt.CurrentWindow);
-        var flag = lt.MapController.GetComponentsInChildren<Button_Map_ClickableWaypoint>(true).First(waypoint => waypoint.StageId == 5);
-        Console.WriteLine($"flag active {flag.gameObject.activeInHierarchy}");
-        Jobs.Tap(flag.ClickArea.transform);
+        Jobs.Tap(lt.MapController.ClickableWaypoints[stage].ClickArea.transform);
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.LevelSelection));
         Jobs.Tap<Button_LevelSelection_Fight>();
         Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameVictory), 20000));
-        Assert.Equal(5, user.Data.MaxAchievedMapId);
+        Assert.Equal(stage, lt.UserData.MaxAchievedMapId);
         EngineHost.Run(300);
         Jobs.Tap<Button_VictoryMenu_Left>();
-        Console.WriteLine($"step {tutorial.CurrentTutorialStep} point {tutorial.CurrentTutorialStepPoint} text '{tutorial.TutorialInstructions.TutorialText.text}' window {lt.CurrentWindow} server {user.Data.CurrentTutorialStep}");
-        foreach (var hero in user.Heroes.Values) Console.WriteLine($"hero {hero.CharacterId} level {hero.Level} exp {hero.Experience} unspent {hero.UnspentSkillPoints} spent {string.Join(",", hero.SpentSkillPoints)} party {hero.IsOnParty}");
-        EngineHost.Run(200);
-        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.ConvertAccountAndShowBannersCommonBanners));
-        Jobs.Tap(Jobs.Find<ShowCommonBannersController>().ButtonCancelClicked.transform, 100);
-        Console.WriteLine($"step {tutorial.CurrentTutorialStep} point {tutorial.CurrentTutorialStepPoint} text '{tutorial.TutorialInstructions.TutorialText.text}' window {lt.CurrentWindow} server {user.Data.CurrentTutorialStep} mode {lt.GameController.CurrentBattleMode} child {WindowController.Instance.CurrentWindowIdentifier}");
-        Console.WriteLine($"step {tutorial.CurrentTutorialStep} point {tutorial.CurrentTutorialStepPoint} text '{tutorial.TutorialInstructions.TutorialText.text}' window {lt.CurrentWindow} server {user.Data.CurrentTutorialStep} mode {lt.GameController.CurrentBattleMode} child {WindowController.Instance.CurrentWindowIdentifier}");
-        Jobs.NextText();
-        Console.WriteLine($"step {tutorial.CurrentTutorialStep} point {tutorial.CurrentTutorialStepPoint} target {tutorial.TargetObjectTransform?.name} active {tutorial.TargetObjectTransform?.gameObject.activeInHierarchy}");
-        Jobs.Tap(tutorial.TargetObjectTransform);
-        Console.WriteLine($"step {tutorial.CurrentTutorialStep} point {tutorial.CurrentTutorialStepPoint} text '{tutorial.TutorialInstructions.TutorialText.text}' child {WindowController.Instance.CurrentWindowIdentifier}");
-        for (var i = 0; i < 24; i++)
-        {
-            Console.WriteLine($"step {tutorial.CurrentTutorialStep} point {tutorial.CurrentTutorialStepPoint} text '{tutorial.TutorialInstructions.TutorialText.text}' {tutorial.TutorialInstructions.gameObject.activeInHierarchy} child {WindowController.Instance.CurrentWindowIdentifier} window {lt.CurrentWindow} target {tutorial.TargetObjectTransform?.name} {tutorial.TargetObjectTransform?.gameObject.activeInHierarchy} pointer {tutorial.PointerSprite.gameObject.activeInHierarchy} server {user.Data.CurrentTutorialStep}");
-            var sv = lt.MainMenuController.MainMenuScrollView;
-            Console.WriteLine($"L {lt.transform.InverseTransformPoint(sv.ScrollLeft.position)} R {lt.transform.InverseTransformPoint(sv.ScrollRight.position)} S {lt.transform.InverseTransformPoint(lt.MainMenuController.SkillsButton.transform.position)} drag {tutorial.DragSprite.gameObject.activeInHierarchy} skills {lt.MainMenuController.SkillsButton.gameObject.activeInHierarchy} {lt.MainMenuController.SkillsButton.IsActive}");
-            for (var t = sv.ScrollLeft; t != null; t = t.parent) Console.Write($" {t.name}:{t.localPosition}:{t.localScale}");
-            Console.WriteLine();
-            for (var t = lt.MainMenuController.SkillsButton.transform; t != null; t = t.parent) Console.Write($" {t.name}:{t.localPosition}:{t.localScale}");
-            Console.WriteLine();
-            if (tutorial.TutorialInstructions.gameObject.activeInHierarchy) Jobs.NextText();
-            else Jobs.Tap(tutorial.TargetObjectTransform, 200);
-        }
+        Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.MainMenu, 600));
     }
 }
 
@@ -78,11 +130,7 @@ public class TutorialWalkContinentTests
         user.Password = "secret1";
         user.Data.CurrentTutorialStep = (byte)TutorialSteps.GiveBossInformation;
         user.Data.MaxAchievedMapId = 4;
-        user.Heroes[2].IsOnParty = true; // the recruited third hero
-        foreach (var hero in user.Heroes.Values) Console.WriteLine($"start hero {hero.CharacterId} level {hero.Level} exp {hero.Experience} unspent {hero.UnspentSkillPoints} spent {string.Join(",", hero.SpentSkillPoints)} party {hero.IsOnParty}");
-        Console.WriteLine("characters " + string.Join(",", ServerHost.Users.Data.Settings.Characters.Keys));
-        Console.WriteLine("exp table " + string.Join(",", ServerHost.Users.Data.Settings.ExperienceTable.Take(10)));
-        Console.WriteLine("stage exp " + string.Join(",", ServerHost.Users.Data.Stages.Take(10).Select(s => s.Key + ":" + s.Value.BaseExperienceReward)));
+        user.Heroes[2].IsOnParty = true; // the hero recruited at the consul
         TutorialWalk.BossContinentAndSkill(user);
     }
 }
