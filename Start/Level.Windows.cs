@@ -63,6 +63,12 @@ public static partial class Program
         Button<Button_Debug_AddGolds>(debug);
         Button<Button_Debug_AddCrystals>(debug);
 
+        // The main menu's scroll: its buttons stand between its left and right edges (where the tutorial looks before it marks one).
+        var scroll = lt.MainMenuController.MainMenuScrollView;
+        scroll.ScrollLeft.parent = scroll.ScrollRight.parent = mainMenu;
+        scroll.ScrollLeft.localPosition = Vector3.left;
+        scroll.ScrollRight.localPosition = Vector3.right;
+
         // The map, from the main menu's campaign button: a flag for each stage of the maps data (the survival stage has a button of its own), the difficulty
         // button; the difficulty window's modes; the level selection's task, enemy and reward rows and its fight button.
         lt.MainMenuController.CampaignButton.TargetWindow = LegendaryTeamWindows.Map;
@@ -99,14 +105,6 @@ public static partial class Program
             levels.RewardsItemList.Add(Filled<LevelSelection_RewardItem>(levels.transform));
         }
         TapArea<Button_LevelSelection_Fight>(levels.FightButton.transform);
-
-        // The main menu's scroll edges, fixed on the screen either side of its buttons (the tutorial asks whether a button is in view between them).
-        var scroll = lt.MainMenuController.MainMenuScrollView;
-        foreach (var edge in new[] { scroll.ScrollLeft, scroll.ScrollRight })
-        {
-            edge.parent = mainMenu;
-            edge.localPosition = new Vector3(edge == scroll.ScrollLeft ? -500 : 500, 0, 0);
-        }
 
         // The common back button, to the main menu (the item lesson's way out of the vault).
         TapArea<Button_LegendaryTeam_OpenWindow>(lt.CommonUIController.BackButton.transform).TargetWindow = LegendaryTeamWindows.MainMenu;

@@ -2,6 +2,7 @@
 using System.Linq;
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary.Models.General;
+using LegendaryLibrary.Models.General.CharacterData;
 using LegendaryServer;
 using UnityEngine;
 using Xunit;
@@ -17,10 +18,11 @@ static partial class TutorialWalk
     {
         Assert.Equal((byte)TutorialSteps.GiveBossInformation, user.Data.CurrentTutorialStep);
         Assert.Equal(4, user.Data.MaxAchievedMapId);
-        // The heroes a player has by the time the first boss falls (stages played again on the way): level 3, a skill point each.
-        foreach (var hero in user.Heroes.Values.Where(hero => hero.IsOnParty && hero.Level < 3))
+        // The party a player has by the time the first boss falls, its stages played again on the way: level 8 (a lower party
+        // loses to the boss on stage 5 as often as not), skill points unspent.
+        foreach (var hero in user.Heroes.Values.Where(hero => hero.IsOnParty && hero.Level < 8))
         {
-            hero.Level = 3;
+            hero.Level = 8;
             hero.Experience = 0;
             hero.UnspentSkillPoints = (hero.Level - 1) / 2 + 1 - hero.SpentSkillPoints.Values.Sum();
         }
@@ -68,8 +70,9 @@ static partial class TutorialWalk
         Jobs.NextText();
         Assert.Same(lt.SkillsController.UpgradeButton.transform, tutorial.TargetObjectTransform);
         var active = user.Heroes[(int)lt.CommonUIController.AvatarPanelController.ActiveHero.Character.CharacterType];
+        var unspent = active.UnspentSkillPoints;
         Jobs.Tap(tutorial.TargetObjectTransform);
-        Assert.Equal((2, 0), (active.SpentSkillPoints.Values.Sum(), active.UnspentSkillPoints));
+        Assert.Equal((2, unspent - 1), (active.SpentSkillPoints.Values.Sum(), active.UnspentSkillPoints));
         Jobs.NextText();
         Assert.Same(lt.CommonUIController.AvatarPanelController.AvatarIcons[1].transform, tutorial.TargetObjectTransform);
         Jobs.Tap(tutorial.TargetObjectTransform);
@@ -111,6 +114,9 @@ static partial class TutorialWalk
         Jobs.Tap(lt.MapController.ClickableWaypoints[stage].ClickArea.transform);
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.LevelSelection));
         Jobs.Tap<Button_LevelSelection_Fight>();
+        // Auto attack (the second war's lesson), on for the fight if the device has it off.
+        Assert.True(EngineHost.RunUntil(() => lt.GameController.AutoAttackButtonTransform.gameObject.activeInHierarchy, 2000));
+        if (!lt.GameController.IsAutoAttackEnabled) Jobs.Tap(lt.GameController.AutoAttackButtonTransform);
         Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameVictory), 20000));
         Assert.Equal(stage, lt.UserData.MaxAchievedMapId);
         EngineHost.Run(300);
@@ -130,7 +136,9 @@ public class TutorialWalkContinentTests
         user.Password = "secret1";
         user.Data.CurrentTutorialStep = (byte)TutorialSteps.GiveBossInformation;
         user.Data.MaxAchievedMapId = 4;
-        user.Heroes[2].IsOnParty = true; // the hero recruited at the consul
+        // The hero recruited at the consul (step 6), as the server adds it.
+        var priest = ServerHost.Users.Data.Settings.Characters[(int)CharacterTypes.Priest];
+        user.Heroes.Add(priest.CharacterId, new LegendaryLibrary.Models.Documents.User.Hero(priest, priest.Name) { IsOnParty = true });
         TutorialWalk.BossContinentAndSkill(user);
     }
 }
