@@ -43,6 +43,10 @@ public static partial class Program
             container.parent = scrollView.transform;
             container.gameObject.AddComponent<UIGrid>();
         }
+        // The armory's renewal buttons, named as the tutorial finds them, and its way to the vault.
+        lt.ArmoryController.FreeRenewalButton.name = "Button_RenewItems_ForFree";
+        lt.ArmoryController.PaidRenewalButton.name = "Button_RenewItems_Paid";
+        Add<Button_Armory_GoVault>(lt.ArmoryController.GoToVaultButton.gameObject);
         var tabs = Part<PanTabController>(lt.ArmoryController.transform);
         foreach (var tag in new[] { "Campaign", "PvP" })
         {
@@ -77,6 +81,12 @@ public static partial class Program
             gem.GemIndex = (int)gemType - 1;
             return gem.gameObject.AddComponent<UICenterOnClick>().transform;
         }).ToArray();
+
+        // The item upgrade's select-item button where the tutorial finds it by name, and the item picker it opens.
+        vault.ItemUpgrade.name = "ItemUpgrade";
+        vault.ItemUpgrade.ButtonSelectItem.transform.parent = Node("CurrentItem", vault.ItemUpgrade.transform).transform;
+        vault.ItemUpgrade.ButtonSelectItem.name = "Button_SelectItem";
+        AddWindow(WindowIdentifiers.VaultUpgradeItemInventory, vault.UpgradeItemInventory.transform);
 
         // Skills: an icon a skill, the reset button.
         var skills = lt.SkillsController;

@@ -69,11 +69,16 @@ public static partial class Program
         scroll.ScrollLeft.localPosition = Vector3.left;
         scroll.ScrollRight.localPosition = Vector3.right;
 
-        // The map, from the main menu's campaign button: a flag for each stage of the maps data (the survival stage has a button of its own), the difficulty
+        // The common banners' window; the arena's unlock banner holds the go-to-arena button (found by name by the tutorial).
+        var banners = lt.CommonUIController.ConvertAccountAndShowBannersController.ShowCommonBannersController;
+        AddWindow(WindowIdentifiers.ConvertAccountAndShowBannersCommonBanners, banners.transform);
+        Button<Button_Tutorial_GoToArena>(banners.ArenaUnlockedObjectsTransform).name = "GoToArenaButton";
+
+        // The map, from the main menu's campaign button: a flag for each stage of the maps data (a mode's stages share them; the survival stage has a button of its own), the difficulty
         // button; the difficulty window's modes; the level selection's task, enemy and reward rows and its fight button.
         lt.MainMenuController.CampaignButton.TargetWindow = LegendaryTeamWindows.Map;
         var map = lt.MapController.transform;
-        foreach (var stage in ServerHost.Users.Data.Stages.Where(stage => stage.Value.MapType != MapTypes.Eternal).Select(stage => stage.Key))
+        foreach (var stage in ServerHost.Users.Data.Stages.Where(stage => stage.Value.MapType != MapTypes.Eternal && stage.Value.Difficulty == MapModes.Normal).Select(stage => stage.Key))
         {
             var flag = Button<Button_Map_ClickableWaypoint>(map);
             flag.name = "Waypoint_" + (100 + stage); // as the tutorial finds them
@@ -95,8 +100,6 @@ public static partial class Program
             button.DifficultyMode = mode;
             button.name = mode + "Mode";
         }
-        // The common banners (the skill lesson's boss banner), a window under the convert controller, closed by its cancel button.
-        AddWindow(WindowIdentifiers.ConvertAccountAndShowBannersCommonBanners, lt.CommonUIController.ConvertAccountAndShowBannersController.ShowCommonBannersController.transform);
         var levels = lt.LevelSelectionController;
         for (var row = 0; row < 4; row++)
         {
@@ -114,6 +117,16 @@ public static partial class Program
         var victory = lt.GameController.VictoryScreenScript;
         victory.OfflineTooltipSellButtonLabel.transform.parent = Node("OfflineTooltipSellButton", victory.transform).transform;
         Button<Button_VictoryMenu_Left>(victory.VictoryMenuOfflineTransform);
+
+        // The survival's unlock banner holds the go-to-survival button (found by name by the tutorial).
+        Button<Button_Tutorial_GoToSurvival>(lt.CommonUIController.ConvertAccountAndShowBannersController.ShowCommonBannersController.SurvivalUnlockedObjectsTransform).name = "GoToSurvivalButton";
+        // The banner of a campaign's difficulty completed, closed by the common close button.
+        var completed = lt.CommonUIController.ConvertAccountAndShowBannersController.CompleteDifficultyBanner;
+        completed.gameObject.SetActive(false);
+        Fill(completed.gameObject.AddComponent<CompleteDifficultyBannerController>(), 1);
+        AddWindow(WindowIdentifiers.ConvertAccountAndShowBannersCompleteDifficulty, completed);
+        // The achievements' progress screen that comes before it when a stage moved an achievement on, and its continue button.
+        Button<Button_AchievementSliderScreen_Continue>(lt.GameController.AchievementSliderScreenTransform);
     }
 
     static void OpenChildWindowButton(Transform parent, WindowIdentifiers target, VisibleResourceBars bars)

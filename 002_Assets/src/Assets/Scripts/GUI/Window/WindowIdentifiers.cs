@@ -27,7 +27,6 @@ namespace Assets.Scripts.GUI.Window
         Ranking,
         WINDOW_SPECIAL_OFFER,
         GoblinSpoil,
-        EternalStatus,
         LevelSelection,
         VaultUpgradeItemInventory,
         None,
@@ -56,8 +55,6 @@ namespace Assets.Scripts.GUI.Window
         ConvertAccountTypeStart,
         ConvertAccountTypeFill,
         ConvertAccountTypeEnd,
-        Forge,
-        ColorSwap,
         Travel,
         Teleport,
         InformationScreenBuyCrystal,
@@ -85,7 +82,6 @@ namespace Assets.Scripts.GUI.Window
         Window_Guild_Settings,
         HowDoI,
         UpgradeUsePoint,
-        SelectUpgrade,
         UpgradeResources,
         KeyboardBindingControls,
         EnergyStoreWindow,
@@ -118,7 +114,6 @@ namespace Assets.Scripts.GUI.Window
         ConvertAccountAndShowBannersCommonBanners,
         CommonConnectWithFacebookAgain,
         CommonFilloutOldAccountInformations,
-        DifficultySelection,
         LoadingSmall,
         GameSurrender,
         GameWaitForOpponent,
@@ -140,13 +135,11 @@ namespace Assets.Scripts.GUI.Window
         InsufficentGold,
         PlayerNotEnoughResourceToDo,
         PromoCodeWindow,
-        ConvertAccountAndShowBannersSurvivalBanner,
         Registration,
         VaultItemComparison,
         VaultItemInfo,
         VaultUpgradeItemGems,
         VaultUpgradeItemBoost,
-        Upgrade_ItemUpgrade,
         ConvertAccountAndShowBannersAlreadyConnected,
         ConvertAccountAndShowBannersCompleteDifficulty,
         WarningExpandGold,
@@ -167,10 +160,22 @@ namespace Assets.Scripts.GUI.Window
         Armory = VaultItemComparison,
         Hero = VaultItemInfo,
         Talent = VaultItemUpgrade,
-        // The common banners' window, as the banners' controller opens it (the tutorial and the convert controller wait for its close).
+        // The armory's item windows, as the armory tag names them (the tutorial's buying lesson asks whether one is open).
+        Forge = ArmoryItemComparison,
+        ColorSwap = ArmoryItemInformation,
+        // The common banners' window, as the banners' controller opens it (the rest close and await it by its other name).
         ConvertToFacebook = ConvertAccountAndShowBannersCommonBanners,
+        // The map's difficulty window, as its button opens it; survival opens it by its survival name (showing its survival
+        // panel), and a difficulty picked closes it by both.
+        DifficultySelection = StageSelectionDifficulty,
+        EternalStatus = StageSelectionDifficulty,
+        // The banner of a campaign's difficulty completed (the normal one's opened by this name), whose close the tutorial awaits.
+        ConvertAccountAndShowBannersSurvivalBanner = ConvertAccountAndShowBannersCompleteDifficulty,
         // No child window on top, as the tutorial asks before it goes on.
         EmptyWindow = None,
+        // The item upgrade's windows as its select-item button and the tutorial's item lesson name them.
+        SelectUpgrade = VaultUpgradeItemInventory,
+        Upgrade_ItemUpgrade = VaultItemUpgrade,
         // The chest's window, as the main menu's chest button opens it (the tutorial and the main menu wait for it by the other name).
         YangsChestNew = MainMenuYangsChest
     }
