@@ -57,7 +57,12 @@ public static partial class Program
             tabs.TabObjects.Add(tab);
         }
         var avatars = lt.CommonUIController.AvatarPanelController;
-        avatars.AvatarIcons = Enumerable.Range(0, 4).Select(i => Button<Button_AvatarPanel_AvatarIcon>(avatars.transform)).ToArray();
+        avatars.AvatarIcons = Enumerable.Range(0, 4).Select(i =>
+        {
+            var icon = Button<Button_AvatarPanel_AvatarIcon>(avatars.transform);
+            icon.Index = i; // its place in the panel, as the scene numbers them
+            return icon;
+        }).ToArray();
 
         var vault = lt.VaultController;
 
@@ -89,6 +94,7 @@ public static partial class Program
         Node("Count", menu.SkillsExclamation).AddComponent<UILabel>(); // the main menu's count of unspent points
         Add<Button_Skills_ResetSkills>(skills.ResetSkillsButtonTransform.gameObject).gameObject.AddComponent<UISprite>();
         Fill(skills.ResetSkillsButtonTransform.GetComponent<Button_Skills_ResetSkills>(), 1);
+        skills.ResetSkillsButtonTransform.name = "Button_RestartSkill"; // as the skill lesson finds it
 
         // The consul's slider: a figure a hero, centred by a tap (the centred one's tap opens its information window, whose
         // left button recruits it), and the recruit button.

@@ -39,6 +39,7 @@ public static partial class Program
         foreach (var identifier in new[] { WindowIdentifiers.Login, WindowIdentifiers.MainMenuDebug })
             AddWindow(identifier, Node(identifier.ToString(), _level).transform);
         Add<Button_LegendaryTeam_CloseSubwindow>(windows.CloseButtonTransform.gameObject);
+        windows.CloseButtonTransform.name = "Anchor_Close"; // as the tutorial finds it
         var logIn = Window(WindowIdentifiers.Login);
         Button<Button_AuthorizationMenu_OpenLoginMenu>(logIn);
         Button<Button_AuthorizationMenu_OpenRegistrationMenu>(logIn);

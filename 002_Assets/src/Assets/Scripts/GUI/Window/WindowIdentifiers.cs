@@ -92,7 +92,6 @@ namespace Assets.Scripts.GUI.Window
         SettingsWindow,
         MainMenuGeneralSettings,
         Game_WheelOfFortuneWindow,
-        YangsChestNew,
         PlayerList,
         StageSelectionDifficulty,
         EnterFightButtonCollection,
@@ -176,6 +175,8 @@ namespace Assets.Scripts.GUI.Window
         EmptyWindow = None,
         // The item upgrade's windows as its select-item button and the tutorial's item lesson name them.
         SelectUpgrade = VaultUpgradeItemInventory,
-        Upgrade_ItemUpgrade = VaultItemUpgrade
+        Upgrade_ItemUpgrade = VaultItemUpgrade,
+        // The chest's window, as the main menu's chest button opens it (the tutorial and the main menu wait for it by the other name).
+        YangsChestNew = MainMenuYangsChest
     }
 }
