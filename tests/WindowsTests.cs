@@ -219,5 +219,8 @@ public class WindowsTests
 
         TutorialWalk.SecondWarAndRecruit(user);
         TutorialWalk.AchievementsBossAndShop(user);
+        TutorialWalk.BossContinentAndSkill(user);
+        TutorialWalk.GuildArenaAndUpgrade(user);
+        TutorialWalk.ModesToTheEnd(user);
     }
 }
