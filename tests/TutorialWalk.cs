@@ -109,7 +109,8 @@ static class TutorialWalk
         Jobs.Tap(lt.MainMenuController.CampaignButton);
         Assert.Equal((LegendaryTeamWindows.Map, 1), (lt.CurrentWindow, tutorial.CurrentTutorialStepPoint));
         Jobs.Tap(lt.MapController.ClickableWaypoints[3].ClickArea.transform);
-        WinTheStageOpened(user, 3);
+        WinTheStageOpened(lt);
+        Assert.Equal(3, user.Data.MaxAchievedMapId);
         Assert.True(EngineHost.RunUntil(() => tutorial.CurrentTutorialStepPoint == 2, 600));
         Assert.Equal(LegendaryTeamWindows.MainMenu, lt.CurrentWindow);
 
@@ -134,7 +135,8 @@ static class TutorialWalk
         Assert.Equal((LegendaryTeamWindows.Map, 1), (lt.CurrentWindow, tutorial.CurrentTutorialStepPoint));
         Assert.Same(lt.MapController.ContinueFightButton.transform, tutorial.TargetObjectTransform);
         Jobs.Tap(tutorial.TargetObjectTransform);
-        WinTheStageOpened(user, 4);
+        WinTheStageOpened(lt);
+        Assert.Equal(4, user.Data.MaxAchievedMapId);
         Assert.Equal((byte)TutorialSteps.ShowItemBuySell, user.Data.CurrentTutorialStep);
         Assert.True(EngineHost.RunUntil(() => tutorial.CurrentTutorialStep == TutorialSteps.ShowItemBuySell && tutorial.CurrentTutorialStepPoint == 0, 600));
         Assert.Equal(LegendaryTeamWindows.MainMenu, lt.CurrentWindow);
@@ -172,14 +174,18 @@ static class TutorialWalk
         Jobs.Tap(back.transform);
     }
 
-    // The level window open on the map: its fight won by the party, the victory window's button back to the main menu.
-    static void WinTheStageOpened(ServerUser user, int stage)
+    // The level window open on the map: its fight won by the party (auto attack, the second war's lesson, on if the device has
+    // it off; the achievements' progress screen continued when the stage moved one on), the victory window's button.
+    static void WinTheStageOpened(LegendaryTeam lt)
     {
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.LevelSelection));
         Jobs.Tap<Button_LevelSelection_Fight>();
-        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameVictory), 20000));
-        Assert.Equal(stage, user.Data.MaxAchievedMapId);
+        Assert.True(EngineHost.RunUntil(() => lt.GameController.AutoAttackButtonTransform.gameObject.activeInHierarchy, 2000));
+        if (!lt.GameController.IsAutoAttackEnabled) Jobs.Tap(lt.GameController.AutoAttackButtonTransform);
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameVictory), 30000));
         EngineHost.Run(300);
+        if (lt.GameController.AchievementSliderScreenTransform.gameObject.activeInHierarchy)
+            Jobs.Tap(Jobs.Find<Button_AchievementSliderScreen_Continue>(), 300);
         Jobs.Tap<Button_VictoryMenu_Left>();
     }
 
@@ -211,6 +217,7 @@ static class TutorialWalk
         Assert.True(EngineHost.RunUntil(() => text.text == Loc.Tutorial_WaitForSecondContinentUnlocked_1, 600));
         Jobs.NextText();
         WinStage(lt, 5);
+        Assert.Equal(5, LegendaryTeam.Instance.UserData.MaxAchievedMapId);
         Assert.Equal((byte)TutorialSteps.LearnSkill, user.Data.CurrentTutorialStep);
 
         // The skill lesson: on the main menu the boss banner, turned down.
@@ -263,6 +270,7 @@ static class TutorialWalk
         lt = PlayedOnTo(user, 7);
         Assert.True(EngineHost.RunUntil(() => lt.TutorialController.CurrentTutorialStep == TutorialSteps.WaitForSecondBossFight && lt.TutorialController.CurrentTutorialStepPoint == 1, 600));
         WinStage(lt, 8);
+        Assert.Equal(8, LegendaryTeam.Instance.UserData.MaxAchievedMapId);
         Assert.Equal((byte)TutorialSteps.GuildUnlocked, user.Data.CurrentTutorialStep);
         Assert.Equal(TutorialSteps.GuildUnlocked, lt.TutorialController.CurrentTutorialStep);
     }
@@ -288,25 +296,20 @@ static class TutorialWalk
         return lt;
     }
 
-    // The campaign button, the stage's flag, the fight, won, and the victory window's button back to the main menu.
-    static void WinStage(LegendaryTeam lt, int stage)
+    // The campaign button (and the difficulty, when one is given), the stage's flag, its fight won, back to the main menu.
+    static void WinStage(LegendaryTeam lt, int stage, MapModes? mode = null)
     {
         Jobs.Tap(lt.MainMenuController.CampaignButton);
         Assert.Equal(LegendaryTeamWindows.Map, lt.CurrentWindow);
+        if (mode != null)
+        {
+            Jobs.Tap<Button_MapDifficultySelection>();
+            Jobs.Tap(lt.MapController.DifficultySelectionController.PveDifficultySelectionTransform.GetComponentsInChildren<Button_Map_SelectDifficulty>().First(button => button.DifficultyMode == mode));
+        }
         Jobs.Tap(lt.MapController.ClickableWaypoints[stage].ClickArea.transform);
-        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.LevelSelection));
-        Jobs.Tap<Button_LevelSelection_Fight>();
-        // Auto attack (the second war's lesson), on for the fight if the device has it off.
-        Assert.True(EngineHost.RunUntil(() => lt.GameController.AutoAttackButtonTransform.gameObject.activeInHierarchy, 2000));
-        if (!lt.GameController.IsAutoAttackEnabled) Jobs.Tap(lt.GameController.AutoAttackButtonTransform);
-        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameVictory), 30000));
-        Assert.Equal(stage, lt.UserData.MaxAchievedMapId);
-        EngineHost.Run(300);
-        // The achievements' progress screen comes first when the stage moved one on.
-        if (lt.GameController.AchievementSliderScreenTransform.gameObject.activeInHierarchy)
-            Jobs.Tap(Jobs.Find<Button_AchievementSliderScreen_Continue>(), 300);
-        Jobs.Tap<Button_VictoryMenu_Left>();
+        WinTheStageOpened(lt);
         Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.MainMenu, 600));
+        EngineHost.Run(100);
     }
 
     /// <summary>
@@ -326,6 +329,7 @@ static class TutorialWalk
         // The guild lesson waits for stage 9 won; back at the main menu, a text and the question whether to join a guild: yes,
         // into another player's public guild.
         WinStage(LegendaryTeam.Instance, 9);
+        Assert.Equal(9, LegendaryTeam.Instance.UserData.MaxAchievedMapId);
         Assert.True(EngineHost.RunUntil(() => tutorial.TutorialInstructions.TutorialText.text == Loc.Tutorial_Guild_1, 600));
         Jobs.NextText();
         Assert.Equal(InformationScreenTypes.Confirmation, lt.InformationScreenController.CurrentScreen);
@@ -344,6 +348,7 @@ static class TutorialWalk
         // Done for now: the lesson waits for stage 10 won (10 % MapMaximumNumberOfMaps, 25 in the data, is 10); back at the
         // main menu, the arena's unlock banner with its go-to-arena button marked.
         WinStage(LegendaryTeam.Instance, 10);
+        Assert.Equal(10, LegendaryTeam.Instance.UserData.MaxAchievedMapId);
         Assert.Equal((byte)TutorialSteps.ArenaUnlocked, user.Data.CurrentTutorialStep);
         Assert.True(EngineHost.RunUntil(() => windows.IsWindowOpened(WindowIdentifiers.ConvertAccountAndShowBannersCommonBanners) && tutorial.IsMarking, 600));
         Assert.Equal("GoToArenaButton", tutorial.TargetObjectTransform.name);
@@ -366,6 +371,7 @@ static class TutorialWalk
         windows = WindowController.Instance;
         Assert.Equal((TutorialSteps.UpgradeAnItem, 0), (tutorial.CurrentTutorialStep, tutorial.CurrentTutorialStepPoint));
         WinStage(LegendaryTeam.Instance, 15);
+        Assert.Equal(15, LegendaryTeam.Instance.UserData.MaxAchievedMapId);
         Assert.True(EngineHost.RunUntil(() => tutorial.TutorialInstructions.TutorialText.text == Loc.Tutorial_UpgradeAnItem_1, 600));
         Jobs.NextText();
         // The pointer at the upgrade button: the item upgrade window, a text, the pointer at its select-item button: the item
@@ -400,7 +406,7 @@ static class TutorialWalk
         var lt = LegendaryTeam.Instance;
         var tutorial = lt.TutorialController;
         Assert.Equal((TutorialSteps.NormalModeComplete, 0), (tutorial.CurrentTutorialStep, tutorial.CurrentTutorialStepPoint));
-        ModesStage(MapModes.Normal, 20);
+        WinStage(LegendaryTeam.Instance, 20, MapModes.Normal);
         // Back at the main menu, the survival's unlock banner; its survival button leads to the map's survival button.
         var windows = WindowController.Instance;
         Assert.True(EngineHost.RunUntil(() => windows.IsWindowOpened(WindowIdentifiers.ConvertAccountAndShowBannersCommonBanners), 600));
@@ -421,7 +427,7 @@ static class TutorialWalk
         tutorial = lt.TutorialController;
         windows = WindowController.Instance;
         Assert.Equal((TutorialSteps.NormalModeComplete, 6), (tutorial.CurrentTutorialStep, tutorial.CurrentTutorialStepPoint));
-        ModesStage(MapModes.Normal, 25);
+        WinStage(LegendaryTeam.Instance, 25, MapModes.Normal);
         Assert.Equal((MapModes.Heroic, 0), (user.Data.MaxAchievedMapMode, user.Data.MaxAchievedMapId));
         Assert.True(EngineHost.RunUntil(() => windows.IsWindowOpened(WindowIdentifiers.ConvertAccountAndShowBannersCompleteDifficulty), 600));
         Jobs.Tap(windows.CloseButtonTransform);
@@ -454,7 +460,7 @@ static class TutorialWalk
             tutorial = lt.TutorialController;
             windows = WindowController.Instance;
             Assert.Equal(step, tutorial.CurrentTutorialStep);
-            ModesStage(mode, 25);
+            WinStage(LegendaryTeam.Instance, 25, mode);
             Assert.True(EngineHost.RunUntil(() => windows.IsWindowOpened(WindowIdentifiers.ConvertAccountAndShowBannersCompleteDifficulty), 600));
             Jobs.Tap(windows.CloseButtonTransform);
             Assert.True(EngineHost.RunUntil(() => user.Data.CurrentTutorialStep == (byte)step + 1, 600));
@@ -471,24 +477,5 @@ static class TutorialWalk
         Assert.Equal(TutorialSteps.Ended, lt.CurrentTutorialStep);
         Assert.True(lt.TutorialController == null || !lt.TutorialController.gameObject.activeInHierarchy);
         Assert.Equal((byte)TutorialSteps.Ended, user.Data.CurrentTutorialStep);
-    }
-
-    // The map from the main menu, the difficulty, the stage's flag, the level window's fight button, the fight won, the
-    // victory window's button back to the main menu.
-    static void ModesStage(MapModes mode, int stage)
-    {
-        var lt = LegendaryTeam.Instance;
-        Jobs.Tap(lt.MainMenuController.CampaignButton);
-        Assert.Equal(LegendaryTeamWindows.Map, lt.CurrentWindow);
-        Jobs.Tap<Button_MapDifficultySelection>();
-        Jobs.Tap(lt.MapController.DifficultySelectionController.PveDifficultySelectionTransform.GetComponentsInChildren<Button_Map_SelectDifficulty>().First(button => button.DifficultyMode == mode));
-        Jobs.Tap(lt.MapController.ClickableWaypoints[stage].ClickArea.transform);
-        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.LevelSelection));
-        Jobs.Tap<Button_LevelSelection_Fight>();
-        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameVictory), 30000));
-        EngineHost.Run(300);
-        Jobs.Tap<Button_VictoryMenu_Left>();
-        Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.MainMenu, 600));
-        EngineHost.Run(100);
     }
 }
