@@ -7,6 +7,7 @@ using Assets.Scripts.GUI.Window;
 using Assets.Scripts.Models;
 using ExitGames.Client.Photon.Chat;
 using LegendaryLibrary;
+using LegendaryLibrary.Models.Documents.Guild;
 using Newtonsoft.Json;
 using UnityEngine;
 
@@ -43,8 +44,10 @@ public static partial class Program
             guild.WaitingForApprovalListListWindow, guild.GuildPlayerListWindow, guild.GuildActivitiesWindow);
 
         // The main menu's left slide box, its window shown while it is open: guild chat, mail box,
-        // gift requests, gifts to claim and activities, one tab each.
+        // gift requests, gifts to claim and activities, one tab each. It is the main menu's, so it
+        // arranges its tabs for the user who logged in when the main menu opens.
         var slide = lt.MainMenuLeftSlideBoxController;
+        slide.transform.parent = lt.MainMenuController.transform;
         slide.gameObject.SetActive(true);
         slide.TabLocations = new Vector2[5];
         var box = slide.WindowObject;
@@ -82,6 +85,35 @@ public static partial class Program
         players.PlayerControllerTabController.gameObject.SetActive(false); // a strip with no tabs in the jobs' level
 
         Button<Button_OthersProfile_Block>(lt.OthersProfile.transform);
+        On<Button_OthersProfile_Attack>(lt.OthersProfile.AttackButtonTransform);
+        On<OpenComposeMessageWindow>(lt.OthersProfile.SendMessageButtonTransform);
+        On<Button_Guild_InviteToGuild>(lt.OthersProfile.InviteToGuildButtonTransform);
+        // An activity's remove button; the activities' tab; a mail's sender, the compose window's recipient, its cancel, the reply.
+        On<Button_Activity_Remove>(activity.RemoveButton).ActivityScrollViewItem = activity;
+        Add<Button_ActivityTab_Open>(slide.LeftSlideWindowTabController.TabObjects[4].gameObject);
+        On<Button_InboxMessage_Profile>(message.GetComponent<InboxMessageScrollViewItem>().ProfileButton);
+        Tappable<InboxOpenOthersProfile>(compose.transform);
+        Button<ComposeMessage_ButtonCancel>(compose.transform);
+        On<InboxController_SendMessageOpen>(inbox.BiggerMessageSlot.ReplyButton);
+        AddWindow(WindowIdentifiers.Inbox, mailBox); // the mail box, as another's profile opens it to write to them
+        // The gifts: the gift requests' send-or-claim, the claim list's ask-for-gift, each request row's answer and
+        // remove; the Facebook friends' list (to ask them for gifts) with its buttons; the victory screen's friends' arrows.
+        Button<Button_MainMenu_AcceptOrClaimRequests>(gifts.FacebookSendGiftScrollView.transform);
+        Button<ButtonFacebookAskForGift>(gifts.UserRewardClaimGiftScrollView.transform);
+        var request = gifts.FacebookSendGiftScrollView.ScrollViewItemPrefab;
+        Add<ButtonFacebookGiftMessage_SendRequest>(request.gameObject);
+        Button<ButtonFacebookGiftMessage_Remove>(request);
+        var friends = gifts.FacebookFriendScrollView.transform;
+        friends.parent = box;
+        friends.gameObject.SetActive(false);
+        Button<Button_CommonUI_AskToFriends>(friends);
+        Button<Button_CommonUI_SelectAllFacebook>(friends);
+        Button<Button_FacebookFriends_Request>(friends);
+        Button<Button_CommonUI_OtherFriendsOnFacebook>(friends);
+        Tappable<Facebook_AskForGift_Close>(friends);
+        Button<Button_FacebookGift_CloseSubwindow>(friends);
+        foreach (var direction in new[] { ArrowDirections.Up, ArrowDirections.Down })
+            Button<Button_FacebookFriends_Arrow>(lt.GameController.VictoryScreenScript.FacebookFriendsController.transform).Direction = direction;
 
         // The arena: its window (from the main menu) joins the queue, the versus screen leaves it.
         AddWindow(WindowIdentifiers.MapArenaSelection, lt.ArenaSelectionController.transform);
@@ -110,12 +142,41 @@ public static partial class Program
         var list = guild.GuildListWindowController;
         On<Button_Guild_CreateGuildWindowOpen>(list.GuildListWindow.CreateGuildButton);
         On<Button_Guild_GuildList_Search>(list.GuildListWindow.SearchButton);
-        On<Button_Guild_CreateGuild>(list.CreateGuildWindow.CreateGuildButton);
+        On<Button_Guild_GuildList_Next>(list.GuildListWindow.NextButton);
+        On<Button_Guild_GuildList_Previous>(list.GuildListWindow.PreviousButton);
+        On<Button_Guild_GuildList_Clean>(list.GuildListWindow.CleanButton);
+        var create = list.CreateGuildWindow;
+        On<Button_Guild_CreateGuild>(create.CreateGuildButton);
+        // The name's and the description's counters run as their inputs change, as the window's handlers expect.
+        create.GuildNameInput.onChange.Add(new EventDelegate(create, "NameInputFieldCharacterCounter"));
+        create.GuildDescriptionInput.onChange.Add(new EventDelegate(create, "DescriptionInputFieldCharacterCounter"));
+
+        // The flag's editor window, from the create window's flag (a new guild's) and the guild profile's edit button:
+        // the part the arrows change, the arrows, a picker for each colour of the guild's palette, a random flag, done.
+        var flag = guild.FlagCustomizationController;
+        AddWindow(WindowIdentifiers.FlagCustomize, flag.transform);
+        flag.Window_EditFlag.transform.parent = flag.transform;
+        flag.Window_EditFlag.gameObject.SetActive(true);
+        On<GuildFlags_FlagWindow_Open>(create.FlagSprite).FlagType = FlagType.FirstCreate;
+        foreach (var part in new[] { BannerAssetTypes.Flag, BannerAssetTypes.FlagColor, BannerAssetTypes.FlagIcon, BannerAssetTypes.FlagIconColor })
+            Button<GuildFlags_BannerAssetTypeButton>(flag.transform).BannerAssetType = part;
+        foreach (var direction in new[] { ChangeDirection.Left, ChangeDirection.Right })
+            Button<Button_Guild_ChangeFlagItem>(flag.transform).ChangeDirection = direction;
+        foreach (var color in new[] { GuildColors.Black, GuildColors.Blue, GuildColors.Green, GuildColors.Olive, GuildColors.Orange, GuildColors.Red,
+            GuildColors.Purple, GuildColors.Pink, GuildColors.White, GuildColors.Gold, GuildColors.DarkPurple })
+            Button<Button_Guild_FlagColorPicker>(flag.transform).CurrentSelectedColor = color;
+        Button<GuildFlags_Random_Button>(flag.transform);
+        Tappable<GuildFlags_FlagWindow_Complete>(flag.transform);
 
         var profile = guild.GuildMainWindowController.GuildProfileWindow;
         var join = Button<Button_GuildProfile_JoinGuild>(profile.transform);
         profile.LabelJoinOrSendRequestToGuild.transform.parent = join.transform;
         On<Button_GuildProfile_LeaveGuild>(profile.LeaveGuildButton);
+        On<GuildFlags_FlagWindow_Open>(profile.EditFlagButtonTransform).FlagType = FlagType.Edit;
+        On<Button_GuildProfile_EditSettings>(profile.EditSettingsButtonTransform);
+        On<Button_GuildProfile_BackButton>(profile.BackButtonTransform);
+        Button<Button_GuildProfile_GiftLevelToolTip>(profile.GiftLevelProgressBarTransform).ToolTipTransform.gameObject.SetActive(false);
+        Button<Button_Guild_EditPreferences>(guild.GuildSettings.transform);
         foreach (var members in new[] { profile.GuildProfileScrollView.ScrollViewItemPrefab, guild.GuildPlayerListWindow.GuildPlayerListScrollView.ScrollViewItemPrefab })
         {
             var row = members.GetComponent<GuildProfilePlayerScrollViewItem>();
@@ -124,6 +185,15 @@ public static partial class Program
             row.SupportButtonTransform.parent = row.SupportTransform;
             On<Button_GuildProfile_SendGiftToUser>(row.SupportButtonTransform);
         }
+        // A member's row of the guild profile: its aid's tooltip, and its gift button.
+        var member = profile.GuildProfileScrollView.ScrollViewItemPrefab;
+        var aid = Button<Button_GuildProfile_AidTooltipButton>(member);
+        aid.AidTooltip.parent = member;
+        aid.AidTooltip.gameObject.SetActive(false);
+        Button<Button_Guild_SendGift>(member);
+        // A waiting request's decline; the guild activities' rows, which scale when tapped.
+        Button<GuildWaitingForApproval_Decline_Button>(guild.WaitingForApprovalListListWindow.GuildWaitingForApprovalListScrollView.ScrollViewItemPrefab);
+        guild.GuildActivitiesWindow.GuildActivitiesScrollView.ScrollViewItemPrefab.gameObject.AddComponent<UIButtonScale>();
     }
 
     // Resources: each character's figure for the profile windows (Characters_GUI/<type>_Profile).

@@ -92,14 +92,39 @@ public class SocialTests
     }
 
     [Fact]
-    public void GuildMadeWithTheDefaultFlagIsPublicAndAnotherPlayerJoinsIt()
+    public void GuildNameTooShortIsRefusedTheGuildMadeIsPublicItsFlagEditedAndAnotherPlayerJoinsIt()
     {
-        Jobs.LogIn("alice", user => user.Data.Gold = 1000);
+        var alice = Jobs.LogIn("alice", user => user.Data.Gold = 1000);
+        Jobs.Tap<Button_MainMenu_GuildButton>();
+        Jobs.Tap<Button_Guild_CreateGuildWindowOpen>();
+        var create = Jobs.Find<Window_Guild_CreateGuild>();
+        create.GuildNameInput.value = "Kn";
+        Assert.True(create.GUildNameCharacterWarningLabel.gameObject.activeSelf);
+        Jobs.Tap<Button_Guild_CreateGuild>();
+        Assert.Null(LT.GuildController.GuildProfile);
+        Assert.Equal(1000, alice.Data.Gold);
+
         var guild = CreateGuild("Knights");
         Assert.False(guild.GuildProfile.IsPrivate);
         Assert.Equal(GuildColors.Gold, guild.GuildProfile.Visuals.GuildFlagColor);
 
+        // The leader gives the flag another icon, from the guild profile's flag editor
+        var icon = guild.GuildProfile.Visuals.GuildFlagIconType;
+        var editor = Jobs.Find<Window_EditFlag>();
+        Jobs.Tap(guild.GuildMainWindowController.GuildProfileWindow.EditFlagButtonTransform.GetComponent<GuildFlags_FlagWindow_Open>());
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.FlagCustomize));
+        Jobs.Tap(editor.transform.parent.GetComponentsInChildren<GuildFlags_BannerAssetTypeButton>().First(button => button.BannerAssetType == BannerAssetTypes.FlagIcon));
+        Jobs.Tap(editor.transform.parent.GetComponentsInChildren<Button_Guild_ChangeFlagItem>().First(button => button.ChangeDirection == ChangeDirection.Right));
+        Jobs.Tap<GuildFlags_FlagWindow_Complete>();
+        var edited = guild.GuildProfile.Visuals.GuildFlagIconType;
+        Assert.NotEqual(icon, edited);
+        Assert.Equal(edited.ToString().ToLower() + "Icon", editor.BannerIconSprite.spriteName);
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.FlagCustomize));
+
+        // Another player finds the guild with that flag
         var bob = new OtherPlayer("bob");
+        var found = bob.Send(OperationCode.GetGuildProfile, ParameterCode.GuildID, guild.GuildProfile.GuildID);
+        Assert.Equal(edited, new GuildProfile(new LegendaryLibrary.ByteStream((byte[])found.Parameters[(byte)ParameterCode.GuildData])).Visuals.GuildFlagIconType);
         Assert.Equal(0, bob.Send(OperationCode.JoinGuild, ParameterCode.GuildID, guild.GuildProfile.GuildID).ReturnCode);
         Assert.Equal("Knights", bob.User.Data.GuildInfo.GuildName);
     }
@@ -127,10 +152,15 @@ public class SocialTests
             bob.Send(OperationCode.JoinGuild, ParameterCode.GuildID, guild.GuildID);
             new OtherChat(bob.User.Id, guild.GuildID).Client.PublishMessage(guild.GuildID, new ChatMessage { ChannelName = guild.GuildID, UserName = "bob", UserId = bob.User.Id, MessageContent = "Welcome" }.Serialize());
         });
-        OpenLeftSlideBox();
+        var slide = OpenLeftSlideBox();
         Assert.True(EngineHost.RunUntil(() => LT.ChatController.ReturnGuildChatList().Any(m => m.MessageContent == "Welcome" && m.UserName == "bob"), 300));
 
-        Jobs.Find<Window_Guild_GuildChat>().GuildChatInputField.value = "Hello guild";
+        // A member's box shows the guild chat's tab
+        Jobs.Tap(slide.LeftSlideWindowTabController.TabObjects[1]);
+        Jobs.Tap(slide.LeftSlideWindowTabController.TabObjects[0]);
+        var chat = LT.GuildController.GuildChatWindow;
+        Assert.True(chat.gameObject.activeInHierarchy);
+        chat.GuildChatInputField.value = "Hello guild";
         Jobs.Tap<Button_GuildChat_Send_Message>();
         Assert.True(EngineHost.RunUntil(() => LT.ChatController.GuildChatScrollView.Items != null && LT.ChatController.GuildChatScrollView.Items.Values.Any(row => row.ChatMessage != null && row.ChatMessage.MessageContent == "Hello guild"), 300));
         Assert.Equal("alice", LT.ChatController.ReturnGuildChatList().First().UserName);
@@ -199,10 +229,28 @@ public class SocialTests
         Confirm();
         Assert.True(EngineHost.RunUntil(() => bob.Data.GuildInfo.GuildRank == GuildRanks.Moderator, 300));
         Assert.Equal(GuildRanks.Moderator, row.GuildMemberSummary.ProfileSummary.GuildInfo.GuildRank);
+        // The row shows him as moderator, with the demote icon
+        Assert.True(row.UserRoleSprite.gameObject.activeSelf);
+        Assert.Equal("guildModerator", row.UserRoleSprite.spriteName);
+        Assert.True(row.ChangePlayerUserRankPeonIcon.gameObject.activeSelf);
+        Assert.False(row.ChangePlayerUserRankModeratorIcon.gameObject.activeSelf);
 
+        // Kicked, he leaves the player list and the guild profile's members at once
         Jobs.Tap(row.KickButtonTransform.GetComponent<Button_GuildProfile_KickFromGuild>());
         Confirm();
         Assert.True(EngineHost.RunUntil(() => string.IsNullOrEmpty(bob.Data.GuildInfo.GuildID), 300));
+        Assert.True(EngineHost.RunUntil(() => !players.GuildPlayerListScrollView.Items.Values.Any(item => item.gameObject.activeInHierarchy && item.LabelUserName.text == "bob"), 100));
+        Jobs.Tap(LT.GuildController.GuildTabController.TabObjects[0]);
+        var members = LT.GuildController.GuildMainWindowController.GuildProfileWindow.GuildProfileScrollView;
+        Assert.True(EngineHost.RunUntil(() => members.Items != null && members.Items.Values.Any(item => item.gameObject.activeInHierarchy), 100));
+        Assert.DoesNotContain(members.Items.Values, item => item.gameObject.activeInHierarchy && item.LabelUserName.text == "bob");
+
+        // The guild's activities tab lists his join and his kick
+        Jobs.Tap(LT.GuildController.GuildTabController.TabObjects[5]);
+        var activities = LT.GuildController.GuildActivitiesWindow.GuildActivitiesScrollView;
+        Assert.True(EngineHost.RunUntil(() => activities.Items != null && activities.Items.Values.Count(item => item.gameObject.activeInHierarchy) == 2, 300));
+        Assert.Equal(new[] { GuildMemberActivityTypes.Kicked, GuildMemberActivityTypes.Join }.OrderBy(type => type),
+            activities.Items.Values.Where(item => item.gameObject.activeInHierarchy).Select(item => item.GuildMemberActivity.GuildMemberActivityType).OrderBy(type => type));
     }
 
     [Fact]
@@ -327,6 +375,34 @@ public class SocialTests
     }
 
     [Fact]
+    public void MailsSenderIsFoundByTheirProfileWrittenToAndAttacked()
+    {
+        var alice = Jobs.LogIn("alice");
+        var bob = new OtherPlayer("bob");
+        var slide = OpenLeftSlideBox();
+        Jobs.Tap(slide.LeftSlideWindowTabController.TabObjects[1]);
+        bob.Send(OperationCode.ComposeMail, ParameterCode.UserMailContent, new LegendaryLibrary.Models.General.MailboxData.UserMailContent { RecipientID = alice.Id, RecipientName = "alice", Subject = "Duel?", Body = "Come" }.Serialize());
+        var rows = LT.CommonUIController.InboxController.InboxMessageScrollView;
+        Assert.True(EngineHost.RunUntil(() => rows.Items != null && rows.Items.Values.Any(row => row.gameObject.activeInHierarchy), 300));
+        Jobs.Tap(rows.Items.Values.First(row => row.gameObject.activeInHierarchy).ProfileButton.GetComponent<Button_InboxMessage_Profile>());
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.OthersProfile) && LT.OthersProfile.OtherProfileData != null, 300));
+        Assert.Equal("bob", LT.OthersProfile.OtherProfileData.Name);
+
+        // Write to him: the compose window opens with him as the recipient
+        Jobs.Tap(LT.OthersProfile.SendMessageButtonTransform.GetComponent<OpenComposeMessageWindow>());
+        var compose = LT.CommonUIController.InboxController.ComposeMessageController;
+        Assert.True(EngineHost.RunUntil(() => compose.gameObject.activeInHierarchy && compose.RecipientUserName.text == "bob", 300));
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.OthersProfile));
+
+        // Back to his profile from the compose window, and attack him
+        Jobs.Tap<InboxOpenOthersProfile>();
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.OthersProfile), 300));
+        Jobs.Tap(LT.OthersProfile.AttackButtonTransform.GetComponent<Button_OthersProfile_Attack>());
+        Assert.True(EngineHost.RunUntil(() => LT.Game.CurrentBattleMode == BattleModes.Ai, 300));
+        Assert.Same(bob.User, alice.Opponent);
+    }
+
+    [Fact]
     public void PlayerFightsBackFromTheActivityFeed()
     {
         OtherPlayer bob = null;
@@ -372,5 +448,17 @@ public class SocialTests
         var message = Assert.Single(bob.Received);
         Assert.Equal("Hello all", message.MessageContent);
         Assert.Equal("alice", message.UserName);
+
+        // Bob's answer is listed in alice's chat
+        bob.Client.PublishMessage("GlobalChat" + Program.Environment, new ChatMessage { ChannelName = "GlobalChat" + Program.Environment, UserName = "bob", UserId = "bob", MessageContent = "Hi alice" }.Serialize());
+        var rows = LT.ChatController.ChatScrollView;
+        Assert.True(EngineHost.RunUntil(() => rows.Items != null && rows.Items.Values.Any(row => row.gameObject.activeInHierarchy && row.ChatMessage != null && row.ChatMessage.MessageContent == "Hi alice"), 300));
+
+        // Her own message's row opens her profile
+        var own = rows.Items.Values.FirstOrDefault(row => row.gameObject.activeInHierarchy && row.ChatMessage != null && row.ChatMessage.MessageContent == "Hello all");
+        Assert.NotNull(own);
+        Jobs.Tap(own);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.UserProfile));
+        Assert.True(LT.ProfileController.gameObject.activeInHierarchy);
     }
 }

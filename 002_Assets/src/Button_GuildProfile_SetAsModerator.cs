@@ -64,9 +64,9 @@ public class Button_GuildProfile_SetAsModerator : MonoBehaviour
 
         if (_isPlayerRankChanged)
         {
-            // Uses the rank from before the change. A former moderator now shows the promote icon,
-            // and a new moderator gets the moderator sprite.
-            if (_isPlayerModerator)
+            // Uses the rank from before the change. A new moderator gets the moderator sprite and
+            // the demote icon, and a former moderator now shows the promote icon.
+            if (!_isPlayerModerator)
             {
                 _guildProfilePlayerScrollViewItem.ChangePlayerUserRankModeratorIcon.gameObject.SetActive(false);
                 _guildProfilePlayerScrollViewItem.ChangePlayerUserRankPeonIcon.gameObject.SetActive(true);

@@ -309,6 +309,7 @@ public class ChatController : MonoBehaviour, IChatClientListener
         _log.Write("Got message" + messages.Length);
 
         var tempList = new List<ChatMessage>();
+        var globalList = new List<ChatMessage>();
         if (messages.Length != 0)
         {
             for (var i = 0; i < messages.Length; i++)
@@ -325,6 +326,12 @@ public class ChatController : MonoBehaviour, IChatClientListener
                             tempList.Insert(0, tempChatMessage);
                         }
                     }
+                    else if (_chatMessages.Find(m => m.MessageContent == tempChatMessage.MessageContent) == null)
+                    {
+                        // The global channel's messages go to the main menu's chat list.
+                        _chatMessages.Insert(0, tempChatMessage);
+                        globalList.Insert(0, tempChatMessage);
+                    }
                 }
             }
         }
@@ -332,6 +339,8 @@ public class ChatController : MonoBehaviour, IChatClientListener
          _lt.DoAfterFixedUpdate(() =>
             {
                 GuildChatScrollView.UpdateData(tempList);
+                ChatScrollView.UpdateData(globalList);
+                ChatScrollView.Reset();
                 if (_lt.MainMenuLeftSlideBoxController.gameObject.activeInHierarchy && _lt.UserData.GuildInfo != null && !string.IsNullOrEmpty(_lt.UserData.GuildInfo.GuildID))
                 {
                     GuildChatScrollView.Reset();

@@ -9,6 +9,7 @@ using LegendaryLibrary.Models.General.Activity;
 using LegendaryLibrary.Models.General.MailboxData;
 using LegendaryLibrary.Models.General.GameData;
 using LegendaryLibrary.Models.General.Notifications;
+using LegendaryLibrary.Models.General.ProfileData;
 using LegendaryLibrary.Models.General.RewardData;
 using LegendaryLibrary.Models.General.SocialData;
 using LegendaryLibrary.Models.General.SpecialRewardBox;
@@ -175,9 +176,10 @@ namespace LegendaryServer
 
         /// <summary>
         /// Records a member joining or leaving in the guild and tells the other members on line
-        /// (BeginGuildActivities).
+        /// (BeginGuildActivities); an activity of what befell another member (subject) is told to
+        /// every member, the caller too.
         /// </summary>
-        private void GuildActivity(Call c, GuildProfile guild, GuildMemberActivityTypes type)
+        private void GuildActivity(Call c, GuildProfile guild, GuildMemberActivityTypes type, ProfileSummary subject = null)
         {
             var activity = new GuildMemberActivity
             {
@@ -185,12 +187,12 @@ namespace LegendaryServer
                 ActivityFeedType = ActivityFeedTypes.GuildMember,
                 ActivityDate = DateTime.UtcNow,
                 GuildID = guild.GuildID,
-                ProfileSummary = c.User.Summary(),
+                ProfileSummary = subject ?? c.User.Summary(),
                 GuildMemberActivityType = type,
                 ActivityResult = GuildMemberActivityResultTypes.Accepted
             };
             guild.GuildActivities.Add(activity);
-            foreach (var member in guild.Members.Select(m => _users.Find(m.ProfileSummary.UserID)).Where(u => u != null && u != c.User))
+            foreach (var member in guild.Members.Select(m => _users.Find(m.ProfileSummary.UserID)).Where(u => u != null && (u != c.User || subject != null)))
             {
                 var peer = member.GamePeer;
                 c.Later.Add(() => SendEvent(peer, EventCode.BeginGuildActivities, new Dictionary<byte, object>
@@ -345,15 +347,32 @@ namespace LegendaryServer
             if (user != null) user.Data.GuildInfo.GuildRank = rank;
         }
 
+        /// <summary>
+        /// The member leaves the guild; every member, the caller and the kicked one among them, is
+        /// told by a Kicked guild activity, by which the client drops him from its member lists.
+        /// </summary>
         private void KickFromGuild(Call c)
         {
             GuildProfile guild;
             var member = ManagedMember(c, out guild);
             if (member == null) return;
+            GuildActivity(c, guild, GuildMemberActivityTypes.Kicked, member.ProfileSummary);
             guild.Members.Remove(member);
             guild.MemberCount = (byte)guild.Members.Count;
             var user = _users.Find(member.ProfileSummary.UserID);
             if (user != null) user.Data.GuildInfo = new UserGuildInfo();
+        }
+
+        /// <summary>The guild's flag, changed by its leader or a moderator.</summary>
+        private void ChangeGuildFeatures(Call c)
+        {
+            GuildProfile guild;
+            if (!_guilds.TryGetValue(c.Data.GuildInfo.GuildID ?? "", out guild))
+                c.Refuse(ErrorCode.NotMemberOfGuild);
+            else if (c.Data.GuildInfo.GuildRank != GuildRanks.Leader && c.Data.GuildInfo.GuildRank != GuildRanks.Moderator)
+                c.Refuse(ErrorCode.UnauthorizedGuildCommand);
+            else
+                guild.Visuals = new GuildVisuals(new ByteStream((byte[])c.Get(ParameterCode.GuildVisual)));
         }
 
         /// <summary>

@@ -215,6 +215,7 @@ namespace LegendaryServer
                 case OperationCode.LeaveGuild: LeaveGuild(c); break;
                 case OperationCode.ChangePlayerGuildRank: ChangePlayerGuildRank(c); break;
                 case OperationCode.KickFromGuild: KickFromGuild(c); break;
+                case OperationCode.ChangeGuildFeatures: ChangeGuildFeatures(c); break;
                 case OperationCode.SendGuildGift: SendGuildGift(c); break;
                 case OperationCode.GetGuildGifts: GetGuildGifts(c); break;
                 case OperationCode.ClaimGuildGift: ClaimGuildGift(c); break;

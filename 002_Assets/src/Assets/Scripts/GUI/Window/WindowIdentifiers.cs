@@ -8,7 +8,6 @@ namespace Assets.Scripts.GUI.Window
         InformationScreenCommon,
         OldSellWindow,
         InformationScreenInsufficientEnergy,
-        UserProfileWindow,
         MapArenaSelection,
         ArmoryItemComparison,
         InsufficentFunds,
@@ -79,7 +78,6 @@ namespace Assets.Scripts.GUI.Window
         ConnectionErrorWindow,
         Store,
         Window_GuildProfile_EditSettings,
-        Window_Guild_Settings,
         HowDoI,
         UpgradeUsePoint,
         UpgradeResources,
@@ -95,13 +93,11 @@ namespace Assets.Scripts.GUI.Window
         PlayerList,
         StageSelectionDifficulty,
         EnterFightButtonCollection,
-        ProfileOthers,
         Controls,
         Credits,
         SettingsDeleteAccountGuest,
         SettingsClearProgressFacebook,
         Vault_UpgradeSelection,
-        UserProfile,
         ConsulCharacterInformation,
         InsufficientGold,
         InsufficientCrystals,
@@ -110,7 +106,6 @@ namespace Assets.Scripts.GUI.Window
         SellItems,
         GameInventory,
         ConvertAccountAndShowBanners,
-        FriendsList,
         ConvertAccountAndShowBannersCommonBanners,
         CommonConnectWithFacebookAgain,
         CommonFilloutOldAccountInformations,
@@ -129,7 +124,6 @@ namespace Assets.Scripts.GUI.Window
         NoWindow,
         InstantRivals,
         WindowMapFriends,
-        OthersProfile,
         GameDefeat,
         OthersProfile_FixedPoint,
         InsufficentGold,
@@ -177,6 +171,16 @@ namespace Assets.Scripts.GUI.Window
         SelectUpgrade = VaultUpgradeItemInventory,
         Upgrade_ItemUpgrade = VaultItemUpgrade,
         // The chest's window, as the main menu's chest button opens it (the tutorial and the main menu wait for it by the other name).
-        YangsChestNew = MainMenuYangsChest
+        YangsChestNew = MainMenuYangsChest,
+        // The player's own profile, as a chat row and an arena friend's row open it.
+        UserProfile = Profile,
+        UserProfileWindow = Profile,
+        // Another player's profile, as its own buttons close it and await its close.
+        OthersProfile = OthersProfile_FixedPoint,
+        ProfileOthers = OthersProfile_FixedPoint,
+        // The guild's settings, as their save button closes them.
+        Window_Guild_Settings = Window_GuildProfile_EditSettings,
+        // The victory screen with its friends, as it opens again after a Facebook connect in a fight.
+        FriendsList = GameVictory
     }
 }
