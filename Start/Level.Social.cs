@@ -95,6 +95,11 @@ public static partial class Program
         Tappable<InboxOpenOthersProfile>(compose.transform);
         Button<ComposeMessage_ButtonCancel>(compose.transform);
         On<InboxController_SendMessageOpen>(inbox.BiggerMessageSlot.ReplyButton);
+        Button<Button_LeftSlideBox_OpenOthersProfile>(inbox.ReadMessage); // the read mail's sender
+        // The box's own close button, and its mail box tab's.
+        Button<Button_LeftSlideWindow_Close>(box);
+        Add<Button_MainMenu_LeftSlideBox_InboxTabObject>(slide.LeftSlideWindowTabController.TabObjects[1].gameObject);
+        Button<Button_MainMenu_OpenGameCenterAchievements>(lt.MainMenuController.transform); // the game services' achievements
         AddWindow(WindowIdentifiers.Inbox, mailBox); // the mail box, as another's profile opens it to write to them
         // The gifts: the gift requests' send-or-claim, the claim list's ask-for-gift, each request row's answer and
         // remove; the Facebook friends' list (to ask them for gifts) with its buttons; the victory screen's friends' arrows.
