@@ -113,7 +113,6 @@ namespace Assets.Scripts.GUI.Window
         GameSurrender,
         GameWaitForOpponent,
         DownloadConsole,
-        Guild_RequirementsToGuildSettingsWindow,
         HTMLScreen,
         InformationScreenOnline,
         OnlineOfflineDiffirences,
@@ -178,8 +177,9 @@ namespace Assets.Scripts.GUI.Window
         // Another player's profile, as its own buttons close it and await its close.
         OthersProfile = OthersProfile_FixedPoint,
         ProfileOthers = OthersProfile_FixedPoint,
-        // The guild's settings, as their save button closes them.
+        // The guild's settings, as their save button and their answer's handler close them.
         Window_Guild_Settings = Window_GuildProfile_EditSettings,
+        Guild_RequirementsToGuildSettingsWindow = Window_GuildProfile_EditSettings,
         // The victory screen with its friends, as it opens again after a Facebook connect in a fight.
         FriendsList = GameVictory
     }
