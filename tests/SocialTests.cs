@@ -121,6 +121,15 @@ public class SocialTests
         Assert.Equal(edited.ToString().ToLower() + "Icon", editor.BannerIconSprite.spriteName);
         Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.FlagCustomize));
 
+        // The server's answer is told; its OK closes it. The settings open from the profile, and close unchanged
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.InformationScreen));
+        Confirm();
+        Jobs.Tap(guild.GuildMainWindowController.GuildProfileWindow.EditSettingsButtonTransform.GetComponent<Button_GuildProfile_EditSettings>());
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.Window_GuildProfile_EditSettings));
+        Assert.True(guild.GuildSettings.EveryoneCanJoinToggle.value);
+        Jobs.Tap<Button_Guild_EditPreferences>();
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.Window_GuildProfile_EditSettings));
+
         // Another player finds the guild with that flag
         var bob = new OtherPlayer("bob");
         var found = bob.Send(OperationCode.GetGuildProfile, ParameterCode.GuildID, guild.GuildProfile.GuildID);
@@ -403,20 +412,32 @@ public class SocialTests
     }
 
     [Fact]
-    public void PlayerFightsBackFromTheActivityFeed()
+    public void PlayerRemovesAnActivityAndFightsBackFromTheFeed()
     {
         OtherPlayer bob = null;
         var alice = Jobs.LogIn("alice", user =>
         {
             bob = new OtherPlayer("bob");
-            bob.Send(OperationCode.StartOfflineDuelBattleRequest, ParameterCode.LoginId, user.Id);
-            bob.Send(OperationCode.FinishOfflineDuelBattleRequest, ParameterCode.IsSuccessful, true);
+            for (var duel = 0; duel < 2; duel++)
+            {
+                bob.Send(OperationCode.StartOfflineDuelBattleRequest, ParameterCode.LoginId, user.Id);
+                bob.Send(OperationCode.FinishOfflineDuelBattleRequest, ParameterCode.IsSuccessful, true);
+            }
         });
         var slide = OpenLeftSlideBox();
         Jobs.Tap(slide.LeftSlideWindowTabController.TabObjects[4]);
         var activities = LT.CommonUIController.PlayerController.ActivityTabController.ActivityScrollView;
-        Assert.True(EngineHost.RunUntil(() => activities.Items != null && activities.Items.Values.Any(row => row.gameObject.activeInHierarchy), 300));
+        Assert.True(EngineHost.RunUntil(() => activities.Items != null && activities.Items.Values.Count(row => row.gameObject.activeInHierarchy) == 2, 300));
+
+        // One of them removed, from the feed and the server
+        var removed = activities.Items.Values.First(item => item.gameObject.activeInHierarchy);
+        var removedId = removed.ActivityFeedItem.ActivityID;
+        Jobs.Tap(removed.RemoveButton.GetComponent<Button_Activity_Remove>());
+        Assert.True(EngineHost.RunUntil(() => alice.Activities.Count == 1, 300));
+        Assert.DoesNotContain(alice.Activities, activity => activity.ActivityID == removedId);
+        Assert.True(EngineHost.RunUntil(() => activities.Items.Values.Count(item => item.gameObject.activeInHierarchy) == 1, 100));
         var row = activities.Items.Values.First(item => item.gameObject.activeInHierarchy);
+        Assert.NotEqual(removedId, row.ActivityFeedItem.ActivityID);
         Assert.Equal("bob", row.UserNameLabel.text);
 
         Jobs.Tap(row.FightButton.GetComponent<Button_Activity_Fight>());

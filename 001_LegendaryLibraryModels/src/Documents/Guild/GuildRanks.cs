@@ -6,10 +6,12 @@ namespace LegendaryLibrary.Models.Documents.Guild {
         Peon = 0,
         Moderator = 1,
         Admin = 10,
-        Recruit = 11,
-        Leader = 12,
-        Captain = 13,
-        creator = 14,
+        // The other names the code gives these ranks: the guild's maker leads it as its admin (set as Leader when a
+        // guild is made, read as creator and Admin by the windows), a captain is a moderator, a recruit a peon.
+        Leader = Admin,
+        creator = Admin,
+        Captain = Moderator,
+        Recruit = Peon,
         Member = Peon,
         GuildAdmin = Admin,
         GuildModerator = Moderator,
