@@ -71,6 +71,11 @@ public class CombatTests
         var lt = LegendaryTeam.Instance;
         Assert.Equal((1, 1), (user.Data.MaxAchievedMapId, lt.UserData.MaxAchievedMapId));
         Assert.Equal(energy - lt.GameServerConstants.HeroEnergyDeductionAmount, user.Data.Energy);
+        // The stage's gold in the share its score makes (the data's coefficient is 1), paid on both sides.
+        var constants = lt.GameServerConstants;
+        Assert.Equal(constants.MapMaximumGoldRewardForStage * user.Data.StageScores[1][MapModes.Normal] / constants.MapMaximumAchievableScore, game.StageFinalGoldEarned);
+        Assert.True(game.StageFinalGoldEarned > 0);
+        Assert.Equal((game.StageFinalGoldEarned, game.StageFinalGoldEarned), (user.Data.Gold, lt.UserData.Gold));
     }
 
     // Auto attack hands the party to the AI, and the stage is fought to its end.

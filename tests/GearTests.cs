@@ -143,7 +143,7 @@ public class GearTests
     public void UpgradingASkill_AndResettingTheSkills()
     {
         Hero hero = null;
-        Jobs.LogIn("gear", u =>
+        var user = Jobs.LogIn("gear", u =>
         {
             hero = GiveHero(u, CharacterTypes.Gladiator);
             hero.Level = 5;
@@ -153,19 +153,27 @@ public class GearTests
         var lt = LegendaryTeam.Instance;
         Jobs.Tap(lt.MainMenuController.SkillsButton);
 
-        // The hero's first skill (its own id) is selected and takes the point.
+        // The hero's first skill (its own id) is selected and takes the point (its price 0, times the upgrade multiplier).
         Jobs.Tap<Button_Skills_UpgradeSkill>();
         Assert.Equal(2, hero.SpentSkillPoints[hero.CharacterId]);
         Assert.Equal(1, hero.UnspentSkillPoints);
         Assert.Equal(2, lt.Heroes[hero.CharacterId].SpentSkillPoints[hero.CharacterId]);
 
-        // Reset, paid in gold (the first reset costs nothing).
+        // The second skill (9) is learned for the price the window shows, paid on both sides.
+        Jobs.Tap(lt.SkillsController.SkillIcons[1]);
+        Assert.Equal("300", lt.SkillsController.PriceLabel.text);
+        Jobs.Tap<Button_Skills_UpgradeSkill>();
+        Assert.Equal(1, hero.SpentSkillPoints[9]);
+        Assert.Equal((700, 700), (user.Data.Gold, lt.UserData.Gold));
+
+        // Reset, paid in gold: the first reset costs what its label shows.
+        Assert.Equal("500", lt.SkillsController.ResetSkillsWithGoldLabel.text);
         Jobs.Tap<Button_Skills_ResetSkills>();
         Jobs.Tap(lt.InformationScreenController.ButtonLeft);
         Assert.Equal(1, hero.SpentSkillPoints[hero.CharacterId]);
         Assert.Equal(2, hero.UnspentSkillPoints);
         Assert.Equal(2, lt.Heroes[hero.CharacterId].UnspentSkillPoints);
-        Assert.Equal(1000, lt.UserData.Gold);
+        Assert.Equal((200, 200), (user.Data.Gold, lt.UserData.Gold));
     }
 
     [Fact]

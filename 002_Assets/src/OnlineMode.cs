@@ -389,7 +389,7 @@ public class OnlineMode : GameMode
         }
 
         else if (paymentType == PaymentTypes.Gold && _lt.UserData.Gold <
-                 hero.SkillResetCount*_lt.GameServerConstants.HeroSkillResetCostGold)
+                 (hero.SkillResetCount + 1)*_lt.GameServerConstants.HeroSkillResetCostGold)
         {
             LatestError = ErrorCode.NotEnoughFunds.ToString();
            

@@ -5,6 +5,7 @@ using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.CharacterData;
 using LegendaryLibrary.Models.General.ItemData;
+using LegendaryLibrary.Models.General.SkillData;
 using LegendaryLibrary.Photon.Operations;
 
 namespace LegendaryServer
@@ -12,20 +13,29 @@ namespace LegendaryServer
     public sealed partial class GameServer
     {
         /// <summary>
-        /// The price of a skill is not in the data the server reads, so the gold stays as it is.
+        /// Costs the skill's LearnSkillGoldPrice to learn and that times UpgradeSkillGoldMultiplier
+        /// to upgrade, the price the skills window shows and checks.
         /// </summary>
-        private static void UseSkillPoint(Call c)
+        private void UseSkillPoint(Call c)
         {
             var hero = c.Hero(ParameterCode.DataTypeHeroCharacterId);
-            if (hero == null) return;
+            var character = hero == null ? null : CharacterOf(c, hero.CharacterId);
+            if (character == null) return;
             if (hero.UnspentSkillPoints <= 0)
             {
                 c.Refuse(ErrorCode.NoUnspentSkillPoints);
                 return;
             }
             var skillId = c.Int(ParameterCode.HeroSkillId);
+            Skill skill;
+            if (!character.CharacterSkills.TryGetValue(skillId, out skill))
+            {
+                c.Refuse(ErrorCode.SkillDoesNotBelongToHero);
+                return;
+            }
             int spent;
             hero.SpentSkillPoints.TryGetValue(skillId, out spent);
+            if (!c.Pay((int)(skill.LearnSkillGoldPrice * (spent != 0 ? Data.Settings.GameServerConstants.UpgradeSkillGoldMultiplier : 1)), 0)) return;
             hero.SpentSkillPoints[skillId] = spent + 1;
             hero.UnspentSkillPoints--;
             c.Set(LocalParameterCode.CharacterId, hero.CharacterId);
@@ -34,8 +44,8 @@ namespace LegendaryServer
         }
 
         /// <summary>
-        /// Costs HeroSkillResetCostCrystal crystals, or the reset count times HeroSkillResetCostGold
-        /// gold; then, as the client does, one point stays on the hero's own id.
+        /// Costs HeroSkillResetCostCrystal crystals, or the reset count plus one times HeroSkillResetCostGold
+        /// gold, as the skills window shows it; then, as the client does, one point stays on the hero's own id.
         /// </summary>
         private void ResetHeroSkills(Call c)
         {
@@ -44,7 +54,7 @@ namespace LegendaryServer
             var constants = Constants(c);
             var hero = constants == null ? null : c.Hero(ParameterCode.DataTypeHeroCharacterId);
             if (hero == null) return;
-            if (paymentType == PaymentTypes.Crystal ? !c.Pay(0, constants.HeroSkillResetCostCrystal) : !c.Pay(hero.SkillResetCount * constants.HeroSkillResetCostGold, 0))
+            if (paymentType == PaymentTypes.Crystal ? !c.Pay(0, constants.HeroSkillResetCostCrystal) : !c.Pay((hero.SkillResetCount + 1) * constants.HeroSkillResetCostGold, 0))
                 return;
             hero.SpentSkillPoints.Clear();
             hero.SpentSkillPoints.Add(hero.CharacterId, 1);

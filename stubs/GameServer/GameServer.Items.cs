@@ -315,6 +315,9 @@ namespace LegendaryServer
             c.Set(LocalParameterCode.Crystal, c.Data.Crystal);
         }
 
+        /// <summary>The energy that a wheel's energy prize fills up to, as the wheel's window caps it (WoFController.MaxEnergy).</summary>
+        private const int WheelMaxEnergy = 100;
+
         /// <summary>
         /// Pays as the client does (the daily spin, then a free spin, then WoFSpinFee crystals),
         /// lands on one of the game's wheel prizes at random and gives it.
@@ -346,7 +349,7 @@ namespace LegendaryServer
                 case WoFPrizeTypes.Spin: data.WoFFreeSpins += prize.Amount; break;
                 case WoFPrizeTypes.Currency: data.Gold += prize.Amount; break;
                 case WoFPrizeTypes.PremiumCurrency: data.Crystal += prize.Amount; break;
-                case WoFPrizeTypes.Energy: data.Energy += prize.Amount; break;
+                case WoFPrizeTypes.Energy: if (data.Energy < WheelMaxEnergy) data.Energy = Math.Min(WheelMaxEnergy, data.Energy + prize.Amount); break;
                 case WoFPrizeTypes.Gem: AddGems(data.UpgradeGemSlot, UpgradeGemTypes.Tier1, prize.Amount); break;
             }
             var result = new ByteStream();

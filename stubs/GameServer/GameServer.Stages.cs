@@ -115,7 +115,9 @@ namespace LegendaryServer
         /// A won stage gives each surviving hero the stage's BaseExperienceReward and one item, at
         /// random, of a party hero and of a type the stage drops (held waiting when its hero has no
         /// free slot); the reported score and completed tasks are kept, and the progress moves on
-        /// as the client moves it. Gold and coins have no rule in the game's data, so none are given.
+        /// as the client moves it. The gold is the stage's maximum (MapMaximumGoldRewardForStage times
+        /// GlobalGoldRewardCoeff) in the share that the score makes of the map's maximum; the client
+        /// shows the new total less the old. Coins have no rule in the game's data, so none are given.
         /// </summary>
         private void EndStage(Call c)
         {
@@ -157,6 +159,8 @@ namespace LegendaryServer
             // maximum that the party's survivors make, the rule the client's offline mode keeps too.
             var score = Data.Settings.GameServerConstants.MapMaximumAchievableScore * survived.Length / Math.Max(1, user.Heroes.Values.Count(hero => hero.IsOnParty));
             KeepScore(data, user.PlayingMapId, user.PlayingMapMode, score);
+            var constants = Data.Settings.GameServerConstants;
+            data.Gold += (int)(constants.MapMaximumGoldRewardForStage * constants.GlobalGoldRewardCoeff * score / Math.Max(1, constants.MapMaximumAchievableScore));
             var tasks = c.Get(ParameterCode.CompletedTaskIndexes) as byte[];
             if (tasks != null)
             {
