@@ -47,6 +47,7 @@ public static partial class Program
         EngineHost.ResourcesFolder = Path.Combine(AssetsFolder, "Resources");
         EngineHost.SceneLoader = LoadLevel;
         StartServer(fileServerFolder);
+        ListProducts(fileServerFolder);
         ServeFileServer();
         RegisterPrefabs();
         BuildBootScene(fileServerFolder);
@@ -79,6 +80,15 @@ public static partial class Program
             StartingHeroes = LegendaryLibrary.Models.Documents.User.Hero.DeserializeDictionary(new ByteStream(File.ReadAllBytes(Path.Combine(AssetsFolder, "Resources", "Heroes.bytes")), true)), // the client's own new-device party
             PromoCodes = { { "WELCOME", new LegendaryLibrary.Models.General.SocialData.Gift { GiftType = LegendaryLibrary.Models.General.SocialData.GiftTypes.Gold, Amount = 500 } } }, // the host's promo code
         });
+    }
+
+    // The Google Play store's listing, which the billing stand-in answers from: each of the game settings' premium products under
+    // its Google key, at its price in euros.
+    static void ListProducts(string fileServerFolder)
+    {
+        var settings = new GameSettings(new ByteStream(File.ReadAllBytes(Path.Combine(fileServerFolder, "legendary_" + Environment, "1", "gamesettings.bytes")), true));
+        foreach (var product in settings.PremiumProducts.Values)
+            GoogleIAB.StandInAddSku(new GoogleSkuInfo { productId = product.ItemKeyGoogle, price = "\u20ac" + product.PriceInEUR.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), priceAmountMicros = (long)Math.Round(product.PriceInEUR * 1000000d), priceCurrencyCode = "EUR" });
     }
 
     // The boot scene: environment, asset bundles, and the loader with its loading panel, tracking items and versioning windows.

@@ -201,14 +201,16 @@ public class GearTests
         {
             GiveHero(u, CharacterTypes.Gladiator);
             u.Data.Crystal = 7;
-            // The billing service lists the game's products.
-            foreach (var product in StoreItemInfo.DeserializePremiumProductItemsDictionary(ServerHost.Users.Data.Settings.PremiumProducts).Values)
-                GoogleIAB.StandInAddSku(new GoogleSkuInfo { productId = product.SkusId, price = "$1.99", priceAmountMicros = 1990000, priceCurrencyCode = "USD" });
         });
         var lt = LegendaryTeam.Instance;
         Assert.IsType<AndroidPayment>(lt.Payment); // the Android build's payment
         OpenStore(lt);
         Assert.True(EngineHost.RunUntil(() => Jobs.Find<Button_Store_BuyItem>() != null && Jobs.Find<Button_Store_BuyItem>().gameObject.activeInHierarchy, 100));
+        // Each row shows its product as the store lists it (the start lists the game's products at their prices in euros).
+        var rows = lt.StoreController.GetComponentsInChildren<Button_Store_BuyItem>();
+        Assert.NotEmpty(rows);
+        foreach (var row in rows)
+            Assert.Contains("\u20ac" + ServerHost.Users.Data.Settings.PremiumProducts[row.PremiumProductType].PriceInEUR.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), row.LabelPrice.text);
 
         Jobs.Tap<Button_Store_BuyItem>();
         EngineHost.Run(60);

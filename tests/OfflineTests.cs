@@ -57,7 +57,7 @@ public class OfflineTests : IDisposable
 
     /// <summary>
     /// Offline, the user takes stage 1 from the map and wins its fight (a new best score), goes back to the main menu and online
-    /// by its button; the server then holds the best score.
+    /// by its button; the server then holds the best score and the stage as its furthest.
     /// </summary>
     [Fact]
     public void StageWonOfflineReachesTheServerOnceOnline()
@@ -81,6 +81,7 @@ public class OfflineTests : IDisposable
         Jobs.Tap(lt.CommonUIController.ButtonGoOnline.GetComponent<Button_Game_GoOnline>());
         Assert.True(EngineHost.RunUntil(() => user.Data.StageScores.ContainsKey(1), 600));
         Assert.Equal(best, user.Data.StageScores[1][MapModes.Normal]);
+        Assert.Equal((1, 1), (user.Data.MaxAchievedMapId, lt.UserData.MaxAchievedMapId)); // the stage won offline is the server's furthest too
         Assert.True(lt.Game is OnlineMode);
         Assert.True(EngineHost.RunUntil(() => lt.OfflineChanges.Count == 0, 200));
     }

@@ -53,9 +53,10 @@ namespace LegendaryServer
         }
 
         /// <summary>
-        /// Achievement progress and new stage records made while offline are kept as reported.
+        /// Achievement progress and new stage records made while offline are kept as reported; a
+        /// stage's new record is a stage won, which moves the furthest stage on as a won stage does.
         /// </summary>
-        private static void SyncOfflineChanges(Call c)
+        private void SyncOfflineChanges(Call c)
         {
             foreach (var change in OfflineChange.DeserializeList(new ByteStream((byte[])c.Get(ParameterCode.OfflineChanges))))
             {
@@ -63,8 +64,11 @@ namespace LegendaryServer
                 if (achievement != null)
                     c.Data.AchievementProgress[achievement.AchievementId] = achievement.AchievementProgress;
                 var record = change as OfflineMapNewRecordChange;
-                if (record != null)
+                if (record != null && Constants(c) != null)
+                {
                     KeepScore(c.Data, record.MapId, record.MapMode, record.Score);
+                    MoveProgress(c.Data, record.MapId, record.MapMode);
+                }
             }
         }
 

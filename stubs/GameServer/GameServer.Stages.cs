@@ -42,6 +42,19 @@ namespace LegendaryServer
             if (!scores.TryGetValue(mode, out best) || score > best) scores[mode] = score;
         }
 
+        /// <summary>A won stage moves the furthest stage on as the client moves it: the next one of the mode, or past a mode's last to the next mode's first.</summary>
+        private void MoveProgress(UserData data, int mapId, MapModes mode)
+        {
+            if (data.MaxAchievedMapMode != mode || data.MaxAchievedMapId >= mapId) return;
+            if (mapId % Data.Settings.GameServerConstants.MapMaximumNumberOfMaps == 0)
+            {
+                data.MaxAchievedMapId = 0;
+                if (data.MaxAchievedMapMode != MapModes.Inferno) data.MaxAchievedMapMode++;
+            }
+            else if (data.MaxAchievedMapId == mapId - 1)
+                data.MaxAchievedMapId++;
+        }
+
         private static byte[] EmptyRewardBox(PlayModes playMode)
         {
             var bs = new ByteStream();
@@ -168,16 +181,7 @@ namespace LegendaryServer
                 if (!data.CompletedStageTaskIndexes.TryGetValue(stageKey, out done)) data.CompletedStageTaskIndexes[stageKey] = done = new List<byte>();
                 done.AddRange(tasks.Where(t => !done.Contains(t)));
             }
-            if (data.MaxAchievedMapMode == user.PlayingMapMode && data.MaxAchievedMapId < user.PlayingMapId)
-            {
-                if (user.PlayingMapId % Data.Settings.GameServerConstants.MapMaximumNumberOfMaps == 0)
-                {
-                    data.MaxAchievedMapId = 0;
-                    if (data.MaxAchievedMapMode != MapModes.Inferno) data.MaxAchievedMapMode++;
-                }
-                else if (data.MaxAchievedMapId == user.PlayingMapId - 1)
-                    data.MaxAchievedMapId++;
-            }
+            MoveProgress(data, user.PlayingMapId, user.PlayingMapMode);
 
             c.Set(LocalParameterCode.CoinEarned, 0);
             c.Set(LocalParameterCode.CalculatedScore, score);

@@ -1,4 +1,4 @@
-// Stand-in for Prime31's Google Play in-app billing plug-in (GoogleIAB, GoogleIABManager): billing answers unpaid unless a test's own call sets a purchase.
+// Stand-in for Prime31's Google Play in-app billing plug-in (GoogleIAB, GoogleIABManager): it lists the products the host gives; billing answers unpaid unless a test's own call sets a purchase.
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -43,9 +43,10 @@ public static class GoogleIABManager
 }
 
 /// <summary>
-/// The store knows only the products (StandInAddSku) and payments (StandInSetPurchase) a test
-/// gave it. Buying anything else is cancelled by the user (response 1); a product a test set as
-/// paid comes back awaiting verification, is owned until consumed, and is paid only once.
+/// The store knows only the products the host listed (StandInAddSku) and the payments
+/// (StandInSetPurchase) a test gave it. Buying anything else is cancelled by the user (response 1);
+/// a product a test set as paid comes back awaiting verification, is owned until consumed, and is
+/// paid only once.
 /// </summary>
 public static class GoogleIAB
 {
@@ -57,7 +58,7 @@ public static class GoogleIAB
 
     public static bool AutoVerifySignatures { get; private set; }
 
-    /// <summary>A test's own call: the store lists this product.</summary>
+    /// <summary>The host's call (the start lists the game's products): the store lists this product, with its details.</summary>
     public static void StandInAddSku(GoogleSkuInfo sku)
     {
         Skus[sku.productId] = sku;
