@@ -62,8 +62,12 @@ public static partial class Program
             || GameLoader.Instance == null && !lt.LoadingController.IsLoadingPanelOpened && lt.CurrentWindow == LegendaryTeamWindows.MainMenu && lt.MainMenuController.gameObject.activeInHierarchy;
     }
 
+    /// <summary>The server's accounts, kept across starts in the data folder's server folder: a start on the same data folder finds them.</summary>
+    public static string AccountsFile { get { return Path.Combine(EngineHost.DataFolder, "server", "accounts.bytes"); } }
+
     // The master server at the urladresses data file's address, the game server beside it; both read the data files as the
-    // client does. The servers outlive the program: a start finds them running if an earlier start on this machine left them so.
+    // client does. The servers outlive the program: a start finds them running if an earlier start in this process left them
+    // so, and a start on the same data folder finds the accounts that an earlier one kept.
     static void StartServer(string fileServerFolder)
     {
         if (ServerHost.Running) return;
@@ -79,7 +83,7 @@ public static partial class Program
             Achievements = LegendaryLibrary.Models.General.AchievementsData.BaseAchievement.DeserializeDictionary(read("achievements")),
             StartingHeroes = LegendaryLibrary.Models.Documents.User.Hero.DeserializeDictionary(new ByteStream(File.ReadAllBytes(Path.Combine(AssetsFolder, "Resources", "Heroes.bytes")), true)), // the client's own new-device party
             PromoCodes = { { "WELCOME", new LegendaryLibrary.Models.General.SocialData.Gift { GiftType = LegendaryLibrary.Models.General.SocialData.GiftTypes.Gold, Amount = 500 } } }, // the host's promo code
-        });
+        }, AccountsFile);
     }
 
     // The Google Play store's listing, which the billing stand-in answers from: each of the game settings' premium products under

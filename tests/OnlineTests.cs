@@ -1,5 +1,8 @@
+using System.IO;
 using Assets.Scripts.GUI.MainMenu;
 using Assets.Scripts.GUI.Window;
+using LegendaryLibrary;
+using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
 using LegendaryServer;
 using UnityEngine;
@@ -29,10 +32,22 @@ public class OnlineTests
     [Fact]
     public void LogInByTheForm_ReachesTheMainMenu()
     {
-        var user = Jobs.LogIn("aria");
+        // With the heroes a new account has (the client's shipped party), as the main menu's account cache needs a hero.
+        var user = Jobs.LogIn("aria", u => u.Heroes = Hero.DeserializeDictionary(new ByteStream(File.ReadAllBytes(Path.Combine(Program.AssetsFolder, "Resources", "Heroes.bytes")), true)));
         Assert.Equal(user.Id, LT.LoginId);
         Assert.Equal(user.Id, LT.UserData.UserId);
         Assert.Equal(LegendaryTeamWindows.MainMenu, LT.CurrentWindow);
+
+        // Started again as a new process on the same data folder (its server holding only the accounts it kept): the
+        // device logs in with its saved log-in (saved once the main menu has shown for 2 s).
+        EngineHost.Run(400);
+        Assert.True(PlayerPrefs.HasKey("accesstoken.json"));
+        ServerHost.Stop();
+        Jobs.StartAgain();
+        Assert.NotSame(user, ServerHost.Users.Find(user.Id));
+        Assert.True(EngineHost.RunUntil(() => LT.IsUserDataEventListenedSuccessfully && LT.CurrentWindow == LegendaryTeamWindows.MainMenu, 600));
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning));
+        Assert.Equal((user.Id, "aria"), (LT.UserData.UserId, LT.UserData.Name));
     }
 
     [Fact]

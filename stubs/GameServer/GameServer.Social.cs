@@ -20,7 +20,7 @@ namespace LegendaryServer
 {
     public sealed partial class GameServer
     {
-        private readonly Dictionary<string, GuildProfile> _guilds = new Dictionary<string, GuildProfile>();
+        private Dictionary<string, GuildProfile> _guilds { get { return _users.Guilds; } }
 
         private void UserInfo(Call c)
         {

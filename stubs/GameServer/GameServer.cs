@@ -142,6 +142,7 @@ namespace LegendaryServer
             }
             peer.SendOperationResponse(c.Response);
             foreach (var send in c.Later) send();
+            _users.Save();
         }
 
         private void Dispatch(OperationCode code, Call c)

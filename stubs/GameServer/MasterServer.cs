@@ -74,6 +74,7 @@ namespace LegendaryServer
                     break;
             }
             peer.SendOperationResponse(response);
+            _users.Save();
         }
 
         private static string Text(Dictionary<byte, object> parameters, object key)

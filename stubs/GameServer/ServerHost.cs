@@ -34,7 +34,8 @@ namespace LegendaryServer
     /// <summary>
     /// The entry point for the host and the tests: Start registers the master server at
     /// masterAddress and the game server at gameAddress with the Photon stand-in (the master hands
-    /// gameAddress out to clients as the game server address), and opens the chat hub.
+    /// gameAddress out to clients as the game server address), and opens the chat hub; given a
+    /// file, the accounts kept there are read and kept there again.
     /// </summary>
     public static class ServerHost
     {
@@ -44,12 +45,13 @@ namespace LegendaryServer
         private static string _masterAddress;
         private static string _gameAddress;
 
-        public static void Start(string masterAddress, string gameAddress, GameData data = null)
+        /// <param name="accountsFile">Where the accounts are kept across starts (none: in memory only).</param>
+        public static void Start(string masterAddress, string gameAddress, GameData data = null, string accountsFile = null)
         {
             Stop();
             _masterAddress = masterAddress;
             _gameAddress = gameAddress;
-            Users = new UserStore(data ?? new GameData());
+            Users = new UserStore(data ?? new GameData(), accountsFile);
             Master = new MasterServer(Users, gameAddress);
             Game = new GameServer(Users);
             PhotonServerRegistry.Register(masterAddress, Master);

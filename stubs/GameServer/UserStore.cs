@@ -1,9 +1,11 @@
-// Stand-in for the game's server: the users it keeps in memory, each with the UserData, heroes and map progress documents of 001.
+// Stand-in for the game's server: the users it keeps in memory (and, given a file, across starts), each with the UserData, heroes and map progress documents of 001.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using ExitGames.Client.Photon;
 using LegendaryLibrary;
+using LegendaryLibrary.Models.Documents.Guild;
 using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.Activity;
@@ -63,17 +65,103 @@ namespace LegendaryServer
     /// <summary>
     /// All users by id. A new user starts with an empty UserData (built by reading an empty
     /// stream, which leaves every collection empty), full energy and one step of inventory slots
-    /// when the game constants are known.
+    /// when the game constants are known. Given a file, the store outlives the process as a
+    /// server outlives its clients: it reads the accounts and guilds kept there and keeps them
+    /// there again after each request (Save).
     /// </summary>
     public sealed class UserStore
     {
         public readonly Dictionary<string, ServerUser> ById = new Dictionary<string, ServerUser>();
+        public readonly Dictionary<string, GuildProfile> Guilds = new Dictionary<string, GuildProfile>();
         public readonly GameData Data;
+        private readonly string _file;
         private int _lastId;
 
-        public UserStore(GameData data)
+        public UserStore(GameData data, string file = null)
         {
             Data = data;
+            _file = file;
+            if (file != null && File.Exists(file)) Load();
+        }
+
+        /// <summary>
+        /// Keeps every account (its documents, log-in, mail, activities, gifts, used promo codes and
+        /// waiting item) and every guild in the file, each document as its length and its bytes.
+        /// </summary>
+        public void Save()
+        {
+            if (_file == null) return;
+            Directory.CreateDirectory(Path.GetDirectoryName(_file));
+            using (var writer = new BinaryWriter(File.Create(_file + ".new")))
+            {
+                writer.Write(ById.Count);
+                foreach (var user in ById.Values)
+                {
+                    Write(writer, user.Data.Serialize());
+                    Write(writer, Hero.SerializeDictionary(user.Heroes));
+                    Write(writer, user.MapProgress.Serialize());
+                    foreach (var text in new[] { user.Password, user.Email, user.DeviceId, user.SocialAccessToken, user.AccessToken })
+                    {
+                        writer.Write(text != null);
+                        if (text != null) writer.Write(text);
+                    }
+                    writer.Write(user.Mails.Count);
+                    foreach (var mail in user.Mails) Write(writer, mail.Serialize());
+                    Write(writer, ActivityFeedItem.SerializeList(user.Activities));
+                    writer.Write(user.Gifts.Count);
+                    foreach (var gift in user.Gifts) Write(writer, gift.Serialize());
+                    Write(writer, ByteStream.SerializeStringList(user.UsedPromoCodes.ToList()));
+                    writer.Write(user.WaitingItemId);
+                }
+                writer.Write(Guilds.Count);
+                foreach (var guild in Guilds.Values) Write(writer, guild.Serialize());
+            }
+            File.Move(_file + ".new", _file, true);
+        }
+
+        private void Load()
+        {
+            using (var reader = new BinaryReader(File.OpenRead(_file)))
+            {
+                for (var count = reader.ReadInt32(); count > 0; count--)
+                {
+                    var user = new ServerUser
+                    {
+                        Data = new UserData(Read(reader)),
+                        Heroes = Hero.DeserializeDictionary(Read(reader)),
+                        MapProgress = new MapProgress(Read(reader))
+                    };
+                    var texts = Enumerable.Range(0, 5).Select(i => reader.ReadBoolean() ? reader.ReadString() : null).ToArray();
+                    user.Password = texts[0];
+                    user.Email = texts[1];
+                    user.DeviceId = texts[2];
+                    user.SocialAccessToken = texts[3];
+                    user.AccessToken = texts[4];
+                    for (var mails = reader.ReadInt32(); mails > 0; mails--) user.Mails.Add(new Mail(Read(reader)));
+                    user.Activities = ActivityFeedItem.DeserializeList(Read(reader));
+                    for (var gifts = reader.ReadInt32(); gifts > 0; gifts--) user.Gifts.Add(new LegendaryLibrary.Models.General.RewardData.Reward(Read(reader)));
+                    user.UsedPromoCodes = new HashSet<string>(ByteStream.DeserializeStringList(Read(reader)));
+                    user.WaitingItemId = reader.ReadInt32();
+                    ById[user.Id] = user;
+                    _lastId = Math.Max(_lastId, int.Parse(user.Id));
+                }
+                for (var count = reader.ReadInt32(); count > 0; count--)
+                {
+                    var guild = new GuildProfile(Read(reader));
+                    Guilds[guild.GuildID] = guild;
+                }
+            }
+        }
+
+        private static void Write(BinaryWriter writer, byte[] document)
+        {
+            writer.Write(document.Length);
+            writer.Write(document);
+        }
+
+        private static ByteStream Read(BinaryReader reader)
+        {
+            return new ByteStream(reader.ReadBytes(reader.ReadInt32()));
         }
 
         public ServerUser Find(string userId)
