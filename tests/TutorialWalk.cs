@@ -59,8 +59,9 @@ static class TutorialWalk
         Jobs.Tap(tutorial.TargetObjectTransform);
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.MainMenuDailyRewards));
         Assert.NotNull(tutorial.TargetObjectTransform.GetComponent<Button_DailyReward_Collect>());
+        var goldBefore = user.Data.Gold; // the stages' gold
         Jobs.Tap(tutorial.TargetObjectTransform);
-        Assert.Equal(100, user.Data.Gold);
+        Assert.Equal(goldBefore + 100, user.Data.Gold);
 
         // The consul: a text, the pointer at its button, a text, another hero (one the party lacks) brought to the middle, a
         // text, the pointer at it, its information window, the recruit button; a text, back to the main menu.
@@ -97,7 +98,7 @@ static class TutorialWalk
     public static void AchievementsBossAndShop(ServerUser user)
     {
         Assert.Equal((byte)TutorialSteps.CollectAchievementRewards, user.Data.CurrentTutorialStep);
-        // The stand-in pays no gold for a stage (the data has no rule for it): the gold a player has by the armory's lesson.
+        // The gold a player has by the armory's lesson (the stages' gold, which a lost fight or a fallen hero makes less).
         user.Data.Gold = Math.Max(user.Data.Gold, 400);
         var lt = StartAgain(user);
         var tutorial = lt.TutorialController;
