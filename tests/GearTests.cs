@@ -256,6 +256,7 @@ public class GearTests
         {
             GiveHero(u, CharacterTypes.Gladiator);
             u.Data.WoFDailySpin = 1;
+            u.Data.Energy = 98; // near the wheel's energy cap (100)
         });
         var lt = LegendaryTeam.Instance;
         var wheel = lt.MainMenuController.WoFController;
@@ -274,10 +275,12 @@ public class GearTests
         Assert.Equal(0, lt.UserData.WoFDailySpin);
         Assert.Equal(user.Data.WoFWheelPos, lt.UserData.WoFWheelPos);
 
-        // Once the wheel stops, the prize is shown and counted.
+        // Once the wheel stops, the prize is shown and counted; an energy prize fills up to the wheel's cap on both sides
+        // (the client's share waits for the claim's animation).
         Assert.True(EngineHost.RunUntil(() => wheel.RewardWindow.gameObject.activeSelf, 900));
         Assert.Equal(user.Data.Gold, lt.UserData.Gold);
         Assert.Equal(user.Data.Crystal, lt.UserData.Crystal);
+        Assert.Equal(user.Data.Energy, lt.UserData.Energy + lt.CommonUIController.EnergyToBeIncreased);
     }
 
     [Fact]
