@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Assets.Scripts.GUI.MainMenu;
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary;
@@ -33,7 +34,11 @@ public class OnlineTests
     public void LogInByTheForm_ReachesTheMainMenu()
     {
         // With the heroes a new account has (the client's shipped party), as the main menu's account cache needs a hero.
-        var user = Jobs.LogIn("aria", u => u.Heroes = Hero.DeserializeDictionary(new ByteStream(File.ReadAllBytes(Path.Combine(Program.AssetsFolder, "Resources", "Heroes.bytes")), true)));
+        var user = Jobs.LogIn("aria", u =>
+        {
+            u.Heroes = Hero.DeserializeDictionary(new ByteStream(File.ReadAllBytes(Path.Combine(Program.AssetsFolder, "Resources", "Heroes.bytes")), true));
+            u.Data.Gold = 123;
+        });
         Assert.Equal(user.Id, LT.LoginId);
         Assert.Equal(user.Id, LT.UserData.UserId);
         Assert.Equal(LegendaryTeamWindows.MainMenu, LT.CurrentWindow);
@@ -47,7 +52,8 @@ public class OnlineTests
         Assert.NotSame(user, ServerHost.Users.Find(user.Id));
         Assert.True(EngineHost.RunUntil(() => LT.IsUserDataEventListenedSuccessfully && LT.CurrentWindow == LegendaryTeamWindows.MainMenu, 600));
         Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning));
-        Assert.Equal((user.Id, "aria"), (LT.UserData.UserId, LT.UserData.Name));
+        Assert.Equal((user.Id, "aria", 123), (LT.UserData.UserId, LT.UserData.Name, LT.UserData.Gold));
+        Assert.Equal(user.Heroes.Values.Where(hero => hero.IsOnParty).Select(hero => hero.CharacterId), LT.HeroesOnParty.Select(hero => hero.CharacterId).OrderBy(id => id));
     }
 
     [Fact]
