@@ -37,6 +37,7 @@ public static partial class Program
         // The priest's heal panel follows the hero it is opened on: none until then.
         UnityEngine.Object.Destroy(game.HealAvatarPanel.CurrentCharacterBehaviour.gameObject);
         game.HealAvatarPanel.CurrentCharacterBehaviour = null;
+        game.HealAvatarPanel.HealAvatarTransform.gameObject.SetActive(false); // shut until a priest's drag opens it
         // Survival's enemies table is made as the fight's window first opens, past the data's loading.
         lt.EternalController.transform.parent = game.transform;
         lt.EternalController.gameObject.SetActive(true);
@@ -90,13 +91,14 @@ public static partial class Program
     // Spine skeletons; the throwables, the skill effects; the layers of the two teams.
     static partial void RegisterCombatPrefabs()
     {
-        EngineHost.SetLayerName(8, "MyTeam");
-        EngineHost.SetLayerName(9, "OtherTeam");
+        EngineHost.SetLayerName(9, "MyTeam");
+        EngineHost.SetLayerName(10, "OtherTeam");
         var skeleton = new SkeletonDataAsset { skeletonJSON = Resources.Load<TextAsset>("Skeletons/Character") };
         Character<GladiatorBehaviour>("Characters/Gladiator", 1, skeleton, (typeof(GladiatorAxeString), 1), (typeof(GladiatorBattleCry), 9));
         Character<HunterBehaviour>("Characters/Hunter", 2, skeleton, (typeof(HunterPiercingArrow), 2), (typeof(HunterFocus), 10));
         Character<PaladinBehaviour>("Characters/Paladin", 3, skeleton, (typeof(PaladinDivineShield), 3), (typeof(PaladinHolyRoar), 11));
-        Character<PriestBehaviour>("Characters/Priest", 4, skeleton, (typeof(PriestHealTarget), 4), (typeof(PriestGroupHeal), 12));
+        var priest = Character<PriestBehaviour>("Characters/Priest", 4, skeleton, (typeof(PriestHealTarget), 4), (typeof(PriestGroupHeal), 12));
+        priest.IsHealer = priest.IsThrower = true; // it heals the heroes (its drag aims at them) from its range
         // The five bandits again on each continent, each enemy id of the data a prefab of its own (its pool is kept by its id).
         for (var continent = 0; continent < 5; continent++)
         {
@@ -135,6 +137,7 @@ public static partial class Program
         var character = prefab.AddComponent<T>();
         character.CharacterId = id;
         character.IsAI = path.StartsWith("Enemies/");
+        if (character.IsAI) prefab.layer = 10; // OtherTeam, where the heroes aim
         Fill(character, 2);
         foreach (var skill in skills) ((LegendarySkill)Wire(prefab.AddComponent(skill.skill))).SkillId = skill.skillId;
         character.SpineAnimation.skeletonDataAsset = skeleton;

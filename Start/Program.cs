@@ -182,6 +182,8 @@ public static partial class Program
         lt.gameObject.AddComponent<PhotonMasterClient>();
         lt.Camera = Node("UI Root", _level).AddComponent<Camera>();
         lt.Camera.tag = "MainCamera";
+        lt.Camera.orthographic = true;
+        lt.Camera.orthographicSize = 1;
         lt.Camera.gameObject.AddComponent<UICamera>();
         foreach (var type in new[] { typeof(Assets.Scripts.ConnectionHelper.ConnectionHelper), typeof(WindowController), typeof(PanAnimation), typeof(PanRating), typeof(RandomNumberGenerator) })
             Part(type);
