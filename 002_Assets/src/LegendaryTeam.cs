@@ -1801,7 +1801,7 @@ public class LegendaryTeam : MonoBehaviour
                 v.Character = Characters[v.CharacterId].Character;
                 LegendaryTeamUtils.CalculateFinalStats(v, false, null);
 
-                if (v.IsOnParty && v.Character.CharacterType == CharacterTypes.UserCharacter)
+                if (v.IsOnParty && v.Character.CharacterType == CharacterTypes.Gladiator)
                 {
                     HeroesOnParty.Add(v);
                 }

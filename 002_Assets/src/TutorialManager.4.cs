@@ -115,8 +115,8 @@ public partial class TutorialManager : MonoBehaviour
 
                     // The tutorial battle always uses stage 1 on the first difficulty, played
                     // offline with the player as the first team.
-                    LT.MapController.SelectedStageId25 = 1;
                     LT.MapController.SelectedStageDifficulty = MapModes.Mode1;
+                    LT.MapController.SelectedStageId25 = 1;
 
                     LT.GameController.AmIFirstTeam = true;
                     LT.ForcedWindow = LegendaryTeamWindows.None;
@@ -212,7 +212,7 @@ public partial class TutorialManager : MonoBehaviour
                     // The priest is registered as a level 1 party hero, added without duplicates
                     // to the party, the hero map, the team and the on-screen lists, and then
                     // walked in from the right border.
-                    CharacterBehaviour priest = LT.Characters[(byte)CharacterData.CharacterTypes.Heal];
+                    CharacterBehaviour priest = LT.Characters[(byte)CharacterData.CharacterTypes.Priest];
                     var heroInfos = new Hero(priest.Character, priest.Character.Name)
                                     {
                                         Character = priest.Character,
@@ -256,7 +256,7 @@ public partial class TutorialManager : MonoBehaviour
                 }
             case 10:
                 {
-                    LT.Characters[(byte)CharacterData.CharacterTypes.Heal].CanMove = false;
+                    LT.Characters[(byte)CharacterData.CharacterTypes.Priest].CanMove = false;
                     TutorialInstructions.Initialize(Loc.Tutorial_RescuePriest_5, TutorialInstructionInstructors.Priest);
                     break;
                 }
@@ -272,7 +272,7 @@ public partial class TutorialManager : MonoBehaviour
                     LT.GameController.MoveBegin += RescuePriest_MoveBeginAttack;
                     LT.GameController.AttackBegin += RescuePriest_HealTargetSelected;
                     LT.GameController.AttackCompleted += RescuePriest_HealTargetCompleted;
-                    StartDragAnimation(LT.CharacterTransforms[(byte)CharacterData.CharacterTypes.Heal].position,
+                    StartDragAnimation(LT.CharacterTransforms[(byte)CharacterData.CharacterTypes.Priest].position,
                                        new Vector3(LT.CharacterTransforms[1].position.x, LT.CharacterTransforms[1].position.y * 0.5f), false);
                     break;
                 }
@@ -371,8 +371,9 @@ public partial class TutorialManager : MonoBehaviour
             case 21:
                 {
                     SetCursorToDefaultIcon();
-                    // Forces a jump past the remaining steps of this section.
-                    IncreaseTutorialStep();
+                    // Forces a jump past the remaining steps of this section; the next step starts at its
+                    // first point when the main menu opens after the registration starts the tutorial again.
+                    IncreaseTutorialStep(0);
                     break;
                 }
         }
@@ -425,10 +426,10 @@ public partial class TutorialManager : MonoBehaviour
         // Registration and authentication both run this same follow-up, so whichever event arrives
         // first unhooks both handlers. That keeps the 1.5x hit point boost, for example 40 to 60,
         // from being applied twice.
-        LT.Enemies[(byte) CharacterData.CharacterTypes.Swordman].BaseCharacterStats.HitPoints *= 1.5f;
+        LT.Enemies[(byte) CharacterData.CharacterTypes.Gladiator].BaseCharacterStats.HitPoints *= 1.5f;
 
-        LT.Characters[(byte)CharacterData.CharacterTypes.Swordman].CharacterLevel.gameObject.SetActive(false);
-        LT.Characters[(byte)CharacterData.CharacterTypes.Heal].CharacterLevel.gameObject.SetActive(false);
+        LT.Characters[(byte)CharacterData.CharacterTypes.Gladiator].CharacterLevel.gameObject.SetActive(false);
+        LT.Characters[(byte)CharacterData.CharacterTypes.Priest].CharacterLevel.gameObject.SetActive(false);
 
         ProceedToNextStep();
     }
@@ -443,10 +444,10 @@ public partial class TutorialManager : MonoBehaviour
 
         // Same as the authentication path. Both handlers are removed before the boost so a later
         // second event cannot multiply hit points by 1.5 again.
-        LT.Enemies[(byte)CharacterData.CharacterTypes.Swordman].BaseCharacterStats.HitPoints *= 1.5f;
+        LT.Enemies[(byte)CharacterData.CharacterTypes.Gladiator].BaseCharacterStats.HitPoints *= 1.5f;
 
-        LT.Characters[(byte)CharacterData.CharacterTypes.Swordman].CharacterLevel.gameObject.SetActive(false);
-        LT.Characters[(byte)CharacterData.CharacterTypes.Heal].CharacterLevel.gameObject.SetActive(false);
+        LT.Characters[(byte)CharacterData.CharacterTypes.Gladiator].CharacterLevel.gameObject.SetActive(false);
+        LT.Characters[(byte)CharacterData.CharacterTypes.Priest].CharacterLevel.gameObject.SetActive(false);
 
         ProceedToNextStep();
     }
@@ -553,7 +554,7 @@ public partial class TutorialManager : MonoBehaviour
     {
         // Only an attack ordered by the swordman ends this phase. Attacks from other characters
         // leave the hint and handlers in place.
-        if (characterBehaviour.Character.CharacterType != CharacterData.CharacterTypes.Swordman)
+        if (characterBehaviour.Character.CharacterType != CharacterData.CharacterTypes.Gladiator)
             return;
 
         LT.GameController.MoveBegin -= RescuePriest_MoveBeginAttack;
@@ -589,7 +590,7 @@ public partial class TutorialManager : MonoBehaviour
     {
         // Only the healer's action counts as the heal being performed. Other attacks during step
         // 12 are ignored.
-        if (characterBehaviour.Character.CharacterType != CharacterData.CharacterTypes.Heal)
+        if (characterBehaviour.Character.CharacterType != CharacterData.CharacterTypes.Priest)
             return;
 
         LT.GameController.MoveCompleted -= RescuePriest_MoveCompletedBeginAttack;
@@ -601,7 +602,7 @@ public partial class TutorialManager : MonoBehaviour
 
     private void RescuePriest_HealTargetCompleted(CharacterBehaviour characterBehaviour)
     {
-        if (characterBehaviour.Character.CharacterType != CharacterData.CharacterTypes.Heal)
+        if (characterBehaviour.Character.CharacterType != CharacterData.CharacterTypes.Priest)
             return;
 
         LT.GameController.AttackCompleted -= RescuePriest_HealTargetCompleted;
@@ -635,7 +636,7 @@ public partial class TutorialManager : MonoBehaviour
         // sets up the damage and attack handlers, and it needs to be in place when that attack
         // runs.
         ProceedToNextStep();
-        LT.Game.BeginAttack(LT.Characters[(byte) CharacterData.CharacterTypes.Heal],
+        LT.Game.BeginAttack(LT.Characters[(byte) CharacterData.CharacterTypes.Priest],
                             LT.Characters[1], false);
     }
 
@@ -643,7 +644,7 @@ public partial class TutorialManager : MonoBehaviour
     {
         // The enemy's attack only counts when it comes from the shaman. Hits from other characters
         // do not end step 15.
-        if(obj.Character.CharacterType != CharacterData.CharacterTypes.Shaman)
+        if(obj.Character.CharacterType != CharacterData.CharacterTypes.Commander)
             return;
 
         LT.GameController.AttackCompleted -= RescuePriest_EnemyAttackPriestCompleted;

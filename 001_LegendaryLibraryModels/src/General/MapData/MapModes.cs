@@ -21,7 +21,7 @@ namespace LegendaryLibrary.Models.General.MapData {
         Inferno = 14,
         Hardest = 15,
         Survival = 16,
-        Mode1 = 17,
+        Mode1 = Normal,
         none = None,
         Legend = Legendary,
         HardMode = Hard

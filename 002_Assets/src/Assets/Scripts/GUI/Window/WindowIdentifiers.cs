@@ -135,7 +135,6 @@ namespace Assets.Scripts.GUI.Window
         InsufficentGold,
         PlayerNotEnoughResourceToDo,
         PromoCodeWindow,
-        Registration,
         VaultItemComparison,
         VaultItemInfo,
         VaultUpgradeItemGems,
@@ -177,6 +176,8 @@ namespace Assets.Scripts.GUI.Window
         SelectUpgrade = VaultUpgradeItemInventory,
         Upgrade_ItemUpgrade = VaultItemUpgrade,
         // The chest's window, as the main menu's chest button opens it (the tutorial and the main menu wait for it by the other name).
-        YangsChestNew = MainMenuYangsChest
+        YangsChestNew = MainMenuYangsChest,
+        // The registration menu, as the tutorial's sign-up step opens it.
+        Registration = AuthorizationMenuRegisterationMenu
     }
 }
