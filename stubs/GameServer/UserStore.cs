@@ -97,10 +97,15 @@ namespace LegendaryServer
             return ById.Values.FirstOrDefault(u => u.SocialAccessToken != null && u.SocialAccessToken == accessToken);
         }
 
-        /// <summary>An account as a player makes one (registered or guest): a new user with the starting party (the shipped heroes on the party; the rest are recruited at the consul), its own copies.</summary>
+        /// <summary>
+        /// An account as a player makes one (registered or guest): a new user with the starting party (the shipped heroes on the
+        /// party; the rest are recruited at the consul), its own copies; its tutorial at the map lesson, past the first fight,
+        /// which a device plays (or skips) before it has an account and whose steps the client never sends.
+        /// </summary>
         public ServerUser CreateAccount(string name, PlatformTypes platformType)
         {
             var user = Create(name, platformType);
+            user.Data.CurrentTutorialStep = (byte)TutorialSteps.GiveBasicMapInfo;
             user.Heroes = Hero.DeserializeDictionary(new ByteStream(Hero.SerializeDictionary(Data.StartingHeroes.Where(hero => hero.Value.IsOnParty).ToDictionary(hero => hero.Key, hero => hero.Value))));
             return user;
         }
