@@ -1,5 +1,6 @@
-// The tutorial's later lessons, from the second war to the end, as a new account walks them (the job test in WindowsTests.cs
-// goes on into these); each lesson run from where the one before it leaves the program and the server.
+// The tutorial's first fight (before the device has an account) and its later lessons, from the second war to the end, as a
+// new account walks them (the job test in WindowsTests.cs goes on into these); each lesson run from where the one before it
+// leaves the program and the server.
 using System;
 using System.Linq;
 using Assets.Scripts.GUI.Window;
@@ -15,6 +16,80 @@ using Xunit;
 
 static class TutorialWalk
 {
+    /// <summary>
+    /// From the rescue lesson's first text (a new device, no account): the fight it enters, each order given by the drag or
+    /// the tap it points out, to the registration window it opens at its end.
+    /// </summary>
+    public static void FirstFight()
+    {
+        var lt = LegendaryTeam.Instance;
+        var tutorial = lt.TutorialController;
+        var text = tutorial.TutorialInstructions.TutorialText;
+        // A text read once written out: a tap on it asks for the next text or the lesson's next order.
+        Action<string> read = expected =>
+        {
+            Assert.True(EngineHost.RunUntil(() => text.text == expected && tutorial.TutorialInstructions.gameObject.activeInHierarchy, 2000));
+            EngineHost.Run(2);
+            Jobs.Tap(Jobs.Find<Button_Tutorial_FinishTextWrite>(), 200);
+        };
+
+        // Two texts, then the entering-fight sign; the fight on the first stage opens with the party the device has.
+        read(Loc.Tutorial_GiveFirstInformation_2);
+        read(Loc.Tutorial_RescuePriest_1);
+        Assert.True(tutorial.EnteringFightTransform.gameObject.activeInHierarchy);
+        Jobs.Tap<Button_Tutorial_EnterFight>();
+        Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.Game, 1000));
+        var game = lt.GameController;
+        var gladiator = lt.Characters[(int)CharacterTypes.Gladiator];
+        Assert.Equal(new[] { gladiator }, game.MyTeam);
+
+        // A text; the gladiator dragged to the marked spot; a text; the enemy walks in and the gladiator is dragged onto it.
+        read(Loc.Tutorial_RescuePriest_2);
+        Drag(gladiator.CharacterTransform, tutorial.TargetLocationAnimationTransform);
+        read(Loc.Tutorial_RescuePriest_3);
+        Assert.True(EngineHost.RunUntil(() => tutorial.DragSprite.gameObject.activeInHierarchy && game.IsCursorEventsEnabled, 1000));
+        Drag(gladiator.CharacterTransform, game.OtherTeam.Single().CharacterTransform);
+
+        // The enemy falls; a text; the priest walks in, two texts; the priest dragged onto the gladiator heals it.
+        read(Loc.Tutorial_RescuePriest_4);
+        read(Loc.Tutorial_RescuePriest_5);
+        var priest = lt.Characters[(int)CharacterTypes.Priest];
+        Assert.Contains(priest, game.MyTeam);
+        read(Loc.Tutorial_RescuePriest_6);
+        Drag(priest.CharacterTransform, gladiator.CharacterTransform);
+
+        // A text; the skill button marked, tapped; a new enemy hits the priest; a text; the gladiator dragged onto the enemy.
+        read(Loc.Tutorial_RescuePriest_7);
+        Assert.Same(game.SkillButtons[0].transform, tutorial.TargetObjectTransform);
+        Jobs.Tap(game.SkillButtons[0]);
+        read(Loc.Tutorial_RescuePriest_8);
+        Drag(gladiator.CharacterTransform, game.OtherTeam.Single().CharacterTransform);
+
+        // The fight won; the last text; the registration window.
+        Assert.True(EngineHost.RunUntil(() => text.text == Loc.Tutorial_RescuePriest_9, 2000));
+        Assert.True(game.StageFinalResult);
+        read(Loc.Tutorial_RescuePriest_9);
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.Registration), 100));
+    }
+
+    // A finger put on one object, drawn to another (followed as it moves) frame by frame, and lifted there.
+    static void Drag(Transform from, Transform to)
+    {
+        var camera = Camera.main;
+        Vector2 start = camera.WorldToScreenPoint(from.position);
+        Input.SetTouches(new Touch { position = start, phase = TouchPhase.Began });
+        EngineHost.Step();
+        for (var i = 1; i <= 10; i++)
+        {
+            Input.SetTouches(new Touch { position = Vector2.Lerp(start, camera.WorldToScreenPoint(to.position), i / 10f), phase = TouchPhase.Moved });
+            EngineHost.Step();
+        }
+        Input.SetTouches(new Touch { position = camera.WorldToScreenPoint(to.position), phase = TouchPhase.Ended });
+        EngineHost.Step();
+        Input.SetTouches();
+        EngineHost.Step();
+    }
+
     /// <summary>
     /// From the main menu at WinSecondWar with the first war won (MaxAchievedMapId 1): the map, the
     /// second stage's flag, its fight with the auto-attack lesson, the win; the daily reward, the consul and a

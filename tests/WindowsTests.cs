@@ -141,12 +141,8 @@ public class WindowsTests
         Assert.Equal(TutorialSteps.RescuePriest, lt.CurrentTutorialStep);
         Assert.Equal(Loc.Tutorial_GiveFirstInformation_2, tutorial.TutorialInstructions.TutorialText.text);
 
-        // The skip asks first; with no account yet, yes leads to the log-in window, where the player registers.
-        Jobs.Tap<Button_Tutorial_SkipTutorial>();
-        Assert.Equal(InformationScreenTypes.Confirmation, lt.InformationScreenController.CurrentScreen);
-        Jobs.Tap(lt.InformationScreenController.ButtonLeft);
-        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.Login));
-        Jobs.Tap<Button_AuthorizationMenu_OpenRegistrationMenu>();
+        // The first fight, by the lesson's drags and taps, then its registration window, where the player registers.
+        TutorialWalk.FirstFight();
         var form = Jobs.Find<Button_AuthorizationMenu_RegisterWithEmail>();
         form.InputUsername.value = "Newcomer";
         form.InputPassword.value = "secret1";
@@ -154,9 +150,9 @@ public class WindowsTests
         Jobs.Tap(form);
         Assert.True(EngineHost.RunUntil(() => lt.IsUserDataEventListenedSuccessfully && tutorial.gameObject.activeInHierarchy && tutorial.TutorialInstructions.gameObject.activeInHierarchy, 1000));
         var user = ServerHost.Users.FindByName("newcomer");
-        Assert.Equal((byte)TutorialSteps.SkipCombatOfTutorial, user.Data.CurrentTutorialStep);
+        Assert.Equal((byte)TutorialSteps.GiveBasicMapInfo, user.Data.CurrentTutorialStep);
         Assert.Equal((TutorialSteps.GiveBasicMapInfo, 0), (tutorial.CurrentTutorialStep, tutorial.CurrentTutorialStepPoint));
-        Assert.NotNull(AchievementController.Current); // past the skip, the achievements are kept
+        Assert.NotNull(AchievementController.Current); // past the fight, the achievements are kept
 
         // The map lesson's two texts, then the pointer at the campaign button; a log-out on the way leaves it.
         Jobs.NextText();
@@ -222,5 +218,29 @@ public class WindowsTests
         TutorialWalk.BossContinentAndSkill(user);
         TutorialWalk.GuildArenaAndUpgrade(user);
         TutorialWalk.ModesToTheEnd(user);
+    }
+
+    // The skip, at the tutorial's second text, asks first; yes leaves the fight out and opens the log-in window (no account yet),
+    // where the player registers; the account goes on with the map lesson.
+    [Fact]
+    public void NewDevicesTutorialSkipped_AsksFirst_AndGoesOnAfterTheRegistrationWithTheMapLesson()
+    {
+        var lt = Jobs.Boot(null);
+        Assert.True(EngineHost.RunUntil(() => lt.TutorialController != null && lt.TutorialController.TutorialInstructions.TutorialText.text == Loc.Tutorial_GiveFirstInformation_1, 600));
+        Jobs.NextText();
+        var tutorial = lt.TutorialController;
+        Jobs.Tap<Button_Tutorial_SkipTutorial>();
+        Assert.Equal(InformationScreenTypes.Confirmation, lt.InformationScreenController.CurrentScreen);
+        Jobs.Tap(lt.InformationScreenController.ButtonLeft);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.Login));
+        Jobs.Tap<Button_AuthorizationMenu_OpenRegistrationMenu>();
+        var form = Jobs.Find<Button_AuthorizationMenu_RegisterWithEmail>();
+        form.InputUsername.value = "Skipper";
+        form.InputPassword.value = "secret1";
+        form.InputEmail.value = "skipper@example.org";
+        Jobs.Tap(form);
+        Assert.True(EngineHost.RunUntil(() => lt.IsUserDataEventListenedSuccessfully && tutorial.gameObject.activeInHierarchy && tutorial.TutorialInstructions.gameObject.activeInHierarchy, 1000));
+        Assert.Equal((byte)TutorialSteps.SkipCombatOfTutorial, ServerHost.Users.FindByName("skipper").Data.CurrentTutorialStep);
+        Assert.Equal((TutorialSteps.GiveBasicMapInfo, 0, LegendaryTeamWindows.MainMenu), (tutorial.CurrentTutorialStep, tutorial.CurrentTutorialStepPoint, lt.CurrentWindow));
     }
 }
