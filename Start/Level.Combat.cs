@@ -91,8 +91,8 @@ public static partial class Program
     // Spine skeletons; the throwables, the skill effects; the layers of the two teams.
     static partial void RegisterCombatPrefabs()
     {
-        EngineHost.SetLayerName(9, "MyTeam");
-        EngineHost.SetLayerName(10, "OtherTeam");
+        EngineHost.SetLayerName(9, "MyTeam"); // the heroes the game picks (GameController: mask 512)
+        EngineHost.SetLayerName(10, "OtherTeam"); // the enemies it aims at (mask 1024)
         var skeleton = new SkeletonDataAsset { skeletonJSON = Resources.Load<TextAsset>("Skeletons/Character") };
         Character<GladiatorBehaviour>("Characters/Gladiator", 1, skeleton, (typeof(GladiatorAxeString), 1), (typeof(GladiatorBattleCry), 9));
         Character<HunterBehaviour>("Characters/Hunter", 2, skeleton, (typeof(HunterPiercingArrow), 2), (typeof(HunterFocus), 10));
@@ -134,10 +134,10 @@ public static partial class Program
         var prefab = new GameObject(path.Substring(path.IndexOf('/') + 1));
         prefab.SetActive(false);
         prefab.AddComponent<BoxCollider>();
+        if (path.StartsWith("Enemies/")) prefab.layer = 10; // OtherTeam
         var character = prefab.AddComponent<T>();
         character.CharacterId = id;
         character.IsAI = path.StartsWith("Enemies/");
-        if (character.IsAI) prefab.layer = 10; // OtherTeam, where the heroes aim
         Fill(character, 2);
         foreach (var skill in skills) ((LegendarySkill)Wire(prefab.AddComponent(skill.skill))).SkillId = skill.skillId;
         character.SpineAnimation.skeletonDataAsset = skeleton;

@@ -182,7 +182,7 @@ public static partial class Program
         lt.gameObject.AddComponent<PhotonMasterClient>();
         lt.Camera = Node("UI Root", _level).AddComponent<Camera>();
         lt.Camera.tag = "MainCamera";
-        lt.Camera.orthographic = true;
+        lt.Camera.orthographic = true; // NGUI's UI camera: the level's 720 pixels high are 2 units (1/360 a pixel)
         lt.Camera.orthographicSize = 1;
         lt.Camera.gameObject.AddComponent<UICamera>();
         foreach (var type in new[] { typeof(Assets.Scripts.ConnectionHelper.ConnectionHelper), typeof(WindowController), typeof(PanAnimation), typeof(PanRating), typeof(RandomNumberGenerator) })
