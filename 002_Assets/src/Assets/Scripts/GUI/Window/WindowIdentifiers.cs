@@ -128,7 +128,6 @@ namespace Assets.Scripts.GUI.Window
         InsufficentGold,
         PlayerNotEnoughResourceToDo,
         PromoCodeWindow,
-        Registration,
         VaultItemComparison,
         VaultItemInfo,
         VaultUpgradeItemGems,
@@ -181,6 +180,8 @@ namespace Assets.Scripts.GUI.Window
         Window_Guild_Settings = Window_GuildProfile_EditSettings,
         Guild_RequirementsToGuildSettingsWindow = Window_GuildProfile_EditSettings,
         // The victory screen with its friends, as it opens again after a Facebook connect in a fight.
-        FriendsList = GameVictory
+        FriendsList = GameVictory,
+        // The registration menu, as the tutorial's sign-up step opens it.
+        Registration = AuthorizationMenuRegisterationMenu
     }
 }
