@@ -1,4 +1,5 @@
 // The start's main level, social-guild-arena area: the guild window with its tabs and panes, chat, inbox, gifts, activity feed, profiles, arena and rankings.
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -7,6 +8,7 @@ using Assets.Scripts.GUI.Window;
 using Assets.Scripts.Models;
 using ExitGames.Client.Photon.Chat;
 using LegendaryLibrary;
+using LegendaryLibrary.Models.Documents.User;
 using Newtonsoft.Json;
 using UnityEngine;
 
@@ -89,15 +91,21 @@ public static partial class Program
         Button<Button_Map_JoinArenaQueue>(lt.ArenaSelectionController.transform);
         AddWindow(WindowIdentifiers.VersusScreen, lt.CommonUIController.VersusScreenController.transform);
         Button<Button_Map_LeaveArenaQueue>(lt.CommonUIController.VersusScreenController.transform);
+        BuildArenaAndRankings(lt);
 
-        // The rankings window (from the main menu), a tab for the PvP list and one for the team list.
+        // The rankings window (from the main menu), a tab for the PvP list and one for the team list. The window is a panel of
+        // the rankings' controller, which is awake from the start: the first fetch of the rankings (at log-in) comes before the
+        // window's first opening, and the controller keeps what it brings for the window's lists.
         var ranking = lt.RankingController;
-        AddWindow(WindowIdentifiers.Ranking, ranking.transform);
+        ranking.gameObject.SetActive(true);
+        var rankingWindow = Node("RankingWindow", ranking.transform).transform;
+        ranking.RankingTabController.transform.parent = ranking.RankingTitle.transform.parent = rankingWindow;
+        AddWindow(WindowIdentifiers.Ranking, rankingWindow);
         Button<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>(lt.MainMenuController.transform).TargetWindow = WindowIdentifiers.Ranking;
         lt.MainMenuController.RankingButton = Button<Button_Mainmenu_Ranking>(lt.MainMenuController.transform); // the main menu's ranking button, as the tutorial unlocks it
         var pvp = Node("PVPRank", ranking.transform).AddComponent<OnlinePvpRankingWindowScript>();
         var pve = Node("PVERank", ranking.transform).AddComponent<OnlinePveRankingWindowScript>();
-        Tabs(ranking.RankingTabController, ranking.transform, pvp, pve);
+        Tabs(ranking.RankingTabController, rankingWindow, pvp, pve);
         ranking.RankingTabController.TabObjects[0].TabTag = "PVPRank";
         ranking.RankingTabController.TabObjects[1].TabTag = "PVERank";
         ranking.RankingPVPItemContainer.parent = pvp.transform;
@@ -124,6 +132,37 @@ public static partial class Program
             row.SupportButtonTransform.parent = row.SupportTransform;
             On<Button_GuildProfile_SendGiftToUser>(row.SupportButtonTransform);
         }
+    }
+
+    // The arena window's league reward (its claim button, the reward's tooltip) and its friends' rows, the rankings' rows
+    // that open a player's profile.
+    static void BuildArenaAndRankings(LegendaryTeam lt)
+    {
+        var arena = lt.ArenaSelectionController;
+        arena.ClaimButton.gameObject.AddComponent<UISprite>();
+        arena.ClaimButton.gameObject.AddComponent<BoxCollider>();
+        arena.ClaimRewardButtonLabel.transform.parent = arena.ClaimButton.transform;
+        arena.RewardSprite.gameObject.AddComponent<ArenaSelection_OpenToolTip>();
+        arena.PvpFriendsContainer.gameObject.AddComponent<UIGrid>();
+        var friend = arena.PvpFriendsItem.gameObject; // the row the window copies for each friend, shut
+        friend.AddComponent<UISprite>();
+        Fill(friend.AddComponent<ArenaSelection_Friends_ScrollViewItem>(), 1);
+        friend.SetActive(false);
+        AddWindow(WindowIdentifiers.InformationScreenInsufficientEnergy, lt.InsufficentEnergy.transform); // helper H's window, until H's lands
+        foreach (var row in new Component[] { lt.RankingController.RankingPVPItem, lt.RankingController.RankingPVEItem })
+        {
+            row.gameObject.AddComponent<UISprite>();
+            row.gameObject.AddComponent<BoxCollider>();
+        }
+    }
+
+    // The leagues' rewards that the host gives the server (the data files hold none): the items data's PvP items by
+    // level, one a league in turn (any items when none is of that class).
+    static Dictionary<Leagues, int> LeagueRewards(Dictionary<int, LegendaryLibrary.Models.General.ItemData.Item> items)
+    {
+        var pvp = items.Values.Where(item => item.ItemClass == LegendaryLibrary.Models.General.ItemData.ItemClasses.PvP).ToList();
+        var rewards = (pvp.Count > 0 ? pvp : items.Values.ToList()).OrderBy(item => item.Level).ThenBy(item => item.ItemId).ToList();
+        return ((Leagues[])System.Enum.GetValues(typeof(Leagues))).Select((league, i) => new { league, rewards[i % rewards.Count].ItemId }).ToDictionary(reward => reward.league, reward => reward.ItemId);
     }
 
     // Resources: each character's figure for the profile windows (Characters_GUI/<type>_Profile).

@@ -69,15 +69,17 @@ public static partial class Program
         var data = Path.Combine(fileServerFolder, "legendary_" + Environment, "1");
         Func<string, ByteStream> read = name => new ByteStream(File.ReadAllBytes(Path.Combine(data, name + ".bytes")), true);
         var master = UrlAddress.DeserializeDictionary(read("urladresses"))[Environment].MasterServer;
+        var items = Item.DeserializeDictionary(read("items"));
         ServerHost.Start(master.IPAddress + ":" + master.UDPPort, master.IPAddress + ":" + (master.UDPPort + 1), new GameData
         {
             Settings = new GameSettings(read("gamesettings")),
-            Items = Item.DeserializeDictionary(read("items")),
+            Items = items,
             Stages = Stage.DeserializeDictionary(read("maps")),
             DailyRewards = new[] { (100, 0), (200, 0), (300, 0), (400, 0), (500, 5) }, // as the DailyReward_Reward_ texts name them
             Achievements = LegendaryLibrary.Models.General.AchievementsData.BaseAchievement.DeserializeDictionary(read("achievements")),
             StartingHeroes = LegendaryLibrary.Models.Documents.User.Hero.DeserializeDictionary(new ByteStream(File.ReadAllBytes(Path.Combine(AssetsFolder, "Resources", "Heroes.bytes")), true)), // the client's own new-device party
             PromoCodes = { { "WELCOME", new LegendaryLibrary.Models.General.SocialData.Gift { GiftType = LegendaryLibrary.Models.General.SocialData.GiftTypes.Gold, Amount = 500 } } }, // the host's promo code
+            PvPLeagueRewards = LeagueRewards(items),
         });
     }
 

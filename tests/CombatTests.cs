@@ -125,6 +125,38 @@ public class CombatTests
         Assert.Equal(lt.GameServerConstants.MaxEnergy - lt.GameServerConstants.HeroEnergyDeductionAmount, user.Data.Energy);
     }
 
+    // Two players matched in the arena: each joins the battle, the countdown waits for both players' start (the game's sent
+    // after its versus screen), the match is fought until the other player surrenders, and ends on its end screen.
+    [Fact]
+    public void TwoMatchedPlayersFightTheirArenaMatchToItsEnd()
+    {
+        OtherPlayer rival = null;
+        var user = LogIn(u =>
+        {
+            u.Data.LastPlayedMapMode = MapModes.Normal;
+            rival = new OtherPlayer("rival");
+            rival.User.Heroes = ShippedHeroes();
+            rival.Send(LegendaryLibrary.Photon.Operations.OperationCode.JoinArenaQueue);
+        });
+        var lt = LegendaryTeam.Instance;
+        Jobs.Tap(lt.transform.root.GetComponentsInChildren<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>().First(button => button.TargetWindow == WindowIdentifiers.MapArenaSelection));
+        Jobs.Tap<Button_Map_JoinArenaQueue>();
+        Assert.True(EngineHost.RunUntil(() => user.BattleId != null, 300));
+        Assert.Equal(user.BattleId, rival.User.BattleId);
+        rival.Send(LegendaryLibrary.Photon.Operations.OperationCode.PvPJoinBattleRequest, LegendaryLibrary.Photon.Operations.ParameterCode.GameId, rival.User.BattleId);
+        rival.Send(LegendaryLibrary.Photon.Operations.OperationCode.PvEStartBattleRequest);
+        Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.Game && lt.GameController.CurrentGameMode == GameModes.GameCycle, 3000));
+        Assert.Equal(BattleModes.Online, lt.GameController.CurrentBattleMode);
+        Assert.Equal("rival", lt.GameController.PvpEnemyName);
+        EngineHost.Run(300);
+
+        rival.Send(LegendaryLibrary.Photon.Operations.OperationCode.PvPSurrenderBattleRequest);
+        Assert.True(EngineHost.RunUntil(Ended, 3000));
+        EngineHost.Run(100);
+        Assert.Equal((1, 1), (user.Data.PvpData.WinCount, lt.UserData.PvpData.WinCount));
+        Assert.Equal(1, rival.User.Data.PvpData.LossCount);
+    }
+
     // Stage 5's second wave brings the bandit boss, which uses its shipped skills in turn: the ground shakes under the heroes
     // near it, and the skill ends, the boss fighting on.
     [Fact]

@@ -275,31 +275,40 @@ public class SocialTests
         Assert.Empty(inbox.MailSummaries);
     }
 
+    // The main menu's ranking button opens the rankings, filled at the first open (alice has no guild), rank 1 first; a row
+    // opens the player's profile; the window stays open through its half-hourly refreshes.
     [Fact]
-    public void RankingsWindowListsThePlayersAndStaysOpenThroughSeveralRefreshes()
+    public void RankingsOpenByTheMainMenusButtonWithRankOneFirstAndStayOpenThroughSeveralRefreshes()
     {
-        Jobs.LogIn("alice", user => new OtherPlayer("bob").User.Data.PvpData.Rank = 7);
-        Jobs.Tap(LT.transform.root.GetComponentsInChildren<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>().First(button => button.TargetWindow == WindowIdentifiers.Ranking));
+        Jobs.LogIn("alice", user =>
+        {
+            new OtherPlayer("bob").User.Data.PvpData.Rank = 7;
+            new OtherPlayer("carol").User.Data.PvpData.Rank = 1;
+        });
+        Jobs.Tap<Button_Mainmenu_Ranking>();
         var ranking = LT.RankingController;
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.Ranking));
+        Assert.True(EngineHost.RunUntil(() => ranking.RankingPvPList.Count(row => row.gameObject.activeInHierarchy) == 3, 300));
+        Assert.Equal(3, ranking.CurrentPVPStanding);
+        Assert.Equal(new[] { "carol", "bob", "alice" }, ranking.RankingPvPList.Select(row => row.UserNameLabel.text));
+        Assert.Equal("7", ranking.RankingPvPList[1].UserRankLabel.text);
 
         // The window refreshes every half hour on the live server; a second a frame
         var fixedStep = Time.fixedDeltaTime;
         Time.fixedDeltaTime = 1f;
-        EngineHost.Run(1800 + 5, 1f);
-        Jobs.Tap(ranking.RankingTabController.TabObjects[1]);
-        Jobs.Tap(ranking.RankingTabController.TabObjects[0]);
-        Assert.Equal(2, ranking.CurrentPVPStanding);
-        Assert.Equal(new[] { "bob", "alice" }, ranking.RankingPvPList.Select(row => row.UserNameLabel.text));
-        Assert.Equal("7", ranking.RankingPvPList[0].UserRankLabel.text);
-
         ServerHost.Users.FindByName("bob").Data.PvpData.Rank = 9;
         EngineHost.Run(1800 + 5, 1f);
+        ServerHost.Users.FindByName("bob").Data.PvpData.Rank = 2;
+        EngineHost.Run(1800 + 5, 1f);
         Time.fixedDeltaTime = fixedStep;
-        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.Ranking) && ranking.gameObject.activeInHierarchy);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.Ranking) && ranking.RankingTabController.gameObject.activeInHierarchy);
         Jobs.Tap(ranking.RankingTabController.TabObjects[1]);
         Jobs.Tap(ranking.RankingTabController.TabObjects[0]);
-        Assert.Equal("9", ranking.RankingPvPList[0].UserRankLabel.text);
+        Assert.Equal("2", ranking.RankingPvPList[1].UserRankLabel.text);
+
+        Jobs.Tap(ranking.RankingPvPList[1]);
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.OthersProfile_FixedPoint), 300));
+        Assert.Equal("bob", LT.OthersProfile.OtherProfileData.Name);
     }
 
     [Fact]
@@ -349,16 +358,67 @@ public class SocialTests
         Assert.Same(bob.User, alice.Opponent);
     }
 
+    // The arena window from the main menu: the league's reset time as the server gives it, the bronze league's reward
+    // claimed after 25 wins (its item worn by its hero); the queue joined and left, and left for good (the client's repeat
+    // of the join, 20 s later, is dropped with it); the queue refused with too little energy.
     [Fact]
-    public void PlayerJoinsAndLeavesTheArenaQueue()
+    public void PlayerClaimsTheLeagueRewardAndJoinsAndLeavesTheArenaQueue()
     {
-        var alice = Jobs.LogIn("alice");
+        LegendaryLibrary.Models.General.ItemData.Item item = null;
+        var alice = Jobs.LogIn("alice", user =>
+        {
+            item = ServerHost.Users.Data.Items[user.Data.PvpData.PvPLeagueRewards[LegendaryLibrary.Models.Documents.User.Leagues.Bronze].RewardContent.ItemId];
+            var character = ServerHost.Users.Data.Settings.Characters[(int)item.CharacterType];
+            user.Heroes.Add(character.CharacterId, new LegendaryLibrary.Models.Documents.User.Hero(character, character.Name) { IsOnParty = true });
+            user.Data.PvpData.WinCount = 25;
+        });
+        var arena = LT.ArenaSelectionController;
         Jobs.Tap(LT.transform.root.GetComponentsInChildren<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>().First(button => button.TargetWindow == WindowIdentifiers.MapArenaSelection));
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.MapArenaSelection));
+        var today = System.DateTime.UtcNow.Date;
+        var nextMonday = today.AddDays(7 - ((int)today.DayOfWeek + 6) % 7); // the weekly reset, counted from the calendar's first Monday
+        Assert.Equal(string.Format(Loc.ArenaSelection_ResetLeague, LegendaryTeamUtils.GetHighestTwoTimesWithLongString(nextMonday - LegendaryTeamUtils.LTDateTimeNow)), arena.ResetTimeLabel.text);
+
+        Assert.True(arena.IsRewardClaimable);
+        Jobs.Tap(arena.ClaimButton);
+        Assert.True(EngineHost.RunUntil(() => alice.Heroes[(int)item.CharacterType].Gear.ContainsKey(item.ItemType), 300));
+        Assert.Equal(item.ItemId, alice.Heroes[(int)item.CharacterType].Gear[item.ItemType].ItemId);
+        Assert.Equal(item.ItemId, LT.Heroes[(int)item.CharacterType].Gear[item.ItemType].ItemId);
+        Assert.True(alice.Data.PvpData.PvPLeagueRewards[LegendaryLibrary.Models.Documents.User.Leagues.Bronze].IsClaimed);
+
         Jobs.Tap<Button_Map_JoinArenaQueue>();
         Assert.True(EngineHost.RunUntil(() => LT.Game.CurrentBattleMode == BattleModes.Online && WindowController.Instance.IsWindowOpened(WindowIdentifiers.VersusScreen), 300));
         Jobs.Tap<Button_Map_LeaveArenaQueue>();
         Assert.True(EngineHost.RunUntil(() => LT.Game.CurrentBattleMode == BattleModes.Offline && WindowController.Instance.IsWindowOpened(WindowIdentifiers.MapArenaSelection), 300));
+        EngineHost.Run(25 * 60);
+        var bob = new OtherPlayer("bob");
+        bob.Send(OperationCode.JoinArenaQueue);
+        Assert.Null(bob.User.BattleId); // nobody waiting to be matched with
+        Assert.Null(alice.BattleId);
+
+        alice.Data.Energy = 0;
+        Jobs.Tap<Button_Map_JoinArenaQueue>();
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.InformationScreenInsufficientEnergy), 300));
+        Assert.Equal(BattleModes.Offline, LT.Game.CurrentBattleMode);
+    }
+
+    // A guild member's arena window lists the guild's players by league and rank (the guild window loads their progress);
+    // a player's row opens their profile.
+    [Fact]
+    public void ArenaWindowListsTheGuildsPlayersWhoseRowsOpenTheirProfiles()
+    {
+        LogInAsGuildLeader("alice", "Knights", "bob");
+        ServerHost.Users.FindByName("bob").Data.PvpData.Rank = 3;
+        Jobs.Tap<Button_MainMenu_GuildButton>();
+        Assert.True(EngineHost.RunUntil(() => LT.SocialControl.GameFriendsPlayerProgresses.Count == 2, 300));
+        Jobs.Tap(WindowController.Instance.CloseButtonTransform);
+        Jobs.Tap(LT.transform.root.GetComponentsInChildren<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>().First(button => button.TargetWindow == WindowIdentifiers.MapArenaSelection));
+        var rows = LT.ArenaSelectionController.PvpFriendsContainer.GetComponentsInChildren<ArenaSelection_Friends_ScrollViewItem>();
+        Assert.Equal(new[] { "bob", "alice" }, rows.Select(row => row.PlayerNameLabel.text));
+        Assert.Equal("3", rows[0].RankLabel.text);
+        Jobs.Tap(rows[0]);
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.OthersProfile_FixedPoint), 300));
+        Assert.Equal("bob", LT.OthersProfile.OtherProfileData.Name);
     }
 
     [Fact]

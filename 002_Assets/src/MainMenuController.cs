@@ -471,6 +471,7 @@ public class MainMenuController : MonoBehaviour
         PhotonGameClient.OperationResponseReceived -= LeaveArenaQueueResponse;
         if (isSuccess)
         {
+            ConnectionHelper.RemoveEventRequest(EventCode.FindOnlineOpponent);
             LT.Game.CurrentBattleMode = BattleModes.Offline;
             // If the versus screen is open, it closes first, and arena selection reopens from the
             // close callback.

@@ -131,12 +131,13 @@ namespace LegendaryServer
         }
 
         /// <summary>
-        /// Everyone kept, ordered for PvP by league then rank, and for PvE by the furthest stage
-        /// reached; the player's own place is its position in each list.
+        /// Everyone kept, ordered for PvP by league then rank (rank 1 the best of a league, as the
+        /// arena window counts down to it), and for PvE by the furthest stage reached; the player's
+        /// own place is its position in each list.
         /// </summary>
         private void TopPlayers(Call c)
         {
-            var pvp = _users.ById.Values.OrderByDescending(u => u.Data.PvpData.League).ThenByDescending(u => u.Data.PvpData.Rank).ToList();
+            var pvp = _users.ById.Values.OrderByDescending(u => u.Data.PvpData.League).ThenBy(u => u.Data.PvpData.Rank).ToList();
             var pve = _users.ById.Values.OrderByDescending(u => u.Data.MaxAchievedMapMode).ThenByDescending(u => u.Data.MaxAchievedMapId).ToList();
             var none = SummaryList(new ServerUser[0]);
             c.Set(LocalParameterCode.CurrentPlayerPVPRank, pvp.IndexOf(c.User) + 1);

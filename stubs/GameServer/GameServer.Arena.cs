@@ -17,6 +17,7 @@ namespace LegendaryServer
             public string Id;
             public ServerUser[] Users;
             public readonly HashSet<ServerUser> Joined = new HashSet<ServerUser>();
+            public readonly HashSet<ServerUser> Started = new HashSet<ServerUser>();
             public ServerUser Loser;
         }
 
@@ -36,7 +37,8 @@ namespace LegendaryServer
         /// The first player waits; the next one is matched with the first and both get
         /// PvPMatchFound with the battle's id. A player still waiting who asks again (the client
         /// asks again after 20 seconds) is matched with the computer (PvPAiMatchFound) when another
-        /// kept user has a party.
+        /// kept user has a party. Too little energy for a battle is refused INSUFFICIENT_ENERGY,
+        /// as the client asks the queue's answer.
         /// </summary>
         private void JoinArenaQueue(Call c)
         {
@@ -44,7 +46,7 @@ namespace LegendaryServer
             if (constants == null) return;
             if (c.Data.Energy < constants.HeroEnergyDeductionAmount)
             {
-                c.Refuse(ErrorCode.NotEnoughEnergy);
+                c.Refuse(ErrorCode.INSUFFICIENT_ENERGY);
                 return;
             }
             var now = DateTime.UtcNow.Ticks;
@@ -87,7 +89,7 @@ namespace LegendaryServer
 
         /// <summary>
         /// Takes the energy of a battle; when both players have joined, both get PvPGameReady with
-        /// the two parties and PvP data, then the countdown and the start.
+        /// the two parties and PvP data (the countdown waits for both players' start, StartBattle).
         /// </summary>
         private void JoinBattle(Call c)
         {
@@ -122,8 +124,61 @@ namespace LegendaryServer
                 { (byte)LocalParameterCode.Characters, characters.ToArray() },
                 { (byte)LocalParameterCode.UserData, pvpData.ToArray() }
             });
+        }
+
+        /// <summary>
+        /// A player's start, sent once its versus screen has played: when both players of a battle
+        /// have sent it, both get the countdown and the start. Outside a battle it is only an OK.
+        /// </summary>
+        private void StartBattle(Call c)
+        {
+            var battle = BattleOf(c.User);
+            if (battle == null || battle.Loser != null || battle.Joined.Count < 2 || !battle.Started.Add(c.User) || battle.Started.Count < 2) return;
             SendToBoth(c, battle, EventCode.PvPCountdownBegun, new Dictionary<byte, object>());
             SendToBoth(c, battle, EventCode.PvPBattleBegun, new Dictionary<byte, object>());
+        }
+
+        /// <summary>
+        /// The leagues' table resets once every period the host gives (a week unless it gives
+        /// another), counted from the calendar's first day, a Monday: the next reset after now.
+        /// </summary>
+        private DateTime NextLeaderBoardReset(DateTime now)
+        {
+            var period = Data.PvPLeaderBoardResetPeriod.Ticks;
+            return new DateTime((now.Ticks / period + 1) * period, DateTimeKind.Utc);
+        }
+
+        /// <summary>
+        /// A league's reward (the item the user's PvP data names for it) is given once: for a
+        /// league the user has passed, or for the user's own league after 25 wins in bronze, 20 in
+        /// the others, as the arena window offers it; else IsNotReadyYet. The item goes to the
+        /// first empty slot of its hero's inventory (where the client puts it before wearing it).
+        /// </summary>
+        private void ClaimLeagueReward(Call c)
+        {
+            var league = (Leagues)(byte)c.Get(ParameterCode.ActionType);
+            var pvp = c.Data.PvpData;
+            LegendaryLibrary.Models.General.MapData.MapProgress.InGameRewardStatus reward;
+            if (pvp.PvPLeagueRewards == null || !pvp.PvPLeagueRewards.TryGetValue(league, out reward) || reward.IsClaimed
+                || league > pvp.League || league == pvp.League && pvp.WinCount < (league == Leagues.Bronze ? 25 : 20))
+            {
+                c.Refuse(ErrorCode.IsNotReadyYet);
+                return;
+            }
+            var item = ItemOf(c, reward.RewardContent.ItemId);
+            Hero hero = null;
+            if (item != null && !c.User.Heroes.TryGetValue((int)item.CharacterType, out hero)) c.Refuse(ErrorCode.HeroWrongHeroId);
+            if (hero == null) return;
+            var freeSlots = EmptySlots(c.Data, hero);
+            if (freeSlots.Count == 0)
+            {
+                c.Refuse(ErrorCode.InventoryTotalItemCountLimitReached);
+                return;
+            }
+            hero.Inventory.Add(freeSlots.Dequeue(), new UserItem { ItemId = item.ItemId, Level = 0 });
+            reward.IsClaimed = true;
+            c.Set(ParameterCode.MessageType, (byte)reward.RewardContent.RewardType);
+            c.Set(ParameterCode.ItemId, item.ItemId);
         }
 
         /// <summary>

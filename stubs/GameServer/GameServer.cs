@@ -226,13 +226,15 @@ namespace LegendaryServer
                 case OperationCode.PvPSurrenderBattleRequest:
                 case OperationCode.PvPLeaveBattleRequest: EndBattle(c.User, c); break;
                 case OperationCode.PvPFinalizeBattleRequest: FinalizeBattle(c); break;
+                case OperationCode.PvEStartBattleRequest: StartBattle(c); break;
+                case OperationCode.GetNextPVPLeaderBoardReset: c.Set(ParameterCode.Data, NextLeaderBoardReset(DateTime.UtcNow).Ticks); break;
+                case OperationCode.ClaimNextPvPLeagueItem: ClaimLeagueReward(c); break;
                 // Only an OK: the client reads nothing more, or only reports something the server keeps no record of
                 case OperationCode.PingCloudRequest:
                 case OperationCode.Ping:
                 case OperationCode.SendFacebookFriendsDataRequest:
                 case OperationCode.UpdateStatRequest:
                 case OperationCode.PvPReconnectBattleRequest:
-                case OperationCode.PvEStartBattleRequest:
                 case OperationCode.BattlePauseRequest:
                 case OperationCode.PvPBeginHeroAttackRequest:
                 case OperationCode.PvPUseHeroSkillRequest:

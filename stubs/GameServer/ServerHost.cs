@@ -29,6 +29,10 @@ namespace LegendaryServer
         public Dictionary<string, BaseAchievement> Achievements;
         /// <summary>The promo codes and each one's reward; the data files hold none, so the host gives them.</summary>
         public Dictionary<string, Gift> PromoCodes = new Dictionary<string, Gift>();
+        /// <summary>The item each league's reward gives; the data files hold none, so the host gives them.</summary>
+        public Dictionary<LegendaryLibrary.Models.Documents.User.Leagues, int> PvPLeagueRewards = new Dictionary<LegendaryLibrary.Models.Documents.User.Leagues, int>();
+        /// <summary>How often the leagues' table resets; the data files hold none, so the host may give another than a week.</summary>
+        public System.TimeSpan PvPLeaderBoardResetPeriod = System.TimeSpan.FromDays(7);
     }
 
     /// <summary>

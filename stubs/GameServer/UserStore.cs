@@ -115,7 +115,19 @@ namespace LegendaryServer
             data.PlatformUserID = "";
             data.LastLoggedOnIP = "";
             data.PlatformType = platformType;
-            data.PvpData = new UserPvPData();
+            // A new player starts in the first league at its last rank (the arena window counts the rank down to 1), each
+            // league's reward unclaimed.
+            data.PvpData = new UserPvPData { League = Leagues.Bronze, Rank = 25, MaxAchievedLeague = Leagues.Bronze, MaxAchievedRank = 25 };
+            data.PvpData.PvPLeagueRewards = Data.PvPLeagueRewards.ToDictionary(reward => reward.Key, reward =>
+            {
+                var status = new ByteStream();
+                status.AddInt32(1);
+                status.AddByte((byte)LegendaryLibrary.Models.General.SocialData.GiftTypes.Item);
+                status.AddByte((byte)LegendaryLibrary.Models.General.RewardData.RewardSourceType.InGameReward);
+                status.AddInt32(reward.Value);
+                status.AddBoolean(false);
+                return new InGameRewardStatus(new ByteStream(status.ToArray()));
+            });
             data.RegisteredOn = data.LastLoggedOn = data.LastEnergyCalculationTime = now;
             data.MaxAchievedMapMode = data.LastPlayedMapMode = MapModes.Normal;
             data.GuildInfo = new UserGuildInfo();

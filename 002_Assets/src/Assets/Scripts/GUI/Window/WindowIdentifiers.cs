@@ -92,7 +92,6 @@ namespace Assets.Scripts.GUI.Window
         SettingsWindow,
         MainMenuGeneralSettings,
         Game_WheelOfFortuneWindow,
-        PlayerList,
         StageSelectionDifficulty,
         EnterFightButtonCollection,
         ProfileOthers,
@@ -177,6 +176,8 @@ namespace Assets.Scripts.GUI.Window
         SelectUpgrade = VaultUpgradeItemInventory,
         Upgrade_ItemUpgrade = VaultItemUpgrade,
         // The chest's window, as the main menu's chest button opens it (the tutorial and the main menu wait for it by the other name).
-        YangsChestNew = MainMenuYangsChest
+        YangsChestNew = MainMenuYangsChest,
+        // The rankings window, as the main menu's ranking button opens it (the rankings controller asks for it by the other name).
+        PlayerList = Ranking
     }
 }
