@@ -359,7 +359,7 @@ public class SocialTests
     }
 
     // The arena window from the main menu: the league's reset time as the server gives it, the bronze league's reward
-    // claimed after 25 wins (its item worn by its hero); the queue joined and left, and left for good (the client's repeat
+    // shown and claimed after 25 wins (its item worn by its hero); the queue joined and left, and left for good (the client's repeat
     // of the join, 20 s later, is dropped with it); the queue refused with too little energy.
     [Fact]
     public void PlayerClaimsTheLeagueRewardAndJoinsAndLeavesTheArenaQueue()
@@ -379,6 +379,8 @@ public class SocialTests
         var nextMonday = today.AddDays(7 - ((int)today.DayOfWeek + 6) % 7); // the weekly reset, counted from the calendar's first Monday
         Assert.Equal(string.Format(Loc.ArenaSelection_ResetLeague, LegendaryTeamUtils.GetHighestTwoTimesWithLongString(nextMonday - LegendaryTeamUtils.LTDateTimeNow)), arena.ResetTimeLabel.text);
 
+        Jobs.Tap(arena.RewardSprite.GetComponent<ArenaSelection_OpenToolTip>()); // the reward's item shown
+        Assert.True(LT.CommonUIController.CommonItemToolTip.IsToolTipOpened);
         Assert.True(arena.IsRewardClaimable);
         Jobs.Tap(arena.ClaimButton);
         Assert.True(EngineHost.RunUntil(() => alice.Heroes[(int)item.CharacterType].Gear.ContainsKey(item.ItemType), 300));
