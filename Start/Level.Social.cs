@@ -154,6 +154,26 @@ public static partial class Program
             row.gameObject.AddComponent<UISprite>();
             row.gameObject.AddComponent<BoxCollider>();
         }
+
+        // The map's friends: the avatars a stage's flag shows for the players on it (their widget, copied for each flag,
+        // shut), the window that lists them all, each row opening the player's profile, its fight button a duel.
+        var map = lt.MapController;
+        foreach (var flag in map.GetComponentsInChildren<Button_Map_ClickableWaypoint>(true))
+        {
+            var onFlag = flag.GetComponentInChildren<MapFacebookFriends>(true);
+            onFlag.Index = flag.Index; // the stage whose players it shows
+            Object.DestroyImmediate(onFlag.MapFriendsScript.gameObject); // the widget comes from MapFriendsItem once players are there
+        }
+        var friends = map.MapFriendsItem.gameObject;
+        Fill(friends.AddComponent<MapFriendsScript>(), 1);
+        friends.SetActive(false);
+        var list = map.MapFriendsScrollView;
+        AddWindow(WindowIdentifiers.WindowMapFriends, list.transform);
+        list.Grid.cellHeight = 60;
+        list.Panel.baseClipRegion = new Vector4(0, 0, 300, 300);
+        var player = list.ScrollViewItemPrefab.GetComponent<MapFriendsScrollViewItem>();
+        player.gameObject.AddComponent<UISprite>();
+        On<MapFriendsFight>(player.FightButton);
     }
 
     // The leagues' rewards that the host gives the server (the data files hold none): the items data's PvP items by

@@ -423,6 +423,40 @@ public class SocialTests
         Assert.Equal("bob", LT.OthersProfile.OtherProfileData.Name);
     }
 
+    // The guild's players on a stage of the map: the stage's flag shows their avatars, which slide out at a tap; the second
+    // opens the window that lists them all, where a row's fight button starts a duel with that player.
+    [Fact]
+    public void GuildPlayersOnAStageOfTheMapAreListedInTheirWindowAndFought()
+    {
+        Jobs.LogIn("alice", leader =>
+        {
+            leader.Data.MaxAchievedMapId = 5;
+            new OtherPlayer(leader).Send(OperationCode.CreateGuild, ParameterCode.GuildName, "Knights", ParameterCode.IsPrivate, false);
+            foreach (var member in new[] { "bob", "carol", "dave" })
+            {
+                var player = new OtherPlayer(member);
+                player.User.Data.MaxAchievedMapId = 3;
+                player.Send(OperationCode.JoinGuild, ParameterCode.GuildID, leader.Data.GuildInfo.GuildID);
+            }
+        });
+        Jobs.Tap<Button_MainMenu_GuildButton>();
+        Assert.True(EngineHost.RunUntil(() => LT.SocialControl.GameFriendsPlayerProgresses.Count == 4, 300));
+        Jobs.Tap(WindowController.Instance.CloseButtonTransform);
+        Jobs.Tap(LT.MainMenuController.CampaignButton);
+        Jobs.Tap<Button_MapDifficultySelection>();
+        Jobs.Tap(LT.MapController.DifficultySelectionController.PveDifficultySelectionTransform.GetComponentsInChildren<Button_Map_SelectDifficulty>().First(button => button.DifficultyMode == LegendaryLibrary.Models.General.MapData.MapModes.Normal));
+        var flag = LT.MapController.ClickableWaypoints[3].GetComponentInChildren<MapFacebookFriends>();
+        Assert.NotNull(flag.MapFriendsScript);
+        Jobs.Tap(flag.ProfilePictureOutsideSprite);
+        Jobs.Tap(flag.MapFriendsScript.Friend2);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.WindowMapFriends));
+        var rows = LT.MapController.MapFriendsScrollView.Items.Values.Where(row => row.gameObject.activeInHierarchy).ToList();
+        Assert.Equal(new[] { "bob", "carol", "dave" }, rows.Select(row => row.UserNameLabel.text).OrderBy(name => name));
+        Jobs.Tap(rows.First(row => row.UserNameLabel.text == "carol").FightButton.GetComponent<MapFriendsFight>());
+        Assert.True(EngineHost.RunUntil(() => LT.Game.CurrentBattleMode == BattleModes.Ai, 300));
+        Assert.Equal("carol", LT.GameController.PvpEnemyName);
+    }
+
     [Fact]
     public void ChatMessageReachesThePlayersOnTheGlobalChannel()
     {

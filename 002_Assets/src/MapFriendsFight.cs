@@ -7,8 +7,9 @@ public class MapFriendsFight : Assets.Scripts.GUI.LegendaryTeamButton
 {
     public string UserID { get; set; }
 
-    void Awake()
+    protected override void Awake()
     {
+        base.Awake();
 
         // Reads UserID one fixed update later, since the parent's PlayerMapProgress is assigned
         // after Awake.
