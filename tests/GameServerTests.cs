@@ -97,6 +97,41 @@ public class GameServerTests
         Assert.Equal((short)ErrorCode.InvalidAuthentication, LogIn("Nobody", "secret").ReturnCode);
     }
 
+    // A league's reward, as the arena window offers it: the player's own league's after its wins (25 in bronze, 20 in the
+    // others), a passed league's at once; each given once, its item in the first empty slot of its hero's inventory.
+    [Fact]
+    public void LeagueRewardIsGivenOnceForAPassedLeagueOrAfterItsWins()
+    {
+        var folder = System.IO.Path.Combine(Program.FileServerFolder, "legendary_" + Program.Environment, "1");
+        System.Func<string, ByteStream> read = name => new ByteStream(System.IO.File.ReadAllBytes(System.IO.Path.Combine(folder, name + ".bytes")), true);
+        var settings = new LegendaryLibrary.Models.General.GameSettings(read("gamesettings"));
+        var items = LegendaryLibrary.Models.General.ItemData.Item.DeserializeDictionary(read("items"));
+        var item = items.Values.First();
+        ServerHost.Start(MasterAddress, GameAddress, new GameData
+        {
+            Settings = settings, Items = items, PvPLeagueRewards = { { Leagues.Bronze, item.ItemId }, { Leagues.Silver, item.ItemId } }
+        });
+        var (game, userId) = Register("Dara");
+        var user = ServerHost.Users.Find(userId);
+        var character = settings.Characters[(int)item.CharacterType];
+        var hero = user.Heroes[character.CharacterId] = new Hero(character, character.Name);
+        hero.Inventory[0] = new UserItem { ItemId = item.ItemId };
+        System.Func<Leagues, short> claim = league => game.Send(OperationCode.ClaimNextPvPLeagueItem, new Dictionary<byte, object> { { (byte)ParameterCode.ActionType, (byte)league } }).ReturnCode;
+
+        user.Data.PvpData.WinCount = 24;
+        Assert.Equal((short)ErrorCode.IsNotReadyYet, claim(Leagues.Bronze));
+        user.Data.PvpData.WinCount = 25;
+        Assert.Equal(0, claim(Leagues.Bronze));
+        Assert.Equal(item.ItemId, (int)game.Responses.Last()[(byte)ParameterCode.ItemId]);
+        Assert.Equal(item.ItemId, hero.Inventory[1].ItemId);
+        Assert.Equal((short)ErrorCode.IsNotReadyYet, claim(Leagues.Bronze));
+        Assert.Equal((short)ErrorCode.IsNotReadyYet, claim(Leagues.Silver)); // not reached yet
+        user.Data.PvpData.League = Leagues.Gold;
+        user.Data.PvpData.WinCount = 0;
+        Assert.Equal(0, claim(Leagues.Silver)); // passed
+        Assert.Equal((short)ErrorCode.IsNotReadyYet, claim(Leagues.Gold)); // no reward given for it
+    }
+
     [Fact]
     public void MailToAnotherUserReachesThemAsAnEvent()
     {
