@@ -148,7 +148,9 @@ public static partial class Program
         friend.AddComponent<UISprite>();
         Fill(friend.AddComponent<ArenaSelection_Friends_ScrollViewItem>(), 1);
         friend.SetActive(false);
-        AddWindow(WindowIdentifiers.InformationScreenInsufficientEnergy, lt.InsufficentEnergy.transform); // helper H's window, until H's lands
+        // The insufficient-energy window (the arena's refusal opens it), unless the gear area's level has it.
+        if (!Get<WindowController>().WindowsData.Any(window => window.WindowIdentifier == WindowIdentifiers.InformationScreenInsufficientEnergy))
+            AddWindow(WindowIdentifiers.InformationScreenInsufficientEnergy, lt.InsufficentEnergy.transform);
         foreach (var row in new Component[] { lt.RankingController.RankingPVPItem, lt.RankingController.RankingPVEItem })
         {
             row.gameObject.AddComponent<UISprite>();
