@@ -359,8 +359,8 @@ public class SocialTests
     }
 
     // The arena window from the main menu: the league's reset time as the server gives it, the bronze league's reward
-    // shown and claimed after 25 wins (its item worn by its hero); the queue joined and left, and left for good (the client's repeat
-    // of the join, 20 s later, is dropped with it); the queue refused with too little energy.
+    // shown and claimed after 25 wins (its item worn by its hero); the queue joined and left, and left for good (the
+    // client's repeat of the join, 20 s later, is dropped with it); the queue refused with too little energy.
     [Fact]
     public void PlayerClaimsTheLeagueRewardAndJoinsAndLeavesTheArenaQueue()
     {
