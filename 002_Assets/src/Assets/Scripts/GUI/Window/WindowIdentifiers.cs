@@ -90,7 +90,6 @@ namespace Assets.Scripts.GUI.Window
         SettingsWindow,
         MainMenuGeneralSettings,
         Game_WheelOfFortuneWindow,
-        PlayerList,
         StageSelectionDifficulty,
         EnterFightButtonCollection,
         Controls,
@@ -170,6 +169,8 @@ namespace Assets.Scripts.GUI.Window
         Upgrade_ItemUpgrade = VaultItemUpgrade,
         // The chest's window, as the main menu's chest button opens it (the tutorial and the main menu wait for it by the other name).
         YangsChestNew = MainMenuYangsChest,
+        // The rankings window, as the main menu's ranking button opens it (the rankings controller asks for it by the other name).
+        PlayerList = Ranking,
         // The player's own profile, as a chat row and an arena friend's row open it.
         UserProfile = Profile,
         UserProfileWindow = Profile,
