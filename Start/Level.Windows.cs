@@ -22,6 +22,8 @@ public static partial class Program
         TapArea<Button_Tutorial_FinishTextWrite>(Node("Button_Tutorial_FinishTextWrite", instructions.transform).transform);
         instructions.gameObject.SetActive(false);
         EngineHost.RegisterResource("GUI/TutorialManager", tutorial.gameObject);
+        // The debug menu's note that the tutorial was reset.
+        EngineHost.RegisterResource("GUI/TutorialReset", Root<UIPanel>("TutorialReset").gameObject);
     }
 
     // A button's script on an object the scene already has: a sprite with a collider to take the tap.
@@ -55,13 +57,38 @@ public static partial class Program
         Button<Button_Settings_SoundSlider>(settings);
         Button<Button_Feedback_SendFeedback>(settings);
         Node("Label_Notifications", settings).AddComponent<UILabel>().gameObject.AddComponent<PanUILocalize>().Term = "Settings_Notifications_On";
+        // The settings' other buttons: notifications, sound, credits, the controls with their key buttons and close.
+        var general = lt.MainMenuController.SettingsWindow;
+        TapArea<Button_Settings_NotificationOperations>(general.Notifications);
+        foreach (var status in new[] { AudioStatus.On, AudioStatus.Off })
+            Button<Button_Settings_SoundOnOff>(settings).ButtonType = status;
+        Button<Button_Settings_Credits>(settings);
+        AddWindow(WindowIdentifiers.Credits, general.CreditsWindow);
+        Fill(general.CreditsWindow.gameObject.AddComponent<CreditsController>(), 1);
+        TapArea<Button_Settings_Controls>(general.Controls);
+        var controls = Window(WindowIdentifiers.Controls);
+        controls.gameObject.AddComponent<KeyboardBindingController>();
+        foreach (KeyboardShortcuts shortcut in System.Enum.GetValues(typeof(KeyboardShortcuts)))
+            Button<Button_Settings_Controls_Keys>(controls).KeyboardShortcut = shortcut;
+        Button<Button_KeyboardControls_CloseWindow>(controls);
+        // The main menu's settings bar: its toggle, the settings and full-screen buttons in it; the how-do-I window.
+        var bar = Button<Button_MainMenu_ToggleSettingsBar>(mainMenu);
+        Button<Button_MainMenu_OpenSettingsWindow>(bar.transform);
+        Button<Button_MainMenu_EnterExitFullScreen>(bar.transform);
+        Button<Button_HowDoI>(mainMenu);
+        AddWindow(WindowIdentifiers.HowDoI, Filled<Window_HowDoI>(_level).transform);
         // The achievements' banner, which the achievement controller finds by name once a player is past the tutorial's skip.
         Filled<AchievementSlider>(lt.CommonUIController.AchievementSlider.transform).name = "SliderItem";
         // The unclaimed achievements' count sits in a bubble that shows when there are some.
         lt.MainMenuController.UnclaimedAchievementsNumberlabel.transform.parent = Node("UnclaimedAchievementsBubble", mainMenu).transform;
+        // The debug menu's buttons; the rank window that one of them opens, with its send button.
         var debug = Window(WindowIdentifiers.MainMenuDebug);
-        Button<Button_Debug_AddGolds>(debug);
-        Button<Button_Debug_AddCrystals>(debug);
+        foreach (var button in typeof(Button_Debug_AddGolds).Assembly.GetTypes().Where(type => type.Name.StartsWith("Button_Debug") && type != typeof(Button_Debug_ChangeRankPVPButton)).OrderBy(type => type.Name))
+            Fill(Part(button, debug), 2);
+        foreach (var levelUp in debug.GetComponentsInChildren<Button_Debug_LevelUp>(true)) (levelUp.Level, levelUp.Character) = (1, LegendaryLibrary.Models.General.CharacterData.CharacterTypes.Gladiator);
+        foreach (var levelUp in debug.GetComponentsInChildren<Button_Debug_PartyLevelUp>(true)) levelUp.Level = 1;
+        AddWindow(WindowIdentifiers.DebugChangeRank, lt.DebugChangeRank.transform);
+        Button<Button_Debug_ChangeRankPVPButton>(lt.DebugChangeRank.transform);
 
         // The main menu's scroll: its buttons stand between its left and right edges (where the tutorial looks before it marks one).
         var scroll = lt.MainMenuController.MainMenuScrollView;

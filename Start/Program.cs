@@ -114,7 +114,9 @@ public static partial class Program
         loading.WindowGameLoaderConnectionLost.gameObject.SetActive(false);
         var tracking = Node("TrackingItems", loaderRoot.transform);
         Child<HUDFPS>("FPS", tracking.transform);
-        Child<PanConsole>("PanConsole", tracking.transform);
+        var console = Child<PanConsole>("PanConsole", tracking.transform);
+        foreach (var button in new[] { typeof(Button_PanConsole_OpenClose), typeof(Button_PanConsole_Clear), typeof(Button_PanConsole_Filter), typeof(Button_PanConsole_ManualAutoScroll) })
+            Part(button, console.transform);
         var versioning = Child<Window_Game_VersioningControl>("Window_Game_VersioningControl", loaderRoot.transform);
         Add<Window_Versioning_Must>(versioning.WindowRequired.gameObject);
         Add<Window_versioning_Optional>(versioning.WindowOptional.gameObject);

@@ -6,6 +6,7 @@ using System.Reflection;
 using Assets.Scripts.GUI.MainMenu;
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary;
+using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.MapData;
 using LegendaryServer;
@@ -92,10 +93,11 @@ public class WindowsTests
         Assert.Equal(WindowIdentifiers.MainMenuGeneralSettings, WindowController.Instance.CurrentWindowIdentifier);
     }
 
+    /// <summary>Each debug menu button, tapped in turn: what it changes on the client, and on the server where it tells it.</summary>
     [Fact]
-    public void DebugMenuGivesTheUserGoldOnClientAndServer()
+    public void DebugMenuButtonsChangeTheUserOnClientAndServer()
     {
-        var user = Jobs.LogIn("debug");
+        var user = Jobs.LogIn("debug", u => u.Heroes = LegendaryLibrary.Models.Documents.User.Hero.DeserializeDictionary(new ByteStream(File.ReadAllBytes(Path.Combine(Program.AssetsFolder, "Resources", "Heroes.bytes")), true)));
         var lt = LegendaryTeam.Instance;
         var gold = lt.UserData.Gold;
         Jobs.Tap(Opener(WindowIdentifiers.MainMenuDebug));
@@ -103,6 +105,78 @@ public class WindowsTests
         Assert.Equal(gold + 100000, lt.UserData.Gold);
         Assert.Equal(gold + 100000, user.Data.Gold);
         Assert.Equal(string.Format("{0:n0}", gold + 100000), lt.CommonUIController.GoldLabel.text);
+        Jobs.Tap<Button_Debug_AddCrystals>();
+        Assert.Equal((100000, 100000), (lt.UserData.Crystal, user.Data.Crystal));
+        Jobs.Tap<Button_Debug_ResetResources>();
+        Assert.Equal((0, 0, 0, 0), (lt.UserData.Gold, lt.UserData.Crystal, user.Data.Gold, user.Data.Crystal));
+
+        var energy = user.Data.Energy;
+        Jobs.Tap<Button_DebugAddEnergy>();
+        Assert.Equal((energy + 1, energy + 1), (lt.UserData.Energy, user.Data.Energy));
+        Jobs.Tap<Button_Debug_ClearEnergy>(); // on the client only
+        Assert.Equal(0, lt.UserData.Energy);
+        Assert.StartsWith("0", lt.CommonUIController.EnergyPanelController.EnergyLabel.text);
+
+        Jobs.Tap<Button_Debug_RevealMap>();
+        Assert.Equal((25, 25, MapModes.Hard), (lt.UserData.MaxAchievedMapId, user.Data.MaxAchievedMapId, user.Data.MaxAchievedMapMode));
+        Jobs.Tap<Button_Debug_ResetMap>();
+        Assert.Equal((0, 0, MapModes.Normal), (lt.UserData.MaxAchievedMapId, user.Data.MaxAchievedMapId, user.Data.MaxAchievedMapMode));
+
+        Jobs.Tap<Button_Debug_PartyLevelUp>();
+        Assert.All(lt.HeroesOnParty, hero => Assert.Equal(2, hero.Level));
+        Assert.All(user.Heroes.Values.Where(hero => hero.IsOnParty), hero => Assert.Equal(2, hero.Level));
+        var gladiator = lt.Heroes[(int)LegendaryLibrary.Models.General.CharacterData.CharacterTypes.Gladiator].Level;
+        Jobs.Tap<Button_Debug_LevelUp>(); // kept on the client (the server hears of it offline only)
+        Assert.Equal(gladiator + 1, lt.Heroes[(int)LegendaryLibrary.Models.General.CharacterData.CharacterTypes.Gladiator].Level);
+
+        Jobs.Tap<Button_Debug_SendMailCompose>();
+        Assert.Equal("Debug Message", Assert.Single(user.Mails).Subject);
+        Jobs.Tap<Button_Debug_AddActivity>();
+        Assert.IsType<LegendaryLibrary.Models.General.Activity.DuelActivity>(Assert.Single(user.Activities));
+        Jobs.Tap<Button_Debug_ClearPvpLogs>();
+        Assert.Empty(user.Activities);
+        var count = lt.CommonUIController.PlayerController.NewActivityCount;
+        Jobs.Tap<Button_DebugIncreaseActivity>();
+        Assert.Equal(count + 1, lt.CommonUIController.PlayerController.NewActivityCount);
+
+        user.Data.YangChestSlot.LastClaimedChestIndex = 2;
+        Jobs.Tap<Button_Debug_ResetYang>();
+        Assert.Equal(-1, user.Data.YangChestSlot.LastClaimedChestIndex);
+
+        var index = Facebook.Unity.FacebookSettings.SelectedAppIndex;
+        Jobs.Tap<Button_Debug_ChangeFacebookEnviorenment>();
+        Assert.NotEqual(index, Facebook.Unity.FacebookSettings.SelectedAppIndex);
+        Assert.False(Jobs.Find<Button_Debug_DeleteFacebookAccount>().GetComponent<BoxCollider>().enabled); // a Facebook user's only
+
+        Jobs.Tap<Button_Debug_ChangeRank>();
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.DebugChangeRank));
+        lt.DebugChangeRank.RankComboBox.value = "3";
+        lt.DebugChangeRank.LeagueComboBox.value = "Silver";
+        lt.DebugChangeRank.TeamScoreLabel.text = "120";
+        Jobs.Tap<Button_Debug_ChangeRankPVPButton>();
+        Assert.Equal((3, Leagues.Silver, 120f), (lt.UserData.PvpData.Rank, lt.UserData.PvpData.League, lt.UserData.TeamScore));
+        Assert.Equal((3, Leagues.Silver, 120f), (user.Data.PvpData.Rank, user.Data.PvpData.League, user.Data.TeamScore));
+        Close();
+
+        var lastLoggedOn = user.Data.LastLoggedOn;
+        Jobs.Tap<Button_Debug_ShowDailyRewards>();
+        Assert.Equal(lastLoggedOn.AddDays(-1), user.Data.LastLoggedOn);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.MainMenuDailyRewards));
+        Close();
+
+        Jobs.Tap<Button_Debug_ResetTutorial>();
+        Assert.False(PlayerPrefs.HasKey("tutorial.json"));
+        Jobs.Tap<Button_Debug_TutorialReset>();
+        Assert.Equal((TutorialSteps.Completed, (byte)TutorialSteps.Completed), (lt.CurrentTutorialStep, user.Data.CurrentTutorialStep));
+
+        // The save keeps the account under a name; the load brings it back and logs out, for the next log-in to read it.
+        Jobs.Find<Assets.Scripts.GUI.MainMenu.MainMenuDebug.Button_Debug_SaveGame>().UserNameLabel.text = "slot";
+        Jobs.Tap<Assets.Scripts.GUI.MainMenu.MainMenuDebug.Button_Debug_SaveGame>();
+        user.Data.Gold = 777;
+        Jobs.Find<Assets.Scripts.GUI.MainMenu.MainMenuDebug.Button_Debug_LoadGame>().UserNameLabel.text = "slot";
+        Jobs.Tap<Assets.Scripts.GUI.MainMenu.MainMenuDebug.Button_Debug_LoadGame>();
+        Assert.Equal(0, user.Data.Gold);
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning), 600));
     }
 
     [Fact]

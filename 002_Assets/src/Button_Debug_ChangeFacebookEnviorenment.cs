@@ -21,6 +21,6 @@ public class Button_Debug_ChangeFacebookEnviorenment : MonoBehaviour {
 		Label.text = !_isPublishEnviorenment ? "Change To Publish" : "Change To Test" ;
 		// The index is written after the flag flips, so the label always names the target of the
 		// next click.
-		FacebookSettings.SelectedAppIndex = !_isPublishEnviorenment ? 0 : 1;
+		FacebookSettings.SelectedAppIndex = _isPublishEnviorenment ? 0 : 1;
 	}
 }

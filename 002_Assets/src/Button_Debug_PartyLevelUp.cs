@@ -23,13 +23,12 @@ public class Button_Debug_PartyLevelUp : MonoBehaviour {
 
 			LegendaryTeam.Instance.UserData.MaxAchievedCharacterLevel = Mathf.Max (LegendaryTeam.Instance.UserData.MaxAchievedCharacterLevel, hero.Level);
 
-			if (LegendaryTeam.Instance.Game is OfflineMode) {
-				((OfflineMode)LegendaryTeam.Instance.Game).SerializeUserData ();
-			} else {
-				// Sent inside the loop, so the server gets one party level-up request for each
-				// party member.
-				PhotonGameClient.Instance.PostDebugPartyLevelUpRequest (Level);
-			}
+		}
+		if (LegendaryTeam.Instance.Game is OfflineMode) {
+			((OfflineMode)LegendaryTeam.Instance.Game).SerializeUserData ();
+		} else {
+			// One request for the party, which the server raises as a whole.
+			PhotonGameClient.Instance.PostDebugPartyLevelUpRequest (Level);
 		}
 	}
 }

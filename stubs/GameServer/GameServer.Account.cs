@@ -231,6 +231,16 @@ namespace LegendaryServer
             });
         }
 
+        /// <summary>The settings' delete account: the user is gone from the store, and told so by DeleteUserResult.</summary>
+        private void DeleteUser(Call c)
+        {
+            _users.ById.Remove(c.User.Id);
+            c.Later.Add(() => SendEvent(c.Peer, EventCode.DeleteUserResult, new Dictionary<byte, object>
+            {
+                { (byte)LocalParameterCode.ErrorCode, (short)ErrorCode.Ok }
+            }));
+        }
+
         private static void ConvertToAccount(Call c)
         {
             c.User.Password = c.Text(ParameterCode.Password);

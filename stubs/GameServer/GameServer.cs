@@ -162,6 +162,7 @@ namespace LegendaryServer
                 case OperationCode.ClaimPromoCode: ClaimPromoCode(c); break;
                 case OperationCode.ConvertAccountToFacebookRequest: ConvertToFacebook(c); break;
                 case OperationCode.ConvertFacebookToAccountRequest: ConvertToAccount(c); break;
+                case OperationCode.DeleteUser: DeleteUser(c); break;
                 // Heroes
                 case OperationCode.UseSkillPointRequest: UseSkillPoint(c); break;
                 case OperationCode.ResetHeroSkillsRequest: ResetHeroSkills(c); break;
@@ -250,26 +251,8 @@ namespace LegendaryServer
                 case OperationCode.ClaimEnergyReceivedOnFacebookRequest:
                     c.Refuse(ErrorCode.GiftServerError);
                     break;
-                // The client's debug menu adds the resources itself and tells the server
-                case OperationCode.DebugAddResourcesRequest:
-                    c.Data.Gold += c.Int(ParameterCode.Gold);
-                    c.Data.Crystal += c.Int(ParameterCode.Credits);
-                    break;
-                case OperationCode.DebugResetResourcesRequest:
-                case OperationCode.DebugRefillEnergyRequest:
-                case OperationCode.DebugPartyLevelUpRequest:
-                case OperationCode.DebugSendMailRequest:
-                case OperationCode.DebugResetHeroesRequest:
-                case OperationCode.DebugReclaimDailyRewardRequest:
-                case OperationCode.DebugRevealMapsRequest:
-                case OperationCode.DebugAddActivity:
-                case OperationCode.DebugClearPvpLogs:
-                case OperationCode.DebugPushTest:
-                case OperationCode.DebugMapProgressReset:
-                    c.Refuse(ErrorCode.ServerDebugModeNotSet);
-                    break;
-                default:
-                    c.Refuse(ErrorCode.OperationInvalid);
+                default: // or the debug menu's, which changes the user itself and tells the server (GameServer.Debug.cs)
+                    if (!DebugOperation(code, c)) c.Refuse(ErrorCode.OperationInvalid);
                     break;
             }
         }

@@ -46,7 +46,6 @@ namespace Assets.Scripts.GUI.Window
         InformationScreenLearning,
         InformationScreenLevelUp,
         InformationScreenRankUp,
-        SettingsSound,
         SettingsGraphic,
         SettingsMove,
         Login,
@@ -72,7 +71,6 @@ namespace Assets.Scripts.GUI.Window
         DebugChangeRank,
         LoginMenuTop,
         FlagCustomize,
-        UIDailyRewards,
         AddMoreEnergy,
         FacebookGiftMessage,
         KeyboardShortcutsWindow,
@@ -83,13 +81,11 @@ namespace Assets.Scripts.GUI.Window
         HowDoI,
         UpgradeUsePoint,
         UpgradeResources,
-        KeyboardBindingControls,
         EnergyStoreWindow,
         GoldStoreWindow,
         CrystalStoreWindow,
         Guild,
         Profile,
-        SettingsWindow,
         MainMenuGeneralSettings,
         Game_WheelOfFortuneWindow,
         PlayerList,
@@ -135,7 +131,6 @@ namespace Assets.Scripts.GUI.Window
         InsufficentGold,
         PlayerNotEnoughResourceToDo,
         PromoCodeWindow,
-        Registration,
         VaultItemComparison,
         VaultItemInfo,
         VaultUpgradeItemGems,
@@ -149,8 +144,6 @@ namespace Assets.Scripts.GUI.Window
         VictoryScreen,
         FetchItem,
         Window_ItemUpgrade_BoostUpgrade,
-        SettingsDeleteAccountWindow,
-        SettingsClearProgressWindow,
         Victory,
         CrystalWindow,
         LootNew,
@@ -177,6 +170,17 @@ namespace Assets.Scripts.GUI.Window
         SelectUpgrade = VaultUpgradeItemInventory,
         Upgrade_ItemUpgrade = VaultItemUpgrade,
         // The chest's window, as the main menu's chest button opens it (the tutorial and the main menu wait for it by the other name).
-        YangsChestNew = MainMenuYangsChest
+        YangsChestNew = MainMenuYangsChest,
+        // The general settings, as the settings tag, the main menu's settings bar and the debug menu's daily rewards name them.
+        SettingsSound = MainMenuGeneralSettings,
+        SettingsWindow = MainMenuGeneralSettings,
+        UIDailyRewards = MainMenuDailyRewards,
+        // The controls window, as its close button names it.
+        KeyboardBindingControls = Controls,
+        // The registration menu, as the tutorial's sign-up step opens it.
+        Registration = AuthorizationMenuRegisterationMenu,
+        // The delete-account windows, as the settings close them once the user confirmed.
+        SettingsDeleteAccountWindow = SettingsDeleteAccountGuest,
+        SettingsClearProgressWindow = SettingsClearProgressFacebook
     }
 }
