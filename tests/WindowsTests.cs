@@ -45,6 +45,54 @@ public class WindowsTests
         Assert.True(LegendaryTeam.Instance.MainMenuController.gameObject.activeInHierarchy);
     }
 
+    /// <summary>The settings from the main menu's settings bar: they open without a throw, and each button does its job.</summary>
+    [Fact]
+    public void SettingsOpenFromTheBar_AndTheirButtonsDoTheirJobs()
+    {
+        var user = Jobs.LogIn("settings");
+        var lt = LegendaryTeam.Instance;
+        var windows = WindowController.Instance;
+        var bar = Jobs.Find<Button_MainMenu_ToggleSettingsBar>();
+        Jobs.Tap(bar);
+        Assert.True(bar.ClippedBarAnimator.GetBool("IsOpened"));
+        Jobs.Tap<Button_MainMenu_OpenSettingsWindow>();
+        Assert.Equal(WindowIdentifiers.MainMenuGeneralSettings, windows.CurrentWindowIdentifier);
+        Assert.False(bar.ClippedBarAnimator.GetBool("IsOpened"));
+        // The convert forms' openings ran through: the last one opened holds the keyboard's focus.
+        Assert.Contains(UICamera.selectedObject, new[] { Jobs.Find<Button_Settings_ConvertToStandaloneEmail>().gameObject, Jobs.Find<Button_Settings_ConvertToStandalone>().gameObject });
+
+        var notifications = lt.IsNotificationsEnable;
+        Jobs.Tap<Button_Settings_NotificationOperations>();
+        Assert.Equal((!notifications, !notifications), (lt.IsNotificationsEnable, user.Data.NotificationsEnabled));
+        Jobs.Tap(Jobs.Find<Button_Settings_SoundOnOff>().transform.parent.GetComponentsInChildren<Button_Settings_SoundOnOff>().First(button => button.ButtonType == AudioStatus.Off));
+        Assert.Equal(AudioStatus.Off, lt.SoundStatus);
+
+        Jobs.Tap<Button_Settings_Credits>();
+        Assert.Equal(WindowIdentifiers.Credits, windows.CurrentWindowIdentifier);
+        Close();
+        Jobs.Tap<Button_Settings_Controls>();
+        Assert.Equal(WindowIdentifiers.Controls, windows.CurrentWindowIdentifier);
+        var key = Jobs.Find<Button_Settings_Controls_Keys>();
+        Assert.Equal("1", key.KeyLabel.text);
+        Jobs.Tap(key);
+        Assert.Same(key, Jobs.Find<KeyboardBindingController>().CurrentSelectedKeyBinder);
+        Jobs.Tap<Button_KeyboardControls_CloseWindow>();
+        Assert.Equal(WindowIdentifiers.MainMenuGeneralSettings, windows.CurrentWindowIdentifier);
+
+        // No Facebook user on this device: the connect button's log-in fails and its loading screen closes.
+        Jobs.Tap<Button_Settings_ConnectFacebook>();
+        Assert.False(windows.IsWindowOpened(WindowIdentifiers.InformationScreen));
+        // A user of the log-in form: the delete button offers to clear the progress, and its close goes back.
+        Jobs.Tap(lt.MainMenuController.SettingsWindow.ButtonDeleteAccount);
+        Assert.Equal(WindowIdentifiers.SettingsClearProgressFacebook, windows.CurrentWindowIdentifier);
+        Jobs.Tap<Button_MainMenu_CloseDeleteAccount>();
+        Assert.Equal(WindowIdentifiers.MainMenuGeneralSettings, windows.CurrentWindowIdentifier);
+        Close();
+
+        Jobs.Tap<Button_HowDoI>();
+        Assert.Equal(WindowIdentifiers.HowDoI, windows.CurrentWindowIdentifier);
+    }
+
     [Fact]
     public void MusicAndSoundSettingsAreKeptForTheNextStart()
     {
