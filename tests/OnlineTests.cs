@@ -45,8 +45,16 @@ public class OnlineTests
         Assert.Null(LT.UserData);
         Assert.Null(user.GamePeer);
 
+        // The user waits on the log-in window, which is all that is open, then logs in and out again.
+        EngineHost.Run(1200);
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.InformationScreen));
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.MainMenuGeneralSettings));
         Jobs.LogInByTheForm("aria");
         Assert.Equal(user.Id, LT.UserData.UserId);
+        OpenSettings();
+        Jobs.Tap(LT.MainMenuController.SettingsWindow.ButtonLogOut);
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning), 200));
+        Assert.Null(user.GamePeer);
     }
 
     [Fact]
@@ -90,6 +98,30 @@ public class OnlineTests
         Assert.True(EngineHost.RunUntil(() => LT.PlatformType == PlatformTypes.StandAlone, 100));
         var user = ServerHost.Users.Find(LT.LoginId);
         Assert.Equal(("secret1", "guest@example.org", PlatformTypes.StandAlone), (user.Password, user.Email, user.Data.PlatformType));
+    }
+
+    /// <summary>A guest deletes the account in the settings: gone from the server, the log-in window back with the news.</summary>
+    [Fact]
+    public void GuestDeletesTheAccountInTheSettings()
+    {
+        Jobs.Boot();
+        ContinueAsGuest();
+        Assert.True(EngineHost.RunUntil(() => LT.MainMenuController.gameObject.activeInHierarchy && !LT.LoadingController.IsLoadingPanelOpened, 1000));
+        EngineHost.Run(100);
+        var id = LT.LoginId;
+        Assert.Equal(PlatformTypes.Guest, ServerHost.Users.Find(id).Data.PlatformType);
+
+        OpenSettings();
+        Jobs.Tap(LT.MainMenuController.SettingsWindow.ButtonDeleteAccount);
+        Assert.Equal(WindowIdentifiers.SettingsDeleteAccountGuest, WindowController.Instance.CurrentWindowIdentifier);
+        Jobs.Tap<Button_MainMenu_DeleteGuestAccount>();
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning), 600));
+        EngineHost.Run(100);
+        Assert.Null(ServerHost.Users.Find(id));
+        Assert.Null(LT.UserData);
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.MainMenuGeneralSettings));
+        Assert.Equal(InformationScreenTypes.Success, LT.InformationScreenController.CurrentScreen);
+        Assert.Equal(Loc.Settings_Delete_Your_Account_Successful.ToUpper(CommonUIController.UserCultereInfo), LT.InformationScreenController.OneLineText.text);
     }
 
     [Fact]

@@ -2829,9 +2829,10 @@ public class LegendaryTeam : MonoBehaviour
         }
         else
         {
+            // On the main menu already: its child windows (the settings, the loading screen) close before the guest warning opens.
             DoAfterGivenTime(0.3f, () =>
             {
-                WindowController.Instance.OpenChildWindow(WindowIdentifiers.AuthorizationMenuGuestWarning);
+                WindowController.Instance.OpenChildWindow(WindowIdentifiers.AuthorizationMenuGuestWarning, true);
             });
         }
     }
