@@ -57,6 +57,21 @@ public class OnlineTests
         Assert.Null(user.GamePeer);
     }
 
+    /// <summary>A device whose saved log-in the server refuses (its session ended on the server): the log-in window.</summary>
+    [Fact]
+    public void ASavedLogInTheServerRefuses_GetsTheLogInWindow()
+    {
+        var user = Jobs.LogIn("aria", u => u.Heroes = LegendaryLibrary.Models.Documents.User.Hero.DeserializeDictionary(new LegendaryLibrary.ByteStream(System.IO.File.ReadAllBytes(System.IO.Path.Combine(Program.AssetsFolder, "Resources", "Heroes.bytes")), true)));
+        EngineHost.Run(150); // the log-in is saved two seconds after the main menu opens
+        Assert.True(PlayerPrefs.HasKey("accesstoken.json"));
+        user.AccessToken = null;
+        var lt = Jobs.StartAgain();
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning));
+        Assert.Null(lt.UserData);
+        Jobs.LogInByTheForm("aria");
+        Assert.Equal(user.Id, lt.UserData.UserId);
+    }
+
     [Fact]
     public void RegisterByEmail()
     {

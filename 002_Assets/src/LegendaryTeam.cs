@@ -1425,11 +1425,13 @@ public class LegendaryTeam : MonoBehaviour
             }
 
             // A failure before any tutorial step is known just closes the authorization window,
-            // with no message.
+            // with no message; a saved log-in refused at the start (no window yet) opens the log-in window.
             if (CurrentTutorialStep == LegendaryLibrary.Models.General.TutorialSteps.Unknown)
             {
                 if (WindowController.Instance.IsWindowOpenedByType(WindowTags.Authorization))
                     WindowController.Instance.CloseChildWindow(VisibleResourceBars.Automatic);
+                else if (WindowController.Instance.CurrentWindowIdentifier == WindowIdentifiers.None)
+                    WindowController.Instance.OpenChildWindow(WindowIdentifiers.AuthorizationMenuGuestWarning);
 
                 return;
             }
