@@ -18,14 +18,15 @@ public static partial class Program
         register.NameFieldTransform = register.InputUsername.transform;
         var menu = Part<RegistrationMenuController>(registration);
         Fill(menu, 1);
-        // The Facebook buttons: on the log-in windows and the registration menu; the Facebook forms in their menus.
+        // The Facebook buttons: on the log-in window and the registration menu, with the Facebook registration forms.
         TapArea<Button_AuthorizationMenu_ConnectWithFacebook>(menu.ButtonConnectWithFacebook.transform);
         Button<Button_AuthorizationMenu_ConnectWithFacebook>(guestWarning);
         Button<Button_AuthorizationMenu_RegisterWithFacebookButton>(registration);
         Button<Button_AuthorizationMenu_OpenRegisterWithEmail>(registration);
         Button<Button_AuthorizationMenu_OpenContinueAsGuestWindow>(registration);
-        Button<Button_AuthorizationMenu_RegisterWithFacebook>(lt.AuthorizationMenuController.RegisterWithFacebookMenu.transform);
-        Button<Button_AuthorizationMenu_RegisterWithFacebookWithEmail>(lt.AuthorizationMenuController.RegisterWithFacebookWithEmailMenu.transform);
+        Button<Button_AuthorizationMenu_OpenLostPasswordMenu>(registration);
+        Button<Button_AuthorizationMenu_RegisterWithFacebook>(registration);
+        Button<Button_AuthorizationMenu_RegisterWithFacebookWithEmail>(registration);
         AddWindow(WindowIdentifiers.TermsAndConditions, Node(WindowIdentifiers.TermsAndConditions.ToString(), _level).transform);
 
         // The settings' account buttons: the forms that make a guest an account read their own object's input.

@@ -40,6 +40,7 @@ static class Jobs
         EngineHost.DataFolder = Directory.CreateTempSubdirectory("job").FullName;
         ForgetStatics();
         SkeletonAnimation.paused = false;
+        Facebook.Unity.FB.StandInLogOut(); // no test's Facebook account is left logged in
         if (tutorialToken != null) PlayerPrefs.SetString("tutorial.json", tutorialToken);
         // Loc meets its manager at its first look-up, once a process: here, the manager of this start.
         typeof(Loc).GetField("i", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, PanLocManager.Instance);

@@ -139,6 +139,28 @@ public class OnlineTests
         Assert.Equal(Loc.Settings_Delete_Your_Account_Successful.ToUpper(CommonUIController.UserCultereInfo), LT.InformationScreenController.OneLineText.text);
     }
 
+    /// <summary>The log-in window's Facebook button: refused with nobody on Facebook; a new Facebook user registers by the Facebook form.</summary>
+    [Fact]
+    public void NewFacebookUserRegistersByTheFacebookForm()
+    {
+        Jobs.Boot();
+        Jobs.Tap<Button_AuthorizationMenu_ConnectWithFacebook>();
+        Assert.Equal(InformationScreenTypes.Error, LT.InformationScreenController.CurrentScreen);
+        Assert.Null(LT.UserData);
+
+        Facebook.Unity.FB.StandInLogIn("100000000000042", "facebook-token", "email", "user_friends");
+        Jobs.Tap<Button_AuthorizationMenu_ConnectWithFacebook>();
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuRegisterationMenu), 300));
+        var form = Jobs.Find<Button_AuthorizationMenu_RegisterWithFacebookWithEmail>();
+        form.InputUsername.value = "Finn_1";
+        form.InputEmail.value = "finn@example.org";
+        Jobs.Tap(form);
+        Assert.True(EngineHost.RunUntil(() => LT.IsUserDataEventListenedSuccessfully, 300));
+        var user = ServerHost.Users.FindByName("finn_1");
+        Assert.Equal((PlatformTypes.Facebook, "facebook-token"), (user.Data.PlatformType, user.SocialAccessToken));
+        Assert.Equal(user.Id, LT.UserData.UserId);
+    }
+
     [Fact]
     public void WrongPasswordAndEmptyFieldsAreRefused()
     {

@@ -155,6 +155,12 @@ namespace Facebook.Unity
             AccessToken.CurrentAccessToken = _account;
         }
 
+        /// <summary>A test's own end of its Facebook account: nobody is logged in, and no account accepts a log-in.</summary>
+        public static void StandInLogOut()
+        {
+            _account = AccessToken.CurrentAccessToken = null;
+        }
+
         public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null)
         {
             IsInitialized = true;
