@@ -212,6 +212,8 @@ public class WindowsTests
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.MainMenuDailyRewards));
         Close();
 
+        Jobs.Tap<Button_Debug_ResetHero>(); // the rating window, asked for at once
+        Assert.True(PanRating.Instance.PanRateWindow.gameObject.activeInHierarchy);
         Jobs.Tap<Button_Debug_ResetTutorial>();
         Assert.False(PlayerPrefs.HasKey("tutorial.json"));
         Jobs.Tap<Button_Debug_TutorialReset>();

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LegendaryLibrary;
+using LegendaryLibrary.Models.Documents.Guild;
 using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.AchievementsData;
@@ -231,9 +232,21 @@ namespace LegendaryServer
             });
         }
 
-        /// <summary>The settings' delete account: the user is gone from the store, and told so by DeleteUserResult.</summary>
+        /// <summary>
+        /// The settings' delete account: a guild's leader is refused (the client asks them to make a moderator first), a
+        /// member leaves the guild; the user is gone from the store, and told so by DeleteUserResult.
+        /// </summary>
         private void DeleteUser(Call c)
         {
+            if (_guilds.ContainsKey(c.Data.GuildInfo.GuildID ?? ""))
+            {
+                if (c.Data.GuildInfo.GuildRank == GuildRanks.Leader)
+                {
+                    c.Refuse(ErrorCode.UserDeleteError_HasFederationOwnership);
+                    return;
+                }
+                LeaveGuild(c);
+            }
             _users.ById.Remove(c.User.Id);
             c.Later.Add(() => SendEvent(c.Peer, EventCode.DeleteUserResult, new Dictionary<byte, object>
             {
