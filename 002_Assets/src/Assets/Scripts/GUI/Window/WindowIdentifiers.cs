@@ -8,7 +8,6 @@ namespace Assets.Scripts.GUI.Window
         InformationScreenCommon,
         OldSellWindow,
         InformationScreenInsufficientEnergy,
-        UserProfileWindow,
         MapArenaSelection,
         ArmoryItemComparison,
         InsufficentFunds,
@@ -77,7 +76,6 @@ namespace Assets.Scripts.GUI.Window
         ConnectionErrorWindow,
         Store,
         Window_GuildProfile_EditSettings,
-        Window_Guild_Settings,
         HowDoI,
         UpgradeUsePoint,
         UpgradeResources,
@@ -91,13 +89,11 @@ namespace Assets.Scripts.GUI.Window
         PlayerList,
         StageSelectionDifficulty,
         EnterFightButtonCollection,
-        ProfileOthers,
         Controls,
         Credits,
         SettingsDeleteAccountGuest,
         SettingsClearProgressFacebook,
         Vault_UpgradeSelection,
-        UserProfile,
         ConsulCharacterInformation,
         InsufficientGold,
         InsufficientCrystals,
@@ -106,7 +102,6 @@ namespace Assets.Scripts.GUI.Window
         SellItems,
         GameInventory,
         ConvertAccountAndShowBanners,
-        FriendsList,
         ConvertAccountAndShowBannersCommonBanners,
         CommonConnectWithFacebookAgain,
         CommonFilloutOldAccountInformations,
@@ -114,7 +109,6 @@ namespace Assets.Scripts.GUI.Window
         GameSurrender,
         GameWaitForOpponent,
         DownloadConsole,
-        Guild_RequirementsToGuildSettingsWindow,
         HTMLScreen,
         InformationScreenOnline,
         OnlineOfflineDiffirences,
@@ -125,7 +119,6 @@ namespace Assets.Scripts.GUI.Window
         NoWindow,
         InstantRivals,
         WindowMapFriends,
-        OthersProfile,
         GameDefeat,
         OthersProfile_FixedPoint,
         InsufficentGold,
@@ -181,6 +174,17 @@ namespace Assets.Scripts.GUI.Window
         Registration = AuthorizationMenuRegisterationMenu,
         // The delete-account windows, as the settings close them once the user confirmed.
         SettingsDeleteAccountWindow = SettingsDeleteAccountGuest,
-        SettingsClearProgressWindow = SettingsClearProgressFacebook
+        SettingsClearProgressWindow = SettingsClearProgressFacebook,
+        // The player's own profile, as a chat row and an arena friend's row open it.
+        UserProfile = Profile,
+        UserProfileWindow = Profile,
+        // Another player's profile, as its own buttons close it and await its close.
+        OthersProfile = OthersProfile_FixedPoint,
+        ProfileOthers = OthersProfile_FixedPoint,
+        // The guild's settings, as their save button and their answer's handler close them.
+        Window_Guild_Settings = Window_GuildProfile_EditSettings,
+        Guild_RequirementsToGuildSettingsWindow = Window_GuildProfile_EditSettings,
+        // The victory screen with its friends, as it opens again after a Facebook connect in a fight.
+        FriendsList = GameVictory
     }
 }
