@@ -66,8 +66,31 @@ public class OnlineTests
         Assert.Null(LT.UserData);
         Assert.Null(user.GamePeer);
 
+        // The user waits on the log-in window, which is all that is open, then logs in and out again.
+        EngineHost.Run(1200);
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.InformationScreen));
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.MainMenuGeneralSettings));
         Jobs.LogInByTheForm("aria");
         Assert.Equal(user.Id, LT.UserData.UserId);
+        OpenSettings();
+        Jobs.Tap(LT.MainMenuController.SettingsWindow.ButtonLogOut);
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning), 200));
+        Assert.Null(user.GamePeer);
+    }
+
+    /// <summary>A device whose saved log-in the server refuses (its session ended on the server): the log-in window.</summary>
+    [Fact]
+    public void ASavedLogInTheServerRefuses_GetsTheLogInWindow()
+    {
+        var user = Jobs.LogIn("aria", u => u.Heroes = LegendaryLibrary.Models.Documents.User.Hero.DeserializeDictionary(new LegendaryLibrary.ByteStream(System.IO.File.ReadAllBytes(System.IO.Path.Combine(Program.AssetsFolder, "Resources", "Heroes.bytes")), true)));
+        EngineHost.Run(150); // the log-in is saved two seconds after the main menu opens
+        Assert.True(PlayerPrefs.HasKey("accesstoken.json"));
+        user.AccessToken = null;
+        var lt = Jobs.StartAgain();
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning));
+        Assert.Null(lt.UserData);
+        Jobs.LogInByTheForm("aria");
+        Assert.Equal(user.Id, lt.UserData.UserId);
     }
 
     [Fact]
@@ -111,6 +134,52 @@ public class OnlineTests
         Assert.True(EngineHost.RunUntil(() => LT.PlatformType == PlatformTypes.StandAlone, 100));
         var user = ServerHost.Users.Find(LT.LoginId);
         Assert.Equal(("secret1", "guest@example.org", PlatformTypes.StandAlone), (user.Password, user.Email, user.Data.PlatformType));
+    }
+
+    /// <summary>A guest deletes the account in the settings: gone from the server, the log-in window back with the news.</summary>
+    [Fact]
+    public void GuestDeletesTheAccountInTheSettings()
+    {
+        Jobs.Boot();
+        ContinueAsGuest();
+        Assert.True(EngineHost.RunUntil(() => LT.MainMenuController.gameObject.activeInHierarchy && !LT.LoadingController.IsLoadingPanelOpened, 1000));
+        EngineHost.Run(100);
+        var id = LT.LoginId;
+        Assert.Equal(PlatformTypes.Guest, ServerHost.Users.Find(id).Data.PlatformType);
+
+        OpenSettings();
+        Jobs.Tap(LT.MainMenuController.SettingsWindow.ButtonDeleteAccount);
+        Assert.Equal(WindowIdentifiers.SettingsDeleteAccountGuest, WindowController.Instance.CurrentWindowIdentifier);
+        Jobs.Tap<Button_MainMenu_DeleteGuestAccount>();
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning), 600));
+        EngineHost.Run(100);
+        Assert.Null(ServerHost.Users.Find(id));
+        Assert.Null(LT.UserData);
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.MainMenuGeneralSettings));
+        Assert.Equal(InformationScreenTypes.Success, LT.InformationScreenController.CurrentScreen);
+        Assert.Equal(Loc.Settings_Delete_Your_Account_Successful.ToUpper(CommonUIController.UserCultereInfo), LT.InformationScreenController.OneLineText.text);
+    }
+
+    /// <summary>The log-in window's Facebook button: refused with nobody on Facebook; a new Facebook user registers by the Facebook form.</summary>
+    [Fact]
+    public void NewFacebookUserRegistersByTheFacebookForm()
+    {
+        Jobs.Boot();
+        Jobs.Tap<Button_AuthorizationMenu_ConnectWithFacebook>();
+        Assert.Equal(InformationScreenTypes.Error, LT.InformationScreenController.CurrentScreen);
+        Assert.Null(LT.UserData);
+
+        Facebook.Unity.FB.StandInLogIn("100000000000042", "facebook-token", "email", "user_friends");
+        Jobs.Tap<Button_AuthorizationMenu_ConnectWithFacebook>();
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuRegisterationMenu), 300));
+        var form = Jobs.Find<Button_AuthorizationMenu_RegisterWithFacebookWithEmail>();
+        form.InputUsername.value = "Finn_1";
+        form.InputEmail.value = "finn@example.org";
+        Jobs.Tap(form);
+        Assert.True(EngineHost.RunUntil(() => LT.IsUserDataEventListenedSuccessfully, 300));
+        var user = ServerHost.Users.FindByName("finn_1");
+        Assert.Equal((PlatformTypes.Facebook, "facebook-token"), (user.Data.PlatformType, user.SocialAccessToken));
+        Assert.Equal(user.Id, LT.UserData.UserId);
     }
 
     [Fact]

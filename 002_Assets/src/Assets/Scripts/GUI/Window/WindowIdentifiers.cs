@@ -45,7 +45,6 @@ namespace Assets.Scripts.GUI.Window
         InformationScreenLearning,
         InformationScreenLevelUp,
         InformationScreenRankUp,
-        SettingsSound,
         SettingsGraphic,
         SettingsMove,
         Login,
@@ -71,7 +70,6 @@ namespace Assets.Scripts.GUI.Window
         DebugChangeRank,
         LoginMenuTop,
         FlagCustomize,
-        UIDailyRewards,
         AddMoreEnergy,
         FacebookGiftMessage,
         KeyboardShortcutsWindow,
@@ -81,13 +79,11 @@ namespace Assets.Scripts.GUI.Window
         HowDoI,
         UpgradeUsePoint,
         UpgradeResources,
-        KeyboardBindingControls,
         EnergyStoreWindow,
         GoldStoreWindow,
         CrystalStoreWindow,
         Guild,
         Profile,
-        SettingsWindow,
         MainMenuGeneralSettings,
         Game_WheelOfFortuneWindow,
         StageSelectionDifficulty,
@@ -140,8 +136,6 @@ namespace Assets.Scripts.GUI.Window
         VictoryScreen,
         FetchItem,
         Window_ItemUpgrade_BoostUpgrade,
-        SettingsDeleteAccountWindow,
-        SettingsClearProgressWindow,
         Victory,
         CrystalWindow,
         LootNew,
@@ -171,6 +165,17 @@ namespace Assets.Scripts.GUI.Window
         YangsChestNew = MainMenuYangsChest,
         // The rankings window, as the main menu's ranking button opens it (the rankings controller asks for it by the other name).
         PlayerList = Ranking,
+        // The general settings, as the settings tag, the main menu's settings bar and the debug menu's daily rewards name them.
+        SettingsSound = MainMenuGeneralSettings,
+        SettingsWindow = MainMenuGeneralSettings,
+        UIDailyRewards = MainMenuDailyRewards,
+        // The controls window, as its close button names it.
+        KeyboardBindingControls = Controls,
+        // The registration menu, as the tutorial's sign-up step opens it.
+        Registration = AuthorizationMenuRegisterationMenu,
+        // The delete-account windows, as the settings close them once the user confirmed.
+        SettingsDeleteAccountWindow = SettingsDeleteAccountGuest,
+        SettingsClearProgressWindow = SettingsClearProgressFacebook,
         // The player's own profile, as a chat row and an arena friend's row open it.
         UserProfile = Profile,
         UserProfileWindow = Profile,
@@ -181,8 +186,6 @@ namespace Assets.Scripts.GUI.Window
         Window_Guild_Settings = Window_GuildProfile_EditSettings,
         Guild_RequirementsToGuildSettingsWindow = Window_GuildProfile_EditSettings,
         // The victory screen with its friends, as it opens again after a Facebook connect in a fight.
-        FriendsList = GameVictory,
-        // The registration menu, as the tutorial's sign-up step opens it.
-        Registration = AuthorizationMenuRegisterationMenu
+        FriendsList = GameVictory
     }
 }
