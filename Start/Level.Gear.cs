@@ -1,4 +1,4 @@
-// The start's main level, gear-store-rewards area: the vault's and armory's slots, tabs and buttons, the item upgrade's gems, skills, consul, store, promo code, wheel, Yang's chest, daily reward and goals; the heroes' vault figures (Characters_GUI/<type>_GUI).
+// The start's main level, gear-store-rewards area: the vault's and armory's slots, tabs and buttons, the item upgrade's gems, skills, consul, store, promo code, wheel, Yang's chest, daily reward and goals; goblin's spoils and the energy window; the heroes' vault figures (Characters_GUI/<type>_GUI).
 using System.Linq;
 using Assets.Scripts.GUI.MainMenu.YangsChest;
 using Assets.Scripts.GUI.Window;
@@ -151,6 +151,31 @@ public static partial class Program
 
         // The child windows of the gear area beyond the core's table.
         AddWindow(WindowIdentifiers.InsufficentFunds, lt.InsufficentGold.transform);
+
+        BuildSpoilsAndEnergy(lt);
+    }
+
+    // Goblin's spoils: the map's opener, its window with the offer's item slots, the previous offer's button and the buy
+    // button; the energy window (the add-more button's) with its refill; the consul's next and previous upgrade buttons.
+    static void BuildSpoilsAndEnergy(LegendaryTeam lt)
+    {
+        var spoils = lt.MapController.GoblinsSpoilController;
+        AddWindow(WindowIdentifiers.GoblinSpoil, spoils.transform);
+        TapArea<Assets.Scripts.GUI.Map.Button_Map_OpenGoblinsSpoil>(lt.MapController.GoblinSpoilButton.transform);
+        spoils.ItemSlots = Enumerable.Range(0, 3).Select(i =>
+        {
+            var slot = Filled<GoblinsSpoil_ItemSlot>(spoils.transform);
+            slot.gameObject.AddComponent<BoxCollider>();
+            return slot;
+        }).ToArray();
+        spoils.PreviousButton.NavigateTo = Assets.Scripts.GUI.GoblinsSpoils.Button_GoblinsSpoil_Navigation.Navigation.Previous;
+        Button<Assets.Scripts.GUI.GoblinsSpoils.Button_GoblinsSpoil_Buy>(spoils.transform);
+
+        AddWindow(WindowIdentifiers.InformationScreenInsufficientEnergy, lt.InsufficentEnergy.transform);
+
+        var information = Window(WindowIdentifiers.ConsulCharacterInformation);
+        Button<Button_CharacterInformation_NextUpgrade>(information);
+        Button<Button_CharacterInformation_PreviousUpgrade>(information);
     }
 
     static partial void RegisterGearPrefabs()

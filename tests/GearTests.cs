@@ -184,6 +184,16 @@ public class GearTests
         Assert.Equal(100, user.Data.Gold);
         Assert.Equal(100, lt.UserData.Gold);
         Assert.Contains(lt.Heroes[(int)CharacterTypes.Hunter], lt.HeroesOnParty);
+
+        // The centred hero's information window steps through its upgrades.
+        Jobs.Tap(lt.ConsulController.CharacterTransformList.Single(f => f.GetComponent<Consul_Character_Script>().CharacterIndex == (int)CharacterTypes.Hunter));
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.ConsulCharacterInformation));
+        var information = lt.ConsulController.CharacterInformationWindow;
+        foreach (var (button, upgrade) in new (System.Type, int)[] { (typeof(Button_CharacterInformation_NextUpgrade), 1), (typeof(Button_CharacterInformation_NextUpgrade), 2), (typeof(Button_CharacterInformation_PreviousUpgrade), 1) })
+        {
+            Jobs.Tap(information.GetComponentInChildren(button));
+            Assert.Equal(upgrade, information.SelectedUpgradeId);
+        }
     }
 
     [Fact]
@@ -239,15 +249,9 @@ public class GearTests
         Assert.Equal(500, user.Data.Gold);
     }
 
-    [Fact]
-    public void SpinningTheWheelOfFortune()
+    /// <summary>The wheel from the main menu, spun by a swipe up.</summary>
+    private static WoFController SpinTheWheel(LegendaryTeam lt)
     {
-        var user = Jobs.LogIn("gear", u =>
-        {
-            GiveHero(u, CharacterTypes.Gladiator);
-            u.Data.WoFDailySpin = 1;
-        });
-        var lt = LegendaryTeam.Instance;
         var wheel = lt.MainMenuController.WoFController;
         Jobs.Tap<Button_MainMenu_WheelOfFortuneOpen>();
         Assert.True(EngineHost.RunUntil(() => wheel.gameObject.activeInHierarchy, 2000)); // once the wheel's bundle is downloaded
@@ -259,6 +263,19 @@ public class GearTests
         }
         Input.SetTouches();
         EngineHost.Run(40);
+        return wheel;
+    }
+
+    [Fact]
+    public void SpinningTheWheelOfFortune()
+    {
+        var user = Jobs.LogIn("gear", u =>
+        {
+            GiveHero(u, CharacterTypes.Gladiator);
+            u.Data.WoFDailySpin = 1;
+        });
+        var lt = LegendaryTeam.Instance;
+        var wheel = SpinTheWheel(lt);
         Assert.Equal(1, user.Data.WoFTotalSpins);
         Assert.Equal(0, user.Data.WoFDailySpin);
         Assert.Equal(0, lt.UserData.WoFDailySpin);
@@ -268,6 +285,80 @@ public class GearTests
         Assert.True(EngineHost.RunUntil(() => wheel.RewardWindow.gameObject.activeSelf, 900));
         Assert.Equal(user.Data.Gold, lt.UserData.Gold);
         Assert.Equal(user.Data.Crystal, lt.UserData.Crystal);
+    }
+
+    [Fact]
+    public void APaidWheelSpinCostsTheSameOnClientAndServer()
+    {
+        var user = Jobs.LogIn("gear", u =>
+        {
+            GiveHero(u, CharacterTypes.Gladiator);
+            u.Data.Crystal = 30;
+            u.Data.LastWoFDailySpinDate = DateTime.UtcNow; // the daily spin taken today
+        });
+        var lt = LegendaryTeam.Instance;
+        var wheel = SpinTheWheel(lt);
+        Assert.Equal(1, user.Data.WoFTotalSpins);
+        Assert.True(EngineHost.RunUntil(() => wheel.RewardWindow.gameObject.activeSelf, 900));
+        Assert.Equal(user.Data.Crystal, lt.UserData.Crystal); // the fee taken on both sides, and the prize counted
+        Assert.Equal(user.Data.Gold, lt.UserData.Gold);
+    }
+
+    [Fact]
+    public void MakingEachOfTheThreeGemsAtItsOwnPrice()
+    {
+        var prices = ServerHost.Users.Data.Settings.GameServerConstants.VaultItemUpgradeGemPrices;
+        for (var gem = 0; gem < 3; gem++)
+        {
+            var user = Jobs.LogIn("gear", u =>
+            {
+                GiveHero(u, CharacterTypes.Gladiator, 100);
+                u.Data.CurrentTutorialStep = (byte)TutorialSteps.Skipped; // the item upgrade opens past the tutorial and from the fifteenth stage on
+                u.Data.MaxAchievedMapId = 15;
+                u.Data.Gold = 100;
+            });
+            var lt = LegendaryTeam.Instance;
+            Jobs.Tap(lt.MainMenuController.VaultButton);
+            Jobs.Tap(BagSlot(1));
+            Jobs.Tap<Button_ItemUpgrade_OpenUpgrade>();
+            var gems = lt.VaultController.ItemUpgrade.ItemUpgradeGemsWindow;
+            Jobs.Tap(gems.Gems[gem]);
+            var type = gems.Gems[gem].GetComponent<ItemUpgrade_Gem_OnTheScene>().GemType;
+            Assert.Equal(type, gems.ActiveGemType);
+            Assert.Equal(prices[(int)type].ToString(), gems.ProduceGemButton.FeeLabel.text);
+            Jobs.Tap(gems.ProduceGemButton);
+            Assert.Equal(type, user.Data.UpgradeGemSlot.UpgradeGemType);
+            Assert.Equal(100 - prices[(int)type], user.Data.Gold);
+            Assert.Equal(user.Data.Gold, lt.UserData.Gold);
+        }
+    }
+
+    [Fact]
+    public void TheEnergyWindowOpensWithItsRefill()
+    {
+        var user = Jobs.LogIn("gear", u =>
+        {
+            GiveHero(u, CharacterTypes.Gladiator);
+            u.Data.Energy = 10;
+            u.Data.Crystal = 20;
+            // The billing service lists the game's products.
+            foreach (var product in StoreItemInfo.DeserializePremiumProductItemsDictionary(ServerHost.Users.Data.Settings.PremiumProducts).Values)
+                GoogleIAB.StandInAddSku(new GoogleSkuInfo { productId = product.SkusId, price = "$0.99", priceAmountMicros = 990000, priceCurrencyCode = "USD" });
+        });
+        var lt = LegendaryTeam.Instance;
+        Jobs.Tap(lt.CommonUIController.ButtonEnergyAddMore);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.AddMoreEnergy));
+        var window = lt.InsufficentEnergy;
+        Assert.True(window.gameObject.activeInHierarchy);
+        Assert.Equal("$0.99 ", window.InfiniteEnergyPriceLabel.text); // the infinite energy's product
+        Assert.Equal("10", window.EnergyAmountLabel.text); // crystals for the 40 energy missing
+
+        Jobs.Tap(window.BuyInsufficentButton, 200);
+        Assert.Equal(lt.GameServerConstants.MaxEnergy, user.Data.Energy);
+        Assert.Equal(10, user.Data.Crystal);
+        Assert.Equal(user.Data.Energy, lt.UserData.Energy);
+        Assert.Equal(user.Data.Crystal, lt.UserData.Crystal);
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.InformationScreenInsufficientEnergy));
     }
 
     [Fact]

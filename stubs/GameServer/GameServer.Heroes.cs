@@ -106,7 +106,7 @@ namespace LegendaryServer
         /// Does what the client does with the upgrade: the worn gear goes to free inventory slots,
         /// the upgrade's gear is worn, and (unless it is a goblin's spoil) the hero reaches the
         /// upgrade's level with its skill points counted again. The upgrade is paid in gold, or
-        /// in crystals when it has a crystal price.
+        /// in crystals when it has a crystal price (a goblin's spoil 75% of it).
         /// </summary>
         private void UpgradeHero(Call c)
         {
@@ -130,7 +130,9 @@ namespace LegendaryServer
                 c.Refuse(ErrorCode.HeroInventoryFull);
                 return;
             }
-            if (!(upgrade.Price.Credit == 0 ? c.Pay(upgrade.Price.Gold, 0) : c.Pay(0, upgrade.Price.Credit))) return;
+            // A goblin's spoil costs the 75% of the crystal price that its window shows.
+            var credit = isGoblinsSpoil ? (int)(upgrade.Price.Credit * .75f) : upgrade.Price.Credit;
+            if (!(upgrade.Price.Credit == 0 ? c.Pay(upgrade.Price.Gold, 0) : c.Pay(0, credit))) return;
             if (hero == null)
                 hero = NewHero(c.User, character);
             else

@@ -16,7 +16,6 @@ namespace Assets.Scripts.GUI.Window
         ArmoryItemInformation,
         MapDifficultySelection,
         FreeGoldsOffer,
-        MainMenu,
         MainMenuWheelOfFortune,
         MapChestRewardWindow,
         MainMenuYangsChest,
@@ -73,7 +72,6 @@ namespace Assets.Scripts.GUI.Window
         LoginMenuTop,
         FlagCustomize,
         UIDailyRewards,
-        AddMoreEnergy,
         FacebookGiftMessage,
         KeyboardShortcutsWindow,
         ConnectionErrorWindow,
@@ -173,10 +171,14 @@ namespace Assets.Scripts.GUI.Window
         ConvertAccountAndShowBannersSurvivalBanner = ConvertAccountAndShowBannersCompleteDifficulty,
         // No child window on top, as the tutorial asks before it goes on.
         EmptyWindow = None,
+        // The main menu with no child window on top, as its buttons (add energy, add currency) and heroes ask.
+        MainMenu = None,
         // The item upgrade's windows as its select-item button and the tutorial's item lesson name them.
         SelectUpgrade = VaultUpgradeItemInventory,
         Upgrade_ItemUpgrade = VaultItemUpgrade,
         // The chest's window, as the main menu's chest button opens it (the tutorial and the main menu wait for it by the other name).
-        YangsChestNew = MainMenuYangsChest
+        YangsChestNew = MainMenuYangsChest,
+        // The energy window, as the energy bar's add-more button opens it (it closes itself and is awaited by the other name).
+        AddMoreEnergy = InformationScreenInsufficientEnergy
     }
 }
