@@ -42,6 +42,19 @@ namespace LegendaryServer
             if (!scores.TryGetValue(mode, out best) || score > best) scores[mode] = score;
         }
 
+        /// <summary>A won stage moves the furthest stage on as the client moves it: the next one of the mode, or past a mode's last to the next mode's first.</summary>
+        private void MoveProgress(UserData data, int mapId, MapModes mode)
+        {
+            if (data.MaxAchievedMapMode != mode || data.MaxAchievedMapId >= mapId) return;
+            if (mapId % Data.Settings.GameServerConstants.MapMaximumNumberOfMaps == 0)
+            {
+                data.MaxAchievedMapId = 0;
+                if (data.MaxAchievedMapMode != MapModes.Inferno) data.MaxAchievedMapMode++;
+            }
+            else if (data.MaxAchievedMapId == mapId - 1)
+                data.MaxAchievedMapId++;
+        }
+
         private static byte[] EmptyRewardBox(PlayModes playMode)
         {
             var bs = new ByteStream();
@@ -115,7 +128,9 @@ namespace LegendaryServer
         /// A won stage gives each surviving hero the stage's BaseExperienceReward and one item, at
         /// random, of a party hero and of a type the stage drops (held waiting when its hero has no
         /// free slot); the reported score and completed tasks are kept, and the progress moves on
-        /// as the client moves it. Gold and coins have no rule in the game's data, so none are given.
+        /// as the client moves it. The gold is the stage's maximum (MapMaximumGoldRewardForStage times
+        /// GlobalGoldRewardCoeff) in the share that the score makes of the map's maximum; the client
+        /// shows the new total less the old. Coins have no rule in the game's data, so none are given.
         /// </summary>
         private void EndStage(Call c)
         {
@@ -157,6 +172,8 @@ namespace LegendaryServer
             // maximum that the party's survivors make, the rule the client's offline mode keeps too.
             var score = Data.Settings.GameServerConstants.MapMaximumAchievableScore * survived.Length / Math.Max(1, user.Heroes.Values.Count(hero => hero.IsOnParty));
             KeepScore(data, user.PlayingMapId, user.PlayingMapMode, score);
+            var constants = Data.Settings.GameServerConstants;
+            data.Gold += (int)(constants.MapMaximumGoldRewardForStage * constants.GlobalGoldRewardCoeff * score / Math.Max(1, constants.MapMaximumAchievableScore));
             var tasks = c.Get(ParameterCode.CompletedTaskIndexes) as byte[];
             if (tasks != null)
             {
@@ -164,16 +181,7 @@ namespace LegendaryServer
                 if (!data.CompletedStageTaskIndexes.TryGetValue(stageKey, out done)) data.CompletedStageTaskIndexes[stageKey] = done = new List<byte>();
                 done.AddRange(tasks.Where(t => !done.Contains(t)));
             }
-            if (data.MaxAchievedMapMode == user.PlayingMapMode && data.MaxAchievedMapId < user.PlayingMapId)
-            {
-                if (user.PlayingMapId % Data.Settings.GameServerConstants.MapMaximumNumberOfMaps == 0)
-                {
-                    data.MaxAchievedMapId = 0;
-                    if (data.MaxAchievedMapMode != MapModes.Inferno) data.MaxAchievedMapMode++;
-                }
-                else if (data.MaxAchievedMapId == user.PlayingMapId - 1)
-                    data.MaxAchievedMapId++;
-            }
+            MoveProgress(data, user.PlayingMapId, user.PlayingMapMode);
 
             c.Set(LocalParameterCode.CoinEarned, 0);
             c.Set(LocalParameterCode.CalculatedScore, score);
