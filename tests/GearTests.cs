@@ -216,8 +216,9 @@ public class GearTests
         Assert.IsType<AndroidPayment>(lt.Payment); // the Android build's payment
         OpenStore(lt);
         Assert.True(EngineHost.RunUntil(() => Jobs.Find<Button_Store_BuyItem>() != null && Jobs.Find<Button_Store_BuyItem>().gameObject.activeInHierarchy, 100));
-        // Each row shows its product as the store lists it (the start lists the game's products at their prices in euros).
-        var rows = lt.StoreController.GetComponentsInChildren<Button_Store_BuyItem>();
+        // Each crystal pack's row (the rows the store fills; goblin's spoils' sets have rows of their own) shows its product as
+        // the store lists it (the start lists the game's products at their prices in euros).
+        var rows = lt.StoreController.GetComponentsInChildren<Button_Store_BuyItem>().Where(row => row.PremiumProductType.ToString().StartsWith("Crystal")).ToArray();
         Assert.NotEmpty(rows);
         foreach (var row in rows)
             Assert.Contains("\u20ac" + ServerHost.Users.Data.Settings.PremiumProducts[row.PremiumProductType].PriceInEUR.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), row.LabelPrice.text);
