@@ -15,7 +15,6 @@ namespace Assets.Scripts.GUI.Window
         ArmoryItemInformation,
         MapDifficultySelection,
         FreeGoldsOffer,
-        MainMenu,
         MainMenuWheelOfFortune,
         MapChestRewardWindow,
         MainMenuYangsChest,
@@ -70,7 +69,6 @@ namespace Assets.Scripts.GUI.Window
         DebugChangeRank,
         LoginMenuTop,
         FlagCustomize,
-        AddMoreEnergy,
         FacebookGiftMessage,
         KeyboardShortcutsWindow,
         ConnectionErrorWindow,
@@ -158,6 +156,8 @@ namespace Assets.Scripts.GUI.Window
         ConvertAccountAndShowBannersSurvivalBanner = ConvertAccountAndShowBannersCompleteDifficulty,
         // No child window on top, as the tutorial asks before it goes on.
         EmptyWindow = None,
+        // The main menu with no child window on top, as its buttons (add energy, add currency) and heroes ask.
+        MainMenu = None,
         // The item upgrade's windows as its select-item button and the tutorial's item lesson name them.
         SelectUpgrade = VaultUpgradeItemInventory,
         Upgrade_ItemUpgrade = VaultItemUpgrade,
@@ -176,6 +176,8 @@ namespace Assets.Scripts.GUI.Window
         // The delete-account windows, as the settings close them once the user confirmed.
         SettingsDeleteAccountWindow = SettingsDeleteAccountGuest,
         SettingsClearProgressWindow = SettingsClearProgressFacebook,
+        // The energy window, as the energy bar's add-more button opens it (it closes itself and is awaited by the other name).
+        AddMoreEnergy = InformationScreenInsufficientEnergy,
         // The player's own profile, as a chat row and an arena friend's row open it.
         UserProfile = Profile,
         UserProfileWindow = Profile,
