@@ -81,12 +81,32 @@ public static partial class Program
             gem.GemIndex = (int)gemType - 1;
             return gem.gameObject.AddComponent<UICenterOnClick>().transform;
         }).ToArray();
+        // The gem's buttons: make (on the window), boost and cancel (shown while it is made), claim, the boost window's opener;
+        // the gems window is a child window of its own, as the select-gem button opens it; the boost window.
+        Add<Button_ItemUpgrade_BoostGem>(gems.GemBoostButtonTransform.gameObject);
+        Add<Button_ItemUpgrade_CancelCreateGem>(gems.GemCancelButtonTransform.gameObject);
+        Button<Button_ItemUpgrade_ClaimGem>(gems.transform);
+        Button<Button_ItemUpgrade_BoostUpgrade>(gems.transform);
+        Add<Button_ItemUpgrade_SelectGem>(vault.ItemUpgrade.ButtonSelectGem.gameObject);
+        AddWindow(WindowIdentifiers.VaultUpgradeItemGems, gems.transform);
+        var boost = Part<Window_ItemUpgrade_BoostUpgrade>();
+        Fill(boost, 1);
+        AddWindow(WindowIdentifiers.Window_ItemUpgrade_BoostUpgrade, boost.transform);
 
         // The item upgrade's select-item button where the tutorial finds it by name, and the item picker it opens.
         vault.ItemUpgrade.name = "ItemUpgrade";
         vault.ItemUpgrade.ButtonSelectItem.transform.parent = Node("CurrentItem", vault.ItemUpgrade.transform).transform;
         vault.ItemUpgrade.ButtonSelectItem.name = "Button_SelectItem";
         AddWindow(WindowIdentifiers.VaultUpgradeItemInventory, vault.UpgradeItemInventory.transform);
+        // The vault's way to the item picker and to the armory; the upgrade window's own buttons of the vault (upgrade, by
+        // gold or crystals, again, exit); the item window's equip button.
+        Button<Button_Vault_OpenUpgrade>(vault.transform);
+        Add<Button_Vault_GoArmory>(vault.GoToArmoryButton.gameObject);
+        foreach (var payment in new[] { PaymentTypes.Gold, PaymentTypes.Crystal })
+            Button<Button_Vault_UpgradeItem>(vault.ItemUpgrade.transform).PaymentType = payment;
+        Button<Button_Vault_UpgradeAgain>(vault.ItemUpgrade.transform);
+        Button<Button_Vault_ExitUpgrade>(vault.ItemUpgrade.transform);
+        Button<Button_Vault_EquipItem>(Window(WindowIdentifiers.VaultItemInfo));
 
         // Skills: an icon a skill, the reset button.
         var skills = lt.SkillsController;
@@ -108,6 +128,7 @@ public static partial class Program
             return figure.transform;
         }).ToList();
         Button<Button_CharacterInformation_Left>(Window(WindowIdentifiers.ConsulCharacterInformation)).name = "Button_Left";
+        Button<Button_CharacterInformation_Right>(Window(WindowIdentifiers.ConsulCharacterInformation)).name = "Button_Right";
         var recruit = Part<UIButton>(consul.transform);
         recruit.name = "Button_Consul_Recruit";
         recruit.onClick.Add(new EventDelegate(consul, "PurchaseHero"));
@@ -121,6 +142,26 @@ public static partial class Program
         var promoCode = Window(WindowIdentifiers.PromoCodeWindow);
         Button<Button_Store_ClaimPromeCode>(promoCode);
         promoCode.GetComponent<Window_Store_PromoCode>().LabelError.transform.parent = Node("ErrorPanel", promoCode).transform;
+        // The store's switch between its crystal and gold stores, its free-fund button, the special offers' packs (shut until the
+        // store shows an offer on them).
+        Button<Button_Store_ChangeStore>(store.transform);
+        store.FreeFundLabel.transform.parent = Button<Button_Store_FreeFundClicked>(store.transform).transform;
+        foreach (var pack in new[] { store.StarterPack0, store.StarterPack1, store.StarterPack2 })
+        {
+            pack.SetActive(false);
+            Fill(Add<Button_Store_SpecialOffer>(pack), 1);
+        }
+        // The gold bar's add button and the free-gold offer it opens; the main menu's special offer (its opener shut until an
+        // offer starts), its window with the buy button.
+        Button<Assets.Scripts.GUI.CommonUI.Button_CommonUI_AddGolds>(Get<WindowController>().ResourceBarCurrencyTransform);
+        var freeGolds = Node(WindowIdentifiers.FreeGoldsOffer.ToString(), _level).transform;
+        Button<Button_Store_FreeFundClicked>(freeGolds);
+        AddWindow(WindowIdentifiers.FreeGoldsOffer, freeGolds);
+        Button<Button_MainMenu_BuyCurrentOffer>(menu.transform);
+        Button<Assets.Scripts.GUI.MainMenu.SpecialOffer.Button_MainMenu_OpenSpecialOffer>(menu.transform).gameObject.SetActive(false);
+        var offer = menu.SpecialOfferController.SpecialOfferWindow.transform;
+        Button<Assets.Scripts.GUI.MainMenu.SpecialOffer.Button_SpecialOffer_Buy>(offer);
+        AddWindow(WindowIdentifiers.WINDOW_SPECIAL_OFFER, offer);
 
         // The wheel: its collider on layer 21 under the pointer, the reward window shut until a
         // prize comes, and the gesture manager that reads the touches.
@@ -128,6 +169,7 @@ public static partial class Program
         wheel.WheelAnimation.gameObject.layer = 21;
         wheel.WheelAnimation.GetComponent<BoxCollider>().size = Vector3.one * 10000;
         wheel.RewardWindow.gameObject.SetActive(false);
+        Button<Button_Claim_Click>(wheel.RewardWindow);
         Part<VallarixGestureManager>();
 
         // Yang's chest: its row prefab with the claim button.
@@ -136,6 +178,14 @@ public static partial class Program
         Add<Button_YangsChest_Claim>(row.ClaimButtonGameObject).gameObject.AddComponent<UISprite>();
         Fill(row.ClaimButtonGameObject.GetComponent<Button_YangsChest_Claim>(), 2);
         chest.YangsChestItemPrefab = row.transform;
+        // The window that offers to sell an item for a hero the user lacks, with its sell button; the new loot's window.
+        var sell = Node(WindowIdentifiers.ChoseToSellWindow.ToString(), _level).transform;
+        Button<Button_YangsChest_LeftButton>(sell);
+        AddWindow(WindowIdentifiers.ChoseToSellWindow, sell);
+        AddWindow(WindowIdentifiers.LootNew, Node(WindowIdentifiers.LootNew.ToString(), _level).transform);
+
+        // The achievements' banner closes by a tap.
+        Button<AchievementInGameOperations>(lt.CommonUIController.AchievementSlider.transform);
 
         // The daily reward's five days, each with its lock, check and label.
         var daily = (Window_MainMenu_DailyReward)Level[typeof(Window_MainMenu_DailyReward)];
@@ -151,6 +201,23 @@ public static partial class Program
 
         // The child windows of the gear area beyond the core's table.
         AddWindow(WindowIdentifiers.InsufficentFunds, lt.InsufficentGold.transform);
+        AddWindow(WindowIdentifiers.InformationScreenInsufficientCrystal, lt.InsufficentCrystal.transform);
+        AddWindow(WindowIdentifiers.CommonRewardScreen, lt.CommonUIController.RewardBoxScreen.transform);
+
+        // The information screen's yes, no and close buttons; the watch-a-video button of the not-enough-energy window.
+        var information = lt.InformationScreenController;
+        Button<Button_InformationScreen_Yes>(information.Buttons);
+        Button<Button_InformationScreen_No>(information.Buttons);
+        foreach (var payment in new[] { PaymentTypes.Gold, PaymentTypes.Crystal }) // a gold-or-crystal question's answers
+            Button<InformationScreenPaymentTypeButton>(information.Buttons).PaymentType = payment;
+        Button<InformationScreenCloseButton>(information.transform);
+        Button<Button_InformationScreen_WatchAVideo>(lt.InsufficentEnergy.transform);
+
+        // The victory's item tooltip: its equip (buy) and sell buttons, the sell price's label on its button.
+        var victory = lt.GameController.VictoryScreenScript;
+        Add<Button_ItemTooltip_Equip>(victory.OfflineTooltipBuyItemButton.gameObject).transform.parent = victory.OfflineItemTooltipTransform;
+        Add<Button_ItemTooltip_Sell>(victory.OfflineTooltipSellButton.gameObject).transform.parent = victory.OfflineItemTooltipTransform;
+        victory.OfflineTooltipSellButtonLabel.transform.parent = victory.OfflineTooltipSellButton;
     }
 
     static partial void RegisterGearPrefabs()

@@ -118,7 +118,7 @@ public class GearTests
     }
 
     [Fact]
-    public void UpgradingAnItemWithAGem()
+    public void MakingAGem_CancellingIt_MakingItAgainAndClaimingIt_ThenUpgradingAnItemWithIt()
     {
         Hero hero = null;
         var user = Jobs.LogIn("gear", u =>
@@ -126,13 +126,39 @@ public class GearTests
             hero = GiveHero(u, CharacterTypes.Gladiator, 100);
             u.Data.CurrentTutorialStep = (byte)TutorialSteps.Skipped; // the item upgrade opens past the tutorial (Ended stands below its step) and from the fifteenth stage on
             u.Data.MaxAchievedMapId = 15;
-            u.Data.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1] = 1;
+            u.Data.Gold = 100;
         });
         var lt = LegendaryTeam.Instance;
+        var gems = lt.VaultController.ItemUpgrade.ItemUpgradeGemsWindow;
         Jobs.Tap(lt.MainMenuController.VaultButton);
         Jobs.Tap(BagSlot(1));
         Jobs.Tap<Button_ItemUpgrade_OpenUpgrade>();
-        Jobs.Tap(lt.VaultController.ItemUpgrade.ItemUpgradeGemsWindow.Gems[0]);
+        Jobs.Tap(gems.Gems[0]);
+
+        // Made, then cancelled by its button and the question's yes.
+        Jobs.Tap(gems.ProduceGemButton);
+        Assert.Equal(UpgradeGemTypes.Tier1, user.Data.UpgradeGemSlot.UpgradeGemType);
+        Assert.True(EngineHost.RunUntil(() => gems.GemCancelButtonTransform.gameObject.activeInHierarchy, 300));
+        Jobs.Tap(gems.GemCancelButtonTransform.GetComponent<Button_ItemUpgrade_CancelCreateGem>());
+        Jobs.Tap<Button_InformationScreen_Yes>();
+        Jobs.Tap<InformationScreenCloseButton>();
+        Assert.Equal(UpgradeGemTypes.None, user.Data.UpgradeGemSlot.UpgradeGemType);
+        Assert.Equal(UpgradeGemTypes.None, lt.UserData.UpgradeGemSlot.UpgradeGemType);
+        Assert.True(EngineHost.RunUntil(() => !gems.GemCancelButtonTransform.gameObject.activeInHierarchy && !lt.CommonUIController.IsAnimationWorking, 300));
+        Assert.Equal(user.Data.Gold, lt.UserData.Gold);
+
+        // Made again, and claimed by its button once its time has passed.
+        Jobs.Tap(gems.ProduceGemButton);
+        Assert.Equal(UpgradeGemTypes.Tier1, user.Data.UpgradeGemSlot.UpgradeGemType);
+        Assert.True(EngineHost.RunUntil(() => !lt.CommonUIController.IsAnimationWorking, 300));
+        user.Data.UpgradeGemSlot.CompleteAt = DateTime.UtcNow.AddSeconds(-1);
+        Jobs.Tap<Button_ItemUpgrade_ClaimGem>();
+        Assert.Equal(1, user.Data.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1]);
+        Assert.Equal(1, lt.UserData.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1]);
+        Assert.Equal(UpgradeGemTypes.None, lt.UserData.UpgradeGemSlot.UpgradeGemType);
+        Assert.Equal(user.Data.Gold, lt.UserData.Gold);
+
+        EngineHost.Run(40);
         Jobs.Tap<Button_ItemUpgrade_UpgradeItem>();
         Assert.Equal(0, user.Data.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1]); // the gem is spent, whether the item gains a level or not
         Assert.Equal(0, lt.UserData.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1]);
@@ -169,21 +195,31 @@ public class GearTests
     }
 
     [Fact]
-    public void BuyingAHero()
+    public void BuyingAHero_TooDearUntilTheGoldItLacksIsBought()
     {
         var user = Jobs.LogIn("gear", u =>
         {
             GiveHero(u, CharacterTypes.Gladiator);
-            u.Data.Gold = 600;
+            u.Data.Gold = 400; // of the hunter's 500
+            u.Data.Crystal = 1; // 100 gold's worth
         });
         var lt = LegendaryTeam.Instance;
         Jobs.Tap(lt.MainMenuController.ConsulButton);
         Jobs.Tap(lt.ConsulController.CharacterTransformList.Single(f => f.GetComponent<Consul_Character_Script>().CharacterIndex == (int)CharacterTypes.Hunter));
         Jobs.Tap(lt.ConsulController.GetComponentsInChildren<UIButton>().Single(b => b.name == "Button_Consul_Recruit"));
-        Assert.True(user.Heroes.ContainsKey((int)CharacterTypes.Hunter));
-        Assert.Equal(100, user.Data.Gold);
-        Assert.Equal(100, lt.UserData.Gold);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.InsufficientGold));
+        Assert.True(lt.InsufficentGold.gameObject.activeInHierarchy);
+        Assert.False(user.Heroes.ContainsKey((int)CharacterTypes.Hunter));
+
+        // The window's buy: the gold it lacks, for crystals, then the hero.
+        Jobs.Tap(lt.InsufficentGold.BuyInsufficentButton, 100);
+        Assert.True(EngineHost.RunUntil(() => user.Heroes.ContainsKey((int)CharacterTypes.Hunter), 300));
+        Assert.Equal(0, user.Data.Gold);
+        Assert.Equal(0, user.Data.Crystal);
+        Assert.True(EngineHost.RunUntil(() => lt.Heroes.ContainsKey((int)CharacterTypes.Hunter) && lt.UserData.Gold == 0, 300));
+        Assert.Equal(0, lt.UserData.Crystal);
         Assert.Contains(lt.Heroes[(int)CharacterTypes.Hunter], lt.HeroesOnParty);
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.InsufficientGold));
     }
 
     [Fact]
@@ -208,6 +244,65 @@ public class GearTests
         Assert.False(lt.Payment.IsTransactionInProgress);
         Assert.Equal(7, lt.UserData.Crystal);
         Assert.Equal(7, user.Data.Crystal);
+        Jobs.Tap<InformationScreenCloseButton>();
+        Assert.False(lt.InformationScreenController.gameObject.activeInHierarchy);
+
+        // The switch to the gold store and back.
+        Assert.Equal(PaymentTypes.Crystal, lt.StoreController.CurrentPaymentType);
+        Jobs.Tap<Button_Store_ChangeStore>();
+        Assert.Equal(PaymentTypes.Gold, lt.StoreController.CurrentPaymentType);
+        Assert.True(lt.StoreController.BackgroundSpriteGold.gameObject.activeSelf);
+        Assert.False(lt.StoreController.BackgroundSpriteCrystal.gameObject.activeSelf);
+        Jobs.Tap<Button_Store_ChangeStore>();
+        Assert.Equal(PaymentTypes.Crystal, lt.StoreController.CurrentPaymentType);
+        Assert.True(lt.StoreController.BackgroundSpriteCrystal.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void APaidRenewalAndASpinRefusedForCrystals_LeadToTheStore()
+    {
+        var user = Jobs.LogIn("gear", u =>
+        {
+            GiveHero(u, CharacterTypes.Gladiator);
+            u.Data.LastShopRenewalTime = DateTime.UtcNow; // the free renewal is not due: the renewal costs crystals
+            u.Data.LastWoFDailySpinDate = DateTime.UtcNow; // and no spin is left
+            u.Data.WoFDailySpin = 0;
+            foreach (var product in StoreItemInfo.DeserializePremiumProductItemsDictionary(ServerHost.Users.Data.Settings.PremiumProducts).Values)
+                GoogleIAB.StandInAddSku(new GoogleSkuInfo { productId = product.SkusId, price = "$1.99", priceAmountMicros = 1990000, priceCurrencyCode = "USD" });
+        });
+        var lt = LegendaryTeam.Instance;
+        var store = user.Data.UserStore.ToList();
+        Jobs.Tap(lt.MainMenuController.ArmoryButton);
+        Jobs.Tap(lt.ArmoryController.PaidRenewalButton);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.InfoQuickAcquireCrystal));
+        Assert.True(lt.InsufficentCrystal.gameObject.activeInHierarchy);
+        Assert.Equal(store, user.Data.UserStore);
+
+        // Its buy opens the crystal store, where the user buys (the billing answers unpaid).
+        Jobs.Tap(lt.InsufficentCrystal.BuyInsufficentButton);
+        Assert.Equal(LegendaryTeamWindows.Store, lt.CurrentWindow);
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.InfoQuickAcquireCrystal));
+        Assert.True(EngineHost.RunUntil(() => Jobs.Find<Button_Store_BuyItem>() != null && Jobs.Find<Button_Store_BuyItem>().gameObject.activeInHierarchy, 100));
+        Jobs.Tap<Button_Store_BuyItem>();
+        EngineHost.Run(60);
+        Assert.Equal(Loc.Get("InformationScreen_Store_Payment_Fail").ToUpper(CommonUIController.UserCultereInfo), lt.InformationScreenController.TwoLineText.text);
+        Jobs.Tap<InformationScreenCloseButton>();
+
+        // The wheel, with no spin left and no crystals: the crystal window, then the store again.
+        Jobs.Tap(lt.CommonUIController.BackButton.transform);
+        Assert.Equal(LegendaryTeamWindows.MainMenu, lt.CurrentWindow);
+        var wheel = lt.MainMenuController.WoFController;
+        Jobs.Tap<Button_MainMenu_WheelOfFortuneOpen>();
+        Assert.True(EngineHost.RunUntil(() => wheel.gameObject.activeInHierarchy, 2000));
+        EngineHost.Run(40);
+        Swipe();
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.CrystalWindow));
+        Assert.True(lt.InsufficentCrystal.gameObject.activeInHierarchy);
+        Assert.Equal(0, user.Data.WoFTotalSpins);
+        Jobs.Tap(lt.InsufficentCrystal.BuyInsufficentButton);
+        Assert.Equal(LegendaryTeamWindows.Store, lt.CurrentWindow);
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.CrystalWindow));
+        Assert.Equal(0, user.Data.Crystal);
     }
 
     [Fact]
@@ -239,19 +334,9 @@ public class GearTests
         Assert.Equal(500, user.Data.Gold);
     }
 
-    [Fact]
-    public void SpinningTheWheelOfFortune()
+    /// <summary>A swipe up the wheel.</summary>
+    private static void Swipe()
     {
-        var user = Jobs.LogIn("gear", u =>
-        {
-            GiveHero(u, CharacterTypes.Gladiator);
-            u.Data.WoFDailySpin = 1;
-        });
-        var lt = LegendaryTeam.Instance;
-        var wheel = lt.MainMenuController.WoFController;
-        Jobs.Tap<Button_MainMenu_WheelOfFortuneOpen>();
-        Assert.True(EngineHost.RunUntil(() => wheel.gameObject.activeInHierarchy, 2000)); // once the wheel's bundle is downloaded
-
         foreach (var touch in new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Ended })
         {
             Input.SetTouches(new Touch { phase = touch, position = new Vector2(0, 100 * (int)touch) });
@@ -259,15 +344,42 @@ public class GearTests
         }
         Input.SetTouches();
         EngineHost.Run(40);
-        Assert.Equal(1, user.Data.WoFTotalSpins);
-        Assert.Equal(0, user.Data.WoFDailySpin);
-        Assert.Equal(0, lt.UserData.WoFDailySpin);
-        Assert.Equal(user.Data.WoFWheelPos, lt.UserData.WoFWheelPos);
+    }
 
-        // Once the wheel stops, the prize is shown and counted.
-        Assert.True(EngineHost.RunUntil(() => wheel.RewardWindow.gameObject.activeSelf, 900));
-        Assert.Equal(user.Data.Gold, lt.UserData.Gold);
-        Assert.Equal(user.Data.Crystal, lt.UserData.Crystal);
+    [Fact]
+    public void SpinningTheWheelOfFortuneTwice_ClaimingEachPrize()
+    {
+        var user = Jobs.LogIn("gear", u =>
+        {
+            GiveHero(u, CharacterTypes.Gladiator);
+            u.Data.WoFDailySpin = 1;
+            u.Data.WoFFreeSpins = 1;
+            u.Data.Energy = 10;
+        });
+        var lt = LegendaryTeam.Instance;
+        var wheel = lt.MainMenuController.WoFController;
+        Jobs.Tap<Button_MainMenu_WheelOfFortuneOpen>();
+        Assert.True(EngineHost.RunUntil(() => wheel.gameObject.activeInHierarchy, 2000)); // once the wheel's bundle is downloaded
+        EngineHost.Run(40);
+
+        for (int spin = 1; spin <= 2; spin++)
+        {
+            Swipe();
+            Assert.Equal(spin, user.Data.WoFTotalSpins);
+            Assert.Equal(user.Data.WoFWheelPos, lt.UserData.WoFWheelPos);
+
+            // Once the wheel stops, the prize is shown; its claim counts it and closes the window.
+            Assert.True(EngineHost.RunUntil(() => wheel.RewardWindow.gameObject.activeSelf, 900));
+            Assert.True(EngineHost.RunUntil(() => !lt.CommonUIController.IsAnimationWorking, 300));
+            Jobs.Tap<Button_Claim_Click>();
+            Assert.True(EngineHost.RunUntil(() => !wheel.RewardWindow.gameObject.activeSelf, 600));
+            Assert.Equal(user.Data.Gold, lt.UserData.Gold);
+            Assert.Equal(user.Data.Crystal, lt.UserData.Crystal);
+            Assert.Equal(user.Data.Energy, lt.UserData.Energy);
+            Assert.Equal(user.Data.WoFDailySpin + user.Data.WoFFreeSpins, lt.UserData.WoFDailySpin + lt.UserData.WoFFreeSpins);
+            Assert.True(lt.CommonUIController.ButtonEnergyAddMore.GetComponent<BoxCollider>().enabled);
+            EngineHost.Run(100); // the wheel takes swipes again a second on
+        }
     }
 
     [Fact]

@@ -10,12 +10,14 @@ namespace LegendaryLibrary.Models.General
         PremiumCurrency = 15,
         Energy = 20,
         Gem = 25,
-        CrystalX75 = 30,
-        GoldX5000 = 35,
-        Energy5 = 40,
+        // A prize of another version's wheel that this wheel's data never gives.
         FriendRequest = 45,
         UpgradeGem = Gem,
         FreeSpin = Spin,
-        FreeGem = Gem
+        FreeGem = Gem,
+        // The reward window's claim names the prizes by another version's fixed amounts.
+        CrystalX75 = PremiumCurrency,
+        GoldX5000 = Currency,
+        Energy5 = Energy
     }
 }

@@ -12,7 +12,6 @@ namespace Assets.Scripts.GUI.Window
         MapArenaSelection,
         ArmoryItemComparison,
         InsufficentFunds,
-        InfoQuickAcquireCrystal,
         ArmoryItemInformation,
         MapDifficultySelection,
         FreeGoldsOffer,
@@ -59,7 +58,6 @@ namespace Assets.Scripts.GUI.Window
         Teleport,
         InformationScreenBuyCrystal,
         InformationScreenInsufficientCrystal,
-        InformationScreenInsufficientGold,
         AuthorizationMenuRegisterWithFacebook,
         AuthorizationMenuRegisterWithFacebookWithEmail,
         AuthorizationMenuRegisterationMenu,
@@ -81,8 +79,6 @@ namespace Assets.Scripts.GUI.Window
         Window_GuildProfile_EditSettings,
         Window_Guild_Settings,
         HowDoI,
-        UpgradeUsePoint,
-        UpgradeResources,
         KeyboardBindingControls,
         EnergyStoreWindow,
         GoldStoreWindow,
@@ -100,11 +96,8 @@ namespace Assets.Scripts.GUI.Window
         Credits,
         SettingsDeleteAccountGuest,
         SettingsClearProgressFacebook,
-        Vault_UpgradeSelection,
         UserProfile,
         ConsulCharacterInformation,
-        InsufficientGold,
-        InsufficientCrystals,
         ItemSetUnlocked,
         EndOfWaveReward,
         SellItems,
@@ -132,18 +125,13 @@ namespace Assets.Scripts.GUI.Window
         OthersProfile,
         GameDefeat,
         OthersProfile_FixedPoint,
-        InsufficentGold,
-        PlayerNotEnoughResourceToDo,
         PromoCodeWindow,
         Registration,
         VaultItemComparison,
         VaultItemInfo,
         VaultUpgradeItemGems,
-        VaultUpgradeItemBoost,
         ConvertAccountAndShowBannersAlreadyConnected,
         ConvertAccountAndShowBannersCompleteDifficulty,
-        WarningExpandGold,
-        WarningExpandCrystal,
         GameComparision,
         GameShowItem,
         VictoryScreen,
@@ -152,7 +140,6 @@ namespace Assets.Scripts.GUI.Window
         SettingsDeleteAccountWindow,
         SettingsClearProgressWindow,
         Victory,
-        CrystalWindow,
         LootNew,
         ChoseToSellWindow,
         InformationScreen = InformationScreenCommon,
@@ -177,6 +164,25 @@ namespace Assets.Scripts.GUI.Window
         SelectUpgrade = VaultUpgradeItemInventory,
         Upgrade_ItemUpgrade = VaultItemUpgrade,
         // The chest's window, as the main menu's chest button opens it (the tutorial and the main menu wait for it by the other name).
-        YangsChestNew = MainMenuYangsChest
+        YangsChestNew = MainMenuYangsChest,
+        // The buy-gold window (InsufficentGold), as the consul, the skills and the vault's expansion open it and as it closes itself.
+        InsufficientGold = InsufficentFunds,
+        InsufficentGold = InsufficentFunds,
+        WarningExpandGold = InsufficentFunds,
+        InformationScreenInsufficientGold = InsufficentFunds,
+        // The not-enough-crystals window (InsufficentCrystal), as the consul, the armory, the wheel, the skills' reset and the
+        // vault's expansion open it.
+        InsufficientCrystals = InformationScreenInsufficientCrystal,
+        InfoQuickAcquireCrystal = InformationScreenInsufficientCrystal,
+        CrystalWindow = InformationScreenInsufficientCrystal,
+        PlayerNotEnoughResourceToDo = InformationScreenInsufficientCrystal,
+        WarningExpandCrystal = InformationScreenInsufficientCrystal,
+        // The item upgrade's gems window, as its select-gem button opens it.
+        UpgradeResources = VaultUpgradeItemGems,
+        // The gem's boost window, as its buttons open it and the tutorial's item lesson awaits it.
+        UpgradeUsePoint = Window_ItemUpgrade_BoostUpgrade,
+        VaultUpgradeItemBoost = Window_ItemUpgrade_BoostUpgrade,
+        // The item upgrade's item picker, as the vault's open-upgrade button opens it.
+        Vault_UpgradeSelection = VaultUpgradeItemInventory
     }
 }
