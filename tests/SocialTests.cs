@@ -237,6 +237,14 @@ public class SocialTests
         Jobs.Tap(claims.Items.Values.First(row => row.gameObject.activeInHierarchy));
         Assert.True(EngineHost.RunUntil(() => alice.Gifts.Single().IsClaimed, 300));
         Assert.Equal(energy + gift, alice.Data.Energy);
+
+        // The gift comes as a reward box: the common reward screen opens on its chest (whose box's claim brings the energy to the
+        // client, OpenSpecialRewardBox's answer).
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.CommonRewardScreen), 300));
+        var screen = LT.CommonUIController.RewardBoxScreen;
+        Assert.True(EngineHost.RunUntil(() => screen.ChestScreenTransform.gameObject.activeInHierarchy, 100));
+        Assert.Equal(LegendaryLibrary.Models.General.SocialData.GiftTypes.Energy, screen.SpecialRewardBox.SpecialRewards.Single().GiftType);
+        Assert.Equal(gift, screen.SpecialRewardBox.SpecialRewards.Single().Amount);
     }
 
     [Fact]
