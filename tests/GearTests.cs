@@ -235,6 +235,17 @@ public class GearTests
         });
         var lt = LegendaryTeam.Instance;
         Assert.IsType<AndroidPayment>(lt.Payment); // the Android build's payment
+
+        // The gold bar's add button offers free gold, which no ad provider gives here.
+        Jobs.Tap<Assets.Scripts.GUI.CommonUI.Button_CommonUI_AddGolds>();
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.FreeGoldsOffer));
+        Jobs.Tap<Button_Store_FreeFundClicked>();
+        Assert.Equal(InformationScreenTypes.Information, lt.InformationScreenController.CurrentScreen);
+        Assert.True(lt.InformationScreenController.gameObject.activeInHierarchy);
+        Jobs.Tap<InformationScreenCloseButton>();
+        Jobs.Tap(WindowController.Instance.CloseButtonTransform);
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.FreeGoldsOffer));
+
         OpenStore(lt);
         Assert.True(EngineHost.RunUntil(() => Jobs.Find<Button_Store_BuyItem>() != null && Jobs.Find<Button_Store_BuyItem>().gameObject.activeInHierarchy, 100));
 
