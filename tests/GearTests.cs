@@ -151,6 +151,10 @@ public class GearTests
         Jobs.Tap(gems.ProduceGemButton);
         Assert.Equal(UpgradeGemTypes.Tier1, user.Data.UpgradeGemSlot.UpgradeGemType);
         Assert.True(EngineHost.RunUntil(() => !lt.CommonUIController.IsAnimationWorking, 300));
+        Jobs.Tap<Button_ItemUpgrade_BoostUpgrade>(); // the boost's window, left unused
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.UpgradeUsePoint));
+        Jobs.Tap(WindowController.Instance.CloseButtonTransform);
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.UpgradeUsePoint));
         user.Data.UpgradeGemSlot.CompleteAt = DateTime.UtcNow.AddSeconds(-1);
         Jobs.Tap<Button_ItemUpgrade_ClaimGem>();
         Assert.Equal(1, user.Data.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1]);
