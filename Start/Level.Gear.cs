@@ -218,6 +218,27 @@ public static partial class Program
         Add<Button_ItemTooltip_Equip>(victory.OfflineTooltipBuyItemButton.gameObject).transform.parent = victory.OfflineItemTooltipTransform;
         Add<Button_ItemTooltip_Sell>(victory.OfflineTooltipSellButton.gameObject).transform.parent = victory.OfflineItemTooltipTransform;
         victory.OfflineTooltipSellButtonLabel.transform.parent = victory.OfflineTooltipSellButton;
+
+        // The achievements' screen of a won stage (the fight's, with its continue button: Level.Windows.cs), shut until a won
+        // stage opens it, is the victory's slider screen: its cards, each an achievement the stage moved on, with its claim
+        // button; the continue button shows once a card's bar is filled.
+        var achievements = lt.GameController.AchievementSliderScreenTransform;
+        achievements.gameObject.SetActive(false);
+        var sliderScreen = achievements.gameObject.AddComponent<Window_Game_AchievementSliderScreen>();
+        Fill(sliderScreen, 1);
+        sliderScreen.ContinueButtonTransform = achievements.GetComponentInChildren<Button_AchievementSliderScreen_Continue>(true).transform;
+        sliderScreen.SliderTransforms = Enumerable.Range(0, 3).Select(i =>
+        {
+            var card = Part<Game_AchievementSlider>(sliderScreen.Grid.transform);
+            card.gameObject.AddComponent<BoxCollider>();
+            Fill(card, 1);
+            card.index = i;
+            Add<Button_AchievementSliderScreen_ClaimAchievement>(card.ClaimButton.gameObject);
+            return card.transform;
+        }).ToArray();
+        UnityEngine.Object.Destroy(victory.SliderScreen.gameObject);
+        victory.SliderScreen = sliderScreen;
+        victory.AchievementScreenTransform = achievements;
     }
 
     static partial void RegisterGearPrefabs()

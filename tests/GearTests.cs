@@ -394,6 +394,15 @@ public class GearTests
             Assert.Equal(user.Data.WoFDailySpin + user.Data.WoFFreeSpins, lt.UserData.WoFDailySpin + lt.UserData.WoFFreeSpins);
             Assert.True(lt.CommonUIController.ButtonEnergyAddMore.GetComponent<BoxCollider>().enabled);
             EngineHost.Run(100); // the wheel takes swipes again a second on
+            if (user.Data.WoFWheelPos == 0)
+            {
+                // The data's prizes stand at 0-7, and 0 is the client's "no spin yet" (its wheel's positions are 1-16): the
+                // wheel then takes no swipe until it is opened again.
+                Jobs.Tap(WindowController.Instance.CloseButtonTransform);
+                Jobs.Tap<Button_MainMenu_WheelOfFortuneOpen>();
+                Assert.True(EngineHost.RunUntil(() => wheel.gameObject.activeInHierarchy, 2000));
+                EngineHost.Run(40);
+            }
         }
     }
 
@@ -414,6 +423,44 @@ public class GearTests
         Assert.Equal(user.Data.Gold, lt.UserData.Gold);
         Assert.Equal(user.Data.Crystal, lt.UserData.Crystal);
         Assert.Equal(user.Data.Energy, lt.UserData.Energy);
+    }
+
+    [Fact]
+    public void AWonStagesAchievementIsClaimedOnTheAchievementsScreen()
+    {
+        var user = Jobs.LogIn("gear", u =>
+        {
+            u.Heroes = Hero.DeserializeDictionary(new LegendaryLibrary.ByteStream(System.IO.File.ReadAllBytes(System.IO.Path.Combine(Program.AssetsFolder, "Resources", "Heroes.bytes")), true));
+            foreach (var hero in u.Heroes.Values) hero.Level = 5; // a party that wins the first stage
+        });
+        var lt = LegendaryTeam.Instance;
+        Jobs.Tap(lt.MainMenuController.CampaignButton);
+        Jobs.Tap<Button_MapDifficultySelection>();
+        Jobs.Tap(lt.MapController.DifficultySelectionController.PveDifficultySelectionTransform.GetComponentsInChildren<Button_Map_SelectDifficulty>().First(button => button.DifficultyMode == LegendaryLibrary.Models.General.MapData.MapModes.Normal));
+        Jobs.Tap(lt.MapController.ClickableWaypoints[1].ClickArea.transform);
+        Jobs.Tap<Button_LevelSelection_Fight>();
+        Assert.True(EngineHost.RunUntil(() => lt.GameController.AutoAttackButtonTransform.gameObject.activeInHierarchy, 2000));
+        Jobs.Tap(lt.GameController.AutoAttackButtonTransform);
+
+        // The won stage completed an achievement: its card's claim pays its reward.
+        Assert.True(EngineHost.RunUntil(() => lt.GameController.AchievementSliderScreenTransform.gameObject.activeInHierarchy, 20000));
+        var cards = lt.GameController.AchievementSliderScreenTransform.GetComponentsInChildren<Game_AchievementSlider>(true);
+        Func<Game_AchievementSlider> claimable = () => cards.FirstOrDefault(card => !string.IsNullOrEmpty(card.AchievementID) && card.ClaimButton.gameObject.activeInHierarchy);
+        Assert.True(EngineHost.RunUntil(() => claimable() != null, 600));
+        var achievement = claimable().AchievementID;
+        Assert.Equal(-1, user.Data.AchievementProgress[achievement]);
+        var (gold, crystal) = (user.Data.Gold, user.Data.Crystal);
+        Jobs.Tap(claimable().ClaimButton.GetComponent<Button_AchievementSliderScreen_ClaimAchievement>(), 100);
+        Assert.Equal(-2, user.Data.AchievementProgress[achievement]);
+        Assert.Equal(-2, lt.UserData.AchievementProgress[achievement]);
+        Assert.True(user.Data.Gold > gold || user.Data.Crystal > crystal);
+        Assert.True(EngineHost.RunUntil(() => !lt.CommonUIController.IsAnimationWorking, 300));
+        Assert.Equal(user.Data.Gold, lt.UserData.Gold);
+        Assert.Equal(user.Data.Crystal, lt.UserData.Crystal);
+
+        // Then on to the victory window.
+        Jobs.Tap<Button_AchievementSliderScreen_Continue>();
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameVictory));
     }
 
     [Fact]
