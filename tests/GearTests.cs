@@ -173,7 +173,7 @@ public class GearTests
     public void UpgradingASkill_AndResettingTheSkills()
     {
         Hero hero = null;
-        Jobs.LogIn("gear", u =>
+        var user = Jobs.LogIn("gear", u =>
         {
             hero = GiveHero(u, CharacterTypes.Gladiator);
             hero.Level = 5;
@@ -183,19 +183,27 @@ public class GearTests
         var lt = LegendaryTeam.Instance;
         Jobs.Tap(lt.MainMenuController.SkillsButton);
 
-        // The hero's first skill (its own id) is selected and takes the point.
+        // The hero's first skill (its own id) is selected and takes the point (its price 0, times the upgrade multiplier).
         Jobs.Tap<Button_Skills_UpgradeSkill>();
         Assert.Equal(2, hero.SpentSkillPoints[hero.CharacterId]);
         Assert.Equal(1, hero.UnspentSkillPoints);
         Assert.Equal(2, lt.Heroes[hero.CharacterId].SpentSkillPoints[hero.CharacterId]);
 
-        // Reset, paid in gold (the first reset costs nothing).
+        // The second skill (9) is learned for the price the window shows, paid on both sides.
+        Jobs.Tap(lt.SkillsController.SkillIcons[1]);
+        Assert.Equal("300", lt.SkillsController.PriceLabel.text);
+        Jobs.Tap<Button_Skills_UpgradeSkill>();
+        Assert.Equal(1, hero.SpentSkillPoints[9]);
+        Assert.Equal((700, 700), (user.Data.Gold, lt.UserData.Gold));
+
+        // Reset, paid in gold: the first reset costs what its label shows.
+        Assert.Equal("500", lt.SkillsController.ResetSkillsWithGoldLabel.text);
         Jobs.Tap<Button_Skills_ResetSkills>();
         Jobs.Tap(lt.InformationScreenController.ButtonLeft);
         Assert.Equal(1, hero.SpentSkillPoints[hero.CharacterId]);
         Assert.Equal(2, hero.UnspentSkillPoints);
         Assert.Equal(2, lt.Heroes[hero.CharacterId].UnspentSkillPoints);
-        Assert.Equal(1000, lt.UserData.Gold);
+        Assert.Equal((200, 200), (user.Data.Gold, lt.UserData.Gold));
     }
 
     [Fact]
@@ -233,9 +241,6 @@ public class GearTests
         {
             GiveHero(u, CharacterTypes.Gladiator);
             u.Data.Crystal = 7;
-            // The billing service lists the game's products.
-            foreach (var product in StoreItemInfo.DeserializePremiumProductItemsDictionary(ServerHost.Users.Data.Settings.PremiumProducts).Values)
-                GoogleIAB.StandInAddSku(new GoogleSkuInfo { productId = product.SkusId, price = "$1.99", priceAmountMicros = 1990000, priceCurrencyCode = "USD" });
         });
         var lt = LegendaryTeam.Instance;
         Assert.IsType<AndroidPayment>(lt.Payment); // the Android build's payment
@@ -252,6 +257,11 @@ public class GearTests
 
         OpenStore(lt);
         Assert.True(EngineHost.RunUntil(() => Jobs.Find<Button_Store_BuyItem>() != null && Jobs.Find<Button_Store_BuyItem>().gameObject.activeInHierarchy, 100));
+        // Each row shows its product as the store lists it (the start lists the game's products at their prices in euros).
+        var rows = lt.StoreController.GetComponentsInChildren<Button_Store_BuyItem>();
+        Assert.NotEmpty(rows);
+        foreach (var row in rows)
+            Assert.Contains("\u20ac" + ServerHost.Users.Data.Settings.PremiumProducts[row.PremiumProductType].PriceInEUR.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), row.LabelPrice.text);
 
         Jobs.Tap<Button_Store_BuyItem>();
         EngineHost.Run(60);
@@ -282,8 +292,6 @@ public class GearTests
             u.Data.LastShopRenewalTime = DateTime.UtcNow; // the free renewal is not due: the renewal costs crystals
             u.Data.LastWoFDailySpinDate = DateTime.UtcNow; // and no spin is left
             u.Data.WoFDailySpin = 0;
-            foreach (var product in StoreItemInfo.DeserializePremiumProductItemsDictionary(ServerHost.Users.Data.Settings.PremiumProducts).Values)
-                GoogleIAB.StandInAddSku(new GoogleSkuInfo { productId = product.SkusId, price = "$1.99", priceAmountMicros = 1990000, priceCurrencyCode = "USD" });
         });
         var lt = LegendaryTeam.Instance;
         var store = user.Data.UserStore.ToList();
@@ -369,7 +377,7 @@ public class GearTests
             GiveHero(u, CharacterTypes.Gladiator);
             u.Data.WoFDailySpin = 1;
             u.Data.WoFFreeSpins = 1;
-            u.Data.Energy = 10;
+            u.Data.Energy = 98; // near the wheel's energy cap (100)
         });
         var lt = LegendaryTeam.Instance;
         var wheel = lt.MainMenuController.WoFController;
@@ -383,8 +391,12 @@ public class GearTests
             Assert.Equal(spin, user.Data.WoFTotalSpins);
             Assert.Equal(user.Data.WoFWheelPos, lt.UserData.WoFWheelPos);
 
-            // Once the wheel stops, the prize is shown; its claim counts it and closes the window.
+            // Once the wheel stops, the prize is shown and counted; an energy prize fills up to the wheel's cap on both sides
+            // (the client's share waits for the claim's animation). The claim closes the window.
             Assert.True(EngineHost.RunUntil(() => wheel.RewardWindow.gameObject.activeSelf, 900));
+            Assert.Equal(user.Data.Gold, lt.UserData.Gold);
+            Assert.Equal(user.Data.Crystal, lt.UserData.Crystal);
+            Assert.Equal(user.Data.Energy, lt.UserData.Energy + lt.CommonUIController.EnergyToBeIncreased);
             Assert.True(EngineHost.RunUntil(() => !lt.CommonUIController.IsAnimationWorking, 300));
             Jobs.Tap<Button_Claim_Click>();
             Assert.True(EngineHost.RunUntil(() => !wheel.RewardWindow.gameObject.activeSelf, 600));
