@@ -8,7 +8,6 @@ namespace Assets.Scripts.GUI.Window
         InformationScreenCommon,
         OldSellWindow,
         InformationScreenInsufficientEnergy,
-        UserProfileWindow,
         MapArenaSelection,
         ArmoryItemComparison,
         InsufficentFunds,
@@ -77,7 +76,6 @@ namespace Assets.Scripts.GUI.Window
         ConnectionErrorWindow,
         Store,
         Window_GuildProfile_EditSettings,
-        Window_Guild_Settings,
         HowDoI,
         KeyboardBindingControls,
         EnergyStoreWindow,
@@ -91,19 +89,16 @@ namespace Assets.Scripts.GUI.Window
         PlayerList,
         StageSelectionDifficulty,
         EnterFightButtonCollection,
-        ProfileOthers,
         Controls,
         Credits,
         SettingsDeleteAccountGuest,
         SettingsClearProgressFacebook,
-        UserProfile,
         ConsulCharacterInformation,
         ItemSetUnlocked,
         EndOfWaveReward,
         SellItems,
         GameInventory,
         ConvertAccountAndShowBanners,
-        FriendsList,
         ConvertAccountAndShowBannersCommonBanners,
         CommonConnectWithFacebookAgain,
         CommonFilloutOldAccountInformations,
@@ -111,7 +106,6 @@ namespace Assets.Scripts.GUI.Window
         GameSurrender,
         GameWaitForOpponent,
         DownloadConsole,
-        Guild_RequirementsToGuildSettingsWindow,
         HTMLScreen,
         InformationScreenOnline,
         OnlineOfflineDiffirences,
@@ -122,7 +116,6 @@ namespace Assets.Scripts.GUI.Window
         NoWindow,
         InstantRivals,
         WindowMapFriends,
-        OthersProfile,
         GameDefeat,
         OthersProfile_FixedPoint,
         PromoCodeWindow,
@@ -183,6 +176,17 @@ namespace Assets.Scripts.GUI.Window
         UpgradeUsePoint = Window_ItemUpgrade_BoostUpgrade,
         VaultUpgradeItemBoost = Window_ItemUpgrade_BoostUpgrade,
         // The item upgrade's item picker, as the vault's open-upgrade button opens it.
-        Vault_UpgradeSelection = VaultUpgradeItemInventory
+        Vault_UpgradeSelection = VaultUpgradeItemInventory,
+        // The player's own profile, as a chat row and an arena friend's row open it.
+        UserProfile = Profile,
+        UserProfileWindow = Profile,
+        // Another player's profile, as its own buttons close it and await its close.
+        OthersProfile = OthersProfile_FixedPoint,
+        ProfileOthers = OthersProfile_FixedPoint,
+        // The guild's settings, as their save button and their answer's handler close them.
+        Window_Guild_Settings = Window_GuildProfile_EditSettings,
+        Guild_RequirementsToGuildSettingsWindow = Window_GuildProfile_EditSettings,
+        // The victory screen with its friends, as it opens again after a Facebook connect in a fight.
+        FriendsList = GameVictory
     }
 }
