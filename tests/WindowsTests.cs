@@ -6,6 +6,7 @@ using System.Reflection;
 using Assets.Scripts.GUI.MainMenu;
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary;
+using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.MapData;
 using LegendaryServer;
@@ -42,6 +43,54 @@ public class WindowsTests
         Close();
         Assert.Equal(WindowIdentifiers.None, windows.CurrentWindowIdentifier);
         Assert.True(LegendaryTeam.Instance.MainMenuController.gameObject.activeInHierarchy);
+    }
+
+    /// <summary>The settings from the main menu's settings bar: they open without a throw, and each button does its job.</summary>
+    [Fact]
+    public void SettingsOpenFromTheBar_AndTheirButtonsDoTheirJobs()
+    {
+        var user = Jobs.LogIn("settings");
+        var lt = LegendaryTeam.Instance;
+        var windows = WindowController.Instance;
+        var bar = Jobs.Find<Button_MainMenu_ToggleSettingsBar>();
+        Jobs.Tap(bar);
+        Assert.True(bar.ClippedBarAnimator.GetBool("IsOpened"));
+        Jobs.Tap<Button_MainMenu_OpenSettingsWindow>();
+        Assert.Equal(WindowIdentifiers.MainMenuGeneralSettings, windows.CurrentWindowIdentifier);
+        Assert.False(bar.ClippedBarAnimator.GetBool("IsOpened"));
+        // The convert forms' openings ran through: the last one opened holds the keyboard's focus.
+        Assert.Contains(UICamera.selectedObject, new[] { Jobs.Find<Button_Settings_ConvertToStandaloneEmail>().gameObject, Jobs.Find<Button_Settings_ConvertToStandalone>().gameObject });
+
+        var notifications = lt.IsNotificationsEnable;
+        Jobs.Tap<Button_Settings_NotificationOperations>();
+        Assert.Equal((!notifications, !notifications), (lt.IsNotificationsEnable, user.Data.NotificationsEnabled));
+        Jobs.Tap(Jobs.Find<Button_Settings_SoundOnOff>().transform.parent.GetComponentsInChildren<Button_Settings_SoundOnOff>().First(button => button.ButtonType == AudioStatus.Off));
+        Assert.Equal(AudioStatus.Off, lt.SoundStatus);
+
+        Jobs.Tap<Button_Settings_Credits>();
+        Assert.Equal(WindowIdentifiers.Credits, windows.CurrentWindowIdentifier);
+        Close();
+        Jobs.Tap<Button_Settings_Controls>();
+        Assert.Equal(WindowIdentifiers.Controls, windows.CurrentWindowIdentifier);
+        var key = Jobs.Find<Button_Settings_Controls_Keys>();
+        Assert.Equal("1", key.KeyLabel.text);
+        Jobs.Tap(key);
+        Assert.Same(key, Jobs.Find<KeyboardBindingController>().CurrentSelectedKeyBinder);
+        Jobs.Tap<Button_KeyboardControls_CloseWindow>();
+        Assert.Equal(WindowIdentifiers.MainMenuGeneralSettings, windows.CurrentWindowIdentifier);
+
+        // No Facebook user on this device: the connect button's log-in fails and its loading screen closes.
+        Jobs.Tap<Button_Settings_ConnectFacebook>();
+        Assert.False(windows.IsWindowOpened(WindowIdentifiers.InformationScreen));
+        // A user of the log-in form: the delete button offers to clear the progress, and its close goes back.
+        Jobs.Tap(lt.MainMenuController.SettingsWindow.ButtonDeleteAccount);
+        Assert.Equal(WindowIdentifiers.SettingsClearProgressFacebook, windows.CurrentWindowIdentifier);
+        Jobs.Tap<Button_MainMenu_CloseDeleteAccount>();
+        Assert.Equal(WindowIdentifiers.MainMenuGeneralSettings, windows.CurrentWindowIdentifier);
+        Close();
+
+        Jobs.Tap<Button_HowDoI>();
+        Assert.Equal(WindowIdentifiers.HowDoI, windows.CurrentWindowIdentifier);
     }
 
     [Fact]
@@ -92,10 +141,11 @@ public class WindowsTests
         Assert.Equal(WindowIdentifiers.MainMenuGeneralSettings, WindowController.Instance.CurrentWindowIdentifier);
     }
 
+    /// <summary>Each debug menu button, tapped in turn: what it changes on the client, and on the server where it tells it.</summary>
     [Fact]
-    public void DebugMenuGivesTheUserGoldOnClientAndServer()
+    public void DebugMenuButtonsChangeTheUserOnClientAndServer()
     {
-        var user = Jobs.LogIn("debug");
+        var user = Jobs.LogIn("debug", u => u.Heroes = LegendaryLibrary.Models.Documents.User.Hero.DeserializeDictionary(new ByteStream(File.ReadAllBytes(Path.Combine(Program.AssetsFolder, "Resources", "Heroes.bytes")), true)));
         var lt = LegendaryTeam.Instance;
         var gold = lt.UserData.Gold;
         Jobs.Tap(Opener(WindowIdentifiers.MainMenuDebug));
@@ -103,6 +153,80 @@ public class WindowsTests
         Assert.Equal(gold + 100000, lt.UserData.Gold);
         Assert.Equal(gold + 100000, user.Data.Gold);
         Assert.Equal(string.Format("{0:n0}", gold + 100000), lt.CommonUIController.GoldLabel.text);
+        Jobs.Tap<Button_Debug_AddCrystals>();
+        Assert.Equal((100000, 100000), (lt.UserData.Crystal, user.Data.Crystal));
+        Jobs.Tap<Button_Debug_ResetResources>();
+        Assert.Equal((0, 0, 0, 0), (lt.UserData.Gold, lt.UserData.Crystal, user.Data.Gold, user.Data.Crystal));
+
+        var energy = user.Data.Energy;
+        Jobs.Tap<Button_DebugAddEnergy>();
+        Assert.Equal((energy + 1, energy + 1), (lt.UserData.Energy, user.Data.Energy));
+        Jobs.Tap<Button_Debug_ClearEnergy>(); // on the client only
+        Assert.Equal(0, lt.UserData.Energy);
+        Assert.StartsWith("0", lt.CommonUIController.EnergyPanelController.EnergyLabel.text);
+
+        Jobs.Tap<Button_Debug_RevealMap>();
+        Assert.Equal((25, 25, MapModes.Hard), (lt.UserData.MaxAchievedMapId, user.Data.MaxAchievedMapId, user.Data.MaxAchievedMapMode));
+        Jobs.Tap<Button_Debug_ResetMap>();
+        Assert.Equal((0, 0, MapModes.Normal), (lt.UserData.MaxAchievedMapId, user.Data.MaxAchievedMapId, user.Data.MaxAchievedMapMode));
+
+        Jobs.Tap<Button_Debug_PartyLevelUp>();
+        Assert.All(lt.HeroesOnParty, hero => Assert.Equal(2, hero.Level));
+        Assert.All(user.Heroes.Values.Where(hero => hero.IsOnParty), hero => Assert.Equal(2, hero.Level));
+        var gladiator = lt.Heroes[(int)LegendaryLibrary.Models.General.CharacterData.CharacterTypes.Gladiator].Level;
+        Jobs.Tap<Button_Debug_LevelUp>(); // kept on the client (the server hears of it offline only)
+        Assert.Equal(gladiator + 1, lt.Heroes[(int)LegendaryLibrary.Models.General.CharacterData.CharacterTypes.Gladiator].Level);
+
+        Jobs.Tap<Button_Debug_SendMailCompose>();
+        Assert.Equal("Debug Message", Assert.Single(user.Mails).Subject);
+        Jobs.Tap<Button_Debug_AddActivity>();
+        Assert.IsType<LegendaryLibrary.Models.General.Activity.DuelActivity>(Assert.Single(user.Activities));
+        Jobs.Tap<Button_Debug_ClearPvpLogs>();
+        Assert.Empty(user.Activities);
+        var count = lt.CommonUIController.PlayerController.NewActivityCount;
+        Jobs.Tap<Button_DebugIncreaseActivity>();
+        Assert.Equal(count + 1, lt.CommonUIController.PlayerController.NewActivityCount);
+
+        user.Data.YangChestSlot.LastClaimedChestIndex = 2;
+        Jobs.Tap<Button_Debug_ResetYang>();
+        Assert.Equal(-1, user.Data.YangChestSlot.LastClaimedChestIndex);
+
+        var index = Facebook.Unity.FacebookSettings.SelectedAppIndex;
+        Jobs.Tap<Button_Debug_ChangeFacebookEnviorenment>();
+        Assert.NotEqual(index, Facebook.Unity.FacebookSettings.SelectedAppIndex);
+        Assert.False(Jobs.Find<Button_Debug_DeleteFacebookAccount>().GetComponent<BoxCollider>().enabled); // a Facebook user's only
+
+        Jobs.Tap<Button_Debug_ChangeRank>();
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.DebugChangeRank));
+        lt.DebugChangeRank.RankComboBox.value = "3";
+        lt.DebugChangeRank.LeagueComboBox.value = "Silver";
+        lt.DebugChangeRank.TeamScoreLabel.text = "120";
+        Jobs.Tap<Button_Debug_ChangeRankPVPButton>();
+        Assert.Equal((3, Leagues.Silver, 120f), (lt.UserData.PvpData.Rank, lt.UserData.PvpData.League, lt.UserData.TeamScore));
+        Assert.Equal((3, Leagues.Silver, 120f), (user.Data.PvpData.Rank, user.Data.PvpData.League, user.Data.TeamScore));
+        Close();
+
+        var lastLoggedOn = user.Data.LastLoggedOn;
+        Jobs.Tap<Button_Debug_ShowDailyRewards>();
+        Assert.Equal(lastLoggedOn.AddDays(-1), user.Data.LastLoggedOn);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.MainMenuDailyRewards));
+        Close();
+
+        Jobs.Tap<Button_Debug_ResetHero>(); // the rating window, asked for at once
+        Assert.True(PanRating.Instance.PanRateWindow.gameObject.activeInHierarchy);
+        Jobs.Tap<Button_Debug_ResetTutorial>();
+        Assert.False(PlayerPrefs.HasKey("tutorial.json"));
+        Jobs.Tap<Button_Debug_TutorialReset>();
+        Assert.Equal((TutorialSteps.Completed, (byte)TutorialSteps.Completed), (lt.CurrentTutorialStep, user.Data.CurrentTutorialStep));
+
+        // The save keeps the account under a name; the load brings it back and logs out, for the next log-in to read it.
+        Jobs.Find<Assets.Scripts.GUI.MainMenu.MainMenuDebug.Button_Debug_SaveGame>().UserNameLabel.text = "slot";
+        Jobs.Tap<Assets.Scripts.GUI.MainMenu.MainMenuDebug.Button_Debug_SaveGame>();
+        user.Data.Gold = 777;
+        Jobs.Find<Assets.Scripts.GUI.MainMenu.MainMenuDebug.Button_Debug_LoadGame>().UserNameLabel.text = "slot";
+        Jobs.Tap<Assets.Scripts.GUI.MainMenu.MainMenuDebug.Button_Debug_LoadGame>();
+        Assert.Equal(0, user.Data.Gold);
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning), 600));
     }
 
     [Fact]
@@ -141,12 +265,8 @@ public class WindowsTests
         Assert.Equal(TutorialSteps.RescuePriest, lt.CurrentTutorialStep);
         Assert.Equal(Loc.Tutorial_GiveFirstInformation_2, tutorial.TutorialInstructions.TutorialText.text);
 
-        // The skip asks first; with no account yet, yes leads to the log-in window, where the player registers.
-        Jobs.Tap<Button_Tutorial_SkipTutorial>();
-        Assert.Equal(InformationScreenTypes.Confirmation, lt.InformationScreenController.CurrentScreen);
-        Jobs.Tap(lt.InformationScreenController.ButtonLeft);
-        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.Login));
-        Jobs.Tap<Button_AuthorizationMenu_OpenRegistrationMenu>();
+        // The first fight, by the lesson's drags and taps, then its registration window, where the player registers.
+        TutorialWalk.FirstFight();
         var form = Jobs.Find<Button_AuthorizationMenu_RegisterWithEmail>();
         form.InputUsername.value = "Newcomer";
         form.InputPassword.value = "secret1";
@@ -154,9 +274,9 @@ public class WindowsTests
         Jobs.Tap(form);
         Assert.True(EngineHost.RunUntil(() => lt.IsUserDataEventListenedSuccessfully && tutorial.gameObject.activeInHierarchy && tutorial.TutorialInstructions.gameObject.activeInHierarchy, 1000));
         var user = ServerHost.Users.FindByName("newcomer");
-        Assert.Equal((byte)TutorialSteps.SkipCombatOfTutorial, user.Data.CurrentTutorialStep);
+        Assert.Equal((byte)TutorialSteps.GiveBasicMapInfo, user.Data.CurrentTutorialStep);
         Assert.Equal((TutorialSteps.GiveBasicMapInfo, 0), (tutorial.CurrentTutorialStep, tutorial.CurrentTutorialStepPoint));
-        Assert.NotNull(AchievementController.Current); // past the skip, the achievements are kept
+        Assert.NotNull(AchievementController.Current); // past the fight, the achievements are kept
 
         // The map lesson's two texts, then the pointer at the campaign button; a log-out on the way leaves it.
         Jobs.NextText();
@@ -222,5 +342,29 @@ public class WindowsTests
         TutorialWalk.BossContinentAndSkill(user);
         TutorialWalk.GuildArenaAndUpgrade(user);
         TutorialWalk.ModesToTheEnd(user);
+    }
+
+    // The skip, at the tutorial's second text, asks first; yes leaves the fight out and opens the log-in window (no account yet),
+    // where the player registers; the account goes on with the map lesson.
+    [Fact]
+    public void NewDevicesTutorialSkipped_AsksFirst_AndGoesOnAfterTheRegistrationWithTheMapLesson()
+    {
+        var lt = Jobs.Boot(null);
+        Assert.True(EngineHost.RunUntil(() => lt.TutorialController != null && lt.TutorialController.TutorialInstructions.TutorialText.text == Loc.Tutorial_GiveFirstInformation_1, 600));
+        Jobs.NextText();
+        var tutorial = lt.TutorialController;
+        Jobs.Tap<Button_Tutorial_SkipTutorial>();
+        Assert.Equal(InformationScreenTypes.Confirmation, lt.InformationScreenController.CurrentScreen);
+        Jobs.Tap(lt.InformationScreenController.ButtonLeft);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.Login));
+        Jobs.Tap<Button_AuthorizationMenu_OpenRegistrationMenu>();
+        var form = Jobs.Find<Button_AuthorizationMenu_RegisterWithEmail>();
+        form.InputUsername.value = "Skipper";
+        form.InputPassword.value = "secret1";
+        form.InputEmail.value = "skipper@example.org";
+        Jobs.Tap(form);
+        Assert.True(EngineHost.RunUntil(() => lt.IsUserDataEventListenedSuccessfully && tutorial.gameObject.activeInHierarchy && tutorial.TutorialInstructions.gameObject.activeInHierarchy, 1000));
+        Assert.Equal((byte)TutorialSteps.SkipCombatOfTutorial, ServerHost.Users.FindByName("skipper").Data.CurrentTutorialStep);
+        Assert.Equal((TutorialSteps.GiveBasicMapInfo, 0, LegendaryTeamWindows.MainMenu), (tutorial.CurrentTutorialStep, tutorial.CurrentTutorialStepPoint, lt.CurrentWindow));
     }
 }
