@@ -118,7 +118,7 @@ public class GearTests
     }
 
     [Fact]
-    public void UpgradingAnItemWithAGem()
+    public void MakingAGem_CancellingIt_MakingItAgainAndClaimingIt_ThenUpgradingAnItemWithIt()
     {
         Hero hero = null;
         var user = Jobs.LogIn("gear", u =>
@@ -126,13 +126,43 @@ public class GearTests
             hero = GiveHero(u, CharacterTypes.Gladiator, 100);
             u.Data.CurrentTutorialStep = (byte)TutorialSteps.Skipped; // the item upgrade opens past the tutorial (Ended stands below its step) and from the fifteenth stage on
             u.Data.MaxAchievedMapId = 15;
-            u.Data.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1] = 1;
+            u.Data.Gold = 100;
         });
         var lt = LegendaryTeam.Instance;
+        var gems = lt.VaultController.ItemUpgrade.ItemUpgradeGemsWindow;
         Jobs.Tap(lt.MainMenuController.VaultButton);
         Jobs.Tap(BagSlot(1));
         Jobs.Tap<Button_ItemUpgrade_OpenUpgrade>();
-        Jobs.Tap(lt.VaultController.ItemUpgrade.ItemUpgradeGemsWindow.Gems[0]);
+        Jobs.Tap(gems.Gems[0]);
+
+        // Made, then cancelled by its button and the question's yes.
+        Jobs.Tap(gems.ProduceGemButton);
+        Assert.Equal(UpgradeGemTypes.Tier1, user.Data.UpgradeGemSlot.UpgradeGemType);
+        Assert.True(EngineHost.RunUntil(() => gems.GemCancelButtonTransform.gameObject.activeInHierarchy, 300));
+        Jobs.Tap(gems.GemCancelButtonTransform.GetComponent<Button_ItemUpgrade_CancelCreateGem>());
+        Jobs.Tap<Button_InformationScreen_Yes>();
+        Jobs.Tap<InformationScreenCloseButton>();
+        Assert.Equal(UpgradeGemTypes.None, user.Data.UpgradeGemSlot.UpgradeGemType);
+        Assert.Equal(UpgradeGemTypes.None, lt.UserData.UpgradeGemSlot.UpgradeGemType);
+        Assert.True(EngineHost.RunUntil(() => !gems.GemCancelButtonTransform.gameObject.activeInHierarchy && !lt.CommonUIController.IsAnimationWorking, 300));
+        Assert.Equal(user.Data.Gold, lt.UserData.Gold);
+
+        // Made again, and claimed by its button once its time has passed.
+        Jobs.Tap(gems.ProduceGemButton);
+        Assert.Equal(UpgradeGemTypes.Tier1, user.Data.UpgradeGemSlot.UpgradeGemType);
+        Assert.True(EngineHost.RunUntil(() => !lt.CommonUIController.IsAnimationWorking, 300));
+        Jobs.Tap<Button_ItemUpgrade_BoostUpgrade>(); // the boost's window, left unused
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.UpgradeUsePoint));
+        Jobs.Tap(WindowController.Instance.CloseButtonTransform);
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.UpgradeUsePoint));
+        user.Data.UpgradeGemSlot.CompleteAt = DateTime.UtcNow.AddSeconds(-1);
+        Jobs.Tap<Button_ItemUpgrade_ClaimGem>();
+        Assert.Equal(1, user.Data.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1]);
+        Assert.Equal(1, lt.UserData.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1]);
+        Assert.Equal(UpgradeGemTypes.None, lt.UserData.UpgradeGemSlot.UpgradeGemType);
+        Assert.Equal(user.Data.Gold, lt.UserData.Gold);
+
+        EngineHost.Run(40);
         Jobs.Tap<Button_ItemUpgrade_UpgradeItem>();
         Assert.Equal(0, user.Data.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1]); // the gem is spent, whether the item gains a level or not
         Assert.Equal(0, lt.UserData.UpgradeGemSlot.UpgradeGemInventory[UpgradeGemTypes.Tier1]);
@@ -177,21 +207,31 @@ public class GearTests
     }
 
     [Fact]
-    public void BuyingAHero()
+    public void BuyingAHero_TooDearUntilTheGoldItLacksIsBought()
     {
         var user = Jobs.LogIn("gear", u =>
         {
             GiveHero(u, CharacterTypes.Gladiator);
-            u.Data.Gold = 600;
+            u.Data.Gold = 400; // of the hunter's 500
+            u.Data.Crystal = 1; // 100 gold's worth
         });
         var lt = LegendaryTeam.Instance;
         Jobs.Tap(lt.MainMenuController.ConsulButton);
         Jobs.Tap(lt.ConsulController.CharacterTransformList.Single(f => f.GetComponent<Consul_Character_Script>().CharacterIndex == (int)CharacterTypes.Hunter));
         Jobs.Tap(lt.ConsulController.GetComponentsInChildren<UIButton>().Single(b => b.name == "Button_Consul_Recruit"));
-        Assert.True(user.Heroes.ContainsKey((int)CharacterTypes.Hunter));
-        Assert.Equal(100, user.Data.Gold);
-        Assert.Equal(100, lt.UserData.Gold);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.InsufficientGold));
+        Assert.True(lt.InsufficentGold.gameObject.activeInHierarchy);
+        Assert.False(user.Heroes.ContainsKey((int)CharacterTypes.Hunter));
+
+        // The window's buy: the gold it lacks, for crystals, then the hero.
+        Jobs.Tap(lt.InsufficentGold.BuyInsufficentButton, 100);
+        Assert.True(EngineHost.RunUntil(() => user.Heroes.ContainsKey((int)CharacterTypes.Hunter), 300));
+        Assert.Equal(0, user.Data.Gold);
+        Assert.Equal(0, user.Data.Crystal);
+        Assert.True(EngineHost.RunUntil(() => lt.Heroes.ContainsKey((int)CharacterTypes.Hunter) && lt.UserData.Gold == 0, 300));
+        Assert.Equal(0, lt.UserData.Crystal);
         Assert.Contains(lt.Heroes[(int)CharacterTypes.Hunter], lt.HeroesOnParty);
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.InsufficientGold));
 
         // The centred hero's information window steps through its upgrades.
         Jobs.Tap(lt.ConsulController.CharacterTransformList.Single(f => f.GetComponent<Consul_Character_Script>().CharacterIndex == (int)CharacterTypes.Hunter));
@@ -214,6 +254,17 @@ public class GearTests
         });
         var lt = LegendaryTeam.Instance;
         Assert.IsType<AndroidPayment>(lt.Payment); // the Android build's payment
+
+        // The gold bar's add button offers free gold, which no ad provider gives here.
+        Jobs.Tap<Assets.Scripts.GUI.CommonUI.Button_CommonUI_AddGolds>();
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.FreeGoldsOffer));
+        Jobs.Tap<Button_Store_FreeFundClicked>();
+        Assert.Equal(InformationScreenTypes.Information, lt.InformationScreenController.CurrentScreen);
+        Assert.True(lt.InformationScreenController.gameObject.activeInHierarchy);
+        Jobs.Tap<InformationScreenCloseButton>();
+        Jobs.Tap(WindowController.Instance.CloseButtonTransform);
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.FreeGoldsOffer));
+
         OpenStore(lt);
         Assert.True(EngineHost.RunUntil(() => Jobs.Find<Button_Store_BuyItem>() != null && Jobs.Find<Button_Store_BuyItem>().gameObject.activeInHierarchy, 100));
         // Each crystal pack's row (the rows the store fills; goblin's spoils' sets have rows of their own) shows its product as
@@ -229,6 +280,60 @@ public class GearTests
         Assert.False(lt.Payment.IsTransactionInProgress);
         Assert.Equal(7, lt.UserData.Crystal);
         Assert.Equal(7, user.Data.Crystal);
+        Jobs.Tap<InformationScreenCloseButton>();
+        Assert.False(lt.InformationScreenController.gameObject.activeInHierarchy);
+
+        // The switch to the gold store and back.
+        Assert.Equal(PaymentTypes.Crystal, lt.StoreController.CurrentPaymentType);
+        Jobs.Tap<Button_Store_ChangeStore>();
+        Assert.Equal(PaymentTypes.Gold, lt.StoreController.CurrentPaymentType);
+        Assert.True(lt.StoreController.BackgroundSpriteGold.gameObject.activeSelf);
+        Assert.False(lt.StoreController.BackgroundSpriteCrystal.gameObject.activeSelf);
+        Jobs.Tap<Button_Store_ChangeStore>();
+        Assert.Equal(PaymentTypes.Crystal, lt.StoreController.CurrentPaymentType);
+        Assert.True(lt.StoreController.BackgroundSpriteCrystal.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void APaidRenewalAndASpinRefusedForCrystals_LeadToTheStore()
+    {
+        var user = Jobs.LogIn("gear", u =>
+        {
+            GiveHero(u, CharacterTypes.Gladiator);
+            u.Data.LastShopRenewalTime = DateTime.UtcNow; // the free renewal is not due: the renewal costs crystals
+            u.Data.LastWoFDailySpinDate = DateTime.UtcNow; // and no spin is left
+            u.Data.WoFDailySpin = 0;
+        });
+        var lt = LegendaryTeam.Instance;
+        var store = user.Data.UserStore.ToList();
+        Jobs.Tap(lt.MainMenuController.ArmoryButton);
+        Jobs.Tap(lt.ArmoryController.PaidRenewalButton);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.InfoQuickAcquireCrystal));
+        Assert.True(lt.InsufficentCrystal.gameObject.activeInHierarchy);
+        Assert.Equal(store, user.Data.UserStore);
+
+        // Its buy opens the crystal store, where the user buys (the billing answers unpaid).
+        Jobs.Tap(lt.InsufficentCrystal.BuyInsufficentButton);
+        Assert.Equal(LegendaryTeamWindows.Store, lt.CurrentWindow);
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.InfoQuickAcquireCrystal));
+        Assert.True(EngineHost.RunUntil(() => Jobs.Find<Button_Store_BuyItem>() != null && Jobs.Find<Button_Store_BuyItem>().gameObject.activeInHierarchy, 100));
+        Jobs.Tap<Button_Store_BuyItem>();
+        EngineHost.Run(60);
+        Assert.Equal(Loc.Get("InformationScreen_Store_Payment_Fail").ToUpper(CommonUIController.UserCultereInfo), lt.InformationScreenController.TwoLineText.text);
+        Jobs.Tap<InformationScreenCloseButton>();
+
+        // The wheel, with no spin left and no crystals: the crystal window, then the store again.
+        Jobs.Tap(lt.CommonUIController.BackButton.transform);
+        Assert.Equal(LegendaryTeamWindows.MainMenu, lt.CurrentWindow);
+        var wheel = OpenTheWheel(lt);
+        Swipe();
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.CrystalWindow));
+        Assert.True(lt.InsufficentCrystal.gameObject.activeInHierarchy);
+        Assert.Equal(0, user.Data.WoFTotalSpins);
+        Jobs.Tap(lt.InsufficentCrystal.BuyInsufficentButton);
+        Assert.Equal(LegendaryTeamWindows.Store, lt.CurrentWindow);
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.CrystalWindow));
+        Assert.Equal(0, user.Data.Crystal);
     }
 
     [Fact]
@@ -260,13 +365,19 @@ public class GearTests
         Assert.Equal(500, user.Data.Gold);
     }
 
-    /// <summary>The wheel from the main menu, spun by a swipe up.</summary>
-    private static WoFController SpinTheWheel(LegendaryTeam lt)
+    /// <summary>The wheel from the main menu, once its bundle is downloaded.</summary>
+    private static WoFController OpenTheWheel(LegendaryTeam lt)
     {
         var wheel = lt.MainMenuController.WoFController;
         Jobs.Tap<Button_MainMenu_WheelOfFortuneOpen>();
-        Assert.True(EngineHost.RunUntil(() => wheel.gameObject.activeInHierarchy, 2000)); // once the wheel's bundle is downloaded
+        Assert.True(EngineHost.RunUntil(() => wheel.gameObject.activeInHierarchy, 2000));
+        EngineHost.Run(40);
+        return wheel;
+    }
 
+    /// <summary>A swipe up the wheel.</summary>
+    private static void Swipe()
+    {
         foreach (var touch in new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Ended })
         {
             Input.SetTouches(new Touch { phase = touch, position = new Vector2(0, 100 * (int)touch) });
@@ -274,31 +385,52 @@ public class GearTests
         }
         Input.SetTouches();
         EngineHost.Run(40);
-        return wheel;
     }
 
     [Fact]
-    public void SpinningTheWheelOfFortune()
+    public void SpinningTheWheelOfFortuneTwice_ClaimingEachPrize()
     {
         var user = Jobs.LogIn("gear", u =>
         {
             GiveHero(u, CharacterTypes.Gladiator);
             u.Data.WoFDailySpin = 1;
+            u.Data.WoFFreeSpins = 1;
             u.Data.Energy = 98; // near the wheel's energy cap (100)
         });
         var lt = LegendaryTeam.Instance;
-        var wheel = SpinTheWheel(lt);
-        Assert.Equal(1, user.Data.WoFTotalSpins);
-        Assert.Equal(0, user.Data.WoFDailySpin);
-        Assert.Equal(0, lt.UserData.WoFDailySpin);
-        Assert.Equal(user.Data.WoFWheelPos, lt.UserData.WoFWheelPos);
+        var wheel = OpenTheWheel(lt);
 
-        // Once the wheel stops, the prize is shown and counted; an energy prize fills up to the wheel's cap on both sides
-        // (the client's share waits for the claim's animation).
-        Assert.True(EngineHost.RunUntil(() => wheel.RewardWindow.gameObject.activeSelf, 900));
-        Assert.Equal(user.Data.Gold, lt.UserData.Gold);
-        Assert.Equal(user.Data.Crystal, lt.UserData.Crystal);
-        Assert.Equal(user.Data.Energy, lt.UserData.Energy + lt.CommonUIController.EnergyToBeIncreased);
+        for (int spin = 1; spin <= 2; spin++)
+        {
+            Swipe();
+            Assert.Equal(spin, user.Data.WoFTotalSpins);
+            Assert.Equal(user.Data.WoFWheelPos, lt.UserData.WoFWheelPos);
+
+            // Once the wheel stops, the prize is shown and counted; an energy prize fills up to the wheel's cap on both sides
+            // (the client's share waits for the claim's animation). The claim closes the window.
+            Assert.True(EngineHost.RunUntil(() => wheel.RewardWindow.gameObject.activeSelf, 900));
+            Assert.Equal(user.Data.Gold, lt.UserData.Gold);
+            Assert.Equal(user.Data.Crystal, lt.UserData.Crystal);
+            Assert.Equal(user.Data.Energy, lt.UserData.Energy + lt.CommonUIController.EnergyToBeIncreased);
+            Assert.True(EngineHost.RunUntil(() => !lt.CommonUIController.IsAnimationWorking, 300));
+            Jobs.Tap<Button_Claim_Click>();
+            Assert.True(EngineHost.RunUntil(() => !wheel.RewardWindow.gameObject.activeSelf, 600));
+            Assert.Equal(user.Data.Gold, lt.UserData.Gold);
+            Assert.Equal(user.Data.Crystal, lt.UserData.Crystal);
+            Assert.Equal(user.Data.Energy, lt.UserData.Energy);
+            Assert.Equal(user.Data.WoFDailySpin + user.Data.WoFFreeSpins, lt.UserData.WoFDailySpin + lt.UserData.WoFFreeSpins);
+            Assert.True(lt.CommonUIController.ButtonEnergyAddMore.GetComponent<BoxCollider>().enabled);
+            EngineHost.Run(100); // the wheel takes swipes again a second on
+            if (user.Data.WoFWheelPos == 0)
+            {
+                // The data's prizes stand at 0-7, and 0 is the client's "no spin yet" (its wheel's positions are 1-16): the
+                // wheel then takes no swipe until it is opened again.
+                Jobs.Tap(WindowController.Instance.CloseButtonTransform);
+                Jobs.Tap<Button_MainMenu_WheelOfFortuneOpen>();
+                Assert.True(EngineHost.RunUntil(() => wheel.gameObject.activeInHierarchy, 2000));
+                EngineHost.Run(40);
+            }
+        }
     }
 
     [Fact]
@@ -311,7 +443,8 @@ public class GearTests
             u.Data.LastWoFDailySpinDate = DateTime.UtcNow; // the daily spin taken today
         });
         var lt = LegendaryTeam.Instance;
-        var wheel = SpinTheWheel(lt);
+        var wheel = OpenTheWheel(lt);
+        Swipe();
         Assert.Equal(1, user.Data.WoFTotalSpins);
         Assert.True(EngineHost.RunUntil(() => wheel.RewardWindow.gameObject.activeSelf, 900));
         Assert.Equal(user.Data.Crystal, lt.UserData.Crystal); // the fee taken on both sides, and the prize counted
@@ -389,6 +522,44 @@ public class GearTests
         Assert.Equal(user.Data.Gold, lt.UserData.Gold);
         Assert.Equal(user.Data.Crystal, lt.UserData.Crystal);
         Assert.Equal(user.Data.Energy, lt.UserData.Energy);
+    }
+
+    [Fact]
+    public void AWonStagesAchievementIsClaimedOnTheAchievementsScreen()
+    {
+        var user = Jobs.LogIn("gear", u =>
+        {
+            u.Heroes = Hero.DeserializeDictionary(new LegendaryLibrary.ByteStream(System.IO.File.ReadAllBytes(System.IO.Path.Combine(Program.AssetsFolder, "Resources", "Heroes.bytes")), true));
+            foreach (var hero in u.Heroes.Values) hero.Level = 5; // a party that wins the first stage
+        });
+        var lt = LegendaryTeam.Instance;
+        Jobs.Tap(lt.MainMenuController.CampaignButton);
+        Jobs.Tap<Button_MapDifficultySelection>();
+        Jobs.Tap(lt.MapController.DifficultySelectionController.PveDifficultySelectionTransform.GetComponentsInChildren<Button_Map_SelectDifficulty>().First(button => button.DifficultyMode == LegendaryLibrary.Models.General.MapData.MapModes.Normal));
+        Jobs.Tap(lt.MapController.ClickableWaypoints[1].ClickArea.transform);
+        Jobs.Tap<Button_LevelSelection_Fight>();
+        Assert.True(EngineHost.RunUntil(() => lt.GameController.AutoAttackButtonTransform.gameObject.activeInHierarchy, 2000));
+        Jobs.Tap(lt.GameController.AutoAttackButtonTransform);
+
+        // The won stage completed an achievement: its card's claim pays its reward.
+        Assert.True(EngineHost.RunUntil(() => lt.GameController.AchievementSliderScreenTransform.gameObject.activeInHierarchy, 20000));
+        var cards = lt.GameController.AchievementSliderScreenTransform.GetComponentsInChildren<Game_AchievementSlider>(true);
+        Func<Game_AchievementSlider> claimable = () => cards.FirstOrDefault(card => !string.IsNullOrEmpty(card.AchievementID) && card.ClaimButton.gameObject.activeInHierarchy);
+        Assert.True(EngineHost.RunUntil(() => claimable() != null, 600));
+        var achievement = claimable().AchievementID;
+        Assert.Equal(-1, user.Data.AchievementProgress[achievement]);
+        var (gold, crystal) = (user.Data.Gold, user.Data.Crystal);
+        Jobs.Tap(claimable().ClaimButton.GetComponent<Button_AchievementSliderScreen_ClaimAchievement>(), 100);
+        Assert.Equal(-2, user.Data.AchievementProgress[achievement]);
+        Assert.Equal(-2, lt.UserData.AchievementProgress[achievement]);
+        Assert.True(user.Data.Gold > gold || user.Data.Crystal > crystal);
+        Assert.True(EngineHost.RunUntil(() => !lt.CommonUIController.IsAnimationWorking, 300));
+        Assert.Equal(user.Data.Gold, lt.UserData.Gold);
+        Assert.Equal(user.Data.Crystal, lt.UserData.Crystal);
+
+        // Then on to the victory window.
+        Jobs.Tap<Button_AchievementSliderScreen_Continue>();
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameVictory));
     }
 
     [Fact]
