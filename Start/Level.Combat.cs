@@ -44,14 +44,45 @@ public static partial class Program
         Add<Assets.Scripts.GUI.Game.Button_Game_AutoAttack>(game.AutoAttackButtonTransform.gameObject);
         Part<KeyboardController>();
         game.VictoryScreenScript.RewardBox.gameObject.AddComponent<BoxCollider>();
+        game.VictoryScreenScript.RewardBox.gameObject.AddComponent<SkeletonAnimation>();
 
-        // The fight's windows: pause, victory, defeat.
+        // The fight's windows: pause (resume, back to the main menu, surrender, the controls, the sound, music and avatar
+        // switches), victory, defeat (back to the main menu, try again, the arena's new match and opponent's profile).
         var pause = Part<Window_Game_PauseMenu>(game.transform);
         Fill(pause, 1);
         Button<Button_Game_Resume>(pause.transform);
+        Button<Button_Game_BackToMenu>(pause.transform);
+        Button<Button_Game_Surrender>(pause.transform);
+        Button<Button_Game_Controls>(pause.transform);
+        Button<Button_Game_SoundOnOff>(pause.transform).IsInPauseMenu = true;
+        Button<Button_Game_MusicOnOff>(pause.transform).IsInPauseMenu = true;
+        Button<Button_Game_AvatarOnOff>(pause.transform);
+        var shortcuts = Node(WindowIdentifiers.KeyboardShortcutsWindow.ToString(), _level).transform;
+        Button<Button_KeyboardControls_CloseWindow>(shortcuts);
+        // An online match's pause: surrender or resume; the wait while the opponent is away.
+        var surrender = Node(WindowIdentifiers.GameSurrender.ToString(), game.transform).transform;
+        Button<Button_Game_Surrender>(surrender);
+        Button<Button_Game_OnlineResume>(surrender);
+        var waitForOpponent = Part<Window_Game_WaitForOpponent>(game.transform);
+        Fill(waitForOpponent, 1);
         var defeat = Part<Window_Game_DefeatMenu>(game.transform);
         Fill(defeat, 1);
         defeat.OnlineRankPanel.gameObject.AddComponent<UISprite>();
+        Add<Button_Game_BackToMenu>(defeat.MainMenuButton.gameObject);
+        Add<Button_Game_TryAgain>(defeat.TryAgainButton.gameObject);
+        Add<Button_Game_FightAgain>(defeat.FindNewMatchButton.gameObject);
+        Add<Button_Game_OpponentProfile>(defeat.OpponentProfileButton.gameObject);
+        // The victory window: the arena's rank panel, main menu and new match buttons; the stage's next level; the earned
+        // item's icon; the waiting item's fetch window (the item comparison) with its fetch and discard, and the in-game inventory.
+        var victory = game.VictoryScreenScript;
+        victory.OnlineRankPanel.gameObject.AddComponent<UISprite>();
+        Add<Button_Game_BackToMenu>(victory.OnlineMainMenuButton.gameObject);
+        Add<Button_Game_FightAgain>(victory.OnlineFindNewMatchButton.gameObject);
+        Button<Button_Game_NextLevel>(victory.OfflineThirdScreen);
+        Add<Button_VictoryMenu_ShowItemTooltip>(victory.OfflineItemIcon.gameObject);
+        var inventory = game.InGameInventoryScreenScript;
+        Button<Button_InGameInventory_FetchItem>(game.InGameItemComparisonScript.transform);
+        Button<Button_Game_DiscardItem>(game.InGameItemComparisonScript.transform);
         // The windows' Spine animations (the defeat's, the versus screen's shield) hold their skeletons, as the scene does, before
         // the windows first open.
         foreach (var spine in new[] { defeat.SpineAnimation, lt.CommonUIController.VersusScreenController.WaitForOpponentScreen.ShieldAnimation }) spine.Reset();
@@ -83,6 +114,11 @@ public static partial class Program
         AddWindow(WindowIdentifiers.GamePause, pause.transform);
         AddWindow(WindowIdentifiers.GameVictory, game.VictoryScreenScript.transform);
         AddWindow(WindowIdentifiers.DownloadConsole, defeat.transform);
+        AddWindow(WindowIdentifiers.KeyboardShortcutsWindow, shortcuts);
+        AddWindow(WindowIdentifiers.GameSurrender, surrender);
+        AddWindow(WindowIdentifiers.GameWaitForOpponent, waitForOpponent.transform);
+        AddWindow(WindowIdentifiers.GameInventory, inventory.transform);
+        AddWindow(WindowIdentifiers.FetchItem, game.InGameItemComparisonScript.transform);
         AddWindow(WindowIdentifiers.EnterFightButtonCollection, fightMenu);
     }
 
@@ -90,8 +126,8 @@ public static partial class Program
     // Spine skeletons; the throwables, the skill effects; the layers of the two teams.
     static partial void RegisterCombatPrefabs()
     {
-        EngineHost.SetLayerName(8, "MyTeam");
-        EngineHost.SetLayerName(9, "OtherTeam");
+        EngineHost.SetLayerName(9, "MyTeam"); // the heroes the game picks (GameController: mask 512)
+        EngineHost.SetLayerName(10, "OtherTeam"); // the enemies it aims at (mask 1024)
         var skeleton = new SkeletonDataAsset { skeletonJSON = Resources.Load<TextAsset>("Skeletons/Character") };
         Character<GladiatorBehaviour>("Characters/Gladiator", 1, skeleton, (typeof(GladiatorAxeString), 1), (typeof(GladiatorBattleCry), 9));
         Character<HunterBehaviour>("Characters/Hunter", 2, skeleton, (typeof(HunterPiercingArrow), 2), (typeof(HunterFocus), 10));
@@ -132,6 +168,7 @@ public static partial class Program
         var prefab = new GameObject(path.Substring(path.IndexOf('/') + 1));
         prefab.SetActive(false);
         prefab.AddComponent<BoxCollider>();
+        if (path.StartsWith("Enemies/")) prefab.layer = 10; // OtherTeam
         var character = prefab.AddComponent<T>();
         character.CharacterId = id;
         character.IsAI = path.StartsWith("Enemies/");

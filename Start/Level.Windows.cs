@@ -5,6 +5,7 @@ using Assets.Scripts.GUI.MainMenu;
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary;
 using LegendaryLibrary.Models.General.MapData;
+using MapProgress = LegendaryLibrary.Models.General.MapData.MapProgress;
 using LegendaryServer;
 using UnityEngine;
 
@@ -86,11 +87,36 @@ public static partial class Program
             flag.FlagGlow.gameObject.AddComponent<UISprite>();
             Fill(Part<MapFacebookFriends>(flag.transform), 1);
         }
-        // The continents' chests panel, on the map, counts the stars when the map opens.
-        lt.ContinentRewardController.transform.parent = lt.MapController.ContinentRewardPanelWidget.transform;
-        lt.ContinentRewardController.gameObject.SetActive(true);
+        // The continents' chests panel, on the map (its controller on the map's object, Program.LoadLevel): its three chests (each
+        // with its callout's pop-in); the chest's window with its reward and claim button.
+        var chests = lt.ContinentRewardController;
+        foreach (var tier in new[] { MapProgress.ContinentRewardTier.Tier1, MapProgress.ContinentRewardTier.Tier2, MapProgress.ContinentRewardTier.Tier3 })
+        {
+            var chest = Button<Button_Map_ContinentReward>(lt.MapController.ContinentRewardPanel.transform);
+            chest.ContinentRewardTier = tier;
+            chest.Callout.gameObject.AddComponent<TweenScale>();
+            chests.ContinentRewardButtons.Add(chest);
+        }
+        var chestWindow = Node(WindowIdentifiers.MapChestRewardWindow.ToString(), _level).transform;
+        var chestReward = Filled<Assets.Scripts.GUI.Map.MapChestRewardItem>(chestWindow);
+        Add<Assets.Scripts.GUI.Map.Button_Map_ClaimContinentReward>(chestReward.ClaimButtonGameObject);
+        AddWindow(WindowIdentifiers.MapChestRewardWindow, chestWindow);
         Button<Button_MapDifficultySelection>(map);
         TapArea<Assets.Scripts.GUI.Map.Button_Map_ZoomOut>(lt.MapController.ZoomOutButtonGameObject.transform);
+        // Zoomed out, a continent's area zooms in on it; zoomed in, the arrows go to the next and previous continent; the
+        // back button goes to the main menu. Goblin's spoils' panel is shut until its button opens it.
+        lt.MapController.ContinentColliderButtons = new[] { MapTypes.One, MapTypes.Two, MapTypes.Three, MapTypes.Four, MapTypes.Five }.Select(continent =>
+        {
+            var area = Button<Assets.Scripts.GUI.Map.Button_Map_DirectToContinent>(lt.MapController.ContinentColliders);
+            area.TargetContinent = continent;
+            area.name = "Continent" + continent;
+            return area;
+        }).ToArray();
+        lt.MapController.ContinentColliders.gameObject.SetActive(false);
+        foreach (var direction in new[] { Assets.Scripts.GUI.Map.MapController.ContinentSwitchDirection.Next, Assets.Scripts.GUI.Map.MapController.ContinentSwitchDirection.Previous })
+            Button<Assets.Scripts.GUI.Map.Button_Map_Navigate>(map).NavigationDirection = direction;
+        Add<ReturnToMainMenu>(lt.MapController.BackButton.gameObject);
+        lt.MapController.GoblinsSpoilController.gameObject.SetActive(false);
         var difficulty = lt.MapController.DifficultySelectionController;
         difficulty.name = "MapDifficultySelection";
         difficulty.PveDifficultySelectionTransform.name = "PVEDifficultySelection";

@@ -182,9 +182,16 @@ public static partial class Program
         lt.gameObject.AddComponent<PhotonMasterClient>();
         lt.Camera = Node("UI Root", _level).AddComponent<Camera>();
         lt.Camera.tag = "MainCamera";
+        lt.Camera.orthographic = true; // NGUI's UI camera: the level's 720 pixels high are 2 units (1/360 a pixel)
+        lt.Camera.orthographicSize = 1;
         lt.Camera.gameObject.AddComponent<UICamera>();
         foreach (var type in new[] { typeof(Assets.Scripts.ConnectionHelper.ConnectionHelper), typeof(WindowController), typeof(PanAnimation), typeof(PanRating), typeof(RandomNumberGenerator) })
             Part(type);
+        // The continents' chests' controller on the map's object, ahead of the map's controller: it counts the stars as the map
+        // opens, before the map reads them.
+        var mapNode = Node(typeof(Assets.Scripts.GUI.Map.MapController).Name, _level);
+        Level[typeof(ContinentRewardController)] = mapNode.AddComponent<ContinentRewardController>();
+        Level[typeof(Assets.Scripts.GUI.Map.MapController)] = mapNode.AddComponent<Assets.Scripts.GUI.Map.MapController>();
         foreach (var field in typeof(LegendaryTeam).GetFields(BindingFlags.Public | BindingFlags.Instance))
             if (Own(field.FieldType) && field.FieldType != typeof(TutorialManager) && typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && field.GetValue(lt) == null)
             {

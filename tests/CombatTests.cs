@@ -71,6 +71,21 @@ public class CombatTests
         var lt = LegendaryTeam.Instance;
         Assert.Equal((1, 1), (user.Data.MaxAchievedMapId, lt.UserData.MaxAchievedMapId));
         Assert.Equal(energy - lt.GameServerConstants.HeroEnergyDeductionAmount, user.Data.Energy);
+        // The victory's next level: the map, the next stage's level window, its fight; won again, back to the main menu.
+        Assert.True(EngineHost.RunUntil(() => Jobs.Find<Button_Game_NextLevel>().gameObject.activeInHierarchy, 1000));
+        Jobs.Tap<Button_Game_NextLevel>();
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.LevelSelection), 300));
+        Assert.Equal(2, lt.MapController.SelectedStageId25);
+        Jobs.Tap<Button_LevelSelection_Fight>();
+        Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.Game && game.CurrentGameMode == GameModes.GameCycle, 2000));
+        Assert.True(EngineHost.RunUntil(Ended, 20000));
+        Assert.True(game.StageFinalResult);
+        Assert.Equal(2, user.Data.MaxAchievedMapId);
+        EngineHost.Run(300);
+        if (lt.GameController.AchievementSliderScreenTransform.gameObject.activeInHierarchy)
+            Jobs.Tap(Jobs.Find<Button_AchievementSliderScreen_Continue>(), 300);
+        Jobs.Tap<Button_VictoryMenu_Left>(); // the main menu, an item being earned
+        Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.MainMenu && lt.MainMenuController.gameObject.activeInHierarchy, 300));
     }
 
     // Auto attack hands the party to the AI, and the stage is fought to its end.
@@ -123,6 +138,10 @@ public class CombatTests
         // The match is counted, won or lost, on the server and the client, and its energy is spent.
         Assert.Equal((1, 1), (user.Data.PvpData.WinCount + user.Data.PvpData.LossCount, lt.UserData.PvpData.WinCount + lt.UserData.PvpData.LossCount));
         Assert.Equal(lt.GameServerConstants.MaxEnergy - lt.GameServerConstants.HeroEnergyDeductionAmount, user.Data.Energy);
+        // Fight again (won or lost): by the main menu back into the arena's queue.
+        Jobs.Tap(lt.transform.root.GetComponentsInChildren<Button_Game_FightAgain>().First(button => button.gameObject.activeInHierarchy), 0);
+        lt.Game.CurrentBattleMode = BattleModes.Offline;
+        Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.MainMenu && lt.Game.CurrentBattleMode == BattleModes.Online, 300));
     }
 
     // Stage 5's second wave brings the bandit boss, which uses its shipped skills in turn: the ground shakes under the heroes
@@ -153,6 +172,18 @@ public class CombatTests
         Assert.False(game.StageFinalResult);
         Assert.Empty(game.MyTeam);
         Assert.Equal((0, 45), (user.Data.MaxAchievedMapId, user.Data.Energy));
+        // Try again: the stage again, for its energy; lost again, back to the main menu.
+        Assert.True(EngineHost.RunUntil(() => Jobs.Find<Button_Game_TryAgain>().gameObject.activeInHierarchy, 600));
+        Jobs.Tap<Button_Game_TryAgain>();
+        Assert.True(EngineHost.RunUntil(() => !Ended() && game.CurrentGameMode == GameModes.GameCycle, 2000));
+        Assert.Equal(40, user.Data.Energy);
+        Assert.True(EngineHost.RunUntil(Ended, 20000));
+        Assert.False(game.StageFinalResult);
+        Assert.True(EngineHost.RunUntil(() => Jobs.Find<Button_Game_BackToMenu>().gameObject.activeInHierarchy, 600));
+        Jobs.Tap<Button_Game_BackToMenu>();
+        var lt = LegendaryTeam.Instance;
+        Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.MainMenu && lt.MainMenuController.gameObject.activeInHierarchy, 300));
+        Assert.False(Ended() || lt.GameController.gameObject.activeInHierarchy);
     }
 
     [Fact]
@@ -171,6 +202,12 @@ public class CombatTests
         Assert.False(game.GameIsPaused || WindowController.Instance.IsWindowOpened(WindowIdentifiers.GamePause));
         Assert.NotEqual(paused, positions());
         Assert.InRange(game.GamePausedTime, 4.9f, 5.1f);
+        // Paused again, the fight is left by the pause menu's main menu button.
+        Jobs.Tap(Jobs.Find<Button_Game_Pause>(), 0);
+        Jobs.Tap<Button_Game_BackToMenu>();
+        var lt = LegendaryTeam.Instance;
+        Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.MainMenu && lt.MainMenuController.gameObject.activeInHierarchy, 300));
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.GamePause) || game.gameObject.activeInHierarchy);
     }
 
     static void Press(KeyCode key)
@@ -181,7 +218,7 @@ public class CombatTests
         EngineHost.Step();
     }
 
-    // The first hero's key picks the gladiator, the first skill key casts its skill on the enemy it fights: one hit of its
+    // A touch on the gladiator picks it, the first skill key casts its skill on the enemy it fights: one hit of its
     // damage roll raised by the skill's level modifier; then the skill waits out its cooldown, and its key does nothing meanwhile.
     [Fact]
     public void SkillHitsTheTargetAndHoldsItsCooldown()
@@ -194,7 +231,7 @@ public class CombatTests
         var target = gladiator.CurrentTargetBehaviour;
         var hits = new System.Collections.Generic.List<float>();
         game.BeingAttacked += (character, attacker, damage) => { if (attacker == gladiator && character == target) hits.Add(damage); };
-        Press(KeyCode.Alpha1);
+        Jobs.Touch(Camera.main.WorldToScreenPoint(gladiator.CharacterTransform.position));
         Assert.Same(gladiator, game.SelectedCharacter);
         Press(KeyCode.Q);
         var skill = gladiator.Skills[1];

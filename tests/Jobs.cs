@@ -109,6 +109,17 @@ static class Jobs
     /// <summary>A tap on the button of that script that is on screen, and the frames for its answer.</summary>
     public static void Tap<T>() where T : Component { Tap(Find<T>()); }
 
+    /// <summary>A finger put down on the screen at a point and lifted, a frame each.</summary>
+    public static void Touch(Vector2 position)
+    {
+        Input.SetTouches(new Touch { position = position, phase = TouchPhase.Began });
+        EngineHost.Step();
+        Input.SetTouches(new Touch { position = position, phase = TouchPhase.Ended });
+        EngineHost.Step();
+        Input.SetTouches();
+        EngineHost.Step();
+    }
+
     public static void Tap(Component button, int frames = 40)
     {
         UICamera.Click(button.gameObject);

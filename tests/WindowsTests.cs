@@ -105,6 +105,66 @@ public class WindowsTests
         Assert.Equal(string.Format("{0:n0}", gold + 100000), lt.CommonUIController.GoldLabel.text);
     }
 
+    // The map's continents, from the main menu: the first continent's chests (gold on the server) count the stars of its
+    // stages' completed tasks; the first chest, earned by five, is claimed; the second, not yet earned, shows no claim. The map
+    // zoomed out and in again, two ways; its back button leaves it.
+    [Fact]
+    public void MapsContinentsAreZoomedAndTheirChestsClaimedWhenEarned()
+    {
+        var user = Jobs.LogIn("chests", u =>
+        {
+            u.Data.MaxAchievedMapId = 5;
+            u.Data.LastPlayedMapMode = MapModes.Normal;
+            u.Data.CompletedStageTaskIndexes[1] = new System.Collections.Generic.List<byte> { 0, 1, 2 };
+            u.Data.CompletedStageTaskIndexes[2] = new System.Collections.Generic.List<byte> { 0, 1, 2 };
+            u.MapProgress.ContinentRewards[MapTypes.One] = new[] { MapModes.Normal, MapModes.Heroic, MapModes.Legendary }.ToDictionary(mode => mode,
+                mode => System.Enum.GetValues<LegendaryLibrary.Models.General.MapData.MapProgress.ContinentRewardTier>().ToDictionary(tier => tier, tier =>
+                {
+                    var chest = new LegendaryLibrary.Models.General.MapData.MapProgress.InGameRewardStatus(new ByteStream(new byte[11]));
+                    chest.RewardContent.RewardType = LegendaryLibrary.Models.General.SocialData.GiftTypes.Gold;
+                    chest.RewardContent.Amount = 100;
+                    return chest;
+                }));
+        });
+        var lt = LegendaryTeam.Instance;
+        var gold = user.Data.Gold;
+        Jobs.Tap(lt.MainMenuController.CampaignButton);
+        var map = lt.MapController;
+        var chests = lt.ContinentRewardController;
+        Assert.Equal((LegendaryTeamWindows.Map, MapTypes.One, "6"), (lt.CurrentWindow, map.CurrentContinent, chests.StarCountLabel.text));
+        Jobs.Tap(chests.ContinentRewardButtons[0]);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.MapChestRewardWindow));
+        Jobs.Tap(Jobs.Find<Assets.Scripts.GUI.Map.Button_Map_ClaimContinentReward>());
+        Assert.True(EngineHost.RunUntil(() => !WindowController.Instance.IsWindowOpened(WindowIdentifiers.MapChestRewardWindow), 600));
+        EngineHost.Run(60);
+        Assert.Equal((gold + 100, gold + 100), (user.Data.Gold, lt.UserData.Gold));
+        Assert.Equal(ContinentRewardController.ContinentChestStages.Claimed, chests.ContinentRewardButtons[0].ButtonState);
+        Assert.True(user.MapProgress.ContinentRewards[MapTypes.One][MapModes.Normal][LegendaryLibrary.Models.General.MapData.MapProgress.ContinentRewardTier.Tier1].IsClaimed);
+        Jobs.Tap(chests.ContinentRewardButtons[1]);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.MapChestRewardWindow));
+        Assert.False(Jobs.Find<Assets.Scripts.GUI.Map.Button_Map_ClaimContinentReward>().gameObject.activeInHierarchy);
+        Close();
+        Assert.Equal(gold + 100, user.Data.Gold);
+
+        // Zoomed out by its button, the continent's chests and flags are put away; the arrow zooms in on the next continent.
+        Jobs.Tap(map.ZoomOutButtonGameObject.transform);
+        Assert.False(map.ContinentRewardPanel.activeSelf || map.ClickableWaypoints[1].ClickArea.GetComponent<BoxCollider>().enabled);
+        Jobs.Tap(Jobs.Find<Assets.Scripts.GUI.Map.Button_Map_Navigate>().transform.parent.GetComponentsInChildren<Assets.Scripts.GUI.Map.Button_Map_Navigate>()
+            .First(arrow => arrow.NavigationDirection == Assets.Scripts.GUI.Map.MapController.ContinentSwitchDirection.Next));
+        Assert.Equal(MapTypes.Two, map.CurrentContinent);
+        Assert.True(map.ContinentRewardPanel.activeSelf && map.ClickableWaypoints[6].ClickArea.GetComponent<BoxCollider>().enabled);
+        // A double tap zooms out over the continents, whose areas zoom in on theirs.
+        var centre = new Vector2(Screen.width / 2, Screen.height / 2);
+        Jobs.Touch(centre);
+        Jobs.Touch(centre);
+        Assert.True(EngineHost.RunUntil(() => map.IsZoomedOut, 100));
+        Jobs.Tap(map.ContinentColliderButtons.First(area => area.TargetContinent == MapTypes.One));
+        Assert.Equal((MapTypes.One, false), (map.CurrentContinent, map.IsZoomedOut));
+        Assert.True(map.ContinentRewardPanel.activeSelf && map.ClickableWaypoints[1].ClickArea.GetComponent<BoxCollider>().enabled);
+        Jobs.Tap(map.BackButton);
+        Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.MainMenu && lt.MainMenuController.gameObject.activeInHierarchy, 300));
+    }
+
     [Fact]
     public void StageAndDifficultyPickedOnTheMapAreStarted()
     {

@@ -97,12 +97,11 @@ public class ContinentRewardController : MonoBehaviour
         if (windowData.WindowIdentifier != WindowIdentifiers.MapChestRewardWindow)
             return;
 
-        // Navigation is unlocked again only when no tutorial is marking. If the tutorial
-        // controller is null, navigation stays locked.
-        if (LT.TutorialController != null)
+        // Navigation is unlocked again only when no tutorial is marking (none is, past the tutorial, when there is no
+        // tutorial controller).
+        if (LT.TutorialController == null || !LT.TutorialController.IsMarking)
         {
-            if (!LT.TutorialController.IsMarking)
-                LT.MapController.DisableMapNavigate = false;
+            LT.MapController.DisableMapNavigate = false;
         }
     }
 

@@ -8,6 +8,7 @@ using LegendaryLibrary.Models.General.CharacterData;
 using LegendaryLibrary.Models.General.GameData;
 using LegendaryLibrary.Models.General.ItemData;
 using LegendaryLibrary.Models.General.MapData;
+using LegendaryLibrary.Models.General.SocialData;
 using LegendaryLibrary.Models.General.SpecialRewardBox;
 using LegendaryLibrary.Photon.Operations;
 
@@ -109,6 +110,88 @@ namespace LegendaryServer
             var chest = new LegendaryLibrary.Models.General.MapData.MapProgress.InGameRewardStatus(new ByteStream(new byte[11])); // no amount, unclaimed
             chest.RewardContent.SourceType = LegendaryLibrary.Models.General.RewardData.RewardSourceType.InGameReward;
             return chest;
+        }
+
+        /// <summary>
+        /// A continent's chest of a mode, as the map shows it: claimable once the continent's stages of that mode hold five
+        /// completed tasks a tier (counted from its first stage up to the first stage with none, as the map counts them), once.
+        /// Its content is given under the keys ContinentRewardController reads (an item to its hero's first free slot, a
+        /// material's type in the hundreds of its amount); a chest not yet earned is refused MapItemRewardNA, one claimed
+        /// InGameRewardAlreadyClaimed.
+        /// </summary>
+        private void ClaimMapReward(Call c)
+        {
+            var continent = (MapTypes)c.Int(ParameterCode.MapMapType);
+            var mode = (MapModes)c.Int(ParameterCode.MapMode);
+            var tier = (LegendaryLibrary.Models.General.MapData.MapProgress.ContinentRewardTier)c.Int(ParameterCode.RewardContinentTier);
+            Dictionary<MapModes, Dictionary<LegendaryLibrary.Models.General.MapData.MapProgress.ContinentRewardTier, LegendaryLibrary.Models.General.MapData.MapProgress.InGameRewardStatus>> modes;
+            LegendaryLibrary.Models.General.MapData.MapProgress.InGameRewardStatus chest = null;
+            if (!MapProgressOf(c.User).ContinentRewards.TryGetValue(continent, out modes) || !modes.ContainsKey(mode) || !modes[mode].TryGetValue(tier, out chest))
+            {
+                c.Refuse(ErrorCode.OperationInvalid);
+                return;
+            }
+            var first = (int)mode * 25 - 25 + 5 * ((int)continent - 1) + 1;
+            var tasks = 0;
+            for (var stage = first; stage <= first + 4; stage++)
+            {
+                List<byte> done;
+                if (!c.Data.CompletedStageTaskIndexes.TryGetValue(stage, out done)) break;
+                tasks += done.Count;
+            }
+            if (chest.IsClaimed)
+            {
+                c.Refuse(ErrorCode.InGameRewardAlreadyClaimed);
+                return;
+            }
+            if (tasks < ((int)tier + 1) * 5)
+            {
+                c.Refuse(ErrorCode.MapItemRewardNA);
+                return;
+            }
+            var content = chest.RewardContent;
+            var data = c.Data;
+            switch (content.RewardType)
+            {
+                case GiftTypes.Energy:
+                    data.Energy += content.Amount;
+                    c.Set(ParameterCode.CurrentEnergy, data.Energy);
+                    c.Set(ParameterCode.LastEnergyCalculationTime, data.LastEnergyCalculationTime.Ticks);
+                    c.Set(ParameterCode.ServerTime, DateTime.UtcNow.Ticks);
+                    break;
+                case GiftTypes.Crystal:
+                    data.Crystal += content.Amount;
+                    c.Set(ParameterCode.CurrentPrCrystal, data.Crystal);
+                    break;
+                case GiftTypes.Gold:
+                    data.Gold += content.Amount;
+                    c.Set(ParameterCode.CurrentGold, data.Gold);
+                    break;
+                case GiftTypes.Item:
+                    Item item;
+                    Hero hero;
+                    if (Data.Items == null || !Data.Items.TryGetValue(content.ItemId, out item) || !c.User.Heroes.TryGetValue((int)item.CharacterType, out hero))
+                    {
+                        c.Refuse(ErrorCode.ItemDataNotAvailable);
+                        return;
+                    }
+                    var freeSlots = EmptySlots(data, hero);
+                    if (freeSlots.Count == 0)
+                    {
+                        c.Refuse(ErrorCode.InventoryFullLackHeroSlot);
+                        return;
+                    }
+                    hero.Inventory.Add(freeSlots.Dequeue(), new UserItem { ItemId = item.ItemId, Level = 0 });
+                    c.Set(ParameterCode.CharacterEarnedItemId, item.ItemId);
+                    break;
+                case GiftTypes.Material:
+                    AddGems(data.UpgradeGemSlot, (UpgradeGemTypes)(content.Amount / 100), content.Amount % 100);
+                    c.Set(ParameterCode.UpgradeGemType, (byte)(content.Amount / 100));
+                    c.Set(ParameterCode.UpgradeGemTypeAmount, content.Amount % 100);
+                    break;
+            }
+            chest.IsClaimed = true;
+            c.Set(ParameterCode.Result, (byte)content.RewardType);
         }
 
         /// <summary>

@@ -192,6 +192,7 @@ namespace LegendaryServer
                 case OperationCode.PvEBeginStageRequest: BeginStage(c); break;
                 case OperationCode.PvEEndStageRequest: EndStage(c); break;
                 case OperationCode.StartEternalFightRequest: StartEternalFight(c); break;
+                case OperationCode.ClaimMapReward: ClaimMapReward(c); break;
                 case OperationCode.FinishEternalFightRequest: FinishEternalFight(c); break;
                 case OperationCode.PvPAiStartBattleRequest: StartAiBattle(c, Opponent(c.User)); break;
                 case OperationCode.StartOfflineDuelBattleRequest: StartAiBattle(c, _users.Find(c.Text(ParameterCode.LoginId))); break;

@@ -13,12 +13,13 @@ namespace Assets.Scripts.GUI.Map
         {
             // Navigation is blocked while the tutorial marks a target, so the player cannot leave
             // the highlighted area.
-            if ( LegendaryTeam.Instance != null && LegendaryTeam.Instance.TutorialController.IsMarking )
+            if ( LegendaryTeam.Instance != null && LegendaryTeam.Instance.TutorialController != null && LegendaryTeam.Instance.TutorialController.IsMarking )
             {
                 return;
             }
 
-            LegendaryTeam.Instance.MapController.NavigateToContinent( TargetContinent );
+            // Animated, as the map's other zooms are: only that path leaves the zoomed-out state (IsZoomedOut, the continents' areas).
+            LegendaryTeam.Instance.MapController.NavigateToContinent( TargetContinent, true );
         }
     }
 }

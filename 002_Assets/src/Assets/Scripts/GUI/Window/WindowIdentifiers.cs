@@ -83,7 +83,6 @@ namespace Assets.Scripts.GUI.Window
         HowDoI,
         UpgradeUsePoint,
         UpgradeResources,
-        KeyboardBindingControls,
         EnergyStoreWindow,
         GoldStoreWindow,
         CrystalStoreWindow,
@@ -177,6 +176,8 @@ namespace Assets.Scripts.GUI.Window
         SelectUpgrade = VaultUpgradeItemInventory,
         Upgrade_ItemUpgrade = VaultItemUpgrade,
         // The chest's window, as the main menu's chest button opens it (the tutorial and the main menu wait for it by the other name).
-        YangsChestNew = MainMenuYangsChest
+        YangsChestNew = MainMenuYangsChest,
+        // The fight's controls window, as the pause menu's controls button opens it (its close button closes it by the other name).
+        KeyboardBindingControls = KeyboardShortcutsWindow
     }
 }
