@@ -111,6 +111,27 @@ public static partial class Program
             versus.OtherTeamLevelPoints.Add(Node("OtherTeamLevel", versus.OtherTeamCharacterSlots[i]).AddComponent<UILabel>());
         }
 
+        // The reward screen (survival's and the arena's special reward box): its chest, then up to three boxes, each with its
+        // earned reward (an item's icon among them) and a collider to take the pick; beside its play again, repick and main menu
+        // buttons, the next and discard-waiting-item buttons. The Spine animations hold their skeletons.
+        var rewards = lt.CommonUIController.RewardBoxScreen;
+        for (var i = 0; i < 3; i++)
+        {
+            var box = Part<RewardBox>(rewards.RewardBoxesContainer.transform);
+            box.Index = i;
+            box.gameObject.AddComponent<BoxCollider>();
+            box.gameObject.AddComponent<SkeletonAnimation>().Reset();
+            Fill(box, 1);
+            var earned = Part<RewardBox_EarnedReward>(box.GridContainer.transform);
+            Fill(earned, 1);
+            earned.RewardBox = box;
+            box.BoxEarnedRewards = new[] { earned };
+            rewards.RewardBoxList.Add(box);
+        }
+        rewards.ChestSkeletonAnimation.Reset();
+        Button<Button_RewardBox_Next>(rewards.transform);
+        Button<Button_RewardBox_DiscardWaitingItem>(rewards.transform);
+
         AddWindow(WindowIdentifiers.GamePause, pause.transform);
         AddWindow(WindowIdentifiers.GameVictory, game.VictoryScreenScript.transform);
         AddWindow(WindowIdentifiers.DownloadConsole, defeat.transform);
@@ -119,6 +140,7 @@ public static partial class Program
         AddWindow(WindowIdentifiers.GameWaitForOpponent, waitForOpponent.transform);
         AddWindow(WindowIdentifiers.GameInventory, inventory.transform);
         AddWindow(WindowIdentifiers.FetchItem, game.InGameItemComparisonScript.transform);
+        AddWindow(WindowIdentifiers.CommonRewardScreen, rewards.transform);
         AddWindow(WindowIdentifiers.EnterFightButtonCollection, fightMenu);
     }
 

@@ -74,7 +74,7 @@ public class Button_RewardBox_Shuffle : MonoBehaviour
     /// </summary>
     private void RepickRewardsResponseWithCrystal(OperationCode operationCode, OperationResponse operationResponse, bool issuccess)
     {
-        if (operationCode != OperationCode.RepickRewardBoxes) return;
+        if (operationCode != OperationCode.RepickSpecialRewards) return; // the code RepickRewardBoxes sends
 
         // Logged for every repick response, success included.
         Debug.LogWarning("Button_RewardBox_Shuffle.cs : ShuffleRewardsResponse with error code : " + (ErrorCode)operationResponse.ReturnCode);
@@ -152,7 +152,7 @@ public class Button_RewardBox_Shuffle : MonoBehaviour
     /// </summary>
     private void RepickRewardsResponseWithAdv(OperationCode operationCode, OperationResponse operationResponse, bool issuccess)
     {
-        if (operationCode != OperationCode.RepickRewardBoxes) return;
+        if (operationCode != OperationCode.RepickSpecialRewards) return; // the code RepickRewardBoxes sends
 
         Debug.LogWarning("Button_RewardBox_ShuffleWithAd.cs : ShuffleRewardsResponse with error code : " + (ErrorCode)operationResponse.ReturnCode);
 

@@ -61,7 +61,7 @@ public class Button_RewardBox_ShuffleWithAd : MonoBehaviour
     /// </summary>
     private void ShuffleRewardsResponse(OperationCode operationCode, OperationResponse operationResponse, bool issuccess)
     {
-        if (operationCode != OperationCode.RepickRewardBoxes) return;
+        if (operationCode != OperationCode.RepickSpecialRewards) return; // the code RepickRewardBoxes sends
 
         Debug.LogWarning("Button_RewardBox_ShuffleWithAd.cs : ShuffleRewardsResponse with error code : " + (ErrorCode)operationResponse.ReturnCode);
 

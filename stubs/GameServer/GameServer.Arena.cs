@@ -178,7 +178,7 @@ namespace LegendaryServer
             c.Set(LocalParameterCode.UserData, c.Data.PvpData.Serialize());
             c.Set(LocalParameterCode.IsWinner, battle.Loser != c.User);
             c.Set(LocalParameterCode.AchievementPoint, 0);
-            c.Set(LocalParameterCode.SpecialRewardBox, EmptyRewardBox(PlayModes.PvP));
+            c.Set(LocalParameterCode.SpecialRewardBox, RewardBox(c.User, PlayModes.PvP));
         }
     }
 }

@@ -52,6 +52,94 @@ namespace LegendaryServer
             return bs.ToArray();
         }
 
+        /// <summary>
+        /// The special reward box of a mode played, kept on the user: a gift for each of the game settings' special rewards
+        /// of that mode and the box's tier, its amount the entry's multiplier times a random factor between its bounds (an
+        /// item's amount is its id, an upgrade gem's its type in the hundreds).
+        /// </summary>
+        private byte[] RewardBox(ServerUser user, PlayModes playMode)
+        {
+            var box = new SpecialRewardBox(new ByteStream(EmptyRewardBox(playMode)));
+            foreach (var info in Data.Settings.SpecialRewards.Where(info => info.PlayMode == playMode && info.Tier == box.SpecialRewardBoxTier))
+                box.SpecialRewards.Add(new Gift { GiftType = info.GiftType, Amount = (int)(info.AmountMultiplier * (info.RandomMinValue + _random.NextDouble() * (info.RandomMaxValue - info.RandomMinValue))) });
+            user.RewardBox = box;
+            return box.Serialize();
+        }
+
+        /// <summary>
+        /// Opens the box's gift at the index, once: given under the keys Window_RewardScreen reads (a hero item to its hero's
+        /// first free slot, where there is one), and the box is spent. An index outside the box is refused InvalidRewardIndex.
+        /// </summary>
+        private void OpenSpecialRewardBox(Call c)
+        {
+            var box = c.User.RewardBox;
+            var index = c.Int(ParameterCode.RewardIndex);
+            if (box == null || index >= box.SpecialRewards.Count)
+            {
+                c.Refuse(ErrorCode.InvalidRewardIndex);
+                return;
+            }
+            var gift = box.SpecialRewards[index];
+            var data = c.Data;
+            switch (gift.GiftType)
+            {
+                case GiftTypes.Gold:
+                    data.Gold += gift.Amount;
+                    c.Set(ParameterCode.Gold, data.Gold);
+                    break;
+                case GiftTypes.Energy:
+                    data.Energy += gift.Amount;
+                    c.Set(ParameterCode.Energy, data.Energy);
+                    c.Set(ParameterCode.LastEnergyCalculationTime, data.LastEnergyCalculationTime.Ticks);
+                    c.Set(ParameterCode.ServerTimeStampKey, DateTime.UtcNow.Ticks);
+                    break;
+                case GiftTypes.UpgradeGem:
+                    AddGems(data.UpgradeGemSlot, (UpgradeGemTypes)(gift.Amount / 100), gift.Amount % 100);
+                    c.Set(ParameterCode.UpgradeGemType, (byte)(gift.Amount / 100));
+                    c.Set(ParameterCode.UpgradeGemAmount, gift.Amount % 100);
+                    break;
+                case GiftTypes.HeroItem:
+                    Item item;
+                    Hero hero;
+                    if (Data.Items != null && Data.Items.TryGetValue(gift.Amount, out item) && c.User.Heroes.TryGetValue((int)item.CharacterType, out hero))
+                    {
+                        var freeSlots = EmptySlots(data, hero);
+                        if (freeSlots.Count > 0) hero.Inventory.Add(freeSlots.Dequeue(), new UserItem { ItemId = item.ItemId, Level = 0 });
+                    }
+                    break;
+            }
+            c.User.RewardBox = null;
+            c.Set(ParameterCode.GiftType, (byte)gift.GiftType);
+            c.Set(ParameterCode.Data, gift.Amount);
+        }
+
+        /// <summary>
+        /// A repick for SpecialRewardRepickCost crystals (RegularCurrency): the discarded gift leaves the box and the rest are shuffled, under
+        /// Results, with the crystals left.
+        /// </summary>
+        private void RepickSpecialRewards(Call c)
+        {
+            var box = c.User.RewardBox;
+            var index = c.Int(ParameterCode.RewardIndex);
+            var constants = Constants(c);
+            if (constants == null) return;
+            if (box == null || index >= box.SpecialRewards.Count)
+            {
+                c.Refuse(ErrorCode.InvalidRewardIndex);
+                return;
+            }
+            if ((LegendaryLibrary.Models.General.PaymentTypes)c.Int(ParameterCode.PaymentType) != LegendaryLibrary.Models.General.PaymentTypes.RegularCurrency)
+            {
+                c.Refuse(ErrorCode.AdVideoRewardsDisabled); // no ad is shown here, so no ad pays for a repick
+                return;
+            }
+            if (!c.Pay(0, constants.SpecialRewardRepickCost)) return;
+            box.SpecialRewards.RemoveAt(index);
+            box.SpecialRewards = box.SpecialRewards.OrderBy(gift => _random.Next()).ToList();
+            c.Set(ParameterCode.Results, box.Serialize());
+            c.Set(ParameterCode.Crystal, c.Data.Crystal);
+        }
+
         private void BeginStage(Call c)
         {
             c.User.PlayingMapId = c.Int(ParameterCode.DataTypeMapId);
@@ -280,7 +368,7 @@ namespace LegendaryServer
         /// <summary>
         /// The reported threat value is the score, kept with the waves reached for the mode played.
         /// </summary>
-        private static void FinishEternalFight(Call c)
+        private void FinishEternalFight(Call c)
         {
             var data = c.Data;
             var mode = c.User.PlayingMapMode;
@@ -291,7 +379,7 @@ namespace LegendaryServer
             if (!data.MaxAchievedEternalFightWaves.TryGetValue(mode, out best) || waves > best) data.MaxAchievedEternalFightWaves[mode] = waves;
             c.Set(LocalParameterCode.CoinEarned, 0);
             c.Set(LocalParameterCode.CalculatedScore, score);
-            c.Set(LocalParameterCode.SpecialRewardBox, EmptyRewardBox(PlayModes.Survival));
+            c.Set(LocalParameterCode.SpecialRewardBox, RewardBox(c.User, PlayModes.Survival));
             c.Set(LocalParameterCode.HeroScores, new Dictionary<int, int>());
         }
 
@@ -351,7 +439,7 @@ namespace LegendaryServer
         /// After a duel against another player's team, that player finds it in their activity feed
         /// (a DuelActivity naming the attacker, Defeat when the attacker won).
         /// </summary>
-        private static void FinishAiBattle(Call c)
+        private void FinishAiBattle(Call c)
         {
             var won = (bool)c.Get(ParameterCode.IsSuccessful);
             CountBattle(c.Data, won);
@@ -372,7 +460,7 @@ namespace LegendaryServer
             c.Set(LocalParameterCode.UserData, c.Data.PvpData.Serialize());
             c.Set(LocalParameterCode.CoinEarned, 0);
             c.Set(LocalParameterCode.StageExperienceEarned, 0);
-            c.Set(LocalParameterCode.SpecialRewardBox, EmptyRewardBox(PlayModes.PvP));
+            c.Set(LocalParameterCode.SpecialRewardBox, RewardBox(c.User, PlayModes.PvP));
         }
     }
 }

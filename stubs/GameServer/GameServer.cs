@@ -193,6 +193,8 @@ namespace LegendaryServer
                 case OperationCode.PvEEndStageRequest: EndStage(c); break;
                 case OperationCode.StartEternalFightRequest: StartEternalFight(c); break;
                 case OperationCode.ClaimMapReward: ClaimMapReward(c); break;
+                case OperationCode.OpenSpecialRewardBox: OpenSpecialRewardBox(c); break;
+                case OperationCode.RepickSpecialRewards: RepickSpecialRewards(c); break;
                 case OperationCode.FinishEternalFightRequest: FinishEternalFight(c); break;
                 case OperationCode.PvPAiStartBattleRequest: StartAiBattle(c, Opponent(c.User)); break;
                 case OperationCode.StartOfflineDuelBattleRequest: StartAiBattle(c, _users.Find(c.Text(ParameterCode.LoginId))); break;

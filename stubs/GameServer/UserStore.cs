@@ -35,6 +35,7 @@ namespace LegendaryServer
         public int PlayingMapId;
         public MapModes PlayingMapMode;
         public ServerUser Opponent;
+        public LegendaryLibrary.Models.General.SpecialRewardBox.SpecialRewardBox RewardBox; // the special reward box handed out, until one of its gifts is opened
         public string BattleId;
         public Dictionary<int, OperationResponse> ResponsesByKey = new Dictionary<int, OperationResponse>();
 
