@@ -79,6 +79,7 @@ public static partial class Program
         Add<Button_Game_BackToMenu>(victory.OnlineMainMenuButton.gameObject);
         Add<Button_Game_FightAgain>(victory.OnlineFindNewMatchButton.gameObject);
         Button<Button_Game_NextLevel>(victory.OfflineThirdScreen);
+        Button<Button_Game_Ok>(victory.transform);
         Add<Button_VictoryMenu_ShowItemTooltip>(victory.OfflineItemIcon.gameObject);
         var inventory = game.InGameInventoryScreenScript;
         Button<Button_InGameInventory_FetchItem>(game.InGameItemComparisonScript.transform);
@@ -96,6 +97,7 @@ public static partial class Program
         Button<Button_Map_OpenMapContainerWindows>(lt.MapController.transform);
         var fightMenu = Node(WindowIdentifiers.EnterFightButtonCollection.ToString(), _level).transform; // a child window, opened from the map and the main menu
         Button<Button_Map_StartSurvivalFromScrollMenu>(fightMenu);
+        Button<Button_Map_StartSurvivalMode>(fightMenu);
         Button<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>(fightMenu).TargetWindow = WindowIdentifiers.MapArenaSelection; // and the arena's
         Button<Button_Map_SelectDifficulty>(lt.MapController.DifficultySelectionController.EternalDifficultySelectionTransform).DifficultyMode = LegendaryLibrary.Models.General.MapData.MapModes.Normal;
 
@@ -129,6 +131,7 @@ public static partial class Program
             rewards.RewardBoxList.Add(box);
         }
         rewards.ChestSkeletonAnimation.Reset();
+        Button<Button_RewardBox_ShuffleWithAd>(rewards.RepickButton.AdObjectsTransform);
         Button<Button_RewardBox_Next>(rewards.transform);
         Button<Button_RewardBox_DiscardWaitingItem>(rewards.transform);
 
