@@ -89,7 +89,6 @@ namespace Assets.Scripts.GUI.Window
         SettingsWindow,
         MainMenuGeneralSettings,
         Game_WheelOfFortuneWindow,
-        PlayerList,
         StageSelectionDifficulty,
         EnterFightButtonCollection,
         Controls,
@@ -127,7 +126,6 @@ namespace Assets.Scripts.GUI.Window
         InsufficentGold,
         PlayerNotEnoughResourceToDo,
         PromoCodeWindow,
-        Registration,
         VaultItemComparison,
         VaultItemInfo,
         VaultUpgradeItemGems,
@@ -172,6 +170,8 @@ namespace Assets.Scripts.GUI.Window
         YangsChestNew = MainMenuYangsChest,
         // The fight's controls window, as the pause menu's controls button opens it (its close button closes it by the other name).
         KeyboardBindingControls = KeyboardShortcutsWindow,
+        // The rankings window, as the main menu's ranking button opens it (the rankings controller asks for it by the other name).
+        PlayerList = Ranking,
         // The player's own profile, as a chat row and an arena friend's row open it.
         UserProfile = Profile,
         UserProfileWindow = Profile,
@@ -182,6 +182,8 @@ namespace Assets.Scripts.GUI.Window
         Window_Guild_Settings = Window_GuildProfile_EditSettings,
         Guild_RequirementsToGuildSettingsWindow = Window_GuildProfile_EditSettings,
         // The victory screen with its friends, as it opens again after a Facebook connect in a fight.
-        FriendsList = GameVictory
+        FriendsList = GameVictory,
+        // The registration menu, as the tutorial's sign-up step opens it.
+        Registration = AuthorizationMenuRegisterationMenu
     }
 }
