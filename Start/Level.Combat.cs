@@ -45,14 +45,44 @@ public static partial class Program
         Add<Assets.Scripts.GUI.Game.Button_Game_AutoAttack>(game.AutoAttackButtonTransform.gameObject);
         Part<KeyboardController>();
         game.VictoryScreenScript.RewardBox.gameObject.AddComponent<BoxCollider>();
+        game.VictoryScreenScript.RewardBox.gameObject.AddComponent<SkeletonAnimation>();
 
-        // The fight's windows: pause, victory, defeat.
+        // The fight's windows: pause (resume, back to the main menu, surrender, the controls, the sound, music and avatar
+        // switches), victory, defeat (back to the main menu, try again, the arena's new match and opponent's profile).
         var pause = Part<Window_Game_PauseMenu>(game.transform);
         Fill(pause, 1);
         Button<Button_Game_Resume>(pause.transform);
+        Button<Button_Game_BackToMenu>(pause.transform);
+        Button<Button_Game_Surrender>(pause.transform);
+        Button<Button_Game_Controls>(pause.transform);
+        Button<Button_Game_SoundOnOff>(pause.transform).IsInPauseMenu = true;
+        Button<Button_Game_MusicOnOff>(pause.transform).IsInPauseMenu = true;
+        Button<Button_Game_AvatarOnOff>(pause.transform);
+        // An online match's pause: surrender or resume; the wait while the opponent is away.
+        var surrender = Node(WindowIdentifiers.GameSurrender.ToString(), game.transform).transform;
+        Button<Button_Game_Surrender>(surrender);
+        Button<Button_Game_OnlineResume>(surrender);
+        var waitForOpponent = Part<Window_Game_WaitForOpponent>(game.transform);
+        Fill(waitForOpponent, 1);
         var defeat = Part<Window_Game_DefeatMenu>(game.transform);
         Fill(defeat, 1);
         defeat.OnlineRankPanel.gameObject.AddComponent<UISprite>();
+        Add<Button_Game_BackToMenu>(defeat.MainMenuButton.gameObject);
+        Add<Button_Game_TryAgain>(defeat.TryAgainButton.gameObject);
+        Add<Button_Game_FightAgain>(defeat.FindNewMatchButton.gameObject);
+        Add<Button_Game_OpponentProfile>(defeat.OpponentProfileButton.gameObject);
+        // The victory window: the arena's rank panel, main menu and new match buttons; the stage's next level; the earned
+        // item's icon; the waiting item's fetch window (the item comparison) with its fetch and discard, and the in-game inventory.
+        var victory = game.VictoryScreenScript;
+        victory.OnlineRankPanel.gameObject.AddComponent<UISprite>();
+        Add<Button_Game_BackToMenu>(victory.OnlineMainMenuButton.gameObject);
+        Add<Button_Game_FightAgain>(victory.OnlineFindNewMatchButton.gameObject);
+        Button<Button_Game_NextLevel>(victory.OfflineThirdScreen);
+        Button<Button_Game_Ok>(victory.transform);
+        Add<Button_VictoryMenu_ShowItemTooltip>(victory.OfflineItemIcon.gameObject);
+        var inventory = game.InGameInventoryScreenScript;
+        Button<Button_InGameInventory_FetchItem>(game.InGameItemComparisonScript.transform);
+        Button<Button_Game_DiscardItem>(game.InGameItemComparisonScript.transform);
         // The windows' Spine animations (the defeat's, the versus screen's shield) hold their skeletons, as the scene does, before
         // the windows first open.
         foreach (var spine in new[] { defeat.SpineAnimation, lt.CommonUIController.VersusScreenController.WaitForOpponentScreen.ShieldAnimation }) spine.Reset();
@@ -66,6 +96,7 @@ public static partial class Program
         Button<Button_Map_OpenMapContainerWindows>(lt.MapController.transform);
         var fightMenu = Node(WindowIdentifiers.EnterFightButtonCollection.ToString(), _level).transform; // a child window, opened from the map and the main menu
         Button<Button_Map_StartSurvivalFromScrollMenu>(fightMenu);
+        Button<Button_Map_StartSurvivalMode>(fightMenu);
         Button<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>(fightMenu).TargetWindow = WindowIdentifiers.MapArenaSelection; // and the arena's
         Button<Button_Map_SelectDifficulty>(lt.MapController.DifficultySelectionController.EternalDifficultySelectionTransform).DifficultyMode = LegendaryLibrary.Models.General.MapData.MapModes.Normal;
 
@@ -81,9 +112,36 @@ public static partial class Program
             versus.OtherTeamLevelPoints.Add(Node("OtherTeamLevel", versus.OtherTeamCharacterSlots[i]).AddComponent<UILabel>());
         }
 
+        // The reward screen (survival's and the arena's special reward box): its chest, then up to three boxes, each with its
+        // earned reward (an item's icon among them) and a collider to take the pick; beside its play again, repick and main menu
+        // buttons, the next and discard-waiting-item buttons. The Spine animations hold their skeletons.
+        var rewards = lt.CommonUIController.RewardBoxScreen;
+        for (var i = 0; i < 3; i++)
+        {
+            var box = Part<RewardBox>(rewards.RewardBoxesContainer.transform);
+            box.Index = i;
+            box.gameObject.AddComponent<BoxCollider>();
+            box.gameObject.AddComponent<SkeletonAnimation>().Reset();
+            Fill(box, 1);
+            var earned = Part<RewardBox_EarnedReward>(box.GridContainer.transform);
+            Fill(earned, 1);
+            earned.RewardBox = box;
+            box.BoxEarnedRewards = new[] { earned };
+            rewards.RewardBoxList.Add(box);
+        }
+        rewards.ChestSkeletonAnimation.Reset();
+        Button<Button_RewardBox_ShuffleWithAd>(rewards.RepickButton.AdObjectsTransform);
+        Button<Button_RewardBox_Next>(rewards.transform);
+        Button<Button_RewardBox_DiscardWaitingItem>(rewards.transform);
+
         AddWindow(WindowIdentifiers.GamePause, pause.transform);
         AddWindow(WindowIdentifiers.GameVictory, game.VictoryScreenScript.transform);
         AddWindow(WindowIdentifiers.DownloadConsole, defeat.transform);
+        AddWindow(WindowIdentifiers.GameSurrender, surrender);
+        AddWindow(WindowIdentifiers.GameWaitForOpponent, waitForOpponent.transform);
+        AddWindow(WindowIdentifiers.GameInventory, inventory.transform);
+        AddWindow(WindowIdentifiers.FetchItem, game.InGameItemComparisonScript.transform);
+        AddWindow(WindowIdentifiers.CommonRewardScreen, rewards.transform);
         AddWindow(WindowIdentifiers.EnterFightButtonCollection, fightMenu);
     }
 

@@ -68,7 +68,6 @@ namespace Assets.Scripts.GUI.Window
         LoginMenuTop,
         FlagCustomize,
         FacebookGiftMessage,
-        KeyboardShortcutsWindow,
         ConnectionErrorWindow,
         Store,
         Window_GuildProfile_EditSettings,
@@ -175,8 +174,9 @@ namespace Assets.Scripts.GUI.Window
         SettingsSound = MainMenuGeneralSettings,
         SettingsWindow = MainMenuGeneralSettings,
         UIDailyRewards = MainMenuDailyRewards,
-        // The controls window, as its close button names it.
+        // The controls window, as its close button names it and as the pause menu's controls button opens it.
         KeyboardBindingControls = Controls,
+        KeyboardShortcutsWindow = Controls,
         // The registration menu, as the tutorial's sign-up step opens it.
         Registration = AuthorizationMenuRegisterationMenu,
         // The delete-account windows, as the settings close them once the user confirmed.
