@@ -481,6 +481,46 @@ public class GearTests
     }
 
     [Fact]
+    public void TheMapOpensWithGoblinsSpoils_AndItsOfferIsBought()
+    {
+        Hero hero = null;
+        var user = Jobs.LogIn("gear", u =>
+        {
+            hero = GiveHero(u, CharacterTypes.Gladiator);
+            u.Data.Crystal = 400;
+        });
+        var lt = LegendaryTeam.Instance;
+        var map = lt.MapController;
+        Jobs.Tap(lt.MainMenuController.CampaignButton);
+        Assert.True(map.gameObject.activeInHierarchy);
+        Assert.False(map.GoblinsSpoilController.gameObject.activeInHierarchy); // shut until its button opens it
+
+        // Zoomed out by a double tap, the map's goblin opens the spoils: one hero, so one offer, the campaign's set (upgrade 4).
+        foreach (var touch in new[] { TouchPhase.Began, TouchPhase.Ended, TouchPhase.Began, TouchPhase.Ended })
+        {
+            Input.SetTouches(new Touch { phase = touch, position = new Vector2(100, 100) });
+            EngineHost.Step();
+        }
+        Input.SetTouches();
+        Assert.True(EngineHost.RunUntil(() => map.IsZoomedOut, 100));
+        Jobs.Tap(map.GoblinSpoilButton.GetComponent<Assets.Scripts.GUI.Map.Button_Map_OpenGoblinsSpoil>());
+        var spoils = map.GoblinsSpoilController;
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.GoblinSpoil));
+        Assert.Equal(CharacterTypes.Gladiator, spoils.CurrentOfferData.Character);
+        var upgrade = ServerHost.Users.Data.Settings.Characters[(int)CharacterTypes.Gladiator].Upgrades[4];
+        Assert.Equal((upgrade.Price.Credit * .75f).ToString(), spoils.PriceLabel.text);
+
+        Jobs.Tap(spoils.GetComponentInChildren<Assets.Scripts.GUI.GoblinsSpoils.Button_GoblinsSpoil_Buy>());
+        Assert.Equal(400 - (int)(upgrade.Price.Credit * .75f), user.Data.Crystal);
+        Assert.Equal(user.Data.Crystal, lt.UserData.Crystal);
+        foreach (var worn in upgrade.Gear)
+        {
+            Assert.Equal(worn.Value.ItemId, hero.Gear[worn.Key].ItemId);
+            Assert.Equal(worn.Value.ItemId, lt.Heroes[hero.CharacterId].Gear[worn.Key].ItemId);
+        }
+    }
+
+    [Fact]
     public void TheEnergyWindowOpensWithItsRefill()
     {
         var user = Jobs.LogIn("gear", u =>
