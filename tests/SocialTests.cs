@@ -92,7 +92,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void GuildNameTooShortIsRefusedTheGuildMadeIsPublicItsFlagEditedAndAnotherPlayerJoinsIt()
+    public void GuildNameTooShortIsRefusedTheGuildMadeIsPublicItsFlagEditedThenMadePrivateAndJoinRequestsDeclinedOrApproved()
     {
         var alice = Jobs.LogIn("alice", user => user.Data.Gold = 1000);
         Jobs.Tap<Button_MainMenu_GuildButton>();
@@ -130,12 +130,44 @@ public class SocialTests
         Jobs.Tap<Button_Guild_EditPreferences>();
         Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.Window_GuildProfile_EditSettings));
 
-        // Another player finds the guild with that flag
+        // Saved as needing the leader's approval, the guild is private
+        Jobs.Tap(guild.GuildMainWindowController.GuildProfileWindow.EditSettingsButtonTransform.GetComponent<Button_GuildProfile_EditSettings>());
+        guild.GuildSettings.EveryoneCanJoinToggle.value = false;
+        guild.GuildSettings.RequiresApprovalToggle.value = true;
+        Jobs.Tap<Button_Guild_EditPreferences>();
+        Assert.True(EngineHost.RunUntil(() => !WindowController.Instance.IsWindowOpened(WindowIdentifiers.Window_GuildProfile_EditSettings), 300));
+        var knights = ServerHost.Users.Guilds[guild.GuildProfile.GuildID];
+        Assert.True(knights.IsPrivate);
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.InformationScreen), 100));
+        Confirm();
+
+        // Another player finds the guild with that flag; his join and another's wait on its list
         var bob = new OtherPlayer("bob");
         var found = bob.Send(OperationCode.GetGuildProfile, ParameterCode.GuildID, guild.GuildProfile.GuildID);
         Assert.Equal(edited, new GuildProfile(new LegendaryLibrary.ByteStream((byte[])found.Parameters[(byte)ParameterCode.GuildData])).Visuals.GuildFlagIconType);
-        Assert.Equal(0, bob.Send(OperationCode.JoinGuild, ParameterCode.GuildID, guild.GuildProfile.GuildID).ReturnCode);
-        Assert.Equal("Knights", bob.User.Data.GuildInfo.GuildName);
+        Assert.Equal((short)ErrorCode.AlreadySendRequestInvitation, bob.Send(OperationCode.JoinGuild, ParameterCode.GuildID, knights.GuildID).ReturnCode);
+        Assert.Equal((short)ErrorCode.AlreadyRequestedInvitation, bob.Send(OperationCode.JoinGuild, ParameterCode.GuildID, knights.GuildID).ReturnCode);
+        Assert.True(string.IsNullOrEmpty(bob.User.Data.GuildInfo.GuildID));
+        var carol = new OtherPlayer("carol");
+        carol.Send(OperationCode.JoinGuild, ParameterCode.GuildID, knights.GuildID);
+
+        // The leader's guild profile, fetched again after ten minutes, holds both requests; her
+        // waiting list shows them: bob's declined, carol's approved
+        Assert.True(EngineHost.RunUntil(() => guild.GuildProfile.GuildInvitationActivities.Count == 2, 30, 60f));
+        Jobs.Tap(guild.GuildTabController.TabObjects[3]);
+        var waiting = guild.WaitingForApprovalListListWindow.GuildWaitingForApprovalListScrollView;
+        Assert.True(EngineHost.RunUntil(() => waiting.Items != null && waiting.Items.Values.Count(row => row.gameObject.activeInHierarchy) == 2, 300));
+        Jobs.Tap(waiting.Items.Values.First(row => row.gameObject.activeInHierarchy && row.UserNameLabel.text == "bob").GetComponentInChildren<GuildWaitingForApproval_Decline_Button>());
+        Assert.True(EngineHost.RunUntil(() => bob.User.Activities.Count == 1, 300));
+        var declined = Assert.IsType<GuildMemberActivity>(bob.User.Activities.Single());
+        Assert.Equal(GuildMemberActivityTypes.RequestInviteDeclinedByGuild, declined.GuildMemberActivityType);
+        Assert.Equal("Knights", declined.ProfileSummary.GuildInfo.GuildName);
+        Confirm();
+        Jobs.Tap(waiting.Items.Values.First(row => row.gameObject.activeInHierarchy && row.UserNameLabel.text == "carol"));
+        Confirm();
+        Assert.True(EngineHost.RunUntil(() => carol.User.Data.GuildInfo.GuildName == "Knights", 300));
+        Assert.True(string.IsNullOrEmpty(bob.User.Data.GuildInfo.GuildID));
+        Assert.Empty(knights.GuildInvitationActivities);
     }
 
     /// <summary>Logs in a user who already leads a guild of the given name (made at the server side), with members as named.</summary>
@@ -384,9 +416,9 @@ public class SocialTests
     }
 
     [Fact]
-    public void MailsSenderIsFoundByTheirProfileWrittenToAndAttacked()
+    public void MailsSenderIsFoundByTheirProfileInvitedToTheGuildWrittenToAndAttacked()
     {
-        var alice = Jobs.LogIn("alice");
+        var alice = LogInAsGuildLeader("alice", "Knights");
         var bob = new OtherPlayer("bob");
         var slide = OpenLeftSlideBox();
         Jobs.Tap(slide.LeftSlideWindowTabController.TabObjects[1]);
@@ -396,6 +428,16 @@ public class SocialTests
         Jobs.Tap(rows.Items.Values.First(row => row.gameObject.activeInHierarchy).ProfileButton.GetComponent<Button_InboxMessage_Profile>());
         Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.OthersProfile) && LT.OthersProfile.OtherProfileData != null, 300));
         Assert.Equal("bob", LT.OthersProfile.OtherProfileData.Name);
+
+        // Invited to her guild, he finds the invitation in his feed
+        Jobs.Tap(LT.OthersProfile.InviteToGuildButtonTransform.GetComponent<Button_Guild_InviteToGuild>());
+        Assert.True(EngineHost.RunUntil(() => bob.User.Activities.Count == 1, 300));
+        var invite = Assert.IsType<GuildMemberActivity>(bob.User.Activities.Single());
+        Assert.Equal(GuildMemberActivityTypes.Invite, invite.GuildMemberActivityType);
+        Assert.Equal(alice.Data.GuildInfo.GuildID, invite.GuildID);
+        Assert.Equal("alice", invite.ProfileSummary.UserName);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.InformationScreen));
+        Confirm();
 
         // Write to him: the compose window opens with him as the recipient
         Jobs.Tap(LT.OthersProfile.SendMessageButtonTransform.GetComponent<OpenComposeMessageWindow>());

@@ -290,12 +290,13 @@ namespace LegendaryServer
                 c.Refuse(ErrorCode.GuildProfileNotExist);
             else if (!string.IsNullOrEmpty(c.Data.GuildInfo.GuildID))
                 c.Refuse(ErrorCode.AlreadyInAnotherGuild);
-            else if (guild.IsPrivate)
-                c.Refuse(ErrorCode.NotInvitedToGuild);
+            else if (guild.IsPrivate && Invitation(guild, c.User.Id) == null)
+                RequestToJoin(c, guild);
             else if (guild.MemberLimit > 0 && guild.Members.Count >= guild.MemberLimit)
                 c.Refuse(ErrorCode.GuildFull);
             else
             {
+                guild.GuildInvitationActivities.Remove(Invitation(guild, c.User.Id));
                 AddMember(c.User, guild, GuildRanks.member);
                 GuildActivity(c, guild, GuildMemberActivityTypes.Join);
                 foreach (var member in guild.Members.Select(m => _users.Find(m.ProfileSummary.UserID)).Where(u => u != null && u != c.User))
@@ -363,8 +364,11 @@ namespace LegendaryServer
             if (user != null) user.Data.GuildInfo = new UserGuildInfo();
         }
 
-        /// <summary>The guild's flag, changed by its leader or a moderator.</summary>
-        private void ChangeGuildFeatures(Call c)
+        /// <summary>
+        /// The caller's guild, or null after refusing: NotMemberOfGuild when the caller has none,
+        /// UnauthorizedGuildCommand when the caller is neither its leader nor a moderator.
+        /// </summary>
+        private GuildProfile ManagedGuild(Call c)
         {
             GuildProfile guild;
             if (!_guilds.TryGetValue(c.Data.GuildInfo.GuildID ?? "", out guild))
@@ -372,7 +376,155 @@ namespace LegendaryServer
             else if (c.Data.GuildInfo.GuildRank != GuildRanks.Leader && c.Data.GuildInfo.GuildRank != GuildRanks.Moderator)
                 c.Refuse(ErrorCode.UnauthorizedGuildCommand);
             else
+                return guild;
+            return null;
+        }
+
+        /// <summary>
+        /// The guild's flag (GuildVisual), or the settings window's description (key 112) and
+        /// privacy (key 101: 1 when joining needs the leader's approval, -1 when anyone may join),
+        /// changed by its leader or a moderator.
+        /// </summary>
+        private void ChangeGuildFeatures(Call c)
+        {
+            var guild = ManagedGuild(c);
+            if (guild == null) return;
+            if (c.Has(ParameterCode.GuildVisual))
                 guild.Visuals = new GuildVisuals(new ByteStream((byte[])c.Get(ParameterCode.GuildVisual)));
+            if (c.Has((byte)112))
+                guild.GuildDescription = c.Text((byte)112);
+            if (c.Has((byte)101))
+                guild.IsPrivate = c.Int((byte)101) == 1;
+        }
+
+        /// <summary>The guild's invitation of the user (InvitedPlayer), or null.</summary>
+        private static GuildMemberActivity Invitation(GuildProfile guild, string userId)
+        {
+            return guild.GuildInvitationActivities.OfType<GuildMemberActivity>()
+                .FirstOrDefault(a => a.GuildMemberActivityType == GuildMemberActivityTypes.InvitedPlayer && a.ProfileSummary.UserID == userId);
+        }
+
+        /// <summary>The user's request waiting on the guild's list (UserRequestsInvitation, Unprocessed), or null.</summary>
+        private static GuildMemberActivity WaitingRequest(GuildProfile guild, Func<GuildMemberActivity, bool> match)
+        {
+            return guild.GuildInvitationActivities.OfType<GuildMemberActivity>()
+                .FirstOrDefault(a => a.GuildMemberActivityType == GuildMemberActivityTypes.UserRequestsInvitation && a.ActivityResult == GuildMemberActivityResultTypes.Unprocessed && match(a));
+        }
+
+        /// <summary>
+        /// A private guild's join by a player it has not invited waits on the guild's list (kept
+        /// with its invitations, where the waiting list window finds it), the player's summary
+        /// naming the guild; the answer is AlreadySendRequestInvitation, as the join's answer
+        /// reads a request sent, or AlreadyRequestedInvitation while one waits.
+        /// </summary>
+        private static void RequestToJoin(Call c, GuildProfile guild)
+        {
+            if (WaitingRequest(guild, a => a.ProfileSummary.UserID == c.User.Id) != null)
+            {
+                c.Refuse(ErrorCode.AlreadyRequestedInvitation);
+                return;
+            }
+            var summary = c.User.Summary();
+            summary.GuildInfo = new UserGuildInfo { GuildID = guild.GuildID, GuildName = guild.Name };
+            guild.GuildInvitationActivities.Add(new GuildMemberActivity
+            {
+                ActivityID = Guid.NewGuid().ToString("N"),
+                ActivityDate = DateTime.UtcNow,
+                GuildID = guild.GuildID,
+                ProfileSummary = summary,
+                GuildMemberActivityType = GuildMemberActivityTypes.UserRequestsInvitation,
+                ActivityResult = GuildMemberActivityResultTypes.Unprocessed
+            });
+            c.Refuse(ErrorCode.AlreadySendRequestInvitation);
+        }
+
+        /// <summary>
+        /// The leader or a moderator invites a player (TargetUserID), who finds an Invite activity
+        /// from them in the feed, by which the player joins the guild, private or not; the guild
+        /// keeps the invitation until then. A second invitation of the same player is answered
+        /// GuildAlreadyRequestedInvite, a member AlreadyRegisteredInThisGuild.
+        /// </summary>
+        private void InviteToGuild(Call c)
+        {
+            var guild = ManagedGuild(c);
+            if (guild == null) return;
+            var player = _users.Find(c.Text(ParameterCode.TargetUserID));
+            if (player == null)
+                c.Refuse(ErrorCode.InvalidUserID);
+            else if (player.Data.GuildInfo.GuildID == guild.GuildID)
+                c.Refuse(ErrorCode.AlreadyRegisteredInThisGuild);
+            else if (Invitation(guild, player.Id) != null)
+                c.Refuse(ErrorCode.GuildAlreadyRequestedInvite);
+            else
+            {
+                guild.GuildInvitationActivities.Add(new GuildMemberActivity
+                {
+                    ActivityID = Guid.NewGuid().ToString("N"),
+                    ActivityDate = DateTime.UtcNow,
+                    GuildID = guild.GuildID,
+                    ProfileSummary = player.Summary(),
+                    GuildMemberActivityType = GuildMemberActivityTypes.InvitedPlayer,
+                    ActivityResult = GuildMemberActivityResultTypes.Pending
+                });
+                AddActivity(c, player, new GuildMemberActivity { GuildID = guild.GuildID, ProfileSummary = c.User.Summary(), GuildMemberActivityType = GuildMemberActivityTypes.Invite, ActivityResult = GuildMemberActivityResultTypes.Pending });
+            }
+        }
+
+        /// <summary>The invited player turns the guild's invitation (GuildID) down.</summary>
+        private void RejectGuildInvitation(Call c)
+        {
+            GuildProfile guild;
+            if (!_guilds.TryGetValue(c.Text(ParameterCode.GuildID) ?? "", out guild))
+                c.Refuse(ErrorCode.GuildDoesNotExist);
+            else if (!guild.GuildInvitationActivities.Remove(Invitation(guild, c.User.Id)))
+                c.Refuse(ErrorCode.NotInvitedToGuild);
+        }
+
+        /// <summary>
+        /// The leader or a moderator lets in the player (TargetUserID) whose request waits: the
+        /// player joins as the guild's join does, every member told, and finds an activity of
+        /// being allowed in (InvitationAccept); a player in another guild by then is refused
+        /// AlreadyInAnotherGuild, as the list's answer reads it.
+        /// </summary>
+        private void RespondGuildInvitationRequest(Call c)
+        {
+            var guild = ManagedGuild(c);
+            if (guild == null) return;
+            var request = WaitingRequest(guild, a => a.ProfileSummary.UserID == c.Text(ParameterCode.TargetUserID));
+            var player = request == null ? null : _users.Find(request.ProfileSummary.UserID);
+            if (player == null)
+                c.Refuse(ErrorCode.GuildInvalidCommand);
+            else if (!string.IsNullOrEmpty(player.Data.GuildInfo.GuildID))
+                c.Refuse(ErrorCode.AlreadyInAnotherGuild);
+            else if (guild.MemberLimit > 0 && guild.Members.Count >= guild.MemberLimit)
+                c.Refuse(ErrorCode.GuildFull);
+            else
+            {
+                guild.GuildInvitationActivities.Remove(request);
+                AddMember(player, guild, GuildRanks.member);
+                GuildActivity(c, guild, GuildMemberActivityTypes.Join, player.Summary());
+                AddActivity(c, player, new GuildMemberActivity { GuildID = guild.GuildID, ProfileSummary = player.Summary(), GuildMemberActivityType = GuildMemberActivityTypes.InvitationAccept, ActivityResult = GuildMemberActivityResultTypes.Accepted });
+            }
+        }
+
+        /// <summary>
+        /// The leader or a moderator declines the waiting request (ActivityID); the player finds
+        /// an activity of it (RequestInviteDeclinedByGuild, their summary naming the guild).
+        /// </summary>
+        private void RejectGuildInvitationRequest(Call c)
+        {
+            var guild = ManagedGuild(c);
+            if (guild == null) return;
+            var request = WaitingRequest(guild, a => a.ActivityID == c.Text(ParameterCode.ActivityID));
+            if (request == null)
+            {
+                c.Refuse(ErrorCode.GuildInvalidCommand);
+                return;
+            }
+            guild.GuildInvitationActivities.Remove(request);
+            var player = _users.Find(request.ProfileSummary.UserID);
+            if (player != null)
+                AddActivity(c, player, new GuildMemberActivity { GuildID = guild.GuildID, ProfileSummary = request.ProfileSummary, GuildMemberActivityType = GuildMemberActivityTypes.RequestInviteDeclinedByGuild, ActivityResult = GuildMemberActivityResultTypes.Declined });
         }
 
         /// <summary>

@@ -217,6 +217,10 @@ namespace LegendaryServer
                 case OperationCode.ChangePlayerGuildRank: ChangePlayerGuildRank(c); break;
                 case OperationCode.KickFromGuild: KickFromGuild(c); break;
                 case OperationCode.ChangeGuildFeatures: ChangeGuildFeatures(c); break;
+                case OperationCode.InviteToGuild: InviteToGuild(c); break;
+                case OperationCode.RejectGuildInvitation: RejectGuildInvitation(c); break;
+                case OperationCode.RespondGuildInvitationRequest: RespondGuildInvitationRequest(c); break;
+                case OperationCode.RejectGuildInvitationRequest: RejectGuildInvitationRequest(c); break;
                 case OperationCode.SendGuildGift: SendGuildGift(c); break;
                 case OperationCode.GetGuildGifts: GetGuildGifts(c); break;
                 case OperationCode.ClaimGuildGift: ClaimGuildGift(c); break;

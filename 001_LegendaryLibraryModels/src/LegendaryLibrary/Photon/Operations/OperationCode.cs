@@ -10,7 +10,6 @@ namespace LegendaryLibrary.Photon.Operations
     {
         GetGuildProfile,
         DeclineGuildRequest,
-        DeclineGuildInvitation,
         CreateGuild,
         GiftToGuild,
         ClaimGiftFromGuild,
@@ -39,7 +38,6 @@ namespace LegendaryLibrary.Photon.Operations
         SendPopUp,
         RequestEvent,
         DeleteFacebookAccount,
-        GuildPreferencesChanged,
         RepickRewardBoxes,
         SendComplaintReport,
         CreateReferenceCode,
@@ -73,7 +71,6 @@ namespace LegendaryLibrary.Photon.Operations
         BoostPrepareUpgradeGemSpeed,
         CancelPrepareUpgradeGem,
         ClaimPreparedGem,
-        GuildInvite,
         SaveGameCommandIDRequest,
         AuthenticationRequest,
         UseSkillPointRequest,
@@ -164,8 +161,6 @@ namespace LegendaryLibrary.Photon.Operations
         VerifyCanvasPayment,
         ClaimArmorPackage,
         AutoJoinToGuild,
-        AllowPlayerToGuild,
-        DeclineGuildActivity,
         DeleteUser,
         ClearUserProgress,
         RepickSpecialRewards,
@@ -179,6 +174,11 @@ namespace LegendaryLibrary.Photon.Operations
         MakeModerator = ChangePlayerGuildRank,
         GuildGift_SendGift = SendGuildGift,
         SendGiftToGuildMember = SendGuildGift,
-        ClaimChestReward = ClaimYangChestReward
+        ClaimChestReward = ClaimYangChestReward,
+        GuildInvite = InviteToGuild,
+        GuildPreferencesChanged = ChangeGuildFeatures,
+        AllowPlayerToGuild = RespondGuildInvitationRequest,
+        DeclineGuildActivity = RejectGuildInvitationRequest,
+        DeclineGuildInvitation = RejectGuildInvitation
     }
 }
