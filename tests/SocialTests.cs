@@ -208,7 +208,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void PlayerFindsAGuildJoinsItAndLeaves()
+    public void PlayerFindsAGuildJoinsItLeavesAndIsInvitedBackToItMadePrivate()
     {
         OtherPlayer bob = null;
         GuildProfile owls = null;
@@ -236,6 +236,22 @@ public class SocialTests
         Jobs.Tap<Button_GuildProfile_LeaveGuild>();
         Assert.True(EngineHost.RunUntil(() => LT.GuildController.GuildProfile == null, 300));
         Assert.True(string.IsNullOrEmpty(ServerHost.Users.FindByName("alice").Data.GuildInfo.GuildID));
+
+        // The owner makes the guild private and invites her: the invitation in her feed, tapped and
+        // taken, lets her in
+        bob.Send(OperationCode.GuildPreferencesChanged, (ParameterCode)101, 1);
+        Assert.True(ServerHost.Users.Guilds[owls.GuildID].IsPrivate);
+        Assert.Equal(0, bob.Send(OperationCode.InviteToGuild, ParameterCode.TargetUserID, ServerHost.Users.FindByName("alice").Id).ReturnCode);
+        Assert.Equal((short)ErrorCode.GuildAlreadyRequestedInvite, bob.Send(OperationCode.InviteToGuild, ParameterCode.TargetUserID, ServerHost.Users.FindByName("alice").Id).ReturnCode);
+        var slide = OpenLeftSlideBox();
+        Jobs.Tap(slide.LeftSlideWindowTabController.TabObjects[4]);
+        var activities = LT.CommonUIController.PlayerController.ActivityTabController.ActivityScrollView;
+        Assert.True(EngineHost.RunUntil(() => activities.Items != null && activities.Items.Values.Any(row => row.gameObject.activeInHierarchy && row.ActivityFeedItem is GuildMemberActivity), 300));
+        Jobs.Tap(activities.Items.Values.First(row => row.gameObject.activeInHierarchy && row.ActivityFeedItem is GuildMemberActivity));
+        Confirm();
+        Assert.True(EngineHost.RunUntil(() => LT.GuildController.GuildProfile != null, 300));
+        Assert.Equal(owls.GuildID, ServerHost.Users.FindByName("alice").Data.GuildInfo.GuildID);
+        Assert.Empty(ServerHost.Users.Guilds[owls.GuildID].GuildInvitationActivities);
     }
 
     /// <summary>Opens the main menu's left slide box (guild chat, mail, gifts, activities) and waits for its window.</summary>

@@ -160,6 +160,7 @@ public class PlayerController : MonoBehaviour
                     var guildMemberItem = (GuildMemberActivity)activityFeedItem;
 
                     if ((LT.GuildController.GuildProfile == null || (guildMemberItem.GuildID != LT.UserData.GuildInfo.GuildID)) &&
+                        guildMemberItem.GuildMemberActivityType != GuildMemberActivityTypes.Invite &&
                         guildMemberItem.GuildMemberActivityType != GuildMemberActivityTypes.MemberRankUpdated &&
                         guildMemberItem.GuildMemberActivityType != GuildMemberActivityTypes.JoinedGuild &&
                         guildMemberItem.GuildMemberActivityType != GuildMemberActivityTypes.InvitationAccepted &&
