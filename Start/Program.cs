@@ -74,15 +74,17 @@ public static partial class Program
         var data = Path.Combine(fileServerFolder, "legendary_" + Environment, "1");
         Func<string, ByteStream> read = name => new ByteStream(File.ReadAllBytes(Path.Combine(data, name + ".bytes")), true);
         var master = UrlAddress.DeserializeDictionary(read("urladresses"))[Environment].MasterServer;
+        var items = Item.DeserializeDictionary(read("items"));
         ServerHost.Start(master.IPAddress + ":" + master.UDPPort, master.IPAddress + ":" + (master.UDPPort + 1), new GameData
         {
             Settings = new GameSettings(read("gamesettings")),
-            Items = Item.DeserializeDictionary(read("items")),
+            Items = items,
             Stages = Stage.DeserializeDictionary(read("maps")),
             DailyRewards = new[] { (100, 0), (200, 0), (300, 0), (400, 0), (500, 5) }, // as the DailyReward_Reward_ texts name them
             Achievements = LegendaryLibrary.Models.General.AchievementsData.BaseAchievement.DeserializeDictionary(read("achievements")),
             StartingHeroes = LegendaryLibrary.Models.Documents.User.Hero.DeserializeDictionary(new ByteStream(File.ReadAllBytes(Path.Combine(AssetsFolder, "Resources", "Heroes.bytes")), true)), // the client's own new-device party
             PromoCodes = { { "WELCOME", new LegendaryLibrary.Models.General.SocialData.Gift { GiftType = LegendaryLibrary.Models.General.SocialData.GiftTypes.Gold, Amount = 500 } } }, // the host's promo code
+            PvPLeagueRewards = LeagueRewards(items),
         }, AccountsFile);
     }
 
@@ -128,7 +130,9 @@ public static partial class Program
         loading.WindowGameLoaderConnectionLost.gameObject.SetActive(false);
         var tracking = Node("TrackingItems", loaderRoot.transform);
         Child<HUDFPS>("FPS", tracking.transform);
-        Child<PanConsole>("PanConsole", tracking.transform);
+        var console = Child<PanConsole>("PanConsole", tracking.transform);
+        foreach (var button in new[] { typeof(Button_PanConsole_OpenClose), typeof(Button_PanConsole_Clear), typeof(Button_PanConsole_Filter), typeof(Button_PanConsole_ManualAutoScroll) })
+            Part(button, console.transform);
         var versioning = Child<Window_Game_VersioningControl>("Window_Game_VersioningControl", loaderRoot.transform);
         Add<Window_Versioning_Must>(versioning.WindowRequired.gameObject);
         Add<Window_versioning_Optional>(versioning.WindowOptional.gameObject);
@@ -196,6 +200,8 @@ public static partial class Program
         lt.gameObject.AddComponent<PhotonMasterClient>();
         lt.Camera = Node("UI Root", _level).AddComponent<Camera>();
         lt.Camera.tag = "MainCamera";
+        lt.Camera.orthographic = true; // NGUI's UI camera: the level's 720 pixels high are 2 units (1/360 a pixel)
+        lt.Camera.orthographicSize = 1;
         lt.Camera.gameObject.AddComponent<UICamera>();
         foreach (var type in new[] { typeof(Assets.Scripts.ConnectionHelper.ConnectionHelper), typeof(WindowController), typeof(PanAnimation), typeof(PanRating), typeof(RandomNumberGenerator) })
             Part(type);

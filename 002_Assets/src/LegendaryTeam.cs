@@ -1425,11 +1425,13 @@ public class LegendaryTeam : MonoBehaviour
             }
 
             // A failure before any tutorial step is known just closes the authorization window,
-            // with no message.
+            // with no message; a saved log-in refused at the start (no window yet) opens the log-in window.
             if (CurrentTutorialStep == LegendaryLibrary.Models.General.TutorialSteps.Unknown)
             {
                 if (WindowController.Instance.IsWindowOpenedByType(WindowTags.Authorization))
                     WindowController.Instance.CloseChildWindow(VisibleResourceBars.Automatic);
+                else if (WindowController.Instance.CurrentWindowIdentifier == WindowIdentifiers.None)
+                    WindowController.Instance.OpenChildWindow(WindowIdentifiers.AuthorizationMenuGuestWarning);
 
                 return;
             }
@@ -1801,7 +1803,7 @@ public class LegendaryTeam : MonoBehaviour
                 v.Character = Characters[v.CharacterId].Character;
                 LegendaryTeamUtils.CalculateFinalStats(v, false, null);
 
-                if (v.IsOnParty && v.Character.CharacterType == CharacterTypes.UserCharacter)
+                if (v.IsOnParty && v.Character.CharacterType == CharacterTypes.Gladiator)
                 {
                     HeroesOnParty.Add(v);
                 }
@@ -2829,9 +2831,10 @@ public class LegendaryTeam : MonoBehaviour
         }
         else
         {
+            // On the main menu already: its child windows (the settings, the loading screen) close before the guest warning opens.
             DoAfterGivenTime(0.3f, () =>
             {
-                WindowController.Instance.OpenChildWindow(WindowIdentifiers.AuthorizationMenuGuestWarning);
+                WindowController.Instance.OpenChildWindow(WindowIdentifiers.AuthorizationMenuGuestWarning, true);
             });
         }
     }

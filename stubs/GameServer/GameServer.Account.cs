@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LegendaryLibrary;
+using LegendaryLibrary.Models.Documents.Guild;
 using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
 using LegendaryLibrary.Models.General.AchievementsData;
@@ -135,12 +136,13 @@ namespace LegendaryServer
         }
 
         /// <summary>
-        /// Everyone kept, ordered for PvP by league then rank, and for PvE by the furthest stage
-        /// reached; the player's own place is its position in each list.
+        /// Everyone kept, ordered for PvP by league then rank (rank 1 the best of a league, as the
+        /// arena window counts down to it), and for PvE by the furthest stage reached; the player's
+        /// own place is its position in each list.
         /// </summary>
         private void TopPlayers(Call c)
         {
-            var pvp = _users.ById.Values.OrderByDescending(u => u.Data.PvpData.League).ThenByDescending(u => u.Data.PvpData.Rank).ToList();
+            var pvp = _users.ById.Values.OrderByDescending(u => u.Data.PvpData.League).ThenBy(u => u.Data.PvpData.Rank).ToList();
             var pve = _users.ById.Values.OrderByDescending(u => u.Data.MaxAchievedMapMode).ThenByDescending(u => u.Data.MaxAchievedMapId).ToList();
             var none = SummaryList(new ServerUser[0]);
             c.Set(LocalParameterCode.CurrentPlayerPVPRank, pvp.IndexOf(c.User) + 1);
@@ -233,6 +235,28 @@ namespace LegendaryServer
                 { (byte)LocalParameterCode.ErrorCode, (short)ErrorCode.Ok },
                 { (byte)LocalParameterCode.Crystal, c.Data.Crystal }
             });
+        }
+
+        /// <summary>
+        /// The settings' delete account: a guild's leader is refused (the client asks them to make a moderator first), a
+        /// member leaves the guild; the user is gone from the store, and told so by DeleteUserResult.
+        /// </summary>
+        private void DeleteUser(Call c)
+        {
+            if (_guilds.ContainsKey(c.Data.GuildInfo.GuildID ?? ""))
+            {
+                if (c.Data.GuildInfo.GuildRank == GuildRanks.Leader)
+                {
+                    c.Refuse(ErrorCode.UserDeleteError_HasFederationOwnership);
+                    return;
+                }
+                LeaveGuild(c);
+            }
+            _users.ById.Remove(c.User.Id);
+            c.Later.Add(() => SendEvent(c.Peer, EventCode.DeleteUserResult, new Dictionary<byte, object>
+            {
+                { (byte)LocalParameterCode.ErrorCode, (short)ErrorCode.Ok }
+            }));
         }
 
         private static void ConvertToAccount(Call c)

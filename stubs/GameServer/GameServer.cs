@@ -163,6 +163,7 @@ namespace LegendaryServer
                 case OperationCode.ClaimPromoCode: ClaimPromoCode(c); break;
                 case OperationCode.ConvertAccountToFacebookRequest: ConvertToFacebook(c); break;
                 case OperationCode.ConvertFacebookToAccountRequest: ConvertToAccount(c); break;
+                case OperationCode.DeleteUser: DeleteUser(c); break;
                 // Heroes
                 case OperationCode.UseSkillPointRequest: UseSkillPoint(c); break;
                 case OperationCode.ResetHeroSkillsRequest: ResetHeroSkills(c); break;
@@ -232,13 +233,15 @@ namespace LegendaryServer
                 case OperationCode.PvPSurrenderBattleRequest:
                 case OperationCode.PvPLeaveBattleRequest: EndBattle(c.User, c); break;
                 case OperationCode.PvPFinalizeBattleRequest: FinalizeBattle(c); break;
+                case OperationCode.PvEStartBattleRequest: StartBattle(c); break;
+                case OperationCode.GetNextPVPLeaderBoardReset: c.Set(ParameterCode.Data, NextLeaderBoardReset(DateTime.UtcNow).Ticks); break;
+                case OperationCode.ClaimNextPvPLeagueItem: ClaimLeagueReward(c); break;
                 // Only an OK: the client reads nothing more, or only reports something the server keeps no record of
                 case OperationCode.PingCloudRequest:
                 case OperationCode.Ping:
                 case OperationCode.SendFacebookFriendsDataRequest:
                 case OperationCode.UpdateStatRequest:
                 case OperationCode.PvPReconnectBattleRequest:
-                case OperationCode.PvEStartBattleRequest:
                 case OperationCode.BattlePauseRequest:
                 case OperationCode.PvPBeginHeroAttackRequest:
                 case OperationCode.PvPUseHeroSkillRequest:
@@ -256,26 +259,8 @@ namespace LegendaryServer
                 case OperationCode.ClaimEnergyReceivedOnFacebookRequest:
                     c.Refuse(ErrorCode.GiftServerError);
                     break;
-                // The client's debug menu adds the resources itself and tells the server
-                case OperationCode.DebugAddResourcesRequest:
-                    c.Data.Gold += c.Int(ParameterCode.Gold);
-                    c.Data.Crystal += c.Int(ParameterCode.Credits);
-                    break;
-                case OperationCode.DebugResetResourcesRequest:
-                case OperationCode.DebugRefillEnergyRequest:
-                case OperationCode.DebugPartyLevelUpRequest:
-                case OperationCode.DebugSendMailRequest:
-                case OperationCode.DebugResetHeroesRequest:
-                case OperationCode.DebugReclaimDailyRewardRequest:
-                case OperationCode.DebugRevealMapsRequest:
-                case OperationCode.DebugAddActivity:
-                case OperationCode.DebugClearPvpLogs:
-                case OperationCode.DebugPushTest:
-                case OperationCode.DebugMapProgressReset:
-                    c.Refuse(ErrorCode.ServerDebugModeNotSet);
-                    break;
-                default:
-                    c.Refuse(ErrorCode.OperationInvalid);
+                default: // or the debug menu's, which changes the user itself and tells the server (GameServer.Debug.cs)
+                    if (!DebugOperation(code, c)) c.Refuse(ErrorCode.OperationInvalid);
                     break;
             }
         }

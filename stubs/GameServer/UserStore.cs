@@ -185,10 +185,15 @@ namespace LegendaryServer
             return ById.Values.FirstOrDefault(u => u.SocialAccessToken != null && u.SocialAccessToken == accessToken);
         }
 
-        /// <summary>An account as a player makes one (registered or guest): a new user with the starting party (the shipped heroes on the party; the rest are recruited at the consul), its own copies.</summary>
+        /// <summary>
+        /// An account as a player makes one (registered or guest): a new user with the starting party (the shipped heroes on the
+        /// party; the rest are recruited at the consul), its own copies; its tutorial at the map lesson, past the first fight,
+        /// which a device plays (or skips) before it has an account and whose steps the client never sends.
+        /// </summary>
         public ServerUser CreateAccount(string name, PlatformTypes platformType)
         {
             var user = Create(name, platformType);
+            user.Data.CurrentTutorialStep = (byte)TutorialSteps.GiveBasicMapInfo;
             user.Heroes = Hero.DeserializeDictionary(new ByteStream(Hero.SerializeDictionary(Data.StartingHeroes.Where(hero => hero.Value.IsOnParty).ToDictionary(hero => hero.Key, hero => hero.Value))));
             return user;
         }
@@ -203,7 +208,19 @@ namespace LegendaryServer
             data.PlatformUserID = "";
             data.LastLoggedOnIP = "";
             data.PlatformType = platformType;
-            data.PvpData = new UserPvPData();
+            // A new player starts in the first league at its last rank (the arena window counts the rank down to 1), each
+            // league's reward unclaimed.
+            data.PvpData = new UserPvPData { League = Leagues.Bronze, Rank = 25, MaxAchievedLeague = Leagues.Bronze, MaxAchievedRank = 25 };
+            data.PvpData.PvPLeagueRewards = Data.PvPLeagueRewards.ToDictionary(reward => reward.Key, reward =>
+            {
+                var status = new ByteStream();
+                status.AddInt32(1);
+                status.AddByte((byte)LegendaryLibrary.Models.General.SocialData.GiftTypes.Item);
+                status.AddByte((byte)LegendaryLibrary.Models.General.RewardData.RewardSourceType.InGameReward);
+                status.AddInt32(reward.Value);
+                status.AddBoolean(false);
+                return new InGameRewardStatus(new ByteStream(status.ToArray()));
+            });
             data.RegisteredOn = data.LastLoggedOn = data.LastEnergyCalculationTime = now;
             data.MaxAchievedMapMode = data.LastPlayedMapMode = MapModes.Normal;
             data.GuildInfo = new UserGuildInfo();
