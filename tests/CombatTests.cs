@@ -121,6 +121,24 @@ public class CombatTests
         Assert.True(EngineHost.RunUntil(Ended, 60000));
         EngineHost.Run(60);
         Assert.Equal(lt.GameController.CurrentWaveNumber, user.Data.MaxAchievedEternalFightWaves[MapModes.Normal]);
+
+        // The special reward box (the data's survival gifts of tier 1: gold, energy, the gladiator's worn helmet): a tap blows the
+        // victory's chest and the reward screen shows a box a gift; the first box tapped opens on its gift (the gold), and the next
+        // button claims it, the server paying it once and the client showing what the server gave, then goes on to the main menu.
+        var screen = lt.CommonUIController.RewardBoxScreen;
+        Assert.True(EngineHost.RunUntil(() => { Jobs.Touch(Vector2.one); return screen.RewardBoxScreenTransform.gameObject.activeInHierarchy; }, 1000));
+        Assert.Equal(3, screen.RewardBoxList.Count(box => box.gameObject.activeInHierarchy));
+        var gift = screen.SpecialRewardBox.SpecialRewards[0];
+        Assert.Equal(LegendaryLibrary.Models.General.SocialData.GiftTypes.Gold, gift.GiftType);
+        Assert.InRange(gift.Amount, 100, 300);
+        var gold = user.Data.Gold;
+        Assert.Equal(gold, lt.UserData.Gold);
+        Jobs.Tap(screen.RewardBoxList[0]);
+        Assert.True(EngineHost.RunUntil(() => screen.IsBoxOpenAnimationComplete, 600));
+        Jobs.Tap<Button_RewardBox_Next>();
+        Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.MainMenu, 1000));
+        Assert.Equal((gold + gift.Amount, gold + gift.Amount), (user.Data.Gold, lt.UserData.Gold));
+        Assert.Null(user.RewardBox);
     }
 
     // The arena from the main menu: with nobody else waiting, the queue matches the player with the computer, which plays
