@@ -506,6 +506,25 @@ public class GearTests
     }
 
     [Fact]
+    public void AStageFromTheMapWithoutEnergyOpensTheEnergyWindow()
+    {
+        var user = Jobs.LogIn("gear", u =>
+        {
+            GiveHero(u, CharacterTypes.Gladiator);
+            u.Data.Energy = 0;
+        });
+        var lt = LegendaryTeam.Instance;
+        Jobs.Tap(lt.MainMenuController.CampaignButton);
+        Jobs.Tap<Button_MapDifficultySelection>();
+        Jobs.Tap(lt.MapController.DifficultySelectionController.PveDifficultySelectionTransform.GetComponentsInChildren<Button_Map_SelectDifficulty>().First(button => button.DifficultyMode == LegendaryLibrary.Models.General.MapData.MapModes.Normal));
+        Jobs.Tap(lt.MapController.ClickableWaypoints[1].ClickArea.transform);
+        Jobs.Tap<Button_LevelSelection_Fight>();
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.InformationScreenInsufficientEnergy));
+        Assert.True(lt.InsufficentEnergy.gameObject.activeInHierarchy);
+        Assert.Equal(0, user.Data.Energy);
+    }
+
+    [Fact]
     public void OpeningYangsChest()
     {
         var user = Jobs.LogIn("gear", u =>

@@ -280,7 +280,6 @@ namespace LegendaryLibrary.Photon.Operations {
         InventoryTotalItemCountLimitReached = 185,
         InventoryIsFull = 186,
         DuplicateOperationRequest = 188,
-        InsufficientEnergy = 189,
         NotRestoredEnergy = 190,
         ItemMaximumLevel = 191,
         UserFacebookEmailAlreadyExists = 192,
@@ -353,6 +352,7 @@ namespace LegendaryLibrary.Photon.Operations {
         NotEnoughCurrency = NotEnoughFunds,
         NotEnoughCrystal = NotEnoughFunds,
         NotEnoughGold = NotEnoughFunds,
+        InsufficientEnergy = NotEnoughEnergy,
         Success = Ok,
         Null = Ok,
         OK = Ok
