@@ -405,6 +405,7 @@ public class GearTests
             Swipe();
             Assert.Equal(spin, user.Data.WoFTotalSpins);
             Assert.Equal(user.Data.WoFWheelPos, lt.UserData.WoFWheelPos);
+            Assert.InRange(user.Data.WoFWheelPos, 1, 16); // one of the wheel's sixteen positions (0 is "no spin yet")
 
             // Once the wheel stops, the prize is shown and counted; an energy prize fills up to the wheel's cap on both sides
             // (the client's share waits for the claim's animation). The claim closes the window.
@@ -421,15 +422,6 @@ public class GearTests
             Assert.Equal(user.Data.WoFDailySpin + user.Data.WoFFreeSpins, lt.UserData.WoFDailySpin + lt.UserData.WoFFreeSpins);
             Assert.True(lt.CommonUIController.ButtonEnergyAddMore.GetComponent<BoxCollider>().enabled);
             EngineHost.Run(100); // the wheel takes swipes again a second on
-            if (user.Data.WoFWheelPos == 0)
-            {
-                // The data's prizes stand at 0-7, and 0 is the client's "no spin yet" (its wheel's positions are 1-16): the
-                // wheel then takes no swipe until it is opened again.
-                Jobs.Tap(WindowController.Instance.CloseButtonTransform);
-                Jobs.Tap<Button_MainMenu_WheelOfFortuneOpen>();
-                Assert.True(EngineHost.RunUntil(() => wheel.gameObject.activeInHierarchy, 2000));
-                EngineHost.Run(40);
-            }
         }
     }
 
