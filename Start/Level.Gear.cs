@@ -158,10 +158,26 @@ public static partial class Program
         Button<Button_Store_FreeFundClicked>(freeGolds);
         AddWindow(WindowIdentifiers.FreeGoldsOffer, freeGolds);
         Button<Button_MainMenu_BuyCurrentOffer>(menu.transform);
-        Button<Assets.Scripts.GUI.MainMenu.SpecialOffer.Button_MainMenu_OpenSpecialOffer>(menu.transform).gameObject.SetActive(false);
+        var openOffer = Button<Assets.Scripts.GUI.MainMenu.SpecialOffer.Button_MainMenu_OpenSpecialOffer>(menu.transform);
+        openOffer.gameObject.SetActive(false);
         var offer = menu.SpecialOfferController.SpecialOfferWindow.transform;
         Button<Assets.Scripts.GUI.MainMenu.SpecialOffer.Button_SpecialOffer_Buy>(offer);
         AddWindow(WindowIdentifiers.WINDOW_SPECIAL_OFFER, offer);
+        // The data's one special offer (MinorPack): its opener and its panel in the window (the offer's price and contents,
+        // with the store's payment events while it shows), from registration for three days.
+        var minorPack = Node(LegendaryLibrary.Models.General.GameData.PremiumProductType.MinorPack.ToString(), offer);
+        minorPack.SetActive(false);
+        var minorPackPanel = Add<SpecialOffer>(minorPack);
+        minorPackPanel.PremiumProductType = LegendaryLibrary.Models.General.GameData.PremiumProductType.MinorPack;
+        Fill(minorPackPanel, 1);
+        menu.SpecialOfferController.OfferVisualsData = new[]
+        {
+            new Assets.Scripts.GUI.MainMenu.SpecialOffer.SpecialOfferController.SpecialOfferVisualData
+            {
+                PremiumProductType = LegendaryLibrary.Models.General.GameData.PremiumProductType.MinorPack,
+                Button = openOffer, OfferTransform = minorPack.transform, ShowAfterHours = 0, ShowForHours = 72
+            }
+        };
 
         // The wheel: its collider on layer 21 under the pointer, the reward window shut until a
         // prize comes, and the gesture manager that reads the touches.

@@ -292,6 +292,28 @@ public class GearTests
         Jobs.Tap<Button_Store_ChangeStore>();
         Assert.Equal(PaymentTypes.Crystal, lt.StoreController.CurrentPaymentType);
         Assert.True(lt.StoreController.BackgroundSpriteCrystal.gameObject.activeSelf);
+
+        // The data's special offer: the store's pack of it comes back unpaid as the crystal pack did.
+        var pack = Jobs.Find<Button_Store_SpecialOffer>();
+        Assert.Equal(LegendaryLibrary.Models.General.GameData.PremiumProductType.MinorPack, pack.PremiumProductType);
+        Jobs.Tap(pack);
+        EngineHost.Run(60);
+        Assert.Equal(Loc.Get("InformationScreen_Store_Payment_Fail").ToUpper(CommonUIController.UserCultereInfo), lt.InformationScreenController.TwoLineText.text);
+        Assert.Equal((7, 7), (lt.UserData.Crystal, user.Data.Crystal));
+        Jobs.Tap<InformationScreenCloseButton>();
+
+        // On the main menu, a new user's special offer opens its window with the offer's price; its buy button reaches the
+        // billing, which answers unpaid (outside the store and the map the client shows no failure screen).
+        Jobs.Tap(lt.CommonUIController.BackButton.transform);
+        var openOffer = Jobs.Find<Assets.Scripts.GUI.MainMenu.SpecialOffer.Button_MainMenu_OpenSpecialOffer>();
+        Assert.True(EngineHost.RunUntil(() => openOffer.gameObject.activeInHierarchy, 100));
+        Jobs.Tap(openOffer);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.WINDOW_SPECIAL_OFFER));
+        Assert.Equal("\u20ac2.99 ", Jobs.Find<SpecialOffer>().PriceLabel.text);
+        Jobs.Tap<Assets.Scripts.GUI.MainMenu.SpecialOffer.Button_SpecialOffer_Buy>();
+        Assert.Equal(InformationScreenTypes.Loading, lt.InformationScreenController.CurrentScreen);
+        Assert.False(lt.Payment.IsTransactionInProgress);
+        Assert.Equal((7, 7), (lt.UserData.Crystal, user.Data.Crystal));
     }
 
     [Fact]
