@@ -558,6 +558,33 @@ public class GearTests
     }
 
     [Fact]
+    public void YangsChestItemForAHeroTheUserLacksIsSoldByItsButton()
+    {
+        var user = Jobs.LogIn("gear", u =>
+        {
+            GiveHero(u, CharacterTypes.Gladiator);
+            u.Data.YangChestSlot.LastClaimedChestIndex = 2; // the next chest holds the data's item, the Hunter's helmet
+            u.Data.YangChestSlot.ClaimedAt = DateTime.UtcNow.AddDays(-1);
+        });
+        var lt = LegendaryTeam.Instance;
+        var item = lt.Items[lt.YangChestRewards[3].ItemId];
+        Assert.Equal(CharacterTypes.Hunter, item.CharacterType);
+        Jobs.Tap(lt.MainMenuController.YangsChestButton);
+
+        // The claim is refused for the hero the user lacks, and the chest offers to sell the item.
+        Jobs.Tap<Button_YangsChest_Claim>();
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.ChoseToSellWindow));
+        Assert.Equal(2, user.Data.YangChestSlot.LastClaimedChestIndex);
+        var gold = user.Data.Gold;
+        Jobs.Tap<Button_YangsChest_LeftButton>();
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.ChoseToSellWindow));
+        Assert.Equal(gold + (int)Math.Floor(item.Price.Gold * lt.GameServerConstants.SellToBuyPriceCutRatio), user.Data.Gold);
+        Assert.True(EngineHost.RunUntil(() => !lt.CommonUIController.IsAnimationWorking, 300));
+        Assert.Equal(user.Data.Gold, lt.UserData.Gold);
+        Assert.Equal((3, 3), (user.Data.YangChestSlot.LastClaimedChestIndex, lt.UserData.YangChestSlot.LastClaimedChestIndex));
+    }
+
+    [Fact]
     public void AWonStagesAchievementIsClaimedOnTheAchievementsScreen()
     {
         var user = Jobs.LogIn("gear", u =>

@@ -25,8 +25,8 @@ namespace LegendaryLibrary.Models.General.SocialData {
         RewardBox = 18,
         boss = 19,
         HeroItem = 20,
-        Equipment = 21,
         UpgradePiece = 22,
-        Experience = 23
+        Experience = 23,
+        Equipment = Item
     }
 }
