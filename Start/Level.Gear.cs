@@ -218,7 +218,6 @@ public static partial class Program
         // The child windows of the gear area beyond the core's table.
         AddWindow(WindowIdentifiers.InsufficentFunds, lt.InsufficentGold.transform);
         AddWindow(WindowIdentifiers.InformationScreenInsufficientCrystal, lt.InsufficentCrystal.transform);
-        AddWindow(WindowIdentifiers.CommonRewardScreen, lt.CommonUIController.RewardBoxScreen.transform);
 
         // The information screen's yes, no and close buttons; the watch-a-video button of the not-enough-energy window.
         var information = lt.InformationScreenController;

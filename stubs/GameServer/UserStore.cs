@@ -37,6 +37,7 @@ namespace LegendaryServer
         public int PlayingMapId;
         public MapModes PlayingMapMode;
         public ServerUser Opponent;
+        public LegendaryLibrary.Models.General.SpecialRewardBox.SpecialRewardBox RewardBox; // the special reward box handed out, until one of its gifts is opened
         public string BattleId;
         public Dictionary<int, OperationResponse> ResponsesByKey = new Dictionary<int, OperationResponse>();
 
