@@ -293,15 +293,29 @@ public class SocialTests
         var energy = alice.Data.Energy;
         Jobs.Tap(claims.Items.Values.First(row => row.gameObject.activeInHierarchy));
         Assert.True(EngineHost.RunUntil(() => alice.Gifts.Single().IsClaimed, 300));
-        Assert.Equal(energy + gift, alice.Data.Energy);
 
-        // The gift comes as a reward box: the common reward screen opens on its chest (whose box's claim brings the energy to the
-        // client, OpenSpecialRewardBox's answer).
+        // The gift comes as a reward box: the common reward screen opens on its chest, whose box's claim brings the energy
+        // (OpenSpecialRewardBox's answer), once, on both sides.
         Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.CommonRewardScreen), 300));
         var screen = LT.CommonUIController.RewardBoxScreen;
         Assert.True(EngineHost.RunUntil(() => screen.ChestScreenTransform.gameObject.activeInHierarchy, 100));
         Assert.Equal(LegendaryLibrary.Models.General.SocialData.GiftTypes.Energy, screen.SpecialRewardBox.SpecialRewards.Single().GiftType);
         Assert.Equal(gift, screen.SpecialRewardBox.SpecialRewards.Single().Amount);
+        Assert.Equal(energy, alice.Data.Energy);
+        EngineHost.Run(200); // the chest's bounce
+        foreach (var touch in new[] { TouchPhase.Began, TouchPhase.Ended }) // a tap blows the chest open
+        {
+            Input.SetTouches(new Touch { phase = touch, position = Vector2.one });
+            EngineHost.Step();
+        }
+        Input.SetTouches();
+        Assert.True(EngineHost.RunUntil(() => screen.RewardBoxScreenTransform.gameObject.activeInHierarchy, 300));
+        Jobs.Tap(screen.RewardBoxList[0]);
+        Assert.True(EngineHost.RunUntil(() => screen.IsBoxOpenAnimationComplete, 300));
+        Jobs.Tap<Button_RewardBox_Next>();
+        Assert.True(EngineHost.RunUntil(() => alice.Data.Energy == energy + gift, 300));
+        Assert.True(EngineHost.RunUntil(() => !LT.CommonUIController.IsAnimationWorking, 300));
+        Assert.Equal(alice.Data.Energy, LT.UserData.Energy);
     }
 
     [Fact]

@@ -443,8 +443,10 @@ namespace LegendaryServer
         }
 
         /// <summary>
-        /// The gift's energy goes to its receiver and comes back as a reward box of that one gift;
-        /// a gift the user has not got, or already claimed, is refused with GiftServerError.
+        /// The gift comes back as a reward box of that one gift, kept on the user: its energy goes
+        /// to the receiver when the box is opened (OpenSpecialRewardBox), as the client takes it
+        /// from the box's open and not from the claim; a gift the user has not got, or already
+        /// claimed, is refused with GiftServerError.
         /// </summary>
         private static void ClaimGuildGift(Call c)
         {
@@ -456,14 +458,10 @@ namespace LegendaryServer
             }
             gift.IsClaimed = true;
             gift.ClaimedAt = DateTime.UtcNow;
-            c.Data.Energy += gift.Content.Amount;
-            var bs = new ByteStream();
-            bs.AddInt32(1);
-            bs.AddBytes(new Gift { GiftType = GiftTypes.Energy, Amount = gift.Content.Amount }.Serialize());
-            bs.AddByte((byte)SpecialRewardBoxTiers.Tier1);
-            bs.AddByte((byte)PlayModes.Guild);
-            c.Set(ParameterCode.SpecialRewardBoxData, bs.ToArray());
-            c.SetEnergy();
+            var box = new SpecialRewardBox(new ByteStream(EmptyRewardBox(PlayModes.Guild)));
+            box.SpecialRewards.Add(new Gift { GiftType = GiftTypes.Energy, Amount = gift.Content.Amount });
+            c.User.RewardBox = box;
+            c.Set(ParameterCode.SpecialRewardBoxData, box.Serialize());
         }
 
         private void LeaveGuild(Call c)
