@@ -292,6 +292,28 @@ public class GearTests
         Jobs.Tap<Button_Store_ChangeStore>();
         Assert.Equal(PaymentTypes.Crystal, lt.StoreController.CurrentPaymentType);
         Assert.True(lt.StoreController.BackgroundSpriteCrystal.gameObject.activeSelf);
+
+        // The data's special offer: the store's pack of it comes back unpaid as the crystal pack did.
+        var pack = Jobs.Find<Button_Store_SpecialOffer>();
+        Assert.Equal(LegendaryLibrary.Models.General.GameData.PremiumProductType.MinorPack, pack.PremiumProductType);
+        Jobs.Tap(pack);
+        EngineHost.Run(60);
+        Assert.Equal(Loc.Get("InformationScreen_Store_Payment_Fail").ToUpper(CommonUIController.UserCultereInfo), lt.InformationScreenController.TwoLineText.text);
+        Assert.Equal((7, 7), (lt.UserData.Crystal, user.Data.Crystal));
+        Jobs.Tap<InformationScreenCloseButton>();
+
+        // On the main menu, a new user's special offer opens its window with the offer's price; its buy button reaches the
+        // billing, which answers unpaid (outside the store and the map the client shows no failure screen).
+        Jobs.Tap(lt.CommonUIController.BackButton.transform);
+        var openOffer = Jobs.Find<Assets.Scripts.GUI.MainMenu.SpecialOffer.Button_MainMenu_OpenSpecialOffer>();
+        Assert.True(EngineHost.RunUntil(() => openOffer.gameObject.activeInHierarchy, 100));
+        Jobs.Tap(openOffer);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.WINDOW_SPECIAL_OFFER));
+        Assert.Equal("\u20ac2.99 ", Jobs.Find<SpecialOffer>().PriceLabel.text);
+        Jobs.Tap<Assets.Scripts.GUI.MainMenu.SpecialOffer.Button_SpecialOffer_Buy>();
+        Assert.Equal(InformationScreenTypes.Loading, lt.InformationScreenController.CurrentScreen);
+        Assert.False(lt.Payment.IsTransactionInProgress);
+        Assert.Equal((7, 7), (lt.UserData.Crystal, user.Data.Crystal));
     }
 
     [Fact]
@@ -405,6 +427,7 @@ public class GearTests
             Swipe();
             Assert.Equal(spin, user.Data.WoFTotalSpins);
             Assert.Equal(user.Data.WoFWheelPos, lt.UserData.WoFWheelPos);
+            Assert.InRange(user.Data.WoFWheelPos, 1, 16); // one of the wheel's sixteen positions (0 is "no spin yet")
 
             // Once the wheel stops, the prize is shown and counted; an energy prize fills up to the wheel's cap on both sides
             // (the client's share waits for the claim's animation). The claim closes the window.
@@ -421,15 +444,6 @@ public class GearTests
             Assert.Equal(user.Data.WoFDailySpin + user.Data.WoFFreeSpins, lt.UserData.WoFDailySpin + lt.UserData.WoFFreeSpins);
             Assert.True(lt.CommonUIController.ButtonEnergyAddMore.GetComponent<BoxCollider>().enabled);
             EngineHost.Run(100); // the wheel takes swipes again a second on
-            if (user.Data.WoFWheelPos == 0)
-            {
-                // The data's prizes stand at 0-7, and 0 is the client's "no spin yet" (its wheel's positions are 1-16): the
-                // wheel then takes no swipe until it is opened again.
-                Jobs.Tap(WindowController.Instance.CloseButtonTransform);
-                Jobs.Tap<Button_MainMenu_WheelOfFortuneOpen>();
-                Assert.True(EngineHost.RunUntil(() => wheel.gameObject.activeInHierarchy, 2000));
-                EngineHost.Run(40);
-            }
         }
     }
 
@@ -546,6 +560,25 @@ public class GearTests
     }
 
     [Fact]
+    public void AStageFromTheMapWithoutEnergyOpensTheEnergyWindow()
+    {
+        var user = Jobs.LogIn("gear", u =>
+        {
+            GiveHero(u, CharacterTypes.Gladiator);
+            u.Data.Energy = 0;
+        });
+        var lt = LegendaryTeam.Instance;
+        Jobs.Tap(lt.MainMenuController.CampaignButton);
+        Jobs.Tap<Button_MapDifficultySelection>();
+        Jobs.Tap(lt.MapController.DifficultySelectionController.PveDifficultySelectionTransform.GetComponentsInChildren<Button_Map_SelectDifficulty>().First(button => button.DifficultyMode == LegendaryLibrary.Models.General.MapData.MapModes.Normal));
+        Jobs.Tap(lt.MapController.ClickableWaypoints[1].ClickArea.transform);
+        Jobs.Tap<Button_LevelSelection_Fight>();
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.InformationScreenInsufficientEnergy));
+        Assert.True(lt.InsufficentEnergy.gameObject.activeInHierarchy);
+        Assert.Equal(0, user.Data.Energy);
+    }
+
+    [Fact]
     public void OpeningYangsChest()
     {
         var user = Jobs.LogIn("gear", u =>
@@ -562,6 +595,33 @@ public class GearTests
         Assert.Equal(user.Data.Gold, lt.UserData.Gold);
         Assert.Equal(user.Data.Crystal, lt.UserData.Crystal);
         Assert.Equal(user.Data.Energy, lt.UserData.Energy);
+    }
+
+    [Fact]
+    public void YangsChestItemForAHeroTheUserLacksIsSoldByItsButton()
+    {
+        var user = Jobs.LogIn("gear", u =>
+        {
+            GiveHero(u, CharacterTypes.Gladiator);
+            u.Data.YangChestSlot.LastClaimedChestIndex = 2; // the next chest holds the data's item, the Hunter's helmet
+            u.Data.YangChestSlot.ClaimedAt = DateTime.UtcNow.AddDays(-1);
+        });
+        var lt = LegendaryTeam.Instance;
+        var item = lt.Items[lt.YangChestRewards[3].ItemId];
+        Assert.Equal(CharacterTypes.Hunter, item.CharacterType);
+        Jobs.Tap(lt.MainMenuController.YangsChestButton);
+
+        // The claim is refused for the hero the user lacks, and the chest offers to sell the item.
+        Jobs.Tap<Button_YangsChest_Claim>();
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.ChoseToSellWindow));
+        Assert.Equal(2, user.Data.YangChestSlot.LastClaimedChestIndex);
+        var gold = user.Data.Gold;
+        Jobs.Tap<Button_YangsChest_LeftButton>();
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.ChoseToSellWindow));
+        Assert.Equal(gold + (int)Math.Floor(item.Price.Gold * lt.GameServerConstants.SellToBuyPriceCutRatio), user.Data.Gold);
+        Assert.True(EngineHost.RunUntil(() => !lt.CommonUIController.IsAnimationWorking, 300));
+        Assert.Equal(user.Data.Gold, lt.UserData.Gold);
+        Assert.Equal((3, 3), (user.Data.YangChestSlot.LastClaimedChestIndex, lt.UserData.YangChestSlot.LastClaimedChestIndex));
     }
 
     [Fact]
