@@ -122,9 +122,16 @@ public class CombatTests
         EngineHost.Run(60);
         Assert.Equal(lt.GameController.CurrentWaveNumber, user.Data.MaxAchievedEternalFightWaves[MapModes.Normal]);
 
-        // The special reward box (the data's survival gifts of tier 1: gold, energy, the gladiator's worn helmet): a tap blows the
-        // victory's chest and the reward screen shows a box a gift; the first box tapped opens on its gift (the gold), and the next
-        // button claims it, the server paying it once and the client showing what the server gave, then goes on to the main menu.
+        ClaimTheRewardBoxsGold(user);
+    }
+
+    // The special reward box (the data's gifts of survival and the arena, tier 1: gold, energy, the gladiator's worn helmet): a
+    // tap blows the victory's chest and the reward screen shows a box a gift; the first box tapped opens on its gift (the gold),
+    // and the next button claims it, the server paying it once and the client showing what the server gave, then goes on to the
+    // main menu.
+    static void ClaimTheRewardBoxsGold(ServerUser user)
+    {
+        var lt = LegendaryTeam.Instance;
         var screen = lt.CommonUIController.RewardBoxScreen;
         Assert.True(EngineHost.RunUntil(() => { Jobs.Touch(Vector2.one); return screen.RewardBoxScreenTransform.gameObject.activeInHierarchy; }, 1000));
         Assert.Equal(3, screen.RewardBoxList.Count(box => box.gameObject.activeInHierarchy));
@@ -197,6 +204,11 @@ public class CombatTests
         EngineHost.Run(100);
         Assert.Equal((1, 1), (user.Data.PvpData.WinCount, lt.UserData.PvpData.WinCount));
         Assert.Equal(1, rival.User.Data.PvpData.LossCount);
+        // The victory's online part shows once (the match's end closes the fight once), and its chest holds the arena's box.
+        var victory = lt.GameController.VictoryScreenScript;
+        Assert.True(EngineHost.RunUntil(() => victory.OnlineOpenChestScreenLabel.gameObject.activeInHierarchy, 1000));
+        Assert.True(victory.VictoryMenuOnlineTransform.gameObject.activeInHierarchy);
+        ClaimTheRewardBoxsGold(user);
     }
 
     // Stage 5's second wave brings the bandit boss, which uses its shipped skills in turn: the ground shakes under the heroes

@@ -548,8 +548,8 @@ public partial class GameController {
       }
     }
 
-    // Clear enemies for pvp or eternal.
-    if (CurrentBattleMode >= BattleModes.Online) {
+    // The modes fought locally end their cycle here; Online's is ended by the server's finalize answer.
+    if (CurrentBattleMode > BattleModes.Online) {
       RecycleAllEnemies();
       if (CurrentBattleMode == BattleModes.Eternal) {
         FireGameCycleEnded(_winnerTeam == Teams.AI);

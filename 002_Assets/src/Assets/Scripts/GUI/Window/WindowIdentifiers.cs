@@ -118,7 +118,6 @@ namespace Assets.Scripts.GUI.Window
         ConvertAccountAndShowBannersCompleteDifficulty,
         GameComparision,
         GameShowItem,
-        VictoryScreen,
         FetchItem,
         Window_ItemUpgrade_BoostUpgrade,
         Victory,
@@ -194,6 +193,8 @@ namespace Assets.Scripts.GUI.Window
         Window_Guild_Settings = Window_GuildProfile_EditSettings,
         Guild_RequirementsToGuildSettingsWindow = Window_GuildProfile_EditSettings,
         // The victory screen with its friends, as it opens again after a Facebook connect in a fight.
-        FriendsList = GameVictory
+        FriendsList = GameVictory,
+        // The victory screen, as the arena's victory closes it on the tap to the reward chest.
+        VictoryScreen = GameVictory
     }
 }
