@@ -63,6 +63,10 @@ public static partial class Program
             icon.Index = i; // its place in the panel, as the scene numbers them
             return icon;
         }).ToArray();
+        // The switch between party and reserve heroes, with its tooltip that it retitles.
+        UnityEngine.Object.Destroy(avatars.ChangeAvatarButton.gameObject);
+        avatars.ChangeAvatarButton = Button<Button_AvatarPanel_ChangeAvatarIcons>(avatars.transform);
+        Add<ShowToolTip>(avatars.ChangeAvatarButton.gameObject);
 
         var vault = lt.VaultController;
 

@@ -121,6 +121,7 @@ public static partial class Program
         Button<Button_FacebookGift_CloseSubwindow>(friends);
         foreach (var direction in new[] { ArrowDirections.Up, ArrowDirections.Down })
             Button<Button_FacebookFriends_Arrow>(lt.GameController.VictoryScreenScript.FacebookFriendsController.transform).Direction = direction;
+        Button<Button_InviteFriends>(lt.GameController.VictoryScreenScript.FacebookFriendsController.transform);
 
         // The arena: its window (from the main menu) joins the queue, the versus screen leaves it.
         AddWindow(WindowIdentifiers.MapArenaSelection, lt.ArenaSelectionController.transform);

@@ -80,6 +80,10 @@ public static partial class Program
         AddWindow(WindowIdentifiers.HowDoI, Filled<Window_HowDoI>(_level).transform);
         // The achievements' banner, which the achievement controller finds by name once a player is past the tutorial's skip.
         Filled<AchievementSlider>(lt.CommonUIController.AchievementSlider.transform).name = "SliderItem";
+        // The live notices' banner above, closed by a tap.
+        var notice = lt.CommonUIController.ServerSliderAndPopupController.AbovePopupSlider.gameObject;
+        notice.AddComponent<BoxCollider>();
+        Add<PopUpSliderOperations>(notice);
         // The unclaimed achievements' count sits in a bubble that shows when there are some.
         lt.MainMenuController.UnclaimedAchievementsNumberlabel.transform.parent = Node("UnclaimedAchievementsBubble", mainMenu).transform;
         // The debug menu's buttons; the rank window that one of them opens, with its send button.
@@ -101,6 +105,10 @@ public static partial class Program
         var banners = lt.CommonUIController.ConvertAccountAndShowBannersController.ShowCommonBannersController;
         AddWindow(WindowIdentifiers.ConvertAccountAndShowBannersCommonBanners, banners.transform);
         Button<Button_Tutorial_GoToArena>(banners.ArenaUnlockedObjectsTransform).name = "GoToArenaButton";
+        // The choice of accounts when the Facebook user already has one (its three buttons the controller listens to).
+        var accounts = lt.CommonUIController.ConvertAccountAndShowBannersController.ConvertFacebookAlreadyHaveAccount.transform;
+        accounts.gameObject.SetActive(false);
+        AddWindow(WindowIdentifiers.ConvertAccountAndShowBanners, accounts);
 
         // The map, from the main menu's campaign button: a flag for each stage of the maps data (a mode's stages share them; the survival stage has a button of its own), the difficulty
         // button; the difficulty window's modes; the level selection's task, enemy and reward rows and its fight button.
@@ -170,6 +178,9 @@ public static partial class Program
         var victory = lt.GameController.VictoryScreenScript;
         victory.OfflineTooltipSellButtonLabel.transform.parent = Node("OfflineTooltipSellButton", victory.transform).transform;
         Button<Button_VictoryMenu_Left>(victory.VictoryMenuOfflineTransform);
+        // Its share-on-Facebook button.
+        victory.FacebookShare.gameObject.AddComponent<UISprite>();
+        Add<ShareOnFacebook>(victory.FacebookShare.gameObject);
 
         // The survival's unlock banner holds the go-to-survival button (found by name by the tutorial).
         Button<Button_Tutorial_GoToSurvival>(lt.CommonUIController.ConvertAccountAndShowBannersController.ShowCommonBannersController.SurvivalUnlockedObjectsTransform).name = "GoToSurvivalButton";

@@ -202,18 +202,26 @@ public class CombatTests
     [Fact]
     public void PartyFallingLosesTheStage()
     {
-        var user = LogIn(u => { foreach (var hero in u.Heroes.Values) hero.IsOnParty = hero.CharacterId == 4; });
+        var user = LogIn(u =>
+        {
+            foreach (var hero in u.Heroes.Values) hero.IsOnParty = hero.CharacterId == 4;
+            u.Data.Energy = 5; // the stage's own
+            u.Data.Crystal = 20;
+        });
         var game = StageFromTheMap(1);
         Assert.True(EngineHost.RunUntil(Ended, 20000));
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.DownloadConsole));
         Assert.False(game.StageFinalResult);
         Assert.Empty(game.MyTeam);
-        Assert.Equal((0, 45), (user.Data.MaxAchievedMapId, user.Data.Energy));
-        // Try again: the stage again, for its energy; lost again, back to the main menu.
+        Assert.Equal((0, 0), (user.Data.MaxAchievedMapId, user.Data.Energy));
+        // Try again with no energy left: the energy window; its refill, then the stage again, for its energy; lost again,
+        // back to the main menu.
         Assert.True(EngineHost.RunUntil(() => Jobs.Find<Button_Game_TryAgain>().gameObject.activeInHierarchy, 600));
         Jobs.Tap<Button_Game_TryAgain>();
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.Store), 300));
+        Jobs.Tap(LegendaryTeam.Instance.InsufficentEnergy.BuyInsufficentButton, 0);
         Assert.True(EngineHost.RunUntil(() => !Ended() && game.CurrentGameMode == GameModes.GameCycle, 2000));
-        Assert.Equal(40, user.Data.Energy);
+        Assert.Equal((7, 47), (user.Data.Crystal, user.Data.Energy)); // the refill's 13 crystals for 52 energy, less the stage's 5
         Assert.True(EngineHost.RunUntil(Ended, 20000));
         Assert.False(game.StageFinalResult);
         Assert.True(EngineHost.RunUntil(() => Jobs.Find<Button_Game_BackToMenu>().gameObject.activeInHierarchy, 600));

@@ -42,7 +42,11 @@ public class GearTests
     public void EquippingAnItem_SwappingIt_AndTakingItOff()
     {
         Hero hero = null;
-        Jobs.LogIn("gear", user => hero = GiveHero(user, CharacterTypes.Gladiator, 100, 110));
+        Jobs.LogIn("gear", user =>
+        {
+            hero = GiveHero(user, CharacterTypes.Gladiator, 100, 110);
+            GiveHero(user, CharacterTypes.Priest).IsOnParty = false;
+        });
         var lt = LegendaryTeam.Instance;
         Jobs.Tap(lt.MainMenuController.VaultButton);
         Assert.True(lt.VaultController.gameObject.activeInHierarchy);
@@ -70,6 +74,11 @@ public class GearTests
         Assert.Equal(100, hero.Inventory[0].ItemId);
         Assert.False(lt.Heroes[1].Gear.ContainsKey(ItemTypes.Helmet));
         Assert.Equal(100, lt.Heroes[1].Inventory[0].ItemId);
+
+        // The avatar panel's switch shows the reserve heroes.
+        var avatars = lt.CommonUIController.AvatarPanelController;
+        Jobs.Tap(avatars.ChangeAvatarButton);
+        Assert.Equal(AvatarPanelStates.InActiveHeroes, avatars.CurrentAvatarPanelState);
     }
 
     [Fact]

@@ -112,7 +112,7 @@ public class Button_Game_TryAgain : MonoBehaviour {
             var error = _lt.Game.LatestError;
 
             // ReSharper disable InconsistentNaming
-            if (error.Equals(ErrorCode.NotEnoughEnergyError.ToString()) || error.Equals(ErrorCode.NotEnoughEternalEnergyError.ToString()))
+            if (error.Equals(ErrorCode.NotEnoughEnergy.ToString()) || error.Equals(ErrorCode.NotEnoughEternalEnergyError.ToString()))
             // ReSharper restore InconsistentNaming
             {
                 // Records crystals and energy before the purchase so the currency animation can
@@ -185,7 +185,7 @@ public class Button_Game_TryAgain : MonoBehaviour {
             var error = _lt.Game.LatestError;
 
             // ReSharper disable InconsistentNaming
-            if (error.Equals(ErrorCode.NotEnoughEnergyError.ToString()) || error.Equals(ErrorCode.NotEnoughEternalEnergyError.ToString()))
+            if (error.Equals(ErrorCode.NotEnoughEnergy.ToString()) || error.Equals(ErrorCode.NotEnoughEternalEnergyError.ToString()))
             // ReSharper restore InconsistentNaming
             {
                 commonUIController.PreviousCrystal = _lt.UserData.Crystal;

@@ -69,7 +69,6 @@ namespace Assets.Scripts.GUI.Window
         FlagCustomize,
         FacebookGiftMessage,
         ConnectionErrorWindow,
-        Store,
         Window_GuildProfile_EditSettings,
         HowDoI,
         EnergyStoreWindow,
@@ -114,7 +113,6 @@ namespace Assets.Scripts.GUI.Window
         VaultItemComparison,
         VaultItemInfo,
         VaultUpgradeItemGems,
-        ConvertAccountAndShowBannersAlreadyConnected,
         ConvertAccountAndShowBannersCompleteDifficulty,
         GameComparision,
         GameShowItem,
@@ -194,6 +192,10 @@ namespace Assets.Scripts.GUI.Window
         Window_Guild_Settings = Window_GuildProfile_EditSettings,
         Guild_RequirementsToGuildSettingsWindow = Window_GuildProfile_EditSettings,
         // The victory screen with its friends, as it opens again after a Facebook connect in a fight.
-        FriendsList = GameVictory
+        FriendsList = GameVictory,
+        // The energy window, as a fight's try-again opens it when the energy is short (it awaits the window's crystal exchange).
+        Store = InformationScreenInsufficientEnergy,
+        // The choice of accounts when the Facebook user already has one, as the tutorial awaits its close.
+        ConvertAccountAndShowBannersAlreadyConnected = ConvertAccountAndShowBanners
     }
 }
