@@ -201,9 +201,12 @@ public static partial class Program
         }
         // A member's row of the guild profile: its aid's tooltip, and its gift button.
         var member = profile.GuildProfileScrollView.ScrollViewItemPrefab;
+        var shown = member.gameObject.activeSelf;
+        member.gameObject.SetActive(false); // the aid button wakes with its tooltip in the row, as the row prefab holds it
         var aid = Button<Button_GuildProfile_AidTooltipButton>(member);
         aid.AidTooltip.parent = member;
         aid.AidTooltip.gameObject.SetActive(false);
+        member.gameObject.SetActive(shown);
         Button<Button_Guild_SendGift>(member);
         // A waiting request's decline; the guild activities' rows, which scale when tapped.
         Button<GuildWaitingForApproval_Decline_Button>(guild.WaitingForApprovalListListWindow.GuildWaitingForApprovalListScrollView.ScrollViewItemPrefab);

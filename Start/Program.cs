@@ -283,7 +283,8 @@ public static partial class Program
         return (T)Part(typeof(T), parent);
     }
 
-    static Component Part(Type type, Transform parent = null)
+    // With fillDepth, its fields are filled before it wakes, as a scene's are.
+    static Component Part(Type type, Transform parent = null, int fillDepth = -1)
     {
         Component part;
         if (parent == null && Level.TryGetValue(type, out part)) return part;
@@ -293,8 +294,12 @@ public static partial class Program
             node.AddComponent<UISprite>();
             node.AddComponent<BoxCollider>();
         }
+        node.SetActive(fillDepth < 0);
         part = node.AddComponent(type);
         if (parent == null) Level[type] = part;
+        if (fillDepth < 0) return part;
+        Fill(part, fillDepth);
+        node.SetActive(true);
         return part;
     }
 
@@ -384,9 +389,7 @@ public static partial class Program
     // A button of the level: the game's or NGUI's button component on a sprite with a collider, its fields filled.
     static T Button<T>(Transform parent) where T : Component
     {
-        var button = (T)Part(typeof(T), parent);
-        Fill(button, 2);
-        return button;
+        return (T)Part(typeof(T), parent, 2);
     }
 
     // A child window of the level beyond the core's table, shut until opened.

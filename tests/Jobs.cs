@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary.Models.General;
 using LegendaryServer;
@@ -13,6 +14,7 @@ using Xunit;
 static class Jobs
 {
     static Dictionary<FieldInfo, object> _atStart;
+    static FailOnLoggedException _console;
 
     /// <summary>
     /// What a new process starts with: the game's static fields as they were at the first call
@@ -42,6 +44,8 @@ static class Jobs
         SkeletonAnimation.paused = false;
         Facebook.Unity.FB.StandInLogOut(); // no test's Facebook account is left logged in
         if (tutorialToken != null) PlayerPrefs.SetString("tutorial.json", tutorialToken);
+        if (_console == null) Console.SetOut(_console = new FailOnLoggedException(Console.Out));
+        _console.TestThread = Environment.CurrentManagedThreadId;
         // Loc meets its manager at its first look-up, once a process: here, the manager of this start.
         typeof(Loc).GetField("i", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, PanLocManager.Instance);
     }
@@ -125,5 +129,23 @@ static class Jobs
     {
         UICamera.Click(button.gameObject);
         EngineHost.Run(frames);
+    }
+}
+
+/// <summary>The console the game logs to: an exception logged on the job test's own thread fails that job where it is logged.</summary>
+sealed class FailOnLoggedException : TextWriter
+{
+    readonly TextWriter _console;
+    public int TestThread;
+
+    public FailOnLoggedException(TextWriter console) { _console = console; }
+
+    public override Encoding Encoding { get { return _console.Encoding; } }
+
+    public override void WriteLine(string line)
+    {
+        _console.WriteLine(line);
+        if (line != null && line.StartsWith("[" + LogType.Exception + "]") && Environment.CurrentManagedThreadId == TestThread)
+            throw new Xunit.Sdk.XunitException("The game logged an exception: " + line);
     }
 }
