@@ -60,7 +60,7 @@ static class Jobs
 
     /// <summary>
     /// Boots, makes a user that the server stand-in keeps with the password "secret1", past the
-    /// tutorial (set up as given), and logs in by the log-in form, to the main menu.
+    /// tutorial (set up as given; with the starting party if it gives none), and logs in by the log-in form, to the main menu.
     /// </summary>
     public static ServerUser LogIn(string name, Action<ServerUser> setUp = null)
     {
@@ -69,6 +69,7 @@ static class Jobs
         user.Password = "secret1";
         user.Data.CurrentTutorialStep = (byte)TutorialSteps.Ended;
         if (setUp != null) setUp(user);
+        if (!user.Heroes.Values.Any(hero => hero.IsOnParty)) user.Heroes = ServerHost.Users.StartingParty(); // every account the game makes has a party
         LogInByTheForm(name);
         return user;
     }

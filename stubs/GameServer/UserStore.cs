@@ -195,8 +195,14 @@ namespace LegendaryServer
         {
             var user = Create(name, platformType);
             user.Data.CurrentTutorialStep = (byte)TutorialSteps.GiveBasicMapInfo;
-            user.Heroes = Hero.DeserializeDictionary(new ByteStream(Hero.SerializeDictionary(Data.StartingHeroes.Where(hero => hero.Value.IsOnParty).ToDictionary(hero => hero.Key, hero => hero.Value))));
+            user.Heroes = StartingParty();
             return user;
+        }
+
+        /// <summary>The starting party (the shipped heroes on the party), copies of their own.</summary>
+        public Dictionary<int, Hero> StartingParty()
+        {
+            return Hero.DeserializeDictionary(new ByteStream(Hero.SerializeDictionary(Data.StartingHeroes.Where(hero => hero.Value.IsOnParty).ToDictionary(hero => hero.Key, hero => hero.Value))));
         }
 
         public ServerUser Create(string name, PlatformTypes platformType)
