@@ -555,6 +555,7 @@ public class SocialTests
         var today = System.DateTime.UtcNow.Date;
         var nextMonday = today.AddDays(7 - ((int)today.DayOfWeek + 6) % 7); // the weekly reset, counted from the calendar's first Monday
         Assert.Equal(string.Format(Loc.ArenaSelection_ResetLeague, LegendaryTeamUtils.GetHighestTwoTimesWithLongString(nextMonday - LegendaryTeamUtils.LTDateTimeNow)), arena.ResetTimeLabel.text);
+        Assert.Matches(@"^League resets in \d+ (days \d+ hours|hours \d+ minutes|minutes \d+ seconds)$", arena.ResetTimeLabel.text); // in words and numbers, no raw key
 
         Jobs.Tap(arena.RewardSprite.GetComponent<ArenaSelection_OpenToolTip>()); // the reward's item shown
         Assert.True(LT.CommonUIController.CommonItemToolTip.IsToolTipOpened);

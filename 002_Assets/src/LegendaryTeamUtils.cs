@@ -473,9 +473,9 @@ public class LegendaryTeamUtils
     public static string GetHighestTwoTimesWithLongString(TimeSpan timeLeft)
     {
         string result =
-            timeLeft.Days > 0 ? $"{timeLeft.Days}{Loc.Game_Days} {timeLeft.Hours}{Loc.Game_Hours}" :
-                timeLeft.Days == 0 && timeLeft.Hours > 0 ? $"{timeLeft.Hours}{Loc.Game_Hours} {timeLeft.Minutes}{Loc.Game_Minutes}" :
-                    $"{timeLeft.Minutes}{Loc.Game_Minutes} {timeLeft.Seconds}{Loc.Game_Seconds}";
+            timeLeft.Days > 0 ? $"{timeLeft.Days} {Loc.Game_Days} {timeLeft.Hours} {Loc.Game_Hours}" :
+                timeLeft.Days == 0 && timeLeft.Hours > 0 ? $"{timeLeft.Hours} {Loc.Game_Hours} {timeLeft.Minutes} {Loc.Game_Minutes}" :
+                    $"{timeLeft.Minutes} {Loc.Game_Minutes} {timeLeft.Seconds} {Loc.Game_Seconds}";
 
         return result;
     }
