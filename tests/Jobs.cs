@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using Assets.Scripts.GUI.Window;
+using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
 using LegendaryServer;
 using UnityEngine;
@@ -60,7 +61,8 @@ static class Jobs
 
     /// <summary>
     /// Boots, makes a user that the server stand-in keeps with the password "secret1", past the
-    /// tutorial (set up as given), and logs in by the log-in form, to the main menu.
+    /// tutorial (set up as given; with a new account's party unless the set-up gives one), and
+    /// logs in by the log-in form, to the main menu.
     /// </summary>
     public static ServerUser LogIn(string name, Action<ServerUser> setUp = null)
     {
@@ -69,6 +71,8 @@ static class Jobs
         user.Password = "secret1";
         user.Data.CurrentTutorialStep = (byte)TutorialSteps.Ended;
         if (setUp != null) setUp(user);
+        if (!user.Heroes.Values.Any(hero => hero.IsOnParty)) // past the tutorial a player has a party (the main menu reads it): a new account's
+            user.Heroes = Hero.DeserializeDictionary(new LegendaryLibrary.ByteStream(Hero.SerializeDictionary(ServerHost.Users.Data.StartingHeroes.Where(hero => hero.Value.IsOnParty).ToDictionary(hero => hero.Key, hero => hero.Value))));
         LogInByTheForm(name);
         return user;
     }
