@@ -164,6 +164,11 @@ public static partial class Program
         // The name's and the description's counters run as their inputs change, as the window's handlers expect.
         create.GuildNameInput.onChange.Add(new EventDelegate(create, "NameInputFieldCharacterCounter"));
         create.GuildDescriptionInput.onChange.Add(new EventDelegate(create, "DescriptionInputFieldCharacterCounter"));
+        // The create window's public/private choice and the settings' join choice are radio pairs (a group of their window's).
+        create.TooglePublicGuild.group = create.TogglePrivateGuild.group = (int)WindowIdentifiers.Guild;
+        var settings = guild.GuildSettings;
+        settings.EveryoneCanJoinToggle.group = settings.RequiresApprovalToggle.group = (int)WindowIdentifiers.Window_GuildProfile_EditSettings;
+        settings.DescriptionLabel.gameObject.AddComponent<UIInput>().label = settings.DescriptionLabel; // the description the leader types
 
         // The flag's editor window, from the create window's flag (a new guild's) and the guild profile's edit button:
         // the part the arrows change, the arrows, a picker for each colour of the guild's palette, a random flag, done.

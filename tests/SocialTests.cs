@@ -78,7 +78,7 @@ public class SocialTests
 {
     static LegendaryTeam LT { get { return LegendaryTeam.Instance; } }
 
-    /// <summary>The user opens the guild window from the main menu and makes a guild with the create window's defaults.</summary>
+    /// <summary>The user opens the guild window from the main menu and makes a guild by the create window, private by its toggle.</summary>
     static GuildController CreateGuild(string name)
     {
         Jobs.Tap<Button_MainMenu_GuildButton>();
@@ -86,13 +86,14 @@ public class SocialTests
         var create = Jobs.Find<Window_Guild_CreateGuild>();
         create.GuildNameInput.value = name;
         create.GuildDescriptionInput.value = "We ride";
+        Jobs.Tap(create.TogglePrivateGuild);
         Jobs.Tap<Button_Guild_CreateGuild>();
         Assert.True(EngineHost.RunUntil(() => LT.GuildController.GuildProfile != null, 600));
         return LT.GuildController;
     }
 
     [Fact]
-    public void GuildNameTooShortIsRefusedTheGuildMadeIsPublicItsFlagEditedThenMadePrivateAndJoinRequestsDeclinedOrApproved()
+    public void GuildNameTooShortIsRefusedTheGuildMadePrivateHasItsFlagEditedAndJoinRequestsDeclinedOrApprovedThenItsDescriptionTypedAndMadePublic()
     {
         var alice = Jobs.LogIn("alice", user => user.Data.Gold = 1000);
         Jobs.Tap<Button_MainMenu_GuildButton>();
@@ -105,7 +106,8 @@ public class SocialTests
         Assert.Equal(1000, alice.Data.Gold);
 
         var guild = CreateGuild("Knights");
-        Assert.False(guild.GuildProfile.IsPrivate);
+        var knights = ServerHost.Users.Guilds[guild.GuildProfile.GuildID];
+        Assert.True(knights.IsPrivate);
         Assert.Equal(GuildColors.Gold, guild.GuildProfile.Visuals.GuildFlagColor);
 
         // The leader gives the flag another icon, from the guild profile's flag editor
@@ -126,20 +128,9 @@ public class SocialTests
         Confirm();
         Jobs.Tap(guild.GuildMainWindowController.GuildProfileWindow.EditSettingsButtonTransform.GetComponent<Button_GuildProfile_EditSettings>());
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.Window_GuildProfile_EditSettings));
-        Assert.True(guild.GuildSettings.EveryoneCanJoinToggle.value);
+        Assert.True(guild.GuildSettings.RequiresApprovalToggle.value);
         Jobs.Tap<Button_Guild_EditPreferences>();
         Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.Window_GuildProfile_EditSettings));
-
-        // Saved as needing the leader's approval, the guild is private
-        Jobs.Tap(guild.GuildMainWindowController.GuildProfileWindow.EditSettingsButtonTransform.GetComponent<Button_GuildProfile_EditSettings>());
-        guild.GuildSettings.EveryoneCanJoinToggle.value = false;
-        guild.GuildSettings.RequiresApprovalToggle.value = true;
-        Jobs.Tap<Button_Guild_EditPreferences>();
-        Assert.True(EngineHost.RunUntil(() => !WindowController.Instance.IsWindowOpened(WindowIdentifiers.Window_GuildProfile_EditSettings), 300));
-        var knights = ServerHost.Users.Guilds[guild.GuildProfile.GuildID];
-        Assert.True(knights.IsPrivate);
-        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.InformationScreen), 100));
-        Confirm();
 
         // Another player finds the guild with that flag; his join and another's wait on its list
         var bob = new OtherPlayer("bob");
@@ -168,6 +159,16 @@ public class SocialTests
         Assert.True(EngineHost.RunUntil(() => carol.User.Data.GuildInfo.GuildName == "Knights", 300));
         Assert.True(string.IsNullOrEmpty(bob.User.Data.GuildInfo.GuildID));
         Assert.Empty(knights.GuildInvitationActivities);
+
+        // The leader types a description in the settings and lets everyone join: her guild window shows both
+        var profile = guild.GuildMainWindowController.GuildProfileWindow;
+        Jobs.Tap(guild.GuildTabController.TabObjects[0]);
+        Jobs.Tap(profile.EditSettingsButtonTransform.GetComponent<Button_GuildProfile_EditSettings>());
+        guild.GuildSettings.DescriptionLabel.GetComponent<UIInput>().value = "Open to all";
+        Jobs.Tap(guild.GuildSettings.EveryoneCanJoinToggle);
+        Jobs.Tap<Button_Guild_EditPreferences>();
+        Assert.True(EngineHost.RunUntil(() => profile.DescriptionLabel.text == "Open to all" && profile.ApprovalToJoinLabel.text == Loc.InfoScreen_No, 300));
+        Assert.False(knights.IsPrivate);
     }
 
     /// <summary>Logs in a user who already leads a guild of the given name (made at the server side), with members as named.</summary>
@@ -208,7 +209,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void PlayerFindsAGuildJoinsItLeavesAndIsInvitedBackToItMadePrivate()
+    public void PlayerFindsAGuildJoinsItSeesItMadePrivateLeavesAndIsInvitedBack()
     {
         OtherPlayer bob = null;
         GuildProfile owls = null;
@@ -233,14 +234,18 @@ public class SocialTests
         Assert.Equal(GuildMemberActivityTypes.Join, joined.GuildMemberActivityType);
         Assert.Equal("alice", joined.ProfileSummary.UserName);
 
+        // The owner's settings, a description and the guild made private, show in her guild window
+        bob.Send(OperationCode.GuildPreferencesChanged, (ParameterCode)112, "Night flyers", (ParameterCode)101, 1);
+        Assert.True(ServerHost.Users.Guilds[owls.GuildID].IsPrivate);
+        var profile = LT.GuildController.GuildMainWindowController.GuildProfileWindow;
+        Assert.True(EngineHost.RunUntil(() => profile.DescriptionLabel.text == "Night flyers" && profile.ApprovalToJoinLabel.text == Loc.InfoScreen_Yes, 300));
+
         Jobs.Tap<Button_GuildProfile_LeaveGuild>();
         Assert.True(EngineHost.RunUntil(() => LT.GuildController.GuildProfile == null, 300));
         Assert.True(string.IsNullOrEmpty(ServerHost.Users.FindByName("alice").Data.GuildInfo.GuildID));
 
-        // The owner makes the guild private and invites her: the invitation in her feed, tapped and
-        // taken, lets her in
-        bob.Send(OperationCode.GuildPreferencesChanged, (ParameterCode)101, 1);
-        Assert.True(ServerHost.Users.Guilds[owls.GuildID].IsPrivate);
+        // The owner invites her to the private guild: the invitation in her feed, tapped and taken,
+        // lets her in
         Assert.Equal(0, bob.Send(OperationCode.InviteToGuild, ParameterCode.TargetUserID, ServerHost.Users.FindByName("alice").Id).ReturnCode);
         Assert.Equal((short)ErrorCode.GuildAlreadyRequestedInvite, bob.Send(OperationCode.InviteToGuild, ParameterCode.TargetUserID, ServerHost.Users.FindByName("alice").Id).ReturnCode);
         var slide = OpenLeftSlideBox();

@@ -92,12 +92,12 @@ public class MainMenu_LeftSlideBoxController : MonoBehaviour
         if (!isSuccessful || activityFeedItem == null)
             return;
 
-        // A direct cast, so a feed item of any other type throws here.
-        var activity = (GuildMemberActivity)activityFeedItem;
+        // A guild's feature changes come this way too; they change no tab.
+        var activity = activityFeedItem as GuildMemberActivity;
 
         // Joining or leaving a guild changes which tabs exist, so the layout is rebuilt.
-        if (activity.GuildMemberActivityType == GuildMemberActivityTypes.JoinedGuild ||
-            activity.GuildMemberActivityType == GuildMemberActivityTypes.LeftGuild)
+        if (activity != null && (activity.GuildMemberActivityType == GuildMemberActivityTypes.JoinedGuild ||
+            activity.GuildMemberActivityType == GuildMemberActivityTypes.LeftGuild))
             ArrangeTabButtonsForCurrentUser();
     }
 

@@ -191,8 +191,14 @@ namespace LegendaryServer
                 GuildMemberActivityType = type,
                 ActivityResult = GuildMemberActivityResultTypes.Accepted
             };
+            TellGuild(c, guild, activity, subject != null);
+        }
+
+        /// <summary>Records the guild's activity and tells its members on line (BeginGuildActivities), the caller too when toCaller.</summary>
+        private void TellGuild(Call c, GuildProfile guild, ActivityFeedItem activity, bool toCaller)
+        {
             guild.GuildActivities.Add(activity);
-            foreach (var member in guild.Members.Select(m => _users.Find(m.ProfileSummary.UserID)).Where(u => u != null && (u != c.User || subject != null)))
+            foreach (var member in guild.Members.Select(m => _users.Find(m.ProfileSummary.UserID)).Where(u => u != null && (u != c.User || toCaller)))
             {
                 var peer = member.GamePeer;
                 c.Later.Add(() => SendEvent(peer, EventCode.BeginGuildActivities, new Dictionary<byte, object>
@@ -383,18 +389,40 @@ namespace LegendaryServer
         /// <summary>
         /// The guild's flag (GuildVisual), or the settings window's description (key 112) and
         /// privacy (key 101: 1 when joining needs the leader's approval, -1 when anyone may join),
-        /// changed by its leader or a moderator.
+        /// changed by its leader or a moderator; each change is told to every member, the caller
+        /// too, by a GuildFeaturesChangedActivity of its type, from which the client takes it.
         /// </summary>
         private void ChangeGuildFeatures(Call c)
         {
             var guild = ManagedGuild(c);
             if (guild == null) return;
+            var changed = new List<GuildFeaturesChangedActivityTypes>();
             if (c.Has(ParameterCode.GuildVisual))
+            {
                 guild.Visuals = new GuildVisuals(new ByteStream((byte[])c.Get(ParameterCode.GuildVisual)));
+                changed.Add(GuildFeaturesChangedActivityTypes.Visuals);
+            }
             if (c.Has((byte)112))
+            {
                 guild.GuildDescription = c.Text((byte)112);
+                changed.Add(GuildFeaturesChangedActivityTypes.Description);
+            }
             if (c.Has((byte)101))
+            {
                 guild.IsPrivate = c.Int((byte)101) == 1;
+                changed.Add(GuildFeaturesChangedActivityTypes.Privacy);
+            }
+            foreach (var type in changed)
+                TellGuild(c, guild, new GuildFeaturesChangedActivity
+                {
+                    ActivityID = Guid.NewGuid().ToString("N"),
+                    ActivityDate = DateTime.UtcNow,
+                    GuildID = guild.GuildID,
+                    GuildFeaturesChangedActivityType = type,
+                    GuildVisuals = guild.Visuals,
+                    GuildDescription = guild.GuildDescription,
+                    GuildPrivacy = guild.IsPrivate
+                }, true);
         }
 
         /// <summary>The guild's invitation of the user (InvitedPlayer), or null.</summary>
