@@ -844,8 +844,11 @@ public abstract class GameMode : MonoBehaviour
             FireGuildMemberActivityFeedReceived(guildMemberActivityFeed);
         }
 
-        // Guild feature changes are gathered above, yet only the member and gift lists are raised
-        // from here.
+        if (guildFeaturesChangedActivityFeed.Count > 0)
+        {
+            FireGuildFeaturesChangedActivityFeedReceived(guildFeaturesChangedActivityFeed);
+        }
+
         if (guildGiftActivityFeed.Count > 0)
         {
             FireGuildGiftActivityFeedReceived(guildGiftActivityFeed);
