@@ -232,6 +232,7 @@ public static partial class Program
         // Every part's fields, as the scene sets them; then what the scene holds beyond them.
         foreach (var part in Level.Values.ToList())
             if (part.transform.root == _level) Fill(part, 4);
+        windows.ChildWindowCamera.gameObject.AddComponent<UnityStandardAssets.ImageEffects.BlurOptimized>(); // blurs the windows behind a second child window
         var blocker = Node("BackgroundBlocker", _level).transform;
         windows.FakeBackgroundSprite.parent = blocker;
         windows.FakeBackgroundSprite.gameObject.AddComponent<UITexture>();
