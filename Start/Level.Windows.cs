@@ -68,6 +68,11 @@ public static partial class Program
         Fill(general.CreditsWindow.gameObject.AddComponent<CreditsController>(), 1);
         TapArea<Button_Settings_Controls>(general.Controls);
         var controls = Window(WindowIdentifiers.Controls);
+        // Its mobile menu holds the toggles: tap to attack, quick heal and the avatar panel.
+        var mobile = controls.GetComponent<Window_MainMenu_Controls>();
+        mobile.TogglesTransform.parent = mobile.MobileControlsMenuTransform;
+        foreach (var toggle in new[] { mobile.TapToAttackToggle, mobile.QuickHealToggle, mobile.AvatarPanelToggle })
+            toggle.transform.parent = mobile.TogglesTransform;
         controls.gameObject.AddComponent<KeyboardBindingController>();
         foreach (KeyboardShortcuts shortcut in System.Enum.GetValues(typeof(KeyboardShortcuts)))
             Button<Button_Settings_Controls_Keys>(controls).KeyboardShortcut = shortcut;
@@ -95,11 +100,26 @@ public static partial class Program
         AddWindow(WindowIdentifiers.DebugChangeRank, lt.DebugChangeRank.transform);
         Button<Button_Debug_ChangeRankPVPButton>(lt.DebugChangeRank.transform);
 
-        // The main menu's scroll: its buttons stand between its left and right edges (where the tutorial looks before it marks one).
-        var scroll = lt.MainMenuController.MainMenuScrollView;
-        scroll.ScrollLeft.parent = scroll.ScrollRight.parent = mainMenu;
-        scroll.ScrollLeft.localPosition = Vector3.left;
-        scroll.ScrollRight.localPosition = Vector3.right;
+        // The main menu's scroll: its buttons in the grid of a clipped panel that moves left and right. The seven buttons (blank
+        // 100-pixel sprites, a cell of 200 apart) take 1300 pixels, 30 more than the panel shows, so each button's middle stays
+        // between the panel's left and right edges (where the tutorial looks before it marks one); its arrows under their
+        // object, the main menu's own arrows.
+        var menu = lt.MainMenuController;
+        var scroll = menu.MainMenuScrollView;
+        UnityEngine.Object.Destroy(scroll.Panel.gameObject);
+        scroll.Panel = scroll.ScrollView.gameObject.AddComponent<UIPanel>();
+        scroll.ScrollView.movement = UIScrollView.Movement.Horizontal;
+        scroll.Grid.transform.parent = scroll.ScrollView.transform;
+        foreach (var button in new Component[] { menu.ConsulButton, menu.ArmoryButton, menu.SkillsButton, menu.VaultButton, menu.UpgradeItemButton, menu.GoalsButton, menu.GuildButton })
+            button.transform.parent = scroll.Grid.transform;
+        scroll.Panel.baseClipRegion = new Vector4(scroll.Grid.cellWidth * 3, 0, scroll.Grid.cellWidth * 6 + 70, scroll.Grid.cellHeight);
+        scroll.ScrollLeft.localPosition = Vector3.right * (scroll.Panel.baseClipRegion.x - scroll.Panel.width / 2);
+        scroll.ScrollRight.localPosition = Vector3.right * (scroll.Panel.baseClipRegion.x + scroll.Panel.width / 2);
+        UnityEngine.Object.Destroy(menu.LeftSlideButton.gameObject);
+        UnityEngine.Object.Destroy(menu.RightSlideButton.gameObject);
+        menu.LeftSlideButton = scroll.LeftSlideArrowButton;
+        menu.RightSlideButton = scroll.RightSlideArrowButton;
+        scroll.LeftSlideArrowButton.transform.parent = scroll.RightSlideArrowButton.transform.parent = scroll.ArrowObjectsTransform;
 
         // The common banners' window; the arena's unlock banner holds the go-to-arena button (found by name by the tutorial).
         var banners = lt.CommonUIController.ConvertAccountAndShowBannersController.ShowCommonBannersController;

@@ -174,7 +174,7 @@ public static partial class Program
     static readonly Dictionary<WindowIdentifiers, Type> ChildWindows = new Dictionary<WindowIdentifiers, Type>
     {
         { WindowIdentifiers.InformationScreen, typeof(InformationScreenController) }, { WindowIdentifiers.AuthorizationMenuGuestWarning, null },
-        { WindowIdentifiers.AuthorizationMenuRegisterationMenu, null }, { WindowIdentifiers.MainMenuGeneralSettings, typeof(Window_MainMenu_GeneralSettings) }, { WindowIdentifiers.Controls, null },
+        { WindowIdentifiers.AuthorizationMenuRegisterationMenu, null }, { WindowIdentifiers.MainMenuGeneralSettings, typeof(Window_MainMenu_GeneralSettings) }, { WindowIdentifiers.Controls, typeof(Window_MainMenu_Controls) },
         { WindowIdentifiers.HTMLScreen, typeof(HTMLScreen) }, { WindowIdentifiers.LevelSelection, typeof(LevelSelectionController) },
         { WindowIdentifiers.StageSelectionDifficulty, typeof(DifficultySelectionController) },
         { WindowIdentifiers.VaultItemComparison, typeof(Window_Vault_ItemComparison) }, { WindowIdentifiers.VaultItemInfo, typeof(Window_Vault_ItemInformation) },

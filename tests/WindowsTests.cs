@@ -24,10 +24,16 @@ public class WindowsTests
 
     static void Close() { Jobs.Tap(WindowController.Instance.CloseButtonTransform); }
 
+    // The shipped party, as every account that a player makes has one (the main menu's heroes button reads its best hero).
+    static void Party(ServerUser user)
+    {
+        user.Heroes = Hero.DeserializeDictionary(new ByteStream(File.ReadAllBytes(Path.Combine(Program.AssetsFolder, "Resources", "Heroes.bytes")), true));
+    }
+
     [Fact]
     public void WindowsOpenOnABackStackAndCloseToTheBarsBeneath()
     {
-        Jobs.LogIn("stack");
+        Jobs.LogIn("stack", Party);
         var windows = WindowController.Instance;
         Jobs.Tap(Opener(WindowIdentifiers.MainMenuGeneralSettings));
         Jobs.Tap(Opener(WindowIdentifiers.Controls));
@@ -43,13 +49,21 @@ public class WindowsTests
         Close();
         Assert.Equal(WindowIdentifiers.None, windows.CurrentWindowIdentifier);
         Assert.True(LegendaryTeam.Instance.MainMenuController.gameObject.activeInHierarchy);
+
+        // The main menu's buttons are a little wider than its scroll: its arrows scroll it right and back.
+        var scroll = LegendaryTeam.Instance.MainMenuController.MainMenuScrollView;
+        var start = scroll.ScrollView.transform.localPosition.x;
+        Jobs.Tap(scroll.RightSlideArrowButton, 120);
+        Assert.True(scroll.ScrollView.transform.localPosition.x < start);
+        Jobs.Tap(scroll.LeftSlideArrowButton, 120);
+        Assert.Equal(start, scroll.ScrollView.transform.localPosition.x, 3);
     }
 
     /// <summary>The settings from the main menu's settings bar: they open without a throw, and each button does its job.</summary>
     [Fact]
     public void SettingsOpenFromTheBar_AndTheirButtonsDoTheirJobs()
     {
-        var user = Jobs.LogIn("settings");
+        var user = Jobs.LogIn("settings", Party);
         var lt = LegendaryTeam.Instance;
         var windows = WindowController.Instance;
         var bar = Jobs.Find<Button_MainMenu_ToggleSettingsBar>();
@@ -76,8 +90,14 @@ public class WindowsTests
         Assert.Equal("1", key.KeyLabel.text);
         Jobs.Tap(key);
         Assert.Same(key, Jobs.Find<KeyboardBindingController>().CurrentSelectedKeyBinder);
+        // Its toggles change the game options, which its close saves on the server.
+        var controls = Jobs.Find<Window_MainMenu_Controls>();
+        foreach (var toggle in new[] { controls.TapToAttackToggle, controls.QuickHealToggle, controls.AvatarPanelToggle })
+            Jobs.Tap(toggle);
         Jobs.Tap<Button_KeyboardControls_CloseWindow>();
         Assert.Equal(WindowIdentifiers.MainMenuGeneralSettings, windows.CurrentWindowIdentifier);
+        foreach (var option in new[] { UserGameOptions.TapToAttack, UserGameOptions.QuickHeal, UserGameOptions.AvatarPanel })
+            Assert.Equal((true, true), (lt.UserData.GameOptions[option], user.Data.GameOptions[option]));
 
         // No Facebook user on this device: the connect button's log-in fails and its loading screen closes.
         Jobs.Tap<Button_Settings_ConnectFacebook>();
@@ -96,7 +116,7 @@ public class WindowsTests
     [Fact]
     public void MusicAndSoundSettingsAreKeptForTheNextStart()
     {
-        Jobs.LogIn("sound");
+        Jobs.LogIn("sound", Party);
         Jobs.Tap(Opener(WindowIdentifiers.MainMenuGeneralSettings));
         Jobs.Tap(Jobs.Find<Button_Settings_MusicOnOff>().transform.parent.GetComponentsInChildren<Button_Settings_MusicOnOff>().First(button => button.ButtonType == AudioStatus.Off));
         var sound = Jobs.Find<Button_Settings_SoundSlider>();
@@ -118,7 +138,7 @@ public class WindowsTests
     [Fact]
     public void TextIsLocalizedByKey()
     {
-        Jobs.LogIn("words");
+        Jobs.LogIn("words", Party);
         Jobs.Tap(Opener(WindowIdentifiers.MainMenuGeneralSettings));
         Assert.Equal("Notifications On", Jobs.Find<PanUILocalize>().GetComponent<UILabel>().text);
         Assert.Equal("Full Screen", Loc.Game_FullScreen);
@@ -128,7 +148,7 @@ public class WindowsTests
     [Fact]
     public void FeedbackButtonOpensTheSupportPage()
     {
-        Jobs.LogIn("feedback");
+        Jobs.LogIn("feedback", Party);
         Jobs.Tap(Opener(WindowIdentifiers.MainMenuGeneralSettings));
         Jobs.Tap<Button_Feedback_SendFeedback>();
         var screen = LegendaryTeam.Instance.MainMenuController.HTMLScreen;
