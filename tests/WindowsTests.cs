@@ -24,16 +24,10 @@ public class WindowsTests
 
     static void Close() { Jobs.Tap(WindowController.Instance.CloseButtonTransform); }
 
-    // The shipped party, as every account that a player makes has one (the main menu's heroes button reads its best hero).
-    static void Party(ServerUser user)
-    {
-        user.Heroes = Hero.DeserializeDictionary(new ByteStream(File.ReadAllBytes(Path.Combine(Program.AssetsFolder, "Resources", "Heroes.bytes")), true));
-    }
-
     [Fact]
     public void WindowsOpenOnABackStackAndCloseToTheBarsBeneath()
     {
-        Jobs.LogIn("stack", Party);
+        Jobs.LogIn("stack");
         var windows = WindowController.Instance;
         Jobs.Tap(Opener(WindowIdentifiers.MainMenuGeneralSettings));
         Jobs.Tap(Opener(WindowIdentifiers.Controls));
@@ -63,7 +57,7 @@ public class WindowsTests
     [Fact]
     public void SettingsOpenFromTheBar_AndTheirButtonsDoTheirJobs()
     {
-        var user = Jobs.LogIn("settings", Party);
+        var user = Jobs.LogIn("settings");
         var lt = LegendaryTeam.Instance;
         var windows = WindowController.Instance;
         var bar = Jobs.Find<Button_MainMenu_ToggleSettingsBar>();
@@ -116,7 +110,7 @@ public class WindowsTests
     [Fact]
     public void MusicAndSoundSettingsAreKeptForTheNextStart()
     {
-        Jobs.LogIn("sound", Party);
+        Jobs.LogIn("sound");
         Jobs.Tap(Opener(WindowIdentifiers.MainMenuGeneralSettings));
         Jobs.Tap(Jobs.Find<Button_Settings_MusicOnOff>().transform.parent.GetComponentsInChildren<Button_Settings_MusicOnOff>().First(button => button.ButtonType == AudioStatus.Off));
         var sound = Jobs.Find<Button_Settings_SoundSlider>();
@@ -138,7 +132,7 @@ public class WindowsTests
     [Fact]
     public void TextIsLocalizedByKey()
     {
-        Jobs.LogIn("words", Party);
+        Jobs.LogIn("words");
         Jobs.Tap(Opener(WindowIdentifiers.MainMenuGeneralSettings));
         Assert.Equal("Notifications On", Jobs.Find<PanUILocalize>().GetComponent<UILabel>().text);
         Assert.Equal("Full Screen", Loc.Game_FullScreen);
@@ -148,7 +142,7 @@ public class WindowsTests
     [Fact]
     public void FeedbackButtonOpensTheSupportPage()
     {
-        Jobs.LogIn("feedback", Party);
+        Jobs.LogIn("feedback");
         Jobs.Tap(Opener(WindowIdentifiers.MainMenuGeneralSettings));
         Jobs.Tap<Button_Feedback_SendFeedback>();
         var screen = LegendaryTeam.Instance.MainMenuController.HTMLScreen;
