@@ -42,6 +42,7 @@ public static partial class Program
         lt.EternalController.transform.parent = game.transform;
         lt.EternalController.gameObject.SetActive(true);
         Add<Button_Game_Pause>(game.PauseButtonTransform.gameObject);
+        Add<Button_Game_Pause>(game.SurrenderButtonTransformOnline.gameObject); // an arena match's: it opens the online surrender window
         Add<Assets.Scripts.GUI.Game.Button_Game_AutoAttack>(game.AutoAttackButtonTransform.gameObject);
         Part<KeyboardController>();
         game.VictoryScreenScript.RewardBox.gameObject.AddComponent<BoxCollider>();
