@@ -129,6 +129,11 @@ public static partial class Program
         Button<Button_Map_JoinArenaQueue>(lt.ArenaSelectionController.transform);
         AddWindow(WindowIdentifiers.VersusScreen, lt.CommonUIController.VersusScreenController.transform);
         Button<Button_Map_LeaveArenaQueue>(lt.CommonUIController.VersusScreenController.transform);
+        // The window controller's energy bar is the energy panel (the bar the main menu and the arena window show, on which an
+        // arena match's start plays its energy's fall).
+        var windows = Get<WindowController>();
+        Object.DestroyImmediate(windows.ResourceBarEnergyTransform.gameObject);
+        windows.ResourceBarEnergyTransform = lt.CommonUIController.EnergyPanelController.transform;
         BuildArenaAndRankings(lt);
 
         // The rankings window (from the main menu), a tab for the PvP list and one for the team list. The window is a panel of
@@ -218,6 +223,9 @@ public static partial class Program
     static void BuildArenaAndRankings(LegendaryTeam lt)
     {
         var arena = lt.ArenaSelectionController;
+        lt.CommonUIController.RankItem.gameObject.AddComponent<BoxCollider>(); // the rank shown, its tap switched as it shows
+        // A window over the arena window (its energy refusal) blurs the child windows' camera behind it, as the main camera's.
+        Get<WindowController>().ChildWindowCamera.gameObject.AddComponent<UnityStandardAssets.ImageEffects.BlurOptimized>();
         arena.ClaimButton.gameObject.AddComponent<UISprite>();
         arena.ClaimButton.gameObject.AddComponent<BoxCollider>();
         arena.ClaimRewardButtonLabel.transform.parent = arena.ClaimButton.transform;
