@@ -175,7 +175,9 @@ public class CombatTests
     }
 
     // Two players matched in the arena: each joins the battle, the countdown waits for both players' start (the game's sent
-    // after its versus screen), the match is fought until the other player surrenders, and ends on its end screen.
+    // after its versus screen). The player gives the first match up by the fight's surrender button and sees the defeat, both
+    // sides counted, and goes back to the main menu; a second match from the main menu is fought until the other player
+    // surrenders, and ends on its victory.
     [Fact]
     public void TwoMatchedPlayersFightTheirArenaMatchToItsEnd()
     {
@@ -185,20 +187,21 @@ public class CombatTests
             u.Data.LastPlayedMapMode = MapModes.Normal;
             rival = new OtherPlayer("rival");
             rival.User.Heroes = ShippedHeroes();
-            rival.Send(LegendaryLibrary.Photon.Operations.OperationCode.JoinArenaQueue);
         });
         var lt = LegendaryTeam.Instance;
-        Jobs.Tap(lt.transform.root.GetComponentsInChildren<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>().First(button => button.TargetWindow == WindowIdentifiers.MapArenaSelection));
-        Jobs.Tap<Button_Map_JoinArenaQueue>();
-        Assert.True(EngineHost.RunUntil(() => user.BattleId != null, 300));
-        Assert.Equal(user.BattleId, rival.User.BattleId);
-        rival.Send(LegendaryLibrary.Photon.Operations.OperationCode.PvPJoinBattleRequest, LegendaryLibrary.Photon.Operations.ParameterCode.GameId, rival.User.BattleId);
-        rival.Send(LegendaryLibrary.Photon.Operations.OperationCode.PvEStartBattleRequest);
-        Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.Game && lt.GameController.CurrentGameMode == GameModes.GameCycle, 3000));
-        Assert.Equal(BattleModes.Online, lt.GameController.CurrentBattleMode);
-        Assert.Equal("rival", lt.GameController.PvpEnemyName);
-        EngineHost.Run(300);
+        Match(user, rival);
+        Jobs.Tap(lt.GameController.SurrenderButtonTransformOnline.GetComponent<Button_Game_Pause>());
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameSurrender));
+        Jobs.Tap<Button_Game_Surrender>();
+        Assert.True(EngineHost.RunUntil(Ended, 3000));
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.DownloadConsole));
+        Assert.Equal((1, 1), (user.Data.PvpData.LossCount, lt.UserData.PvpData.LossCount));
+        Assert.Equal(1, rival.User.Data.PvpData.WinCount);
+        Assert.True(EngineHost.RunUntil(() => Jobs.Find<Button_Game_BackToMenu>().gameObject.activeInHierarchy, 600));
+        Jobs.Tap<Button_Game_BackToMenu>();
+        Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.MainMenu && lt.MainMenuController.gameObject.activeInHierarchy, 300));
 
+        Match(user, rival);
         rival.Send(LegendaryLibrary.Photon.Operations.OperationCode.PvPSurrenderBattleRequest);
         Assert.True(EngineHost.RunUntil(Ended, 3000));
         EngineHost.Run(100);
@@ -209,6 +212,23 @@ public class CombatTests
         Assert.True(EngineHost.RunUntil(() => victory.OnlineOpenChestScreenLabel.gameObject.activeInHierarchy, 1000));
         Assert.True(victory.VictoryMenuOnlineTransform.gameObject.activeInHierarchy);
         ClaimTheRewardBoxsGold(user);
+    }
+
+    // The rival waiting in the arena's queue, the player joins it by the main menu's arena window, both join the battle and
+    // start: the match is fought.
+    static void Match(ServerUser user, OtherPlayer rival)
+    {
+        var lt = LegendaryTeam.Instance;
+        rival.Send(LegendaryLibrary.Photon.Operations.OperationCode.JoinArenaQueue);
+        Jobs.Tap(lt.transform.root.GetComponentsInChildren<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>().First(button => button.TargetWindow == WindowIdentifiers.MapArenaSelection));
+        Jobs.Tap<Button_Map_JoinArenaQueue>();
+        Assert.True(EngineHost.RunUntil(() => user.BattleId != null && user.BattleId == rival.User.BattleId, 300));
+        rival.Send(LegendaryLibrary.Photon.Operations.OperationCode.PvPJoinBattleRequest, LegendaryLibrary.Photon.Operations.ParameterCode.GameId, rival.User.BattleId);
+        rival.Send(LegendaryLibrary.Photon.Operations.OperationCode.PvEStartBattleRequest);
+        Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.Game && lt.GameController.CurrentGameMode == GameModes.GameCycle, 3000));
+        Assert.Equal(BattleModes.Online, lt.GameController.CurrentBattleMode);
+        Assert.Equal("rival", lt.GameController.PvpEnemyName);
+        EngineHost.Run(300);
     }
 
     // Stage 5's second wave brings the bandit boss, which uses its shipped skills in turn: the ground shakes under the heroes

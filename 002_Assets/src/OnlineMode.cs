@@ -2207,7 +2207,7 @@ public class OnlineMode : GameMode
                 _lt.GameController.MyTeam.Clear();
                 _lt.UserData.PvpData = deserializedUserPvPData;
                 _lt.GameController.FireGameCycleEnded(false);
-                FireOnlineEndStageCompleted(false,null,0,0);
+                FireOnlineEndStageCompleted(false,specialRewardBox,0,0);
             }
         }
         else
