@@ -229,8 +229,6 @@ public static partial class Program
     {
         var arena = lt.ArenaSelectionController;
         lt.CommonUIController.RankItem.gameObject.AddComponent<BoxCollider>(); // the rank shown, its tap switched as it shows
-        // A window over the arena window (its energy refusal) blurs the child windows' camera behind it, as the main camera's.
-        Get<WindowController>().ChildWindowCamera.gameObject.AddComponent<UnityStandardAssets.ImageEffects.BlurOptimized>();
         arena.ClaimButton.gameObject.AddComponent<UISprite>();
         arena.ClaimButton.gameObject.AddComponent<BoxCollider>();
         arena.ClaimRewardButtonLabel.transform.parent = arena.ClaimButton.transform;
