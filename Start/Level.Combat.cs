@@ -71,12 +71,18 @@ public static partial class Program
         Add<Button_Game_TryAgain>(defeat.TryAgainButton.gameObject);
         Add<Button_Game_FightAgain>(defeat.FindNewMatchButton.gameObject);
         Add<Button_Game_OpponentProfile>(defeat.OpponentProfileButton.gameObject);
-        // The victory window: the arena's rank panel, main menu and new match buttons; the stage's next level; the earned
-        // item's icon; the waiting item's fetch window (the item comparison) with its fetch and discard, and the in-game inventory.
+        // The victory window: the arena's rank panel, main menu and new match buttons (in its online part); the stage's next
+        // level; the earned item's icon; the friends list's row (a prefab, shut); the waiting item's fetch window (the item
+        // comparison) with its fetch and discard, and the in-game inventory.
         var victory = game.VictoryScreenScript;
         victory.OnlineRankPanel.gameObject.AddComponent<UISprite>();
+        victory.OnlineMainMenuButton.transform.parent = victory.OnlineFindNewMatchButton.transform.parent = victory.VictoryMenuOnlineTransform;
         Add<Button_Game_BackToMenu>(victory.OnlineMainMenuButton.gameObject);
         Add<Button_Game_FightAgain>(victory.OnlineFindNewMatchButton.gameObject);
+        UnityEngine.Object.Destroy(victory.FacebookFriendSlot);
+        victory.FacebookFriendSlot = new GameObject("Slot_FacebookFriend");
+        victory.FacebookFriendSlot.SetActive(false);
+        Fill(victory.FacebookFriendSlot.AddComponent<Slot_FacebookFriend>(), 1);
         Button<Button_Game_NextLevel>(victory.OfflineThirdScreen);
         Button<Button_Game_Ok>(victory.transform);
         Add<Button_VictoryMenu_ShowItemTooltip>(victory.OfflineItemIcon.gameObject);
@@ -124,8 +130,8 @@ public static partial class Program
             box.gameObject.AddComponent<SkeletonAnimation>().Reset();
             Fill(box, 1);
             var earned = Part<RewardBox_EarnedReward>(box.GridContainer.transform);
-            Fill(earned, 1);
             earned.RewardBox = box;
+            Fill(earned, 1);
             box.BoxEarnedRewards = new[] { earned };
             rewards.RewardBoxList.Add(box);
         }

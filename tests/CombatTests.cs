@@ -89,8 +89,18 @@ public class CombatTests
         EngineHost.Run(300);
         if (lt.GameController.AchievementSliderScreenTransform.gameObject.activeInHierarchy)
             Jobs.Tap(Jobs.Find<Button_AchievementSliderScreen_Continue>(), 300);
+        // A tap blows the victory's chest: the friends' list shows (a stand-in row a hero), and none of the arena's buttons.
+        var victory = game.VictoryScreenScript;
+        Assert.True(EngineHost.RunUntil(() => { Jobs.Touch(Vector2.one); return victory.FacebookFriendsController.gameObject.activeInHierarchy; }, 1000));
+        Assert.Equal(lt.Characters.Count, victory.DummyFacebookFriendsList.Count(slot => slot.activeInHierarchy));
+        Assert.DoesNotContain(lt.transform.root.GetComponentsInChildren<Button_Game_FightAgain>(), button => button.gameObject.activeInHierarchy);
         Jobs.Tap<Button_VictoryMenu_Left>(); // the main menu, an item being earned
         Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.MainMenu && lt.MainMenuController.gameObject.activeInHierarchy, 300));
+        // The first stage fought again: its pause menu shows the stage's tasks, a row each.
+        StageFromTheMap(1);
+        Jobs.Tap(Jobs.Find<Button_Game_Pause>());
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.GamePause));
+        Assert.Equal(lt.StageTaskController.StageTasks.Count, Jobs.Find<Window_Game_PauseMenu>().TaskItems.Count(row => row.gameObject.activeSelf));
     }
 
     // Auto attack hands the party to the AI, and the stage is fought to its end.

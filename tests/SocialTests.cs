@@ -175,6 +175,7 @@ public class SocialTests
     {
         return Jobs.LogIn(name, leader =>
         {
+            leader.Heroes = LegendaryLibrary.Models.Documents.User.Hero.DeserializeDictionary(new LegendaryLibrary.ByteStream(System.IO.File.ReadAllBytes(System.IO.Path.Combine(Program.AssetsFolder, "Resources", "Heroes.bytes")), true));
             new OtherPlayer(leader).Send(OperationCode.CreateGuild, ParameterCode.GuildName, guildName, ParameterCode.IsPrivate, false);
             foreach (var member in members)
                 new OtherPlayer(member).Send(OperationCode.JoinGuild, ParameterCode.GuildID, leader.Data.GuildInfo.GuildID);
@@ -313,7 +314,7 @@ public class SocialTests
     [Fact]
     public void GuildMembersSendGiftsOnceADayAndTheReceiverClaimsOne()
     {
-        var alice = LogInAsGuildLeader("alice", "Knights", "bob");
+        var alice = LogInAsGuildLeader("alice", "Knights", "bob", "carol");
         var bob = new OtherPlayer(ServerHost.Users.FindByName("bob"));
         var gift = ServerHost.Users.Data.Settings.GameServerConstants.EnergyGiftReward;
         Jobs.Tap<Button_MainMenu_GuildButton>();
@@ -325,45 +326,49 @@ public class SocialTests
         // The answer's guild level and points reach the guild profile; the receiver's feed tells of the gift
         Assert.True(EngineHost.RunUntil(() => LT.GuildController.GuildProfile.GiftPoints == gift, 300));
         Assert.Equal(1, LT.GuildController.GuildProfile.GiftLevel);
-        Assert.Equal(bob.User.Gifts[0].RewardID, Assert.IsType<GuildGiftActivity>(bob.User.Activities.Single()).Reward.RewardID);
+        Assert.Equal(bob.User.Gifts[0].RewardID, bob.User.Activities.OfType<GuildGiftActivity>().Single().Reward.RewardID);
 
         // Bob gives back, once a day
         Assert.Equal(0, bob.Send(OperationCode.SendGuildGift, ParameterCode.UserID, alice.Id).ReturnCode);
         Assert.Equal(2 * gift, (int)bob.Response.Parameters[(byte)ParameterCode.GuildPoint]);
         Assert.Equal((short)ErrorCode.GuildGift_SendGiftLimitationExpired, bob.Send(OperationCode.SendGuildGift, ParameterCode.UserID, alice.Id).ReturnCode);
         Assert.InRange((int)bob.Response.Parameters[(byte)ParameterCode.RemainingTime], 0, 60);
+        Assert.Equal(0, new OtherPlayer(ServerHost.Users.FindByName("carol")).Send(OperationCode.SendGuildGift, ParameterCode.UserID, alice.Id).ReturnCode);
 
-        // The gift waits in alice's claim list
-        var slide = OpenLeftSlideBox();
-        Jobs.Tap(slide.LeftSlideWindowTabController.TabObjects[3]);
+        // The gifts wait in alice's claim list; she claims one, then, the box opened again, the other
         var claims = LT.CommonUIController.GiftController.UserRewardClaimGiftScrollView;
-        Assert.True(EngineHost.RunUntil(() => claims.Items != null && claims.Items.Values.Any(row => row.gameObject.activeInHierarchy), 300));
-        var energy = alice.Data.Energy;
-        Jobs.Tap(claims.Items.Values.First(row => row.gameObject.activeInHierarchy));
-        Assert.True(EngineHost.RunUntil(() => alice.Gifts.Single().IsClaimed, 300));
-
-        // The gift comes as a reward box: the common reward screen opens on its chest, whose box's claim brings the energy
-        // (OpenSpecialRewardBox's answer), once, on both sides.
-        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.CommonRewardScreen), 300));
-        var screen = LT.CommonUIController.RewardBoxScreen;
-        Assert.True(EngineHost.RunUntil(() => screen.ChestScreenTransform.gameObject.activeInHierarchy, 100));
-        Assert.Equal(LegendaryLibrary.Models.General.SocialData.GiftTypes.Energy, screen.SpecialRewardBox.SpecialRewards.Single().GiftType);
-        Assert.Equal(gift, screen.SpecialRewardBox.SpecialRewards.Single().Amount);
-        Assert.Equal(energy, alice.Data.Energy);
-        EngineHost.Run(200); // the chest's bounce
-        foreach (var touch in new[] { TouchPhase.Began, TouchPhase.Ended }) // a tap blows the chest open
+        for (var claimed = 1; claimed <= 2; claimed++)
         {
-            Input.SetTouches(new Touch { phase = touch, position = Vector2.one });
-            EngineHost.Step();
+            Jobs.Tap(OpenLeftSlideBox().LeftSlideWindowTabController.TabObjects[3]);
+            Assert.True(EngineHost.RunUntil(() => claims.Items != null && claims.Items.Values.Any(row => row.gameObject.activeInHierarchy), 300));
+            var energy = alice.Data.Energy;
+            Jobs.Tap(claims.Items.Values.First(row => row.gameObject.activeInHierarchy));
+            Assert.True(EngineHost.RunUntil(() => alice.Gifts.Count(received => received.IsClaimed) == claimed, 300));
+
+            // Each gift comes as a reward box: the common reward screen opens on its chest, whose box's claim brings the energy
+            // (OpenSpecialRewardBox's answer), once, on both sides.
+            Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.CommonRewardScreen), 300));
+            var screen = LT.CommonUIController.RewardBoxScreen;
+            Assert.True(EngineHost.RunUntil(() => screen.ChestScreenTransform.gameObject.activeInHierarchy, 100));
+            Assert.Equal(LegendaryLibrary.Models.General.SocialData.GiftTypes.Energy, screen.SpecialRewardBox.SpecialRewards.Single().GiftType);
+            Assert.Equal(gift, screen.SpecialRewardBox.SpecialRewards.Single().Amount);
+            Assert.Equal(energy, alice.Data.Energy);
+            EngineHost.Run(200); // the chest's bounce
+            foreach (var touch in new[] { TouchPhase.Began, TouchPhase.Ended }) // a tap blows the chest open
+            {
+                Input.SetTouches(new Touch { phase = touch, position = Vector2.one });
+                EngineHost.Step();
+            }
+            Input.SetTouches();
+            Assert.True(EngineHost.RunUntil(() => screen.RewardBoxScreenTransform.gameObject.activeInHierarchy, 300));
+            Assert.Equal(1, screen.RewardBoxList.Count(box => box.gameObject.activeInHierarchy));
+            Jobs.Tap(screen.RewardBoxList[0]);
+            Assert.True(EngineHost.RunUntil(() => screen.IsBoxOpenAnimationComplete, 300));
+            Jobs.Tap<Button_RewardBox_Next>();
+            Assert.True(EngineHost.RunUntil(() => alice.Data.Energy == energy + gift, 300));
+            Assert.True(EngineHost.RunUntil(() => !LT.CommonUIController.IsAnimationWorking, 300));
+            Assert.Equal(alice.Data.Energy, LT.UserData.Energy);
         }
-        Input.SetTouches();
-        Assert.True(EngineHost.RunUntil(() => screen.RewardBoxScreenTransform.gameObject.activeInHierarchy, 300));
-        Jobs.Tap(screen.RewardBoxList[0]);
-        Assert.True(EngineHost.RunUntil(() => screen.IsBoxOpenAnimationComplete, 300));
-        Jobs.Tap<Button_RewardBox_Next>();
-        Assert.True(EngineHost.RunUntil(() => alice.Data.Energy == energy + gift, 300));
-        Assert.True(EngineHost.RunUntil(() => !LT.CommonUIController.IsAnimationWorking, 300));
-        Assert.Equal(alice.Data.Energy, LT.UserData.Energy);
     }
 
     [Fact]

@@ -196,7 +196,7 @@ public class LevelSelectionController : MonoBehaviour
 
         if (LT.Game.CurrentBattleMode == BattleModes.Offline)
         {
-            // Permanently inserts the timed-kill task at the front of the shared stage data, once
+            // Permanently inserts the finish task at the front of the shared stage data, once
             // only thanks to the Find check; index 0 is the one that gets the 60% experience
             // share.
             if (LegendaryTeam.Instance.Stages[_selectedStageID75].Tasks.Find(t => t.TaskType == LegendaryLibrary.Models.General.MapData.Tasks.TaskTypes.BeatTimeForDefeatingMonstersInTheStage) == null)

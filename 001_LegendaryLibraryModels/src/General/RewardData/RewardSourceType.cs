@@ -13,9 +13,9 @@ namespace LegendaryLibrary.Models.General.RewardData {
         GuildSupportGift = 6,
         InGameReward = 7,
         Gift = 8,
-        Guild = 9,
         FriendGift = 10,
         GuildGift = GuildSupportGift,
+        Guild = GuildSupportGift,
         UserReward = 12
     }
 }

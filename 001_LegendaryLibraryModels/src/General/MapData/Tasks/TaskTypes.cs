@@ -15,10 +15,10 @@ namespace LegendaryLibrary.Models.General.MapData.Tasks {
         KillXEnemiesWithYHero = 50,
         ReachWaveX = 81,
         Unspecified = 82,
-        BeatTimeForDefeatingMonstersInTheStage = 83,
         TimeLimit = 84,
         Timer = 85,
         FinishWar = Finish,
+        BeatTimeForDefeatingMonstersInTheStage = Finish,
         FinishWarInXSeconds = FinishInXSeconds
     }
 }
