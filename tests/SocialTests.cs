@@ -176,7 +176,6 @@ public class SocialTests
     {
         return Jobs.LogIn(name, leader =>
         {
-            leader.Heroes = LegendaryLibrary.Models.Documents.User.Hero.DeserializeDictionary(new LegendaryLibrary.ByteStream(System.IO.File.ReadAllBytes(System.IO.Path.Combine(Program.AssetsFolder, "Resources", "Heroes.bytes")), true));
             new OtherPlayer(leader).Send(OperationCode.CreateGuild, ParameterCode.GuildName, guildName, ParameterCode.IsPrivate, false);
             foreach (var member in members)
                 new OtherPlayer(member).Send(OperationCode.JoinGuild, ParameterCode.GuildID, leader.Data.GuildInfo.GuildID);

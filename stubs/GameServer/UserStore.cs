@@ -231,10 +231,6 @@ namespace LegendaryServer
             data.RegisteredOn = data.LastLoggedOn = data.LastEnergyCalculationTime = now;
             data.MaxAchievedMapMode = data.LastPlayedMapMode = MapModes.Normal;
             data.GuildInfo = new UserGuildInfo();
-            // The game options the client reads from the account and does not fill in itself (the pause menu's avatars switch,
-            // the controls window's tap to attack and quick heal), off.
-            foreach (var option in new[] { UserGameOptions.ShowAvatars, UserGameOptions.TapToAttack, UserGameOptions.QuickHeal })
-                data.GameOptions[option] = false;
             data.UpgradeGemSlot = new UpgradeGemSlots();
             data.YangChestSlot = new YangChestSlot();
             data.InfiniteEnergySlot = new InfiniteEnergySlot();
