@@ -124,6 +124,13 @@ public class GearTests
         Assert.Empty(hero.Inventory);
         Assert.Equal(50, user.Data.Gold);
         Assert.Equal(50, lt.UserData.Gold);
+        // The refusal closes by the close button, back to the item's window; that closed too, an item opens its window again.
+        Jobs.Tap(WindowController.Instance.CloseButtonTransform);
+        Assert.False(lt.InsufficentGold.gameObject.activeInHierarchy);
+        Assert.Equal(WindowIdentifiers.ArmoryItemComparison, WindowController.Instance.CurrentWindowIdentifier);
+        Jobs.Tap(WindowController.Instance.CloseButtonTransform);
+        Jobs.Tap(lt.InventorySystemRoot.StoreSlots.Find(s => s.ID == 1));
+        Assert.Equal(WindowIdentifiers.ArmoryItemComparison, WindowController.Instance.CurrentWindowIdentifier);
     }
 
     [Fact]
@@ -342,6 +349,10 @@ public class GearTests
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.InfoQuickAcquireCrystal));
         Assert.True(lt.InsufficentCrystal.gameObject.activeInHierarchy);
         Assert.Equal(store, user.Data.UserStore);
+        Jobs.Tap(WindowController.Instance.CloseButtonTransform); // closed by the close button, the renewal opens it again
+        Assert.False(lt.InsufficentCrystal.gameObject.activeInHierarchy);
+        Jobs.Tap(lt.ArmoryController.PaidRenewalButton);
+        Assert.True(lt.InsufficentCrystal.gameObject.activeInHierarchy);
 
         // Its buy opens the crystal store, where the user buys (the billing answers unpaid).
         Jobs.Tap(lt.InsufficentCrystal.BuyInsufficentButton);
@@ -518,14 +529,9 @@ public class GearTests
         Assert.True(map.gameObject.activeInHierarchy);
         Assert.False(map.GoblinsSpoilController.gameObject.activeInHierarchy); // shut until its button opens it
 
-        // Zoomed out by a double tap, the map's goblin opens the spoils: one hero, so one offer, the campaign's set (upgrade 4).
-        foreach (var touch in new[] { TouchPhase.Began, TouchPhase.Ended, TouchPhase.Began, TouchPhase.Ended })
-        {
-            Input.SetTouches(new Touch { phase = touch, position = new Vector2(100, 100) });
-            EngineHost.Step();
-        }
-        Input.SetTouches();
-        Assert.True(EngineHost.RunUntil(() => map.IsZoomedOut, 100));
+        // Zoomed out by its button, the map's goblin opens the spoils: one hero, so one offer, the campaign's set (upgrade 4).
+        Jobs.Tap(map.ZoomOutButtonGameObject.transform);
+        Assert.True(map.IsZoomedOut);
         Jobs.Tap(map.GoblinSpoilButton.GetComponent<Assets.Scripts.GUI.Map.Button_Map_OpenGoblinsSpoil>());
         var spoils = map.GoblinsSpoilController;
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.GoblinSpoil));
@@ -534,6 +540,7 @@ public class GearTests
         Assert.Equal((upgrade.Price.Credit * .75f).ToString(), spoils.PriceLabel.text);
 
         Jobs.Tap(spoils.GetComponentInChildren<Assets.Scripts.GUI.GoblinsSpoils.Button_GoblinsSpoil_Buy>());
+        Assert.True(EngineHost.RunUntil(() => !lt.CommonUIController.IsAnimationWorking, 300)); // the crystals counted down, the hero geared
         Assert.Equal(400 - (int)(upgrade.Price.Credit * .75f), user.Data.Crystal);
         Assert.Equal(user.Data.Crystal, lt.UserData.Crystal);
         foreach (var worn in upgrade.Gear)
@@ -553,9 +560,12 @@ public class GearTests
             u.Data.Crystal = 20;
         });
         var lt = LegendaryTeam.Instance;
+        var window = lt.InsufficentEnergy;
+        Jobs.Tap(lt.CommonUIController.ButtonEnergyAddMore);
+        Jobs.Tap(WindowController.Instance.CloseButtonTransform); // closed by the close button, it opens again from the energy bar
+        Assert.False(window.gameObject.activeInHierarchy);
         Jobs.Tap(lt.CommonUIController.ButtonEnergyAddMore);
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.AddMoreEnergy));
-        var window = lt.InsufficentEnergy;
         Assert.True(window.gameObject.activeInHierarchy);
         Assert.Equal("\u20ac0.99 ", window.InfiniteEnergyPriceLabel.text); // the infinite energy's product, as the billing service lists it
         Assert.Equal("10", window.EnergyAmountLabel.text); // crystals for the 40 energy missing
@@ -585,6 +595,11 @@ public class GearTests
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.InformationScreenInsufficientEnergy));
         Assert.True(lt.InsufficentEnergy.gameObject.activeInHierarchy);
         Assert.Equal(0, user.Data.Energy);
+        // Closed by the close button, back to the stage's window, whose fight opens it again.
+        Jobs.Tap(WindowController.Instance.CloseButtonTransform);
+        Assert.Equal(WindowIdentifiers.LevelSelection, WindowController.Instance.CurrentWindowIdentifier);
+        Jobs.Tap<Button_LevelSelection_Fight>();
+        Assert.True(lt.InsufficentEnergy.gameObject.activeInHierarchy);
     }
 
     [Fact]

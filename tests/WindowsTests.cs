@@ -24,6 +24,12 @@ public class WindowsTests
 
     static void Close() { Jobs.Tap(WindowController.Instance.CloseButtonTransform); }
 
+    // The party the client ships for a new device, which an account starts with (the main menu's buttons look at its best hero).
+    static void ShippedParty(ServerUser user)
+    {
+        user.Heroes = Hero.DeserializeDictionary(new ByteStream(File.ReadAllBytes(Path.Combine(Program.AssetsFolder, "Resources", "Heroes.bytes")), true));
+    }
+
     [Fact]
     public void WindowsOpenOnABackStackAndCloseToTheBarsBeneath()
     {
@@ -145,7 +151,7 @@ public class WindowsTests
     [Fact]
     public void DebugMenuButtonsChangeTheUserOnClientAndServer()
     {
-        var user = Jobs.LogIn("debug", u => u.Heroes = LegendaryLibrary.Models.Documents.User.Hero.DeserializeDictionary(new ByteStream(File.ReadAllBytes(Path.Combine(Program.AssetsFolder, "Resources", "Heroes.bytes")), true)));
+        var user = Jobs.LogIn("debug", ShippedParty);
         var lt = LegendaryTeam.Instance;
         var gold = lt.UserData.Gold;
         Jobs.Tap(Opener(WindowIdentifiers.MainMenuDebug));
@@ -237,6 +243,7 @@ public class WindowsTests
     {
         var user = Jobs.LogIn("chests", u =>
         {
+            ShippedParty(u);
             u.Data.MaxAchievedMapId = 5;
             u.Data.LastPlayedMapMode = MapModes.Normal;
             u.Data.CompletedStageTaskIndexes[1] = new System.Collections.Generic.List<byte> { 0, 1, 2 };
@@ -270,13 +277,17 @@ public class WindowsTests
         Close();
         Assert.Equal(gold + 100, user.Data.Gold);
 
-        // Zoomed out by its button, the continent's chests and flags are put away; the arrow zooms in on the next continent.
+        // Zoomed out by its button over the continents, the continent's chests and flags put away, one is picked by its area; the
+        // arrow zooms in on the next continent.
         Jobs.Tap(map.ZoomOutButtonGameObject.transform);
+        Assert.True(map.IsZoomedOut);
         Assert.False(map.ContinentRewardPanel.activeSelf || map.ClickableWaypoints[1].ClickArea.GetComponent<BoxCollider>().enabled);
+        Jobs.Tap(map.ContinentColliderButtons.First(area => area.TargetContinent == MapTypes.Two));
+        Assert.Equal((MapTypes.Two, false), (map.CurrentContinent, map.IsZoomedOut));
         Jobs.Tap(Jobs.Find<Assets.Scripts.GUI.Map.Button_Map_Navigate>().transform.parent.GetComponentsInChildren<Assets.Scripts.GUI.Map.Button_Map_Navigate>()
             .First(arrow => arrow.NavigationDirection == Assets.Scripts.GUI.Map.MapController.ContinentSwitchDirection.Next));
-        Assert.Equal(MapTypes.Two, map.CurrentContinent);
-        Assert.True(map.ContinentRewardPanel.activeSelf && map.ClickableWaypoints[6].ClickArea.GetComponent<BoxCollider>().enabled);
+        Assert.Equal(MapTypes.Three, map.CurrentContinent);
+        Assert.True(map.ContinentRewardPanel.activeSelf && map.ClickableWaypoints[11].ClickArea.GetComponent<BoxCollider>().enabled);
         // A double tap zooms out over the continents, whose areas zoom in on theirs.
         var centre = new Vector2(Screen.width / 2, Screen.height / 2);
         Jobs.Touch(centre);
@@ -294,14 +305,20 @@ public class WindowsTests
     {
         var user = Jobs.LogIn("map", u =>
         {
+            ShippedParty(u);
             u.Data.MaxAchievedMapId = 1;
+            u.Data.MaxAchievedMapMode = u.Data.LastPlayedMapMode = MapModes.Legendary; // the map opens on the legendary campaign, its first stage played
+            u.Data.StageScores[1] = new System.Collections.Generic.Dictionary<MapModes, int> { { MapModes.Heroic, 50 }, { MapModes.Legendary, 50 } };
             u.MapProgress.DropItems[2] = new System.Collections.Generic.List<int> { ServerHost.Users.Data.Items.Keys.First() };
         });
         var lt = LegendaryTeam.Instance;
         Jobs.Tap(lt.MainMenuController.CampaignButton);
         Assert.Equal(LegendaryTeamWindows.Map, lt.CurrentWindow);
-        Jobs.Tap<Button_MapDifficultySelection>();
-        Jobs.Tap(Jobs.Find<Button_Map_SelectDifficulty>().transform.parent.GetComponentsInChildren<Button_Map_SelectDifficulty>().First(button => button.DifficultyMode == MapModes.Normal));
+        foreach (var mode in new[] { MapModes.Heroic, MapModes.Normal }) // the heroic campaign's map, then the normal one's
+        {
+            Jobs.Tap<Button_MapDifficultySelection>();
+            Jobs.Tap(lt.MapController.DifficultySelectionController.PveDifficultySelectionTransform.GetComponentsInChildren<Button_Map_SelectDifficulty>().First(button => button.DifficultyMode == mode));
+        }
         Jobs.Tap(WindowController.Instance.CloseButtonTransform);
         Assert.Equal(MapModes.Normal, lt.MapController.SelectedStageDifficulty);
         Jobs.Tap(lt.MapController.ClickableWaypoints[2].ClickArea.transform);

@@ -663,13 +663,14 @@ public class ConsulController : MonoBehaviour
 
     /// <summary>
     /// Runs once after the currency decrease animation finishes. It re-gears the model so the
-    /// upgrade becomes visible.
+    /// upgrade becomes visible. The model may be hidden by then (goblin's spoils, which shows it,
+    /// is closed at the answer), so its skeleton is looked up among hidden children too.
     /// </summary>
     private void UpgradeHeroOperations()
     {
         CommonUIController.DecreaseCurrencyAnimationFinished -= UpgradeHeroOperations;
         LegendaryTeamUtils.GearCharacter(LegendaryTeam.Instance.Characters[SelectedCharacterId]);
-        LegendaryTeam.Instance.Characters[SelectedCharacterId].GetComponentInChildren<SkeletonAnimation>().color = Color.white;
+        LegendaryTeam.Instance.Characters[SelectedCharacterId].GetComponentInChildren<SkeletonAnimation>(true).color = Color.white;
     }
 
     /// <summary>

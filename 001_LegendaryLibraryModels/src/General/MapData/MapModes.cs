@@ -9,8 +9,6 @@ namespace LegendaryLibrary.Models.General.MapData {
         Heroic = 2,
         Legendary = 3,
         Nightmare = 4,
-        First = 5,
-        Hard = 6,
         Hunting = 7,
         Ultimate = 8,
         Easy = 9,
@@ -24,6 +22,9 @@ namespace LegendaryLibrary.Models.General.MapData {
         Mode1 = Normal,
         none = None,
         Legend = Legendary,
+        // The map's first and last difficulties, as the map names them (its flags' layouts, its stored difficulty, its last stage).
+        First = Normal,
+        Hard = Legendary,
         HardMode = Hard
     }
 }

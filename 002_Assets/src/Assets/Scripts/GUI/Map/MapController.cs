@@ -249,7 +249,7 @@ namespace Assets.Scripts.GUI.Map
                     }   
                 },
 
-                {MapModes.Normal, new FlagSpriteDimensionProperties()
+                {MapModes.Heroic, new FlagSpriteDimensionProperties()
                     {
                         NormalPosition = new Vector2(-0.94f, 23),
                         AtBossPosition =new Vector2( 0f, 32),
@@ -1234,11 +1234,12 @@ namespace Assets.Scripts.GUI.Map
             }
             else
             {
-                // The instant path sets the zoom and position but leaves IsZoomedOut false and the
-                // continent colliders as they were. Only the animated path sets both.
+                // The instant path sets the zoom, position and zoomed-out state at once.
                 CurrentZoom = _zoomOutTargetZoom;
                 _isZoomAnimationInProgress = false;
                 MapContainer.localPosition = _zoomOutTargetPosition;
+                IsZoomedOut = true;
+                ContinentColliders.gameObject.SetActive(true);
 
                 FireMapZoomCompleted(MapZoomTypes.ZoomOut);
             }

@@ -71,9 +71,6 @@ namespace Assets.Scripts.GUI.Window
         ConnectionErrorWindow,
         Window_GuildProfile_EditSettings,
         HowDoI,
-        EnergyStoreWindow,
-        GoldStoreWindow,
-        CrystalStoreWindow,
         Guild,
         Profile,
         MainMenuGeneralSettings,
@@ -197,6 +194,10 @@ namespace Assets.Scripts.GUI.Window
         // The choice of accounts when the Facebook user already has one, as the tutorial awaits its close.
         ConvertAccountAndShowBannersAlreadyConnected = ConvertAccountAndShowBanners,
         // The victory screen, as the arena's victory closes it on the tap to the reward chest.
-        VictoryScreen = GameVictory
+        VictoryScreen = GameVictory,
+        // The energy, buy-gold and not-enough-crystals windows, as the common close button closes them when one is open.
+        EnergyStoreWindow = InformationScreenInsufficientEnergy,
+        GoldStoreWindow = InsufficentFunds,
+        CrystalStoreWindow = InformationScreenInsufficientCrystal
     }
 }
