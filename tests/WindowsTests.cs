@@ -24,12 +24,6 @@ public class WindowsTests
 
     static void Close() { Jobs.Tap(WindowController.Instance.CloseButtonTransform); }
 
-    // The party the client ships for a new device, which an account starts with (the main menu's buttons look at its best hero).
-    static void ShippedParty(ServerUser user)
-    {
-        user.Heroes = Hero.DeserializeDictionary(new ByteStream(File.ReadAllBytes(Path.Combine(Program.AssetsFolder, "Resources", "Heroes.bytes")), true));
-    }
-
     [Fact]
     public void WindowsOpenOnABackStackAndCloseToTheBarsBeneath()
     {
@@ -165,7 +159,7 @@ public class WindowsTests
     [Fact]
     public void DebugMenuButtonsChangeTheUserOnClientAndServer()
     {
-        var user = Jobs.LogIn("debug", ShippedParty);
+        var user = Jobs.LogIn("debug");
         var lt = LegendaryTeam.Instance;
         var gold = lt.UserData.Gold;
         Jobs.Tap(Opener(WindowIdentifiers.MainMenuDebug));
@@ -257,7 +251,6 @@ public class WindowsTests
     {
         var user = Jobs.LogIn("chests", u =>
         {
-            ShippedParty(u);
             u.Data.MaxAchievedMapId = 5;
             u.Data.LastPlayedMapMode = MapModes.Normal;
             u.Data.CompletedStageTaskIndexes[1] = new System.Collections.Generic.List<byte> { 0, 1, 2 };
@@ -319,7 +312,6 @@ public class WindowsTests
     {
         var user = Jobs.LogIn("map", u =>
         {
-            ShippedParty(u);
             u.Data.MaxAchievedMapId = 1;
             u.Data.MaxAchievedMapMode = u.Data.LastPlayedMapMode = MapModes.Legendary; // the map opens on the legendary campaign, its first stage played
             u.Data.StageScores[1] = new System.Collections.Generic.Dictionary<MapModes, int> { { MapModes.Heroic, 50 }, { MapModes.Legendary, 50 } };
