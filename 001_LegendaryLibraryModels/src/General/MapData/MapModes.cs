@@ -16,7 +16,6 @@ namespace LegendaryLibrary.Models.General.MapData {
         Story = 11,
         Hidden = 12,
         Moderate = 13,
-        Inferno = 14,
         Hardest = 15,
         Survival = 16,
         Mode1 = Normal,
@@ -25,6 +24,7 @@ namespace LegendaryLibrary.Models.General.MapData {
         // The map's first and last difficulties, as the map names them (its flags' layouts, its stored difficulty, its last stage).
         First = Normal,
         Hard = Legendary,
-        HardMode = Hard
+        HardMode = Hard,
+        Inferno = Legendary // the top mode, past whose last stage the game is finished and the furthest mode stays
     }
 }
