@@ -360,7 +360,7 @@ static class TutorialWalk
     }
 
     // The program started again: a device that keeps its log-in goes to the main menu by itself, another logs in by the form.
-    static LegendaryTeam StartAgain(ServerUser user)
+    public static LegendaryTeam StartAgain(ServerUser user)
     {
         var lt = Jobs.StartAgain();
         Assert.True(EngineHost.RunUntil(() => Jobs.Find<Button_AuthorizationMenu_OpenLoginMenu>().gameObject.activeInHierarchy || lt.IsUserDataEventListenedSuccessfully, 2000));

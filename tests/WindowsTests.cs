@@ -377,6 +377,12 @@ public class WindowsTests
         Assert.True(EngineHost.RunUntil(() => tutorial.CurrentTutorialStep == TutorialSteps.ShowItemChange, 600));
         Assert.Equal((LegendaryTeamWindows.MainMenu, 0), (lt.CurrentWindow, tutorial.CurrentTutorialStepPoint));
 
+        // Started again here (the server keeps the step), the device goes on at the item lesson.
+        Assert.Equal((byte)TutorialSteps.ShowItemChange, user.Data.CurrentTutorialStep);
+        lt = TutorialWalk.StartAgain(user);
+        tutorial = lt.TutorialController;
+        Assert.Equal((TutorialSteps.ShowItemChange, 0), (tutorial.CurrentTutorialStep, tutorial.CurrentTutorialStepPoint));
+
         // The item lesson: to the vault, the second hero, its first bag slot and the equip button (when the war's item is
         // the second hero's), back to the main menu.
         Jobs.NextText();

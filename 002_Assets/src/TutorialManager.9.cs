@@ -496,9 +496,9 @@ public partial class TutorialManager : MonoBehaviour
 
         Log.Warning(String.Format("Tutorial step will save > {0} > LT Current Tutorial Step > {1}", currentStepValue, (TutorialSteps)currentTutorialValue));
 
-        // The server sync happens only after ShowItemChange, with user data present, and when the
+        // The server sync happens from ShowItemChange on, with user data present, and when the
         // new step is not behind the server's. So progress is never sent backward.
-        if (currentStepValue > TutorialSteps.ShowItemChange && LT.UserData != null && LT.UserData.CurrentTutorialStep <= (int)currentStepValue)
+        if (currentStepValue >= TutorialSteps.ShowItemChange && LT.UserData != null && LT.UserData.CurrentTutorialStep <= (int)currentStepValue)
         {
             // Subscribed per request. The handler unsubscribes itself only when the
             // PostSyncTutorialProgress response arrives.
