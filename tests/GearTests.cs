@@ -312,7 +312,7 @@ public class GearTests
         Jobs.Tap<InformationScreenCloseButton>();
 
         // On the main menu, a new user's special offer opens its window with the offer's price; its buy button reaches the
-        // billing, which answers unpaid (outside the store and the map the client shows no failure screen).
+        // billing, which answers unpaid: the failure is shown over the main menu, and the offer's window closes after it.
         Jobs.Tap(lt.CommonUIController.BackButton.transform);
         var openOffer = Jobs.Find<Assets.Scripts.GUI.MainMenu.SpecialOffer.Button_MainMenu_OpenSpecialOffer>();
         Assert.True(EngineHost.RunUntil(() => openOffer.gameObject.activeInHierarchy, 100));
@@ -320,9 +320,16 @@ public class GearTests
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.WINDOW_SPECIAL_OFFER));
         Assert.Equal("\u20ac2.99 ", Jobs.Find<SpecialOffer>().PriceLabel.text);
         Jobs.Tap<Assets.Scripts.GUI.MainMenu.SpecialOffer.Button_SpecialOffer_Buy>();
-        Assert.Equal(InformationScreenTypes.Loading, lt.InformationScreenController.CurrentScreen);
+        EngineHost.Run(60);
+        Assert.Equal(InformationScreenTypes.Information, lt.InformationScreenController.CurrentScreen);
+        Assert.Equal(Loc.Get("InformationScreen_Store_Payment_Fail").ToUpper(CommonUIController.UserCultereInfo), lt.InformationScreenController.TwoLineText.text);
         Assert.False(lt.Payment.IsTransactionInProgress);
         Assert.Equal((7, 7), (lt.UserData.Crystal, user.Data.Crystal));
+        Jobs.Tap<InformationScreenCloseButton>();
+        Assert.False(lt.InformationScreenController.gameObject.activeInHierarchy);
+        Jobs.Tap(WindowController.Instance.CloseButtonTransform);
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.WINDOW_SPECIAL_OFFER));
+        Assert.Equal(LegendaryTeamWindows.MainMenu, lt.CurrentWindow);
     }
 
     [Fact]

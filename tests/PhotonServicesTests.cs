@@ -65,6 +65,8 @@ public class PhotonServicesTests
         GoogleIABManager.purchaseCompleteAwaitingVerificationEvent += paid;
         GoogleIAB.init("key");
         GoogleIAB.purchaseProduct("crystals_100");
+        Assert.Null(failure); // the store answers on a later frame
+        UnityEngine.EngineHost.Step();
         GoogleIABManager.purchaseFailedEvent -= failed;
         GoogleIABManager.purchaseCompleteAwaitingVerificationEvent -= paid;
         Assert.NotNull(failure);

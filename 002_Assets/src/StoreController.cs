@@ -749,11 +749,12 @@ public class StoreController : MonoBehaviour
     {
         _isInTransaction = false;
         LT.StopWaitAndTimeOut();
-        // The failure screen is shown only in the store, map or before any window is set.
-        if (LT.CurrentWindow == LegendaryTeamWindows.Store || LT.CurrentWindow == LegendaryTeamWindows.Unset || LT.CurrentWindow == LegendaryTeamWindows.Map)
+        // The failure screen is shown only in the store, map, main menu (its special offer) or before any window is set.
+        if (LT.CurrentWindow == LegendaryTeamWindows.Store || LT.CurrentWindow == LegendaryTeamWindows.Unset || LT.CurrentWindow == LegendaryTeamWindows.Map || LT.CurrentWindow == LegendaryTeamWindows.MainMenu)
         {
             _log.Warning("Store.cs: Payment Failed! Opening failure screen!", string.Empty);
-            StartCoroutine(WaitAndOpenInformationScreen(InformationScreenTypes.Information, "Store_Payment_Fail"));
+            // Run by LegendaryTeam: outside the store this object is shut, and a coroutine of its own would not start.
+            LT.StartCoroutine(WaitAndOpenInformationScreen(InformationScreenTypes.Information, "Store_Payment_Fail"));
         }
     }
 

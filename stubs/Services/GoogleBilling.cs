@@ -19,7 +19,7 @@ public class GoogleSkuInfo
     public string priceCurrencyCode;
 }
 
-/// <summary>The plug-in's events; GoogleIAB raises them before its call returns.</summary>
+/// <summary>The plug-in's events; GoogleIAB raises them before its call returns, but a purchase's on a later frame.</summary>
 public static class GoogleIABManager
 {
     public static event Action billingSupportedEvent;
@@ -40,6 +40,30 @@ public static class GoogleIABManager
     internal static void PurchaseFailed(string error, int response) { if (purchaseFailedEvent != null) purchaseFailedEvent(error, response); }
     internal static void ConsumePurchaseSucceeded(GooglePurchase purchase) { if (consumePurchaseSucceededEvent != null) consumePurchaseSucceededEvent(purchase); }
     internal static void ConsumePurchaseFailed(string error) { if (consumePurchaseFailedEvent != null) consumePurchaseFailedEvent(error); }
+}
+
+/// <summary>The plug-in's object that a purchase's answer reaches, as the store's message does: on the next frame, after the call that asked has returned.</summary>
+internal class GoogleIABAnswers : UnityEngine.MonoBehaviour
+{
+    private static GoogleIABAnswers _instance;
+    private readonly Queue<Action> _answers = new Queue<Action>();
+
+    internal static void Send(Action answer)
+    {
+        if (_instance == null)
+        {
+            var manager = new UnityEngine.GameObject("GoogleIABManager");
+            DontDestroyOnLoad(manager);
+            _instance = manager.AddComponent<GoogleIABAnswers>();
+        }
+        _instance._answers.Enqueue(answer);
+    }
+
+    private void Update()
+    {
+        while (_answers.Count > 0)
+            _answers.Dequeue()();
+    }
 }
 
 /// <summary>
@@ -108,13 +132,16 @@ public static class GoogleIAB
         GooglePurchase purchase;
         if (!_bound || !Payable.TryGetValue(sku, out purchase))
         {
-            GoogleIABManager.PurchaseFailed("User canceled", UserCanceled);
+            GoogleIABAnswers.Send(() => GoogleIABManager.PurchaseFailed("User canceled", UserCanceled));
             return;
         }
         Payable.Remove(sku);
         Owned[sku] = purchase;
-        GoogleIABManager.PurchaseCompleteAwaitingVerification(purchase.originalJson, purchase.signature);
-        GoogleIABManager.PurchaseSucceeded(purchase);
+        GoogleIABAnswers.Send(() =>
+        {
+            GoogleIABManager.PurchaseCompleteAwaitingVerification(purchase.originalJson, purchase.signature);
+            GoogleIABManager.PurchaseSucceeded(purchase);
+        });
     }
 
     /// <summary>Consumes the owned product with that product id (sku).</summary>
