@@ -431,11 +431,12 @@ public class GearTests
         var user = Jobs.LogIn("gear", u =>
         {
             GiveHero(u, CharacterTypes.Gladiator);
-            u.Data.WoFDailySpin = 1;
+            u.Data.LastWoFDailySpinDate = DateTime.UtcNow.AddDays(-1); // yesterday's daily spin: today's is given again
             u.Data.WoFFreeSpins = 1;
             u.Data.Energy = 98; // near the wheel's energy cap (100)
         });
         var lt = LegendaryTeam.Instance;
+        Assert.Equal((1, 1), (user.Data.WoFDailySpin, lt.UserData.WoFDailySpin));
         var wheel = OpenTheWheel(lt);
 
         for (int spin = 1; spin <= 2; spin++)
@@ -461,6 +462,7 @@ public class GearTests
             Assert.True(lt.CommonUIController.ButtonEnergyAddMore.GetComponent<BoxCollider>().enabled);
             EngineHost.Run(100); // the wheel takes swipes again a second on
         }
+        Assert.Equal((0, 0), (user.Data.WoFDailySpin, lt.UserData.WoFDailySpin)); // today's daily spin taken
     }
 
     [Fact]

@@ -318,6 +318,13 @@ namespace LegendaryServer
         /// <summary>The energy that a wheel's energy prize fills up to, as the wheel's window caps it (WoFController.MaxEnergy).</summary>
         private const int WheelMaxEnergy = 100;
 
+        /// <summary>The daily spin is given again a day after the last one, as the client's wheel counts it down (WoFController's timer).</summary>
+        private static void RenewDailySpin(UserData data)
+        {
+            if (data.WoFDailySpin < 1 && DateTime.UtcNow - data.LastWoFDailySpinDate >= TimeSpan.FromDays(1))
+                data.WoFDailySpin = 1;
+        }
+
         /// <summary>
         /// Pays as the client does (the daily spin, then a free spin, then WoFSpinFee crystals),
         /// lands on one of the game's wheel prizes at random and gives it.
@@ -332,6 +339,7 @@ namespace LegendaryServer
                 return;
             }
             var data = c.Data;
+            RenewDailySpin(data);
             if (data.WoFDailySpin > 0)
             {
                 data.WoFDailySpin--;

@@ -275,8 +275,8 @@ namespace LegendaryServer
         }
 
         /// <summary>
-        /// Checks the secret the master handed out at log-in, then sends the user's documents in
-        /// AuthenticationSuccessful (or AuthenticationError). A session of the same user on another
+        /// Checks the secret the master handed out at log-in, then sends the user's documents (the daily spin given again
+        /// when its day is over) in AuthenticationSuccessful (or AuthenticationError). A session of the same user on another
         /// connection is told SimultaneousLogin.
         /// </summary>
         private void Authenticate(Call c)
@@ -292,6 +292,7 @@ namespace LegendaryServer
                 SendEvent(user.GamePeer, EventCode.SimultaneousLogin, new Dictionary<byte, object>());
             user.GamePeer = c.Peer;
             c.Peer.State = c.User = user;
+            RenewDailySpin(user.Data);
             SendEvent(c.Peer, EventCode.AuthenticationSuccessful, new Dictionary<byte, object>
             {
                 { (byte)ParameterCode.UserData, user.Data.Serialize() },
