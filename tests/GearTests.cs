@@ -319,7 +319,7 @@ public class GearTests
         Jobs.Tap<InformationScreenCloseButton>();
 
         // On the main menu, a new user's special offer opens its window with the offer's price; its buy button reaches the
-        // billing, which answers unpaid (outside the store and the map the client shows no failure screen).
+        // billing, which answers unpaid: the failure is shown over the main menu, and the offer's window closes after it.
         Jobs.Tap(lt.CommonUIController.BackButton.transform);
         var openOffer = Jobs.Find<Assets.Scripts.GUI.MainMenu.SpecialOffer.Button_MainMenu_OpenSpecialOffer>();
         Assert.True(EngineHost.RunUntil(() => openOffer.gameObject.activeInHierarchy, 100));
@@ -327,9 +327,16 @@ public class GearTests
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.WINDOW_SPECIAL_OFFER));
         Assert.Equal("\u20ac2.99 ", Jobs.Find<SpecialOffer>().PriceLabel.text);
         Jobs.Tap<Assets.Scripts.GUI.MainMenu.SpecialOffer.Button_SpecialOffer_Buy>();
-        Assert.Equal(InformationScreenTypes.Loading, lt.InformationScreenController.CurrentScreen);
+        EngineHost.Run(60);
+        Assert.Equal(InformationScreenTypes.Information, lt.InformationScreenController.CurrentScreen);
+        Assert.Equal(Loc.Get("InformationScreen_Store_Payment_Fail").ToUpper(CommonUIController.UserCultereInfo), lt.InformationScreenController.TwoLineText.text);
         Assert.False(lt.Payment.IsTransactionInProgress);
         Assert.Equal((7, 7), (lt.UserData.Crystal, user.Data.Crystal));
+        Jobs.Tap<InformationScreenCloseButton>();
+        Assert.False(lt.InformationScreenController.gameObject.activeInHierarchy);
+        Jobs.Tap(WindowController.Instance.CloseButtonTransform);
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.WINDOW_SPECIAL_OFFER));
+        Assert.Equal(LegendaryTeamWindows.MainMenu, lt.CurrentWindow);
     }
 
     [Fact]
@@ -435,11 +442,12 @@ public class GearTests
         var user = Jobs.LogIn("gear", u =>
         {
             GiveHero(u, CharacterTypes.Gladiator);
-            u.Data.WoFDailySpin = 1;
+            u.Data.LastWoFDailySpinDate = DateTime.UtcNow.AddDays(-1); // yesterday's daily spin: today's is given again
             u.Data.WoFFreeSpins = 1;
             u.Data.Energy = 98; // near the wheel's energy cap (100)
         });
         var lt = LegendaryTeam.Instance;
+        Assert.Equal((1, 1), (user.Data.WoFDailySpin, lt.UserData.WoFDailySpin));
         var wheel = OpenTheWheel(lt);
 
         for (int spin = 1; spin <= 2; spin++)
@@ -465,6 +473,7 @@ public class GearTests
             Assert.True(lt.CommonUIController.ButtonEnergyAddMore.GetComponent<BoxCollider>().enabled);
             EngineHost.Run(100); // the wheel takes swipes again a second on
         }
+        Assert.Equal((0, 0), (user.Data.WoFDailySpin, lt.UserData.WoFDailySpin)); // today's daily spin taken
     }
 
     [Fact]
