@@ -210,7 +210,8 @@ namespace LegendaryServer
         /// <summary>
         /// Free once the UserRenewShopItemsCoolDown hours have passed (which restarts the wait),
         /// otherwise UserRenewShopCostMultiplier crystals, as the client counts it. The new offer
-        /// is MaxNbOfArmoryShopSlots items, at random, for heroes the user has.
+        /// is MaxNbOfArmoryShopSlots items, at random, for each hero the user has and each item
+        /// class: the armory's slots show one hero's items of one class at a time.
         /// </summary>
         private void RenewArmory(Call c)
         {
@@ -232,7 +233,8 @@ namespace LegendaryServer
                 c.Data.LastShopRenewalTime = now;
             }
             c.Data.UserStore = Data.Items.Values.Where(i => c.User.Heroes.ContainsKey((int)i.CharacterType))
-                .OrderBy(i => _random.Next()).Take(constants.MaxNbOfArmoryShopSlots).Select(i => i.ItemId).ToList();
+                .GroupBy(i => new { i.CharacterType, i.ItemClass })
+                .SelectMany(shown => shown.OrderBy(i => _random.Next()).Take(constants.MaxNbOfArmoryShopSlots)).Select(i => i.ItemId).ToList();
             var store = new ByteStream();
             store.AddInt32(c.Data.UserStore.Count);
             foreach (var id in c.Data.UserStore) store.AddInt32(id);
