@@ -254,7 +254,8 @@ public class CombatTests
         game.BeingAttacked += (character, attacker, damage) => { if (attacker is BossBehaviour && attacker.UsingSkill) hurt++; };
         Assert.True(EngineHost.RunUntil(() => (boss = game.OtherTeam.OfType<BossBehaviour>().FirstOrDefault()) != null && boss.UsingSkill, 6000));
         Assert.True(EngineHost.RunUntil(() => !boss.UsingSkill, 600));
-        Assert.True(hurt > 0);
+        // A skill hurts only the heroes near the boss; it uses them again until one is.
+        Assert.True(EngineHost.RunUntil(() => hurt > 0 && !boss.UsingSkill, 6000));
         Assert.False(LegendaryTeam.TimeStopped);
     }
 
