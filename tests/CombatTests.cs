@@ -242,11 +242,12 @@ public class CombatTests
     }
 
     // Stage 5's second wave brings the bandit boss, which uses its shipped skills in turn: the ground shakes under the heroes
-    // near it, and the skill ends, the boss fighting on.
+    // near it, and the skill ends, the boss fighting on. A level 3 party holds the boss until its first skill (8-12 s), which a
+    // seasoned one sometimes kills before.
     [Fact]
     public void BanditBossUsesItsSkills()
     {
-        LogIn(u => { u.Data.MaxAchievedMapId = 4; Seasoned(u); });
+        LogIn(u => { u.Data.MaxAchievedMapId = 4; foreach (var hero in u.Heroes.Values) hero.Level = 3; });
         var game = StageFromTheMap(5);
         var lt = LegendaryTeam.Instance;
         BossBehaviour boss = null;
@@ -254,8 +255,7 @@ public class CombatTests
         game.BeingAttacked += (character, attacker, damage) => { if (attacker is BossBehaviour && attacker.UsingSkill) hurt++; };
         Assert.True(EngineHost.RunUntil(() => (boss = game.OtherTeam.OfType<BossBehaviour>().FirstOrDefault()) != null && boss.UsingSkill, 6000));
         Assert.True(EngineHost.RunUntil(() => !boss.UsingSkill, 600));
-        // A skill hurts only the heroes near the boss; it uses them again until one is.
-        Assert.True(EngineHost.RunUntil(() => hurt > 0 && !boss.UsingSkill, 6000));
+        Assert.True(hurt > 0);
         Assert.False(LegendaryTeam.TimeStopped);
     }
 
