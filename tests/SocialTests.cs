@@ -346,7 +346,10 @@ public class SocialTests
             Jobs.Tap(OpenLeftSlideBox().LeftSlideWindowTabController.TabObjects[3]);
             Assert.True(EngineHost.RunUntil(() => claims.Items != null && claims.Items.Values.Any(row => row.gameObject.activeInHierarchy), 300));
             var energy = alice.Data.Energy;
-            Jobs.Tap(claims.Items.Values.First(row => row.gameObject.activeInHierarchy));
+            var claim = claims.Items.Values.First(row => row.gameObject.activeInHierarchy);
+            Assert.Equal("Sent you a reward box. Claim it!", claim.ExplanationLabel.text);
+            Assert.Equal("chest", claim.GiftSprite.spriteName);
+            Jobs.Tap(claim);
             Assert.True(EngineHost.RunUntil(() => alice.Gifts.Count(received => received.IsClaimed) == claimed, 300));
 
             // Each gift comes as a reward box: the common reward screen opens on its chest, whose box's claim brings the energy

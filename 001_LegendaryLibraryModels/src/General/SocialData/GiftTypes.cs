@@ -16,7 +16,6 @@ namespace LegendaryLibrary.Models.General.SocialData {
         BattlePass = 9,
         NoThanksTicket = 10,
         Material = 11,
-        Guild = 12,
         BootyChest = 13,
         HeartChest = 14,
         StarChest = 15,
@@ -27,6 +26,7 @@ namespace LegendaryLibrary.Models.General.SocialData {
         HeroItem = 20,
         UpgradePiece = 22,
         Experience = 23,
-        Equipment = Item
+        Equipment = Item,
+        Guild = RewardBox
     }
 }
