@@ -306,6 +306,12 @@ public class SocialTests
         var members = LT.GuildController.GuildMainWindowController.GuildProfileWindow.GuildProfileScrollView;
         Assert.True(EngineHost.RunUntil(() => members.Items != null && members.Items.Values.Any(item => item.gameObject.activeInHierarchy), 100));
         Assert.DoesNotContain(members.Items.Values, item => item.gameObject.activeInHierarchy && item.LabelUserName.text == "bob");
+        // Her own aid, tapped, shows in its tooltip, which closes by itself
+        var aid = members.Items.Values.First(item => item.gameObject.activeInHierarchy).GetComponentInChildren<Button_GuildProfile_AidTooltipButton>();
+        Jobs.Tap(aid);
+        Assert.True(aid.AidTooltip.gameObject.activeInHierarchy);
+        Assert.Equal("Aid given: 0", aid.AidAmountLabel.text);
+        Assert.True(EngineHost.RunUntil(() => !aid.AidTooltip.gameObject.activeInHierarchy, 300));
 
         // The guild's activities tab lists his join and his kick
         Jobs.Tap(LT.GuildController.GuildTabController.TabObjects[5]);

@@ -43,7 +43,7 @@ public class Button_GuildProfile_AidTooltipButton : MonoBehaviour
 
     private IEnumerator AidTooltipCoroutine()
     {
-        PanAnimation.Scale(AidTooltip.gameObject, Vector3.one * 0.8f, AidTooltip.transform.localScale, 0.4f, LeanTweenType.easeOutBack);  
+        PanAnimation.Scale(AidTooltip.gameObject, Vector3.one * 0.8f, AidTooltip.transform.localScale, 0.4f, LeanTweenType.easeOutBack, 0, ScreenOperationsAfterAnimate.Open);  
 
         yield return new WaitForSeconds(3);
 
