@@ -129,6 +129,7 @@ public class SocialTests
         Jobs.Tap(guild.GuildMainWindowController.GuildProfileWindow.EditSettingsButtonTransform.GetComponent<Button_GuildProfile_EditSettings>());
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.Window_GuildProfile_EditSettings));
         Assert.True(guild.GuildSettings.RequiresApprovalToggle.value);
+        Assert.Equal("We ride", guild.GuildSettings.DescriptionLabel.text);
         Jobs.Tap<Button_Guild_EditPreferences>();
         Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.Window_GuildProfile_EditSettings));
 
@@ -159,6 +160,7 @@ public class SocialTests
         Assert.True(EngineHost.RunUntil(() => carol.User.Data.GuildInfo.GuildName == "Knights", 300));
         Assert.True(string.IsNullOrEmpty(bob.User.Data.GuildInfo.GuildID));
         Assert.Empty(knights.GuildInvitationActivities);
+        Assert.Equal("We ride", new GuildProfile(new LegendaryLibrary.ByteStream((byte[])carol.Send(OperationCode.GetGuildProfile, ParameterCode.GuildID, knights.GuildID).Parameters[(byte)ParameterCode.GuildData])).GuildDescription);
 
         // The leader types a description in the settings and lets everyone join: her guild window shows both
         var profile = guild.GuildMainWindowController.GuildProfileWindow;

@@ -88,12 +88,13 @@ public class UIInput : MonoBehaviour
 
     [SerializeField] string mValue = "";
     [SerializeField] string mDefaultText = "";
+    bool mDoInit = true;
 
     // Shown by the label while the value is empty.
     public string defaultText
     {
         get { return mDefaultText; }
-        set { mDefaultText = value ?? ""; UpdateLabel(); }
+        set { Init(); mDefaultText = value ?? ""; UpdateLabel(); }
     }
 
     public string value
@@ -101,6 +102,7 @@ public class UIInput : MonoBehaviour
         get { return mValue; }
         set
         {
+            Init();
             value = value ?? "";
             if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
             if (mValue == value) return;
@@ -131,7 +133,15 @@ public class UIInput : MonoBehaviour
         }
     }
 
-    void Start() { UpdateLabel(); }
+    void Start() { Init(); UpdateLabel(); }
+
+    // At its first use the input takes its label's text (as the scene or a script left it) as its default text.
+    void Init()
+    {
+        if (!mDoInit || label == null) return;
+        mDoInit = false;
+        mDefaultText = label.text;
+    }
 
     void UpdateLabel()
     {
