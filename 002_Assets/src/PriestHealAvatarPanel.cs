@@ -359,10 +359,10 @@ public class PriestHealAvatarPanel : MonoBehaviour
 
         // Without a healer in the team, no cycle listeners are attached, so the panel stays inert
         // for this level.
-        if (LT.GameController.MyTeam.Find(c => c.Character.CharacterType == CharacterData.CharacterTypes.Healer) != null)
+        if (LT.GameController.MyTeam.Find(c => c.Character.CharacterType == CharacterData.CharacterTypes.Priest) != null)
         {
             this.CurrentCharacterBehaviour =
-                LT.GameController.MyTeam.Find(c => c.Character.CharacterType == CharacterData.CharacterTypes.Healer);
+                LT.GameController.MyTeam.Find(c => c.Character.CharacterType == CharacterData.CharacterTypes.Priest);
         }
         else
         {
@@ -383,7 +383,7 @@ public class PriestHealAvatarPanel : MonoBehaviour
     private void PriestHealAvatarPanel_CharacterSelectedWithoutDrag(CharacterBehaviour character, Vector2 selectedPosition)
     {
         // Opens only for a healer that is standing still.
-        if (character.Character.CharacterType != CharacterData.CharacterTypes.Healer ||
+        if (character.Character.CharacterType != CharacterData.CharacterTypes.Priest ||
             character.CurrentStatus == CharacterStatus.Moving)
         {
             return;

@@ -268,7 +268,7 @@ namespace Assets.Scripts.AI
 					_aiBehaviours.Add(oldBehaviourIfExists);
 				}
 
-				if (alyCharBehaviour.Character.CharacterType == CharacterTypes.Healer)
+				if (alyCharBehaviour.Character.CharacterType == CharacterTypes.Priest)
 				{
 					_healerAIBehaviour = oldBehaviourIfExists;
 				}
@@ -512,7 +512,7 @@ namespace Assets.Scripts.AI
 			{
 				// The dead hero is on our side here, so its behaviour is dropped from the list.
 				_aiBehaviours.Remove(_aiBehaviours.Find(h => h.CharacterBehaviour == characterBehaviour));
-				if (characterBehaviour.Character.CharacterType == CharacterTypes.Healer && characterBehaviour.IsAiCommanderCharacter)
+				if (characterBehaviour.Character.CharacterType == CharacterTypes.Priest && characterBehaviour.IsAiCommanderCharacter)
 				{
 					_healerAIBehaviour = null;
 				}
@@ -530,7 +530,7 @@ namespace Assets.Scripts.AI
 					{
 						//each AI character sends request to controller to request new target
 						//to prevent the the bug that the AI character doesnt attack, to fix it
-						if (characterAiBehaviour.CharacterType != CharacterTypes.Healer)
+						if (characterAiBehaviour.CharacterType != CharacterTypes.Priest)
 						{
 							SendRequest(new AiRequest
 							{
@@ -699,7 +699,7 @@ namespace Assets.Scripts.AI
 				}
 				AIRequests.Remove(aiRequest);
 				//Healer doesnt attack
-				if (characterAiBehaviour.CharacterType == CharacterTypes.Healer)
+				if (characterAiBehaviour.CharacterType == CharacterTypes.Priest)
 				{
 					continue;
 				}
@@ -815,7 +815,7 @@ namespace Assets.Scripts.AI
 				}
 				var aiBehaviour = _aiBehaviours[i];
 				//Healer doesnt attack
-				if (aiBehaviour.CharacterType == CharacterTypes.Healer)
+				if (aiBehaviour.CharacterType == CharacterTypes.Priest)
 				{
 					continue;
 				}
