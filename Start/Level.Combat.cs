@@ -38,6 +38,19 @@ public static partial class Program
         UnityEngine.Object.Destroy(game.HealAvatarPanel.CurrentCharacterBehaviour.gameObject);
         game.HealAvatarPanel.CurrentCharacterBehaviour = null;
         game.HealAvatarPanel.HealAvatarTransform.gameObject.SetActive(false); // shut until a priest's drag opens it
+        // The heal pad (the quick-heal option), 120 pixels beside the priest: its area on layer 26 (the priest in it), in its
+        // window a portrait a party slot, each taking the finger on layer 27. The avatar panel (the avatar-panel option), shown
+        // as a fight starts: a button a party slot.
+        var heal = game.HealAvatarPanel;
+        heal.UseAvatarPanel = true;
+        heal.gameObject.layer = 26;
+        heal.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(400, 400);
+        heal.HealAvatarItems = Enumerable.Range(0, 4).Select(i => (PriestHealAvatarItem)Part(typeof(PriestHealAvatarItem), heal.HealAvatarTransform, 1)).ToList();
+        for (var i = 0; i < 4; i++) heal.HealAvatarItems[i].transform.localPosition = new Vector3(-120 + 80 * i, 0);
+        foreach (var item in heal.HealAvatarItems) item.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(70, 70);
+        game.GameAvatarPanelController.gameObject.SetActive(false);
+        game.GameAvatarPanelController.AvatarButtons = Enumerable.Range(0, 4).Select(i => Button<Button_Game_AvatarPanel_Avatar>(game.GameAvatarPanelController.transform)).ToArray();
+        for (var i = 0; i < 4; i++) game.GameAvatarPanelController.AvatarButtons[i].Index = i;
         // Survival's enemies table is made as the fight's window first opens, past the data's loading.
         lt.EternalController.transform.parent = game.transform;
         lt.EternalController.gameObject.SetActive(true);

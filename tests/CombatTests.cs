@@ -324,15 +324,24 @@ public class CombatTests
         EngineHost.Step();
     }
 
-    // A touch on the gladiator picks it, the first skill key casts its skill on the enemy it fights: one hit of its
-    // damage roll raised by the skill's level modifier; then the skill waits out its cooldown, and its key does nothing meanwhile.
+    // With the avatar panel and the heal pad on, the panel shows a hero an avatar, and the priest's drag opens its heal pad, a
+    // portrait a hero, and let go on the gladiator's heals it. A touch on the gladiator picks it, the first skill key casts its
+    // skill on the enemy it fights: one hit of its damage roll raised by the skill's level modifier; then the skill waits out its
+    // cooldown, and its key does nothing meanwhile.
     [Fact]
     public void SkillHitsTheTargetAndHoldsItsCooldown()
     {
-        LogIn();
+        LogIn(u => { u.Heroes[4].IsOnParty = u.Data.GameOptions[UserGameOptions.AvatarPanel] = u.Data.GameOptions[UserGameOptions.HealPad] = true; });
         var game = StageFromTheMap(1);
         var lt = LegendaryTeam.Instance;
         var gladiator = lt.Characters[1];
+        Assert.Equal(3, game.GameAvatarPanelController.AvatarButtons.Count(avatar => avatar.gameObject.activeInHierarchy));
+        var pad = game.HealAvatarPanel;
+        var opened = 0;
+        PriestHealAvatarPanel.AvatarPanelOpened += () => opened++;
+        TutorialWalk.Drag(lt.Characters[4].CharacterTransform, pad.HealAvatarItems[game.MyTeam.IndexOf(gladiator)].transform);
+        Assert.Equal((1, 3, false), (opened, pad.HealAvatarItems.Count(item => item.gameObject.activeSelf), pad.IsOpened));
+        Assert.Same(gladiator, lt.Characters[4].CurrentTargetBehaviour);
         Assert.True(EngineHost.RunUntil(() => gladiator.CurrentStatus == CharacterStatus.Attacking, 2000));
         var target = gladiator.CurrentTargetBehaviour;
         var hits = new System.Collections.Generic.List<float>();

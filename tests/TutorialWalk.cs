@@ -73,7 +73,7 @@ static class TutorialWalk
     }
 
     // A finger put on one object, drawn to another (followed as it moves) frame by frame, and lifted there.
-    static void Drag(Transform from, Transform to)
+    internal static void Drag(Transform from, Transform to)
     {
         var camera = Camera.main;
         Vector2 start = camera.WorldToScreenPoint(from.position);
