@@ -43,6 +43,9 @@ public static partial class Program
             container.parent = scrollView.transform;
             container.gameObject.AddComponent<UIGrid>();
         }
+        // The vault's and armory's expand buttons: a tap asks to make the bag bigger.
+        foreach (var expand in new[] { lt.VaultController.ExpandInventoryButton, lt.ArmoryController.ExpandInventoryButton })
+            expand.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(InventorySystemRoot.FireExpandInventoryButtonPressed));
         // The armory's renewal buttons, named as the tutorial finds them, and its way to the vault.
         lt.ArmoryController.FreeRenewalButton.name = "Button_RenewItems_ForFree";
         lt.ArmoryController.PaidRenewalButton.name = "Button_RenewItems_Paid";

@@ -38,14 +38,30 @@ public class GearTests
         return LegendaryTeam.Instance.InventorySystemRoot.InventorySlots.Find(s => s.ID == id);
     }
 
+    /// <summary>The bag's expand button, answered gold (the question's left), then crystals (its right), each refused by its window, closed by the close button.</summary>
+    private static void ExpansionRefused(LegendaryTeam lt, Transform expand)
+    {
+        foreach (var (answer, refusal) in new[] { (lt.InformationScreenController.ButtonLeft, (Component)lt.InsufficentGold), (lt.InformationScreenController.ButtonRight, lt.InsufficentCrystal) })
+        {
+            Jobs.Tap(expand);
+            Jobs.Tap(answer);
+            Assert.True(refusal.gameObject.activeInHierarchy);
+            Jobs.Tap(WindowController.Instance.CloseButtonTransform);
+            Assert.False(refusal.gameObject.activeInHierarchy);
+        }
+    }
+
     [Fact]
     public void EquippingAnItem_SwappingIt_AndTakingItOff()
     {
         Hero hero = null;
-        Jobs.LogIn("gear", user =>
+        LegendaryLibrary.Models.General.GameData.GameServerConstants constants = null;
+        var user = Jobs.LogIn("gear", u =>
         {
-            hero = GiveHero(user, CharacterTypes.Gladiator, 100, 110);
-            GiveHero(user, CharacterTypes.Priest).IsOnParty = false;
+            hero = GiveHero(u, CharacterTypes.Gladiator, 100, 110);
+            GiveHero(u, CharacterTypes.Priest).IsOnParty = false;
+            constants = ServerHost.Users.Data.Settings.GameServerConstants;
+            u.Data.Gold = (u.Data.MaximumInventorySlotSize / 3 - 1) * constants.VaultExpandInventoryPriceGoldMultiplier; // one expansion's price
         });
         var lt = LegendaryTeam.Instance;
         Jobs.Tap(lt.MainMenuController.VaultButton);
@@ -79,6 +95,16 @@ public class GearTests
         var avatars = lt.CommonUIController.AvatarPanelController;
         Jobs.Tap(avatars.ChangeAvatarButton);
         Assert.Equal(AvatarPanelStates.InActiveHeroes, avatars.CurrentAvatarPanelState);
+
+        // The bag's expand button: a step of slots bought for gold (the question's left), then refused for too little gold and crystals.
+        var slots = user.Data.MaximumInventorySlotSize + constants.VaultInventoryUpgradeStepSize;
+        Jobs.Tap(lt.VaultController.ExpandInventoryButton);
+        Jobs.Tap(lt.InformationScreenController.ButtonLeft, 100);
+        Assert.Equal((slots, slots, 0, 0), (user.Data.MaximumInventorySlotSize, lt.UserData.MaximumInventorySlotSize, user.Data.Gold, lt.UserData.Gold));
+        Assert.Equal(slots, lt.VaultController.InventorySlotsContainer.childCount);
+        Assert.True(EngineHost.RunUntil(() => !lt.CommonUIController.IsAnimationWorking, 300));
+        ExpansionRefused(lt, lt.VaultController.ExpandInventoryButton);
+        Assert.Equal(slots, user.Data.MaximumInventorySlotSize);
     }
 
     [Fact]
@@ -131,6 +157,12 @@ public class GearTests
         Jobs.Tap(WindowController.Instance.CloseButtonTransform);
         Jobs.Tap(lt.InventorySystemRoot.StoreSlots.Find(s => s.ID == 1));
         Assert.Equal(WindowIdentifiers.ArmoryItemComparison, WindowController.Instance.CurrentWindowIdentifier);
+
+        // The armory's expand button, with too little gold and crystals for a step of slots.
+        Jobs.Tap(WindowController.Instance.CloseButtonTransform);
+        var slots = user.Data.MaximumInventorySlotSize;
+        ExpansionRefused(lt, lt.ArmoryController.ExpandInventoryButton);
+        Assert.Equal((slots, slots, 50), (user.Data.MaximumInventorySlotSize, lt.UserData.MaximumInventorySlotSize, user.Data.Gold));
     }
 
     [Fact]

@@ -14,6 +14,6 @@ public enum CurrencyPanelAnimationTypes
     DecreaseBoth,
     IncreaseGoldDecreaseCrystal,
     IncreaseCrystalDecreaseGold,
-    GoldDecrease,
-    CrystalDecrease
+    GoldDecrease = DecreaseGold,
+    CrystalDecrease = DecreaseCrystal
 }
