@@ -106,14 +106,16 @@ public static partial class Program
         vault.ItemUpgrade.ButtonSelectItem.name = "Button_SelectItem";
         AddWindow(WindowIdentifiers.VaultUpgradeItemInventory, vault.UpgradeItemInventory.transform);
         // The vault's way to the item picker and to the armory; the upgrade window's own buttons of the vault (upgrade, by
-        // gold or crystals, again, exit); the item window's equip button.
+        // gold or crystals, again, exit); the item window's equip script on its equip button, and the item windows' equip
+        // buttons named as the item lesson finds them.
         Button<Button_Vault_OpenUpgrade>(vault.transform);
         Add<Button_Vault_GoArmory>(vault.GoToArmoryButton.gameObject);
         foreach (var payment in new[] { PaymentTypes.Gold, PaymentTypes.Crystal })
             Button<Button_Vault_UpgradeItem>(vault.ItemUpgrade.transform).PaymentType = payment;
         Button<Button_Vault_UpgradeAgain>(vault.ItemUpgrade.transform);
         Button<Button_Vault_ExitUpgrade>(vault.ItemUpgrade.transform);
-        Button<Button_Vault_EquipItem>(Window(WindowIdentifiers.VaultItemInfo));
+        Add<Button_Vault_EquipItem>(Get<Window_Vault_ItemInformation>().EquipButton.gameObject);
+        Get<Window_Vault_ItemInformation>().EquipButton.name = Get<Window_Vault_ItemComparison>().EquipButton.name = "Button_ItemInfo_Equip";
 
         // Skills: an icon a skill, the reset button.
         var skills = lt.SkillsController;

@@ -418,8 +418,13 @@ public class WindowsTests
         Jobs.NextText();
         if (tutorial.CurrentTutorialStepPoint == 6)
         {
+            var hero = lt.CommonUIController.AvatarPanelController.ActiveHero;
+            var itemId = hero.Inventory[0].ItemId;
             Jobs.Tap(tutorial.TargetObjectTransform);
             Assert.True(WindowController.Instance.IsWindowOpenedByType(WindowTags.Vault));
+            Assert.Same(Jobs.Find<Window_Vault_ItemComparison>().EquipButton.transform, tutorial.TargetObjectTransform);
+            Jobs.Tap(tutorial.TargetObjectTransform); // the item is worn, on the server too
+            Assert.Equal(itemId, user.Heroes[hero.CharacterId].Gear[lt.Items[itemId].ItemType].ItemId);
             Jobs.NextText();
         }
         Assert.Equal(9, tutorial.CurrentTutorialStepPoint);
