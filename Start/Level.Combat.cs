@@ -77,6 +77,7 @@ public static partial class Program
         // comparison) with its fetch and discard, and the in-game inventory.
         var victory = game.VictoryScreenScript;
         victory.OnlineRankPanel.gameObject.AddComponent<UISprite>();
+        victory.OnlineRankPanel.gameObject.SetActive(false); // shown by the online victory's animation
         victory.OnlineMainMenuButton.transform.parent = victory.OnlineFindNewMatchButton.transform.parent = victory.VictoryMenuOnlineTransform;
         Add<Button_Game_BackToMenu>(victory.OnlineMainMenuButton.gameObject);
         Add<Button_Game_FightAgain>(victory.OnlineFindNewMatchButton.gameObject);

@@ -71,6 +71,7 @@ public class OfflineTests : IDisposable
         Jobs.Tap(lt.MapController.ClickableWaypoints[1].ClickArea.transform);
         Jobs.Tap<Button_LevelSelection_Fight>();
         Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.GameVictory), 20000));
+        Assert.False(lt.GameController.VictoryScreenScript.OnlineRankPanel.gameObject.activeInHierarchy);
         var best = lt.UserData.StageScores[1][MapModes.Normal];
         Assert.True(best > 0);
         Jobs.Tap<Button_VictoryMenu_Right>();

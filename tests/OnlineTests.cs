@@ -38,8 +38,11 @@ public class OnlineTests
         {
             u.Heroes = Hero.DeserializeDictionary(new ByteStream(File.ReadAllBytes(Path.Combine(Program.AssetsFolder, "Resources", "Heroes.bytes")), true));
             u.Data.Gold = 123;
+            u.Data.PvpData.League = Leagues.Silver;
         });
         Assert.Equal(user.Id, LT.LoginId);
+        var rank = LT.CommonUIController.RankItem; // the user's league and rank, not tappable
+        Assert.Equal(("25", "crystalSilver", true, false), (rank.RankLabel.text, rank.RankSprite.spriteName, rank.gameObject.activeInHierarchy, rank.GetComponent<Collider>().enabled));
         Assert.Equal(user.Id, LT.UserData.UserId);
         Assert.Equal(LegendaryTeamWindows.MainMenu, LT.CurrentWindow);
 

@@ -561,6 +561,7 @@ public class SocialTests
         var arena = LT.ArenaSelectionController;
         Jobs.Tap(LT.transform.root.GetComponentsInChildren<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>().First(button => button.TargetWindow == WindowIdentifiers.MapArenaSelection));
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.MapArenaSelection));
+        Assert.Equal(("25", "crystalBronze", true), (LT.CommonUIController.RankItem.RankLabel.text, LT.CommonUIController.RankItem.RankSprite.spriteName, LT.CommonUIController.RankItem.gameObject.activeInHierarchy));
         var today = System.DateTime.UtcNow.Date;
         var nextMonday = today.AddDays(7 - ((int)today.DayOfWeek + 6) % 7); // the weekly reset, counted from the calendar's first Monday
         Assert.Equal(string.Format(Loc.ArenaSelection_ResetLeague, LegendaryTeamUtils.GetHighestTwoTimesWithLongString(nextMonday - LegendaryTeamUtils.LTDateTimeNow)), arena.ResetTimeLabel.text);
