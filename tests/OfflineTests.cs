@@ -85,6 +85,11 @@ public class OfflineTests : IDisposable
         Assert.Equal((1, 1), (user.Data.MaxAchievedMapId, lt.UserData.MaxAchievedMapId)); // the stage won offline is the server's furthest too
         Assert.True(lt.Game is OnlineMode);
         Assert.True(EngineHost.RunUntil(() => lt.OfflineChanges.Count == 0, 200));
+        Assert.Equal(user.Data.Energy, lt.UserData.Energy); // and an online stage begins
+        Jobs.Tap(lt.MainMenuController.CampaignButton);
+        Jobs.Tap(lt.MapController.ClickableWaypoints[2].ClickArea.transform);
+        Jobs.Tap<Button_LevelSelection_Fight>();
+        Assert.True(EngineHost.RunUntil(() => user.Data.LastPlayedMapId == 2 && lt.CurrentWindow == LegendaryTeamWindows.Game, 2000));
     }
 
     /// <summary>

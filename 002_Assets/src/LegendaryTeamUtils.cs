@@ -705,7 +705,7 @@ public class LegendaryTeamUtils
     {
         // If in offline mode, we do not need to recalculate energy
 		if (LegendaryTeam.Instance.Game is OfflineMode)
-            return 0;
+            return LegendaryTeam.Instance.UserData.Energy;
 
 		UserData userData = LegendaryTeam.Instance.UserData;
         if (userData == null)

@@ -63,8 +63,8 @@ public class OfflineMode : GameMode
     }
 
     /// <summary>
-    /// The progress rule of OnlineMode.BeginStage. Offline no energy is counted
-    /// (LegendaryTeamUtils.RecalculateEnergy), so a stage takes none.
+    /// The progress rule of OnlineMode.BeginStage. Offline the energy is not counted
+    /// (LegendaryTeamUtils.RecalculateEnergy keeps it as it is), so a stage takes none.
     /// </summary>
     public override void BeginStage(MapModes mapMode, int stageId)
     {
