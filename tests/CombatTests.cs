@@ -125,6 +125,23 @@ public class CombatTests
         Jobs.Tap<Button_Map_OpenMapContainerWindows>();
         Jobs.Tap<Button_Map_StartSurvivalFromScrollMenu>();
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.EternalStatus));
+        // Closed (and the fight menu) with no fight: a log-out and in starts none, and a stage opens its level window.
+        Jobs.Tap(WindowController.Instance.CloseButtonTransform);
+        Jobs.Tap(WindowController.Instance.CloseButtonTransform);
+        Jobs.Tap(lt.MapController.BackButton);
+        Jobs.Tap(lt.MainMenuController.GetComponentsInChildren<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>().First(button => button.TargetWindow == WindowIdentifiers.MainMenuGeneralSettings));
+        Jobs.Tap(lt.MainMenuController.SettingsWindow.ButtonLogOut);
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning), 200));
+        var energy = user.Data.Energy;
+        Jobs.LogInByTheForm("fighter");
+        EngineHost.Run(200);
+        Assert.Equal((LegendaryTeamWindows.MainMenu, energy), (lt.CurrentWindow, user.Data.Energy));
+        Jobs.Tap(lt.MainMenuController.CampaignButton);
+        Jobs.Tap(lt.MapController.ClickableWaypoints[21].ClickArea.transform);
+        Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.LevelSelection));
+        Jobs.Tap(WindowController.Instance.CloseButtonTransform);
+        Jobs.Tap<Button_Map_OpenMapContainerWindows>();
+        Jobs.Tap<Button_Map_StartSurvivalFromScrollMenu>();
         Jobs.Tap<Button_Map_SelectDifficulty>();
         Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.Game && lt.GameController.CurrentGameMode == GameModes.GameCycle, 2000));
         Assert.Equal(BattleModes.Eternal, lt.GameController.CurrentBattleMode);

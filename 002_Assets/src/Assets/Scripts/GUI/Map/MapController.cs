@@ -791,6 +791,10 @@ namespace Assets.Scripts.GUI.Map
                 }
             }
 
+            // Survival's difficulty window closed with no fight begun gives the map its stages back.
+            if (window.WindowIdentifier == WindowIdentifiers.EternalStatus && !_isInTransaction)
+                LT.Game.CurrentBattleMode = BattleModes.Offline;
+
             if (window.WindowIdentifier == WindowIdentifiers.InformationScreenInsufficientEnergy)
             {
                 LT.CommonUIController.EnergyPanelController.transform.localPosition = Vector3.zero;
