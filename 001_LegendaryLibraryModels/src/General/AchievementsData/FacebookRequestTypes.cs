@@ -13,11 +13,11 @@ namespace LegendaryLibrary.Models.General.AchievementsData
         RequestEnergy,
         InviteFriend,
         Unknown,
-        SendFriendRewardRequest,
-        AskFor,
         Energy,
         SendEnergy = SendAnEnergy,
         ClaimEnergy = ClaimAnEnergy,
-        InviteFriends = InviteFriend
+        InviteFriends = InviteFriend,
+        SendFriendRewardRequest = RequestEnergy,
+        AskFor = SendEnergy
     }
 }
