@@ -73,7 +73,8 @@ namespace UnityEngine
             return map[original];
         }
 
-        // References into the copied tree point at the copies; lists and arrays of them are copied too.
+        // References into the copied tree point at the copies; lists and arrays of them are copied too, and so is any list
+        // (a serialized list is the copy's own, as an NGUI widget's event delegates are).
         static object Remap(object value, Dictionary<Object, Object> map)
         {
             var reference = value as Object;
@@ -87,8 +88,7 @@ namespace UnityEngine
                 return copy;
             }
             var list = value as IList;
-            if (list != null && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>)
-                && typeof(Object).IsAssignableFrom(value.GetType().GetGenericArguments()[0]))
+            if (list != null && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
             {
                 var copy = (IList)Activator.CreateInstance(value.GetType());
                 foreach (var item in list) copy.Add(Remap(item, map));
