@@ -113,9 +113,14 @@ public static partial class Program
         var friends = gifts.FacebookFriendScrollView.transform;
         friends.parent = box;
         friends.gameObject.SetActive(false);
+        // The ask-for-gift window is the friends' list's own object, which the gifts show in the claim list's place and
+        // hide again (it wakes at its first showing, once the friends are known); its select-all and send buttons.
+        Object.DestroyImmediate(gifts.AskForGiftController.gameObject);
+        var ask = gifts.AskForGiftController = friends.gameObject.AddComponent<Window_MainMenu_FacebookAskForGift>();
+        Fill(ask, 1);
+        On<Button_CommonUI_SelectAllFacebook>(ask.SelectDeselectButton);
+        On<Button_FacebookFriends_Request>(ask.SendButton);
         Button<Button_CommonUI_AskToFriends>(friends);
-        Button<Button_CommonUI_SelectAllFacebook>(friends);
-        Button<Button_FacebookFriends_Request>(friends);
         Button<Button_CommonUI_OtherFriendsOnFacebook>(friends);
         Tappable<Facebook_AskForGift_Close>(friends);
         Button<Button_FacebookGift_CloseSubwindow>(friends);

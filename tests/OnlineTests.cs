@@ -160,7 +160,10 @@ public class OnlineTests
         Assert.Equal(Loc.Settings_Delete_Your_Account_Successful.ToUpper(CommonUIController.UserCultereInfo), LT.InformationScreenController.OneLineText.text);
     }
 
-    /// <summary>The log-in window's Facebook button: refused with nobody on Facebook; a new Facebook user registers by the Facebook form.</summary>
+    /// <summary>
+    /// The log-in window's Facebook button: refused with nobody on Facebook; a new Facebook user registers by the Facebook form,
+    /// and, back by the button on the next start, asks two friends who play for energy from the gifts' friends' window.
+    /// </summary>
     [Fact]
     public void NewFacebookUserRegistersByTheFacebookForm()
     {
@@ -169,6 +172,10 @@ public class OnlineTests
         Assert.Equal(InformationScreenTypes.Error, LT.InformationScreenController.CurrentScreen);
         Assert.Null(LT.UserData);
 
+        foreach (var friend in new[] { "43", "44" })
+            ServerHost.Users.Create("friend" + friend, PlatformTypes.Facebook).Data.PlatformUserID = "1000000000000" + friend;
+        Facebook.Unity.FB.StandInGraph["me/friends"] = "{\"data\":[{\"id\":\"100000000000043\",\"name\":\"Ana\",\"picture\":{\"data\":{\"url\":\"\"}}},"
+            + "{\"id\":\"100000000000044\",\"name\":\"Ben\",\"picture\":{\"data\":{\"url\":\"\"}}}]}";
         Facebook.Unity.FB.StandInLogIn("100000000000042", "facebook-token", "email", "user_friends");
         Jobs.Tap<Button_AuthorizationMenu_ConnectWithFacebook>();
         Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuRegisterationMenu), 300));
@@ -180,6 +187,31 @@ public class OnlineTests
         var user = ServerHost.Users.FindByName("finn_1");
         Assert.Equal((PlatformTypes.Facebook, "facebook-token"), (user.Data.PlatformType, user.SocialAccessToken));
         Assert.Equal(user.Id, LT.UserData.UserId);
+
+        // Played on past the tutorial, back by the Facebook button: the claim list's ask-for-gift opens the friends' window
+        user.Data.CurrentTutorialStep = (byte)TutorialSteps.Ended;
+        Jobs.StartAgain();
+        Jobs.Tap<Button_AuthorizationMenu_ConnectWithFacebook>();
+        Assert.True(EngineHost.RunUntil(() => LT.MainMenuController.gameObject.activeInHierarchy && !LT.LoadingController.IsLoadingPanelOpened, 2000));
+        Jobs.Tap(Jobs.Find<Assets.Scripts.GUI.MainMenu.MainMenu_LeftSlideBox.Button_MainMenu_LeftSlideBoxOpen>(), 100);
+        Jobs.Tap(LT.MainMenuLeftSlideBoxController.LeftSlideWindowTabController.TabObjects[3]);
+        Jobs.Tap(Jobs.Find<ButtonFacebookAskForGift>(), 100);
+        var gifts = LT.CommonUIController.GiftController;
+        var rows = gifts.FacebookFriendScrollView.Items.Values.Where(row => row.gameObject.activeInHierarchy).ToList();
+        Assert.Equal(2, rows.Count);
+        // Ticked one by one, both; select-all then deselects them and selects them again; they are asked for energy
+        for (var ticked = 1; ticked <= 2; ticked++)
+        {
+            Jobs.Tap(rows[ticked - 1].Toggle);
+            Assert.Equal(string.Format(Loc.Left_Slide_Menu_SelectMultipleFriends, ticked), gifts.AskForGiftController.SelectedCountLabel.text);
+        }
+        Assert.True(gifts.IsAllSelected && gifts.AskForGiftController.SendButton.gameObject.activeSelf);
+        Jobs.Tap<Button_CommonUI_SelectAllFacebook>();
+        Assert.False(rows.Any(row => row.Toggle.value) || gifts.RequestFriendIds.Count > 0 || gifts.AskForGiftController.SendButton.gameObject.activeSelf);
+        Jobs.Tap<Button_CommonUI_SelectAllFacebook>();
+        Assert.Equal(new[] { "100000000000043", "100000000000044" }, gifts.RequestFriendIds.OrderBy(id => id));
+        Jobs.Tap<Button_FacebookFriends_Request>(); // the Facebook dialog, which the stand-in answers cancelled
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.InformationScreen));
     }
 
     [Fact]
