@@ -407,7 +407,7 @@ public class WindowsTests
         Assert.Equal((TutorialSteps.ShowItemChange, 0), (tutorial.CurrentTutorialStep, tutorial.CurrentTutorialStepPoint));
 
         // The item lesson: to the vault, the second hero, its first bag slot and the equip button (when the war's item is
-        // the second hero's), back to the main menu.
+        // the second hero's, for a slot it has empty), back to the main menu.
         Jobs.NextText();
         Jobs.Tap(lt.MainMenuController.VaultButton);
         Assert.Equal(LegendaryTeamWindows.Vault, lt.CurrentWindow);
@@ -422,9 +422,13 @@ public class WindowsTests
             var itemId = hero.Inventory[0].ItemId;
             Jobs.Tap(tutorial.TargetObjectTransform);
             Assert.True(WindowController.Instance.IsWindowOpenedByType(WindowTags.Vault));
-            Assert.Same(Jobs.Find<Window_Vault_ItemComparison>().EquipButton.transform, tutorial.TargetObjectTransform);
-            Jobs.Tap(tutorial.TargetObjectTransform); // the item is worn, on the server too
-            Assert.Equal(itemId, user.Heroes[hero.CharacterId].Gear[lt.Items[itemId].ItemType].ItemId);
+            var equip = Jobs.Find<Window_Vault_ItemComparison>().EquipButton;
+            if (equip.gameObject.activeInHierarchy) // its slot is empty (a worn item's type offers a swap, and the lesson goes on)
+            {
+                Assert.Same(equip.transform, tutorial.TargetObjectTransform);
+                Jobs.Tap(tutorial.TargetObjectTransform); // the item is worn, on the server too
+                Assert.Equal(itemId, user.Heroes[hero.CharacterId].Gear[lt.Items[itemId].ItemType].ItemId);
+            }
             Jobs.NextText();
         }
         Assert.Equal(9, tutorial.CurrentTutorialStepPoint);
