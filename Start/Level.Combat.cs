@@ -206,13 +206,15 @@ public static partial class Program
         }
     }
 
-    // A character's prefab: its behaviour on the root with a collider, its skills, its health bar (the sprite and the three bars
+    // A character's prefab: its behaviour on the root with a body's box (its feet at the root, as a Spine skeleton's), its skills, its health bar (the sprite and the three bars
     // it looks up by name) and its Spine skeleton.
     static T Character<T>(string path, int id, SkeletonDataAsset skeleton, params (Type skill, int skillId)[] skills) where T : CharacterBehaviour
     {
         var prefab = new GameObject(path.Substring(path.IndexOf('/') + 1));
         prefab.SetActive(false);
-        prefab.AddComponent<BoxCollider>();
+        var body = prefab.AddComponent<BoxCollider>();
+        body.size = new Vector3(80, 120, 1);
+        body.center = new Vector3(0, 50, 0);
         if (path.StartsWith("Enemies/")) prefab.layer = 10; // OtherTeam
         var character = prefab.AddComponent<T>();
         character.CharacterId = id;
