@@ -245,6 +245,7 @@ public static partial class Program
         lt.MainMenuController.CharacterPlaces = Enumerable.Range(0, 4).Select(i =>
         {
             var place = Part<LevelInfoAnimation>(lt.MainMenuController.transform);
+            place.transform.localPosition = new Vector3(-300 + 200 * i, -150); // side by side across the menu: a tap reaches the hero under it
             Fill(place, 1);
             return place.transform;
         }).ToArray();
