@@ -45,6 +45,12 @@ public class OnlineTests
         Assert.Equal(("25", "crystalSilver", true, false), (rank.RankLabel.text, rank.RankSprite.spriteName, rank.gameObject.activeInHierarchy, rank.GetComponent<Collider>().enabled));
         Assert.Equal(user.Id, LT.UserData.UserId);
         Assert.Equal(LegendaryTeamWindows.MainMenu, LT.CurrentWindow);
+        // Each party hero (the shipped party: the gladiator, the paladin) tapped a few pixels off its body's centre (50 above its feet) plays its main-menu animation.
+        foreach (var hero in LT.HeroesOnParty.Select(hero => LT.Characters[(int)hero.CharacterId]))
+        {
+            Jobs.Touch(Camera.main.WorldToScreenPoint(hero.transform.TransformPoint(new Vector3(0, 50))) + new Vector3(6, -8));
+            Assert.Equal(hero is GladiatorBehaviour ? "Yell" : "ShieldBreak", hero.SpineAnimation.state.GetCurrent(1)?.Animation.Name);
+        }
 
         // Started again as a new process on the same data folder (its server holding only the accounts it kept): the
         // device logs in with its saved log-in (saved once the main menu has shown for 2 s).
