@@ -234,7 +234,7 @@ public static partial class Program
     {
         var arena = lt.ArenaSelectionController;
         lt.CommonUIController.RankItem.gameObject.AddComponent<BoxCollider>(); // the rank shown, its tap switched as it shows
-        lt.CommonUIController.RankItem.gameObject.SetActive(false); // shut until the main menu shows it with the user's rank
+        lt.CommonUIController.RankItem.transform.parent = lt.MainMenuController.ProfileInformationsWindow.transform; // shown and hidden with the profile button, reading the user's rank as it shows
         arena.ClaimButton.gameObject.AddComponent<UISprite>();
         arena.ClaimButton.gameObject.AddComponent<BoxCollider>();
         arena.ClaimRewardButtonLabel.transform.parent = arena.ClaimButton.transform;

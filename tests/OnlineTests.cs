@@ -57,6 +57,17 @@ public class OnlineTests
         Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning));
         Assert.Equal((user.Id, "aria", 123), (LT.UserData.UserId, LT.UserData.Name, LT.UserData.Gold));
         Assert.Equal(user.Heroes.Values.Where(hero => hero.IsOnParty).Select(hero => hero.CharacterId), LT.HeroesOnParty.Select(hero => hero.CharacterId).OrderBy(id => id));
+
+        // Logged out: the log-in window shows no rank; the next user's log-in shows that user's own.
+        OpenSettings();
+        Jobs.Tap(LT.MainMenuController.SettingsWindow.ButtonLogOut);
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning), 200));
+        Assert.False(LT.CommonUIController.RankItem.gameObject.activeInHierarchy);
+        var ivo = ServerHost.Users.Create("ivo", PlatformTypes.StandAlone);
+        (ivo.Password, ivo.Data.CurrentTutorialStep, ivo.Heroes, ivo.Data.PvpData.League, ivo.Data.PvpData.Rank) = ("secret1", (byte)TutorialSteps.Ended, ServerHost.Users.StartingParty(), Leagues.Gold, 7);
+        Jobs.LogInByTheForm("ivo");
+        rank = LT.CommonUIController.RankItem;
+        Assert.Equal(("7", "crystalGold", true), (rank.RankLabel.text, rank.RankSprite.spriteName, rank.gameObject.activeInHierarchy));
     }
 
     [Fact]
