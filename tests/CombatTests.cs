@@ -341,30 +341,41 @@ public class CombatTests
         EngineHost.Step();
     }
 
-    // With the avatar panel and the heal pad on, the panel shows a hero an avatar, and the priest's drag opens its heal pad, a
-    // portrait a hero, and let go on the gladiator's heals it. A touch on the gladiator picks it, the first skill key casts its
-    // skill on the enemy it fights: one hit of its damage roll raised by the skill's level modifier; then the skill waits out its
-    // cooldown, and its key does nothing meanwhile.
+    // With the avatar panel, the heal pad and tap-to-attack on, the panel shows a hero an avatar; a touch a few pixels off the
+    // gladiator's body (its box's centre, 50 of its units above its feet) picks it, and a tap off an enemy's makes that enemy its
+    // target. The priest's drag opens its heal pad, a portrait a hero, and let go on the gladiator's heals it; a touch off the
+    // walking gladiator's body picks it again. Fighting, the first skill key casts its skill on the enemy it fights: one hit of
+    // its damage roll raised by the skill's level modifier; then the skill waits out its cooldown, and its key does nothing
+    // meanwhile.
     [Fact]
     public void SkillHitsTheTargetAndHoldsItsCooldown()
     {
-        LogIn(u => { u.Heroes[4].IsOnParty = u.Data.GameOptions[UserGameOptions.AvatarPanel] = u.Data.GameOptions[UserGameOptions.HealPad] = true; });
+        LogIn(u => { u.Heroes[4].IsOnParty = u.Data.GameOptions[UserGameOptions.AvatarPanel] = u.Data.GameOptions[UserGameOptions.HealPad] = u.Data.GameOptions[UserGameOptions.TapToAttack] = true; });
         var game = StageFromTheMap(1);
         var lt = LegendaryTeam.Instance;
         var gladiator = lt.Characters[1];
         Assert.Equal(3, game.GameAvatarPanelController.AvatarButtons.Count(avatar => avatar.gameObject.activeInHierarchy));
+        // The enemies come onto the field; the topmost is tapped (of the boxes touched the game takes the one whose feet are
+        // nearest, and the enemies may crowd).
+        Func<CharacterBehaviour, Vector2> offBody = character => Camera.main.WorldToScreenPoint(character.CharacterTransform.TransformPoint(new Vector3(0, 50, 0))) + new Vector3(4, 6);
+        Assert.True(EngineHost.RunUntil(() => game.OtherTeam.Count == 3 && game.OtherTeam.All(enemy => enemy.CharacterTransform.localPosition.x < 500), 600));
+        Jobs.Touch(offBody(gladiator));
+        var tapped = game.OtherTeam.OrderBy(enemy => enemy.CharacterTransform.localPosition.y).Last();
+        Jobs.Touch(offBody(tapped));
+        Assert.Same(tapped, gladiator.CurrentTargetBehaviour);
         var pad = game.HealAvatarPanel;
         var opened = 0;
         PriestHealAvatarPanel.AvatarPanelOpened += () => opened++;
         TutorialWalk.Drag(lt.Characters[4].CharacterTransform, pad.HealAvatarItems[game.MyTeam.IndexOf(gladiator)].transform);
         Assert.Equal((1, 3, false), (opened, pad.HealAvatarItems.Count(item => item.gameObject.activeSelf), pad.IsOpened));
         Assert.Same(gladiator, lt.Characters[4].CurrentTargetBehaviour);
+        Assert.Equal((lt.Characters[4], CharacterStatus.Chasing), (game.SelectedCharacter, gladiator.CurrentStatus));
+        Jobs.Touch(offBody(gladiator)); // walking to its enemy
+        Assert.Same(gladiator, game.SelectedCharacter);
         Assert.True(EngineHost.RunUntil(() => gladiator.CurrentStatus == CharacterStatus.Attacking, 2000));
         var target = gladiator.CurrentTargetBehaviour;
         var hits = new System.Collections.Generic.List<float>();
         game.BeingAttacked += (character, attacker, damage) => { if (attacker == gladiator && character == target) hits.Add(damage); };
-        Jobs.Touch(Camera.main.WorldToScreenPoint(gladiator.CharacterTransform.position));
-        Assert.Same(gladiator, game.SelectedCharacter);
         Press(KeyCode.Q);
         var skill = gladiator.Skills[1];
         Assert.True(EngineHost.RunUntil(() => hits.Count > 0, 200));
