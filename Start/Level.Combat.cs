@@ -206,8 +206,8 @@ public static partial class Program
         }
     }
 
-    // A character's prefab: its behaviour on the root with a body's box (its feet at the root, as a Spine skeleton's), its skills, its health bar (the sprite and the three bars
-    // it looks up by name) and its Spine skeleton.
+    // A character's prefab: its behaviour on the root with a body's box (its feet at the root, as a Spine skeleton's), its
+    // skills, its health bar (the sprite and the three bars it looks up by name) and its Spine skeleton.
     static T Character<T>(string path, int id, SkeletonDataAsset skeleton, params (Type skill, int skillId)[] skills) where T : CharacterBehaviour
     {
         var prefab = new GameObject(path.Substring(path.IndexOf('/') + 1));
