@@ -92,7 +92,7 @@ namespace LegendaryLibrary.Models.Documents.User
         public Hero(Character character, string name)
         {
             CharacterId = character.CharacterId;
-            CustomName = character.Name;
+            CustomName = name;
             Level = 1;
             Experience = 0;
             IsOnParty = false;
