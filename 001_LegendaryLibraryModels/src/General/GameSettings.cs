@@ -63,8 +63,8 @@ namespace LegendaryLibrary.Models.General
 
         public void Deserialize(ByteStream bs)
         {
-            // Any read failure is swallowed: properties read before the fault keep their values,
-            // later ones stay null, and the caller gets no signal.
+            // Any read failure is passed on to the caller, so a half-read settings block is
+            // never returned as if it were complete.
             try
             {
                 AdSales = PanAdvertisement.DeserializeDictionary(bs);
@@ -95,6 +95,7 @@ namespace LegendaryLibrary.Models.General
             }
             catch (Exception)
             {
+                throw;
             }
         }
     }
