@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using LegendaryLibrary;
 using LegendaryLibrary.Models.Documents.Guild;
 using LegendaryLibrary.Models.Documents.User;
@@ -52,25 +53,24 @@ namespace LegendaryServer
                 c.Refuse(ErrorCode.InvalidUserID);
                 return;
             }
-            var mail = new Mail(new ByteStream(new byte[0]))
-            {
-                MailID = Guid.NewGuid().ToString("N"),
-                Subject = content.Subject,
-                Body = content.Body,
-                Type = MailType.User,
-                Sender = MailUserOf(c.User),
-                Recipient = MailUserOf(recipient),
-                SentAt = DateTime.UtcNow
-            };
+            // The documents are built only from streams; a new one starts blank, its lists empty.
+            var mail = (Mail)RuntimeHelpers.GetUninitializedObject(typeof(Mail));
+            mail.Attachments = new List<MailAttachment>();
+            mail.MailID = Guid.NewGuid().ToString("N");
+            mail.Subject = content.Subject;
+            mail.Body = content.Body;
+            mail.Type = MailType.User;
+            mail.Sender = MailUserOf(c.User);
+            mail.Recipient = MailUserOf(recipient);
+            mail.SentAt = DateTime.UtcNow;
             recipient.Mails.Add(mail);
-            var summary = new MailSummary(new ByteStream(new byte[0]))
-            {
-                MailID = mail.MailID,
-                Subject = mail.Subject,
-                Type = mail.Type,
-                Sender = mail.Sender,
-                SentAt = mail.SentAt
-            };
+            var summary = (MailSummary)RuntimeHelpers.GetUninitializedObject(typeof(MailSummary));
+            summary.BoundAttachmentTypes = new List<MailAttachmentType>();
+            summary.MailID = mail.MailID;
+            summary.Subject = mail.Subject;
+            summary.Type = mail.Type;
+            summary.Sender = mail.Sender;
+            summary.SentAt = mail.SentAt;
             var package = new InGameNotificationPackage { Type = InGameNotificationTypes.Mail, Text = mail.Subject, Data = summary };
             c.Later.Add(() => SendEvent(recipient.GamePeer, EventCode.PUSH_CODE_ID, new Dictionary<byte, object>
             {

@@ -55,8 +55,7 @@ namespace LegendaryLibrary.Models.General.MailboxData
         {
             try
             {
-                // The list is created before any field is read, so even a failed read leaves
-                // Attachments non-null.
+                // The list is created before any field is read.
                 Attachments = new System.Collections.Generic.List<MailAttachment>();
 
                 MailID = bs.GetString();
@@ -77,6 +76,7 @@ namespace LegendaryLibrary.Models.General.MailboxData
             }
             catch
             {
+                throw;
                 
             }
 
@@ -127,6 +127,7 @@ namespace LegendaryLibrary.Models.General.MailboxData
             }
             catch
             {
+                throw;
                 
             }
         }
