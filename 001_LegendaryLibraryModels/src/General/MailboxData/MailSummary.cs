@@ -52,7 +52,7 @@ namespace LegendaryLibrary.Models.General.MailboxData
         {
             try
             {
-                // Set first so the list is non-null even if the read stops partway.
+                // Set before any field is read.
                 BoundAttachmentTypes = new System.Collections.Generic.List<MailAttachmentType>();
 
                 MailID = bs.GetString();
@@ -70,6 +70,7 @@ namespace LegendaryLibrary.Models.General.MailboxData
             }
             catch
             {
+                throw;
                 
             }
 
