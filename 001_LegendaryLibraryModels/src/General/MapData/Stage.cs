@@ -59,8 +59,7 @@ namespace LegendaryLibrary.Models.General.MapData
 
         public void Deserialize(ByteStream bs)
         {
-            // A failed read is swallowed; lists read before the fault keep their entries and later
-            // fields keep defaults.
+            // A failed read is passed on to the caller, so no half-filled stage is returned.
             try
             {
                 MapId = bs.GetInt32();
@@ -91,6 +90,7 @@ namespace LegendaryLibrary.Models.General.MapData
             }
             catch
             {
+                throw;
             }
         }
 
