@@ -245,7 +245,7 @@ public class AchievementController : MonoBehaviour
         AchievementsOnProgress.Clear();
         CompletedAchievements.Clear();
 
-        // Sort achievements with using UserData.AchievementProgress -> missing --> AchievementsToDo; present --> AchievementsOnProgress; -1 or -2 --> CompletedAchievements.
+        // Sort achievements with using UserData.AchievementProgress -> missing and still locked --> AchievementsToDo; present or unlocked --> AchievementsOnProgress; -1 or -2 --> CompletedAchievements.
         if (LT.UserData.AchievementProgress.Count == 0)
         {
             foreach (KeyValuePair<string, BaseAchievement> achievements in LT.Achievements)
@@ -275,7 +275,11 @@ public class AchievementController : MonoBehaviour
                         continue;
                     }
                 }
-                if (!LT.UserData.AchievementProgress.ContainsKey(achievements.Value.AchievementID))
+                if (!LT.UserData.AchievementProgress.ContainsKey(achievements.Value.AchievementID) &&
+                    !string.IsNullOrEmpty(achievements.Value.RequiredAchievementID) &&
+                    (!LT.UserData.AchievementProgress.ContainsKey(achievements.Value.RequiredAchievementID) ||
+                     (LT.UserData.AchievementProgress[achievements.Value.RequiredAchievementID] != -1 &&
+                      LT.UserData.AchievementProgress[achievements.Value.RequiredAchievementID] != -2)))
                 {
                     AchievementsToDo.Add(achievements.Key, achievements.Value);
                 }
@@ -440,8 +444,10 @@ public class AchievementController : MonoBehaviour
                 if (ra.CharacterType == CharacterTypes.AllCharacters && ra.Amount <= LT.Heroes.Count || LT.Heroes.ContainsKey((int)ra.CharacterType))
                 {
                     // A Level of 0 or less means any level counts. For the AllCharacters branch,
-                    // LT.Heroes is indexed with the AllCharacters value, so that key must exist.
-                    if (ra.Level <= 0 || ra.Level == LT.Heroes[(int)ra.CharacterType].Level)
+                    // any owned hero at that level counts.
+                    if (ra.Level <= 0 || (ra.CharacterType == CharacterTypes.AllCharacters
+                        ? LT.Heroes.Values.Any(h => h.Level == ra.Level)
+                        : ra.Level == LT.Heroes[(int)ra.CharacterType].Level))
                     {
                         AchievementProgressOperations(ra, 1);
                     }
