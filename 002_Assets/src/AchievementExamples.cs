@@ -409,7 +409,7 @@ public class AchievementExamples : MonoBehaviour
                 27,
                 new AchievementsData.AchievementFacebookAction
                 {
-                    CharacterType = CharacterData.CharacterTypes.Barbarian,
+                    CharacterType = CharacterData.CharacterTypes.Dwarf,
                     CharacterLevel = 5,
                     OpenGraphObjectInfo = new AchievementsData.OpenGraphObjectInfo
                     {
@@ -422,7 +422,7 @@ public class AchievementExamples : MonoBehaviour
                 28,
                 new AchievementsData.AchievementFacebookAction
                 {
-                    CharacterType = CharacterData.CharacterTypes.Barbarian,
+                    CharacterType = CharacterData.CharacterTypes.Dwarf,
                     CharacterLevel = 15,
                     OpenGraphObjectInfo = new AchievementsData.OpenGraphObjectInfo
                     {
@@ -435,7 +435,7 @@ public class AchievementExamples : MonoBehaviour
                 29,
                 new AchievementsData.AchievementFacebookAction
                 {
-                    CharacterType = CharacterData.CharacterTypes.Barbarian,
+                    CharacterType = CharacterData.CharacterTypes.Dwarf,
                     CharacterLevel = 20,
                     OpenGraphObjectInfo = new AchievementsData.OpenGraphObjectInfo
                     {
