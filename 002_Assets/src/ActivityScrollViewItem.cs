@@ -87,6 +87,7 @@ public class ActivityScrollViewItem : Assets.Dranolio.PanScrollView.PanScrollVie
 
                 UserIDToOpenProfile = duelActivity.UserID;
                 PlatformUserIDToOpenProfile = duelActivity.PlatformUserID;
+                UserGuildLabel.text = string.Empty;
 
                 LT.CommonUIController.AvatarController.PlaceAvatar(duelActivity.PlatformUserID, FBUserPicture, duelActivity.HighestLevelHero, CharacterPicture, false);
                 ArrangeVisualsVisibility(true, true);
@@ -133,11 +134,12 @@ public class ActivityScrollViewItem : Assets.Dranolio.PanScrollView.PanScrollVie
                         UserIDToOpenProfile = guildMemberActivity.ProfileSummary.UserID;
                         PlatformUserIDToOpenProfile = guildMemberActivity.ProfileSummary.PlatformUserID;
                         break;
-                    // No profile ids are assigned here, so a tap opens whatever
-                    // UserIDToOpenProfile held from the previous populate of this row.
+                    // A tap opens the profile of the player who declined.
                     case GuildMemberActivityTypes.InvitationDeclineByPlayer:
                         ArrangeVisualsVisibility(true, false);
                         ActivityLabel.text = string.Format(Loc.Guild_Activity_InvitationDeclinedByPlayer, guildMemberActivity.ProfileSummary.UserName);
+                        UserIDToOpenProfile = guildMemberActivity.ProfileSummary.UserID;
+                        PlatformUserIDToOpenProfile = guildMemberActivity.ProfileSummary.PlatformUserID;
                         break;
                     case GuildMemberActivityTypes.RequestInviteDeclinedByGuild:
                         // Same event, but the wording differs when the declined request was the
@@ -166,7 +168,8 @@ public class ActivityScrollViewItem : Assets.Dranolio.PanScrollView.PanScrollVie
 
                         // Rank changes are rendered only for the current user's own entries; for
                         // other players the row keeps the name, rank and avatar set above and
-                        // ActivityLabel is left as it was.
+                        // ActivityLabel is cleared.
+                        ActivityLabel.text = string.Empty;
                         if (guildMemberActivity.ProfileSummary.UserID == LT.UserData.UserId)
                         {
                             // if current user's guild profile is not available, then need to request
@@ -248,7 +251,8 @@ public class ActivityScrollViewItem : Assets.Dranolio.PanScrollView.PanScrollVie
             var profile = new GuildProfile(stream);
 
             _currentRankChangeGuildProfile = profile;
-            ArrangeRankChangeItems(profile, _currentRankChangeGuildMemberActivity);
+            if (ReferenceEquals(ActivityFeedItem, _currentRankChangeGuildMemberActivity) && profile.GuildID == _currentRankChangeGuildMemberActivity.GuildID)
+                ArrangeRankChangeItems(profile, _currentRankChangeGuildMemberActivity);
         }
     }
 
@@ -258,7 +262,7 @@ public class ActivityScrollViewItem : Assets.Dranolio.PanScrollView.PanScrollVie
         string guildAdminName = string.Empty;
         string guildMemberName = string.Empty;
         GuildMemberSummary summaryToUse = null;
-        // The loop keeps the last Admin or Member found, not the first; Recruits and other ranks
+        // The loop keeps the last Admin found, else the first Member; Recruits and other ranks
         // are skipped, so a guild holding only those leaves summaryToUse null.
         foreach (var member in guildProfile.Members)
         {
@@ -267,16 +271,16 @@ public class ActivityScrollViewItem : Assets.Dranolio.PanScrollView.PanScrollVie
                 guildAdminName = member.ProfileSummary.UserName;
                 summaryToUse = member;
             }
-            else if (member.ProfileSummary.GuildInfo.GuildRank == GuildRanks.Member)
+            else if (member.ProfileSummary.GuildInfo.GuildRank == GuildRanks.Member && summaryToUse == null)
             {
-                guildAdminName = member.ProfileSummary.UserName;
+                guildMemberName = member.ProfileSummary.UserName;
                 summaryToUse = member;
             }
         }
 
-        // guildAdminName is set together with summaryToUse, so this branch is reached only when no
-        // Admin or Member exists and summaryToUse is null.
-        if (guildAdminName == string.Empty)
+        // summaryToUse is the Admin when one exists, else a Member, and is null only when neither
+        // exists.
+        if (guildAdminName == string.Empty && summaryToUse != null)
         {
             UserNameLabel.text = guildMemberName;
             UserRankLabel.text = summaryToUse.ProfileSummary.Rank.ToString();
@@ -285,7 +289,7 @@ public class ActivityScrollViewItem : Assets.Dranolio.PanScrollView.PanScrollVie
 
             LT.CommonUIController.AvatarController.PlaceAvatar(summaryToUse.ProfileSummary.PlatformUserID, FBUserPicture, summaryToUse.ProfileSummary.HighestLevelHero, CharacterPicture, false);
         }
-        else if (guildMemberName == string.Empty)
+        else if (guildAdminName != string.Empty)
         {
             UserNameLabel.text = guildAdminName;
             UserRankLabel.text = summaryToUse.ProfileSummary.Rank.ToString();
@@ -295,10 +299,10 @@ public class ActivityScrollViewItem : Assets.Dranolio.PanScrollView.PanScrollVie
             LT.CommonUIController.AvatarController.PlaceAvatar(summaryToUse.ProfileSummary.PlatformUserID, FBUserPicture, summaryToUse.ProfileSummary.HighestLevelHero, CharacterPicture, false);
         }
 
-        // Requires summaryToUse to be set, meaning the guild must contain at least one Admin or
+        // Falls back to the activity's own player when the guild has no Admin or
         // Member.
-        UserIDToOpenProfile = summaryToUse.ProfileSummary.UserID;
-        PlatformUserIDToOpenProfile = summaryToUse.ProfileSummary.PlatformUserID;
+        UserIDToOpenProfile = summaryToUse != null ? summaryToUse.ProfileSummary.UserID : guildMemberActivity.ProfileSummary.UserID;
+        PlatformUserIDToOpenProfile = summaryToUse != null ? summaryToUse.ProfileSummary.PlatformUserID : guildMemberActivity.ProfileSummary.PlatformUserID;
 
         // The message follows the rank recorded in the activity itself, not the rank found in the
         // guild profile; a rank outside these three leaves the previous ActivityLabel text.
