@@ -196,6 +196,7 @@ public class ActivityTabController : MonoBehaviour
             case ActivityTabButtonTypes.GuildInvitationAccept:
                 _currentGuildMemberActivityFeedItem = ((LegendaryLibrary.Models.General.Activity.GuildMemberActivity)activityItem.ActivityFeedItem);
                 _currentActivityScrollViewItem = activityItem;
+                _isAcceptedToJoinGuild = false;
 
                 // Joining needs both answers: the confirmation choice is stored first, and the
                 // request only starts when the window closes.
