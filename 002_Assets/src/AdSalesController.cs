@@ -131,7 +131,12 @@ public class AdSalesController : MonoBehaviour {
         PanCustomer.LastAdvertisementShownOn = new Dictionary<AdTypes, DateTime>();
         foreach (AdTypes adType in Enum.GetValues(typeof(AdTypes)).Cast<AdTypes>()) {
             if (PlayerPrefs.HasKey(string.Format("{0}_{1}", adType, LT.UserData.UserId))) {
-                PanCustomer.LastAdvertisementShownOn.Add(adType, DateTime.Parse(PlayerPrefs.GetString(string.Format("{0}_{1}", adType, LT.UserData.UserId))));
+                var stored = PlayerPrefs.GetString(string.Format("{0}_{1}", adType, LT.UserData.UserId));
+                DateTime shownOn;
+                // A time stored under another device locale may not parse; it is then skipped.
+                if (DateTime.TryParse(stored, out shownOn)) {
+                    PanCustomer.LastAdvertisementShownOn.Add(adType, shownOn);
+                }
             }
         }
         PanCustomer.LevelPlayedInCurrentSession = 0;
