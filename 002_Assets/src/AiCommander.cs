@@ -549,12 +549,12 @@ public class AiCommander : MonoBehaviour
     {
         var randomUserHero = _rnd.Next(0, _userHeroesOnParty.Count);
         var targetBehaviour = _userHeroesOnParty[randomUserHero];
-        // When the random pick is already someone's target the recursive call's result is
-        // discarded and null is returned, so callers can receive null.
+        // When the random pick is already someone's target, a random untargeted hero is chosen
+        // instead; if every hero is targeted, the original pick is kept.
         if (_aiHeroesOnParty.Find(h => h.CurrentTargetBehaviour == targetBehaviour) != null)
         {
-            AssignRandomOneByOneCharacters();
-            return null;
+            var freeHeroes = _userHeroesOnParty.FindAll(u => _aiHeroesOnParty.Find(h => h.CurrentTargetBehaviour == u) == null);
+            return freeHeroes.Count > 0 ? freeHeroes[_rnd.Next(0, freeHeroes.Count)] : targetBehaviour;
         }
         
         return targetBehaviour;
