@@ -465,7 +465,7 @@ public class AnalyticsController : MonoBehaviour
         {
             analyticsLabel = "Succeeded";
         }
-        else if (_lt.UserData.Crystal > _lt.CrystalsToBeSold)
+        else if (_lt.UserData.Crystal < _lt.CrystalsToBeSold)
         {
             analyticsLabel = "NotEnoughCrystals";
         }
@@ -486,7 +486,7 @@ public class AnalyticsController : MonoBehaviour
         {
             analyticsLabel = "Succeeded";
         }
-        else if (_lt.UserData.Crystal > _lt.CrystalsToBeSold)
+        else if (_lt.UserData.Crystal < _lt.CrystalsToBeSold)
         {
             analyticsLabel = "NotEnoughCrystals";
         }
