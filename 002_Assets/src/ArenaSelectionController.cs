@@ -245,7 +245,7 @@ public class ArenaSelectionController : MonoBehaviour
 
         if (_clamableRewardLeague == Leagues.Bronze)
         {
-            if (PvpData.WinCount < 25)
+            if (PvpData.WinCount < 25 || PvpData.PvPLeagueRewards[_clamableRewardLeague].IsClaimed)
             {
                 ArrowSprite.gameObject.SetActive(true);
                 ClaimButton.GetComponent<UISprite>().color = new Color32(128, 128, 128, 255);
