@@ -9,6 +9,7 @@ using LegendaryLibrary.Models.General.SkillData;
 public class AssassinArmorBreak : LegendarySkill
 {
     private Transform _skill;
+    private bool _armorDecreased;
 
     /// <summary>
     /// Start recognizing skill type and create skill object.
@@ -82,6 +83,7 @@ public class AssassinArmorBreak : LegendarySkill
             // The reduction equals current armor times EffectModifier1; SkillClear adds the same
             // Effect back, so Effect must stay unchanged until then.
             Target.DecreaseArmor(Effect);
+            _armorDecreased = true;
         }
         
         // Waits out the rest of the DaggerDance animation, already partly covered by waitingTime,
@@ -139,9 +141,12 @@ public class AssassinArmorBreak : LegendarySkill
         Character.SpineAnimation.skeleton.A = 1;
         Target.SpineAnimation.color = new Color(1f, 1f, 1f);
 
-        // Runs in every mode, while the decrease happens only online, so offline the last stored
-        // Effect is added back.
-        Target.IncreaseArmor(Effect);
+        // The Effect is added back only when the decrease was actually applied.
+        if (_armorDecreased)
+        {
+            _armorDecreased = false;
+            Target.IncreaseArmor(Effect);
+        }
 
 
         if (_skill != null)
