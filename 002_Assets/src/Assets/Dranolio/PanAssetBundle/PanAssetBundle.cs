@@ -270,13 +270,22 @@ namespace Assets.Dranolio.PanAssetBundle
                 downloadRequestList.Add(new PanDownloadRequest(new System.Uri(GetAssetBundleURL(abDefinition)), abDefinition.Version, abDefinition.FileSize, true));
             }
 
+            DownloadManager.AllDownloadsAreCompleted += DownloadManager_AllSilentDownloadsCompleted;
             DownloadManager.DownloadFiles(downloadRequestList);
-            DownloadManager.DownloadCompleted += DownloadManager_SilentDownloadCompleted;
         }
 
         void DownloadManager_SilentDownloadCompleted(PanDownloadRequest arg1, PanDownloadedFile arg2)
         {
             DownloadManager.DownloadCompleted -= DownloadManager_SilentDownloadCompleted;
+            if (SilentDownloadCompleted != null)
+            {
+                SilentDownloadCompleted();
+            }
+        }
+
+        private void DownloadManager_AllSilentDownloadsCompleted(Dictionary<PanDownloadRequest, PanDownloadedFile> downloadedFiles)
+        {
+            DownloadManager.AllDownloadsAreCompleted -= DownloadManager_AllSilentDownloadsCompleted;
             if (SilentDownloadCompleted != null)
             {
                 SilentDownloadCompleted();
@@ -350,8 +359,17 @@ namespace Assets.Dranolio.PanAssetBundle
         /// <param name="downloadedFile">The downloaded file.</param>
         private PanABDefinition RegisterABDownload(PanDownloadRequest downloadRequest, PanDownloadedFile downloadedFile)
         {
-            var fileName = Path.GetFileName(downloadRequest.Uri.LocalPath);
-            fileName = fileName.Substring(0, fileName.LastIndexOf('.'));
+            var abNameParam = downloadRequest.Uri.Query.TrimStart('?').Split('&').FirstOrDefault(p => p.StartsWith("abName="));
+            string fileName;
+            if (abNameParam != null)
+            {
+                fileName = Path.GetFileName(System.Uri.UnescapeDataString(abNameParam.Substring("abName=".Length)));
+            }
+            else
+            {
+                fileName = Path.GetFileName(downloadRequest.Uri.LocalPath);
+                fileName = fileName.Substring(0, fileName.LastIndexOf('.'));
+            }
 
             var abDefinition = new PanABDefinition();
             foreach (var ab in _targetABPackage.ABDefinitions)
@@ -654,7 +672,6 @@ namespace Assets.Dranolio.PanAssetBundle
             foreach (PanAssetDefinition assetDefinition in abDefinition.AssetDefinitions)
             {
                 UnloadAssetDefinition(assetDefinition);
-                break;
             }
         }
 
@@ -670,7 +687,10 @@ namespace Assets.Dranolio.PanAssetBundle
                     assetDefinition.TargetMaterialForNGUIAtlas.SetTexture("_MainTex", new Texture());
                     break;
                 case PanAssetTypes.Texture:
-                    Resources.UnloadAsset(DownloadedTextures[assetDefinition.AssetName]);
+                    if (DownloadedTextures.ContainsKey(assetDefinition.AssetName))
+                    {
+                        Resources.UnloadAsset(DownloadedTextures[assetDefinition.AssetName]);
+                    }
                     DownloadedTextures.Remove(assetDefinition.AssetName);
                     break;
                 case PanAssetTypes.Audio:
