@@ -95,6 +95,15 @@ namespace Assets.Dranolio.PanDownloadManager
                 Debug.LogError(total);
                 total += pdr.FileSize;
             }
+            // Finished files leave the queue, so they are counted here to match the downloaded size.
+            if (_downloadedFiles != null)
+            {
+                foreach (var kvp in _downloadedFiles)
+                {
+                    if (kvp.Key.FileSize == -1) return -1;
+                    total += kvp.Key.FileSize;
+                }
+            }
 
             return total;
         }
@@ -274,7 +283,7 @@ namespace Assets.Dranolio.PanDownloadManager
                     CurrentDownloadRequest = _downloadQueue.Peek();
                     CurrentProgress = 0;
                     _tryCount = 0;
-                    _lastProgress = 0;
+                    _lastProgress = -1;
                     _isTimeOut = false;
                     _downloadStartedOn = DateTime.Now;
                 }
@@ -293,11 +302,11 @@ namespace Assets.Dranolio.PanDownloadManager
                         CurrentProgress = www.progress;
 
                         // Every 7 seconds progress is compared to the last sample; under 0.02 of
-                        // gain counts as a stall. A first sample below 0.001 only records a
+                        // gain counts as a stall. The first sample only records a
                         // baseline.
                         if (timePassed.TotalSeconds > 7)
                         {
-                            if (_lastProgress < 0.001)
+                            if (_lastProgress < 0)
                             {
                                 _lastProgress = CurrentProgress;
                             }
@@ -312,6 +321,7 @@ namespace Assets.Dranolio.PanDownloadManager
                                 else
                                 {
                                     Log.Write("Check for timeout ->  + Current: " + CurrentProgress + " --- Last: " + _lastProgress + " --- Diff: " + (CurrentProgress - _lastProgress), string.Empty);
+                                    _lastProgress = CurrentProgress;
                                 }
                             }
                             _downloadStartedOn = DateTime.Now;
