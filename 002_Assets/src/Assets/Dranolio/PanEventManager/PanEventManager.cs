@@ -16,6 +16,11 @@ namespace Assets.Dranolio.PanEventManager
         /// </summary>
         public static Dictionary<object, Dictionary<EventInfo, List<Delegate>>> AlreadyInvokedDelegateDictionary = new Dictionary<object, Dictionary<EventInfo, List<Delegate>>>();
 
+        /// <summary>
+        /// The object whose event each delegate was added to, so it is removed from the same one.
+        /// </summary>
+        private static readonly Dictionary<Delegate, object> DelegateTargets = new Dictionary<Delegate, object>();
+
         public static void RegisterEvent(object delegateTarget, object methodTarget, string delegateName, string methodName, BindingFlags methodBindingFlags)
         {
             var eventInfo = delegateTarget.GetType().GetEvent(delegateName);
@@ -49,9 +54,10 @@ namespace Assets.Dranolio.PanEventManager
                 }
             }
 
-            // The handler is added on methodTarget, not on delegateTarget where the event was
-            // looked up, so both must be the same object or share that event.
-            eventInfo.AddEventHandler(methodTarget, handler);
+            // The handler is added on delegateTarget, where the event was
+            // looked up.
+            eventInfo.AddEventHandler(delegateTarget, handler);
+            DelegateTargets[handler] = delegateTarget;
         }
 
         /// <summary>
@@ -84,7 +90,8 @@ namespace Assets.Dranolio.PanEventManager
             if (newEventInfo == null || newDelegate == null)
                 return;
 
-            newEventInfo.RemoveEventHandler(methodTarget, newDelegate);
+            newEventInfo.RemoveEventHandler(DelegateTargets[newDelegate], newDelegate);
+            DelegateTargets.Remove(newDelegate);
             newDelegateDic[newEventInfo].Remove(newDelegate);
         }
 
@@ -106,7 +113,8 @@ namespace Assets.Dranolio.PanEventManager
                 var newEventInfo = listEntry.Key;
                 foreach (var newDelegate in listEntry.Value)
                 {
-                    newEventInfo.RemoveEventHandler(methodTarget, newDelegate);
+                    newEventInfo.RemoveEventHandler(DelegateTargets[newDelegate], newDelegate);
+                    DelegateTargets.Remove(newDelegate);
                 }
             }
 
