@@ -19,8 +19,10 @@ namespace Assets.Dranolio.PanOGS.Models
         {
             get
             {
-                // Percent complete, so 3 of 10 steps gives 30. With zero steps, float division
-                // gives infinity, or NaN when nothing is completed.
+                // Percent complete, so 3 of 10 steps gives 30. With zero steps, the result
+                // is 0.
+                if (AchievementModelAndroid.numberOfSteps == 0)
+                    return 0f;
                 return (float)AchievementModelAndroid.completedSteps / AchievementModelAndroid.numberOfSteps * 100;
             }
         }
