@@ -873,8 +873,11 @@ namespace Assets.Scripts.AI
 			//Check if other ally characters target same character
 			if (_aiBehaviours.Find(h => h.CurrentTargetBehaviour == targetBehaviour) != null)
 			{
-				AssignRandomOneByOneCharacters();
-				return null;
+				if (_otherTeamBehaviours.All(o => _aiBehaviours.Find(h => h.CurrentTargetBehaviour == o) != null))
+				{
+					return null;
+				}
+				return AssignRandomOneByOneCharacters();
 			}
 			return targetBehaviour;
 		}
