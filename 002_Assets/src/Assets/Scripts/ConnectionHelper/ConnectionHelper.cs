@@ -124,7 +124,10 @@ namespace Assets.Scripts.ConnectionHelper
             if (BadConnectionOccured != null)
                 BadConnectionOccured();
             if (LT.LoadingController.IsLoadingPanelOpened)
+            {
+                LT.LoadingController.LoadingCompleted -= ConnectionHelper_LoadingCompleted;
                 LT.LoadingController.LoadingCompleted += ConnectionHelper_LoadingCompleted;
+            }
             else
                 ConnectionHelper_LoadingCompleted();
         }
@@ -155,6 +158,7 @@ namespace Assets.Scripts.ConnectionHelper
         {
             Log.Warning("Pinging Started To Master Server");
             _lastPingSentAt = LegendaryTeamUtils.LTDateTimeNow;
+            LT.Game.PingReceived -= ConnectionHelper_PingReceived;
             LT.Game.PingReceived += ConnectionHelper_PingReceived;
             PhotonGameClient.Instance.SendOperationRequest(OperationCode.Ping, null, RequestTypes.Weak);
         }
@@ -228,6 +232,7 @@ namespace Assets.Scripts.ConnectionHelper
             // stored result as a Sync response.
             Dictionary<byte, object> dictionary = new Dictionary<byte, object>() { { (byte)ParameterCode.OperationCode, operationRequestKey } };
             Log.Warning("Sending Operation Code > " + _currentOperationRequestHelper.OperationCode + " with Key > " + operationRequestKey);
+            PhotonGameClient.OperationResponseReceived -= ConnectionHelper_OperationResponseReceived;
             PhotonGameClient.OperationResponseReceived += ConnectionHelper_OperationResponseReceived;
             PhotonGameClient.Instance.SendUnreachedOperationRequest(dictionary);
         }
@@ -252,7 +257,11 @@ namespace Assets.Scripts.ConnectionHelper
                 SendRequests(_criticalOperationRequests);
             }
             else if (operationResponse.ReturnCode == (short)ErrorCode.DuplicateOperationRequest)
+            {
                 PhotonGameClient.Instance.SendOperationRequest(_currentOperationRequestHelper.OperationCode, _currentOperationRequestHelper.RequestParameters, _currentOperationRequestHelper.RequestType);
+                _criticalOperationRequests.Remove(_currentOperationRequestHelper);
+                SendRequests(_criticalOperationRequests);
+            }
             else
             {
                 PhotonGameClient.Instance.Peer.Disconnect();
@@ -350,6 +359,8 @@ namespace Assets.Scripts.ConnectionHelper
         {
             Log.Write("Connection Helper.cs > Connection Failed with Photon Game Client");
             PhotonGameClient.ConnectionFailed -= ConnectionHelper_ConnectionFailed;
+            LT.Game.PingReceived -= ConnectionHelper_PingReceived;
+            PhotonGameClient.OperationResponseReceived -= ConnectionHelper_OperationResponseReceived;
             PhotonGameClient.ConnectionEstablished += ConnectionHelper_ConnectionEstablished;
             LT.LoadingController.HideConnectionErrorScreen();
             // These names do not match coroutines started in this class.
