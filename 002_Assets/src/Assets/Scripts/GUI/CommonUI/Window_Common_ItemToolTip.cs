@@ -201,7 +201,7 @@ namespace Assets.Scripts.GUI.CommonUI
 
             // The colour is chosen by matching the returned name against four fixed strings. Any
             // other value leaves LabelDesc with whatever colour it already had.
-            switch (LegendaryTeamUtils.GetRarityName(null))
+            switch (LegendaryTeamUtils.GetRarityName(itemToShow))
             {
                 case "Common":
                     this.LabelDesc.color = LegendaryTeam.Instance.VaultController.CommonItemColor;
