@@ -49,6 +49,8 @@ namespace Assets.Scripts.GUI.Game
             // Stopping by name only works because the coroutine was started by the same string
             // name.
             StopCoroutine("CalculateBattleTimeCoroutine");
+            LegendaryTeam.Instance.GameController.GameCycleStarted -= GameController_OnGameCycleStarted;
+            LegendaryTeam.Instance.GameController.GameCycleEnded -= GameController_OnGameCycleEnded;
         }
 
         #region Event handling methods
