@@ -96,6 +96,17 @@ namespace Assets.Scripts.GUI
         {
             CheckRequirements();
         }
+
+        protected virtual void OnDestroy()
+        {
+            if (LT == null)
+            {
+                return;
+            }
+
+            LT.Game.StartMainMenuCompleted -= LegendaryButton_GameOnStartMainMenuCompleted;
+            LT.TutorialStepChanged -= TutorialStepChanged;
+        }
         #endregion
 
         #region Public Methods
