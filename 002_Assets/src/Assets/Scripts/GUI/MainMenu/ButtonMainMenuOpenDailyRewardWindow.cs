@@ -131,7 +131,7 @@ namespace Assets.Scripts.GUI.MainMenu
         }
 
         /// <summary>
-        /// Counts down 24 hours from the last login, once a second; a second concurrent run exits
+        /// Counts down to the midnight after the last login, once a second; a second concurrent run exits
         /// at once.
         /// </summary>
         private IEnumerator TimerCoroutine()
@@ -141,10 +141,12 @@ namespace Assets.Scripts.GUI.MainMenu
 
             _isTimerCoroutineWorking = true;
             TimeSpan timeDiff = LegendaryTeamUtils.LTDateTimeNow.Subtract(LegendaryTeam.Instance.UserData.LastLoggedOn);
-            // Example: 20h since last login leaves 4h, shown as 04:00:00.
-            TimeSpan timeLeft = TimeSpan.FromHours(24) - timeDiff;
+            // Example: last login at 08:00 and 10h since then leaves 6h to midnight, shown as 06:00:00.
+            TimeSpan timeLeft = TimeSpan.FromHours(24) - timeDiff - LegendaryTeam.Instance.UserData.LastLoggedOn.TimeOfDay;
+            bool hasWaited = false;
             while (timeLeft.TotalDays > 0)
             {
+                hasWaited = true;
                 // Hours ignore whole days, but timeLeft never exceeds 24h unless the clock is
                 // behind the last login.
                 DailyRewardLabel.text = string.Format("{0:00}:{1:00}:{2:00}", timeLeft.Hours, timeLeft.Minutes, timeLeft.Seconds);
@@ -154,7 +156,8 @@ namespace Assets.Scripts.GUI.MainMenu
             }
             _isTimerCoroutineWorking = false;
             // When time runs out, re-check so the button switches to the claim state.
-            InitializeVariables();
+            if (hasWaited || CheckDailyRewardsRequirements())
+                InitializeVariables();
         }
 
         void TutorialStepChanged(TutorialSteps tutorialStep)
