@@ -281,6 +281,8 @@ namespace Assets.Scripts.GUI.Map
 
         private bool _isInTransaction;
 
+        private int _beginningStageId;
+
         private bool _isDragging;
         private Vector2 _dragStartPosition;
 
@@ -869,6 +871,7 @@ namespace Assets.Scripts.GUI.Map
             // unsubscribes itself.
             LT.Game.BeginStageCompleted += BeginStageCompleted;
 
+            _beginningStageId = SelectedStageId25;
             LT.Game.BeginStage(SelectedStageDifficulty, SelectedStageId25);
         }
 
@@ -910,6 +913,7 @@ namespace Assets.Scripts.GUI.Map
                 selectedStageDifficulty = LegendaryTeam.Instance.UserData.MaxAchievedMapMode;
             }
 
+            _beginningStageId = stageId;
             LT.Game.BeginStage(selectedStageDifficulty, stageId);
         }
 
@@ -1036,7 +1040,7 @@ namespace Assets.Scripts.GUI.Map
                 LT.AssetBundleController.AssetsAreLoaded += AssetBundleController_AssetsAreLoaded;
                 // Stage id indexes LT.Stages directly. The game window opens only after the
                 // required packages finish loading.
-                LT.AssetBundleController.LoadRequiredStagePackages(LT.Stages[LT.MapController.SelectedStageId25]);
+                LT.AssetBundleController.LoadRequiredStagePackages(LT.Stages[_beginningStageId]);
             }
         }
 
