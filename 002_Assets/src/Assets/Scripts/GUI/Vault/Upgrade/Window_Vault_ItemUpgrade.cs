@@ -319,9 +319,8 @@ namespace Assets.Scripts.GUI.Vault.Upgrade
 
 			CurrentUpgradeStatus = UpgradeStatus.InProgress;
 			FireItemUpgradeStarted(true);
-			// The crystal shop button is disabled for the whole upgrade and only re-enabled in
-			// UpgradeFinished. An error reply skips UpgradeFinished, so the button is not
-			// re-enabled on that path.
+			// The crystal shop button is disabled for the whole upgrade and re-enabled in
+			// UpgradeFinished, or in the error branch of the reply handler.
 			LT.CommonUIController.ButtonAddCrystal.GetComponent<BoxCollider>().enabled = false;
 			LT.CommonUIController.ButtonAddCrystal.GetComponent<UISprite>().enabled = false;
 			ArrangeUpgradeVariables();
@@ -389,6 +388,9 @@ namespace Assets.Scripts.GUI.Vault.Upgrade
 			else
 			{
 				LT.Game.UpgradeItemCompleted -= Game_UpgradeItemCompleted;
+				LT.CommonUIController.ButtonAddCrystal.GetComponent<BoxCollider>().enabled = true;
+				LT.CommonUIController.ButtonAddCrystal.GetComponent<UISprite>().enabled = true;
+				FireItemUpgradeCompleted(false);
 				CurrentUpgradeStatus = UpgradeStatus.None;
 				CurrentUsedGemType = UpgradeGemTypes.Defective;
 				InitializeItemUpgradeWindow(SelectedUserItem, SelectedSlotType, SelectedInventoryID, false);
@@ -418,9 +420,9 @@ namespace Assets.Scripts.GUI.Vault.Upgrade
 			var rightPanelBaseItemStats = LegendaryTeamUtils.CalculateItemStats(SelectedItem, SelectedUserItem.Level);
 			RightPanelItemNameLabel.text = LegendaryTeamUtils.GetLocalizedItemName(SelectedItem, SelectedUserItem.Level).ToUpperInvariant();
 			RightPanelItemStatArmorLabel.text = string.Format("{0:n0}", rightPanelBaseItemStats.Armor);
-			// The "n0" format may add group separators, such as 1,234. Those would make
-			// Convert.ToInt32 fail on this label below.
-			RightPanelItemStatAttackLabel.text = string.Format("{0:n0}", Mathf.Floor((rightPanelBaseItemStats.MinDamage + rightPanelBaseItemStats.MaxDamage) / 2));
+			// This label is parsed with Convert.ToInt32 below, so it uses "f0", which adds no
+			// group separators.
+			RightPanelItemStatAttackLabel.text = string.Format("{0:f0}", Mathf.Floor((rightPanelBaseItemStats.MinDamage + rightPanelBaseItemStats.MaxDamage) / 2));
 			RightPanelItemStatHealthLabel.text = string.Format("{0:n0}", rightPanelBaseItemStats.HitPoints);
 
 			// The gain is the new stat minus the value parsed from the left label. Zero or
