@@ -228,7 +228,7 @@ namespace Assets.Scripts.GUI.Window
                 case VisibleResourceBars.CurrencyEnergySpin:
                     ResourceBarCurrencyTransform.gameObject.SetActive(true);
                     ResourceBarEnergyTransform.gameObject.SetActive(true);
-                    ResourceBarSpinTransform.gameObject.SetActive(false);
+                    ResourceBarSpinTransform.gameObject.SetActive(true);
                     break;
                 case VisibleResourceBars.EnergyRank:
                     ResourceBarSpinTransform.gameObject.SetActive(false);
