@@ -232,12 +232,13 @@ namespace Assets.Scripts.GamePlay
                         }
                 }
             }
-            // In Eternal mode the indexes are saved only the first time. After that the stored
-            // list is not updated.
+            // In Eternal mode the merged index list is saved after every run.
             if (!LT.UserData.CompletedStageTaskIndexes.ContainsKey(GetEternalStageId()))
             {
                 LT.UserData.CompletedStageTaskIndexes.Add(GetEternalStageId(), GetCompletedTasksIndexesList());
             }
+            else
+                LT.UserData.CompletedStageTaskIndexes[GetEternalStageId()] = GetCompletedTasksIndexesList().ToList();
         }
 
         private void Game_BeginStageCompleted(bool isSuccessful, MapModes difficulty, int stageId)
@@ -272,15 +273,17 @@ namespace Assets.Scripts.GamePlay
                 StageTasks = new List<TaskProgress>();
 
                 // Index 0 of a saved stage list is the FinishWar task inserted at the front of the
-                // pool. If it was never earned, an extra FinishWar entry goes in ahead of the
-                // pool's own tasks, which shifts every later index in StageTasks by one.
-                if (LT.UserData.CompletedStageTaskIndexes.ContainsKey(stageId) && !LT.UserData.CompletedStageTaskIndexes[stageId].Contains(0))
+                // pool. If it was never earned and the pool has no FinishWar, an extra FinishWar
+                // entry goes in ahead of the pool's own tasks, which shifts every later index in
+                // StageTasks by one.
+                if (LT.UserData.CompletedStageTaskIndexes.ContainsKey(GetStageId(difficulty, stageId)) && !LT.UserData.CompletedStageTaskIndexes[GetStageId(difficulty, stageId)].Contains(0)
+                    && LegendaryTeam.Instance.Stages[GetStageId(difficulty, stageId)].Tasks.Find(t => t.TaskType == TaskTypes.FinishWar) == null)
                     StageTasks.Add(new TaskProgress(new StageTask()
                     { TaskType = TaskTypes.FinishWar })); // If there is no successful starTask , then add it
                 byte index = 0;
 
-                // The pool is found through GetStageId(difficulty, stageId), but the saved-index
-                // check above uses the raw stageId.
+                // The pool is found through GetStageId(difficulty, stageId), and the saved-index
+                // check above uses the same id.
                 foreach (StageTask stageTask in LegendaryTeam.Instance.Stages[GetStageId(difficulty, stageId)].Tasks)
                 {
                     StageTasks.Add(new TaskProgress(stageTask));
@@ -817,9 +820,8 @@ namespace Assets.Scripts.GamePlay
 
         private int GetBattleTime()
         {
-            // GamePausedTime is subtracted on top of the paused ticks that were already skipped
-            // above.
-            return Mathf.RoundToInt(_battleTime - LT.GameController.GamePausedTime);
+            // Paused ticks were already skipped above, so the counted time is returned as it is.
+            return _battleTime;
         }
 
         public string GetTaskText(StageTask stageTask)
