@@ -164,8 +164,8 @@ namespace Assets.Scripts.Utility.SpineJsonConverter
                         // a digit. The two lines after it see the result, so "mouth5" reaches them
                         // as "mouth15".
                         convertedJson = convertedJson.Replace("mouth", "mouth1");
-                        convertedJson = convertedJson.Replace("mouth5", "mouth3");
-                        convertedJson = convertedJson.Replace("mouth4", "mouth3");
+                        convertedJson = convertedJson.Replace("mouth15", "mouth3");
+                        convertedJson = convertedJson.Replace("mouth14", "mouth3");
 						convertedJson = convertedJson.Replace("BasicLight", "basicWeaponMainHand");
 						convertedJson = convertedJson.Replace("BasicGlint", "basicSupport");
 						convertedJson = convertedJson.Replace("BasicRelic", "basicArmorLegLeft");
@@ -252,7 +252,7 @@ namespace Assets.Scripts.Utility.SpineJsonConverter
 			convertedJson = convertedJson.Replace(string.Format("{0}ArmorBasicRightLeg", character), "basicArmorLegRight");
 			// This runs before the class-neutral leg renames below, so any class-prefixed leg
 			// names are already consumed by the time those run.
-			convertedJson = convertedJson.Replace(string.Format("{0}ArmorRightLeg", character), "basicArmorLegLeft");
+			convertedJson = convertedJson.Replace(string.Format("{0}ArmorRightLeg", character), "basicArmorLegRight");
 			convertedJson = convertedJson.Replace(string.Format("{0}ArmorBasicLeftLeg", character), "basicArmorLegLeft");
 			convertedJson = convertedJson.Replace(string.Format("{0}ArmorLeftLeg", character), "basicArmorLegLeft");
 			convertedJson = convertedJson.Replace(string.Format("{0}ArmorBasicChest", character), "chest");
