@@ -78,8 +78,8 @@ namespace Assets.Scripts.Utility.SpineJsonConverter
             var characterPath = Application.persistentDataPath + "/" + jsonFolderName;
             var characterFilePath = characterPath + "/" + jsonFolderName + ".json";
 
-            // Only the folder is checked here.
-            if (!Directory.Exists(characterPath))
+            // The folder and the file are both checked here.
+            if (!Directory.Exists(characterPath) || !File.Exists(characterFilePath))
             {
                 ErrorLabel.color = Color.red;
                 ErrorLabel.text = "* THERE IS NO FILE IN GIVEN PATH";
