@@ -109,7 +109,10 @@ public class AvatarController : MonoBehaviour
         }
         if (useDefaultImage && avatarSprite != null)
         {
-            avatarTexture.enabled = false;
+            if (avatarTexture != null)
+            {
+                avatarTexture.enabled = false;
+            }
             avatarSprite.enabled = true;
             avatarSprite.spriteName = GetHeroSprite(highestLevelHero);
          
