@@ -49,6 +49,7 @@ public class BossBehaviour : EnemyBehaviour
     private float _healthToTransform;
 
     private bool _isEntrancePlayed;
+    private bool _isTransformStarted;
     private float _currentTime;
     private float _lastSkillUsedOn;
     private float _skillTime;
@@ -85,6 +86,7 @@ public class BossBehaviour : EnemyBehaviour
         // starts so that it does not wait on a stale transformation.
         IsBossTransformed = false;
         IsInTransformation = false;
+        _isTransformStarted = false;
         _isEntrancePlayed = false;
         // This starts a new timer coroutine on each enable; the timer ends once the game mode
         // leaves GameCycle.
@@ -105,6 +107,7 @@ public class BossBehaviour : EnemyBehaviour
     {
         base.ResetStats();
         IsBossTransformed = false;
+        _isTransformStarted = false;
         // The threshold has to be recomputed after the base reset, since it depends on the current
         // DifficultyConstant.
         _healthToTransform = Character.BaseCharacterStats.HitPoints * DifficultyConstant * 0.4f;
@@ -123,8 +126,9 @@ public class BossBehaviour : EnemyBehaviour
         // The transform starts only once, only after the health drops below the threshold and only
         // while no skill is in use. A hit during a skill can therefore cross the threshold without
         // starting the transform until a later hit.
-        if (!IsBossTransformed && CurrentHealth < _healthToTransform && !UsingSkill)
+        if (!IsBossTransformed && !_isTransformStarted && CurrentHealth < _healthToTransform && !UsingSkill)
         {
+            _isTransformStarted = true;
             StartCoroutine(BossTransformAnimation());
         }
 
@@ -208,8 +212,8 @@ public class BossBehaviour : EnemyBehaviour
                 LegendaryTeam.Instance.GameController.OnBossSkillActivated(this, skillid);
                 _lastSkillUsedOn = _currentTime;
 
-                // A new interval is drawn after each use. It always uses the pre-transform range;
-                // the after-transform fields are never read here.
+                // A new interval is drawn after each use. It uses the range that matches the
+                // current transform state.
                 _skillTime = RandomSkillTime();
             }
 
@@ -225,7 +229,9 @@ public class BossBehaviour : EnemyBehaviour
     private float RandomSkillTime()
     {
         // The float overload of Random.Range returns a value from Min to Max inclusive.
-        float skillTime = Random.Range(MinSkillUseTime, MaxSkillUseTime);
+        float skillTime = IsBossTransformed
+            ? Random.Range(MinSkillUseTimeAfterTransform, MaxSkillUseTimeAfterTransform)
+            : Random.Range(MinSkillUseTime, MaxSkillUseTime);
         return skillTime;
     }
 
