@@ -33,6 +33,7 @@ public class Button_AchievementSliderScreen_ClaimAchievement : MonoBehaviour
             _lt.CommonUIController.PreviousCrystal = _lt.UserData.Crystal;
             _lt.CommonUIController.PreviousGold = _lt.UserData.Gold;
             _lt.CommonUIController.PreviousEnergy = _lt.UserData.Energy;
+            _lt.Game.AchievementRewardsClaimed += CollectRewardsCompleted;
             PhotonGameClient.Instance.PostClaimAchievementRewardsRequest(_achievementID);
         }
     }
