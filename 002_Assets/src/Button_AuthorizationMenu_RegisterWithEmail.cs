@@ -39,6 +39,8 @@ public class Button_AuthorizationMenu_RegisterWithEmail : MonoBehaviour
     {
         EventDelegate.Remove(Toggle.onChange, OnToggleChange);
         UIEventListener.Get(LabelTermsAndConditions.gameObject).onClick -= OnTermsClicked;
+
+        LegendaryTeam.Instance.InformationScreenController.ConfirmationAnswerSelected -= InformationScreenController_ConfirmationAnswerSelected;
     }
 
     private void OnClick()
