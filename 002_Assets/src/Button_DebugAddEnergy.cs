@@ -11,6 +11,7 @@ public class Button_DebugAddEnergy : MonoBehaviour {
 	// Below method is called when button clicked.
 	public void OnClick () {
 		if (LegendaryTeam.Instance.Game is OfflineMode) {
+			LegendaryTeam.Instance.UserData.Energy++;
 			((OfflineMode)LegendaryTeam.Instance.Game).SerializeUserData ();
 		} else {
 			// Online only: the server gets a refill of 1 and the local value is bumped to match,
