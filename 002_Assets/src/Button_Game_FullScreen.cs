@@ -50,6 +50,7 @@ public class Button_Game_FullScreen : UnityEngine.MonoBehaviour
             LegendaryTeam.Instance.CommonUIController.FireGuiButtonPressed();
             // The resolution handler is attached only once a toggle is requested and removed in
             // OnDisable; sprites and label are refreshed after the change.
+            LegendaryTeam.Instance.ResolutionChanged -= GoFullScreen_ResolutionChanged;
             LegendaryTeam.Instance.ResolutionChanged += GoFullScreen_ResolutionChanged;
             LegendaryTeam.Instance.FullScreenOperations();
         }
