@@ -29,6 +29,12 @@ public class Button_MainMenu_WheelOfFortuneOpen : MonoBehaviour
         gameObject.SetActive(tutorialStep >= TutorialSteps.Wof);
     }
 
+    void OnDestroy()
+    {
+        _lt.Game.AuthenticationCompleted -= Game_AuthenticationCompleted;
+        _lt.TutorialStepChanged -= TutorialStepChanged;
+    }
+
     void OnClick()
     {
         if (_lt.Game is OnlineMode)
