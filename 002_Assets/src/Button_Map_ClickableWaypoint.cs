@@ -54,6 +54,10 @@ public class Button_Map_ClickableWaypoint : Button_Map_Waypoint {
 
     private void SelectedStageDifficultySetted(MapModes mapMode)
     {
+        // Hunting has no flag layout of its own, so it is drawn as Normal.
+        if (mapMode == MapModes.Hunting)
+            mapMode = MapModes.Normal;
+
         ArrangeButtonStatus(mapMode);
     }
 
@@ -208,7 +212,7 @@ public class Button_Map_ClickableWaypoint : Button_Map_Waypoint {
                 _levelStatus = LevelStatus.Played;
         }
         else
-            if (stageId == LT.StageTaskController.GetStageId(currentMapMode, LT.UserData.MaxAchievedMapId) + 1)
+            if (stageId == LT.StageTaskController.GetStageId(currentMapMode, LT.UserData.MaxAchievedMapId) + 1 && currentMapMode <= LT.UserData.MaxAchievedMapMode)
                 _levelStatus = LevelStatus.Next;
             else
                 _levelStatus = LT.MapController.GetContinentOfStageId(StageId - 1) == LT.MapController.GetMaximumReachedContinent() ? LevelStatus.LockedButClickable : LevelStatus.Locked;
