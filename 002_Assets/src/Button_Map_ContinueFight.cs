@@ -35,6 +35,11 @@ public class Button_Map_ContinueFight : LegendaryTeamButton
             stageId = 1;
             mapMode = (MapData.MapModes) ( (int) mapMode + 1 );
         }
+        else if ( stageId == 26 )
+        {
+            // Ultimate stays on its last stage.
+            stageId = 25;
+        }
 
         LegendaryTeam.Instance.MapController.IsContinueFight = true;
         LegendaryTeam.Instance.MapController.SelectedStageDifficulty = mapMode;
