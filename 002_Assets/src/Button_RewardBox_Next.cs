@@ -4,13 +4,16 @@ public class Button_RewardBox_Next : MonoBehaviour
 {
     private void OnClick ()
     {
-        // Subscribed on every click and never removed, so repeated clicks add more handlers.
+        // Any earlier subscription is removed first, so repeated clicks keep a single handler.
+        LegendaryTeam.Instance.CommonUIController.RewardBoxScreen.ClaimOperationCompletedEvent -= ClaimOperationCompletedEvent;
         LegendaryTeam.Instance.CommonUIController.RewardBoxScreen.ClaimOperationCompletedEvent += ClaimOperationCompletedEvent;
         LegendaryTeam.Instance.CommonUIController.RewardBoxScreen.ClaimReward();
     }
 
     private void ClaimOperationCompletedEvent(bool isSuccessful)
     {
+        LegendaryTeam.Instance.CommonUIController.RewardBoxScreen.ClaimOperationCompletedEvent -= ClaimOperationCompletedEvent;
+
         if (!isSuccessful)
         {
             return;
