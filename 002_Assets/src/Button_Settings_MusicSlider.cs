@@ -25,7 +25,7 @@ public class Button_Settings_MusicSlider : MonoBehaviour
 
         if (LegendaryTeam.Instance.MusicStatus == AudioStatus.Off)
         {
-            if (value > 0)
+            if (Slider.value > 0)
             {
                 LegendaryTeam.Instance.ChangeMusicStatus();
             }
