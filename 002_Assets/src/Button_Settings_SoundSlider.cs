@@ -25,7 +25,7 @@ public class Button_Settings_SoundSlider : MonoBehaviour
 
         if (LegendaryTeam.Instance.SoundStatus == AudioStatus.Off)
         {
-            if (value > 0)
+            if (Slider.value > 0)
             {
                 LegendaryTeam.Instance.ChangeSoundStatus();
             }
