@@ -49,7 +49,7 @@ public class ChatScrollView : PanScrollView<ChatMessage, ChatScrollViewItem>
 
     public override bool SpawnItem(int index, bool reposition = true)
     {
-        if (index < 0 || index > Data.Count)
+        if (index < 0 || index >= Data.Count)
         {
             return false;
         }
