@@ -28,8 +28,8 @@ public class CloudMovement : MonoBehaviour
         _rightBorder = FloatDistance;
         _initialYPosition = transform.localPosition.y;
         RearrangeValues(true);
-        // Sets the raw quaternion components to 0 or 180, not an Euler angle.
-        transform.rotation = new Quaternion(0, _rotation, 0, 0);
+        // Turns the cloud about Y by 0 or 180 degrees.
+        transform.rotation = Quaternion.Euler(0, _rotation, 0);
     }
 
     void FixedUpdate()
