@@ -176,11 +176,11 @@ public partial class CommonUIController : MonoBehaviour
 
         _remainingTimeMinutes = Convert.ToInt32(timeSpan.TotalMinutes);
 
-        // Rebuilt from whole minutes and seconds only, which drops the fractional part of the
-        // second each frame; hours are folded into the minutes value.
-        _remainingTimeSpan = new TimeSpan(0, (int)timeSpan.TotalMinutes, timeSpan.Seconds);
+        // Kept at full precision and held at zero; only the label is rebuilt from whole minutes
+        // and seconds, with hours folded into the minutes value.
+        _remainingTimeSpan = timeSpan < TimeSpan.Zero ? TimeSpan.Zero : timeSpan;
 
-        return string.Format("Next energy in: {0}", _remainingTimeSpan);
+        return string.Format("Next energy in: {0}", new TimeSpan(0, (int)_remainingTimeSpan.TotalMinutes, _remainingTimeSpan.Seconds));
     }
 
     public void UpdateEnergyBar()
@@ -369,12 +369,13 @@ public partial class CommonUIController : MonoBehaviour
     public void EnableAllButtons()
     {
         this.ButtonEnergyAddMore.EnableAddEnergyButton();
+        EnergyPanelController.EnergyAddButton.gameObject.SetActive(true);
     }
 
     public void DisableAllButtons()
     {
         this.ButtonEnergyAddMore.DisableAddEnergyButton();
-        // Hides the energy-panel add button as well, but EnableAllButtons does not show it again.
+        // Hides the energy-panel add button as well; EnableAllButtons shows it again.
         EnergyPanelController.EnergyAddButton.gameObject.SetActive(false);
     }
 }
