@@ -268,9 +268,10 @@ public class ComposeMessageController : MonoBehaviour
             // The user information parameter is expected to hold a serialized ProfileSummary as a
             // byte array.
             var profileSummary = new ProfileSummary(new ByteStream((byte[])operationResponse[(byte)ParameterCode.UserInformation], false));
-            // Rebuilds the form from the confirmed profile and keeps the current subject, which
-            // gains a "Re: " prefix when it is not empty.
-            InitializeMessage(profileSummary, MessageSubject.text);
+            // Rebuilds the form from the confirmed profile and keeps the current subject as typed.
+            var typedSubject = MessageSubject.GetComponent<UIInput>().value;
+            InitializeMessage(profileSummary);
+            MessageSubject.GetComponent<UIInput>().value = typedSubject;
 
             // Finishes a send that was waiting on this lookup; the flag is cleared first so the
             // send cannot repeat itself.
