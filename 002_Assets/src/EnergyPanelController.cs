@@ -93,6 +93,7 @@ public class EnergyPanelController : MonoBehaviour
 
         LT.MapController.BackButton.gameObject.SetActive(false);
         LT.CommonUIController.CloseButton.SetActive(false);
+        IsAnimationWorking = true;
 
         // Subscribe before starting the load so a load that finishes at once still raises the
         // handler.
