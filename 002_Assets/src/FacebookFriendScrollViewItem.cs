@@ -32,10 +32,15 @@ public class FacebookFriendScrollViewItem : PanScrollViewItem<FacebookFriendWhoP
         EventDelegate.Add(Toggle.onChange, OnToggleChange);
     }
 
+    void OnDestroy()
+    {
+        _giftController.RequestResponseCompleted -= _giftController_RequestResponseCompleted;
+    }
+
     void _giftController_RequestResponseCompleted(string requestId, List<string> to)
     {
-        // Rows not yet populated have no id and are skipped.
-        if (FacebookId != null)
+        // Rows not yet populated have no id and are skipped, as are inactive rows.
+        if (FacebookId != null && isActiveAndEnabled)
         {
             ArrangeItemStatus();
         }       
@@ -80,6 +85,7 @@ public class FacebookFriendScrollViewItem : PanScrollViewItem<FacebookFriendWhoP
                 CountDownTransparentBackground.gameObject.SetActive(true);
                 CountDownLabel.gameObject.SetActive(true);
                 isGiftRequestSentBefore = true;
+                StopCoroutine("CountDown");
                 StartCoroutine("CountDown");
             });
         }

@@ -67,5 +67,9 @@ namespace UnityEngine
             }
         }
 
+        public bool isActiveAndEnabled
+        {
+            get { return enabledValue && (object)owner != null && owner.activeInHierarchy; }
+        }
     }
 }
