@@ -803,9 +803,9 @@ public partial class GameController : MonoBehaviour {
       PauseButtonTransform.GetComponent<Collider>().enabled = !_gameIsPaused;
       if (_gameIsPaused) {
         //Pause Boss Animations if he is on the screen
+        // Stamped once at the start of the pause.
+        BossSkillPausedTime = Time.time;
         foreach (CharacterBehaviour character in CharactersOnScreen) {
-          // Stamped inside the loop, so with no characters on screen the time is never stamped.
-          BossSkillPausedTime = Time.time;
           if (character != null && character.SpineAnimation != null)
             character.SpineAnimation.state.TimeScale = 0;
         }
@@ -814,10 +814,9 @@ public partial class GameController : MonoBehaviour {
         GamePausedOn = Time.time;
       } else {
         //Resume Boss Animations if he returns to game
+        // Computed once, whatever the number of characters on screen.
+        BossSkillPausedTime = Time.time - BossSkillPausedTime;
         foreach (CharacterBehaviour character in CharactersOnScreen) {
-          // Runs once per character, so with more than one character this value is subtracted
-          // again each loop.
-          BossSkillPausedTime = Time.time - BossSkillPausedTime;
           // While a skill freezes time, resuming leaves the Spine animations stopped; the skill
           // routine restarts them.
           if (!LegendaryTeam.TimeStopped) {
@@ -1926,6 +1925,7 @@ public partial class GameController : MonoBehaviour {
 
       foreach (CharacterBehaviour character in CharactersOnScreen) {
         if (character.IsAI) {
+          OtherTeam.Remove(character);
           Destroy(character.CharacterTransform.gameObject);
         }
       }
@@ -2491,6 +2491,8 @@ public partial class GameController : MonoBehaviour {
     }
 
     if (_isScreenShaking) {
+      StopCoroutine("ShakeScreen2");
+      ChildWindowCamera.transform.localPosition = Vector3.zero;
       StopShakeScreen();
     }
 
