@@ -93,9 +93,9 @@ public partial class GameController {
   /// </summary>
   /// <returns>Finishes eternal wave indicator routine when it done.</returns>
   private IEnumerator CurrentWaveIndicatorRoutineForEternal() {
-    // Fills the bar over the last spawn time. The step count uses the current frame time and each
+    // Fills the bar over the last spawn time. The step count uses the fixed time step and each
     // step adds fixed time over length; e.g. 10 s at 0.02 s fixed step adds 0.002 per step.
-    float upperBound = _enemiesToSpawn.Last().CreateAfter / Time.deltaTime;
+    float upperBound = _enemiesToSpawn.Last().CreateAfter / Time.fixedDeltaTime;
     float unitIncrease = Time.fixedDeltaTime / _enemiesToSpawn.Last().CreateAfter;
     for (float i = 0f; i < upperBound;) {
       // Paused or frozen frames add nothing to the bar.
@@ -113,7 +113,7 @@ public partial class GameController {
   /// Current wave indicator routine of offline battle.
   /// </summary>
   private IEnumerator CurrentWaveIndicatorRoutine() {
-    float upperBound = _currentWaveInfo.WaveLength / Time.deltaTime;
+    float upperBound = _currentWaveInfo.WaveLength / Time.fixedDeltaTime;
     float unitIncrease = Time.fixedDeltaTime / _currentWaveInfo.WaveLength;
     for (float i = 0f; i < upperBound;) {
       if (LegendaryTeam.TimeStopped || GameIsPaused) {
