@@ -246,16 +246,15 @@ public class GameLoader : MonoBehaviour
     {
         DownloadFileCompleted -= ABVersionDownloadFileCompleted;
 
-        // On a failed abVersion download, a cached copy under persistentDataPath is used if
-        // present. Otherwise the retry window is shown, and each retry downloads again.
+        // On a failed abVersion download, a cached or bundled copy is used if present. Otherwise
+        // the retry window is shown, and each retry downloads again.
         if (buffer == null)
         {
-            var device = Application.persistentDataPath + "/" + (filename + ".bytes");
-            if (File.Exists(device))
+            var device = ReadDownloadableGameData(filename);
+            if (device != null)
             {
-                // The cache check looks for a file on disk, but ReadDownloadableGameData reads
-                // PlayerPrefs or Resources. A null result here would recurse again.
-                ABVersionDownloadFileCompleted(filename, ReadDownloadableGameData(filename));
+                // The copy comes from PlayerPrefs or Resources and is not null here.
+                ABVersionDownloadFileCompleted(filename, device);
             }
             else
             {
@@ -304,7 +303,7 @@ public class GameLoader : MonoBehaviour
         else
         {
             // The local date is raised to the server date before the download result is known. If
-            // the download fails, the saved versioning still records the newer date.
+            // the download fails, ProcessDataFile drops it, so the file is downloaded next launch.
             _myFileUpdateDates[dataFile] = _validFileUpdateDates[dataFile];
             DownloadFileCompleted += ProcessDataFile;
             DownloadFile(dataFile);
@@ -357,6 +356,7 @@ public class GameLoader : MonoBehaviour
             var binOToSave = System.Text.Encoding.UTF8.GetBytes(jsonOToServer.ToString());
             fileStream.Write(binOToSave, 0, binOToSave.Length);
             fileStream.Close();
+            PlayerPrefs.SetString("versioning.bytes", jsonOToServer.ToString());
 
             LT.ConnectToMasterServer();
         }
@@ -388,6 +388,7 @@ public class GameLoader : MonoBehaviour
         if (buffer == null)
         {
             _log.Warning("GameLoader.cs > Buffer is NULL" + filename, string.Empty);
+            _myFileUpdateDates.Remove(filename);
             var textAsset = Resources.Load(filename) as TextAsset;
             if (textAsset == null)
             {
@@ -506,7 +507,9 @@ public class GameLoader : MonoBehaviour
             }
             www.Dispose();
             var savePath = filename + ".bytes";
-            PlayerPrefs.SetString(savePath, base64String);
+            // versioning is saved only after every data file has been handled.
+            if (!filename.Equals("versioning"))
+                PlayerPrefs.SetString(savePath, base64String);
 
             _log.Write(string.Format("GameLoader.cs: DownloadFile successful: {0}!", filename), string.Empty);
             DownloadFileCompleted(filename, buffer);
