@@ -371,8 +371,9 @@ public class Game_AchievementSlider : MonoBehaviour
     private void CollectRewardsCompleted(bool isSuccessful, string achievementId)
     {
         // On a progress-sync error, progress is marked complete locally and offline changes are
-        // synced; the sync handler then sends the claim again.
-        if (!isSuccessful && _lt.Game.LatestError == ErrorCode.SyncedAchievementProgressIsWrong.ToString())
+        // synced; the sync handler then sends the claim again. A failed reply carries no
+        // achievement ID, so only the card whose claim is pending takes it.
+        if (!isSuccessful && _isClaimAnimationWorking && _lt.Game.LatestError == ErrorCode.SyncedAchievementProgressIsWrong.ToString())
         {
             _lt.Game.AchievementProgress(_lt.Achievements[AchievementID].AchievementID, -1, _lt.Achievements[AchievementID].AchievementPoint);
             PhotonGameClient.OperationResponseReceived += CollectRewards_SyncOfflineChangesCompleted;
@@ -413,8 +414,8 @@ public class Game_AchievementSlider : MonoBehaviour
                 }
                 // The next card is put at the queue head, so InitializeAchievementSlider, run
                 // after the shrink, picks it up.
-                _sliderScreen.SortedAchievementIDList.Insert(0, RelatedCompletedProgressedAchievements[0].AchievementID);
-                RelatedCompletedProgressedAchievements.RemoveAt(0);
+                _sliderScreen.SortedAchievementIDList.Insert(0, achievement.AchievementID);
+                RelatedCompletedProgressedAchievements.Remove(achievement);
                 LeanTween.scale(gameObject, Vector3.one * 0.3f, 0.4f).setEase(LeanTweenType.easeInCubic).setOnComplete(ScaleDownCompleted);
                 isControl = true;
                 break;
@@ -441,8 +442,8 @@ public class Game_AchievementSlider : MonoBehaviour
                     continue;
                 }
 
-                _sliderScreen.SortedAchievementIDList.Insert(0, RelatedProgressedAchievements[0].AchievementID);
-                RelatedProgressedAchievements.RemoveAt(0);
+                _sliderScreen.SortedAchievementIDList.Insert(0, achievement.AchievementID);
+                RelatedProgressedAchievements.Remove(achievement);
                 LeanTween.scale(gameObject, Vector3.one * 0.3f, 0.4f).setEase(LeanTweenType.easeInCubic).setOnComplete(ScaleDownCompleted);
                 isControl = true;
                 break;
@@ -471,8 +472,8 @@ public class Game_AchievementSlider : MonoBehaviour
                     continue;
                 }
 
-                _sliderScreen.SortedAchievementIDList.Insert(0, RelatedButNotProgressedAchievements[0]);
-                RelatedButNotProgressedAchievements.RemoveAt(0);
+                _sliderScreen.SortedAchievementIDList.Insert(0, achievement);
+                RelatedButNotProgressedAchievements.Remove(achievement);
                 LeanTween.scale(gameObject, Vector3.one * 0.3f, 0.4f).setEase(LeanTweenType.easeInCubic).setOnComplete(ScaleDownCompleted);
                 isControl = true;
                 break;
