@@ -797,9 +797,13 @@ public class GiftController : MonoBehaviour
 
             PhotonGameClient.Instance.SendOperationRequest(OperationCode.IgnoreFromPendingFriendListRequest, operationParameters);
 
+            _lt.InformationScreenController.InitializeInformationScreen(InformationScreenTypes.Success, Loc.Facebook_Request_Sent_Energy_Success,  0, 0, "InformationScreen_");  
         } 
-        
-        _lt.InformationScreenController.InitializeInformationScreen(InformationScreenTypes.Success, Loc.Facebook_Request_Sent_Energy_Success,  0, 0, "InformationScreen_");  
+        else
+        {
+            DeselectAllCheckBoxesAfterRequest(true);
+            _lt.InformationScreenController.InitializeInformationScreen(InformationScreenTypes.Information, Loc.Facebook_Request_Sent_Energy_Failed);
+        }
     }   
 
     public void SendOrClaimRequestToServer()
@@ -856,6 +860,7 @@ public class GiftController : MonoBehaviour
 				string originalJson = LegendaryTeamUtils.CreateJsonStringFromArrayWithBackSlashes(requestIdList);
 				// The completion handler is subscribed before the request is posted, so a fast
 				// reply is not missed.
+				_lt.Game.ClaimGiftCompleted -= Game_ClaimGiftCompleted;
 				_lt.Game.ClaimGiftCompleted += Game_ClaimGiftCompleted;
 				PhotonGameClient.Instance.PostClaimPrivateGiftRequest(originalJson);
 			}
