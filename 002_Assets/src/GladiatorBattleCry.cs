@@ -83,6 +83,8 @@ public class GladiatorBattleCry : LegendarySkill
         float waitingTime = skillInfo.TimeToWaitBeforeExecution / TimeDivisionCount;
         float skillDuration = skillInfo.SkillEffectsPerLevel[(SkillData.SkillTier)SkillLevel].Duration / TimeDivisionCount;
 
+        Effect = 0;
+
         LT.GameController.GameCycleEnded += Game_GameCycleEnded;
         
         LT.GameController.CharacterDead += GameController_CharacterDead;
@@ -95,8 +97,8 @@ public class GladiatorBattleCry : LegendarySkill
 
         yield return new WaitForSeconds(waitingTime);
 
-        // Effect keeps its previous value outside Genie mode, and SkillClear still subtracts
-        // Effect as armour.
+        // Effect stays zero outside Genie mode or before this point, so SkillClear subtracts
+        // only armour that was added.
         if((LT.Game.CurrentBattleMode) >= BattleModes.Genie)
         {
             Effect = CalculateEffect(Character.HeroInfos.SpentSkillPoints[SkillId]);
