@@ -16,7 +16,8 @@ public class GladiatorBleed : LegendarySkill
     {
         Log.Write("GladiatorBleed.cs: CalculatePassiveEffect", string.Empty);
 
-        SkillLevel = Character.HeroInfos.SpentSkillPoints[SkillId];
+        if (Character.HeroInfos.SpentSkillPoints.ContainsKey(SkillId))
+            SkillLevel = Character.HeroInfos.SpentSkillPoints[SkillId];
 
         // The flag keeps the cycle-start handler subscribed only once, however often the passive
         // effect is recalculated.
@@ -74,6 +75,8 @@ public class GladiatorBleed : LegendarySkill
 
         LT.GameController.AttackBegin -= GameOnAttackBegin;
 
+        LT.GameController.GameCycleStarted -= GameOnCycleStarted;
+
         _isListening = false;
     }
 
@@ -102,7 +105,10 @@ public class GladiatorBleed : LegendarySkill
         // EffectModifier1 is used as a probability from 0 to 1, e.g. 0.2 means a bleed on about
         // one attack in five.
         if (Random.value < LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)SkillLevel].EffectModifier1)
+        {
+            SkillClear();
             _skillTickCoroutine = StartCoroutine("SkillTick");
+        }
     }
 
     public override System.Collections.IEnumerator SkillTick()
