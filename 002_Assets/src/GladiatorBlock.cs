@@ -28,12 +28,15 @@ public class GladiatorBlock : LegendarySkill
 
     private void GameOnAttackBegin(CharacterBehaviour character)
     {
-        if (Character == null || Character.UsingSkill)
+        if (Character == null)
             return;
 
         // Reset every attack so a previous block never carries over; 0 means the hit does no
         // damage.
         Character.TakeDamageMultipler = 1;
+
+        if (Character.UsingSkill)
+            return;
 
         // Effect is the block chance from 0 to 1, e.g. 0.15 blocks about 15% of attacks.
         if (Random.value < Effect)
