@@ -17,6 +17,8 @@ public class GladiatorDefender : LegendarySkill
 
         Character.SkillToBeUsed = 0;
 
+        Effect = 0;
+
         Log.Write("GladiatorDefender.cs: SkillStart", string.Empty);
 
         Character.CurrentStatus = CharacterStatus.Skill;
