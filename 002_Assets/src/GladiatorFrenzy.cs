@@ -107,9 +107,10 @@ public class GladiatorFrenzy : LegendarySkill
         Character.IsTakeDamageActive = true;
         WillBeArrangeBoneTransform = false;
         SkillTickStarted = false;
-        // Gives back the armour removed in SkillTick. If the skill ends before that step, Effect
-        // still holds its earlier value.
+        // Gives back the armour removed in SkillTick, then resets Effect so nothing is given back
+        // twice or for a use that never removed armour.
         Character.IncreaseArmor(Effect);
+        Effect = 0;
         Character.AttackMultipler = 1f;
         ChangeColor(2,1f, 1f, 1f, 0f);
         ChangeColor(14, 1f, 1f, 1f, 0f);
