@@ -14,6 +14,7 @@ public class GladiatorTaunt : LegendarySkill
     private float _tempAggro = 0;
     private bool _isListening;
     private bool _cooldownSet = false;
+    private float? _baseCooldown;
 
     public override void SkillStart(CharacterBehaviour target)
     {
@@ -133,7 +134,8 @@ public class GladiatorTaunt : LegendarySkill
         }
         _cooldownSet = true;
         //original cooldown value
-        Effect = Character.Character.CharacterSkills[SkillId].CooldownTime;
+        if (_baseCooldown == null) _baseCooldown = Character.Character.CharacterSkills[SkillId].CooldownTime;
+        Effect = _baseCooldown.Value;
         SkillLevel = Character.HeroInfos.SpentSkillPoints[SkillId];
         //decreasing cooldown
         Effect *= (1- LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillTier)( SkillLevel)].EffectModifier2);
