@@ -149,12 +149,15 @@ public class GuildController : MonoBehaviour
     {
         get
         {
-            // The lookup is built once, on first read, and is never rebuilt here. Members added or
-            // removed later through GuildProfile.Members are not reflected in it. ToDictionary
-            // throws if two members share a UserID.
-            if (_members == null && GuildProfile != null && GuildProfile.Members != null)
+            // The lookup is rebuilt on every read from the current GuildProfile.Members, and is
+            // null when there is no profile. ToDictionary throws if two members share a UserID.
+            if (GuildProfile != null && GuildProfile.Members != null)
             {
                 _members = (GuildProfile.Members.ToDictionary(p => p.ProfileSummary.UserID, p => p));
+            }
+            else
+            {
+                _members = null;
             }
 
             return _members;
@@ -542,6 +545,10 @@ public class GuildController : MonoBehaviour
             case ActivityFeedTypes.GuildFeaturesChanged:
 
                 GuildFeaturesChangedActivity acInfo = (GuildFeaturesChangedActivity)activityFeedItem;
+                if (GuildProfile == null || acInfo.GuildID != GuildProfile.GuildID)
+                {
+                    return;
+                }
                 if (!newActivityFeedItems.Contains(acInfo))
                     newActivityFeedItems.Add(acInfo);
 
@@ -1150,6 +1157,7 @@ public class GuildController : MonoBehaviour
         {
             GuildTabController.TabObjects[5].gameObject.SetActive(true);
             GuildTabController.TabObjects[0].gameObject.SetActive(true);
+            GuildTabController.TabObjects[2].gameObject.SetActive(true);
             // Tabs 3 and 4 are only for Admin and Moderator. Tab 5 is moved to fill the gap the
             // hidden tabs leave for a Peon.
             switch (CurrentUserGuildRank)
