@@ -63,8 +63,9 @@ public class GuildListWindowController : MonoBehaviour
 
     public void CreateGuild(string guildName, string guildDescription, bool isPrivate)
     {
-        // Subscribed for each call; the handler unsubscribes only when a CreateGuild response
-        // arrives, so repeated taps before a reply add extra subscriptions.
+        // Subscribed once at most; the handler unsubscribes only when a CreateGuild response
+        // arrives, so repeated taps before a reply keep a single subscription.
+        PhotonGameClient.OperationResponseReceived -= CreateGuildResponse;
         PhotonGameClient.OperationResponseReceived += CreateGuildResponse;
 
         LT.GuildController.CreateGuild(guildName, guildDescription, isPrivate);
