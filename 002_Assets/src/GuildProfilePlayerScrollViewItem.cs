@@ -151,6 +151,8 @@ public class GuildProfilePlayerScrollViewItem : PanScrollViewItem<GuildMemberSum
                 // admins may change ranks.
                 if (GuildMemberSummary.ProfileSummary.GuildInfo.GuildRank != GuildRanks.GuildAdmin)
                 {
+                    KickButtonTransform.gameObject.SetActive(false);
+                    ChangePlayerGuildRankButtonTransform.gameObject.SetActive(false);
                     if (LegendaryTeam.Instance.GuildController.CurrentUserGuildRank == GuildRanks.GuildAdmin)
                     {
                         KickButtonTransform.gameObject.SetActive(true);
@@ -198,6 +200,7 @@ public class GuildProfilePlayerScrollViewItem : PanScrollViewItem<GuildMemberSum
         if (LegendaryTeam.Instance.GuildController.GuildGiftFriendsLimitedUsers.ContainsKey(GuildMemberSummary.ProfileSummary.UserID))
         {
             LabelSupportTimer.gameObject.SetActive(true);
+            StopCoroutine("GiftCountDown");
             StartCoroutine("GiftCountDown");
             SupportButtonTransform.gameObject.SetActive(false);
         }
