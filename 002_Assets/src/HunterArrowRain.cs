@@ -12,6 +12,8 @@ public class HunterArrowRain : LegendarySkill
 
     private Transform _target;
 
+    private bool _statusPending;
+
     public override void SkillStart(CharacterBehaviour target)
     {
         // The base check can reject the use; nothing below may run in that case.
@@ -47,6 +49,7 @@ public class HunterArrowRain : LegendarySkill
         PlaySkillAudio();
         LT.GameController.CharacterDead += GameController_CharacterDead;
         LT.GameController.GameCycleEnded += GameController_GameCycleEnded;
+        _statusPending = true;
         Character.IsTakeDamageActive = false;
         yield return new WaitForSeconds(LT.SkillInfos[SkillId].TimeToWaitBeforeExecution / TimeDivisionCount);
         Character.IsTakeDamageActive = true;
@@ -55,6 +58,7 @@ public class HunterArrowRain : LegendarySkill
         yield return new WaitForSeconds(0.5f);
         SkillOperations();
         StatusArrangmentAfterSkill();
+        _statusPending = false;
 
         // Only keeps the visuals alive for the duration; damage has already been dealt once.
         yield return new WaitForSeconds(LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillTier)SkillLevel].Duration/TimeDivisionCount);
@@ -85,6 +89,12 @@ public class HunterArrowRain : LegendarySkill
         LT.GameController.CharacterDead -= GameController_CharacterDead;
         LT.GameController.GameCycleEnded -= GameController_GameCycleEnded;
         SkillTickStarted = false;
+        if (_statusPending)
+        {
+            _statusPending = false;
+            Character.IsTakeDamageActive = true;
+            if (Character.CurrentStatus == CharacterStatus.Skill) StatusArrangmentAfterSkill();
+        }
         if (_skill != null) Destroy(_skill.gameObject);
     }
 
