@@ -40,6 +40,7 @@ public partial class InformationScreenController : MonoBehaviour {
       private bool _isCloseable;
       private bool _isInitialized;
       private bool _openCloseButton;
+      private bool _isConfirmationAnswered;
       /// <summary>
       /// Remembered so DisableTheMan hides the face that was shown.
       /// </summary>
@@ -75,7 +76,7 @@ public partial class InformationScreenController : MonoBehaviour {
 
       /// <summary>
       /// Fired for yes and no answers, and with false when a confirmation screen is dismissed or
-      /// forced closed.
+      /// forced closed without a yes answer.
       /// </summary>
       public void FireConfirmationAnswerSelected(bool isConfirmed)
       {
@@ -212,6 +213,7 @@ public partial class InformationScreenController : MonoBehaviour {
             _openCloseButton = openCloseButton;
             // Every screen starts closeable; Loading, Connecting and Error switch this off below.
             _isCloseable = true;
+            _isConfirmationAnswered = false;
 
             CurrentScreen = screen;
             Buttons.localPosition = _buttonsStartPosition;
@@ -451,7 +453,8 @@ public partial class InformationScreenController : MonoBehaviour {
                         // Dismissing a confirmation counts as answering no, so a listener is not
                         // left waiting.
                         case InformationScreenTypes.Confirmation:
-                              FireConfirmationAnswerSelected(false);
+                              if (!_isConfirmationAnswered)
+                                    FireConfirmationAnswerSelected(false);
                               break;
                   }
 
@@ -481,6 +484,7 @@ public partial class InformationScreenController : MonoBehaviour {
                                     FirePaymentTypeSelected(PaymentTypes.Gold);
                                     break;
                               case InformationScreenTypes.Confirmation:
+                                    _isConfirmationAnswered = true;
                                     FireConfirmationAnswerSelected(true);
                                     break;
                         }
