@@ -454,6 +454,9 @@ public class InventorySystemDragDropSlot : MonoBehaviour
                     // Cancels the drag that just began, restoring the item, before the error
                     // screen is shown. Note that the shared code after the switch is skipped by
                     // this return.
+                    InventorySystemRoot.DraggedItemInfo = ItemInfo;
+                    InventorySystemRoot.RootSprite.atlas = mSprite.atlas;
+                    InventorySystemRoot.RootSprite.spriteName = mSprite.spriteName;
                     OnDragDropRelease(UICamera.hoveredObject);
                     InventorySystemRoot.FireSlotDragStarted(this);
 
