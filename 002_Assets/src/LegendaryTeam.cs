@@ -2756,6 +2756,8 @@ public class LegendaryTeam : MonoBehaviour
             PlayerPrefs.DeleteKey("LastSuccessStageID");
         }
 
+        _lastSuccessStageID = 0;
+
 
         if (PlayerPrefs.HasKey("IsAutoAttackEnabled"))
         {
