@@ -719,7 +719,7 @@ public class LegendaryTeamUtils
         // Seconds are clamped to int.MaxValue before conversion so a very old
         // LastEnergyCalculationTime does not overflow Convert.ToInt32. A negative span gives a
         // negative quotient, which is nonzero and still enters the increment branch.
-        var spanInt = Convert.ToInt32(Math.Min(spanFloat, int.MaxValue));
+        var spanInt = Convert.ToInt32(Math.Min((double)spanFloat, int.MaxValue));
 
         // 180 is the reset time for Energy
         var energyFromTimeSpan = Convert.ToInt32(Math.Min(spanInt / 180, int.MaxValue));
@@ -956,8 +956,8 @@ public class LegendaryTeamUtils
         List<Item> gear = new List<Item>();
         foreach (KeyValuePair<ItemTypes, UserItem> kvp in hero.Gear)
         {
-            // Unlike CalculateFinalStats, this does not skip null gear entries, so a null value
-            // throws.
+            // Like CalculateFinalStats, this skips null gear entries.
+            if (kvp.Value == null) continue;
             gear.Add(LegendaryTeam.Instance.Items[kvp.Value.ItemId]);
         }
         return gear;
