@@ -125,6 +125,11 @@ public class LevelSelectionController : MonoBehaviour
             RepositionGrids();
 
             _isInTransaction = false;
+
+            if (actionToInvoke != null)
+            {
+                actionToInvoke();
+            }
         }
     }
     #endregion
