@@ -1004,7 +1004,7 @@ public class MainMenuController : MonoBehaviour
         // Picks the previous stage's bundle for unloading only when a different stage is
         // requested. It must run before _stageIDToDownload is overwritten, because it reads the
         // old value.
-        _stagePanABToUnload = _stageIDToDownload != 0 && mapID != _stageIDToDownload ?
+        _stagePanABToUnload = _stageIDToDownload != 0 && (mapID <= 0 || mapID > 25 ? 1 : mapID) != _stageIDToDownload ?
             LT.AssetBundleController.FindAssetBundleOfMap("map_" + _stageIDToDownload) : null;
         _mainMenuDownloadBgAction = actionToInvoke;
         _stageIDToDownload = mapID;
