@@ -1070,9 +1070,10 @@ public class MapController : MonoBehaviour
         {
             var latestError = LT.Game.LatestError;
 
-            // Unlike BeginStageCompleted, a null error throws here and other errors keep
-            // _isInTransaction set.
-            if (latestError.Equals(ErrorCode.NotEnoughEnergy.ToString()) || latestError.Equals(ErrorCode.NotEnoughCrystal.ToString()))
+            // As in BeginStageCompleted, the transaction flag clears on failure and an empty
+            // error is treated as insufficient energy.
+            _isInTransaction = false;
+            if (string.IsNullOrEmpty(latestError) || latestError.Equals(ErrorCode.NotEnoughEnergy.ToString()) || latestError.Equals(ErrorCode.NotEnoughCrystal.ToString()))
             {
                 _isInTransaction = false;
                 LT.CommonUIController.EnergyPanelController.transform.localPosition = _notEnoughEnergyEnergyBarPos;
