@@ -202,6 +202,7 @@ public class MapFacebookFriends : MonoBehaviour
                     if (_mapFriendsTransform != null)
                     {
                         _mapFriendsTransform.Recycle();
+                        _mapFriendsTransform = null;
                     }
                 }
             }
