@@ -287,9 +287,9 @@ public class MapFriendsScript : MonoBehaviour
 
                 if (LegendaryTeam.Instance.GuildController.GuildProfile != null && LegendaryTeam.Instance.UserData.GuildInfo != null)
                 {
-                    if (LegendaryTeam.Instance.GuildController.Members.ContainsKey(friendList[1].UserID))
+                    if (LegendaryTeam.Instance.GuildController.Members.ContainsKey(friendList[0].UserID))
                     {
-                        guildUser = LegendaryTeam.Instance.GuildController.Members[friendList[1].UserID];
+                        guildUser = LegendaryTeam.Instance.GuildController.Members[friendList[0].UserID];
 
                         if (guildUser != null)
                         {
@@ -300,7 +300,7 @@ public class MapFriendsScript : MonoBehaviour
 
                 FbAvatarTexture1.enabled = true;
                 GuestAvatarSprite1.enabled = true;
-                LegendaryTeam.Instance.CommonUIController.AvatarController.PlaceAvatar(friendList[1].PlatformUserID, FbAvatarTexture1, highestHero, GuestAvatarSprite1, true);
+                LegendaryTeam.Instance.CommonUIController.AvatarController.PlaceAvatar(friendList[0].PlatformUserID, FbAvatarTexture1, highestHero, GuestAvatarSprite1, true);
             }
         }
     }
