@@ -26,6 +26,10 @@ public class MapFriendsScrollViewItem : PanScrollViewItem<PlayerMapProgress>
         {
             FightButton.GetComponent<MapFriendsFight>().IsActive = false;
         }
+        else
+        {
+            FightButton.GetComponent<MapFriendsFight>().IsActive = true;
+        }
     }
 
     public void OnClick()
