@@ -111,8 +111,8 @@ public class MonkEarthquake : LegendarySkill
                     LT.SkillInfos[SkillId].SkillEffectsPerLevel[SkillData.SkillTier.Level1].EffectModifier2))
                 {
                     // Damage falls off with distance as Effect / distance, so 100 at 2 units deals
-                    // 50; a unit at zero distance would divide by zero.
-                    var damageDealt = Effect / Vector2.Distance(character.transform.position,Character.transform.position);
+                    // 50; within one unit the full effect is dealt.
+                    var damageDealt = Effect / Mathf.Max(1f, Vector2.Distance(character.transform.position,Character.transform.position));
                     character.DecreaseHealth(Character, damageDealt, DamageTypes.Normal);
                 }
             }
@@ -125,7 +125,7 @@ public class MonkEarthquake : LegendarySkill
                     Character.transform.position.x, Character.transform.position.y,
                     LT.SkillInfos[SkillId].SkillEffectsPerLevel[SkillData.SkillTier.Level1].EffectModifier2))
                 {
-                    var damageDealt = Effect / Vector2.Distance(character.transform.position,Character.transform.position);
+                    var damageDealt = Effect / Mathf.Max(1f, Vector2.Distance(character.transform.position,Character.transform.position));
                     character.DecreaseHealth(Character, damageDealt, DamageTypes.Normal);
                 }
             }
