@@ -9,6 +9,7 @@ public class MonkSwiftHand : LegendarySkill
 {
     private Transform _skill;
     private float _tempSpeed;
+    private bool _statusPending;
     public override void SkillStart(CharacterBehaviour target)
     {
         if (this._skill != null)
@@ -36,6 +37,7 @@ public class MonkSwiftHand : LegendarySkill
         this.PlaySkillAudio();
         LT.GameController.GameCycleEnded += GameController_GameCycleEnded;
         LT.GameController.CharacterDead += GameController_CharacterDead;
+        _statusPending = true;
         Character.IsTakeDamageActive = false;
         yield return new WaitForSeconds(LT.SkillInfos[SkillId].TimeToWaitBeforeExecution / this.TimeDivisionCount);
         // Damage is blocked only during the cast wind-up.
@@ -49,6 +51,7 @@ public class MonkSwiftHand : LegendarySkill
 
         // The status is released while the buff keeps running for Duration.
         this.StatusArrangmentAfterSkill();
+        _statusPending = false;
         yield return new WaitForSeconds(LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)this.SkillLevel].Duration / this.TimeDivisionCount);
         SkillClear();
     }
@@ -79,6 +82,15 @@ public class MonkSwiftHand : LegendarySkill
         LT.GameController.GameCycleEnded -= GameController_GameCycleEnded;
         LT.GameController.CharacterDead -= GameController_CharacterDead;
         this.SkillTickStarted = false;
+        if (_statusPending)
+        {
+            _statusPending = false;
+            Character.IsTakeDamageActive = true;
+            if (this.Character.CurrentStatus == CharacterStatus.Skill)
+            {
+                this.StatusArrangmentAfterSkill();
+            }
+        }
         // The restore is limited to the same modes that applied the change, so lower modes keep
         // their speed.
         if (LT.Game.CurrentBattleMode >= BattleModes.Online)
