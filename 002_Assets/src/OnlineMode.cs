@@ -2039,8 +2039,8 @@ public class OnlineMode : GameMode
             character = _lt.GameController.OtherTeam.FirstOrDefault(c => c.CharacterId == characterId);
         }
 
-        // Unlike the other battle handlers, there is no null check here, so an unknown character
-        // id throws.
+        // As in the other battle handlers, an unknown character id is ignored.
+        if (character == null) return;
         character.IncreaseHealth(health, DamageTypes.Normal);
 
         // The local health is only compared with the server's CurrentHitPoint and logged when they
@@ -2071,6 +2071,7 @@ public class OnlineMode : GameMode
             character = _lt.GameController.OtherTeam.FirstOrDefault(c => c.CharacterId == characterId);
         }
 
+        if (character == null) return;
         character.DecreaseHealth(null, health, DamageTypes.Normal);
 
         if (Math.Abs(character.CurrentHealth - currentHealth) > 1f)//this is a failsafe check for debugging purposes.
@@ -2306,6 +2307,11 @@ public class OnlineMode : GameMode
 
     public void ProcessJoinBattleResponse(OperationResponse response)
     {
+        if (response.ReturnCode != 0)
+        {
+            LatestError = ((ErrorCode) response.ReturnCode).ToString();
+            return;
+        }
         // This registers a critical 20-second wait for the GameReady event. It times out by
         // disconnecting the user, and ProcessGameReadyEvent removes it.
         ConnectionHelper.AddEventRequest(EventCode.GameReady, (OperationCode) response.OperationCode, response.Parameters,
@@ -2895,9 +2901,9 @@ public class OnlineMode : GameMode
                             hero.Experience -= _lt.ExperienceTable[hero.Level];
                             hero.Level++;
                             // Bug Problem
-                            while (hero.Character == null)
+                            if (hero.Character == null)
                             {
-                                // WAIT Character Thread
+                                hero.Character = _lt.Characters[hero.CharacterId].Character;
                             }
                             hero.CharacterStats = LegendaryTeamUtils.CalculateLevelStats(hero.Character.CharacterType,
                                 hero.Level);
@@ -3018,9 +3024,9 @@ public class OnlineMode : GameMode
                             hero.Experience -= _lt.ExperienceTable[hero.Level];
                             hero.Level++;
                             // Bug Problem
-                            while (hero.Character == null)
+                            if (hero.Character == null)
                             {
-                                // WAIT Character Thread
+                                hero.Character = _lt.Characters[hero.CharacterId].Character;
                             }
                             hero.CharacterStats = LegendaryTeamUtils.CalculateLevelStats(hero.Character.CharacterType,
                                 hero.Level);
@@ -3584,6 +3590,7 @@ public class OnlineMode : GameMode
             {
                 AchievementId = achievementId,
                 AchievementProgress = achievementProgress,
+                AchievementPoint = achievementPoint,
                 ChangeType = OfflineChangeTypes.AchievementUnlocked
             });
         }
