@@ -37,7 +37,7 @@ public class OpenGraphObjectOverTake : FacebookShareOpenGraph
         if (!string.IsNullOrEmpty(pvpRank))
             path += string.Format("&rank={0}", pvpRank);
         if (!string.IsNullOrEmpty(enemyName))
-            path += string.Format("&op_names={0}", enemyName);
+            path += string.Format("&op_names={0}", WWW.EscapeURL(enemyName));
 
 
         QueryBuilder(path);
@@ -253,7 +253,7 @@ public class OpenGraphObjectWin : FacebookShareOpenGraph
         if (!string.IsNullOrEmpty(pvpRank))
             path += string.Format("&rank={0}", pvpRank);
         if (!string.IsNullOrEmpty(opNames))
-            path += string.Format("&op_names={0}", opNames);
+            path += string.Format("&op_names={0}", WWW.EscapeURL(opNames));
         if (!string.IsNullOrEmpty(amount) && !amount.Equals("0"))
             path += string.Format("&amount={0}", amount);
 
