@@ -24,6 +24,8 @@ public class OthersProfileScreenController : MonoBehaviour
     void Game_ProfileUpdated(bool isSuccessful, ProfileData profileData)
     {
         _lt.Game.ProfileUpdated -= Game_ProfileUpdated;
+        if (!isSuccessful)
+            return;
         _lt.OthersProfile.OtherProfileData = profileData;
         OthersProfile.UserID = profileData.UserID;
         // Opening is deferred to after the fixed update rather than done inside the response
