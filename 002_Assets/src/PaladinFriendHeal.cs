@@ -112,7 +112,7 @@ public class PaladinFriendHeal : LegendarySkill
             {
                 // When skill 19 is learned, its per-level modifier multiplies the heal; it is
                 // looked up with this skill's level, not the level of skill 19.
-                Effect *= LT.SkillInfos[Character.HeroInfos.SpentSkillPoints[19]].SkillEffectsPerLevel[(SkillData.SkillTier)SkillLevel].EffectModifier1;
+                Effect *= LT.SkillInfos[19].SkillEffectsPerLevel[(SkillData.SkillTier)SkillLevel].EffectModifier1;
             }
 
             //Increase health
