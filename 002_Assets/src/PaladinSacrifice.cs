@@ -5,6 +5,7 @@ using UnityEngine;
 public class PaladinSacrifice : LegendarySkill
 {
     private Transform _skill, _shield;
+    private bool _armorApplied;
 
     /// <summary>
     /// This skill increases our armor for a time and makes the enemies target us
@@ -81,6 +82,7 @@ public class PaladinSacrifice : LegendarySkill
 
             //Increase self armor
             Character.IncreaseArmor(Effect);
+            _armorApplied = true;
 
             //Make the enemies target us
             SkillOperations();
@@ -144,6 +146,12 @@ public class PaladinSacrifice : LegendarySkill
         LT.GameController.GameCycleEnded -= GameController_GameCycleEnded;
 
         SkillTickStarted = false;
+
+        if (_armorApplied)
+        {
+            Character.IncreaseArmor(-Effect);
+            _armorApplied = false;
+        }
 
         Character.IsTakeDamageActive = true;
         Character.CanUseSkill = true;
