@@ -66,8 +66,8 @@ public class PaladinSelfHeal : LegendarySkill
             //If additional heal help
             if (Character.HeroInfos.SpentSkillPoints.ContainsKey(19))
             {
-                // As with the friend heal, skill 19's modifier is indexed by this skill's level.
-                Effect *= LT.SkillInfos[Character.HeroInfos.SpentSkillPoints[19]].SkillEffectsPerLevel[(SkillData.SkillTier)SkillLevel].EffectModifier1;
+                // Skill 19's modifier is read at skill 19's own level.
+                Effect *= LT.SkillInfos[19].SkillEffectsPerLevel[(SkillData.SkillTier)Character.HeroInfos.SpentSkillPoints[19]].EffectModifier1;
             }
 
             Character.IncreaseHealth(Effect, DamageTypes.Normal);
