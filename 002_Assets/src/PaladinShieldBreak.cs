@@ -6,6 +6,7 @@ public class PaladinShieldBreak : LegendarySkill
 {
     private Transform _skill, _shield;
     private float _oldSpeed;
+    private bool _windingUp, _armorReduced;
 
     /// <summary>
     /// This skill brakes the shield of enemy target
@@ -81,9 +82,11 @@ public class PaladinShieldBreak : LegendarySkill
 
         Character.IsTakeDamageActive = false;
         Character.UsingSkill = true;
+        _windingUp = true;
 
         yield return new WaitForSeconds(waitingTime);
 
+        _windingUp = false;
         Character.IsTakeDamageActive = true;
 
         // The track may have already finished, so the old speed is restored only if it still
@@ -101,6 +104,7 @@ public class PaladinShieldBreak : LegendarySkill
         {
             Effect = CalculateEffect(Character.HeroInfos.SpentSkillPoints[SkillId]);
             Target.DecreaseArmor(Effect);
+            _armorReduced = true;
         }
 
         StatusArrangmentAfterSkill();
@@ -144,12 +148,24 @@ public class PaladinShieldBreak : LegendarySkill
         SkillTickStarted = false;
         WillBeArrangeBoneTransform = false;
 
-        if (LT.Game.CurrentBattleMode == BattleModes.Online && Target != null)
+        if (_windingUp)
+        {
+            _windingUp = false;
+            Character.IsTakeDamageActive = true;
+            if (Character.SpineAnimation.state.GetCurrent(1) != null)
+            {
+                Character.SpineAnimation.state.GetCurrent(1).TimeScale = _oldSpeed;
+            }
+            Character.UsingSkill = false;
+        }
+
+        if (LT.Game.CurrentBattleMode == BattleModes.Online && Target != null && _armorReduced)
         {
             // The returned armor is the Effect stored when it was reduced, so a later change to
             // Effect would change how much is returned.
             Target.IncreaseArmor(Effect);
         }
+        _armorReduced = false;
 
         if (_skill.gameObject != null)
         {
