@@ -160,7 +160,7 @@ public class PanAnimation : MonoBehaviour
         }
 
         // Only Y is tweened; X and Z keep what the Open step or the current position set.
-        LeanTween.moveLocalY(gameObjectToMove, to, moveTime).setFrom(from).setDelay(delay).setEase(leanTweenType).setOnComplete(() =>
+        LeanTween.moveLocalY(gameObjectToMove, to, moveTime).setFrom(new Vector3(from.y, 0f, 0f)).setDelay(delay).setEase(leanTweenType).setOnComplete(() =>
         {
             if (screenOperation == ScreenOperationsAfterAnimate.Close)
             {

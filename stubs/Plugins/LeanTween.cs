@@ -72,7 +72,8 @@ public class LTDescr
         if (kind == Kind.RotateAroundLocal) startRotation = t.localRotation;
         if (hasFrom) return;
         if (kind == Kind.Scale) from = t.localScale;
-        else if (kind == Kind.MoveLocal || kind == Kind.MoveLocalX || kind == Kind.MoveLocalY) from = t.localPosition;
+        else if (kind == Kind.MoveLocal || kind == Kind.MoveLocalX) from = t.localPosition;
+        else if (kind == Kind.MoveLocalY) from = new Vector3(t.localPosition.y, 0f, 0f); // as in LeanTween, a single-axis value is kept in x
     }
 
     void Apply(float ratio)
@@ -84,7 +85,7 @@ public class LTDescr
         {
             case Kind.MoveLocal: t.localPosition = from + (to - from) * eased; break;
             case Kind.MoveLocalX: { var p = t.localPosition; p.x = from.x + (to.x - from.x) * eased; t.localPosition = p; break; }
-            case Kind.MoveLocalY: { var p = t.localPosition; p.y = from.y + (to.y - from.y) * eased; t.localPosition = p; break; }
+            case Kind.MoveLocalY: { var p = t.localPosition; p.y = from.x + (to.x - from.x) * eased; t.localPosition = p; break; }
             case Kind.Scale: t.localScale = from + (to - from) * eased; break;
             case Kind.RotateAroundLocal: t.localRotation = startRotation * Quaternion.AngleAxis(to.x * eased, axis); break;
             case Kind.Value: if (onUpdateFloat != null) onUpdateFloat(from.x + (to.x - from.x) * eased); break;
@@ -150,7 +151,7 @@ public class LeanTween : MonoBehaviour
 
     public static LTDescr moveLocal(GameObject gameObject, Vector3 to, float time) { return Add(LTDescr.Kind.MoveLocal, gameObject, to, time); }
     public static LTDescr moveLocalX(GameObject gameObject, float to, float time) { return Add(LTDescr.Kind.MoveLocalX, gameObject, new Vector3(to, 0f, 0f), time); }
-    public static LTDescr moveLocalY(GameObject gameObject, float to, float time) { return Add(LTDescr.Kind.MoveLocalY, gameObject, new Vector3(0f, to, 0f), time); }
+    public static LTDescr moveLocalY(GameObject gameObject, float to, float time) { return Add(LTDescr.Kind.MoveLocalY, gameObject, new Vector3(to, 0f, 0f), time); }
     public static LTDescr scale(GameObject gameObject, Vector3 to, float time) { return Add(LTDescr.Kind.Scale, gameObject, to, time); }
 
     public static LTDescr rotateAroundLocal(GameObject gameObject, Vector3 axis, float add, float time)
