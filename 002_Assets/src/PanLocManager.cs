@@ -65,9 +65,10 @@ public class PanLocManager : MonoBehaviour
             // Cleans localization dictionary and PlayerPrefs value if language is null
             if (string.IsNullOrEmpty(value))
             {
-                // A null value gets here, because an empty string does not equal null. The text
-                // and the saved choice are dropped, but _currentLanguage keeps its old value.
+                // A null value gets here, because an empty string does not equal null. The text,
+                // the saved choice and the current language are dropped.
                 _localizationDictionary.Clear();
+                _currentLanguage = String.Empty;
                 PlayerPrefs.DeleteKey("Language");
                 return;
             }
@@ -90,7 +91,7 @@ public class PanLocManager : MonoBehaviour
     {
         // The first manager survives scene loads and later copies destroy themselves. The saved
         // language wins, and DefaultLanguage is used when nothing is saved.
-        if (_instance == null)
+        if (_instance == null || _instance == this)
         {
             DontDestroyOnLoad(gameObject);
             _instance = this;
