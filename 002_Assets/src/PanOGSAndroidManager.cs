@@ -74,7 +74,7 @@ public class PanOGSAndroidManager : PanOGS
             double achievementStep = (achievedProgress - achievement.completedSteps);
             achievement.completedSteps = (int)achievedProgress;
 
-            PlayGameServices.incrementAchievement(achievement.achievementId, int.Parse(achievementStep.ToString()));
+            PlayGameServices.incrementAchievement(achievement.achievementId, (int)achievementStep);
         }
 
         Debug.Log("## PanOGS <Android>: Achievement Progress -> " + achievement.name + " (" + achievement.completedSteps * 100 + "%)"); // DEBUG
@@ -136,7 +136,7 @@ public class PanOGSAndroidManager : PanOGS
     public override void AuthenticatePlayer(bool isSilent = false)
     {
         if (!isSilent)
-            PlayGameServices.attemptSilentAuthentication();
+            PlayGameServices.authenticate();
         else
             PlayGameServices.attemptSilentAuthentication();
     }

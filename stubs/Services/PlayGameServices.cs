@@ -33,6 +33,11 @@ namespace Prime31
             StandInCalls.Add("attemptSilentAuthentication");
         }
 
+        public static void authenticate()
+        {
+            StandInCalls.Add("authenticate");
+        }
+
         /// <summary>Nothing signed in, so no achievement metadata.</summary>
         public static List<GPGAchievementMetadata> getAllAchievementMetadata()
         {
