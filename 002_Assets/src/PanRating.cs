@@ -393,8 +393,7 @@ public class PanRating : MonoBehaviour
     /// </summary>
     private void SaveVariables()
     {
-        // Every save stamps the current time, so the reminder delay counts from the last save,
-        // including the one made on each launch.
+        // Every save stamps the current time, so the reminder delay counts from the last save.
         _lastRatedTime = LegendaryTeamUtils.LTDateTimeNow;
 
         PlayerPrefs.SetInt("PanRateOpenCount", _openCount);
@@ -411,7 +410,8 @@ public class PanRating : MonoBehaviour
     private void LoadVariables()
     {
         _openCount = PlayerPrefs.GetInt("PanRateOpenCount", 0);
-        _lastRatedTime = DateTime.Parse(PlayerPrefs.GetString("PanRateLastRatedTime", LegendaryTeamUtils.LTDateTimeNow.ToString()));
+        if (!DateTime.TryParse(PlayerPrefs.GetString("PanRateLastRatedTime", LegendaryTeamUtils.LTDateTimeNow.ToString()), out _lastRatedTime))
+            _lastRatedTime = LegendaryTeamUtils.LTDateTimeNow;
         _remindMeLater = PanPlayerPrefs.GetBool("PanRateRemindMeLater", false);
         _willBeAsking = PanPlayerPrefs.GetBool("PanRateWillBeAsking", true);
 
@@ -419,7 +419,7 @@ public class PanRating : MonoBehaviour
         // the window is not shown.
         _openCount++;
 
-        SaveVariables();
+        PlayerPrefs.SetInt("PanRateOpenCount", _openCount);
     }
 
     /// <summary>
