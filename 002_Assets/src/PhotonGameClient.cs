@@ -29,7 +29,7 @@ public class PhotonGameClient : MonoBehaviour, IPhotonPeerListener
     public string ServerApplication = "GameServer1";
 
     //Send Tick Time Management
-    private float _nextSendTickCount = Time.time;
+    private float _nextSendTickCount;
 
     private readonly PanLog _log = new PanLog("PhotonGameClient", DebugLevels.Error);
     public static event Action ConnectionEstablished;
@@ -45,6 +45,7 @@ public class PhotonGameClient : MonoBehaviour, IPhotonPeerListener
     private ConnectionHelper _connectionHelper;
     private bool _waitingForReconnect;
     private Stack<Action> _latestRequest;
+    private bool _connectAfterDisconnect;
     #endregion
 
     #region Singleton
@@ -82,7 +83,7 @@ public class PhotonGameClient : MonoBehaviour, IPhotonPeerListener
     {
         // The tick time is reset so the next frame services the peer at once instead of waiting
         // out an old interval.
-        _nextSendTickCount = Time.time;
+        _nextSendTickCount = Time.realtimeSinceStartup;
 
         State = ClientState.Connecting;
         Peer.Connect(ServerAddress, ServerApplication);
@@ -93,7 +94,7 @@ public class PhotonGameClient : MonoBehaviour, IPhotonPeerListener
     /// <summary>
     /// Services the peer from a coroutine on the main thread, so every Photon callback below
     /// (responses, events, status changes) runs on Unity's main thread. SendIntervalMs is added to
-    /// Time.time, which is in seconds, so the default 0.05 means at most one Service call every
+    /// Time.realtimeSinceStartup, which is in seconds, so the default 0.05 means at most one Service call every
     /// 0.05 s, about 20 per second, and never more than once per frame.
     /// </summary>
     private IEnumerator PhotonWorker()
@@ -103,16 +104,16 @@ public class PhotonGameClient : MonoBehaviour, IPhotonPeerListener
             // Nothing is serviced while Disconnected. Connect and ConnectAndRequest set State to
             // Connecting before calling Peer.Connect, and that is what lets this loop start
             // servicing again so the connection attempt can progress.
-            if (Time.time > _nextSendTickCount && State != ClientState.Disconnected)
+            if (Time.realtimeSinceStartup > _nextSendTickCount && State != ClientState.Disconnected)
             {
                 Peer.Service();
 
-                // While timeScale is 0 the next tick is not pushed forward. Time.time also stops
-                // advancing at that scale, so once the condition is true the peer is serviced
+                // While timeScale is 0 the next tick is not pushed forward. Real time keeps
+                // advancing, so once the condition is true the peer is serviced
                 // every frame until the game resumes.
                 if (Time.timeScale > 0)
                 {
-                    _nextSendTickCount = Time.time + SendIntervalMs;
+                    _nextSendTickCount = Time.realtimeSinceStartup + SendIntervalMs;
                 }
             }
 
@@ -150,7 +151,9 @@ public class PhotonGameClient : MonoBehaviour, IPhotonPeerListener
 
         if (State == ClientState.Connected)
         {
+            _connectAfterDisconnect = true;
             Peer.Disconnect();
+            return;
         }
 
         Connect();
@@ -182,7 +185,7 @@ public class PhotonGameClient : MonoBehaviour, IPhotonPeerListener
 
     /// <summary>
     /// Calls all the request methods after establishing connection with the server.
-    /// The latest action sent will be pushed to the top and evaluated first.
+    /// Queued actions are evaluated in the order they were sent.
     /// </summary>
     /// <param name="latestAction">The latest request necessary to be called after connection re-establishment</param>
     /// <param name="forceLatestRequest">Should the latest request be called after connection re-establishment</param>
@@ -225,10 +228,12 @@ public class PhotonGameClient : MonoBehaviour, IPhotonPeerListener
 
         while (_latestRequest.Count > 0)
         {
-            // Pop is used rather than iterating because invoked actions may push new entries. The
-            // loop keeps going until the stack is truly empty.
-            Action action = _latestRequest.Pop();
-            action.Invoke();
+            // Each pass takes the current entries and runs them oldest first. Invoked actions may
+            // push new entries, so the loop keeps going until the stack is truly empty.
+            Action[] actions = _latestRequest.ToArray();
+            _latestRequest.Clear();
+            for (int i = actions.Length - 1; i >= 0; i--)
+                actions[i].Invoke();
         }
     }
 
@@ -1546,6 +1551,12 @@ public class PhotonGameClient : MonoBehaviour, IPhotonPeerListener
             case StatusCode.Disconnect:
                 {
                     State = ClientState.Disconnected;
+                    if (_connectAfterDisconnect)
+                    {
+                        _connectAfterDisconnect = false;
+                        Connect();
+                        break;
+                    }
                     if (ConnectionFailed != null) ConnectionFailed();
                     break;
                 }
