@@ -123,9 +123,12 @@ public class PhotonMasterClient : MonoBehaviour, IPhotonPeerListener
         {
             _latestRequest.Push(latestAction);
         }
-        State = ClientState.Connecting;
         _waitingForReconnect = true;
-        Connect();
+        if (State != ClientState.Connecting || _peer.PeerState == PeerStateValue.Disconnected)
+        {
+            State = ClientState.Connecting;
+            Connect();
+        }
     }
     private void ConnectAndRequest_ConnectionEstablished()
     {
@@ -158,7 +161,7 @@ public class PhotonMasterClient : MonoBehaviour, IPhotonPeerListener
     {
         // parameters is captured, not copied, so later changes by the caller show up in a deferred
         // send.
-        var requestAction = new Action(() => _peer.OpCustom((byte)operationCode, parameters, true, 0, false));
+        var requestAction = new Action(() => _peer.OpCustom((byte)operationCode, parameters, true, 0, true));
         if (Debug.isDebugBuild)
         {
             if (parameters != null)
