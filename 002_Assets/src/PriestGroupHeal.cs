@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Group heal: puts an effect on every member of the caster's team, waits, then heals every member
-/// of MyTeam by one rolled amount.
+/// of the caster's team by one rolled amount.
 /// </summary>
 public class PriestGroupHeal : LegendarySkill
 {
@@ -75,13 +75,23 @@ public class PriestGroupHeal : LegendarySkill
         // If skill 76 has points spent, its EffectModifier1 at this skill's tier scales the heal.
         if (Character.HeroInfos.SpentSkillPoints.ContainsKey(76))
             Effect *=
-                LT.SkillInfos[Character.HeroInfos.SpentSkillPoints[76]].SkillEffectsPerLevel[
+                LT.SkillInfos[76].SkillEffectsPerLevel[
                     (SkillData.SkillTier) SkillLevel].EffectModifier1;
 
-        // Heals MyTeam whichever team the effects were placed on in SkillStart.
-        foreach (var hero in LT.GameController.MyTeam)
+        // Heals the caster's team, the same team the effects were placed on in SkillStart.
+        if (LT.GameController.MyTeam.Contains(Character))
         {
-            hero.IncreaseHealth(Effect, DamageTypes.Normal);
+            foreach (var hero in LT.GameController.MyTeam)
+            {
+                hero.IncreaseHealth(Effect, DamageTypes.Normal);
+            }
+        }
+        else
+        {
+            foreach (var hero in LT.GameController.OtherTeam)
+            {
+                hero.IncreaseHealth(Effect, DamageTypes.Normal);
+            }
         }
         SkillClear();
     }
