@@ -284,8 +284,9 @@ public class PriestHealAvatarPanel : MonoBehaviour
     {
         Log.Warning("GameController_GameCycleEnded", String.Empty);
         this.transform.parent = this.LT.GameController.transform;
-        CloseHealAvatarPanel();
         this.DeactivateListeners();
+        this.ActivateListeners();
+        CloseHealAvatarPanel();
     }
 
     private void PriestHealAvatarPanel_AnimationCompleted(GameObject go, ScreenOperationsAfterAnimate screenOperationsAfterAnimate)
@@ -339,8 +340,9 @@ public class PriestHealAvatarPanel : MonoBehaviour
             return;
         }
         this.transform.parent = LT.GameController.transform;
-        CloseHealAvatarPanel();
         this.DeactivateListeners();
+        this.ActivateListeners();
+        CloseHealAvatarPanel();
     }
     #endregion
 
