@@ -11,6 +11,7 @@ public class PriestHolyShield : LegendarySkill
     #region Variable
 
     private Transform _skill;
+    private bool _windingUp;
 
     #endregion
 
@@ -67,9 +68,11 @@ public class PriestHolyShield : LegendarySkill
         Character.IsTakeDamageActive = false;
         // The target is marked as UsingSkill only during the cast wait.
         Target.UsingSkill = true;
+        _windingUp = true;
 
         yield return new WaitForSeconds(waitingTime);
 
+        _windingUp = false;
         Character.IsTakeDamageActive = true;
         Target.UsingSkill = false;
 
@@ -112,6 +115,12 @@ public class PriestHolyShield : LegendarySkill
         LT.GameController.CharacterDead -= GameController_CharacterDead;
 
         SkillTickStarted = false;
+        if (_windingUp)
+        {
+            _windingUp = false;
+            Character.IsTakeDamageActive = true;
+            Target.UsingSkill = false;
+        }
         // Sets the multiplier back to exactly 1, removing any other change to it as well, not only
         // this shield's.
         if (LT.Game.CurrentBattleMode >= BattleModes.Online)
