@@ -154,10 +154,14 @@ public class PriestLethargy : LegendarySkill
         // TimeDivisionCount.
         yield return new WaitForSeconds(LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)SkillLevel].EffectModifier1 / TimeDivisionCount);
 
-        // A dead enemy is left as it is; its bored effect and list entry are cleaned up in
-        // SkillClear.
+        // A dead enemy is left as it is; only its bored effect and list entry are cleaned up.
         if (enemy.CurrentStatus == CharacterStatus.Dead)
+        {
+            if (boredAnimation != null)
+                Destroy(boredAnimation.gameObject);
+            TempBoredEnemies.Remove(enemy);
             yield break;
+        }
 
         enemy.CanMove = true;
         enemy.UsingSkill = false;
@@ -191,20 +195,25 @@ public class PriestLethargy : LegendarySkill
         LT.GameController.CharacterDead -= GameController_CharacterDead;
         LT.GameController.AttackBegin -= GameOnAttackBegin;
         SkillTickStarted = false;
+        StopCoroutine("WaitAndAttack");
 
         foreach (var enemy in TempBoredEnemies)
         {
-            enemy.CanMove = true;
-            enemy.UsingSkill = false;
-            if (enemy.IsAI)
+            if (enemy.CurrentStatus != CharacterStatus.Dead)
             {
-                enemy.CanChooseTarget = true;
-                enemy.AutomaticAttack();
-            }else
-            {
-                enemy.CurrentTargetBehaviour = enemy.PreviousTargetBehaviour;
-                enemy.CurrentTarget = enemy.PreviousTarget;
-                enemy.CurrentStatus = enemy.PreviousStatus;
+                enemy.CanMove = true;
+                enemy.UsingSkill = false;
+                enemy.CanChase = true;
+                if (enemy.IsAI)
+                {
+                    enemy.CanChooseTarget = true;
+                    enemy.AutomaticAttack();
+                }else
+                {
+                    enemy.CurrentTargetBehaviour = enemy.PreviousTargetBehaviour;
+                    enemy.CurrentTarget = enemy.PreviousTarget;
+                    enemy.CurrentStatus = enemy.PreviousStatus;
+                }
             }
 
             if (enemy.CharacterTransform != null && enemy.CharacterTransform.FindChild("BoredAnim") != null)
