@@ -67,11 +67,14 @@ public class PriestMassHeal : LegendarySkill
         Effect = CalculateEffect(SkillLevel);
         if (Character.HeroInfos.SpentSkillPoints.ContainsKey(76))
             Effect *=
-                LT.SkillInfos[Character.HeroInfos.SpentSkillPoints[76]].SkillEffectsPerLevel[
+                LT.SkillInfos[76].SkillEffectsPerLevel[
                     (SkillData.SkillTier) SkillLevel].EffectModifier1;
 
-        // Heals MyTeam even when the effects went to OtherTeam.
-        foreach (var hero in LT.GameController.MyTeam)
+        // Heals the caster's own team, the same one that received the effects.
+        var healedTeam = LT.GameController.MyTeam.Contains(Character)
+                             ? LT.GameController.MyTeam
+                             : LT.GameController.OtherTeam;
+        foreach (var hero in healedTeam)
         {
             hero.IncreaseHealth(Effect, DamageTypes.Normal);
         }
