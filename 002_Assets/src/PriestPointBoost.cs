@@ -108,14 +108,13 @@ public class PriestPointBoost : LegendarySkill
 
         SkillTickStarted = false;
 
-        // The stats are only rolled back in online or higher battle modes, but the health bar
-        // below is shrunk in every mode.
-        if (Target != null && LT.Game.CurrentBattleMode >= BattleModes.Online)
+        // The stats are rolled back in every battle mode, matching the health bar below.
+        if (Target != null)
         {
             Target.HeroInfos.FinalCharacterStats.HitPoints = _tempHealth;
-            // This subtracts a fraction of the boosted health, not the original, so 600 minus 20%
-            // gives 480 rather than 500.
-            Target.CurrentHealth -= (Target.CurrentHealth * LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillTier)SkillLevel].EffectModifier1);
+            // This divides by the same ratio used for the boost, so 600 of 1200 returns to
+            // 500 of 1000.
+            Target.CurrentHealth /= (1 + LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillTier)SkillLevel].EffectModifier1);
         }
 
         ArrangeHealthBar(Target, Vector3.right * -LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillTier)SkillLevel].EffectModifier1);
