@@ -141,6 +141,8 @@ public class PriestRejuvention : LegendarySkill
         LT.GameController.CharacterDead -= GameController_CharacterDead;
         LT.GameController.GameCycleEnded -= GameController_GameCycleEnded;
 
+        if (SkillTickStarted) Character.IsTakeDamageActive = true;
+
         SkillTickStarted = false;
 
 #pragma warning disable 612,618
