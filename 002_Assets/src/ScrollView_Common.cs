@@ -58,6 +58,12 @@ public class ScrollView_Common : MonoBehaviour
         ResetGrid();
     }
 
+    void OnDisable()
+    {
+        LT.ResolutionChangingStarted -= LT_ResolutionChangingStarted;
+        LT.ResolutionChanged -= LT_ResolutionChanged;
+    }
+
     void LT_ResolutionChanged()
     {
         Grid.Reposition();
