@@ -92,10 +92,8 @@ public class ServerSliderAndPopupController : MonoBehaviour
 
         if (LiveNotificationQueue.Any())
         {
-            NotificationMessage notificationMessage = LiveNotificationQueue.Dequeue();
-            // Uses only NotificationText; NotificationTextData is not applied here, so a text that
-            // has placeholders is shown without its arguments.
-            AbovePopupSlider.AchievementDesc.text = string.Format(Loc.Get(notificationMessage.NotificationText));
+            // Shows the given text; the queued notice stays in the queue for the next banner.
+            AbovePopupSlider.AchievementDesc.text = text;
 
             StartCoroutine("LiveNotificationSliderOperations");
         }
