@@ -47,6 +47,7 @@ public class SinLordBloodPact : LegendarySkill
 
     void GameController_GameCycleEnded(bool isSuccessfull)
     {
+        LT.GameController.GameCycleEnded -= GameController_GameCycleEnded;
         LT.GameController.GameCycleStarted += GameController_GameCycleStarted;
         LT.GameController.AttackCompleted -= GameOnAttackBegin;
     }
