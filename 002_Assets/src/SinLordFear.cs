@@ -11,6 +11,7 @@ public class SinLordFear : LegendarySkill
 {
     Transform _skill;
     Transform _target;
+    Transform _fearTarget;
     int _index;
 
     public override void SkillStart(CharacterBehaviour target)
@@ -35,10 +36,11 @@ public class SinLordFear : LegendarySkill
         _target = target.transform;
         Target = target;
 
-        // Bosses are not affected: the method returns before the coroutine starts, so SkillClear
-        // is never reached and the caster stays in Skill status.
+        // Bosses are not affected: the method returns before the coroutine starts, so the caster's
+        // status is arranged here instead.
         if (Target.IsBoss)
         {
+            StatusArrangmentAfterSkill();
             return;
         }
 
@@ -47,7 +49,8 @@ public class SinLordFear : LegendarySkill
 
         // The marker is reparented to the target so it follows the target as it moves.
         _skill.FindChild("FearTarget").position = new Vector3(_target.position.x, _target.position.y + 0.2f, _target.position.z);
-        _skill.FindChild("FearTarget").transform.parent = Target.CharacterTransform;
+        _fearTarget = _skill.FindChild("FearTarget");
+        _fearTarget.transform.parent = Target.CharacterTransform;
 
         Character.SpineAnimation.state.SetAnimation(1, "Rise", false);
 
@@ -185,6 +188,7 @@ public class SinLordFear : LegendarySkill
         LegendaryTeam.Instance.GameController.MoveCompleted -= GameOnMoveCompleted;
 
         SkillTickStarted = false;
+        Character.IsTakeDamageActive = true;
 
         if (Target != null)
         {
@@ -193,6 +197,7 @@ public class SinLordFear : LegendarySkill
 
 #pragma warning disable 612,618
         if (_skill != null) Destroy(_skill.gameObject);
+        if (_fearTarget != null) Destroy(_fearTarget.gameObject);
 #pragma warning restore 612,618
     }
 
