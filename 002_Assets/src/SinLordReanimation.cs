@@ -16,13 +16,13 @@ public class SinLordReanimation : LegendarySkill
 			    character.IsAI ||
 			    character.CurrentStatus != CharacterStatus.Dead) continue;
 
-			var mb = Character as MonkBehaviour;
+			var mb = character as MonkBehaviour;
 			// A Priest that can still reincarnate and has skill 87 is left to revive itself, so
 			// its ally entry is skipped.
-			if (Character.Character.CharacterType == CharacterData.CharacterTypes.Priest &&
+			if (character.Character.CharacterType == CharacterData.CharacterTypes.Priest &&
 			    mb != null &&
 			    mb.CanReancarnate &&
-			    Character.HeroInfos.SpentSkillPoints.ContainsKey((byte) 87)) continue;
+			    character.HeroInfos.SpentSkillPoints.ContainsKey((byte) 87)) continue;
 
 			Target = character;
 		}
