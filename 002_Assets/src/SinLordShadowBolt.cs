@@ -13,6 +13,7 @@ public class SinLordShadowBolt : LegendarySkill
 	private Transform _skill;
 	private Transform _target;
 	private Transform _weapon;
+	private Transform _effect;
 
 	/// <summary>
 	/// Skill order and actions are determined for the selected skill
@@ -44,7 +45,8 @@ public class SinLordShadowBolt : LegendarySkill
 		_skill.transform.parent = Character.CharacterTransform; 
 		// The Effect child moves with the throwing hand bone while the rest of the prefab stays
 		// under the caster.
-		_skill.FindChild("Effect").parent = _weapon;
+		_effect = _skill.FindChild("Effect");
+		_effect.parent = _weapon;
 		_skill.FindChild("Shadow Bomb Effect").gameObject.SetActive(false);
 		_skill.FindChild("ShadowBolt").gameObject.SetActive(false);
 
@@ -104,6 +106,7 @@ public class SinLordShadowBolt : LegendarySkill
 			return;
 
 		StopCoroutine("SkillTick");
+		Character.IsTakeDamageActive = true;
 		SkillClear();
 	}
 
@@ -119,6 +122,8 @@ public class SinLordShadowBolt : LegendarySkill
 
 		if (_skill != null)
 			Destroy(_skill.gameObject);
+		if (_effect != null)
+			Destroy(_effect.gameObject);
 
 		StatusArrangmentAfterSkill();
 	}
