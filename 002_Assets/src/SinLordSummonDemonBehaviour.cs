@@ -112,6 +112,17 @@ public class SinLordSummonDemonBehaviour : CharacterBehaviour
 
 		StopCoroutine("SkillTick");
 		LegendaryTeam.Instance.GameController.CharacterDead -= GameOnCharacterDead;
+
+		if (LegendaryTeam.Instance.GameController.MyTeam.Contains(this))
+		{
+			LegendaryTeam.Instance.GameController.MyTeam.Remove(this);
+			LegendaryTeam.Instance.GameController.MyTeam.Add(OldCharacter);
+		}
+		else if (LegendaryTeam.Instance.GameController.OtherTeam.Contains(this))
+		{
+			LegendaryTeam.Instance.GameController.OtherTeam.Remove(this);
+			LegendaryTeam.Instance.GameController.OtherTeam.Add(OldCharacter);
+		}
 		
 		if (!LegendaryTeam.Instance.GameController.CharactersOnScreen.Contains(OldCharacter))
 		{
