@@ -189,10 +189,10 @@ public class SocialController
 
         JSONObject jsonResult = JSONObject.Parse(result.ToString());
         JSONArray jsonArrayData = jsonResult.GetArray("data");
-        // An empty "data" array returns without firing GetFacebookFriendsCompleted, so listeners
-        // get no callback at all, and the list has already been cleared.
+        // An empty "data" array reports success with no friends, after the list has been cleared.
         if (jsonArrayData.Length <= 0)
         {
+            FireGetFacebookFriendsCompleted(true, 0);
             return;
         }
 
