@@ -48,6 +48,7 @@ public class TaskNotificationController : MonoBehaviour
     public void OnDisable()
     {
         StageTaskController.TaskCompleted -= StageTaskController_TaskCompleted;
+        LT.MainWindowOpening -= LT_MainWindowOpening;
     }
 
     void StageTaskController_TaskCompleted(StageTask stageTask, StageTaskController.TaskStatus taskStatus)
@@ -100,7 +101,13 @@ public class TaskNotificationController : MonoBehaviour
         }
 
         // No notice is shown while the achievement slider is running.
-        if (AchievementController.Current.IsAchievementSliderWorking) yield break;
+        if (AchievementController.Current.IsAchievementSliderWorking)
+        {
+            _completedTasks.Clear();
+            _completedTasksStatus.Clear();
+            taskNotificationInitiliazed = false;
+            yield break;
+        }
 
         // Starts 450 units below its rest position so it slides in from off-screen.
         TaskNotificationItem.transform.localPosition = Vector3.down * 450;
