@@ -8,11 +8,19 @@ using UnityEngine;
 public class TooltipController : MonoBehaviour
 {
     /// <summary>
-    /// Subscribed in Awake but unsubscribed in OnDisable, so once disabled and re-enabled it stops
-    /// following windows.
+    /// Subscribed in Awake and again in OnEnable, unsubscribed in OnDisable, so it keeps following
+    /// windows after being disabled and re-enabled.
     /// </summary>
     private void Awake()
     {
+        WindowController.WindowOpening += WindowController_WindowOpening;
+        WindowController.WindowClosing += WindowController_WindowClosing;
+    }
+
+    private void OnEnable()
+    {
+        WindowController.WindowOpening -= WindowController_WindowOpening;
+        WindowController.WindowClosing -= WindowController_WindowClosing;
         WindowController.WindowOpening += WindowController_WindowOpening;
         WindowController.WindowClosing += WindowController_WindowClosing;
     }
