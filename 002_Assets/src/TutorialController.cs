@@ -16,9 +16,9 @@ public partial class TutorialController : MonoBehaviour
 
     /// <summary>
     /// Runs the Arena_Unlocked step. Point 0 subscribes window listeners and opens the arena
-    /// banner; point 1 removes them, saves, and moves to the next tutorial step. Every pass ends by
-    /// incrementing CurrentTutorialStepPoint, so point 1 leaves it at 1 for the new step's next
-    /// call.
+    /// banner; point 1 removes them, saves, and moves to the next tutorial step. Point 0 ends by
+    /// incrementing CurrentTutorialStepPoint; point 1 returns, so the new step keeps the point its
+    /// own handler set.
     /// </summary>
     private void ProcessTutorial_ArenaUnlocked()
     {
@@ -53,7 +53,7 @@ public partial class TutorialController : MonoBehaviour
 
                 LT.MapController.DisableListeners = false;
                 this.ProceedToNextStep();
-                break;
+                return;
         }
 
         CurrentTutorialStepPoint++;
@@ -605,9 +605,9 @@ public partial class TutorialController : MonoBehaviour
                 LT.Game.EndStageCompleted += Tutorial_HeroicModeCompleteEndStageCompleted;
                 break;
             case 1:
-                WindowController.WindowClosed += ConvertAccountAndShowBannersController_WindowClosed;
-                // Point 2 is reached when ConvertAccountAndShowBannersController_WindowClosed sees
-                // the common banners window close.
+                WindowController.WindowClosed += ConvertAccountAndShowBannersCompleteDifficultyWindowClosed;
+                // Point 2 is reached when ConvertAccountAndShowBannersCompleteDifficultyWindowClosed
+                // sees the complete-difficulty banner close.
                 WindowController.Instance.OpenChildWindow(WindowIdentifiers.ConvertAccountAndShowBannersCompleteDifficulty, true, true, VisibleResourceBars.None);
                 break;
             case 2:
@@ -844,7 +844,7 @@ public partial class TutorialController : MonoBehaviour
                 LT.Game.EndStageCompleted += Tutorial_LegendaryModeCompleteEndStageCompleted;
                 break;
             case 1:
-                WindowController.WindowClosed += ConvertAccountAndShowBannersController_WindowClosed;
+                WindowController.WindowClosed += ConvertAccountAndShowBannersCompleteDifficultyWindowClosed;
                 WindowController.Instance.OpenChildWindow(WindowIdentifiers.ConvertAccountAndShowBannersCompleteDifficulty, true, true, VisibleResourceBars.None);
                 break;
             case 2:
@@ -2329,7 +2329,7 @@ public partial class TutorialController : MonoBehaviour
         }
         else
         {
-            WindowController.WindowOpened -= ShowItemChange_WindowOpened;
+            WindowController.WindowOpened += ShowItemChange_WindowOpened;
             InventorySystemRoot.EquipmentSlotChanged += InventorySystemRoot_EquipmentSlotChanged;
             LT.Game.MoveInventoryItemCompleted += ShowItemChangeInventoryUpdated;
         }
