@@ -218,6 +218,7 @@ public partial class TutorialManager : MonoBehaviour
 
                 LT.ForcedWindow = LegendaryTeamWindows.None;
                 _inventorySystemRoot.DisableDragDrop = false;
+                _inventorySystemRoot.DisableSellItemClick = false;
                 LT.CanChangeItem = true;
                 LT.ArmoryController.GoToVaultButton.GetComponent<LegendaryTeamButton>().IsActive = true;
                 LT.ArmoryController.PaidRenewalButton.GetComponent<LegendaryTeamButton>().IsActive = true;
@@ -482,6 +483,7 @@ public partial class TutorialManager : MonoBehaviour
 
 				InventorySystemRoot.EquipmentSlotChanged += ShowItemChange_EquipmentSlotChanged;
 
+				LT.Game.MoveInventoryItemCompleted -= ShowItemChange_InventoryUpdated;
 				LT.Game.MoveInventoryItemCompleted += ShowItemChange_InventoryUpdated;
 
 				// Limits slot clicks to this slot, so the item window opened belongs to the marked
@@ -579,6 +581,11 @@ public partial class TutorialManager : MonoBehaviour
 				LT.Game.MoveInventoryItemCompleted -= ShowItemChange_InventoryUpdated;
 
 				LT.VaultController.InventoryScrollBar.enabled = false;
+
+                LT.InventorySystemRoot.DisableSlotClick = false;
+                LT.InventorySystemRoot.DisableDragDrop = false;
+                LT.CanChangeItem = true;
+				LT.VaultController.DisableVaultOperations = false;
 
                 EnableMainMenuButtons();
                 IncreaseTutorialStep(-1, false);
