@@ -761,16 +761,17 @@ public partial class TutorialManager : MonoBehaviour
 
         foreach (KeyValuePair<int, UserItem> userItem in hero.Inventory)
         {
-            // Only the first inventory entry is examined, because the loop returns on its first
-            // pass. It prefers a slot holding an Amulet below level 5 with that item id, and
-            // otherwise takes any slot with the same id. It can return null.
+            // Each inventory entry is examined until an Amulet slot is found. It prefers a slot
+            // holding an Amulet below level 5 with that item id, and otherwise takes any Amulet
+            // slot with the same id. It can return null.
             InventorySystemDragDropSlot slot = LT.VaultController.UpgradeItemInventory.InventorySystemRoot.InventorySlots.Find(inventorySystemDragDropSlot => inventorySystemDragDropSlot.ItemInfo != null && inventorySystemDragDropSlot.ItemInfo.Level < 5 && inventorySystemDragDropSlot.ItemInfo.ItemType == ItemTypes.Amulet && inventorySystemDragDropSlot.ItemInfo.ItemId == userItem.Value.ItemId);
             if (slot == null)
             {
                 slot = LT.VaultController.UpgradeItemInventory.InventorySystemRoot.InventorySlots.Find(
-                    inventorySystemDragDropSlot => inventorySystemDragDropSlot.ItemInfo != null && inventorySystemDragDropSlot.ItemInfo.ItemId == userItem.Value.ItemId);
+                    inventorySystemDragDropSlot => inventorySystemDragDropSlot.ItemInfo != null && inventorySystemDragDropSlot.ItemInfo.ItemType == ItemTypes.Amulet && inventorySystemDragDropSlot.ItemInfo.ItemId == userItem.Value.ItemId);
             }
-            return slot;
+            if (slot != null)
+                return slot;
         }
 
         return null;
