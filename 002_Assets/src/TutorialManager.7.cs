@@ -588,6 +588,7 @@ public partial class TutorialManager : MonoBehaviour
         }
         else if (window == LegendaryTeamWindows.Game)
         {
+            LT.Game.EndStageCompleted -= WinSecondWar_EndStageCompleted;
             CurrentTutorialStepPoint = 2;
             ProceedToNextStep();
         }
