@@ -307,8 +307,8 @@ public partial class TutorialManager : MonoBehaviour
                 TutorialInstructions.RemoveFromScene();
 
                 // The auto-join request goes out only if the player answered yes.
-                // JoinGuild_AutoJoinResponse advances on success only, so a failed response leaves
-                // the lesson waiting at this point.
+                // JoinGuild_AutoJoinResponse advances once the response arrives, whether or not
+                // the join succeeded.
                 if (_isJoined)
                 {
                     JoinGuild_AutoJoinRequest();
@@ -320,6 +320,7 @@ public partial class TutorialManager : MonoBehaviour
 
                 break;
             case 4:
+                LT.ForcedWindow = LegendaryTeamWindows.None;
                 WindowController.WindowOpened += JoinGuild_WindowOpened;
 
                 // The guild button may be scrolled out of view, so it is only marked inside the
@@ -421,8 +422,8 @@ public partial class TutorialManager : MonoBehaviour
             return;
         }
 
-        // The handler detaches on the first AutoJoinToGuild response even if it failed, and only a
-        // success moves the tutorial forward.
+        // The handler detaches on the first AutoJoinToGuild response, and the tutorial moves
+        // forward whether or not the join succeeded.
         PhotonGameClient.OperationResponseReceived -= JoinGuild_AutoJoinResponse;
 
         if (isSuccess)
@@ -438,9 +439,9 @@ public partial class TutorialManager : MonoBehaviour
             LT.ChatController.SubscribeToChannel(profile.GuildID);
             LT.GuildController.SetUserDataAndGuildProfile(profile, GuildRanks.Member);
             LT.GuildController.FireGetUserGuildProfileCompleted(true, profile);
-
-            ProceedToNextStep();
         }
+
+        ProceedToNextStep();
     }
     private void JoinGuild_AutoJoinRequest()
     {
