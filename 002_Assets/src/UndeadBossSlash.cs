@@ -78,9 +78,8 @@ public class UndeadBossSlash : LegendarySkill
 						AreaControl ();
 
 						SkillOperations ();
-						// Movement uses Time.deltaTime but the step waits for Period, so the
-						// distance per step is not speed times period.
-						_skill.transform.Translate (Vector2.right * Time.deltaTime * Speed);
+						// Each step moves the distance covered at Speed during one wait period.
+						_skill.transform.Translate (Vector2.right * (LT.SkillInfos [SkillId].SkillEffectsPerLevel [LegendaryLibrary.Models.General.SkillData.SkillTier.Tier2].Period / TimeDivisionCount) * Speed);
 
 						// Heroes inside the radius are hit once per step, so a slow slash can
 						// strike the same hero several times.
