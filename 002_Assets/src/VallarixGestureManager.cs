@@ -258,7 +258,9 @@ public class VallarixGestureManager : MonoBehaviour {
 	/// </summary>
 	void Awake() {
 		Instance = gameObject.GetComponent<VallarixGestureManager>();
-		gameObject.SetActive(false);
+		if(_listenerCount == 0) {
+			gameObject.SetActive(false);
+		}
 	}
 	
 	void OnEnable() {
@@ -344,7 +346,7 @@ public class VallarixGestureManager : MonoBehaviour {
 					// After the drag begins, deltas are measured frame to frame.
 					_prevPoint = _touchPoint;
 					_isMoved = true;
-				} else if(_deltaMove.sqrMagnitude > 0) {
+				} else if(_isMoved && _deltaMove.sqrMagnitude > 0) {
 					
 					// The swipe is cancelled for good if the finger reverses along the chosen
 					// direction, or if more than 1 s passes between moves.
