@@ -154,10 +154,10 @@ public class VallarixSlider : MonoBehaviour {
 					}
 					break;
 			}
-			// Item 1 always jumps the container to its x position and becomes centred, whatever
-			// the Direction.
+			// Item 1 always jumps the container to its position on the slider axis and becomes
+			// centred.
 			if(item.Index == 1) {
-				StartCoroutine(SliderMenuItemContainerScript.FixScreen(-item.transform.localPosition.x, true));
+				StartCoroutine(SliderMenuItemContainerScript.FixScreen(Direction == Directions.Vertical ? -item.transform.localPosition.y : -item.transform.localPosition.x, true));
 				CenteredSliderMenuItem = item;
 			}
 		}
