@@ -15,6 +15,10 @@ public class WereWolfMagic : LegendarySkill
     {
         // Destroys the effect left by a previous cast so only one instance of this skill's prefab
         // exists at a time.
+        StopCoroutine("SkillTick");
+        LT.GameController.GameCycleEnded -= GameController_GameCycleEnded;
+        LT.GameController.CharacterDead -= Game_CharacterDead;
+
         if (_skill != null)
         {
             Destroy(_skill.gameObject);
