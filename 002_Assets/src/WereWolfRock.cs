@@ -124,9 +124,9 @@ public class WereWolfRock : LegendarySkill
                                                _skill.transform.position.y,
                                                LT.SkillInfos[SkillId].SkillEffectsPerLevel[SkillData.SkillTier.One].EffectModifier2))
             {
-                // Scaled by the inverse of the distance to the boss; a hero standing on the boss
-                // gets a division by zero.
-                float effect = Effect / Vector2.Distance(characterBehaviour.transform.position, Character.transform.position);
+                // Scaled by the inverse of the distance to the boss; the distance is floored at one
+                // so the damage never exceeds the base effect.
+                float effect = Effect / Mathf.Max(Vector2.Distance(characterBehaviour.transform.position, Character.transform.position), 1f);
                 characterBehaviour.DecreaseHealth(Character, effect, DamageTypes.Normal);
             }
         }
