@@ -92,10 +92,14 @@ public class Window_Game_ItemComparison : MonoBehaviour
         _characterType = _earnedItem.CharacterType;
         // The slot is looked up in the earned item's hero inventory, so the selected slot must
         // belong to that hero.
-        UserItem userItem = LegendaryTeam.Instance.Heroes[(int)_characterType].Inventory[_inGameInventory.SelectedInventoryId];
-        // Owned stats are scaled by the slot's level, while the earned item's base stats are used
-        // as they are.
-        _ownedItemStats = LegendaryTeamUtils.CalculateItemStats(_ownedItem, userItem.Level);
+        UserItem userItem = default(UserItem);
+        if (_ownedItem != null)
+        {
+            userItem = LegendaryTeam.Instance.Heroes[(int)_characterType].Inventory[_inGameInventory.SelectedInventoryId];
+            // Owned stats are scaled by the slot's level, while the earned item's base stats are used
+            // as they are.
+            _ownedItemStats = LegendaryTeamUtils.CalculateItemStats(_ownedItem, userItem.Level);
+        }
 
         LeftPanelItemNameLabel.text = LegendaryTeamUtils.GetLocalizedItemName(_earnedItem);
         LeftPanelItemQualityLabel.text = LegendaryTeamUtils.GetItemRarity(_earnedItem);
