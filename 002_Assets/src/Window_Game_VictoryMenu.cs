@@ -363,6 +363,10 @@ public class Window_Game_VictoryMenu : MonoBehaviour
             {
                 ParseAndSharePost(www.text);
             }
+            else
+            {
+                LT.InformationScreenController.CloseInformationScreen(true);
+            }
         }
     }
 
@@ -1528,14 +1532,18 @@ public class Window_Game_VictoryMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// On failure the buttons stay locked and IsProcessGoingDown stays true.
+    /// On failure the buttons are unlocked and IsProcessGoingDown is cleared.
     /// </summary>
     private void MoveInventoryItemCompleted(bool obj)
     {
         LT.Game.MoveInventoryItemCompleted -= MoveInventoryItemCompleted;
 
         if (!obj)
+        {
+            IsProcessGoingDown = false;
+            _isLeftRightButtonsClickable = true;
             return;
+        }
         LegendaryTeamUtils.GearCharacter(LT.Characters[(int)EarnedItem.CharacterType]);
         _isSellOrEquipedItem = true;
         LT.GameController.IsSellOrEquippedItem = true;
