@@ -212,6 +212,12 @@ public class Window_Guild_GuildList : MonoBehaviour
             }
             InitializeGuildList(GuildSummaries, totalGuildCount);
         }
+        else
+        {
+            PreviousButton.GetComponent<BoxCollider>().enabled = true;
+            NextButton.GetComponent<BoxCollider>().enabled = true;
+            SearchButton.GetComponent<BoxCollider>().enabled = true;
+        }
     }
 
     public void InitializeGuildList(List<GuildSummary> guildSummaries,int totalGuildCount)
