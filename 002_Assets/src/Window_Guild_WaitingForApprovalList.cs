@@ -38,6 +38,11 @@ public class Window_Guild_WaitingForApprovalList : MonoBehaviour
     private GuildWaitingForApprovalListScrollViewItem _currentApprovedScrollViewItem;
 
     /// <summary>
+    /// The approved scroll view items whose server responses are still awaited, in request order.
+    /// </summary>
+    private readonly Queue<GuildWaitingForApprovalListScrollViewItem> _approvedScrollViewItems = new Queue<GuildWaitingForApprovalListScrollViewItem>();
+
+    /// <summary>
     /// The waiting guild members for approval.
     /// </summary>
     private List<GuildMemberActivity> _waitingGuildMembersForApprovalList = new List<GuildMemberActivity>();
@@ -115,9 +120,8 @@ public class Window_Guild_WaitingForApprovalList : MonoBehaviour
                 LT.GuildController.GuildTabController.TabObjects[3].TabNotificationSprite.gameObject.SetActive(_waitingGuildMembersForApprovalList.Count > 0);
 
                 LT.MainMenuController.GuildWaitingForApprovalExclamation.GetChild(0).GetComponent<UILabel>().text = _waitingGuildMembersForApprovalList.Count.ToString();
-                // This condition reads the incoming list, which is empty here, so this call always
-                // hides the main menu badge even when older requests remain.
-                LT.MainMenuController.GuildWaitingForApprovalExclamation.gameObject.SetActive(guildMemberActivities.Count > 0);
+                // The main menu badge follows the count of requests already held.
+                LT.MainMenuController.GuildWaitingForApprovalExclamation.gameObject.SetActive(_waitingGuildMembersForApprovalList.Count > 0);
             }
 
             return;
@@ -209,6 +213,7 @@ public class Window_Guild_WaitingForApprovalList : MonoBehaviour
 
         // The request is also removed from the cached guild profile, so a later
         // FindAllRequestInvitationInGuildActivities does not bring it back.
+        if (LT.GuildController.GuildProfile != null)
         for (int i = LT.GuildController.GuildProfile.GuildInvitationActivities.Count - 1; i >= 0; i--)
         {
             if (LT.GuildController.GuildProfile.GuildInvitationActivities[i].ActivityID != guildMemberActivity.ActivityID)
@@ -264,12 +269,11 @@ public class Window_Guild_WaitingForApprovalList : MonoBehaviour
     /// <param name="waitingForApprovalListScrollViewItem">Waiting for approval list scroll view item.</param>
     public void ApproveUserToGuild(GuildWaitingForApprovalListScrollViewItem waitingForApprovalListScrollViewItem)
     {
-        // The item is stored because the server response arrives later through the shared event,
-        // which carries no reference to it.
-        _currentApprovedScrollViewItem = waitingForApprovalListScrollViewItem;
-        // The handler subscribes before sending and unsubscribes when the matching response
-        // arrives. Two clicks before a reply would subscribe it twice and overwrite the stored
-        // item.
+        // The item is queued because the server response arrives later through the shared event,
+        // which carries no reference to it; responses come back in request order.
+        _approvedScrollViewItems.Enqueue(waitingForApprovalListScrollViewItem);
+        // The handler is subscribed once and unsubscribes when the last awaited response arrives.
+        PhotonGameClient.OperationResponseReceived -= ApprovePlayerCompleted;
         PhotonGameClient.OperationResponseReceived += ApprovePlayerCompleted;
         LT.GuildController.AllowPlayerToGuild(waitingForApprovalListScrollViewItem.GuildMemberActivity.ProfileSummary.UserID);
     }
@@ -290,7 +294,9 @@ public class Window_Guild_WaitingForApprovalList : MonoBehaviour
         }
 
         _log.Warning("ApprovePlayerToGuild Response with error code : " + (ErrorCode)operationResponse.ReturnCode);
-        PhotonGameClient.OperationResponseReceived -= ApprovePlayerCompleted;
+        _currentApprovedScrollViewItem = _approvedScrollViewItems.Dequeue();
+        if (_approvedScrollViewItems.Count == 0)
+            PhotonGameClient.OperationResponseReceived -= ApprovePlayerCompleted;
         if (isSuccess)
         {
             LT.InformationScreenController.InitializeInformationScreen(InformationScreenTypes.Information, string.Format(Loc.Guild_Player_Approved, _currentApprovedScrollViewItem.UserNameLabel.text));
@@ -327,7 +333,7 @@ public class Window_Guild_WaitingForApprovalList : MonoBehaviour
 
             // On failure the request is also taken off the list, so it is not offered again.
             RemoveUserFromList(_currentApprovedScrollViewItem.GuildMemberActivity);
-            var invitationActivity = LT.GuildController.GuildProfile.GuildInvitationActivities.Find(activity => activity.ActivityID == _currentApprovedScrollViewItem.GuildMemberActivity.ActivityID);
+            var invitationActivity = LT.GuildController.GuildProfile?.GuildInvitationActivities.Find(activity => activity.ActivityID == _currentApprovedScrollViewItem.GuildMemberActivity.ActivityID);
             if (invitationActivity != null)
             {
                 ((GuildMemberActivity)invitationActivity).ActivityResult = GuildMemberActivityResultTypes.Approved;
