@@ -199,6 +199,12 @@ public class Window_MainMenu_GeneralSettings : MonoBehaviour
 
 	private void SettingsDeleteAccount_WindowClosed()
 	{
+		if (PhotonGameClient.Instance == null)
+		{
+			LT.InformationScreenController.InitializeInformationScreen(InformationScreenTypes.Information, Loc.GoOnline_Error, 0, 0, string.Empty, true, string.Empty, string.Empty, InformationScreenButtons.None);
+			return;
+		}
+
 		LT.Game.ToogleNotificationCompleted += SettingsDeleteAccount_ToogleNotificationCompleted;
 		// isLogOut true so the server drops this device's notification registration before the
 		// account is removed.
