@@ -378,6 +378,8 @@ public class Window_Vault_ItemComparison : MonoBehaviour
         {
             OpenUpgradeButton.gameObject.SetActive(false);
         }
+
+        LegendaryTeam.Instance.Game.InventoryUpdated += OnInventoryUpdated;
     }
 
     /// <summary>
