@@ -75,6 +75,7 @@ public class WizardMeteor : LegendarySkill
         // Giving damage to other characters inside radius
         foreach (var otherCharacter in LT.GameController.OtherTeam)
         {
+            if (otherCharacter == Target) continue;
             // EffectModifier2 of the current tier is the splash radius.
             if (IsHeroInsideTheEffectiveRadius(otherCharacter.transform.position.x, otherCharacter.transform.position.y, _skill.transform.position.x, _skill.transform.position.y, LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)SkillLevel].EffectModifier2))
             {
