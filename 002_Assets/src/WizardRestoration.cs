@@ -28,6 +28,7 @@ public class WizardRestoration : LegendarySkill
         if (Character.HeroInfos.SpentSkillPoints.ContainsKey(SkillId))
             SkillLevel = Character.HeroInfos.SpentSkillPoints[SkillId];
         Effect *= LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)SkillLevel].EffectModifier1;
+        LT.GameController.GameCycleStarted -= GameOnCycleStarted;
         LT.GameController.GameCycleStarted += GameOnCycleStarted;
     }
 
@@ -40,6 +41,7 @@ public class WizardRestoration : LegendarySkill
     private void GameOnCharacterDead(CharacterBehaviour character)
     {
         if (Character == null || character != Character) return;
+        StopCoroutine("SkillTick");
         SkillClear();
     }
 
@@ -67,10 +69,11 @@ public class WizardRestoration : LegendarySkill
                 Character.IncreaseHealth(Effect, DamageTypes.Normal);
             }
             yield return new WaitForSeconds(5f);
-            // Clears the heal visual and removes the death and cycle-end handlers each round, yet
-            // the loop keeps running.
-            SkillClear();
+            // Clears the heal visual each round; the death and cycle-end handlers stay until the loop ends.
+            if (_skill != null)
+                Destroy(_skill.gameObject);
         }
+        SkillClear();
     }
 
     /// <summary>
