@@ -520,7 +520,7 @@ public class WoFController : MonoBehaviour
     void SwipeHandler(Vector2 startPosition,Vector2 endPos, SwipeDirection direction, Vector2 velocity)
     {
         // Down and right swipes are ignored, so only up or left swipes spin the wheel.
-        if (IsRunning || RewardWindow.gameObject.activeInHierarchy || _isRewardGiven || 
+        if (IsRunning || _isSpinStarted || RewardWindow.gameObject.activeInHierarchy || _isRewardGiven || 
             direction == SwipeDirection.Down || direction == SwipeDirection.Right)
         {
             return;
