@@ -131,19 +131,19 @@ public class YangsChestController : MonoBehaviour
 			num3 = i;
 		}
 		// Spawns the next unclaimed reward and the ones after it, stopping at the end of the
-		// reward list. After the loop, num3 holds the last index reached.
+		// reward list. After the loop, num3 holds the last index spawned.
 		for (int j = LT.UserData.YangChestSlot.LastClaimedChestIndex + 1; j <= LT.UserData.YangChestSlot.LastClaimedChestIndex + 1 + num2; j++)
 		{
-			num3 = j;
 			if (j == LT.YangChestRewards.Count)
 			{
 				break;
 			}
+			num3 = j;
 			SpawnButton(j);
 		}
-		// Tail slots at the very end of the list. Near the end this is Count - num3, so nothing
+		// Tail slots at the very end of the list. Near the end this is Count - num3 - 1, so nothing
 		// past Count is spawned. If the middle loop already reached Count, this is 0.
-		int num4 = ((num3 >= LT.YangChestRewards.Count - 3) ? (LT.YangChestRewards.Count - num3) : 3);
+		int num4 = ((num3 >= LT.YangChestRewards.Count - 3) ? (LT.YangChestRewards.Count - num3 - 1) : 3);
 		for (int k = LT.YangChestRewards.Count - num4; k < LT.YangChestRewards.Count; k++)
 		{
 			SpawnButton(k);
