@@ -159,7 +159,7 @@ public class YangsChestScrollViewItem : MonoBehaviour
                 itemDescription = string.Format("{0}", LegendaryTeamUtils.GetLocalizedItemName(_currentItem, _currentItem.Level).ToUpper(CommonUIController.EnglishCultereInfo));
                 break;
             // Experience sets no icon, which leaves _rewardSprite null, so the status colouring
-            // that follows would fail for this type.
+            // that follows skips the reward sprite for this type.
             case GiftTypes.Experience:
                 break;
         }
@@ -245,7 +245,8 @@ public class YangsChestScrollViewItem : MonoBehaviour
                 // in their current colour.
                 LeanTween.scale(gameObject, new Vector3(1f, 1f, 1f), 1f).setEase(LeanTweenType.easeOutQuart);
 
-                _rewardSprite.color = _passiveColor;
+                if (_rewardSprite != null)
+                    _rewardSprite.color = _passiveColor;
                 break;
             case ItemStatus.OnCooldown:
                 PassiveBackgroundSprite.gameObject.SetActive(false);
@@ -261,7 +262,8 @@ public class YangsChestScrollViewItem : MonoBehaviour
 
                 LeanTween.scale(gameObject, new Vector3(1.4f, 1.4f, 1f), 1f).setEase(LeanTweenType.easeOutQuart);
 
-                _rewardSprite.color = _itemInitialColor;
+                if (_rewardSprite != null)
+                    _rewardSprite.color = _itemInitialColor;
 
                 if (_rewardSprite == ItemSprite)
                 {
@@ -284,7 +286,8 @@ public class YangsChestScrollViewItem : MonoBehaviour
 
                 LeanTween.scale(gameObject, new Vector3(1.4f, 1.4f, 1f), 1f).setEase(LeanTweenType.easeOutQuart);
 
-                _rewardSprite.color = _itemInitialColor;
+                if (_rewardSprite != null)
+                    _rewardSprite.color = _itemInitialColor;
 
                 if (_rewardSprite == ItemSprite)
                 {
@@ -305,7 +308,8 @@ public class YangsChestScrollViewItem : MonoBehaviour
 
                 LeanTween.scale(gameObject, new Vector3(1f, 1f, 1f), 1f).setEase(LeanTweenType.easeOutQuart);
 
-                _rewardSprite.color = _passiveColor;
+                if (_rewardSprite != null)
+                    _rewardSprite.color = _passiveColor;
 
                 if (_rewardSprite == ItemSprite)
                 {
