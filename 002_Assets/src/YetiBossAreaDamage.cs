@@ -133,9 +133,9 @@ public class YetiBossAreaDamage : LegendarySkill
                                                Character.transform.position.y,
                                                LT.SkillInfos[SkillId].SkillEffectsPerLevel[SkillData.SkillTier.One].EffectModifier2))
             {
-                // Damage = roll / distance, so heroes closer than 1 unit take more than the roll
-                // and a distance of zero divides by zero.
-                float effect = Effect / Vector2.Distance(characterBehaviour.transform.position, Character.transform.position);
+                // Damage = roll / distance, with the distance floored at 1 unit so no hero takes
+                // more than the roll.
+                float effect = Effect / Mathf.Max(1f, Vector2.Distance(characterBehaviour.transform.position, Character.transform.position));
                 characterBehaviour.DecreaseHealth(Character, effect, DamageTypes.Normal);
             }
         }
