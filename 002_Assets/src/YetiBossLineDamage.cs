@@ -168,6 +168,10 @@ public class YetiBossLineDamage : LegendarySkill
         LT.GameController.GameCycleEnded -= GameController_GameCycleEnded;
 
         WillBeArrangeBoneTransform = false;
+
+        Character.IsTakeDamageActive = true;
+        Character.CanChooseTarget = true;
+        Character.UsingSkill = false;
         
         // Restores the saved speeds; if the hero's speed changed for another reason during the
         // slow, that change is lost.
