@@ -95,7 +95,8 @@ public class OfflineTests : IDisposable
     /// <summary>
     /// Offline, only a better score is a new record (one change, the cache saved with it), a lost
     /// stage changes nothing, a stage past the progress is refused; achievement progress is one
-    /// change an achievement; what needs the server fails with the offline error and costs nothing.
+    /// change an achievement, with its points; what needs the server fails with the offline error
+    /// and costs nothing.
     /// </summary>
     [Fact]
     public void OfflineKeepsOnlyNewRecordsAndRefusesWhatNeedsTheServer()
@@ -125,6 +126,8 @@ public class OfflineTests : IDisposable
         lt.Game.AchievementProgress("a1", 1);
         lt.Game.AchievementProgress("a1", 2);
         Assert.Equal(2, lt.OfflineChanges.OfType<OfflineAchievementUnlockedChange>().Single(change => change.AchievementId == "a1").AchievementProgress);
+        lt.Game.AchievementProgress("a2", -1, 30); // a claim, whose first call queues the change with its points
+        Assert.Equal(30, lt.OfflineChanges.OfType<OfflineAchievementUnlockedChange>().Single(change => change.AchievementId == "a2").AchievementPoint);
 
         var bought = new System.Collections.Generic.List<bool>();
         lt.Game.BuyItemFromArmoryCompleted += (ok, item, slot) => bought.Add(ok);
