@@ -110,9 +110,9 @@ public class PaladinFriendHeal : LegendarySkill
             //If additional heal help
             if (Character.HeroInfos.SpentSkillPoints.ContainsKey(19))
             {
-                // When skill 19 is learned, its per-level modifier multiplies the heal; it is
-                // looked up with this skill's level, not the level of skill 19.
-                Effect *= LT.SkillInfos[19].SkillEffectsPerLevel[(SkillData.SkillTier)SkillLevel].EffectModifier1;
+                // When skill 19 is learned, its modifier at skill 19's own level multiplies the
+                // heal.
+                Effect *= LT.SkillInfos[19].SkillEffectsPerLevel[(SkillData.SkillTier)Character.HeroInfos.SpentSkillPoints[19]].EffectModifier1;
             }
 
             //Increase health
