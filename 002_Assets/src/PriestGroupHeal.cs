@@ -72,11 +72,11 @@ public class PriestGroupHeal : LegendarySkill
         // One value is rolled once here and the same amount is applied to every hero below.
         Effect = CalculateEffect(Character.HeroInfos.SpentSkillPoints[SkillId]);
 
-        // If skill 76 has points spent, its EffectModifier1 at this skill's tier scales the heal.
+        // If skill 76 has points spent, its EffectModifier1 at skill 76's own tier scales the heal.
         if (Character.HeroInfos.SpentSkillPoints.ContainsKey(76))
             Effect *=
                 LT.SkillInfos[76].SkillEffectsPerLevel[
-                    (SkillData.SkillTier) SkillLevel].EffectModifier1;
+                    (SkillData.SkillTier) Character.HeroInfos.SpentSkillPoints[76]].EffectModifier1;
 
         // Heals the caster's team, the same team the effects were placed on in SkillStart.
         if (LT.GameController.MyTeam.Contains(Character))
