@@ -68,7 +68,7 @@ public class PriestMassHeal : LegendarySkill
         if (Character.HeroInfos.SpentSkillPoints.ContainsKey(76))
             Effect *=
                 LT.SkillInfos[76].SkillEffectsPerLevel[
-                    (SkillData.SkillTier) SkillLevel].EffectModifier1;
+                    (SkillData.SkillTier) Character.HeroInfos.SpentSkillPoints[76]].EffectModifier1;
 
         // Heals the caster's own team, the same one that received the effects.
         var healedTeam = LT.GameController.MyTeam.Contains(Character)
