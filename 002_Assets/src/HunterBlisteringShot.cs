@@ -138,6 +138,7 @@ public class HunterBlisteringShot : LegendarySkill
         LT.GameController.GameCycleEnded -= GameController_GameCycleEnded;
 
         SkillTickStarted = false;
+        Character.IsTakeDamageActive = true;
         Character.UsingSkill = false;
         Character.CanUseSkill = true;
 
