@@ -146,6 +146,7 @@ public class HunterDisablingShot : LegendarySkill
         LT.GameController.GameCycleEnded -= GameController_GameCycleEnded;
 
         SkillTickStarted = false;
+        Character.IsTakeDamageActive = true;
 
         // SkillClear restores the saved values rather than reversing the math, so it is correct
         // however often other code changed speeds in between.
