@@ -108,6 +108,8 @@ public class MonkCripplingPunch : LegendarySkill
         }
 
         SkillTickStarted = false;
+        Character.IsTakeDamageActive = true;
+        Character.UsingSkill = false;
         if (_skill != null)
             Destroy(_skill.gameObject);
     }
