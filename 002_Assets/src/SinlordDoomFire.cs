@@ -97,6 +97,7 @@ public class SinlordDoomFire : LegendarySkill
 		Log.Write("SinlordDoomFre.cs: SkillClear", string.Empty);
 		LT.GameController.CharacterDead -= Game_CharacterDead;
 		SkillTickStarted = false;
+		Character.IsTakeDamageActive = true;
 		WillBeArrangeBoneTransform = false;
 
 		// DoomFire and Dot are reparented back under _skill so the Destroy below removes them too.
