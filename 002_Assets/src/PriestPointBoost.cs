@@ -107,6 +107,7 @@ public class PriestPointBoost : LegendarySkill
         LT.GameController.CharacterDead -= GameController_CharacterDead;
 
         SkillTickStarted = false;
+        Character.IsTakeDamageActive = true;
 
         // The stats are rolled back in every battle mode, matching the health bar below.
         if (Target != null)
