@@ -64,12 +64,16 @@ public class AssassinDodge : LegendarySkill
 
     private void GameOnAttackBegin(CharacterBehaviour character)
     {
-        if (Character == null || Character.UsingSkill)
+        if (Character == null)
         {
             return;
         }
 
         Character.TakeDamageMultipler = 1f;
+        if (Character.UsingSkill)
+        {
+            return;
+        }
         // Each attack rolls anew: with Effect 0.2 about one attack in five deals no damage.
         // Skipped while a skill controls the multiplier.
         if (Random.value < Effect)
