@@ -80,9 +80,9 @@ public class WizardMeteor : LegendarySkill
             if (IsHeroInsideTheEffectiveRadius(otherCharacter.transform.position.x, otherCharacter.transform.position.y, _skill.transform.position.x, _skill.transform.position.y, LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)SkillLevel].EffectModifier2))
             {
                 // Splash damage falls off with distance from the caster, not from the impact
-                // point: at distance 2 an enemy takes half of Effect. A distance below 1 raises
-                // the damage above Effect.
-                var effect = Effect / (Vector2.Distance(otherCharacter.transform.position, Character.transform.position));
+                // point: at distance 2 an enemy takes half of Effect; within one unit the full
+                // effect is dealt.
+                var effect = Effect / Mathf.Max(1f, Vector2.Distance(otherCharacter.transform.position, Character.transform.position));
                 otherCharacter.DecreaseHealth(Character, effect, DamageTypes.Normal);
             }
         }
