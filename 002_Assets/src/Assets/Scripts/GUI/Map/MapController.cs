@@ -1117,12 +1117,11 @@ namespace Assets.Scripts.GUI.Map
             else
             {
                 string error = LT.Game.LatestError;
-                // Unlike BeginStageCompleted, a null error here throws rather than being treated
-                // as insufficient energy.
-                if (error.Equals(ErrorCode.InsufficientEnergy.ToString()) || error.Equals(ErrorCode.NotRestoredEnergy.ToString()))
+                // As in BeginStageCompleted, an empty error is treated as insufficient energy, and
+                // the transaction flag clears on any failure.
+                _isInTransaction = false;
+                if (string.IsNullOrEmpty(error) || error.Equals(ErrorCode.InsufficientEnergy.ToString()) || error.Equals(ErrorCode.NotRestoredEnergy.ToString()))
                 {
-                    _isInTransaction = false;
-
                     LT.CommonUIController.EnergyPanelController.transform.localPosition = _notEnoughEnergyEnergyBarPos;
                     WindowController.Instance.OpenChildWindow(WindowIdentifiers.InformationScreenInsufficientEnergy, visibleResourceBars: VisibleResourceBars.CurrencyEnergy);
                 }
