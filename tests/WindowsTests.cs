@@ -308,6 +308,20 @@ public class WindowsTests
     }
 
     [Fact]
+    public void ConfirmationAnsweredYesIsToldYesOnly()
+    {
+        Jobs.LogIn("confirm");
+        var screen = LegendaryTeam.Instance.InformationScreenController;
+        var answers = new System.Collections.Generic.List<bool>();
+        screen.ConfirmationAnswerSelected += answers.Add;
+        screen.InitializeInformationScreen(InformationScreenTypes.Confirmation, Loc.Guild_JoinQuestion, 0, 0, string.Empty, false, Loc.Informationscreen_YES, Loc.InformationScreen_NO, InformationScreenButtons.Left);
+        Jobs.Tap(screen.ButtonLeft);
+        screen.ConfirmationAnswerSelected -= answers.Add;
+        Assert.Equal(new[] { true }, answers);
+        Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.InformationScreen));
+    }
+
+    [Fact]
     public void StageAndDifficultyPickedOnTheMapAreStarted()
     {
         var user = Jobs.LogIn("map", u =>
