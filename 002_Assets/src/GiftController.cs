@@ -868,6 +868,7 @@ public class GiftController : MonoBehaviour
         if (SendGuildGiftItems.Count > 0)
         {
             // Claim (withdraw) rewards from server
+            PhotonGameClient.OperationResponseReceived -= ClaimGiftGuildResponse;
             PhotonGameClient.OperationResponseReceived += ClaimGiftGuildResponse;
             _lt.GuildController.ClaimGuildGift(SendGuildGiftItems.First().UserRewardWrapper.Reward.RewardID);
         }
