@@ -129,6 +129,21 @@ public class WindowsTests
         Assert.Equal(0.25f, lt.AudioController.GuiAudioSource.volume);
     }
 
+    // Sound muted by its button, its volume kept at 1: dragging the slider up to 0.3 turns the sound on at 0.3.
+    [Fact]
+    public void DraggingTheMutedSoundSliderUpTurnsTheSoundOn()
+    {
+        Jobs.LogIn("sound");
+        Jobs.Tap(Opener(WindowIdentifiers.MainMenuGeneralSettings));
+        Jobs.Tap(Jobs.Find<Button_Settings_SoundOnOff>().transform.parent.GetComponentsInChildren<Button_Settings_SoundOnOff>().First(button => button.ButtonType == AudioStatus.Off));
+        var lt = LegendaryTeam.Instance;
+        Assert.Equal((AudioStatus.Off, 1f), (lt.SoundStatus, lt.SoundVolume));
+        var sound = Jobs.Find<Button_Settings_SoundSlider>();
+        sound.Slider.value = 0.3f;
+        Jobs.Tap(sound.Slider);
+        Assert.Equal((AudioStatus.On, 0.3f), (lt.SoundStatus, lt.SoundVolume));
+    }
+
     [Fact]
     public void TextIsLocalizedByKey()
     {
