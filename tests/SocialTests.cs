@@ -404,6 +404,16 @@ public class SocialTests
         Jobs.Tap<InboxController_SendMessage>();
         Assert.True(EngineHost.RunUntil(() => bob.User.Mails.Count == 1, 300));
         Assert.Equal("Join us", bob.User.Mails[0].Body);
+        // A new mail whose subject is typed before the recipient is checked keeps that subject.
+        Jobs.Tap<ComposeMessage_ButtonCompose>();
+        compose.RecipientUserName.GetComponent<UIInput>().value = "bob";
+        compose.MessageSubject.GetComponent<UIInput>().value = "Raid";
+        Jobs.Tap<ComposeMessage_ButtonCheckUser>();
+        Assert.True(EngineHost.RunUntil(() => !compose.ButtonCheck.gameObject.activeSelf, 300));
+        compose.MessageBody.GetComponent<UIInput>().value = "Tonight";
+        Jobs.Tap<InboxController_SendMessage>();
+        Assert.True(EngineHost.RunUntil(() => bob.User.Mails.Count == 2, 300));
+        Assert.Equal("Raid", bob.User.Mails[1].Subject);
 
         bob.Send(OperationCode.ComposeMail, ParameterCode.UserMailContent, new LegendaryLibrary.Models.General.MailboxData.UserMailContent { RecipientID = alice.Id, RecipientName = "alice", Subject = "Spam", Body = "Buy gold" }.Serialize());
         var rows = inbox.InboxMessageScrollView;
