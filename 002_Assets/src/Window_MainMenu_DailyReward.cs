@@ -122,12 +122,13 @@ public class Window_MainMenu_DailyReward : MonoBehaviour
 		_isTimerCoroutineWorking = true;
 
 		var timeDiff = LegendaryTeamUtils.LTDateTimeNow.Subtract(LegendaryTeam.Instance.UserData.LastLoggedOn);
-		// Next claim is 24 hours after the last login. A negative value skips the loop and
-		// re-initializes at once.
-		var timeLeft = TimeSpan.FromHours(24).Subtract(timeDiff);
+		// Next claim is at the midnight after the last login. A negative value skips the loop.
+		var timeLeft = TimeSpan.FromHours(24).Subtract(timeDiff).Subtract(LegendaryTeam.Instance.UserData.LastLoggedOn.TimeOfDay);
+		var hasWaited = false;
 
 		while (timeLeft.TotalDays > 0)
 		{
+			hasWaited = true;
 			// Only Hours, Minutes and Seconds are shown, which fits because timeLeft never exceeds
 			// 24 hours.
 			CounterLabel.text = string.Format("{0} {1:00}:{2:00}:{3:00}", Loc.Game_TimeLeft, timeLeft.Hours, timeLeft.Minutes, timeLeft.Seconds);
@@ -138,6 +139,7 @@ public class Window_MainMenu_DailyReward : MonoBehaviour
 		_isTimerCoroutineWorking = false;
 		// Re-evaluates claimability once the countdown ends, which normally swaps the counter for
 		// the collect button.
-		InitializeVariables(); // recall
+		if (hasWaited || LegendaryTeam.Instance.MainMenuController.OpenDailyRewardWindowButton.CheckDailyRewardsRequirements())
+			InitializeVariables(); // recall
     }
 }
