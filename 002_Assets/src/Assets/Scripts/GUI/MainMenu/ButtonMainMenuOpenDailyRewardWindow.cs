@@ -23,8 +23,8 @@ namespace Assets.Scripts.GUI.MainMenu
 
         void Awake()
         {
-            // Subscribed once in Awake and never removed, so tutorial changes can re-enable this
-            // object even while it is inactive.
+            // Subscribed once in Awake and removed only at destroy, so tutorial changes can
+            // re-enable this object even while it is inactive.
             LegendaryTeam.Instance.TutorialStepChanged += TutorialStepChanged;
             // Hidden until the tutorial is past MainMenu1.
             gameObject.SetActive(LegendaryTeam.Instance.CurrentTutorialStep > TutorialSteps.MainMenu1);
@@ -56,6 +56,12 @@ namespace Assets.Scripts.GUI.MainMenu
             {
                 StopCoroutine("TimerCoroutine");
             }
+        }
+
+        void OnDestroy()
+        {
+            LegendaryTeam.Instance.TutorialStepChanged -= TutorialStepChanged;
+            LegendaryTeam.Instance.Game.AuthenticationCompleted -= Game_AuthenticationCompleted;
         }
 
         void OnClick()
