@@ -749,6 +749,11 @@ public class GearTests
         // The same day, the reward is not there again.
         Jobs.Tap(lt.MainMenuController.OpenDailyRewardWindowButton);
         Assert.False(window.CollectButton.gameObject.activeSelf);
+
+        // It is due again at midnight: the button and the window count down to it.
+        var toMidnight = DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow;
+        foreach (var counter in new[] { lt.MainMenuController.OpenDailyRewardWindowButton.DailyRewardLabel.text, window.CounterLabel.text })
+            Assert.InRange(TimeSpan.Parse(counter.Substring(counter.Length - 8), System.Globalization.CultureInfo.InvariantCulture), toMidnight - TimeSpan.FromMinutes(1), toMidnight + TimeSpan.FromMinutes(1));
     }
 
     [Fact]
@@ -776,5 +781,16 @@ public class GearTests
         Assert.Equal(ErrorCode.AchievementIncomplete.ToString(), lt.Game.LatestError);
         Assert.Equal(0, user.Data.AchievementProgress["complete_desert"]);
         Assert.Equal(0, user.Data.Crystal);
+    }
+
+    [Fact]
+    public void AnAchievementNewToTheTableIsUnderWay_ForAUserWithProgressKept()
+    {
+        Jobs.LogIn("gear", u =>
+        {
+            GiveHero(u, CharacterTypes.Gladiator);
+            u.Data.AchievementProgress["finish_stage_1"] = -1; // done; complete_desert, which needs no other, has no progress kept yet
+        });
+        Assert.True(AchievementController.Current.AchievementsOnProgress.ContainsKey("complete_desert"));
     }
 }
