@@ -151,7 +151,7 @@ namespace LegendaryLibrary.Models.Documents.User
             SpentSkillPoints = new Dictionary<int, int>();
             Inventory = new Dictionary<int, UserItem>();
 
-            // Any deserialization failure is swallowed, leaving the remaining values as read so far
+            // A failed read is passed on to the caller, so no half-filled hero is returned.
             try
             {
                 CharacterId = bs.GetInt32();
@@ -183,7 +183,7 @@ namespace LegendaryLibrary.Models.Documents.User
 
                 SkillResetCount = bs.GetInt32();
             }
-            catch { }
+            catch { throw; }
         }
         /// <summary>
         /// Serialize the heroes to a bytestream
