@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using LegendaryLibrary;
 using LegendaryLibrary.Models.Documents.User;
 using LegendaryLibrary.Models.General;
@@ -30,7 +31,13 @@ public class LibraryTests
     [Fact]
     public void UserDataReadsBackWholeWithItsListsAndDictionaries()
     {
-        var user = new UserData(new ByteStream(new byte[0]));   // an empty stream leaves defaults
+        var user = (UserData)RuntimeHelpers.GetUninitializedObject(typeof(UserData));   // a blank user, its lists empty
+        user.StageScores = new Dictionary<int, Dictionary<MapModes, int>>();
+        user.Inventory = new Dictionary<int, UserItem>();
+        user.AchievementProgress = new Dictionary<string, int>();
+        user.EternalFightScores = new Dictionary<MapModes, int>();
+        user.BlockList = new List<string>();
+        user.GameOptions = new Dictionary<UserGameOptions, bool>();
         user.UserId = "u1";
         user.Name = "Ayla";
         user.PvpData = new UserPvPData { League = Leagues.Gold, Rank = 7, WinCount = 12 };

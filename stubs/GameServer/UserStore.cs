@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using ExitGames.Client.Photon;
 using LegendaryLibrary;
 using LegendaryLibrary.Models.Documents.Guild;
@@ -64,11 +65,10 @@ namespace LegendaryServer
     }
 
     /// <summary>
-    /// All users by id. A new user starts with an empty UserData (built by reading an empty
-    /// stream, which leaves every collection empty), full energy and one step of inventory slots
-    /// when the game constants are known. Given a file, the store outlives the process as a
-    /// server outlives its clients: it reads the accounts and guilds kept there and keeps them
-    /// there again after each request (Save).
+    /// All users by id. A new user starts with a blank UserData (every collection empty), full
+    /// energy and one step of inventory slots when the game constants are known. Given a file, the
+    /// store outlives the process as a server outlives its clients: it reads the accounts and
+    /// guilds kept there and keeps them there again after each request (Save).
     /// </summary>
     public sealed class UserStore
     {
@@ -208,7 +208,18 @@ namespace LegendaryServer
         public ServerUser Create(string name, PlatformTypes platformType)
         {
             var now = DateTime.UtcNow;
-            var data = new UserData(new ByteStream(new byte[0]));
+            // The documents are built only from streams; a new one starts blank, its lists empty.
+            var data = (UserData)RuntimeHelpers.GetUninitializedObject(typeof(UserData));
+            data.UserStore = new List<int>();
+            data.StageScores = new Dictionary<int, Dictionary<MapModes, int>>();
+            data.CompletedStageTaskIndexes = new Dictionary<int, List<byte>>();
+            data.Inventory = new Dictionary<int, UserItem>();
+            data.AchievementProgress = new Dictionary<string, int>();
+            data.EternalFightScores = new Dictionary<MapModes, int>();
+            data.EternalFightDurations = new Dictionary<MapModes, int>();
+            data.MaxAchievedEternalFightWaves = new Dictionary<MapModes, int>();
+            data.BlockList = new List<string>();
+            data.GameOptions = new Dictionary<UserGameOptions, bool>();
             var id = (++_lastId).ToString();
             data.UserId = id;
             data.Name = name ?? ("Guest" + id);

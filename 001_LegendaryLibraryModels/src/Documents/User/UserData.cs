@@ -16,8 +16,7 @@ namespace LegendaryLibrary.Models.Documents.User {
     public class UserData : IStreamable {
 
         /// <summary>
-        /// Builds the profile straight from a stream, so a partial read leaves later fields at
-        /// their defaults, since Deserialize swallows failures.
+        /// Builds the profile straight from a stream; a failed read is passed on to the caller.
         /// </summary>
         public UserData(ByteStream bs) {
             Deserialize(bs);
@@ -218,14 +217,13 @@ namespace LegendaryLibrary.Models.Documents.User {
         }
 
         /// <summary>
-        /// Reads fields in exactly the order Serialize writes them. Any exception is swallowed, so
-        /// a truncated or malformed stream leaves the object partly filled and gives no error to
-        /// the caller.
+        /// Reads fields in exactly the order Serialize writes them. A failed read is passed on to
+        /// the caller, so no half-filled profile is returned.
         /// </summary>
         public void Deserialize(ByteStream bs) {
             try {
                 // Collections are reset first, so a reused instance does not keep entries from an
-                // earlier read, and fields past a failed read still hold empty collections.
+                // earlier read.
                 UserStore = new List<int>();
                 StageScores = new Dictionary<int, Dictionary<MapData.MapModes, int>>();
                 CompletedStageTaskIndexes = new Dictionary<int, List<byte>>();
@@ -332,6 +330,7 @@ namespace LegendaryLibrary.Models.Documents.User {
                 InfiniteEnergySlot = new InfiniteEnergySlot(bs);
             }
             catch (Exception) {
+                throw;
             }
         }
 

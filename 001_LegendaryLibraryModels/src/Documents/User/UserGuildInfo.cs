@@ -39,8 +39,7 @@ namespace LegendaryLibrary.Models.Documents.User {
            this.GuildID = bs.GetString();
            this.GuildName = bs.GetString();
            this.GuildRank = (GuildRanks)bs.GetByte();
-           // No catch here, so a short stream throws to the caller; inside UserData that exception
-           // is swallowed.
+           // No catch here, so a short stream throws to the caller.
            this.JoinedAt = bs.GetDateTime();
        }
     }
