@@ -44,13 +44,13 @@ namespace LegendaryLibrary.Models.Documents.User {
         /// Deserializes the item
         /// </summary>
         public void Deserialize(ByteStream bs) {
-            // A failed read is swallowed and leaves ItemId and Level at 0, with the stream
-            // possibly only partly consumed.
+            // A failed read is passed on to the caller, so no half-filled item is returned.
             try {
                 ItemId = bs.GetInt32();
                 Level = bs.GetInt32();
             }
             catch (Exception) {
+                throw;
             }
         }
     }
