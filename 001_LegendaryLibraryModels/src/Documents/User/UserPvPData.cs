@@ -51,8 +51,7 @@ namespace LegendaryLibrary.Models.Documents.User {
         }
 
         /// <summary>
-        /// The field order must mirror Serialize. The bare catch hides truncation and leaves the
-        /// remaining fields unset, with PvPLeagueRewards possibly null.
+        /// The field order must mirror Serialize. A failed read is passed on to the caller.
         /// </summary>
         public void Deserialize(ByteStream bs) {
             try {
@@ -69,7 +68,7 @@ namespace LegendaryLibrary.Models.Documents.User {
                 PercentageInPvPUsers = bs.GetInt32();
                 PvPLeagueRewards = DeserializeLeagueRewardContentDictionary(bs);
             }
-            catch { }
+            catch { throw; }
         }
 
 
