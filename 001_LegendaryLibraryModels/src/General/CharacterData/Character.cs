@@ -75,13 +75,10 @@ namespace LegendaryLibrary.Models.General.CharacterData
 
         public void Deserialize(ByteStream bs)
         {
-            // Any read error is swallowed. The object is then left partly filled, and the stream
-            // position is wherever the failed read stopped, so later reads from the same stream
-            // may be misaligned.
+            // A failed read is passed on to the caller, so no half-filled character is returned.
             try
             {
-                // Collections are created before any read, so a failed read still leaves them
-                // non-null, though possibly partly filled.
+                // Collections are created before any read.
                 BaseGear = new Dictionary<ItemTypes, UserItem>();
                 CharacterSkills = new Dictionary<int, Skill>();
                 Upgrades = new Dictionary<int, CharacterUpgrade>();
@@ -115,6 +112,7 @@ namespace LegendaryLibrary.Models.General.CharacterData
             }
             catch
             {
+                throw;
             }
         }
 
