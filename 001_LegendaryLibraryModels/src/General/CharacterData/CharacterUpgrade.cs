@@ -42,8 +42,7 @@ namespace LegendaryLibrary.Models.General.CharacterData
 
         public void Deserialize(ByteStream bs)
         {
-            // Failures are swallowed the same way as in Character; Gear or Price may be left null
-            // or partial.
+            // A failed read is passed on to the caller, as in Character.
             try
             {
                 Level = bs.GetInt32();
@@ -60,6 +59,7 @@ namespace LegendaryLibrary.Models.General.CharacterData
             }
             catch
             {
+                throw;
             }
         }
     }
