@@ -44,8 +44,7 @@ namespace LegendaryLibrary.Models.General.ItemData
 
         public void Deserialize(ByteStream bs)
         {
-            // A failed read leaves the item half filled instead of throwing, and the stream
-            // position is wherever the failure stopped.
+            // A failed read is passed on to the caller, so no half-filled item is returned.
             try
             {
                 ItemId = bs.GetInt32();
@@ -62,6 +61,7 @@ namespace LegendaryLibrary.Models.General.ItemData
             }
             catch
             {
+                throw;
             }
         }
 
