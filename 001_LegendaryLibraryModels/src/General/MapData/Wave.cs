@@ -45,8 +45,7 @@ namespace LegendaryLibrary.Models.General.MapData
         /// </summary>
         public void Deserialize(ByteStream bs)
         {
-            // Any read failure is swallowed, leaving the wave partly filled: fields read before
-            // the failure keep their new values and Enemies may hold fewer than the count.
+            // A failed read is passed on to the caller, so no half-filled wave is returned.
             try
             {
                 WaveId = bs.GetInt32();
@@ -62,6 +61,7 @@ namespace LegendaryLibrary.Models.General.MapData
             }
             catch
             {
+                throw;
             }
         }
     }
@@ -102,6 +102,7 @@ namespace LegendaryLibrary.Models.General.MapData
             }
             catch
             {
+                throw;
             }
         }
     }
