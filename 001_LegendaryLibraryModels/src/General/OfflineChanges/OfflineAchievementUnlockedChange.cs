@@ -32,8 +32,8 @@ namespace LegendaryLibrary.Models.General.OfflineChanges
         }
 
         /// <summary>
-        /// Failures are swallowed, so a truncated stream yields a partly filled change rather than
-        /// an exception.
+        /// A failed read is passed on to the caller, so a truncated stream yields an exception
+        /// rather than a partly filled change.
         /// </summary>
         public override void Deserialize(ByteStream bs)
         {
@@ -45,6 +45,7 @@ namespace LegendaryLibrary.Models.General.OfflineChanges
             }
             catch
             {
+                throw;
             }
         }
     }
