@@ -45,6 +45,7 @@ namespace LegendaryLibrary.Models.General.OfflineChanges
             }
             catch
             {
+                throw;
             }
         }
     }
