@@ -24,8 +24,7 @@ namespace LegendaryLibrary.Models.General
         }
 
         /// <summary>
-        /// Read errors are swallowed; if the stream ends early, Gold and Credit keep their defaults
-        /// of 0.
+        /// A failed read is passed on to the caller.
         /// </summary>
         public void Deserialize(ByteStream bs)
         {
@@ -36,6 +35,7 @@ namespace LegendaryLibrary.Models.General
             }
             catch
             {
+                throw;
             }
         }
     }
