@@ -70,8 +70,7 @@ namespace LegendaryLibrary.Models.General.ProfileData
         }
 
         /// <summary>
-        /// All failures, including duplicate-key ArgumentExceptions, are swallowed, leaving a
-        /// partly filled object.
+        /// All failures, including duplicate-key ArgumentExceptions, are passed on to the caller.
         /// </summary>
         public sealed override void Deserialize(ByteStream bs)
         {
@@ -110,6 +109,7 @@ namespace LegendaryLibrary.Models.General.ProfileData
             }
             catch
             {
+                throw;
             }
         }
     }
