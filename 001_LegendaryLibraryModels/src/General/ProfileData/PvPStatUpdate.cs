@@ -79,6 +79,7 @@ namespace LegendaryLibrary.Models.General.ProfileData
             }
             catch
             {
+                throw;
             }
         }
     }
