@@ -43,9 +43,7 @@ namespace LegendaryLibrary.Models.General
         {
             try
             {
-                // Any exception while reading is swallowed, so a truncated or malformed stream
-                // leaves whatever entries were added before the failure. Duplicate keys also throw
-                // here and stop the read silently.
+                // Any exception while reading, duplicate keys included, is passed on to the caller.
                 int entryCount = bs.GetInt32();
 
                 for (int i = 0; i < entryCount; i++)
@@ -55,6 +53,7 @@ namespace LegendaryLibrary.Models.General
             }
             catch (Exception)
             {
+                throw;
             }
         }
     }
