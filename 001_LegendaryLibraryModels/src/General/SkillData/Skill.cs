@@ -47,8 +47,7 @@ namespace LegendaryLibrary.Models.General.SkillData
 
         public void Deserialize(ByteStream bs)
         {
-            // A failed read is swallowed and leaves later fields at their defaults. The stream
-            // position is then wherever the failure stopped.
+            // A failed read is passed on to the caller, so no half-filled skill is returned.
             try
             {
                 this.SkillId = bs.GetInt32();
@@ -65,6 +64,7 @@ namespace LegendaryLibrary.Models.General.SkillData
             }
             catch (Exception)
             {
+                throw;
             }
         }
     }
