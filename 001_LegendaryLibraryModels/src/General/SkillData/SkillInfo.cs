@@ -39,7 +39,7 @@ namespace LegendaryLibrary.Models.General.SkillData
 
         public void Deserialize(ByteStream bs)
         {
-            // Errors are swallowed, so a short stream gives zeroed trailing fields and no error.
+            // A failed read is passed on to the caller, so a short stream gives an error.
             try
             {
                 EffectModifier1 = bs.GetFloat();
@@ -50,6 +50,7 @@ namespace LegendaryLibrary.Models.General.SkillData
             }
             catch (Exception)
             {
+                throw;
             }
         }
     }
@@ -132,6 +133,7 @@ namespace LegendaryLibrary.Models.General.SkillData
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
