@@ -69,6 +69,7 @@ namespace LegendaryLibrary.Models.General.SocialData
             }
             catch (Exception)
             {
+                throw;
             }
         }
     }
@@ -165,8 +166,7 @@ namespace LegendaryLibrary.Models.General.SocialData
         {
             try
             {
-                // Errors are swallowed, so a truncated stream keeps whatever stages and fields
-                // were read before the failure.
+                // A failed read is passed on to the caller.
                 int stageScoresCount = bs.GetInt32();
                 int stageId;
                 int modePlayedCount;
@@ -214,6 +214,7 @@ namespace LegendaryLibrary.Models.General.SocialData
             }
             catch (Exception)
             {
+                throw;
             }
         }
     }
