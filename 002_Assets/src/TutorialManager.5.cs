@@ -478,6 +478,7 @@ public partial class TutorialManager : MonoBehaviour
 					break;
 				}
 
+				WindowController.WindowOpened -= ShowItemChange_WindowOpened;
 				WindowController.WindowOpened += ShowItemChange_WindowOpened;
 				WindowController.WindowOpening += Common_ItemInfoWindowOpening;
 
@@ -654,15 +655,15 @@ public partial class TutorialManager : MonoBehaviour
 
 		InventorySystemRoot.EquipmentSlotChanged -= ShowItemChange_EquipmentSlotChanged;
 
-		// A failed move, or a move that was not an equip, re-subscribes both handlers so the
-		// player can try again. The open-window handler is not restored.
+		// A failed move, or a move that was not an equip, re-subscribes the handlers so the
+		// player can try again.
 		if (isSuccessful && _equipmentSlotChanged)
 		{
 			ProceedToNextStep();
 			return;
 		}
 
-		WindowController.WindowOpened -= ShowItemChange_WindowOpened;
+		WindowController.WindowOpened += ShowItemChange_WindowOpened;
 		InventorySystemRoot.EquipmentSlotChanged += ShowItemChange_EquipmentSlotChanged;
 		LT.Game.MoveInventoryItemCompleted += ShowItemChange_InventoryUpdated;
 	}
