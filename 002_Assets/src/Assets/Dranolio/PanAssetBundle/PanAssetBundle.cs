@@ -694,7 +694,10 @@ namespace Assets.Dranolio.PanAssetBundle
                     DownloadedTextures.Remove(assetDefinition.AssetName);
                     break;
                 case PanAssetTypes.Audio:
-                    Resources.UnloadAsset(DownloadedAudioClips[assetDefinition.AssetName]);
+                    if (DownloadedAudioClips.ContainsKey(assetDefinition.AssetName))
+                    {
+                        Resources.UnloadAsset(DownloadedAudioClips[assetDefinition.AssetName]);
+                    }
                     DownloadedAudioClips.Remove(assetDefinition.AssetName);
                     break;
             }
