@@ -108,9 +108,9 @@ public class GolemImpact : LegendarySkill
 		for (int k = 0; k < LT.GameController.MyTeam.Count; k++) {
 			CharacterBehaviour _character = LT.GameController.MyTeam [k];
 			if (IsHeroInsideTheEffectiveRadius (_character.transform.position.x, _character.transform.position.y, Character.transform.position.x, Character.transform.position.y, LT.SkillInfos [SkillId].SkillEffectsPerLevel [LegendaryLibrary.Models.General.SkillData.SkillTier.Tier2].EffectModifier2)) {
-				// Damage falls off inversely with distance: an effect of 70 deals 35 at 2 units
-				// and 140 at 0.5 units.
-				float _effect = Effect / Vector2.Distance (_character.transform.position, Character.transform.position);
+				// Damage falls off inversely with distance: an effect of 70 deals 35 at 2 units;
+				// within one unit the full effect is dealt.
+				float _effect = Effect / Mathf.Max (1f, Vector2.Distance (_character.transform.position, Character.transform.position));
 				_character.DecreaseHealth (Character, _effect, DamageTypes.Normal);
 			}
 		}
