@@ -158,9 +158,9 @@ public class WereWolfMagic : LegendarySkill
                                                LT.SkillInfos[SkillId].SkillEffectsPerLevel[SkillData.SkillTier.One].EffectModifier2))
             {
                 // Damage is divided by the hero's distance to the boss, not to the cloud, so
-                // nearer heroes take more. For example, 100 at 0.5 units becomes 200. A distance
-                // of zero gives infinity.
-                float effect = Effect / Vector2.Distance(characterBehaviour.transform.position, Character.transform.position);
+                // nearer heroes take more. The distance is floored at one unit, so no hero takes
+                // more than the full effect.
+                float effect = Effect / Mathf.Max(1f, Vector2.Distance(characterBehaviour.transform.position, Character.transform.position));
                 characterBehaviour.DecreaseHealth(Character, effect, DamageTypes.Normal);
             }
         }
