@@ -117,8 +117,9 @@ public class BanditBossSlam : LegendarySkill
             if (!isInsideBossEffectiveRadius) continue;
             float distanceBetweenHeroAndBoss = Vector2.Distance(hero.transform.position,
                 Character.transform.position);
-            // Damage scales with 1 / distance to the boss, so 100 at 4 units gives 25.
-            float tempEffect = Effect / distanceBetweenHeroAndBoss;
+            // Damage scales with 1 / distance to the boss, so 100 at 4 units gives 25; within one
+            // unit the full effect is dealt.
+            float tempEffect = Effect / Mathf.Max(1f, distanceBetweenHeroAndBoss);
             hero.DecreaseHealth(Character, tempEffect, DamageTypes.Normal);
         }
     }
