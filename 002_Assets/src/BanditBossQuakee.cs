@@ -99,9 +99,9 @@ public class BanditBossQuakee : LegendarySkill
             if (!isInsideBossEffectiveRadius) continue;
             float distanceBetweenHeroAndBoss = Vector2.Distance(hero.transform.position,
                 Character.transform.position);
-            // Damage scales with 1 / distance: 100 at 2 units gives 50, and at 0.5 units gives
-            // 200.
-            float tempEffect = Effect/distanceBetweenHeroAndBoss;
+            // Damage scales with 1 / distance: 100 at 2 units gives 50, and within one unit the
+            // full 100.
+            float tempEffect = Effect/Mathf.Max(1f, distanceBetweenHeroAndBoss);
             hero.DecreaseHealth(Character, tempEffect, DamageTypes.Normal);
         }
     }
