@@ -222,6 +222,7 @@ public class ContinentRewardController : MonoBehaviour
     /// </summary>
     public void SendClaimRequestToServer()
     {
+        PhotonGameClient.OperationResponseReceived -= ClaimRewardResponse;
         PhotonGameClient.OperationResponseReceived += ClaimRewardResponse;
         PhotonGameClient.Instance.SendOperationRequest(OperationCode.ClaimMapReward, new Dictionary<byte, object>
         {
