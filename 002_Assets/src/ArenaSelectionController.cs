@@ -333,6 +333,7 @@ public class ArenaSelectionController : MonoBehaviour
 
     public void InGameRewardItemClaimRequest()
     {
+        PhotonGameClient.OperationResponseReceived -= ClaimRewardResponse;
         PhotonGameClient.OperationResponseReceived += ClaimRewardResponse;
         PhotonGameClient.Instance.SendOperationRequest(OperationCode.ClaimNextPvPLeagueItem,
             new Dictionary<byte, object>
