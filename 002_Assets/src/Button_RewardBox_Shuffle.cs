@@ -53,7 +53,9 @@ public class Button_RewardBox_Shuffle : MonoBehaviour
         if (!_allowWatchAdv)
         {
             // Subscribed before the request is sent, so a fast response cannot be missed; the
-            // handler unsubscribes itself once a repick response arrives.
+            // handler unsubscribes itself once a repick response arrives. Any earlier subscription
+            // is removed first, so repeated clicks keep a single handler.
+            PhotonGameClient.OperationResponseReceived -= RepickRewardsResponseWithCrystal;
             PhotonGameClient.OperationResponseReceived += RepickRewardsResponseWithCrystal;
             LegendaryTeam.Instance.CommonUIController.RewardBoxScreen.RepickRewardBoxes(PaymentTypes.RegularCurrency, _discardedRewardBoxIndex);
         }
