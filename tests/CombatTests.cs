@@ -1,4 +1,4 @@
-// The fight's jobs, from the start (issues 19, 20, 21): a stage taken from the map, a survival fight, an arena match and
+// The fight's jobs, from the start: a stage taken from the map, a survival fight, an arena match and
 // auto attack, each to its end screen; then the fight's rules.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Issue 9: the start (Start/Program.cs) boots from the version check through the shipped data files to the main level and a window.
+// The start (Start/Program.cs) boots from the version check through the shipped data files to the main level and a window.
 using System.IO;
 using Assets.Scripts.GUI.Window;
 using LegendaryLibrary.Models.General;
