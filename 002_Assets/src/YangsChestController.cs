@@ -120,31 +120,31 @@ public class YangsChestController : MonoBehaviour
 		// Up to three already-claimed slots are shown before the next one. With
 		// LastClaimedChestIndex -1 this gives 0 past slots, with 1 it gives 2, and from 2 upward
 		// it stays at 3.
-		int num = ((LT.UserData.YangChestSlot.LastClaimedChestIndex < 2) ? (LT.UserData.YangChestSlot.LastClaimedChestIndex + 1) : 3);
+		int pastSlotCount = ((LT.UserData.YangChestSlot.LastClaimedChestIndex < 2) ? (LT.UserData.YangChestSlot.LastClaimedChestIndex + 1) : 3);
 		// Slots left for upcoming rewards once the past slots are placed, keeping one back: with 3
 		// past slots, 17 - 3 - 1 = 13.
-		int num2 = MaxButtonNumber - num - 1;
-		int num3 = 0;
-		for (int i = LT.UserData.YangChestSlot.LastClaimedChestIndex + 1 - num; i < LT.UserData.YangChestSlot.LastClaimedChestIndex + 1; i++)
+		int upcomingSlotCount = MaxButtonNumber - pastSlotCount - 1;
+		int lastSpawnedIndex = 0;
+		for (int i = LT.UserData.YangChestSlot.LastClaimedChestIndex + 1 - pastSlotCount; i < LT.UserData.YangChestSlot.LastClaimedChestIndex + 1; i++)
 		{
 			SpawnButton(i);
-			num3 = i;
+			lastSpawnedIndex = i;
 		}
 		// Spawns the next unclaimed reward and the ones after it, stopping at the end of the
-		// reward list. After the loop, num3 holds the last index spawned.
-		for (int j = LT.UserData.YangChestSlot.LastClaimedChestIndex + 1; j <= LT.UserData.YangChestSlot.LastClaimedChestIndex + 1 + num2; j++)
+		// reward list. After the loop, lastSpawnedIndex holds the last index spawned.
+		for (int j = LT.UserData.YangChestSlot.LastClaimedChestIndex + 1; j <= LT.UserData.YangChestSlot.LastClaimedChestIndex + 1 + upcomingSlotCount; j++)
 		{
 			if (j == LT.YangChestRewards.Count)
 			{
 				break;
 			}
-			num3 = j;
+			lastSpawnedIndex = j;
 			SpawnButton(j);
 		}
-		// Tail slots at the very end of the list. Near the end this is Count - num3 - 1, so nothing
+		// Tail slots at the very end of the list. Near the end this is Count - lastSpawnedIndex - 1, so nothing
 		// past Count is spawned. If the middle loop already reached Count, this is 0.
-		int num4 = ((num3 >= LT.YangChestRewards.Count - 3) ? (LT.YangChestRewards.Count - num3 - 1) : 3);
-		for (int k = LT.YangChestRewards.Count - num4; k < LT.YangChestRewards.Count; k++)
+		int tailSlotCount = ((lastSpawnedIndex >= LT.YangChestRewards.Count - 3) ? (LT.YangChestRewards.Count - lastSpawnedIndex - 1) : 3);
+		for (int k = LT.YangChestRewards.Count - tailSlotCount; k < LT.YangChestRewards.Count; k++)
 		{
 			SpawnButton(k);
 		}
@@ -203,11 +203,11 @@ public class YangsChestController : MonoBehaviour
 					// instance (OnEnable does this).
 					_lt.UserData.LastEnergyCalculationTime = lastEnergyCalculationTime;
 					LegendaryTeamUtils.ServerTimeStamp = serverTimeStamp;
-					int num = (int)response[195];
+					int newEnergy = (int)response[195];
 					LT.CommonUIController.PreviousEnergy = LT.UserData.Energy;
 					// The server sends the new energy total. The difference from the current value
 					// drives the increase animation.
-					LT.CommonUIController.EnergyToBeIncreased = num - LT.UserData.Energy;
+					LT.CommonUIController.EnergyToBeIncreased = newEnergy - LT.UserData.Energy;
 					LT.CommonUIController.ReloadCurrencyPanel(CurrencyPanelAnimationTypes.IncreaseEnergy, true, false);
 					break;
 				case GiftTypes.Crystal:
@@ -227,15 +227,15 @@ public class YangsChestController : MonoBehaviour
 					break;
 				case GiftTypes.UpgradePiece:
 					UpgradeGemSlots upgradeGemSlot = LT.UserData.UpgradeGemSlot;
-					int num2 = (int)response[141];
+					int gemAmount = (int)response[141];
 					var upgradeGemType = (UpgradeGemTypes)(byte)response[143];
 					if (upgradeGemSlot.UpgradeGemInventory.ContainsKey(upgradeGemType))
 					{
-						upgradeGemSlot.UpgradeGemInventory[upgradeGemType] += num2;
+						upgradeGemSlot.UpgradeGemInventory[upgradeGemType] += gemAmount;
 					}
 					else
 					{
-						upgradeGemSlot.UpgradeGemInventory.Add(upgradeGemType, num2);
+						upgradeGemSlot.UpgradeGemInventory.Add(upgradeGemType, gemAmount);
 					}
 					break;
 			}
