@@ -759,7 +759,7 @@ public class PhotonGameClient : MonoBehaviour, IPhotonPeerListener
     {
         var parameters = new Dictionary<byte, object>
         {
-            {(byte)89, fullRequestId}
+            {ParameterCode.GiftRequestID, fullRequestId}
         };
 
         SendOperationRequest(OperationCode.ClaimPrivateGiftRequest, parameters);
@@ -781,7 +781,7 @@ public class PhotonGameClient : MonoBehaviour, IPhotonPeerListener
         var parameters = new Dictionary<byte, object>
         {
             { ParameterCode.DataTypeCharacterType, characterId },
-            { (byte)111, heroSkillID },
+            { ParameterCode.BattleHeroSkillID, heroSkillID },
             { ParameterCode.OpponentHeroCharacterType, targetCharacterID }
         };
 
@@ -898,7 +898,7 @@ public class PhotonGameClient : MonoBehaviour, IPhotonPeerListener
     {
         var parameters = new Dictionary<byte, object>
         {
-            {(byte)86, requestId}
+            {ParameterCode.FacebookPostRequestID, requestId}
         };
 
         SendOperationRequest(OperationCode.ClaimEnergyReceivedOnFacebookRequest, parameters);

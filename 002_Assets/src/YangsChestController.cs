@@ -194,16 +194,16 @@ public class YangsChestController : MonoBehaviour
 		{
 			// Parameter 87 is read as a byte before the cast to GiftTypes. The server must send
 			// that key as a byte, or the unbox throws.
-			switch ((GiftTypes)(byte)response[87])
+			switch ((GiftTypes)(byte)response[(byte)ParameterCode.GiftType])
 			{
 				case GiftTypes.Energy:
-					DateTime lastEnergyCalculationTime = new DateTime((long)response[202]);
-					DateTime serverTimeStamp = new DateTime((long)response[201]);
+					DateTime lastEnergyCalculationTime = new DateTime((long)response[(byte)ParameterCode.LastEnergyCalculationTime]);
+					DateTime serverTimeStamp = new DateTime((long)response[(byte)ParameterCode.ServerTimeStamp]);
 					// Uses _lt directly, so it depends on LT having been read earlier in this
 					// instance (OnEnable does this).
 					_lt.UserData.LastEnergyCalculationTime = lastEnergyCalculationTime;
 					LegendaryTeamUtils.ServerTimeStamp = serverTimeStamp;
-					int newEnergy = (int)response[195];
+					int newEnergy = (int)response[(byte)ParameterCode.UserEnergy];
 					LT.CommonUIController.PreviousEnergy = LT.UserData.Energy;
 					// The server sends the new energy total. The difference from the current value
 					// drives the increase animation.
@@ -212,23 +212,23 @@ public class YangsChestController : MonoBehaviour
 					break;
 				case GiftTypes.Crystal:
 					LT.CommonUIController.PreviousCrystal = LT.UserData.Crystal;
-					LegendaryTeam.Instance.UserData.Crystal = (int)response[197];
+					LegendaryTeam.Instance.UserData.Crystal = (int)response[(byte)ParameterCode.UserCreditsCrystal];
 					LT.CommonUIController.ReloadCurrencyPanel(CurrencyPanelAnimationTypes.IncreaseCrystal, true, false);
 					break;
 				case GiftTypes.Gold:
 					LT.CommonUIController.PreviousGold = LT.UserData.Gold;
-					LegendaryTeam.Instance.UserData.Gold = (int)response[198];
+					LegendaryTeam.Instance.UserData.Gold = (int)response[(byte)ParameterCode.UserCreditsGold];
 					LT.CommonUIController.ReloadCurrencyPanel(CurrencyPanelAnimationTypes.IncreaseGold, true, false);
 					break;
                 case GiftTypes.Equipment:
 					// Equipment is added to the item's hero inventory in the first empty slot.
 					// Failures are only logged.
-					EquipItem((int)response[(byte)169]);
+					EquipItem((int)response[(byte)ParameterCode.ItemID]);
 					break;
 				case GiftTypes.UpgradePiece:
 					UpgradeGemSlots upgradeGemSlot = LT.UserData.UpgradeGemSlot;
-					int gemAmount = (int)response[141];
-					var upgradeGemType = (UpgradeGemTypes)(byte)response[143];
+					int gemAmount = (int)response[(byte)ParameterCode.UpgradeGemTypeAmount];
+					var upgradeGemType = (UpgradeGemTypes)(byte)response[(byte)ParameterCode.UpgradeGemType];
 					if (upgradeGemSlot.UpgradeGemInventory.ContainsKey(upgradeGemType))
 					{
 						upgradeGemSlot.UpgradeGemInventory[upgradeGemType] += gemAmount;
@@ -261,7 +261,7 @@ public class YangsChestController : MonoBehaviour
 	public void SendSellItemRequestToServer()
     {
         PhotonGameClient.OperationResponseReceived += SellItemResponse;
-		PhotonGameClient.Instance.SendOperationRequest(OperationCode.SellYangsChestItem, new Dictionary<byte, object> { { 169, ToBeSentRewardContent.ItemId } }, RequestTypes.Normal);
+		PhotonGameClient.Instance.SendOperationRequest(OperationCode.SellYangsChestItem, new Dictionary<byte, object> { { ParameterCode.ItemID, ToBeSentRewardContent.ItemId } }, RequestTypes.Normal);
 	}
 
     public void SellItemResponse(OperationCode operationCode, OperationResponse response, bool isSuccess)
@@ -274,7 +274,7 @@ public class YangsChestController : MonoBehaviour
 	    RearrangeYangsChestRewardPosition();
 
         LT.CommonUIController.PreviousGold = LT.UserData.Gold;
-        LegendaryTeam.Instance.UserData.Gold = (int)response[198];
+        LegendaryTeam.Instance.UserData.Gold = (int)response[(byte)ParameterCode.UserCreditsGold];
         LT.CommonUIController.ReloadCurrencyPanel(CurrencyPanelAnimationTypes.IncreaseGold, true, false);
         WindowController.Instance.CloseChildWindow(VisibleResourceBars.Automatic);
     }
