@@ -44,7 +44,7 @@ public class AssassinVenomDaggers : LegendarySkill
 
         LegendaryLibrary.Models.General.SkillData.SkillInfo skillInfo = LT.SkillInfos[SkillId];
         float waitingTime = skillInfo.TimeToWaitBeforeExecution / TimeDivisionCount;
-        float skillDuration = skillInfo.SkillEffectsPerLevel[(LegendaryLibrary.Models.General.SkillData.SkillTier)(int)(byte)SkillLevel].Duration / TimeDivisionCount;
+        float skillDuration = skillInfo.SkillEffectsPerLevel[(LegendaryLibrary.Models.General.SkillData.SkillTier)(byte)SkillLevel].Duration / TimeDivisionCount;
 
         yield return new WaitForSeconds(waitingTime);
         // Handlers attach only after the wind-up wait, so these handlers do not catch a round end

@@ -96,7 +96,7 @@ public class AssassinVitalStab : LegendarySkill
             (int) Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
         effect *=
             (1 +
-             LT.SkillInfos[SkillId].SkillEffectsPerLevel[ (SkillData.SkillTier)(int)(byte)level].EffectModifier1);
+             LT.SkillInfos[SkillId].SkillEffectsPerLevel[ (SkillData.SkillTier)(byte)level].EffectModifier1);
         return effect;
     }
 }

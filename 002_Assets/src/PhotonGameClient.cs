@@ -589,7 +589,7 @@ public class PhotonGameClient : MonoBehaviour, IPhotonPeerListener
         // Both the character id and the slot are narrowed to bytes, so values outside 0..255 wrap.
         Dictionary<byte, object> parameters = new Dictionary<byte, object>
         {
-            {ParameterCode.DataTypeHeroCharacterId, (byte)(int)character},
+            {ParameterCode.DataTypeHeroCharacterId, (byte)character},
             {ParameterCode.SourcePlace, sourcePlace},
             {ParameterCode.SourcePosition, (byte)sourceSlotItemId},
             {ParameterCode.UpgradeGemType, gemType}

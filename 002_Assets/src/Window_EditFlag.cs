@@ -345,8 +345,8 @@ public class Window_EditFlag : MonoBehaviour
             {
                 GuildFlagColor = DarkColorList[(int)Random.Range(0f, 7f)],
                 GuildFlagIconColor = LightColorList[(int)Random.Range(0f, 7f)],
-                GuildFlagType = (GuildFlagTypes)(int)(byte)Random.Range(0f, 10f),
-                GuildFlagIconType = (GuildFlagIconTypes)(int)(byte)Random.Range(0f, 10f)
+                GuildFlagType = (GuildFlagTypes)(byte)Random.Range(0f, 10f),
+                GuildFlagIconType = (GuildFlagIconTypes)(byte)Random.Range(0f, 10f)
             };
         }
         else
@@ -355,8 +355,8 @@ public class Window_EditFlag : MonoBehaviour
             {
                 GuildFlagColor = LightColorList[(int)Random.Range(0f, 7f)],
                 GuildFlagIconColor = DarkColorList[(int)Random.Range(0f, 7f)],
-                GuildFlagType = (GuildFlagTypes)(int)(byte)Random.Range(0f, 10f),
-                GuildFlagIconType = (GuildFlagIconTypes)(int)(byte)Random.Range(0f, 10f)
+                GuildFlagType = (GuildFlagTypes)(byte)Random.Range(0f, 10f),
+                GuildFlagIconType = (GuildFlagIconTypes)(byte)Random.Range(0f, 10f)
             };
         }
         _flagType = visuals.GuildFlagType;
