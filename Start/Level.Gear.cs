@@ -1,4 +1,4 @@
-// The start's main level, gear-store-rewards area: the vault's and armory's slots, tabs and buttons, the item upgrade's gems, skills, consul, store, promo code, wheel, Yang's chest, daily reward and goals; goblin's spoils and the energy window; the heroes' vault figures (Characters_GUI/<type>_GUI).
+// The start's main level, gear, store and rewards: the vault's and armory's slots, tabs and buttons, the item upgrade's gems, skills, consul, store, promo code, wheel, Yang's chest, daily reward and goals; goblin's spoils and the energy window; the heroes' vault figures (Characters_GUI/<type>_GUI).
 using System.Linq;
 using Assets.Scripts.GUI.MainMenu.YangsChest;
 using Assets.Scripts.GUI.Window;

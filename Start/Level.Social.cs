@@ -1,4 +1,4 @@
-// The start's main level, social-guild-arena area: the guild window with its tabs and panes, chat, inbox, gifts, activity feed, profiles, arena and rankings.
+// The start's main level, social, guild and arena: the guild window with its tabs and panes, chat, inbox, gifts, activity feed, profiles, arena and rankings.
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;

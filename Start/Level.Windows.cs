@@ -1,4 +1,4 @@
-// The start's main level, windows-map-tutorial area: the tutorial's prefab (GUI/TutorialManager), the settings and their
+// The start's main level, windows, map and tutorial: the tutorial's prefab (GUI/TutorialManager), the settings and their
 // windows, the debug menu, the feedback page, and the map's flags, difficulty and level selection windows.
 using System.Linq;
 using Assets.Scripts.GUI.MainMenu;

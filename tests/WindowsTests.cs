@@ -1,4 +1,4 @@
-// The windows-map-tutorial area's jobs, from the start: settings and their windows, sound, localized text, feedback,
+// The jobs of the windows, the map and the tutorial, from the start: settings and their windows, sound, localized text, feedback,
 // the debug menu, the tutorial of a new device, and a stage taken from the map.
 using System.IO;
 using System.Linq;
