@@ -54,11 +54,11 @@ public class Button_DebugRequestEvent : MonoBehaviour {
 		};
 		// The serialized package travels under parameter key 204; the server must read the same
 		// key.
-		PhotonGameClient.Instance.SendOperationRequest (OperationCode.RequestEvent, new System.Collections.Generic.Dictionary<byte, object>{{204, notificationPackage.Serialize()}},RequestTypes.ChangeEvent);
+		PhotonGameClient.Instance.SendOperationRequest (OperationCode.RequestEvent, new System.Collections.Generic.Dictionary<byte, object>{{ParameterCode.InGameNotification, notificationPackage.Serialize()}},RequestTypes.ChangeEvent);
 	}
 
 	private void SendPopUpRequest(){
 		// Pop-up requests use key 203 where event requests use 204.
-		PhotonGameClient.Instance.SendOperationRequest (OperationCode.SendPopUp, new System.Collections.Generic.Dictionary<byte, object>{{203, "Hololo"}},RequestTypes.ChangeEvent);
+		PhotonGameClient.Instance.SendOperationRequest (OperationCode.SendPopUp, new System.Collections.Generic.Dictionary<byte, object>{{ParameterCode.Text, "Hololo"}},RequestTypes.ChangeEvent);
 	}
 }

@@ -64,7 +64,7 @@ namespace LegendaryServer
                 case OperationCode.DebugPushTest: // no push service: nothing to send to the device
                     break;
                 case OperationCode.RequestEvent: // the test notification, sent back to the user as the server sends one
-                    c.Later.Add(() => SendEvent(c.Peer, EventCode.PUSH_CODE_ID, new Dictionary<byte, object> { { (byte)LocalParameterCode.NotificationMessage, c.Get(204) } }));
+                    c.Later.Add(() => SendEvent(c.Peer, EventCode.PUSH_CODE_ID, new Dictionary<byte, object> { { (byte)LocalParameterCode.NotificationMessage, c.Get(ParameterCode.InGameNotification) } }));
                     break;
                 case OperationCode.RatingPVP: // the rank window's rank (38), league (39) and team score (40), answered under the same keys
                     data.PvpData.Rank = Convert.ToByte(c.Get(38));
