@@ -2936,7 +2936,7 @@ public partial class GameController : MonoBehaviour {
     CharacterBehaviour target2 = null;
     Vector3 worldTouch = _camera.ScreenToWorldPoint((Vector3)fingerPos);
     // Healers aim at layer 9 (512, the layer picked on finger down) and others at layer 10 (1024).
-    int layer = (SelectedCharacter.IsHealer) ? 512 : 1024;
+    int layer = (SelectedCharacter.IsHealer) ? Constants.LayerMyTeam : Constants.LayerOtherTeam;
 
     // The ray goes forward along z from in front of the touch; the hit nearest the touch in x and
     // y wins.
@@ -3012,7 +3012,7 @@ public partial class GameController : MonoBehaviour {
     float minimumDistance = 9999;
     CharacterBehaviour target = null;
     Vector3 worldTouch = _camera.ScreenToWorldPoint((Vector3)targetPos);
-    const int layer = 512;
+    const int layer = Constants.LayerMyTeam;
 
     RaycastHit[] hits = Physics.RaycastAll(worldTouch - Constants.CursorDistance, Vector3.forward, 10, layer);
     foreach (RaycastHit hit in hits) {

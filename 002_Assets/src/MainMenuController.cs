@@ -911,7 +911,7 @@ public class MainMenuController : MonoBehaviour
 
         // Casts 10 units forward against layer 9 only. Of all hits, the one nearest the tap in
         // world space gets the animation.
-        RaycastHit[] hits = Physics.RaycastAll(wp - Constants.CursorDistance, Vector3.forward, 10, 1 << 9);
+        RaycastHit[] hits = Physics.RaycastAll(wp - Constants.CursorDistance, Vector3.forward, 10, Constants.LayerMyTeam);
         foreach (RaycastHit hit in hits)
         {
             float distance = Vector2.Distance(hit.transform.position, wp);
