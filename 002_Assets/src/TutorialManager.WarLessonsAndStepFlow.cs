@@ -125,13 +125,13 @@ public partial class TutorialManager : MonoBehaviour
                 LT.MapController.DisableMapNavigate = true;
                 // Any window closing on the map re-enables the back button, so this handler hides
                 // it again each time.
-                WindowController.WindowClosed += WindowController_WindowClosed1;
+                WindowController.WindowClosed += WaitForBossFight_WindowClosed;
                 EnergyPanelController.DecreaseEnergyAnimationStarted += Common_MapDecreaseEnergyAnimationStarted;
                 LT.MapController.ZoomOutButtonGameObject.GetComponent<Button_Map_ZoomOut>().IsActive = false;
                 MarkToClickObject(LT.MapController.ContinueFightButton.transform, MarkerPosition.LeftToRight, Vector3.left * 0.03f, 0.2f, 0.4f);
                 break;
             case 2:
-                WindowController.WindowClosed -= WindowController_WindowClosed1;
+                WindowController.WindowClosed -= WaitForBossFight_WindowClosed;
                 StopMarking();
                 LT.Game.EndStageCompleted += WaitForBossFight_EndStageCompleted;
                 LT.GameController.BackToMainMenu += GameController_BackToMainMenu;
@@ -164,10 +164,10 @@ public partial class TutorialManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The number 1 keeps this apart from the general WindowController_WindowClosed handler, which
-    /// stays subscribed for the whole time the component is enabled.
+    /// Kept apart from the general WindowController_WindowClosed handler, which stays subscribed
+    /// for the whole time the component is enabled.
     /// </summary>
-    private void WindowController_WindowClosed1(WindowData windowData)
+    private void WaitForBossFight_WindowClosed(WindowData windowData)
     {
         LT.MapController.BackButton.gameObject.SetActive(false);
     }
