@@ -117,7 +117,7 @@ public partial class TutorialManager : MonoBehaviour
 
         LT.SkillsController.SkillIconClicked -= LearnSkill_SkillIconClicked;
 
-        WindowController.WindowOpened -= WindowController_WindowOpening1;
+        WindowController.WindowOpened -= RecruitAHero_CharacterWindowOpened;
         WindowController.WindowClosed -= WindowController_WindowClosing;
 
         WindowController.WindowClosed -= Common_ConvertAccountAndShowBannersControllerWindowClosed;
@@ -127,7 +127,7 @@ public partial class TutorialManager : MonoBehaviour
         WindowController.WindowOpened -= Common_LevelSelectionWindowOpened;
         WindowController.WindowOpened -= Common_LevelSelectionWindowOpening;
         WindowController.WindowOpened -= GiveBasicMapInfo_DifficultyWindowOpened;
-        WindowController.WindowClosed -= RecruitAHero_ChildWindowClosed2;
+        WindowController.WindowClosed -= RecruitAHero_OwnedHeroWindowClosed;
         WindowController.WindowOpened -= RecruitAHero_DailyRewardsOpened;
         WindowController.WindowOpened -= RecruitAHero_ChildWindowOpened;
         WindowController.WindowOpening -= Common_ItemInfoWindowOpening;

@@ -474,7 +474,7 @@ public partial class TutorialManager : MonoBehaviour
 
                 // Only the character window opening and closing from the carousel is watched. Step
                 // 7 removes both.
-                WindowController.WindowOpened += WindowController_WindowOpening1;
+                WindowController.WindowOpened += RecruitAHero_CharacterWindowOpened;
                 WindowController.WindowClosed += WindowController_WindowClosing;
                 LT.ConsulController.CenteredMenuItemHasChanged += RecruitAHero_CenteredSliderMenuItemChanged;
 
@@ -486,7 +486,7 @@ public partial class TutorialManager : MonoBehaviour
                 break;
 
             case 7:
-                WindowController.WindowOpened -= WindowController_WindowOpening1;
+                WindowController.WindowOpened -= RecruitAHero_CharacterWindowOpened;
                 WindowController.WindowClosed -= WindowController_WindowClosing;
                 LT.ConsulController.DisableTap = true;
                 LT.ConsulController.ScrollView.enabled = true;
@@ -554,7 +554,7 @@ public partial class TutorialManager : MonoBehaviour
 
     }
 
-    void WindowController_WindowOpening1(WindowData windowData)
+    void RecruitAHero_CharacterWindowOpened(WindowData windowData)
     {
         if (windowData.WindowIdentifier != WindowIdentifiers.ConsulCharacterInformation)
             return;
@@ -641,7 +641,7 @@ public partial class TutorialManager : MonoBehaviour
             return;
         if (LT.Heroes.ContainsKey(LT.ConsulController.SelectedCharacterId) == true)
         {
-            WindowController.WindowClosed += RecruitAHero_ChildWindowClosed2;
+            WindowController.WindowClosed += RecruitAHero_OwnedHeroWindowClosed;
             DragSprite.enabled = false;
             StopMarking();
             MarkToClickObject(FindAndReturnAppropriateTransform(_commonAnchorCloseAnchorString, true), MarkerPosition.RightToLeft, Vector3.right * .1f, .2f, .4f);
@@ -663,11 +663,11 @@ public partial class TutorialManager : MonoBehaviour
     /// Restores the carousel hint after an owned hero's window is closed. The recruit handler is
     /// dropped too, so it is not left subscribed on this path.
     /// </summary>
-    void RecruitAHero_ChildWindowClosed2(WindowData windowData)
+    void RecruitAHero_OwnedHeroWindowClosed(WindowData windowData)
     {
         if (windowData.WindowIdentifier != WindowIdentifiers.ConsulCharacterInformation)
             return;
-        WindowController.WindowClosed -= RecruitAHero_ChildWindowClosed2;
+        WindowController.WindowClosed -= RecruitAHero_OwnedHeroWindowClosed;
 
         LT.Game.PurchaseHeroCompleted -= PurchaseHeroRecruitCompleted;
         StopMarking();
