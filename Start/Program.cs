@@ -25,8 +25,8 @@ public static partial class Program
     /// <summary>The client's environment, as the boot scene sets it: it picks the file server's folder and the urladresses entry.</summary>
     public const ClientEnvironment Environment = ClientEnvironment.LiveServer;
 
-    /// <summary>002_Assets, where the file server's folder (FileServer) and the app's Resources ship with the code.</summary>
-    public static readonly string AssetsFolder = Path.GetFullPath(Path.Combine(SourceFolder(), "..", "002_Assets"));
+    /// <summary>Assets, where the file server's folder (FileServer) and the app's Resources ship with the code.</summary>
+    public static readonly string AssetsFolder = Path.GetFullPath(Path.Combine(SourceFolder(), "..", "Assets"));
 
     public static string FileServerFolder { get { return Path.Combine(AssetsFolder, "FileServer"); } }
 
