@@ -196,6 +196,7 @@ public class OnlineTests
             ServerHost.Users.Create("friend" + friend, PlatformTypes.Facebook).Data.PlatformUserID = "1000000000000" + friend;
         Facebook.Unity.FB.StandInGraph["me/friends"] = "{\"data\":[{\"id\":\"100000000000043\",\"name\":\"Ana\",\"picture\":{\"data\":{\"url\":\"\"}}},"
             + "{\"id\":\"100000000000044\",\"name\":\"Ben\",\"picture\":{\"data\":{\"url\":\"\"}}}]}";
+        Facebook.Unity.FB.StandInGraph["me"] = "{\"id\":\"100000000000042\",\"name\":\"Finn\",\"first_name\":\"Finn\"}"; // a profile without the currency field
         Facebook.Unity.FB.StandInLogIn("100000000000042", "facebook-token", "email", "user_friends");
         Jobs.Tap<Button_AuthorizationMenu_ConnectWithFacebook>();
         Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuRegisterationMenu), 300));

@@ -304,9 +304,7 @@ public class PanFB
                 Gender = dict["gender"].ToString().Equals("male") ? "he" : "she";
             }
 
-            // Indexes "currency" without checking for the key, so a profile lacking it throws
-            // here.
-            var currency = dict["currency"] as Dictionary<string, object>;
+            var currency = dict.ContainsKey("currency") ? dict["currency"] as Dictionary<string, object> : null;
             if (currency != null && currency.Count > 0)
             {
                 UserCurrency = currency.ContainsKey("user_currency") ? currency["user_currency"].ToString() : "USD";
