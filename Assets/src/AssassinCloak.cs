@@ -180,11 +180,23 @@ public class AssassinCloak : LegendarySkill
         Character.IsTargetable = true;
         Character.CanChase = true;
 
-        // Frozen enemies are released only for a lone character on MyTeam in online modes; enemies
-        // frozen on the OtherTeam branch are not released here.
+        // Frozen enemies are released for a lone character on either team, as SkillOperations
+        // froze them.
         if (LT.GameController.MyTeam.Count <= 1 && LT.GameController.MyTeam.Contains(Character) && LT.Game.CurrentBattleMode >= BattleModes.Online)
         {
             foreach (CharacterBehaviour enemy in LT.GameController.OtherTeam)
+            {
+                enemy.CanMove = true;
+                if (enemy.IsAI)
+                {
+                    enemy.CanChooseTarget = true;
+                    enemy.AutomaticAttack();
+                }
+            }
+        }
+        else if (LT.GameController.OtherTeam.Count <= 1 && LT.GameController.OtherTeam.Contains(Character) && LT.Game.CurrentBattleMode >= BattleModes.Online)
+        {
+            foreach (CharacterBehaviour enemy in LT.GameController.MyTeam)
             {
                 enemy.CanMove = true;
                 if (enemy.IsAI)
