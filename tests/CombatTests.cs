@@ -346,11 +346,11 @@ public class CombatTests
     // target. The priest's drag opens its heal pad, a portrait a hero, and let go on the gladiator's heals it; a touch off the
     // walking gladiator's body picks it again. Fighting, the first skill key casts its skill on the enemy it fights: one hit of
     // its damage roll raised by the skill's level modifier; then the skill waits out its cooldown, and its key does nothing
-    // meanwhile.
+    // meanwhile. The gladiator's other skill's button neither counts down nor glows.
     [Fact]
     public void SkillHitsTheTargetAndHoldsItsCooldown()
     {
-        LogIn(u => { u.Heroes[4].IsOnParty = u.Data.GameOptions[UserGameOptions.AvatarPanel] = u.Data.GameOptions[UserGameOptions.HealPad] = u.Data.GameOptions[UserGameOptions.TapToAttack] = true; });
+        LogIn(u => { u.Heroes[4].IsOnParty = u.Data.GameOptions[UserGameOptions.AvatarPanel] = u.Data.GameOptions[UserGameOptions.HealPad] = u.Data.GameOptions[UserGameOptions.TapToAttack] = true; u.Heroes[1].SpentSkillPoints[9] = 1; });
         var game = StageFromTheMap(1);
         var lt = LegendaryTeam.Instance;
         var gladiator = lt.Characters[1];
@@ -376,8 +376,15 @@ public class CombatTests
         var target = gladiator.CurrentTargetBehaviour;
         var hits = new System.Collections.Generic.List<float>();
         game.BeingAttacked += (character, attacker, damage) => { if (attacker == gladiator && character == target) hits.Add(damage); };
+        var other = game.SkillButtons[1];
+        Assert.Equal(9, other.SlotSkill.SkillId);
+        var used = false;
+        lt.Game.UseSkillCompleted += (ok, type, id) => used = true;
         Press(KeyCode.Q);
         var skill = gladiator.Skills[1];
+        Assert.True(EngineHost.RunUntil(() => used, 200));
+        EngineHost.Run(5);
+        Assert.False(other.ShiningSprite.gameObject.activeSelf || other.CoolDownSprite.gameObject.activeSelf);
         Assert.True(EngineHost.RunUntil(() => hits.Count > 0, 200));
         var modifier = 1 + lt.SkillInfos[1].SkillEffectsPerLevel[LegendaryLibrary.Models.General.SkillData.SkillTier.One].EffectModifier1;
         Assert.InRange(hits[0], (int)gladiator.CurrentMinDamage * modifier, (int)gladiator.CurrentMaxDamage * modifier);

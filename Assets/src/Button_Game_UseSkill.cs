@@ -125,12 +125,12 @@ public class Button_Game_UseSkill : MonoBehaviour
 
 
     /// <summary>
-    /// The event carries the character type and skill ID, but every enabled button reacts, not only
-    /// the one whose skill was used.
+    /// The event carries the character type and skill ID; only the button whose skill was used
+    /// reacts.
     /// </summary>
     private void Game_UseSkillCompleted(bool isSuccessfull, CharacterTypes characterType, int skillId)
     {
-        if (!isSuccessfull)
+        if (!isSuccessfull || characterType != SlotSkill.Character.Character.CharacterType || skillId != SlotSkill.SkillInfo.SkillId)
         {
             return;
         }
