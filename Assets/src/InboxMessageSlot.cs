@@ -105,10 +105,6 @@ public class InboxMessageSlot : MonoBehaviour
 
         if (MailSummary.ReadAt.Year < 1980)
         {
-            LegendaryTeam.Instance.CommonUIController.InboxController.MessageCount++;
-        }
-        else
-        {
             LegendaryTeam.Instance.CommonUIController.InboxController.MessageCount--;
         }
         // Marks the mail read locally with local time, so the sprite and later checks see it as
