@@ -322,6 +322,35 @@ public class WindowsTests
         Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.MainMenu && lt.MainMenuController.gameObject.activeInHierarchy, 300));
     }
 
+    // The stars of a continent count every stage's completed tasks, a stage without any (its first) skipped: five on its second
+    // and third stages earn the first chest, which is claimed.
+    [Fact]
+    public void ContinentsStarsCountTheStagesAfterOneWithoutTasks()
+    {
+        var user = Jobs.LogIn("gap", u =>
+        {
+            u.Data.MaxAchievedMapId = 5;
+            u.Data.LastPlayedMapMode = MapModes.Normal;
+            u.Data.CompletedStageTaskIndexes[2] = new System.Collections.Generic.List<byte> { 0, 1, 2 };
+            u.Data.CompletedStageTaskIndexes[3] = new System.Collections.Generic.List<byte> { 0, 1 };
+            u.MapProgress.ContinentRewards[MapTypes.One] = new[] { MapModes.Normal, MapModes.Heroic, MapModes.Legendary }.ToDictionary(mode => mode,
+                mode => System.Enum.GetValues<LegendaryLibrary.Models.General.MapData.MapProgress.ContinentRewardTier>().ToDictionary(tier => tier, tier =>
+                {
+                    var chest = new LegendaryLibrary.Models.General.MapData.MapProgress.InGameRewardStatus(new ByteStream(new byte[11]));
+                    chest.RewardContent.RewardType = LegendaryLibrary.Models.General.SocialData.GiftTypes.Gold;
+                    chest.RewardContent.Amount = 100;
+                    return chest;
+                }));
+        });
+        var lt = LegendaryTeam.Instance;
+        var gold = user.Data.Gold;
+        Jobs.Tap(lt.MainMenuController.CampaignButton);
+        Assert.Equal("5", lt.ContinentRewardController.StarCountLabel.text);
+        Jobs.Tap(lt.ContinentRewardController.ContinentRewardButtons[0]);
+        Jobs.Tap(Jobs.Find<Assets.Scripts.GUI.Map.Button_Map_ClaimContinentReward>());
+        Assert.True(EngineHost.RunUntil(() => user.Data.Gold == gold + 100, 600));
+    }
+
     [Fact]
     public void ConfirmationAnsweredYesIsToldYesOnly()
     {

@@ -132,15 +132,15 @@ public class ContinentRewardController : MonoBehaviour
 
             for (MapTypes j = MapTypes.One; j <= MapTypes.Five; j = j + 1)
             {
-                //from the stageID to the stageID+4 if present sum the until it is not present
+                //from the stageID to the stageID+4 sum the ones present
                 var stageIdstart = LT.StageTaskController.GetStageId(i, 5 * ((int)j - 1) + 1);
                 var completedtaskCount = 0;
-                // Stops at the first stage with no completed-task entry, so tasks on later stages
-                // after a gap are not counted.
+                // Skips a stage with no completed-task entry, so tasks on later stages after a gap
+                // are counted too.
                 for (var iteration = stageIdstart; iteration <= stageIdstart + 4; iteration++)
                 {
                     if (!LT.UserData.CompletedStageTaskIndexes.ContainsKey(iteration))
-                        break;
+                        continue;
                     completedtaskCount += LT.UserData.CompletedStageTaskIndexes[iteration].Count;
                 }
 

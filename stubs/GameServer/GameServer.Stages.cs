@@ -215,7 +215,7 @@ namespace LegendaryServer
 
         /// <summary>
         /// A continent's chest of a mode, as the map shows it: claimable once the continent's stages of that mode hold five
-        /// completed tasks a tier (counted from its first stage up to the first stage with none, as the map counts them), once.
+        /// completed tasks a tier (counted over its five stages, as the map counts them), once.
         /// Its content is given under the keys ContinentRewardController reads (an item to its hero's first free slot, a
         /// material's type in the hundreds of its amount); a chest not yet earned is refused MapItemRewardNA, one claimed
         /// InGameRewardAlreadyClaimed.
@@ -237,7 +237,7 @@ namespace LegendaryServer
             for (var stage = first; stage <= first + 4; stage++)
             {
                 List<byte> done;
-                if (!c.Data.CompletedStageTaskIndexes.TryGetValue(stage, out done)) break;
+                if (!c.Data.CompletedStageTaskIndexes.TryGetValue(stage, out done)) continue;
                 tasks += done.Count;
             }
             if (chest.IsClaimed)
