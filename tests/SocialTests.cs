@@ -323,6 +323,30 @@ public class SocialTests
             activities.Items.Values.Where(item => item.gameObject.activeInHierarchy).Select(item => item.GuildMemberActivity.GuildMemberActivityType).OrderBy(type => type));
     }
 
+    // A moderator's demotion asked and cancelled leaves his row as it is when another member is then promoted.
+    [Fact]
+    public void CancelledDemotionLeavesTheModeratorsRowWhenAnotherIsPromoted()
+    {
+        LogInAsGuildLeader("alice", "Knights", "bob", "carol");
+        var carol = ServerHost.Users.FindByName("carol");
+        Jobs.Tap<Button_MainMenu_GuildButton>();
+        var players = LT.GuildController.GuildPlayerListWindow;
+        Jobs.Tap(LT.GuildController.GuildTabController.TabObjects[4]);
+        Assert.True(EngineHost.RunUntil(() => players.GuildPlayerListScrollView.Items != null && players.GuildPlayerListScrollView.Items.Values.Count(row => row.gameObject.activeInHierarchy) == 2, 300));
+        System.Func<string, GuildProfilePlayerScrollViewItem> row = name => players.GuildPlayerListScrollView.Items.Values.First(item => item.gameObject.activeInHierarchy && item.LabelUserName.text == name);
+        var bob = row("bob");
+        Jobs.Tap(bob.ChangePlayerGuildRankButtonTransform.GetComponent<Button_GuildProfile_SetAsModerator>());
+        Confirm();
+        Assert.True(EngineHost.RunUntil(() => bob.GuildMemberSummary.ProfileSummary.GuildInfo.GuildRank == GuildRanks.Moderator, 300));
+        Jobs.Tap(bob.ChangePlayerGuildRankButtonTransform.GetComponent<Button_GuildProfile_SetAsModerator>());
+        Jobs.Tap(Jobs.Find<InformationScreenController>().ButtonRight.GetComponent<Button_InformationScreen_Respond>());
+        Jobs.Tap(row("carol").ChangePlayerGuildRankButtonTransform.GetComponent<Button_GuildProfile_SetAsModerator>());
+        Confirm();
+        Assert.True(EngineHost.RunUntil(() => carol.Data.GuildInfo.GuildRank == GuildRanks.Moderator, 300));
+        EngineHost.Run(10);
+        Assert.True(bob.UserRoleSprite.gameObject.activeSelf && bob.ChangePlayerUserRankPeonIcon.gameObject.activeSelf);
+    }
+
     [Fact]
     public void GuildMembersSendGiftsOnceADayAndTheReceiverClaimsOne()
     {

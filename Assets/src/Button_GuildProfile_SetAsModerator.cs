@@ -17,8 +17,7 @@ public class Button_GuildProfile_SetAsModerator : MonoBehaviour
     private void OnClick()
     {
         LegendaryTeam.Instance.CommonUIController.FireGuiButtonPressed();
-        // Subscribes to the response before the dialog opens, so the handler stays attached even
-        // if the player cancels.
+        // Subscribes to the response before the dialog opens; a cancel detaches it again.
         PhotonGameClient.OperationResponseReceived += ChangePlayerGuildRank_OperationResponseReceived;
         _guildProfilePlayerScrollViewItem = GetComponentInParent<GuildProfilePlayerScrollViewItem>();
         
@@ -38,7 +37,10 @@ public class Button_GuildProfile_SetAsModerator : MonoBehaviour
         LegendaryTeam.Instance.InformationScreenController.ConfirmationAnswerSelected -= ChangePlayerGuildRank_ConfirmationAnswerSelected;
 
         if (!isOK)
+        {
+            PhotonGameClient.OperationResponseReceived -= ChangePlayerGuildRank_OperationResponseReceived;
             return;
+        }
 
         // Set only on OK. It is never reset here, so it stays true for later clicks on this
         // button.
