@@ -60,8 +60,8 @@ public class MainMenu_LeftSlideBoxController : MonoBehaviour
 
     private void Instance_MainWindowOpening(LegendaryTeamWindows targetWindow)
     {
-        // Opening the store toggles the panel, which closes it if it is open.
-        if (targetWindow == LegendaryTeamWindows.Store)
+        // Opening the store closes the panel if it is open.
+        if (targetWindow == LegendaryTeamWindows.Store && IsOpened)
         {
             LeftSlideBoxButtonClick();
         }
