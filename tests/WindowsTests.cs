@@ -53,6 +53,27 @@ public class WindowsTests
         Assert.Equal(start, scroll.ScrollView.transform.localPosition.x, 3);
     }
 
+    // The side panel, closed, stays closed when the arena's window or the store opens; open, the store closes it.
+    [Fact]
+    public void ArenaAndStoreLeaveTheClosedSidePanelClosed_TheStoreClosesItOpen()
+    {
+        Jobs.LogIn("panel");
+        var lt = LegendaryTeam.Instance;
+        var panel = lt.MainMenuLeftSlideBoxController;
+        var store = lt.CommonUIController.ButtonAddCrystal.GetComponent<Button_CommonUI_AddCurrency>();
+        Jobs.Tap(Opener(WindowIdentifiers.MapArenaSelection), 120);
+        Assert.False(panel.IsOpened);
+        Close();
+        Jobs.Tap(store, 120);
+        Assert.Equal((LegendaryTeamWindows.Store, false), (lt.CurrentWindow, panel.IsOpened));
+        Jobs.Tap(lt.CommonUIController.BackButton.transform);
+        Assert.True(EngineHost.RunUntil(() => lt.MainMenuController.gameObject.activeInHierarchy, 300));
+        Jobs.Tap(Jobs.Find<Assets.Scripts.GUI.MainMenu.MainMenu_LeftSlideBox.Button_MainMenu_LeftSlideBoxOpen>(), 120);
+        Assert.True(panel.IsOpened);
+        Jobs.Tap(store, 120);
+        Assert.Equal((LegendaryTeamWindows.Store, false), (lt.CurrentWindow, panel.IsOpened));
+    }
+
     /// <summary>The settings from the main menu's settings bar: they open without a throw, and each button does its job.</summary>
     [Fact]
     public void SettingsOpenFromTheBar_AndTheirButtonsDoTheirJobs()

@@ -69,9 +69,9 @@ public class MainMenu_LeftSlideBoxController : MonoBehaviour
 
     private void WindowController_WindowOpening(WindowData windowData)
     {
-        // These two windows toggle the panel when they open.
-        if (windowData.WindowIdentifier == WindowIdentifiers.InformationScreenInsufficientEnergy ||
-            windowData.WindowIdentifier == WindowIdentifiers.MapArenaSelection)
+        // These two windows close the panel if it is open when they open.
+        if ((windowData.WindowIdentifier == WindowIdentifiers.InformationScreenInsufficientEnergy ||
+            windowData.WindowIdentifier == WindowIdentifiers.MapArenaSelection) && IsOpened)
             LeftSlideBoxButtonClick();
     }
 
