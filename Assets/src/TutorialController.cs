@@ -704,7 +704,7 @@ public partial class TutorialController : MonoBehaviour
                 break;
             case 6:
                 // The reset button's collider is switched off only when the reset button is shown.
-                // Point 8 switches it back on after a fresh lookup by name.
+                // Point 8 switches it back on after a fresh lookup by name, when the button is shown.
                 if (LT.SkillsController.ResetSkillsButtonTransform.gameObject.activeInHierarchy)
                 {
                     GameObject.Find("Button_RestartSkill").GetComponent<BoxCollider>().enabled = false; // prevent it from being clicked
@@ -731,7 +731,9 @@ public partial class TutorialController : MonoBehaviour
 
                 LT.CommonUIController.BackButton.gameObject.SetActive(true);
 
-                GameObject.Find("Button_RestartSkill").GetComponent<BoxCollider>().enabled = true;
+                var resetSkillButton = GameObject.Find("Button_RestartSkill");
+                if (resetSkillButton != null)
+                    resetSkillButton.GetComponent<BoxCollider>().enabled = true;
 
                 LT.ForcedWindow = LegendaryTeamWindows.None;
 
