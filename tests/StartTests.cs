@@ -63,10 +63,16 @@ public class StartTests : System.IDisposable
         Assert.True(window.gameObject.activeInHierarchy);
         Assert.Null(LegendaryTeam.Instance.ABVersionData);
 
+        // Hidden and shown again, as the loader does between two losses: one tap is still one retry.
+        window.gameObject.SetActive(false);
+        window.gameObject.SetActive(true);
+        var retries = 0;
+        window.TryAgainButtonPressed += () => retries++;
         File.Move(abVersion + ".away", abVersion);
         UICamera.Click(window.TryAgainButtonTransform.gameObject);
 
         Assert.True(EngineHost.RunUntil(Program.BootDone, 20000));
+        Assert.Equal(1, retries);
         Assert.False(window.gameObject.activeSelf);
         Assert.Equal(LegendaryTeamWindows.MainMenu, LegendaryTeam.Instance.CurrentWindow);
         Assert.Equal(4, LegendaryTeam.Instance.Heroes.Count);

@@ -12,18 +12,24 @@ public class Window_GameLoader_ConnectionLost : MonoBehaviour
 
     private void OnEnable()
     {
-        // The handler is attached every time the window is enabled.
-        UIEventListener.Get(TryAgainButtonTransform.gameObject).onClick += delegate(GameObject go)
-                                                                           {
-                                                                               // Ignores clicks whose sender is not the retry
-                                                                               // button's own game object.
-                                                                               if (go != TryAgainButtonTransform.gameObject)
-                                                                               {
-                                                                                   return;
-                                                                               }
+        // The handler is attached every time the window is enabled and removed when it is disabled.
+        UIEventListener.Get(TryAgainButtonTransform.gameObject).onClick += TryAgainButtonClicked;
+    }
 
-                                                                               FireTryAgainButtonPressed();
-                                                                           };
+    private void OnDisable()
+    {
+        UIEventListener.Get(TryAgainButtonTransform.gameObject).onClick -= TryAgainButtonClicked;
+    }
+
+    private void TryAgainButtonClicked(GameObject go)
+    {
+        // Ignores clicks whose sender is not the retry button's own game object.
+        if (go != TryAgainButtonTransform.gameObject)
+        {
+            return;
+        }
+
+        FireTryAgainButtonPressed();
     }
 
     /// <summary>
