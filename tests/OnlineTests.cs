@@ -235,6 +235,20 @@ public class OnlineTests
         Assert.False(WindowController.Instance.IsWindowOpened(WindowIdentifiers.InformationScreen));
     }
 
+    // The registration menu, left by a log-in and opened again after the log-out: its continue-as-guest button hears its terms link once.
+    [Fact]
+    public void RegistrationMenuOpenedAgain_TheTermsLinkIsHeardOnce()
+    {
+        Jobs.LogIn("terms");
+        Jobs.Tap(LT.transform.root.GetComponentsInChildren<Button_MainMenu_OpenChildWindow>().First(button => button.TargetWindow == WindowIdentifiers.MainMenuGeneralSettings));
+        Jobs.Tap<SettingsMenu_Button_Logout>();
+        Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning), 600));
+        Jobs.Tap<Button_AuthorizationMenu_OpenRegistrationMenu>();
+        var guest = Jobs.Find<Button_AuthorizationMenu_OpenContinueAsGuestWindow>();
+        Assert.True(guest.gameObject.activeInHierarchy);
+        Assert.Single(UIEventListener.Get(guest.LabelTermsAndConditions.gameObject).onClick.GetInvocationList(), handler => handler.Target == guest);
+    }
+
     [Fact]
     public void WrongPasswordAndEmptyFieldsAreRefused()
     {

@@ -24,10 +24,15 @@ public class Button_AuthorizationMenu_OpenContinueAsGuestWindow : MonoBehaviour
     private void OnEnable()
     {
         ClearAllValues();
-        // Added on every enable and never removed here, so re-enabling the object can attach the
-        // handler more than once.
+        // Added on every enable: the toggle's handler is not added twice, and the terms handler is
+        // removed again in OnDisable.
         EventDelegate.Add(Toggle.onChange, OnToggleChange);
         UIEventListener.Get(LabelTermsAndConditions.gameObject).onClick += OnTermsClicked;
+    }
+
+    private void OnDisable()
+    {
+        UIEventListener.Get(LabelTermsAndConditions.gameObject).onClick -= OnTermsClicked;
     }
 
     /// <summary>
