@@ -128,7 +128,7 @@ public class AssassinShruiken : LegendarySkill
         float effect = RandomNumberGenerator.Instance.CalculateDamage((int) Character.CurrentMinDamage,
             (int) Character.CurrentMaxDamage, 0, out isMiss,
             (int) Character.HeroInfos.FinalCharacterStats.CriticalChance,
-            (int) Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+            Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
         // A roll of 100 with a modifier of 0.25 gives 125.
         effect *=
             (1 +
