@@ -138,7 +138,7 @@ public class AssassinVenomDaggers : LegendarySkill
         float effect = RandomNumberGenerator.Instance.CalculateDamage((int) Character.CurrentMinDamage,
             (int) Character.CurrentMaxDamage, 0, out isMiss,
             (int) Character.HeroInfos.FinalCharacterStats.CriticalChance,
-            (int) Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+            Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
         // No 1 + here: the modifier is the share of a roll dealt per tick, so 80 at 0.2 gives 16.
         effect *=
             LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier) level].
