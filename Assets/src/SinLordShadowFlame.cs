@@ -151,7 +151,7 @@ public class SinLordShadowFlame : LegendarySkill
 		Log.Write("SinLordReanimation.cs: CalculateEffect", string.Empty);
 
 		bool critical;
-		float effect = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage, 0, out critical, (int)Character.HeroInfos.FinalCharacterStats.CriticalChance, (int)Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+		float effect = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage, 0, out critical, (int)Character.HeroInfos.FinalCharacterStats.CriticalChance, Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
 		// Unlike the other skills, this multiplier has no +1 added. For example, a 100 roll with
 		// 0.8 gives 80.
 		effect *= LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)level].EffectModifier1;
