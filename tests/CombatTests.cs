@@ -398,6 +398,21 @@ public class CombatTests
         Assert.True(EngineHost.RunUntil(() => skill.IsAvailable, 600));
     }
 
+    // A skill's critical raises its roll by the hero's critical multiplier, its fraction kept: 1.5 turns a roll of 100 into 150.
+    [Fact]
+    public void SkillCriticalKeepsAFractionalMultiplier()
+    {
+        LogIn();
+        StageFromTheMap(1);
+        var lt = LegendaryTeam.Instance;
+        var gladiator = lt.Characters[1];
+        gladiator.CurrentMinDamage = gladiator.CurrentMaxDamage = 100;
+        gladiator.HeroInfos.FinalCharacterStats.CriticalChance = 100;
+        gladiator.HeroInfos.FinalCharacterStats.CriticalMultipler = 1.5f;
+        var modifier = 1 + lt.SkillInfos[1].SkillEffectsPerLevel[LegendaryLibrary.Models.General.SkillData.SkillTier.One].EffectModifier1;
+        Assert.Equal(150 * modifier, gladiator.Skills[1].CalculateEffect((int)LegendaryLibrary.Models.General.SkillData.SkillTier.One));
+    }
+
     // A hit rolls between the bounds, less a tenth of the target's armour (at most 70% of the roll); a critical multiplies the roll first.
     [Fact]
     public void DamageIsReducedByArmourAndRaisedByCriticals()

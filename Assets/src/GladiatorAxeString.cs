@@ -135,7 +135,7 @@ public class GladiatorAxeString : LegendarySkill
 
         float effectFactor = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage, 0, out isCritical,
                                                                             (int)Character.HeroInfos.FinalCharacterStats.CriticalChance,
-                                                                            (int)Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+                                                                            Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
 
         // EffectModifier1 is a bonus fraction, e.g. a roll of 40 with modifier 0.5 gives 40 * 1.5
         // = 60.
