@@ -126,14 +126,14 @@ public class AssassinDaggerStrike : LegendarySkill
         Log.Write("AssassinDaggerStrike.cs: CalculateEffect", string.Empty);
 
         bool isCritical;
-        // Min and max damage and the critical stats are truncated to int before the roll.
+        // Min and max damage and the critical chance are truncated to int before the roll.
         float damage = RandomNumberGenerator.Instance.CalculateDamage(
             (int)Character.CurrentMinDamage,
             (int)Character.CurrentMaxDamage,
             0,
             out isCritical,
             (int)Character.HeroInfos.FinalCharacterStats.CriticalChance,
-            (int)Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+            Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
         // With EffectModifier1 0.25, a rolled 80 becomes 100.
         damage *= 1 + LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillTier)level].EffectModifier1;
 
