@@ -93,7 +93,7 @@ public class AssassinVitalStab : LegendarySkill
         float effect = RandomNumberGenerator.Instance.CalculateDamage((int) Character.CurrentMinDamage,
             (int) Character.CurrentMaxDamage, 0, out isMiss,
             (int) Character.HeroInfos.FinalCharacterStats.CriticalChance,
-            (int) Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+            Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
         effect *=
             (1 +
              LT.SkillInfos[SkillId].SkillEffectsPerLevel[ (SkillData.SkillTier)(byte)level].EffectModifier1);
