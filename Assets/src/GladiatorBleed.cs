@@ -41,7 +41,7 @@ public class GladiatorBleed : LegendarySkill
             // recalculated.
             Effect = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage, 0, out isCritical,
                                                                     (int)Character.HeroInfos.FinalCharacterStats.CriticalChance,
-                                                                    (int)Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+                                                                    Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
 
             Effect *= LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)SkillLevel].EffectModifier2;
 
