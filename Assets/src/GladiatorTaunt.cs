@@ -105,7 +105,7 @@ public class GladiatorTaunt : LegendarySkill
         float effect = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage,
            (int)Character.CurrentMaxDamage, 0, out isCritical,
            (int)Character.HeroInfos.FinalCharacterStats.CriticalChance,
-           (int)Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+           Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
         effect *= LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillTier) level].EffectModifier1;
         return effect;
     }
