@@ -166,7 +166,7 @@ public class HunterBleedingShot : LegendarySkill
         float effect = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage,
                 (int)Character.CurrentMaxDamage, 0, out isCritical,
                 (int)Character.HeroInfos.FinalCharacterStats.CriticalChance,
-                (int)Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+                Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
         // Unlike Arrow Rain, the modifier is used as is rather than as 1 + modifier.
         effect *= LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillTier)level].EffectModifier1;
         return effect;
