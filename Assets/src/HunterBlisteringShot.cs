@@ -165,7 +165,7 @@ public class HunterBlisteringShot : LegendarySkill
 
         var randomAttackDamage = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage,
             0, out isCritical, (int)Character.HeroInfos.FinalCharacterStats.CriticalChance,
-            (int)Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+            Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
 
         // The tier's EffectModifier1 is a bonus fraction on top of a normal hit. For example, 0.5
         // gives 150% of the roll.
