@@ -173,7 +173,7 @@ public class HunterDisablingShot : LegendarySkill
 
         var randomAttackDamage = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage,
             0,out isCritical ,(int)Character.HeroInfos.FinalCharacterStats.CriticalChance, 
-            (int)Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+            Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
 
         // Unlike the other shots, no +1 is added here, so EffectModifier1 scales the damage
         // directly.
