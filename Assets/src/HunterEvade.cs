@@ -178,7 +178,7 @@ public class HunterEvade : LegendarySkill
 
         float randomAttackDamage = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage,
             0,out isCritical ,(int)Character.HeroInfos.FinalCharacterStats.CriticalChance, 
-            (int)Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+            Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
 
         // Level 1 gives 2.5 times the roll, level 2 gives 3.25 times, and any other level gives 4
         // times.
