@@ -142,7 +142,7 @@ public class HunterPiercingArrow : LegendarySkill
 
         float normalDmg = RandomNumberGenerator.Instance.CalculateDamage((int) Character.CurrentMinDamage,
             (int) Character.CurrentMaxDamage, 0, out _, (int) Character.HeroInfos.FinalCharacterStats.CriticalChance,
-            (int) Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+            Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
 
         // An EffectModifier1 of 0.5 turns a rolled 100 into 150.
         normalDmg *= LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier) level].EffectModifier1 + 1;
