@@ -161,7 +161,7 @@ public class MonkGatlingPuch : LegendarySkill
         // The critical flag is rolled but not used here.
         float normalDmg = RandomNumberGenerator.Instance.CalculateDamage((int) Character.CurrentMinDamage,
             (int) Character.CurrentMaxDamage, 0, out isCritical, (int) Character.HeroInfos.FinalCharacterStats.CriticalChance,
-            (int) Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+            Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
 		normalDmg *= LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)level].EffectModifier1;
 
         return normalDmg;
