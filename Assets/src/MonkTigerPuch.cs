@@ -124,7 +124,7 @@ public class MonkTigerPuch : LegendarySkill
         Log.Write("GladiatorDefender.cs: CalculateEffect");
         bool isCriticalHit;
         float value = RandomNumberGenerator.Instance.CalculateDamage((int)this.Character.CurrentMinDamage, (int)this.Character.CurrentMaxDamage, 0, out isCriticalHit, (int)Character.HeroInfos.
-            FinalCharacterStats.CriticalChance, (int)Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+            FinalCharacterStats.CriticalChance, Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
         value *= 1 + LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)level].EffectModifier1;
         return value;
     }
