@@ -134,7 +134,7 @@ public class PriestGroupHeal : LegendarySkill
         float damage = RandomNumberGenerator.Instance.CalculateDamage((int) Character.CurrentMinDamage,
                                                                     (int) Character.CurrentMaxDamage, 0, out I,
                                                                     (int) Character.HeroInfos.FinalCharacterStats.CriticalChance,
-                                                                    (int) Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+                                                                    Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
 
         // The tier is picked by casting the level to a byte and then to SkillTier, so level must
         // map to a defined tier.
