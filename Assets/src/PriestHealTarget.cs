@@ -109,7 +109,7 @@ public class PriestHealTarget : LegendarySkill
         float damage = RandomNumberGenerator.Instance.CalculateDamage((int) Character.CurrentMinDamage,
                                                                     (int) Character.CurrentMaxDamage, 0, out I,
                                                                     (int) Character.HeroInfos.FinalCharacterStats.CriticalChance,
-                                                                    (int) Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+                                                                    Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
 
         // Unlike the group heals, this multiplies by 1 plus the modifier. For example, a modifier
         // of 0.5 turns a roll of 100 into 150.
