@@ -118,7 +118,7 @@ public class PriestMassHeal : LegendarySkill
         float damage = RandomNumberGenerator.Instance.CalculateDamage((int) Character.CurrentMinDamage,
                                                                     (int) Character.CurrentMaxDamage, 0, out I,
                                                                     (int) Character.HeroInfos.FinalCharacterStats.CriticalChance,
-                                                                    (int) Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+                                                                    Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
 
         damage *= LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier) (byte) level].EffectModifier1;
 
