@@ -29,7 +29,7 @@ public class SinLordBloodPact : LegendarySkill
 
         // The retaliation damage is rolled once here and reused for every hit until the passive is
         // recalculated.
-        Effect = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage, 0, out isCriticalHit, (int)Character.HeroInfos.FinalCharacterStats.CriticalChance, (int)Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+        Effect = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage, 0, out isCriticalHit, (int)Character.HeroInfos.FinalCharacterStats.CriticalChance, Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
         Effect *= LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillTier)SkillLevel].EffectModifier2;
     }
 
