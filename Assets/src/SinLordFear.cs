@@ -217,7 +217,7 @@ public class SinLordFear : LegendarySkill
         Log.Write("SinLordReanimation.cs: CalculateEffect");
 
         bool isCriticalHit;
-        float calculatedEffect = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage, 0, out isCriticalHit, (int)Character.HeroInfos.FinalCharacterStats.CriticalChance, (int)Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+        float calculatedEffect = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage, 0, out isCriticalHit, (int)Character.HeroInfos.FinalCharacterStats.CriticalChance, Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
 
         switch (level)
         {
