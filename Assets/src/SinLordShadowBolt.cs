@@ -144,7 +144,7 @@ public class SinLordShadowBolt : LegendarySkill
 	{
 		Log.Write("GladiatorDefender.cs: CalculateEffect", string.Empty);
 		bool critical;
-		float effect = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage, 0, out critical, (int)Character.HeroInfos.FinalCharacterStats.CriticalChance, (int)Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+		float effect = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage, 0, out critical, (int)Character.HeroInfos.FinalCharacterStats.CriticalChance, Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
 		// The roll is scaled by 1 + EffectModifier1. For example, a 100 roll with 0.5 gives 150.
 		effect *= 1 + LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)level].EffectModifier1;
 		return effect;
