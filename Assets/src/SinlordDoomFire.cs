@@ -130,7 +130,7 @@ public class SinlordDoomFire : LegendarySkill
 	{
 		Log.Write("SinLordReanimation.cs: CalculateEffect", string.Empty);
 		bool critical;
-		float effect = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage, 0, out critical, (int)Character.HeroInfos.FinalCharacterStats.CriticalChance, (int)Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+		float effect = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage, 0, out critical, (int)Character.HeroInfos.FinalCharacterStats.CriticalChance, Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
 		// The damage roll is scaled by 1 + EffectModifier1. For example, 100 with 0.3 gives 130.
 		effect *= LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)level].EffectModifier1 + 1;
 		return effect;
