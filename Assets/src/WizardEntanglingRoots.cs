@@ -150,7 +150,7 @@ public class WizardEntanglingRoots : LegendarySkill
         bool isCrit;
         // Rolls damage between current min and max with the hero's crit chance; level 1 keeps it,
         // level 2 multiplies it by 1.5 and any other level by 2.
-        float effect = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage,0,out isCrit, (int)Character.HeroInfos.FinalCharacterStats.CriticalChance, (int)Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+        float effect = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage,0,out isCrit, (int)Character.HeroInfos.FinalCharacterStats.CriticalChance, Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
 
         switch ( level )
         {
