@@ -160,7 +160,7 @@ public class WizardFrostBolt : LegendarySkill
     {
         Log.Write("GladiatorDefender.cs: CalculateEffect", string.Empty);
         bool isCrit;
-        float effect = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage,0,out isCrit, (int)Character.HeroInfos.FinalCharacterStats.CriticalChance, (int)Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+        float effect = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage,0,out isCrit, (int)Character.HeroInfos.FinalCharacterStats.CriticalChance, Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
         effect *= 1.0f + LT.SkillInfos[SkillId]
             .SkillEffectsPerLevel[(SkillData.SkillTier)level].EffectModifier1;
         return effect;
