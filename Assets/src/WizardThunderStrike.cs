@@ -90,7 +90,7 @@ public class WizardThunderStrike : LegendarySkill
     {
         Log.Write("GladiatorDefender.cs: CalculateEffect", string.Empty);
         bool isCritical;
-        float effect = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage, 0, out isCritical, (int)Character.HeroInfos.FinalCharacterStats.CriticalChance, (int)Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
+        float effect = RandomNumberGenerator.Instance.CalculateDamage((int)Character.CurrentMinDamage, (int)Character.CurrentMaxDamage, 0, out isCritical, (int)Character.HeroInfos.FinalCharacterStats.CriticalChance, Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
         // EffectModifier1 is a fractional bonus: 0.5 turns a 100 roll into 150.
         effect *= (1 + LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)level].EffectModifier1);
         return effect;
