@@ -24,8 +24,8 @@ public class PaladinGroupArmor : LegendarySkill
         // member, the caster included.
         Effect *= LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)SkillLevel].EffectModifier1;
 
-        // Only MyTeam is looped, whichever side the caster is on.
-        foreach(var hero in LT.GameController.MyTeam)
+        // The caster's own team is looped, whichever side the caster is on.
+        foreach(var hero in LT.GameController.OtherTeam.Contains(Character) ? LT.GameController.OtherTeam : LT.GameController.MyTeam)
         {
             hero.IncreaseArmor(Effect);
         }
