@@ -44,9 +44,6 @@ public class GladiatorBleed : LegendarySkill
                                                                     Character.HeroInfos.FinalCharacterStats.CriticalMultipler);
 
             Effect *= LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)SkillLevel].EffectModifier2;
-
-            // CriticalChance in the final stats is overwritten with the bleed proc chance.
-            stat.CriticalChance = LT.SkillInfos[SkillId].SkillEffectsPerLevel[(SkillData.SkillTier)SkillLevel].EffectModifier1;
         }
     }
 
