@@ -201,6 +201,26 @@ public class CombatTests
         Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.MainMenu && lt.Game.CurrentBattleMode == BattleModes.Online, 300));
     }
 
+    // In the arena the computer's gladiator cries its battle cry: its enemies, the player's heroes, turn on it.
+    [Fact]
+    public void OpposingBattleCryDrawsThePlayersHeroes()
+    {
+        LogIn(u =>
+        {
+            u.Data.LastPlayedMapMode = MapModes.Normal;
+            ServerHost.Users.Create("rival", LegendaryLibrary.Models.General.PlatformTypes.StandAlone).Heroes = ShippedHeroes();
+        });
+        var lt = LegendaryTeam.Instance;
+        Jobs.Tap(lt.transform.root.GetComponentsInChildren<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>().First(button => button.TargetWindow == WindowIdentifiers.MapArenaSelection));
+        Jobs.Tap<Button_Map_JoinArenaQueue>();
+        Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.Game && lt.GameController.CurrentGameMode == GameModes.GameCycle, 3000));
+        var game = lt.GameController;
+        var gladiator = game.OtherTeam.First(character => character.Skills.ContainsKey(9));
+        foreach (var hero in game.MyTeam) { hero.CurrentTargetBehaviour = null; hero.CurrentTarget = null; }
+        ((GladiatorBattleCry)gladiator.Skills[9]).SkillOperations();
+        Assert.All(game.MyTeam, hero => Assert.Same(gladiator, hero.CurrentTargetBehaviour));
+    }
+
     // Two players matched in the arena: each joins the battle, the countdown waits for both players' start (the game's sent
     // after its versus screen). The player gives the first match up by the fight's surrender button and sees the defeat, both
     // sides counted, and goes back to the main menu; a second match from the main menu is fought until the other player

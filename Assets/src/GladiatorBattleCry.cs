@@ -151,7 +151,7 @@ public class GladiatorBattleCry : LegendarySkill
     public void SkillOperations()
     {
         // Every character on the other team is forced to target this character.
-        foreach (CharacterBehaviour characterBehaviour in LT.GameController.OtherTeam)
+        foreach (CharacterBehaviour characterBehaviour in LT.GameController.OtherTeam.Contains(Character) ? LT.GameController.MyTeam : LT.GameController.OtherTeam)
         {
             characterBehaviour.CurrentTargetBehaviour = Character;
 
