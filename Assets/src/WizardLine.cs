@@ -92,7 +92,7 @@ public class WizardLine : LegendarySkill
                 timerCounter = 0;
 
                 foreach ( var enemy
-                    in LT.GameController.OtherTeam )
+                    in LT.GameController.OtherTeam.Contains(Character) ? LT.GameController.MyTeam : LT.GameController.OtherTeam )
                 {
                     // Damage is rolled again for each enemy, so each one takes a different amount.
                     enemy.DecreaseHealth(Character, CalculateEffect(Character.HeroInfos.SpentSkillPoints[SkillId] ), DamageTypes.Normal);
