@@ -73,7 +73,7 @@ public class WizardMeteor : LegendarySkill
         Target.DecreaseHealth(Character, Effect, DamageTypes.Normal);
 
         // Giving damage to other characters inside radius
-        foreach (var otherCharacter in LT.GameController.OtherTeam)
+        foreach (var otherCharacter in LT.GameController.OtherTeam.Contains(Character) ? LT.GameController.MyTeam : LT.GameController.OtherTeam)
         {
             if (otherCharacter == Target) continue;
             // EffectModifier2 of the current tier is the splash radius.
