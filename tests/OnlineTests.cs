@@ -246,7 +246,7 @@ public class OnlineTests
         Jobs.Tap<Button_AuthorizationMenu_OpenRegistrationMenu>();
         var guest = Jobs.Find<Button_AuthorizationMenu_OpenContinueAsGuestWindow>();
         Assert.True(guest.gameObject.activeInHierarchy);
-        Assert.Single(UIEventListener.Get(guest.LabelTermsAndConditions.gameObject).onClick.GetInvocationList(), handler => handler.Target == guest);
+        Assert.Single(UIEventListener.Get(guest.LabelTermsAndConditions.gameObject).onClick.GetInvocationList(), handler => ReferenceEquals(handler.Target, guest));
     }
 
     [Fact]
