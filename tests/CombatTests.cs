@@ -175,10 +175,8 @@ public class CombatTests
         Assert.Null(user.RewardBox);
     }
 
-    // The arena from the main menu: with nobody else waiting, the queue matches the player with the computer, which plays
-    // another user's party; the match is fought to its end screen.
-    [Fact]
-    public void ArenaMatchIsFoughtToItsEnd()
+    // A player with a rival on the server joins the arena's queue from the main menu, into the fight against the computer.
+    static ServerUser IntoTheArena()
     {
         var user = LogIn(u =>
         {
@@ -189,6 +187,16 @@ public class CombatTests
         Jobs.Tap(lt.transform.root.GetComponentsInChildren<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>().First(button => button.TargetWindow == WindowIdentifiers.MapArenaSelection));
         Jobs.Tap<Button_Map_JoinArenaQueue>();
         Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.Game && lt.GameController.CurrentGameMode == GameModes.GameCycle, 3000));
+        return user;
+    }
+
+    // The arena from the main menu: with nobody else waiting, the queue matches the player with the computer, which plays
+    // another user's party; the match is fought to its end screen.
+    [Fact]
+    public void ArenaMatchIsFoughtToItsEnd()
+    {
+        var user = IntoTheArena();
+        var lt = LegendaryTeam.Instance;
         Assert.Equal(BattleModes.Ai, lt.GameController.CurrentBattleMode);
         Assert.True(EngineHost.RunUntil(Ended, 20000));
         EngineHost.Run(100);
@@ -205,15 +213,8 @@ public class CombatTests
     [Fact]
     public void OpposingBattleCryDrawsThePlayersHeroes()
     {
-        LogIn(u =>
-        {
-            u.Data.LastPlayedMapMode = MapModes.Normal;
-            ServerHost.Users.Create("rival", LegendaryLibrary.Models.General.PlatformTypes.StandAlone).Heroes = ShippedHeroes();
-        });
+        IntoTheArena();
         var lt = LegendaryTeam.Instance;
-        Jobs.Tap(lt.transform.root.GetComponentsInChildren<Assets.Scripts.GUI.MainMenu.Button_MainMenu_OpenChildWindow>().First(button => button.TargetWindow == WindowIdentifiers.MapArenaSelection));
-        Jobs.Tap<Button_Map_JoinArenaQueue>();
-        Assert.True(EngineHost.RunUntil(() => lt.CurrentWindow == LegendaryTeamWindows.Game && lt.GameController.CurrentGameMode == GameModes.GameCycle, 3000));
         var game = lt.GameController;
         var gladiator = game.OtherTeam.First(character => character.Skills.ContainsKey(9));
         foreach (var hero in game.MyTeam) { hero.CurrentTargetBehaviour = null; hero.CurrentTarget = null; }

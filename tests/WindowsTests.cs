@@ -279,6 +279,17 @@ public class WindowsTests
         Assert.True(EngineHost.RunUntil(() => WindowController.Instance.IsWindowOpened(WindowIdentifiers.AuthorizationMenuGuestWarning), 600));
     }
 
+    // The first continent's chests, each mode's and tier's unclaimed and holding 100 gold.
+    static System.Collections.Generic.Dictionary<MapModes, System.Collections.Generic.Dictionary<LegendaryLibrary.Models.General.MapData.MapProgress.ContinentRewardTier, LegendaryLibrary.Models.General.MapData.MapProgress.InGameRewardStatus>> GoldChests() =>
+        new[] { MapModes.Normal, MapModes.Heroic, MapModes.Legendary }.ToDictionary(mode => mode,
+            mode => System.Enum.GetValues<LegendaryLibrary.Models.General.MapData.MapProgress.ContinentRewardTier>().ToDictionary(tier => tier, tier =>
+            {
+                var chest = new LegendaryLibrary.Models.General.MapData.MapProgress.InGameRewardStatus(new ByteStream(new byte[11]));
+                chest.RewardContent.RewardType = LegendaryLibrary.Models.General.SocialData.GiftTypes.Gold;
+                chest.RewardContent.Amount = 100;
+                return chest;
+            }));
+
     // The map's continents, from the main menu: the first continent's chests (gold on the server) count the stars of its
     // stages' completed tasks; the first chest, earned by five, is claimed; the second, not yet earned, shows no claim. The map
     // zoomed out and in again, two ways; its back button leaves it.
@@ -291,14 +302,7 @@ public class WindowsTests
             u.Data.LastPlayedMapMode = MapModes.Normal;
             u.Data.CompletedStageTaskIndexes[1] = new System.Collections.Generic.List<byte> { 0, 1, 2 };
             u.Data.CompletedStageTaskIndexes[2] = new System.Collections.Generic.List<byte> { 0, 1, 2 };
-            u.MapProgress.ContinentRewards[MapTypes.One] = new[] { MapModes.Normal, MapModes.Heroic, MapModes.Legendary }.ToDictionary(mode => mode,
-                mode => System.Enum.GetValues<LegendaryLibrary.Models.General.MapData.MapProgress.ContinentRewardTier>().ToDictionary(tier => tier, tier =>
-                {
-                    var chest = new LegendaryLibrary.Models.General.MapData.MapProgress.InGameRewardStatus(new ByteStream(new byte[11]));
-                    chest.RewardContent.RewardType = LegendaryLibrary.Models.General.SocialData.GiftTypes.Gold;
-                    chest.RewardContent.Amount = 100;
-                    return chest;
-                }));
+            u.MapProgress.ContinentRewards[MapTypes.One] = GoldChests();
         });
         var lt = LegendaryTeam.Instance;
         var gold = user.Data.Gold;
@@ -354,14 +358,7 @@ public class WindowsTests
             u.Data.LastPlayedMapMode = MapModes.Normal;
             u.Data.CompletedStageTaskIndexes[2] = new System.Collections.Generic.List<byte> { 0, 1, 2 };
             u.Data.CompletedStageTaskIndexes[3] = new System.Collections.Generic.List<byte> { 0, 1 };
-            u.MapProgress.ContinentRewards[MapTypes.One] = new[] { MapModes.Normal, MapModes.Heroic, MapModes.Legendary }.ToDictionary(mode => mode,
-                mode => System.Enum.GetValues<LegendaryLibrary.Models.General.MapData.MapProgress.ContinentRewardTier>().ToDictionary(tier => tier, tier =>
-                {
-                    var chest = new LegendaryLibrary.Models.General.MapData.MapProgress.InGameRewardStatus(new ByteStream(new byte[11]));
-                    chest.RewardContent.RewardType = LegendaryLibrary.Models.General.SocialData.GiftTypes.Gold;
-                    chest.RewardContent.Amount = 100;
-                    return chest;
-                }));
+            u.MapProgress.ContinentRewards[MapTypes.One] = GoldChests();
         });
         var lt = LegendaryTeam.Instance;
         var gold = user.Data.Gold;
