@@ -28,8 +28,6 @@ public class GladiatorBleed : LegendarySkill
             _isListening = true;
         }
 
-        Stat stat = Character.HeroInfos.FinalCharacterStats;
-
         if (Character.HeroInfos.SpentSkillPoints.ContainsKey(SkillId))
             SkillLevel = Character.HeroInfos.SpentSkillPoints[SkillId];
 
