@@ -713,5 +713,11 @@ public class SocialTests
         Jobs.Tap(own);
         Assert.True(WindowController.Instance.IsWindowOpened(WindowIdentifiers.UserProfile));
         Assert.True(LT.ProfileController.gameObject.activeInHierarchy);
+
+        // The chat switched off and on again listens for user data once, so each event makes one chat client.
+        LT.ChatController.enabled = false;
+        LT.ChatController.enabled = true;
+        var listeners = ((System.Delegate)typeof(GameMode).GetField("UserDataReceived", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(LT.Game)).GetInvocationList();
+        Assert.Single(listeners, listener => listener.Target == LT.ChatController);
     }
 }

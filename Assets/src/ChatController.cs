@@ -93,6 +93,7 @@ public class ChatController : MonoBehaviour, IChatClientListener
     private void OnDisable()
     {
         _log.Write("On Disable, disconnect");
+        _lt.Game.UserDataReceived -= ChatController_UserDataReceived;
         if (ChatClient != null)
         {
             ChatClient.Disconnect();
