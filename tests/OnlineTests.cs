@@ -127,6 +127,15 @@ public class OnlineTests
         var user = ServerHost.Users.FindByName("bran_1");
         Assert.Equal(("bran@example.org", "secret1", PlatformTypes.StandAlone), (user.Email, user.Password, user.Data.PlatformType));
         Assert.Equal(user.Id, LT.UserData.UserId);
+
+        // A registration or log-in reply taken (return code 0) but refused by its result ends the wait as a failure.
+        var outcomes = new System.Collections.Generic.List<bool>();
+        LT.Game.RegistrationCompleted += (isSuccessful, userId) => outcomes.Add(isSuccessful);
+        LT.Game.AuthenticationCompleted += (isSuccessful, userId) => outcomes.Add(isSuccessful);
+        var refused = new ExitGames.Client.Photon.OperationResponse { ReturnCode = 0, Parameters = new System.Collections.Generic.Dictionary<byte, object> { { (byte)LegendaryLibrary.Photon.Operations.LocalParameterCode.Result, 1 } } };
+        ((OnlineMode)LT.Game).ProcessRegistrationResponse(refused);
+        ((OnlineMode)LT.Game).ProcessAuthenticationResponse(refused);
+        Assert.Equal(new[] { false, false }, outcomes);
     }
 
     /// <summary>A new device skips the tutorial, goes on as a guest, and makes the guest an account in the settings.</summary>

@@ -121,8 +121,13 @@ public class OnlineMode : GameMode
                     _lt.AccessToken = Convert.ToString(operationResponse.Parameters[(byte)LocalParameterCode.GameServerAccessToken]);
                     FireRegistrationCompleted(true, _lt.LoginId);
                     // A game-server connection starts only after a successful registration that
-                    // also has Result 0. A nonzero Result with ReturnCode 0 fires no event.
+                    // also has Result 0; a nonzero Result with ReturnCode 0 is a failure.
                     PhotonMasterClient.Instance.PostConnectGameServerRequest();
+                }
+                else
+                {
+                    LatestError = ((ErrorCode) result).ToString();
+                    FireRegistrationCompleted(false,"-1");
                 }
                 
             }
@@ -199,6 +204,11 @@ public class OnlineMode : GameMode
                 _lt.Secret = Convert.ToString(operationResponse.Parameters[(byte) LocalParameterCode.GameServerSecretKey]);
                 _lt.AccessToken = Convert.ToString(operationResponse.Parameters[(byte)LocalParameterCode.GameServerAccessToken]);
                 PhotonMasterClient.Instance.PostConnectGameServerRequest();
+            }
+            else
+            {
+                _lt.Game.LatestError = "AuthenticationFailed";
+                FireAuthenticationCompleted(false, "-1");
             }
         }
         else
