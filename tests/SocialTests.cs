@@ -718,6 +718,6 @@ public class SocialTests
         LT.ChatController.enabled = false;
         LT.ChatController.enabled = true;
         var listeners = ((System.Delegate)typeof(GameMode).GetField("UserDataReceived", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(LT.Game)).GetInvocationList();
-        Assert.Single(listeners, listener => listener.Target == LT.ChatController);
+        Assert.Single(listeners, listener => listener.Target == (object)LT.ChatController);
     }
 }
